@@ -1,0 +1,8 @@
+using PacketStructDef;
+
+/// <summary>
+/// Has no members.
+/// </summary>
+public class CGuildUserInfo
+{
+}

@@ -1,0 +1,62 @@
+namespace PacketDef
+{
+    /// <summary>
+    /// Fixed field sizes used by the packet protocol; client and server must agree on them.
+    /// </summary>
+    internal class Def
+    {
+        public const int USER_UID_SIZE = 100;
+
+        public const int USER_PWD_SIZE = 100;
+
+        public const int ADDR_IP_LEN = 16;
+
+        public const int USER_TOKEN_SIZE = 36;
+
+        public const int USER_NAME_SIZE = 32;
+
+        public const int USER_EMAIL_SIZE = 50;
+
+        public const int USER_REGID_SIZE = 512;
+
+        public const int USER_KEY_SIZE = 32;
+
+        public const int SERVER_NAME_SIZE = 50;
+
+        public const int CHARACTER_NAME_SIZE = 32;
+
+        public const int PET_NAME_SIZE = 32;
+
+        /// <summary>
+        /// Guild names must have a length between this minimum and GUILD_NAME_SIZE_MAX.
+        /// </summary>
+        public const int GUILD_NAME_SIZE_MIN = 2;
+
+        public const int GUILD_NAME_SIZE_MAX = 16;
+
+        public const int GUILD_NOTICE_SIZE = 100;
+
+        public const int GUILD_RECRUIT_SIZE = 30;
+
+        public const int GUILD_DATE_SIZE = 10;
+
+        public const int CHAT_MSG_SIZE = 100;
+
+        public const int CHAT_DATE_SIZE = 5;
+
+        public const int CASHSHOPITEM_COMMENT_SIZE = 64;
+
+        public const int PAYMENT_PAYLOAD_LEN = 32;
+
+        public const int PAYMENT_PRODUCTCODE_LEN = 32;
+
+        /// <summary>
+        /// Purchase tokens need a much larger field than the other payment fields.
+        /// </summary>
+        public const int PAYMENT_PURCHASETOKEN_LEN = 3057;
+
+        public const int PAYMENT_PURCHASECODE_LEN = 50;
+
+        public const int COUPON_SERIAL_SIZE = 50;
+    }
+}

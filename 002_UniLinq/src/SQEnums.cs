@@ -1,0 +1,574 @@
+using System;
+
+public enum EGUILD_BOSSREWARDTYPE
+{
+    EGUILD_BOSSREWARDTYPE_EXP = 1,
+    EGUILD_BOSSREWARDTYPE_POINT = 2,
+};
+
+public enum EGUILD_CONTRIBREWARDTYPE
+{
+    EGUILD_CONTRIBREWARDTYPE_EXP = 1,
+    EGUILD_CONTRIBREWARDTYPE_POINT = 2,
+};
+
+/// <summary>
+/// The values are powers of two but the enum has no FlagsAttribute, so ToString of a combined value
+/// prints a number.
+/// </summary>
+public enum EGUILD_CONTRIBTYPE
+{
+    EGUILD_CONTRIBTYPE_FREE = 1,
+    EGUILD_CONTRIBTYPE_SMALL = 2,
+    EGUILD_CONTRIBTYPE_BIG = 4,
+};
+
+public enum EGUILD_EVENTTYPE
+{
+    /// <summary>
+    /// BEGIN aliases CONTRIB and MAX is one past GUILDBOSS: valid events are 1 and 2, and 0 is
+    /// outside the range.
+    /// </summary>
+    EGUILD_EVENTTYPE_BEGIN = 1,
+    EGUILD_EVENTTYPE_CONTRIB = EGUILD_EVENTTYPE_BEGIN,
+    EGUILD_EVENTTYPE_GUILDBOSS = 2,
+    EGUILD_EVENTTYPE_MAX = 3,
+};
+
+public enum EGUILD_HISTORY
+{
+    EGUILD_HISTORY_CREATEGUILD = 0,
+    EGUILD_HISTORY_JOIN = 1,
+    EGUILD_HISTORY_QUIT = 2,
+    EGUILD_HISTORY_LEVELUP = 3,
+    EGUILD_HISTORY_CONTRIB = 4,
+    EGUILD_HISTORY_OLDMASTER = 5,
+    EGUILD_HISTORY_NEWMASTER = 6,
+    EGUILD_HISTORY_CHANGEPOSITION = 7,
+};
+
+public enum EGUILD_JOIN_STATE
+{
+    EGUILD_JOIN_STATE_BLOCK = 0,
+    EGUILD_JOIN_STATE_AUTO = 1,
+    EGUILD_JOIN_STATE_ACCEPT = 2,
+};
+
+public enum EGUILD_SEARCHTYPE
+{
+    EGUILD_SEARCHTYPE_RANKING = 0,
+    EGUILD_SEARCHTYPE_RANDOM = 1,
+    EGUILD_SEARCHTYPE_KEYWORD = 2,
+};
+
+/// <summary>
+/// The billing response code is positive and the helper's own codes are negative. This keeps them
+/// apart in one int, and only 0 means success.
+/// </summary>
+public enum EIABHELPER_ERROR
+{
+    OK = 0,
+    BILLING_RESPONSE_RESULT_ITEM_ALREADY_OWNED = 7,
+    IABHELPER_VERIFICATION_FAILED = -1003,
+    IABHELPER_USER_CANCELLED = -1005,
+};
+
+/// <summary>
+/// These are single-bit values meant to be combined with | and tested with &amp;, even though the
+/// enum has no FlagsAttribute.
+/// </summary>
+public enum EINDUN_ATTRIB
+{
+    EINDUN_ATTRIB_ENTER_PARTY = 1,
+    EINDUN_ATTRIB_LEV_REWARD = 2,
+    EINDUN_ATTRIB_NO_REWARD = 4,
+    EINDUN_ATTRIB_ENTER_DIRECT = 8,
+    EINDUN_ATTRIB_DONT_ENTER_SOLO = 16,
+    EINDUN_ATTRIB_RANDOM_REGEN = 32,
+    EINDUN_ATTRIB_ROUND_NOTICE = 64,
+    EINDUN_ATTRIB_RANKING = 128,
+    EINDUN_ATTRIB_NO_REWARD_MAXLEV = 256,
+};
+
+public enum EINDUN_CLEARTYPE
+{
+    EINDUN_CLEARTYPE_UNKNOWN = 0,
+    EINDUN_CLEARTYPE_KILLALL = 1,
+    EINDUN_CLEARTYPE_KILLBOSS = 2,
+};
+
+public enum EINDUN_REWARDTYPE
+{
+    EINDUN_REWARDTYPE_NONE = 0,
+    EINDUN_REWARDTYPE_EXP = 1,
+    EINDUN_REWARDTYPE_POINT = 2,
+    EINDUN_REWARDTYPE_ITEM = 3,
+    EINDUN_REWARDTYPE_BOOTY = 4,
+    EINDUN_REWARDTYPE_POINTEX = 5,
+    EINDUN_REWARDTYPE_ITEMEX = 6,
+    EINDUN_REWARDTYPE_BOOTYEX = 7,
+};
+
+public enum EINDUN_TYPE
+{
+    EINDUN_TYPE_NORMAL = 1,
+    EINDUN_TYPE_ELITE = 2,
+    EINDUN_TYPE_CHAOS = 3,
+    EINDUN_TYPE_CHALLENGE = 10,
+    EINDUN_TYPE_WAVE = 20,
+    EINDUN_TYPE_BOSS = 30,
+    EINDUN_TYPE_ARENA = 40,
+    EINDUN_TYPE_PVP = 41,
+    EINDUN_TYPE_MISSION = 50,
+    EINDUN_TYPE_GUILD = 60,
+    EINDUN_TYPE_QUEST = 70,
+};
+
+/// <summary>
+/// The bits are combined per influence; for example SAVE | SYNC = 17.
+/// </summary>
+[FlagsAttribute]
+public enum EINFLUENCE_ATTRIB
+{
+    INFLUENCE_ATTRIB_SAVE = 1,
+    INFLUENCE_ATTRIB_CLEAR_DEAD = 2,
+    INFLUENCE_ATTRIB_CLEAR_DAMAGE = 4,
+    INFLUENCE_ATTRIB_OVERLAP = 8,
+    INFLUENCE_ATTRIB_SYNC = 16,
+    INFLUENCE_ATTRIB_EFFECT_AUTO_SCALE = 32,
+    INFLUENCE_ATTRIB_EFFECT_ASTRA = 64,
+};
+
+[FlagsAttribute]
+public enum EINFLUENCE_DISORDER
+{
+    INFLUENCE_DISORDER_RESTRICTMOVE = 1,
+    INFLUENCE_DISORDER_RESTRICTSKILL = 2,
+    INFLUENCE_DISORDER_RESTRICTITEM = 4,
+    INFLUENCE_DISORDER_RESTRICTPUSHPULL = 8,
+};
+
+public enum EINFLUENCE_TYPE
+{
+    INFLUENCE_TYPE_UNKNOWN = 0,
+    INFLUENCE_TYPE_HP = 1,
+    INFLUENCE_TYPE_MP = 2,
+    INFLUENCE_TYPE_HPRATE = 3,
+    INFLUENCE_TYPE_MPRATE = 4,
+    INFLUENCE_TYPE_HIT = 5,
+    INFLUENCE_TYPE_DODGE = 6,
+    INFLUENCE_TYPE_CRITICAL = 7,
+    INFLUENCE_TYPE_CRITICALBLOCK = 8,
+    INFLUENCE_TYPE_PHYATT = 9,
+    INFLUENCE_TYPE_MAGATT = 10,
+    INFLUENCE_TYPE_PHYDEF = 11,
+    INFLUENCE_TYPE_MAGDEF = 12,
+    INFLUENCE_TYPE_MAXHP = 13,
+    INFLUENCE_TYPE_MAXMP = 14,
+    INFLUENCE_TYPE_MOVESPEED = 15,
+    INFLUENCE_TYPE_ATTACKSPEED = 16,
+    INFLUENCE_TYPE_REFLECTDAMAGE = 17,
+    INFLUENCE_TYPE_BLOCKDAMAGE = 18,
+    INFLUENCE_TYPE_ABSORBHP = 19,
+    INFLUENCE_TYPE_ABSORBMP = 20,
+    INFLUENCE_TYPE_PENETRATERATE = 21,
+    INFLUENCE_TYPE_NEGLECTRATE = 22,
+    INFLUENCE_TYPE_PUSHPULL = 23,
+    INFLUENCE_TYPE_DASH = 24,
+    INFLUENCE_TYPE_IMMUNEDISORDER = 25,
+    INFLUENCE_TYPE_IMMORTAL = 26,
+    INFLUENCE_TYPE_SIZE = 27,
+    INFLUENCE_TYPE_AGGRO = 28,
+    INFLUENCE_TYPE_SKILL = 29,
+    INFLUENCE_TYPE_SKILLCOOLTIME = 30,
+    INFLUENCE_TYPE_CRITICALATTACK = 31,
+    /// <summary>
+    /// The TYPEEX values start at 100, leaving room for base types to grow up to 99 without
+    /// colliding.
+    /// </summary>
+    INFLUENCE_TYPEEX_INCREASEEXP = 100,
+    INFLUENCE_TYPEEX_INCREASEDROP = 101,
+    INFLUENCE_TYPEEX_ITEMABILITY = 102,
+    INFLUENCE_TYPEEX_RECALLMONSTER = 103,
+    INFLUENCE_TYPEEX_TRANSFORMTIME = 104,
+};
+
+public enum ELINK_CONTENTS_TYPE
+{
+    NONE = 0,
+    ENHANCED = 1,
+    DESCENT = 2,
+    CRAFT = 3,
+    POLISHING = 4,
+    DECOMPOSE = 5,
+    MAKE = 6,
+    ALCHEMY = 7,
+    PET = 8,
+    ASTRA = 9,
+    WING = 10,
+    TRANSFORM = 11,
+    TERRITORY = 12,
+    DUNGEON = 13,
+    CHALLENGE = 14,
+    ARENA = 15,
+    GUILD = 16,
+    NPC = 17,
+    SKILL = 18,
+    ACHIEVE = 19,
+    HUNTFIELD = 20,
+    MOVENPC = 21,
+    CASHSHOP = 22,
+    /// <summary>
+    /// END is one past CASHSHOP. A new link content goes before END, and END must be bumped.
+    /// </summary>
+    END = 23,
+};
+
+public enum ELINK_GRADE_TYPE
+{
+    ELINK_GRADE_TYPE_LEVEL = 1,
+    ELINK_GRADE_TYPE_EQUIPMENT = 2,
+    ELINK_GRADE_TYPE_ENHANCED = 3,
+    ELINK_GRADE_TYPE_WING = 4,
+    ELINK_GRADE_TYPE_ASTRA = 5,
+    ELINK_GRADE_TYPE_SKILL = 6,
+    ELINK_GRADE_TYPE_TRANSFORM = 7,
+    ELINK_GRADE_TYPE_JEWEL = 8,
+};
+
+public enum ELINK_TYPE
+{
+    ELINK_TYPE_GROWTH = 0,
+    ELINK_TYPE_TAKE = 1,
+};
+
+/// <summary>
+/// The map ranges are inclusive at both ends: 1000 to 1999 are field maps and 2000 to 2999 are
+/// dungeons. Login and Select fall below both ranges.
+/// </summary>
+public enum EMAP
+{
+    None = 0,
+    Login = 1,
+    Select = 2,
+    Map_Begin = 1000,
+    Map_End = 1999,
+    InDun_Begin = 2000,
+    InDun_End = 2999,
+};
+
+public enum EMODEL_TYPE
+{
+    MODEL_NONE = 0,
+    MODEL_CHARACTER = 1,
+    MODEL_MONSTER = 2,
+    MODEL_NPC = 3,
+    MODEL_PET = 4,
+    MODEL_TRANSFORM = 5,
+};
+
+/// <summary>
+/// The bits 4 and 8 are not assigned, so the existing values stay where they are.
+/// </summary>
+public enum EMONSTER_ATTRIB
+{
+    EMONSTER_ATTRIB_VIOLENCE = 1,
+    EMONSTER_ATTRIB_DONTERASEAGGRO_ONDEAD = 2,
+    EMONSTER_ATTRIB_SETNAME = 16,
+    EMONSTER_ATTRIB_NOTICE_ONDEAD = 32,
+    EMONSTER_ATTRIB_NOTICE_ONREGEN = 64,
+};
+
+public enum EMONSTER_CLASS
+{
+    EMONSTER_CLASS_NONE = 0,
+    EMONSTER_CLASS_NORMAL = 1,
+    EMONSTER_CLASS_ELITE = 2,
+    EMONSTER_CLASS_BOSS = 3,
+    /// <summary>
+    /// MAX is a count (one past BOSS), not a class to assign.
+    /// </summary>
+    EMONSTER_CLASS_MAX = 4,
+};
+
+public enum EMONSTER_RACE
+{
+    EMONSTER_RACE_NONE = 0,
+    /// <summary>
+    /// The only race is NONE, so MAX is 1.
+    /// </summary>
+    EMONSTER_RACE_MAX = 1,
+};
+
+public enum ENPCCOMM_TYPE
+{
+    ENPCCOMM_TYPE_NONE = 0,
+    ENPCCOMM_TYPE_TALK = 1,
+    ENPCCOMM_TYPE_GIFT = 2,
+    ENPCCOMM_TYPE_MAX = 3,
+};
+
+public enum ENPC_COMM_TALKTYPE
+{
+    ENPC_COMM_TALKTYPE_NONE = 0,
+    ENPC_COMM_TALKTYPE_SALUTATION = 1,
+    ENPC_COMM_TALKTYPE_JOKE = 2,
+    ENPC_COMM_TALKTYPE_LISTEN = 3,
+    ENPC_COMM_TALKTYPE_MAX = 4,
+};
+
+public enum ENPC_FUNCTION
+{
+    ENPC_FUNCTION_NONE = 0,
+    ENPC_FUNCTION_QUEST = 1,
+    ENPC_FUNCTION_SHOP = 2,
+    ENPC_FUNCTION_HONOR = 3,
+    ENPC_FUNCTION_GUILD = 4,
+    ENPC_FUNCTION_PET = 5,
+    ENPC_FUNCTION_PORTAL = 6,
+    ENPC_FUNCTION_FRIENDSHIP = 7,
+    ENPC_FUNCTION_MAX = 8,
+};
+
+public enum ENPC_FUNCTION_ATTRIB
+{
+    ENPC_FUNCTION_ATTRIB_OPENDIRECT = 1,
+};
+
+public enum EOBJECT_PVPSTATE
+{
+    EOBJECT_PVPSTATE_NONE = 0,
+    EOBJECT_PVPSTATE_PARTY = 1,
+    EOBJECT_PVPSTATE_GUILD = 2,
+    EOBJECT_PVPSTATE_ALL = 3,
+    EOBJECT_PVPSTATE_TEAM = 4,
+};
+
+public enum EOBJECT_STATE
+{
+    EOBJECT_STATE_IDLE = 0,
+    EOBJECT_STATE_DIE = 1,
+    EOBJECT_STATE_MAX = 2,
+};
+
+public enum EOBJECT_TYPE
+{
+    OBJECT_NONE = 0,
+    OBJECT_HERO = 1,
+    OBJECT_CHARACTER = 2,
+    OBJECT_MONSTER = 3,
+    OBJECT_NPC = 4,
+    OBJECT_PET = 5,
+};
+
+public enum EPAYMENT_STATE
+{
+    EPAYMENT_STATE_NORMAL = 0,
+    EPAYMENT_STATE_WITHDRAWING = 1,
+    EPAYMENT_STATE_WITHDRAWED = 2,
+};
+
+public enum EPAYMENT_STORE
+{
+    EPAYMENT_STORE_GOOGLE = 0,
+    EPAYMENT_STORE_ONESTORE = 1,
+    EPAYMENT_STORE_APPLE = 2,
+};
+
+public enum EPOINTUSE_TYPE
+{
+    EPOINTUSE_TYPE_MOVEMAP = 0,
+    EPOINTUSE_TYPE_REVIVE = 1,
+};
+
+/// <summary>
+/// See EITEM_LOG_STATE: the names match but the numbers differ from ENHANCE onward.
+/// </summary>
+public enum EPOINT_LOG_STATE
+{
+    ESTATE_INSERT = 1,
+    ESTATE_BUY = 2,
+    ESTATE_SELL = 3,
+    ESTATE_PICK = 4,
+    ESTATE_ENHANCE = 5,
+    ESTATE_REFORGE = 6,
+    ESTATE_CRAFT = 7,
+    ESTATE_POLISHING = 8,
+    ESTATE_MAKING = 9,
+    ESTATE_DECOMPOSE = 10,
+    ESTATE_ALCHEMY = 11,
+    ESTATE_QUEST = 12,
+    ESTATE_ACHIEVE = 13,
+    ESTATE_POST = 14,
+    ESTATE_BOX = 15,
+    ESTATE_TRANSFORM = 16,
+    ESTATE_MOVEMAP = 17,
+    ESTATE_LEARNSKILL = 18,
+    ESTATE_INDUNREWARD = 19,
+    ESTATE_CHARGE = 20,
+    ESTATE_EXCHANGE = 21,
+    ESTATE_CREATEGUILD = 22,
+    ESTATE_GUILDCONTRIB = 23,
+    ESTATE_GUILDBOSS = 24,
+    ESTATE_WING = 25,
+    ESTATE_NPCGIFT = 26,
+    ESTATE_NPCREWARD = 27,
+    ESTATE_TERRITORY = 28,
+    ESTATE_FILLWITHITEM = 29,
+    ESTATE_REVIVE = 30,
+    ESTATE_EXPANDINVEN = 31,
+    ESTATE_INITSKILL = 32,
+    ESTATE_INDUNMISSION = 33,
+    ESTATE_CASHSHOP = 34,
+    ESTATE_CHEAT = 100,
+};
+
+public enum EPOINT_TYPE
+{
+    POINT_TYPE_CRISTAL = 0,
+    POINT_TYPE_MONEY = 1,
+    POINT_TYPE_IAN = 2,
+    POINT_TYPE_SKILL = 3,
+    POINT_TYPE_ACTION = 4,
+    POINT_TYPE_ACHIEVE = 5,
+    POINT_TYPE_GUILD = 6,
+    POINT_TYPE_ARENA = 7,
+    POINT_TYPE_CHAOS = 8,
+    /// <summary>
+    /// MAX is the count of point kinds (0 to 8), so it is usable as an array length.
+    /// </summary>
+    POINT_TYPE_MAX = 9,
+};
+
+public enum EPOSTITEM_TYPE
+{
+    EPOSTITEM_TYPE_NONE = 0,
+    EPOSTITEM_TYPE_POINT = 1,
+    EPOSTITEM_TYPE_ITEM = 2,
+    EPOSTITEM_TYPE_BOOTY = 3,
+};
+
+/// <summary>
+/// These are size limits for mail title and contents. Their unit is defined wherever they are
+/// checked.
+/// </summary>
+public enum EPOST_SIZE
+{
+    EPOST_TITLE_SIZE = 50,
+    EPOST_CONTENTS_SIZE = 250,
+};
+
+public enum EPOST_TYPE
+{
+    EPOSTTYPE_INDUNREWARD = 1,
+    EPOSTTYPE_INDUNEVENTRANKINGREWARD = 2,
+    EPOSTTYPE_INDUNEVENTRANKINGREWARDEX = 3,
+    EPOSTTYPE_ARENAEVENTRANKINGREWARD = 4,
+    EPOSTTYPE_GUILDREJECT = 10,
+};
+
+public enum EPROPERTY_TYPE
+{
+    EPROPERTY_TYPE_ITEM = 0,
+    EPROPERTY_TYPE_POINT = 1,
+    EPROPERTY_TYPE_BOOTY = 2,
+    EPROPERTY_TYPE_QUEST = 3,
+    EPROPERTY_TYPE_ACHIEVE = 4,
+    EPROPERTY_TYPE_CASH = 10,
+};
+
+public enum EPVP_TEAM
+{
+    RED = 1,
+    GREEN = 2,
+    BLUE = 3,
+};
+
+public enum EQUEST_REPEAT
+{
+    EQUEST_REPEAT_ONCE = 0,
+    EQUEST_REPEAT_DAILY = 1,
+    EQUEST_REPEAT_INFINITE = 2,
+    EQUEST_REPEAT_MAX = 3,
+};
+
+public enum EQUEST_REWARDTYPE
+{
+    EQUEST_REWARDTYPE_NONE = 0,
+    EQUEST_REWARDTYPE_EXP = 1,
+    EQUEST_REWARDTYPE_POINT = 2,
+    EQUEST_REWARDTYPE_ITEM = 3,
+    EQUEST_REWARDTYPE_RECALLMONSTER = 4,
+    EQUEST_REWARDTYPE_MOVEPOS = 5,
+    EQUEST_REWARDTYPE_ADDINFLUENCE = 6,
+    EQUEST_REWARDTYPE_DELINFLUENCE = 7,
+    EQUEST_REWARDTYPE_WING = 8,
+    EQUEST_REWARDTYPE_BOOTY = 9,
+    EQUEST_REWARDTYPE_GUILDEXP = 10,
+    EQUEST_REWARDTYPE_MAX = 11,
+};
+
+public enum EQUEST_STATE
+{
+    EQUEST_STATE_NONE = 0,
+    EQUEST_STATE_RECVSTANDBY = 1,
+    EQUEST_STATE_ACTIVE = 2,
+    EQUEST_STATE_ACHIEVE = 3,
+    EQUEST_STATE_COMPLETE = 4,
+    EQUEST_STATE_DELETED = 5,
+    EQUEST_STATE_MAX = 6,
+};
+
+public enum EQUEST_SUBJECTTYPE
+{
+    EQUEST_SUBJECTTYPE_NONE = 0,
+    EQUEST_SUBJECTTYPE_NPCTALK = 1,
+    EQUEST_SUBJECTTYPE_KILLMONSTER = 2,
+    EQUEST_SUBJECTTYPE_COLLECT = 3,
+    EQUEST_SUBJECTTYPE_PK = 4,
+    EQUEST_SUBJECTTYPE_FIND = 5,
+    EQUEST_SUBJECTTYPE_ENTERDUNGEON = 6,
+    EQUEST_SUBJECTTYPE_USEITEM = 7,
+    EQUEST_SUBJECTTYPE_USESKILL = 8,
+    EQUEST_SUBJECTTYPE_LEVEL = 9,
+    EQUEST_SUBJECTTYPE_MAX = 10,
+};
+
+public enum EQUEST_TYPE
+{
+    EQUEST_TYPE_NONE = 0,
+    EQUEST_TYPE_MAIN = 1,
+    EQUEST_TYPE_SUB = 2,
+    EQUEST_TYPE_DAILY = 3,
+    EQUEST_TYPE_GUILDDAILY = 4,
+    EQUEST_TYPE_RACE = 5,
+    EQUEST_TYPE_MAX = 6,
+};
+
+/// <summary>
+/// Slots 7 to 9 are unused, so an array of MAX (15) entries has three empty indices. Code should
+/// not assume the slots are contiguous.
+/// </summary>
+public enum EQUICK_SLOT
+{
+    EQUICK_SLOT_SKILL1 = 0,
+    EQUICK_SLOT_SKILL2 = 1,
+    EQUICK_SLOT_SKILL3 = 2,
+    EQUICK_SLOT_SKILL4 = 3,
+    EQUICK_SLOT_SKILL5 = 4,
+    EQUICK_SLOT_ITEM1 = 5,
+    EQUICK_SLOT_ITEM2 = 6,
+    EQUICK_SLOT_TRANSFORM1 = 10,
+    EQUICK_SLOT_TRANSFORM2 = 11,
+    EQUICK_SLOT_ASTRA1 = 12,
+    EQUICK_SLOT_ASTRA2 = 13,
+    EQUICK_SLOT_ASTRA3 = 14,
+    EQUICK_SLOT_MAX = 15,
+};
+
+public enum EREVIVE_TYPE
+{
+    EREVIVE_TYPE_USEITEM = 0,
+    EREVIVE_TYPE_USECASH = 1,
+    EREVIVE_TYPE_NORMAL = 2,
+};
