@@ -5,6 +5,34 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 
+// ERESOURCE_PATH, ERESOURCE_LOAD_TYPE and SAssetModelLoadInfo stand here as in ResourceManager.cs, which stays out of the build.
+public enum ERESOURCE_PATH
+{
+    ERESOURCE_PATH_NONE,
+
+    ERESOURCE_PATH_WINDOWS = 10,
+
+    ERESOURCE_PATH_PREFABS_EFFECT_POOL = 39,
+    ERESOURCE_PATH_PREFABS_EFFECT,
+    ERESOURCE_PATH_PREFABS,
+    ERESOURCE_PATH_SOUNDS = 60,
+    ERESOURCE_PATH_SOUNDS_BGM,
+    ERESOURCE_PATH_SOUNDS_SFX,
+    ERESOURCE_PATH_ALTAS = 70,
+}
+
+public enum ERESOURCE_LOAD_TYPE
+{
+    AssetBundleStreaming = 0,
+    AssetBundleCache,
+}
+
+public struct SAssetModelLoadInfo
+{
+    public uint ModelId;
+    public System.Action<UnityEngine.Object> callbackAsyncLoadEnd;
+}
+
 public struct SAssetBundleRef
 {
 	public int Version;
@@ -37,7 +65,7 @@ public struct SAssetBundleSetAsync
 
 public partial class CAssetBundleManager : MonoBehaviour {
 
-	public ERESOURCE_LOAD_TYPE	m_ResourceLoadType = ERESOURCE_LOAD_TYPE.LOCAL_RESOURCE;
+	public ERESOURCE_LOAD_TYPE	m_ResourceLoadType = ERESOURCE_LOAD_TYPE.AssetBundleStreaming;
 
 	private Dictionary<string, SAssetBundleRef> m_DicAssetBundles = new Dictionary<string, SAssetBundleRef>();
 	private Dictionary<string, SAssetBundleTaskCallback> m_DicCallback = new Dictionary<string, SAssetBundleTaskCallback>();
@@ -88,7 +116,7 @@ public partial class CAssetBundleManager : MonoBehaviour {
 
 	public void PreloadAssetBundleSetDefault( Action EndPreload )
 	{
-		CLoginWindow LoginWindow = Global.WindowMgr.GetActiveWindow<CLoginWindow>(EWINDOW_ID.WINDOW_ID_LOGIN);
+		CLoginWindow LoginWindow = Global.WindowMgr.GetActiveWindow<CLoginWindow>(EWINDOW_ID.LoginWindow);
 		if( LoginWindow != null )
 		{
 			LoginWindow.m_LabelInformation.gameObject.SetActive( true );
@@ -413,7 +441,7 @@ public partial class CAssetBundleManager : MonoBehaviour {
 	{
 		Global.LoadCounter.CurLoadCnt++;
 
-		CLoginWindow LoginWindow = Global.WindowMgr.GetActiveWindow<CLoginWindow>(EWINDOW_ID.WINDOW_ID_LOGIN);
+		CLoginWindow LoginWindow = Global.WindowMgr.GetActiveWindow<CLoginWindow>(EWINDOW_ID.LoginWindow);
 		if( LoginWindow != null )
 		{
 			// The format is given percent progress. For example, 3 of 12 done gives 25.
@@ -548,7 +576,7 @@ public partial class CAssetBundleManager : MonoBehaviour {
 			string Path = string.Format("{0}/{1}", ABR.URL, assetName);
 
 			WWW www;
-			if( m_ResourceLoadType == ERESOURCE_LOAD_TYPE.LOCAL_RESOURCE )
+			if( m_ResourceLoadType == ERESOURCE_LOAD_TYPE.AssetBundleStreaming )
 			{
 				www = new WWW(Path);
 			}
@@ -941,7 +969,7 @@ public partial class CAssetBundleManager : MonoBehaviour {
 			string Path = string.Format("{0}/{1}", ABR.URL, assetName);
 
 			WWW www;
-			if( m_ResourceLoadType == ERESOURCE_LOAD_TYPE.LOCAL_RESOURCE )
+			if( m_ResourceLoadType == ERESOURCE_LOAD_TYPE.AssetBundleStreaming )
 			{
 				www = new WWW(Path);
 			}
@@ -1051,7 +1079,7 @@ public partial class CAssetBundleManager : MonoBehaviour {
 			string Path = string.Format("{0}/{1}", ABR.URL, assetName);
 
 			WWW www;
-			if( m_ResourceLoadType == ERESOURCE_LOAD_TYPE.LOCAL_RESOURCE )
+			if( m_ResourceLoadType == ERESOURCE_LOAD_TYPE.AssetBundleStreaming )
 			{
 				www = new WWW(Path);
 			}
@@ -1363,7 +1391,7 @@ public partial class CAssetBundleManager : MonoBehaviour {
 			WWW www;
 
 			// DEVELOPMENT - LOCAL RESOURCE
-			if( m_ResourceLoadType == ERESOURCE_LOAD_TYPE.LOCAL_RESOURCE )
+			if( m_ResourceLoadType == ERESOURCE_LOAD_TYPE.AssetBundleStreaming )
 			{
 				www = new WWW(Path);
 			}
@@ -1828,7 +1856,7 @@ public partial class CAssetBundleManager : MonoBehaviour {
 			string Path = string.Format("{0}/{1}", ABR.URL, assetName);
 
 			WWW www;
-			if( m_ResourceLoadType == ERESOURCE_LOAD_TYPE.LOCAL_RESOURCE )
+			if( m_ResourceLoadType == ERESOURCE_LOAD_TYPE.AssetBundleStreaming )
 			{
 				www = new WWW(Path);
 			}
@@ -1997,7 +2025,7 @@ public partial class CAssetBundleManager : MonoBehaviour {
 			string Path = string.Format("{0}/{1}", ABS.URL, bundleName);
 
 			WWW www;
-			if( m_ResourceLoadType == ERESOURCE_LOAD_TYPE.LOCAL_RESOURCE )
+			if( m_ResourceLoadType == ERESOURCE_LOAD_TYPE.AssetBundleStreaming )
 			{
 				www = new WWW(Path);
 			}

@@ -544,7 +544,7 @@ public class AutoQuality : MonoBehaviour {
 
                     case EPRIORITY_STEP.ScreenUser:
                     {
-                        int PCCnt = Global.ObjectMgr.GetObjectCnt(EOBJECT_TYPE.Player);
+                        int PCCnt = Global.ObjectMgr.GetObjectCnt(EOBJECT_TYPE.OBJECT_CHARACTER);
 
                         if(Global.GameMgr.m_Option.DeviceScreenUserCNTMin < PCCnt)
                         {

@@ -38,15 +38,15 @@ public class CAccountManager
         // NONE creates nothing, so Google stays null until Create(GOOGLE) is called.
         switch (AccountType)
         {
-            case EACCOUNT_TYPE.ALL:
+            case EACCOUNT_TYPE.All:
                 CreateAll();
                 break;
-            case EACCOUNT_TYPE.NONE:
+            case EACCOUNT_TYPE.None:
                 break;
-            case EACCOUNT_TYPE.GOOGLE:
+            case EACCOUNT_TYPE.Google:
                 CreateGoogle();
                 break;
-            case EACCOUNT_TYPE.FACEBOOK:
+            case EACCOUNT_TYPE.Facebook:
                 Debug.LogError("AM Unsupport");
                 break;
             default:
@@ -63,12 +63,12 @@ public class CAccountManager
         switch (type)
         {
             // ALL is a no-op here, unlike Init, where ALL creates every supported account type.
-            case EACCOUNT_TYPE.ALL:
+            case EACCOUNT_TYPE.All:
                 break;
-            case EACCOUNT_TYPE.GOOGLE:
+            case EACCOUNT_TYPE.Google:
                 CreateGoogle();
                 break;
-            case EACCOUNT_TYPE.FACEBOOK:
+            case EACCOUNT_TYPE.Facebook:
                 Debug.LogError("AM Unsupport");
                 break;
             default:

@@ -381,8 +381,8 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
                     if (m_AchieveData == null)
                         return;
 
-                    CAchieveWindow Window = Global.WindowMgr.GetActiveWindow<CAchieveWindow>(EWINDOW_ID.ACHIEVE);
-                    CHeroMenuWindow HeroWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+                    CAchieveWindow Window = Global.WindowMgr.GetActiveWindow<CAchieveWindow>(EWINDOW_ID.AchieveWindow);
+                    CHeroMenuWindow HeroWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                     switch ((EACHIEVE_TYPE)m_AchieveData.Value.Type)
                     {
                         case EACHIEVE_TYPE.EACHIEVE_EFFUSE:
@@ -484,42 +484,42 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
                                 {
                                     switch ((EINDUN_TYPE)m_AchieveData.Value.Value)
                                     {
-                                        case EINDUN_TYPE.NORMAL:
+                                        case EINDUN_TYPE.EINDUN_TYPE_NORMAL:
                                             {
                                                 HeroWindow.OnShowDungeon();
-                                                CDungeonEnterWindow _window = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON);
+                                                CDungeonEnterWindow _window = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonWindow);
                                                 if (null != _window && _window.IsActive())
                                                     _window.SetNormalTab();
                                             }
                                             break;
-                                        case EINDUN_TYPE.HARD:
+                                        case EINDUN_TYPE.EINDUN_TYPE_ELITE:
                                             {
                                                 HeroWindow.OnShowDungeon();
-                                                CDungeonEnterWindow _window = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON);
+                                                CDungeonEnterWindow _window = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonWindow);
 
                                                 if (null != _window && _window.IsActive())
                                                     _window.SetHardTab();
                                             }
                                             break;
-                                        case EINDUN_TYPE.CHAOS:
+                                        case EINDUN_TYPE.EINDUN_TYPE_CHAOS:
                                             {
                                                 HeroWindow.OnShowDungeon();
-                                                CDungeonEnterWindow _window = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON);
+                                                CDungeonEnterWindow _window = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonWindow);
 
                                                 if (null != _window && _window.IsActive())
                                                     _window.SetChaosTab();
                                             }
                                             break;
-                                        case EINDUN_TYPE.GUILD:
+                                        case EINDUN_TYPE.EINDUN_TYPE_GUILD:
                                             {
                                                 HeroWindow.OnShowGuild();
-                                                CGuildWindow _window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+                                                CGuildWindow _window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 
                                                 if (null != _window && _window.IsActive())
                                                     _window.Tab01();
                                             }
                                             break;
-                                        case EINDUN_TYPE.ARENA:
+                                        case EINDUN_TYPE.EINDUN_TYPE_ARENA:
                                             HeroWindow.OnShowArena();
                                             break;
                                         case EINDUN_TYPE.OZ:
@@ -536,7 +536,7 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
                                                 Global.DataMgr.GetIndunDef((ushort)m_AchieveData.Value.Value, ref list);
                                                 if (list != null && list.Count > 0)
                                                 {
-                                                    CDungeonEnterWindow Danwindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON);
+                                                    CDungeonEnterWindow Danwindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonWindow);
                                                     if (Danwindow != null)
                                                     {
                                                         Danwindow.SelectDungeon(list[0]);
@@ -569,10 +569,10 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
                                 {
                                     switch ((EINDUN_TYPE)indunDef.Value.Type)
                                     {
-                                        case EINDUN_TYPE.NORMAL:
+                                        case EINDUN_TYPE.EINDUN_TYPE_NORMAL:
                                             {
                                                 HeroWindow.OnShowDungeon();
-                                                CDungeonEnterWindow _window = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON);
+                                                CDungeonEnterWindow _window = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonWindow);
                                                 if (null != _window && _window.IsActive())
                                                 {
                                                     _window.SetNormalTab();
@@ -580,10 +580,10 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
                                                 }
                                             }
                                             break;
-                                        case EINDUN_TYPE.HARD:
+                                        case EINDUN_TYPE.EINDUN_TYPE_ELITE:
                                             {
                                                 HeroWindow.OnShowDungeon();
-                                                CDungeonEnterWindow _window = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON);
+                                                CDungeonEnterWindow _window = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonWindow);
 
                                                 if (null != _window && _window.IsActive())
                                                 {
@@ -592,10 +592,10 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
                                                 }
                                             }
                                             break;
-                                        case EINDUN_TYPE.CHAOS:
+                                        case EINDUN_TYPE.EINDUN_TYPE_CHAOS:
                                             {
                                                 HeroWindow.OnShowDungeon();
-                                                CDungeonEnterWindow _window = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON);
+                                                CDungeonEnterWindow _window = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonWindow);
 
                                                 if (null != _window && _window.IsActive())
                                                 {
@@ -604,16 +604,16 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
                                                 }
                                             }
                                             break;
-                                        case EINDUN_TYPE.GUILD:
+                                        case EINDUN_TYPE.EINDUN_TYPE_GUILD:
                                             {
                                                 HeroWindow.OnShowGuild();
-                                                CGuildWindow _window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+                                                CGuildWindow _window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 
                                                 if (null != _window && _window.IsActive())
                                                     _window.Tab01();
                                             }
                                             break;
-                                        case EINDUN_TYPE.ARENA:
+                                        case EINDUN_TYPE.EINDUN_TYPE_ARENA:
                                             HeroWindow.OnShowArena();
                                             break;
                                         case EINDUN_TYPE.OZ:
@@ -623,7 +623,7 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
                                         case EINDUN_TYPE.AK:
                                             {
                                                 HeroWindow.OnShowChallenge();
-                                                CDungeonEnterWindow Danwindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON);
+                                                CDungeonEnterWindow Danwindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonWindow);
                                                 if (Danwindow != null)
                                                 {
                                                     Danwindow.SelectDungeon(indunDef);

@@ -143,9 +143,9 @@ public class CAchieveManager
         }
 
         // Cash
-        SPointDEF? PointDef = Global.DataMgr.GetPointDef(EPOINT_TYPE.REQGem);
+        SPointDEF? PointDef = Global.DataMgr.GetPointDef(EPOINT_TYPE.POINT_TYPE_ACHIEVE);
         // This assumes the REQGem point definition exists, since .Value throws when it is null.
-        if (Global.HERO.Money.GetCurrency(EPOINT_TYPE.REQGem) >= PointDef.Value.ExchangeMinPoint)
+        if (Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ACHIEVE) >= PointDef.Value.ExchangeMinPoint)
             return true;
 
         return false;
@@ -193,8 +193,8 @@ public class CAchieveManager
         // Cash
         if(0 == iAchieveAttrib)
         {
-            SPointDEF? PointDef = Global.DataMgr.GetPointDef(EPOINT_TYPE.REQGem);
-            if (Global.HERO.Money.GetCurrency(EPOINT_TYPE.REQGem) >= PointDef.Value.ExchangeMinPoint)
+            SPointDEF? PointDef = Global.DataMgr.GetPointDef(EPOINT_TYPE.POINT_TYPE_ACHIEVE);
+            if (Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ACHIEVE) >= PointDef.Value.ExchangeMinPoint)
                 return true;
         }        
 
@@ -342,7 +342,7 @@ public class CAchieveManager
         switch (AchieveAttrib)
         {
             default:
-                CAchieveWindow AchieveWin = Global.WindowMgr.GetActiveWindow<CAchieveWindow>(EWINDOW_ID.Achieve);
+                CAchieveWindow AchieveWin = Global.WindowMgr.GetActiveWindow<CAchieveWindow>(EWINDOW_ID.AchieveWindow);
                 if(null != AchieveWin && AchieveWin.IsActive())
                 {
                     AchieveWin.UpdateWindow();
@@ -350,7 +350,7 @@ public class CAchieveManager
                 }
                 break;
             case EACHIEVE_ATTRIB.GROWTH:
-                CEventWindow ActEventWin = Global.WindowMgr.GetActiveWindow<CEventWindow>(EWINDOW_ID.Events);
+                CEventWindow ActEventWin = Global.WindowMgr.GetActiveWindow<CEventWindow>(EWINDOW_ID.EventWindow);
                 if (null != ActEventWin && ActEventWin.IsActive())
                 {
                     if (ActEventWin.m_GrowthPlanWin.IsActive())
@@ -362,14 +362,14 @@ public class CAchieveManager
     
     public void UpdateUI()
     {
-        CAchieveWindow AchieveWin = Global.WindowMgr.GetActiveWindow<CAchieveWindow>(EWINDOW_ID.Achieve);
+        CAchieveWindow AchieveWin = Global.WindowMgr.GetActiveWindow<CAchieveWindow>(EWINDOW_ID.AchieveWindow);
         if (null != AchieveWin && AchieveWin.IsActive())
         {
             AchieveWin.UpdateWindow();
             AchieveWin.SetNewSprite();
         }
 
-        CEventWindow ActEventWin = Global.WindowMgr.GetActiveWindow<CEventWindow>(EWINDOW_ID.Events);
+        CEventWindow ActEventWin = Global.WindowMgr.GetActiveWindow<CEventWindow>(EWINDOW_ID.EventWindow);
         if (null != ActEventWin && ActEventWin.IsActive())
         {
             if (ActEventWin.m_GrowthPlanWin.IsActive())

@@ -123,21 +123,21 @@ public class CAchieveWindow : CWindow
             // held to exchange.
             if(!m_NewSpirte[0].gameObject.activeSelf)
             {
-                SPointDEF? psdef = Global.DataMgr.GetPointDef(EPOINT_TYPE.ACHIEVE);
-                if (Global.HERO.Money.GetCurrency(EPOINT_TYPE.ACHIEVE) >= psdef.Value.ExchangeMinPoint)
+                SPointDEF? psdef = Global.DataMgr.GetPointDef(EPOINT_TYPE.POINT_TYPE_ACHIEVE);
+                if (Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ACHIEVE) >= psdef.Value.ExchangeMinPoint)
                 {
                     m_NewSpirte[0].SetActive(true);
                 }
             }
 
             //3 전투 경험의 달인
-            m_NewSpirte[3].SetActive(!m_HeroToggle[1].value ? Global.AchieveMgr.IsRecvStanbyProcessbyCategory((uint)EACHIEVE_HERO_TYPE.EACHIEVE_TYPE_COMBAT) : false);
+            m_NewSpirte[3].SetActive(!m_HeroToggle[1].value ? Global.AchieveMgr.IsRecvStanbyProcessbyCategory((uint)EACHIEVE_HERO_TYPE.EACHIEVE_HERO_TYPE_COMBAT) : false);
             //5 채집의 달인
-            m_NewSpirte[5].SetActive(!m_HeroToggle[3].value ? Global.AchieveMgr.IsRecvStanbyProcessbyCategory((uint)EACHIEVE_HERO_TYPE.EACHIEVE_TYPE_COMMUNITY) : false);
+            m_NewSpirte[5].SetActive(!m_HeroToggle[3].value ? Global.AchieveMgr.IsRecvStanbyProcessbyCategory((uint)EACHIEVE_HERO_TYPE.EACHIEVE_HERO_TYPE_COMMUNITY) : false);
             //4 장비 수집의 달인
-            m_NewSpirte[4].SetActive(!m_HeroToggle[2].value ? Global.AchieveMgr.IsRecvStanbyProcessbyCategory((uint)EACHIEVE_HERO_TYPE.EACHIEVE_TYPE_EQUIP) : false);
+            m_NewSpirte[4].SetActive(!m_HeroToggle[2].value ? Global.AchieveMgr.IsRecvStanbyProcessbyCategory((uint)EACHIEVE_HERO_TYPE.EACHIEVE_HERO_TYPE_EQUIP) : false);
             //2 성장의 달성
-            m_NewSpirte[2].SetActive(!m_HeroToggle[0].value ? Global.AchieveMgr.IsRecvStanbyProcessbyCategory((uint)EACHIEVE_HERO_TYPE.EACHIEVE_TYPE_GROWTH) : false);
+            m_NewSpirte[2].SetActive(!m_HeroToggle[0].value ? Global.AchieveMgr.IsRecvStanbyProcessbyCategory((uint)EACHIEVE_HERO_TYPE.EACHIEVE_HERO_TYPE_GROWTH) : false);
         }
     }
 
@@ -162,21 +162,21 @@ public class CAchieveWindow : CWindow
 
             if (!m_NewSpirte[0].gameObject.activeSelf)
             {
-                SPointDEF? psdef = Global.DataMgr.GetPointDef(EPOINT_TYPE.ACHIEVE);
-                if (Global.HERO.Money.GetCurrency(EPOINT_TYPE.ACHIEVE) >= psdef.Value.ExchangeMinPoint)
+                SPointDEF? psdef = Global.DataMgr.GetPointDef(EPOINT_TYPE.POINT_TYPE_ACHIEVE);
+                if (Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ACHIEVE) >= psdef.Value.ExchangeMinPoint)
                 {
                     m_NewSpirte[0].SetActive(true);
                 }
             }
 
             //3 전투 경험의 달인
-            m_NewSpirte[3].SetActive(!m_HeroToggle[1].value ? Global.AchieveMgr.IsRecvStanbyProcessbyCategory((uint)EACHIEVE_HERO_TYPE.EACHIEVE_TYPE_COMBAT) : false);
+            m_NewSpirte[3].SetActive(!m_HeroToggle[1].value ? Global.AchieveMgr.IsRecvStanbyProcessbyCategory((uint)EACHIEVE_HERO_TYPE.EACHIEVE_HERO_TYPE_COMBAT) : false);
             //5 채집의 달인
-            m_NewSpirte[5].SetActive(!m_HeroToggle[3].value ? Global.AchieveMgr.IsRecvStanbyProcessbyCategory((uint)EACHIEVE_HERO_TYPE.EACHIEVE_TYPE_COMMUNITY) : false);
+            m_NewSpirte[5].SetActive(!m_HeroToggle[3].value ? Global.AchieveMgr.IsRecvStanbyProcessbyCategory((uint)EACHIEVE_HERO_TYPE.EACHIEVE_HERO_TYPE_COMMUNITY) : false);
             //4 장비 수집의 달인
-            m_NewSpirte[4].SetActive(!m_HeroToggle[2].value ? Global.AchieveMgr.IsRecvStanbyProcessbyCategory((uint)EACHIEVE_HERO_TYPE.EACHIEVE_TYPE_EQUIP) : false);
+            m_NewSpirte[4].SetActive(!m_HeroToggle[2].value ? Global.AchieveMgr.IsRecvStanbyProcessbyCategory((uint)EACHIEVE_HERO_TYPE.EACHIEVE_HERO_TYPE_EQUIP) : false);
             //2 성장의 달성
-            m_NewSpirte[2].SetActive(!m_HeroToggle[0].value ? Global.AchieveMgr.IsRecvStanbyProcessbyCategory((uint)EACHIEVE_HERO_TYPE.EACHIEVE_TYPE_GROWTH) : false);
+            m_NewSpirte[2].SetActive(!m_HeroToggle[0].value ? Global.AchieveMgr.IsRecvStanbyProcessbyCategory((uint)EACHIEVE_HERO_TYPE.EACHIEVE_HERO_TYPE_GROWTH) : false);
         }
     }
     // 데일리 / 영웅 달성도창 선택
@@ -202,7 +202,7 @@ public class CAchieveWindow : CWindow
             case EACHIEVE_UI_TYPE.EACHIEVE_UI_TYPE_HERO:
                 m_HeroAchieveObj.SetActive(true);
                 // Entering the hero view always starts on the growth category.
-                SetHeroMode(EACHIEVE_HERO_TYPE.EACHIEVE_TYPE_GROWTH);
+                SetHeroMode(EACHIEVE_HERO_TYPE.EACHIEVE_HERO_TYPE_GROWTH);
                 break;
         }
     }
@@ -212,7 +212,7 @@ public class CAchieveWindow : CWindow
     {
         // Fill ratio of current points to the exchange minimum. For example 30 of 50 gives 0.6 and
         // the button stays disabled; 70 of 50 gives 1.4, which is clamped to 1.
-        m_DailyAchieve_Progress.value = (float)Global.HERO.Money.GetCurrency(EPOINT_TYPE.ACHIEVE) / (float)Global.DataMgr.GetPointDef(EPOINT_TYPE.ACHIEVE).Value.ExchangeMinPoint;
+        m_DailyAchieve_Progress.value = (float)Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ACHIEVE) / (float)Global.DataMgr.GetPointDef(EPOINT_TYPE.POINT_TYPE_ACHIEVE).Value.ExchangeMinPoint;
         if(m_DailyAchieve_Progress.value < 1f)
         {
             m_DailyExchangeBtn.isEnabled = false;
@@ -225,13 +225,13 @@ public class CAchieveWindow : CWindow
             m_DailyExchangeAni.gameObject.SetActive(true);
         }
 
-        SPointDEF? PointDef = Global.DataMgr.GetPointDef(EPOINT_TYPE.ACHIEVE);
+        SPointDEF? PointDef = Global.DataMgr.GetPointDef(EPOINT_TYPE.POINT_TYPE_ACHIEVE);
         // 달성도 수치
         m_ExchangeValue.text = string.Empty;
         if (PointDef.HasValue)
         {
             SB.Clear();
-            SB.AppendFormat("{0}/{1}", Global.HERO.Money.GetCurrency(EPOINT_TYPE.ACHIEVE), PointDef.Value.ExchangeMinPoint);
+            SB.AppendFormat("{0}/{1}", Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ACHIEVE), PointDef.Value.ExchangeMinPoint);
             m_DailyAchievePoint.text = SB.ToString();
 
             SB.Clear();
@@ -327,7 +327,7 @@ public class CAchieveWindow : CWindow
     void SetHeroMode(EACHIEVE_HERO_TYPE eType) 
     {
         m_eHeroAchieveToggleType = eType;
-        var achieveDEFData = Global.DataMgr.GetAchieveDataByCarecory((uint)eType);
+        var achieveDEFData = Global.DataMgr.GetAchieveDataByCarecory((uint)eType, (ushort)EACHIEVE_UI_TYPE.EACHIEVE_UI_TYPE_HERO);
 
         ReSetHeroToggle();
         // The enum value is used directly as the toggle index, so the hero categories must line up
@@ -438,7 +438,7 @@ public class CAchieveWindow : CWindow
     public void OnBtnClose()
     {
         // The right-top window is shown again before this window hides.
-        Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RIGHTTOP).SetActiveWindow(true);
+        Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow).SetActiveWindow(true);
         SetActiveWindow(false);
     }
 
@@ -456,7 +456,7 @@ public class CAchieveWindow : CWindow
 
     public void OnBtnGrowth()
     {
-        SetHeroMode(EACHIEVE_HERO_TYPE.EACHIEVE_TYPE_GROWTH);
+        SetHeroMode(EACHIEVE_HERO_TYPE.EACHIEVE_HERO_TYPE_GROWTH);
 
         // Markers are refreshed after the category changes, since each category marker is hidden
         // while its toggle is on.
@@ -465,21 +465,21 @@ public class CAchieveWindow : CWindow
 
     public void OnBtnCombat()
     {
-        SetHeroMode(EACHIEVE_HERO_TYPE.EACHIEVE_TYPE_COMBAT);
+        SetHeroMode(EACHIEVE_HERO_TYPE.EACHIEVE_HERO_TYPE_COMBAT);
 
         SetNewSprite(EACHIEVE_UI_TYPE.EACHIEVE_UI_TYPE_HERO);
     }
 
     public void OnBtnEquip()
     {
-        SetHeroMode(EACHIEVE_HERO_TYPE.EACHIEVE_TYPE_EQUIP);
+        SetHeroMode(EACHIEVE_HERO_TYPE.EACHIEVE_HERO_TYPE_EQUIP);
 
         SetNewSprite(EACHIEVE_UI_TYPE.EACHIEVE_UI_TYPE_HERO);
     }
 
     public void OnBtnCommunity()
     {
-        SetHeroMode(EACHIEVE_HERO_TYPE.EACHIEVE_TYPE_COMMUNITY);
+        SetHeroMode(EACHIEVE_HERO_TYPE.EACHIEVE_HERO_TYPE_COMMUNITY);
 
         SetNewSprite(EACHIEVE_UI_TYPE.EACHIEVE_UI_TYPE_HERO);
     }
@@ -487,9 +487,9 @@ public class CAchieveWindow : CWindow
     public void OnBtnRecvcash()
     {
         // 달성도가 최소달성도 이상일 경우에만 교환가능
-        if(Global.HERO.Money.GetCurrency(EPOINT_TYPE.ACHIEVE) >= Global.DataMgr.GetPointDef(EPOINT_TYPE.ACHIEVE).Value.ExchangeMinPoint)
+        if(Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ACHIEVE) >= Global.DataMgr.GetPointDef(EPOINT_TYPE.POINT_TYPE_ACHIEVE).Value.ExchangeMinPoint)
         {
-            Global.NetworkMgr.ReqExchangePoint((ushort)EPOINT_TYPE.ACHIEVE, Global.DataMgr.GetPointDef(EPOINT_TYPE.ACHIEVE).Value.ExchangeMinPoint);
+            Global.NetworkMgr.ReqExchangePoint((ushort)EPOINT_TYPE.POINT_TYPE_ACHIEVE, Global.DataMgr.GetPointDef(EPOINT_TYPE.POINT_TYPE_ACHIEVE).Value.ExchangeMinPoint);
         }
     }
 

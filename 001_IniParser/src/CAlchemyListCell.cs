@@ -65,7 +65,7 @@ public class CAlchemyListCell : UIReuseScrollViewCell
 		}
         // The highlight follows the material currently placed in the alchemy window, so it
         // compares against ItemId, not the crafted ItemIdEx.
-        var AlchemytWin = Global.WindowMgr.GetActiveWindow<CAlchemyWindow>(EWINDOW_ID.WINDOW_ID_ALCHEMY);
+        var AlchemytWin = Global.WindowMgr.GetActiveWindow<CAlchemyWindow>(EWINDOW_ID.AlchemyWindow);
         if (null != AlchemytWin && null != AlchemytWin.Item)
         {
             if (AlchemytWin.Item.m_ItemDefID == m_Data.m_Def.Value.ItemId)
@@ -118,7 +118,7 @@ public class CAlchemyListCell : UIReuseScrollViewCell
 	/// </summary>
 	public void OnClick()
 	{
-        var AlchemytWin = Global.WindowMgr.GetActiveWindow<CAlchemyWindow>(EWINDOW_ID.WINDOW_ID_ALCHEMY);
+        var AlchemytWin = Global.WindowMgr.GetActiveWindow<CAlchemyWindow>(EWINDOW_ID.AlchemyWindow);
         if (null != AlchemytWin && AlchemytWin.IsActive())
         {
 			if((long)Global.ItemMgr.GetItemCount(m_Data.m_Def.Value.ItemId) >= m_Data.m_Def.Value.Amount)

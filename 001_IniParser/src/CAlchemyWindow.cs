@@ -121,7 +121,7 @@ public class CAlchemyWindow : CWindow
                 {
                     case ETab.TAB_0:
                         {
-                            if (ItemDef.Value.Type == (int)EITEM_TYPE.TYPE_EQUIP )
+                            if (ItemDef.Value.Type == (int)EITEM_TYPE.ITEM_TYPE_WEAPON )
                             {
                                 SkipOk = true;
                             }
@@ -137,7 +137,7 @@ public class CAlchemyWindow : CWindow
                         break;
                     case ETab.TAB_2:
                         {
-                            if (ItemDef.Value.Type != (int)EITEM_TYPE.TYPE_EQUIP )
+                            if (ItemDef.Value.Type != (int)EITEM_TYPE.ITEM_TYPE_WEAPON )
                             {
                                 if (ItemDef.Value.SubType != (int)ITEM_SUBTYPE.SUBTYPE_ALUMENT_ALCHEMY)
                                 {
@@ -344,7 +344,7 @@ public class CAlchemyWindow : CWindow
 
         // Moves the list to the tab this material belongs to, using the same rules as the filter
         // in SetTab. SetTab rebuilds the grid, so it is only called when the tab actually changes.
-        if (ItemDef.Value.Type == (int)EITEM_TYPE.TYPE_EQUIP )
+        if (ItemDef.Value.Type == (int)EITEM_TYPE.ITEM_TYPE_WEAPON )
         {
             if (m_Tab != ETab.TAB_0)
             {
@@ -358,7 +358,7 @@ public class CAlchemyWindow : CWindow
                 SetTab(ETab.TAB_1);
             }
         }
-        else if (ItemDef.Value.Type != (int)EITEM_TYPE.TYPE_EQUIP)
+        else if (ItemDef.Value.Type != (int)EITEM_TYPE.ITEM_TYPE_WEAPON)
         {
             if (ItemDef.Value.SubType != (int)ITEM_SUBTYPE.SUBTYPE_ALUMENT_ALCHEMY)
             {
@@ -481,7 +481,7 @@ public class CAlchemyWindow : CWindow
         else if (ResultItemDef.Value.Amount <= Def.Value.Amount)
         {
             ushort SlotPos = Global.ItemMgr.FindEmptySlotPos(ResultItemDef.Value.Id, (uint)Def.Value.Amount);
-            if (SlotPos == (ushort)ESLOT_TYPE.SLOT_TYPE_NONE)
+            if (SlotPos == (ushort)ITEM_DEFINE.INVEN_MAX)
             {
                 Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText(Math.Abs((short)EERROR.ALCHEMY_FULL_SPACE_FAIL)));
                 return false;
@@ -501,7 +501,7 @@ public class CAlchemyWindow : CWindow
 
     public void UpdateResult()
     {
-        CDirectorWindow DirectWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DIRECTOR);
+        CDirectorWindow DirectWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
         if (null != DirectWindow)
         {
             DirectWindow.ShowWorkEffect(ShowResult);
@@ -516,7 +516,7 @@ public class CAlchemyWindow : CWindow
     /// </summary>
     void ShowResult()
     {
-        CDirectorWindow DirectWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DIRECTOR);
+        CDirectorWindow DirectWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
         if (null != DirectWindow)
         {
             DirectWindow.ShowSuccessEffect();

@@ -267,19 +267,19 @@ public class CAniControl : MonoBehaviour
         // Play and CrossFade overloads ignore.
         switch (m_Model.m_Model_TYPE)
         {
-            case EMODEL_TYPE.CHARACTER:
+            case EMODEL_TYPE.MODEL_CHARACTER:
                 {
                     return GetAnimation_Character(Type);
                 }
-            case EMODEL_TYPE.MONSTER:
+            case EMODEL_TYPE.MODEL_MONSTER:
                 {
                     return GetAnimation_Monster(Type);
                 }
-            case EMODEL_TYPE.NPC:
+            case EMODEL_TYPE.MODEL_NPC:
                 {
                     return GetAnimation_Npc(Type);
                 }
-            case EMODEL_TYPE.BOSS_MONSTER:
+            case EMODEL_TYPE.MODEL_MONSTER:
                 {
                     return GetAnimation_Monster(Type);
                 }
@@ -306,9 +306,9 @@ public class CAniControl : MonoBehaviour
                         {
                             switch ((ECHARACTER_CLASS)m_Model.BaseObject.ObjectInfo.m_Class)
                             {
-                                case ECHARACTER_CLASS.CC_Warrior: return ECommonAnimationID.Idle11; 
-                                case ECHARACTER_CLASS.CC_Sorcerer: return ECommonAnimationID.Idle12;
-                                case ECHARACTER_CLASS.CC_Archer: return ECommonAnimationID.Idle13; 
+                                case ECHARACTER_CLASS.ECHARACTER_CLASS_FIGHTER: return ECommonAnimationID.Idle11; 
+                                case ECHARACTER_CLASS.ECHARACTER_CLASS_MAGICIAN: return ECommonAnimationID.Idle12;
+                                case ECHARACTER_CLASS.ECHARACTER_CLASS_RANGER: return ECommonAnimationID.Idle13; 
                                 // With a weapon equipped, a class not listed falls back to the
                                 // same variant as having no weapon.
                                 default: return ECommonAnimationID.Idle14;
@@ -326,7 +326,7 @@ public class CAniControl : MonoBehaviour
                         {
                             switch ((ECHARACTER_CLASS)m_Model.BaseObject.ObjectInfo.m_Class)
                             {
-                                case ECHARACTER_CLASS.CC_Warrior: 
+                                case ECHARACTER_CLASS.ECHARACTER_CLASS_FIGHTER: 
                                     {
                                         // A transformed character uses the 2x run variants;
                                         // without a weapon or for another class, Run14 is used
@@ -334,12 +334,12 @@ public class CAniControl : MonoBehaviour
                                         if (m_Model.BaseObject.ObjectState.IsTransform == true) return ECommonAnimationID.Run21; 
                                         return ECommonAnimationID.Run11;
                                     }
-                                case ECHARACTER_CLASS.CC_Sorcerer: 
+                                case ECHARACTER_CLASS.ECHARACTER_CLASS_MAGICIAN: 
                                     {
                                         if (m_Model.BaseObject.ObjectState.IsTransform == true) return ECommonAnimationID.Run22; 
                                         return ECommonAnimationID.Run12;
                                     }
-                                case ECHARACTER_CLASS.CC_Archer: 
+                                case ECHARACTER_CLASS.ECHARACTER_CLASS_RANGER: 
                                     {
                                         if (m_Model.BaseObject.ObjectState.IsTransform == true) return ECommonAnimationID.Run23; 
                                         return ECommonAnimationID.Run13;
@@ -362,9 +362,9 @@ public class CAniControl : MonoBehaviour
                         {
                             switch ((ECHARACTER_CLASS)m_Model.BaseObject.ObjectInfo.m_Class)
                             {
-                                case ECHARACTER_CLASS.CC_Warrior: return ECommonAnimationID.Die11; 
-                                case ECHARACTER_CLASS.CC_Sorcerer: return ECommonAnimationID.Die12;
-                                case ECHARACTER_CLASS.CC_Archer: return ECommonAnimationID.Die13; 
+                                case ECHARACTER_CLASS.ECHARACTER_CLASS_FIGHTER: return ECommonAnimationID.Die11; 
+                                case ECHARACTER_CLASS.ECHARACTER_CLASS_MAGICIAN: return ECommonAnimationID.Die12;
+                                case ECHARACTER_CLASS.ECHARACTER_CLASS_RANGER: return ECommonAnimationID.Die13; 
                                 default: return ECommonAnimationID.Die14;
                             }
                         }
@@ -382,9 +382,9 @@ public class CAniControl : MonoBehaviour
                         {
                             switch ((ECHARACTER_CLASS)m_Model.BaseObject.ObjectInfo.m_Class)
                             {
-                                case ECHARACTER_CLASS.CC_Warrior: return ECommonAnimationID.Hit11; 
-                                case ECHARACTER_CLASS.CC_Sorcerer: return ECommonAnimationID.Hit12;
-                                case ECHARACTER_CLASS.CC_Archer: return ECommonAnimationID.Hit13; 
+                                case ECHARACTER_CLASS.ECHARACTER_CLASS_FIGHTER: return ECommonAnimationID.Hit11; 
+                                case ECHARACTER_CLASS.ECHARACTER_CLASS_MAGICIAN: return ECommonAnimationID.Hit12;
+                                case ECHARACTER_CLASS.ECHARACTER_CLASS_RANGER: return ECommonAnimationID.Hit13; 
                                 default: return ECommonAnimationID.Hit14;
                             }
                         }
@@ -793,7 +793,7 @@ public class CAniControl : MonoBehaviour
 
         // This decides the player flag from the object identity, not from the model type used in
         // GetCommonAnimationID.
-        if (m_Model.BaseObject.ObjectIdentity.m_Type == EOBJECT_TYPE.MONSTER)
+        if (m_Model.BaseObject.ObjectIdentity.m_Type == EOBJECT_TYPE.OBJECT_MONSTER)
             bPlayer = false;
 
 

@@ -106,7 +106,7 @@ public class CArenaManager
 
     public void AddRanking(ARENAEVENTRANK_INFO Info)
     {
-        CArenaWindow Win = Global.WindowMgr.GetActiveWindow<CArenaWindow>(EWINDOW_ID.Okf);
+        CArenaWindow Win = Global.WindowMgr.GetActiveWindow<CArenaWindow>(EWINDOW_ID.ArenaWindow);
         if (Win)
         {
             Win.AddRank(Info);
@@ -114,7 +114,7 @@ public class CArenaManager
     }
     public void RankUIReset(bool bUpdateInfo)
     {
-        CArenaWindow Win = Global.WindowMgr.GetActiveWindow<CArenaWindow>(EWINDOW_ID.Okf);
+        CArenaWindow Win = Global.WindowMgr.GetActiveWindow<CArenaWindow>(EWINDOW_ID.ArenaWindow);
         if (Win)
         {
             if (bUpdateInfo)
@@ -152,7 +152,7 @@ public class CArenaManager
             return;
         }
 
-        CArenaWindow Win = Global.WindowMgr.GetActiveWindow<CArenaWindow>(EWINDOW_ID.Okf);
+        CArenaWindow Win = Global.WindowMgr.GetActiveWindow<CArenaWindow>(EWINDOW_ID.ArenaWindow);
         if(Win)
         {
             Win.Clear();
@@ -182,7 +182,7 @@ public class CArenaManager
     }
     public void MatchingUIReset()
     {
-        CArenaWindow Win = Global.WindowMgr.GetActiveWindow<CArenaWindow>(EWINDOW_ID.Okf);
+        CArenaWindow Win = Global.WindowMgr.GetActiveWindow<CArenaWindow>(EWINDOW_ID.ArenaWindow);
         if (Win)
         {
             Win.SetMatchingInfo();
@@ -253,7 +253,7 @@ public class CArenaManager
 
         Global.CurrentCamera.TargetSearch = true;
 
-        CHeroMenuWindow Win = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.Character);
+        CHeroMenuWindow Win = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (null == Win)
             return;
 
@@ -262,7 +262,7 @@ public class CArenaManager
 
         Win.OnShowArena();
 
-        CArenaWindow OkfWin = Global.WindowMgr.GetActiveWindow<CArenaWindow>(EWINDOW_ID.Okf);
+        CArenaWindow OkfWin = Global.WindowMgr.GetActiveWindow<CArenaWindow>(EWINDOW_ID.ArenaWindow);
         if (null != OkfWin)
         {
             OkfWin.OnBtnMatchingStart();
@@ -274,9 +274,9 @@ public class CArenaManager
         m_IsArena = true;
 
         Global.WindowMgr.HideBaseWindow();
-        Global.WindowMgr.ShowWindow(EWINDOW_ID.PlayStartState);
+        Global.WindowMgr.ShowWindow(EWINDOW_ID.HeroStateWindow);
 
-        CHeroStateWindow Win = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.PlayStartState);
+        CHeroStateWindow Win = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);
         if(Win != null )
         {
             Win.SetPkActive(Global.SceneMgr.CurrentDef.Value.PvpType);            
@@ -301,7 +301,7 @@ public class CArenaManager
         Global.HERO.AutoManager.AutoHunting();
         Global.HERO.AutoManager.StopAutoUseItem();
 
-        CTimerWindow Win = Global.WindowMgr.GetDynamicWindow<CTimerWindow>(EWINDOW_ID.Time);
+        CTimerWindow Win = Global.WindowMgr.GetDynamicWindow<CTimerWindow>(EWINDOW_ID.TimerWindow);
         // GetDynamicWindow is used here, unlike the null-checked lookups elsewhere, and the result
         // is used without a check.
         Win.SetTime(CTimerWindow.EType.Top, RunTime);        
@@ -320,7 +320,7 @@ public class CArenaManager
         Global.HERO.AutoManager.AutoUseItem();
 
         // Result Window
-        CArenaResultWindow ArenaResultWin = Global.WindowMgr.GetDynamicWindow<CArenaResultWindow>(EWINDOW_ID.ArenaResult);
+        CArenaResultWindow ArenaResultWin = Global.WindowMgr.GetDynamicWindow<CArenaResultWindow>(EWINDOW_ID.ArenaResultWindow);
         if (null != ArenaResultWin)
         {
             if (ArenaResultWin.IsActive() == false)
@@ -330,7 +330,7 @@ public class CArenaManager
         }
 
         // Timer Window
-        CTimerWindow Win = Global.WindowMgr.GetActiveWindow<CTimerWindow>(EWINDOW_ID.Time);
+        CTimerWindow Win = Global.WindowMgr.GetActiveWindow<CTimerWindow>(EWINDOW_ID.TimerWindow);
         if (null != Win)
             Win.StopTime();
     }
@@ -342,7 +342,7 @@ public class CArenaManager
     public void DestroyState() // 파괴
     {
         // Timer Window
-        CTimerWindow Win = Global.WindowMgr.GetActiveWindow<CTimerWindow>(EWINDOW_ID.Time);
+        CTimerWindow Win = Global.WindowMgr.GetActiveWindow<CTimerWindow>(EWINDOW_ID.TimerWindow);
         if (null != Win)
             Win.StopTime();
 
@@ -350,7 +350,7 @@ public class CArenaManager
         Global.HERO.InputMoveStop = false;
 
         // Result Window
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.ArenaResult);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.ArenaResultWindow);
 
         // Is Arena Start Check
         m_IsArenaStart = false;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PDSALE;
 
 /// <summary>
 /// One row of the arena ranking list: race and class marks, rank, score, and name with gear score.
@@ -21,7 +20,7 @@ public class CArenaRankCell : UIReuseScrollViewCell
         // Mark sprites are chosen by offset from the first atlas entry, so Race and Class must
         // index the consecutive entries that follow it; any gender other than male uses the female
         // set.
-        if (m_Data.m_Info.Gender == (int)EGENDER.GENDER_MALE)
+        if (m_Data.m_Info.Gender == (int)ECHARACTER_GENDER.ECHARACTER_GENDER_MALE)
         {
             Global.DataMgr.SetAtlasSprite((uint)((uint)EMARK_ATLAS_TABLE.ATLAS_IMAGE_RACE_MARK_MALE_01 + m_Data.m_Info.Race), m_RaceMark);
         }

@@ -95,8 +95,8 @@ public class CArenaRewardCell : UIReuseScrollViewCell
 
             // For point rewards ItemId holds a point type, and the icon is set even when the point
             // definition is missing.
-            case EINDUN_REWARDTYPE.INDUN_REWARDTYPE_POINT:
-            case EINDUN_REWARDTYPE.INDUN_REWARDTYPE_INFINITEROCA_POINT:
+            case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT:
+            case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT:
                 {
                     // 아이템 이미지, 이름
                     Global.DataMgr.SetPointSpriteIcon2D((EPOINT_TYPE)m_Data.m_IndunReward.ItemId, m_Icon);
@@ -110,7 +110,7 @@ public class CArenaRewardCell : UIReuseScrollViewCell
                 }
             // Experience has no definition lookup; the icon and name are fixed and only MinAmount
             // varies.
-            case EINDUN_REWARDTYPE.INDUN_REWARDTYPE_EXP:
+            case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_EXP:
                 {
                     // 아이템 이미지, 이름
                     Global.DataMgr.SetExpSpriteIcon2D(m_Icon);

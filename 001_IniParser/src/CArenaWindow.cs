@@ -89,7 +89,7 @@ public class CArenaWindow : CWindow
         }
         else
         {
-            CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+            CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
             if (null != HeroMenuWindow)
             {
                 HeroMenuWindow.StopCor_ArenaPoint();
@@ -248,7 +248,7 @@ public class CArenaWindow : CWindow
             if (CoolTime <= 0)
             {
                 SetActiveWindow(true);
-                CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+                CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (HeroMenuWindow != null)
                 {
                     HeroMenuWindow.OnShowMain();

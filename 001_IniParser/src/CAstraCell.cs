@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using PDSALE;
 
 /// <summary>
 /// One treasure card: shows the treasure image, grade and level, and an experience bar toward the

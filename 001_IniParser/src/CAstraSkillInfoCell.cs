@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using PDSALE;
 
 /// <summary>
 /// One line of a treasure skill description: current level, next level, or a newly unlocked next

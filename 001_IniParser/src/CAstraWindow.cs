@@ -24,7 +24,7 @@ public class CAstraWindow : CWindow
     private ushort m_iSelectAtraId = 0;
     /// <summary>
     /// One entry per equip slot; 0 means the slot is empty, and the index maps to
-    /// EQUICK_SLOT.ASTRA_SLOT01 plus the index.
+    /// EQUICK_SLOT.EQUICK_SLOT_ASTRA1 plus the index.
     /// </summary>
     private ushort[] m_iEquipAstraId = new ushort[3] { 0, 0, 0 };
     private Dictionary<ushort, List<SBootyDEF>> m_AstraDic = new Dictionary<ushort, List<SBootyDEF>>();
@@ -69,7 +69,7 @@ public class CAstraWindow : CWindow
         for (int i = 0; i < m_iEquipAstraId.Length; ++i)
         {
             // Slot ids are consecutive from ASTRA_SLOT01, so index 2 becomes ASTRA_SLOT01 + 2.
-            QuickSlotList[i].SlotId = (ushort)(i + (int)EQUICK_SLOT.ASTRA_SLOT01);
+            QuickSlotList[i].SlotId = (ushort)(i + (int)EQUICK_SLOT.EQUICK_SLOT_ASTRA1);
             QuickSlotList[i].ObjectId = m_iEquipAstraId[i];
             Global.SlotMgr.AddQuitSlot(QuickSlotList[i]);
         }
@@ -168,7 +168,7 @@ public class CAstraWindow : CWindow
 
     void LoadSetSlot()
     {
-        for (int i = ((int)EQUICK_SLOT.ASTRA_SLOT01); i <= (int)EQUICK_SLOT.ASTRA_SLOT03; ++i)
+        for (int i = ((int)EQUICK_SLOT.EQUICK_SLOT_ASTRA1); i <= (int)EQUICK_SLOT.EQUICK_SLOT_ASTRA3; ++i)
         {
             ushort BootyId = Global.SlotMgr.GetAstra((EQUICK_SLOT)i);
             SBootyDEF? BootyDef = Global.DataMgr.GetBootyDef(BootyId);
@@ -177,27 +177,27 @@ public class CAstraWindow : CWindow
             {
                 // Each index is checked against its array's length, so shorter inspector arrays
                 // skip a slot instead of throwing.
-                if (m_iEquipAstraId.Length > i - ((int)EQUICK_SLOT.ASTRA_SLOT01))
+                if (m_iEquipAstraId.Length > i - ((int)EQUICK_SLOT.EQUICK_SLOT_ASTRA1))
                 {
-                    m_iEquipAstraId[i - ((int)EQUICK_SLOT.ASTRA_SLOT01)] = BootyId;
+                    m_iEquipAstraId[i - ((int)EQUICK_SLOT.EQUICK_SLOT_ASTRA1)] = BootyId;
                 }
 
-                if (m_RemovalBtns.Length > i - ((int)EQUICK_SLOT.ASTRA_SLOT01))
+                if (m_RemovalBtns.Length > i - ((int)EQUICK_SLOT.EQUICK_SLOT_ASTRA1))
                 {
-                    m_RemovalBtns[i - ((int)EQUICK_SLOT.ASTRA_SLOT01)].gameObject.SetActive(true);
-                    m_RemovalBtns[i - ((int)EQUICK_SLOT.ASTRA_SLOT01)].m_Button.isEnabled = true;
+                    m_RemovalBtns[i - ((int)EQUICK_SLOT.EQUICK_SLOT_ASTRA1)].gameObject.SetActive(true);
+                    m_RemovalBtns[i - ((int)EQUICK_SLOT.EQUICK_SLOT_ASTRA1)].m_Button.isEnabled = true;
                 }
 
-                if (m_EquipSprite.Length > i - ((int)EQUICK_SLOT.ASTRA_SLOT01))
+                if (m_EquipSprite.Length > i - ((int)EQUICK_SLOT.EQUICK_SLOT_ASTRA1))
                 {
-                    Global.DataMgr.SetAtlasSprite2D((uint)BootyDef.Value.ModelId, m_EquipSprite[i - ((int)EQUICK_SLOT.ASTRA_SLOT01)], true);
-                    Global.DataMgr.SetAtlasSprite((uint)(UIAtlasIdDef.ItemGrade + BootyDef.Value.Grade), m_EquipGrade[i - ((int)EQUICK_SLOT.ASTRA_SLOT01)]);
+                    Global.DataMgr.SetAtlasSprite2D((uint)BootyDef.Value.ModelId, m_EquipSprite[i - ((int)EQUICK_SLOT.EQUICK_SLOT_ASTRA1)], true);
+                    Global.DataMgr.SetAtlasSprite((uint)(UIAtlasIdDef.ItemGrade + BootyDef.Value.Grade), m_EquipGrade[i - ((int)EQUICK_SLOT.EQUICK_SLOT_ASTRA1)]);
 
                     CBooty Booty = Global.BootyMgr.GetBooty(BootyDef.Value.Id);
 
                     if (Booty != null)
                     {
-                        m_LevelLabel[i - ((int)EQUICK_SLOT.ASTRA_SLOT01)].text = string.Format("{0}", Booty.GetLevel());
+                        m_LevelLabel[i - ((int)EQUICK_SLOT.EQUICK_SLOT_ASTRA1)].text = string.Format("{0}", Booty.GetLevel());
                     }
                 }
             }

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using PDSALE;
 
 /// <summary>
 /// One day of the attendance calendar: day number, reward icon and amount, and received or
@@ -136,7 +135,7 @@ public class CAtendanceCell : UIReuseScrollViewCell
     {
 		switch((EPROPERTY_TYPE)m_Data.m_AttendRwd.Value.Type)
         {
-            case EPROPERTY_TYPE.EPROPERTY_BOOTY:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY:
 				{
 				    SBootyDEF? txtBooty = Global.DataMgr.GetBootyDef(m_Data.m_AttendRwd.Value.ItemId);
 				    if (txtBooty.HasValue == true)
@@ -148,7 +147,7 @@ public class CAtendanceCell : UIReuseScrollViewCell
 				    }
 				    break;
 				}
-            case EPROPERTY_TYPE.EPROPERTY_ITEM:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
 				{
 					SItemDEF? Item = Global.DataMgr.GetItemDef(m_Data.m_AttendRwd.Value.ItemId);
 				    if (Item.HasValue == true)
@@ -158,7 +157,7 @@ public class CAtendanceCell : UIReuseScrollViewCell
 				    }
 				    break;
 				}
-			case EPROPERTY_TYPE.EPROPERTY_POINT:
+			case EPROPERTY_TYPE.EPROPERTY_TYPE_POINT:
 				{
 					SPointDEF? Point = Global.DataMgr.GetPointDef((EPOINT_TYPE)m_Data.m_AttendRwd.Value.ItemId);
 				    if (Point.HasValue == true)
@@ -192,7 +191,7 @@ public class CAtendanceCell : UIReuseScrollViewCell
 		
 		//클릭했을때 보상 받기 가능하다면 보상을 받아야함.
 		if(Global.AttendanceMgr.IsRecv(m_Data.m_AttendRwd.Value.Id, m_Data.m_AttendRwd.Value.Attend) == true &&
-			sAttendDef != null && sAttendDef.Value.Attrib == (uint)EATTEND_ATTRIB.ATTEND_ATTRIB_AUTO)
+			sAttendDef != null && sAttendDef.Value.Attrib == (uint)EATTEND_ATTRIB.EATTEND_ATTRIB_AUTOREWARD)
 		{
 			// The waiting window is shown before the request, to cover the wait for the reply.
 			Global.WindowMgr.WaitingWindow.Play(true);
@@ -220,7 +219,7 @@ public class CAtendanceCell : UIReuseScrollViewCell
 			
 		switch((EPROPERTY_TYPE)m_Data.m_AttendRwd.Value.Type)
         {
-            case EPROPERTY_TYPE.EPROPERTY_BOOTY:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY:
 				{
 				  	SBootyDEF? sBootyDef = Global.DataMgr.GetBootyDef(m_Data.m_AttendRwd.Value.ItemId);
 					if (sBootyDef.HasValue == true)
@@ -229,7 +228,7 @@ public class CAtendanceCell : UIReuseScrollViewCell
 					}
 					break;
 				}
-            case EPROPERTY_TYPE.EPROPERTY_ITEM:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
 				{
 					SItemDEF? sItemDef = Global.DataMgr.GetItemDef(m_Data.m_AttendRwd.Value.ItemId);
 					if (sItemDef.HasValue == true)
@@ -238,7 +237,7 @@ public class CAtendanceCell : UIReuseScrollViewCell
 					}
 					break;
 				}
-			case EPROPERTY_TYPE.EPROPERTY_POINT:
+			case EPROPERTY_TYPE.EPROPERTY_TYPE_POINT:
 				{
 					// Points take their tooltip from the point type and amount rather than a
 					// definition lookup.

@@ -233,19 +233,19 @@ public class CAttenanceManager
 
     public void UpdateUI( ushort iType )
     {
-        CEventWindow win = Global.WindowMgr.GetActiveWindow<CEventWindow>(EWINDOW_ID.EWINDOW_ID_EVENT);
+        CEventWindow win = Global.WindowMgr.GetActiveWindow<CEventWindow>(EWINDOW_ID.EventWindow);
         if( null != win && win.IsActive() )
         {
             switch( (EATTEND_TYPE)iType )
             {
                 // 배틀 계정일 경우 IsActive 체크
-                case EATTEND_TYPE.EATTEND_TYPE_ATTENDANCE: // Basic
+                case EATTEND_TYPE.EATTEND_TYPE_MOUNTH: // Basic
                     // This case calls break inside the if's scope by indentation only; the break
                     // runs whatever the IsActive result.
                     if( win.m_AttendanceWin.IsActive() )
                         win.m_AttendanceWin.SetAttendInfo();
                         break;
-                case EATTEND_TYPE.EATTEND_TYPE_WEEK_ATTENDANCE:
+                case EATTEND_TYPE.EATTEND_TYPE_WEEK:
                         // Unlike the basic attendance case, the weekly window is refreshed without
                         // an IsActive check.
                         win.m_WeekAttendWin.SetAttendInfo();
@@ -256,7 +256,7 @@ public class CAttenanceManager
 
     public void UpdateUI()
     {
-        CEventWindow win = Global.WindowMgr.GetActiveWindow<CEventWindow>( EWINDOW_ID.EWINDOW_ID_EVENT );        
+        CEventWindow win = Global.WindowMgr.GetActiveWindow<CEventWindow>( EWINDOW_ID.EventWindow );        
         if( null != win && win.IsActive() )
         {
             if( win.m_AttendanceWin.IsActive() )
@@ -266,7 +266,7 @@ public class CAttenanceManager
                 win.m_WeekAttendWin.SetAttendInfo(); 
         }
 
-        CBottomWindow botWin = Global.WindowMgr.GetActiveWindow<CBottomWindow>( EWINDOW_ID.EWINDOW_ID_BOTTOM );
+        CBottomWindow botWin = Global.WindowMgr.GetActiveWindow<CBottomWindow>( EWINDOW_ID.BottomWindow );
         if( botWin != null )
         {
             botWin.UpdateAttendBtnState();
@@ -306,9 +306,9 @@ public class CAttenanceManager
             break;
         }
 
-        CHeroMenuWindow heroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.EWINDOW_ID_HEROMENU);
+        CHeroMenuWindow heroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (null == heroMenu)
-            heroMenu = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.EWINDOW_ID_HEROMENU);
+            heroMenu = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 
         if (null == heroMenu)
             return;

@@ -162,7 +162,7 @@ public class CAttendanceFixedUIInfo : MonoBehaviour
 		// label is left unchanged.
 		switch((EPROPERTY_TYPE)m_AttendReward.Value.Type)
 		{
-		case EPROPERTY_TYPE.BOOTY:
+		case EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY:
 			SBootyDEF? BootyDef = Global.DataMgr.GetBootyDef(m_AttendReward.Value.ItemId);
 			if(BootyDef != null)
 			{
@@ -170,7 +170,7 @@ public class CAttendanceFixedUIInfo : MonoBehaviour
 				m_AmountLabel.text = amount;
 			}
 			break;
-		case EPROPERTY_TYPE.ITEM:
+		case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
 			SItemDEF? ItemDef = Global.DataMgr.GetItemDef(m_AttendReward.Value.ItemId);
 			if(ItemDef != null)
 			{
@@ -178,7 +178,7 @@ public class CAttendanceFixedUIInfo : MonoBehaviour
 				m_AmountLabel.text = amount;
 			}
 			break;
-		case EPROPERTY_TYPE.POINT:
+		case EPROPERTY_TYPE.EPROPERTY_TYPE_POINT:
 			SPointDEF? PointDef = Global.DataMgr.GetPointDef((EPOINT_TYPE)m_AttendReward.Value.ItemId);
 			if(PointDef != null)
 			{
@@ -267,21 +267,21 @@ public class CAttendanceFixedUIInfo : MonoBehaviour
 	{
 		switch((EPROPERTY_TYPE)m_AttendReward.Value.Type)
 		{
-		case EPROPERTY_TYPE.BOOTY:
+		case EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY:
 			SBootyDEF? BootyDef = Global.DataMgr.GetBootyDef(m_AttendReward.Value.ItemId);
 			if(BootyDef != null)
 			{
 				Global.BootyMgr.ShowToolTip(BootyDef);
 			}
 			break;
-		case EPROPERTY_TYPE.ITEM:
+		case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
 			SItemDEF? ItemDef = Global.DataMgr.GetItemDef(m_AttendReward.Value.ItemId);
 			if(ItemDef != null)
 			{
 				Global.ItemMgr.ShowSimpleToolTip(ItemDef);
 			}		
 			break;
-		case EPROPERTY_TYPE.POINT:
+		case EPROPERTY_TYPE.EPROPERTY_TYPE_POINT:
 			CCurrencyManager.ShowToolTip((EPOINT_TYPE)m_AttendReward.Value.ItemId, m_AttendReward.Value.Amount);
 			break;
 		}

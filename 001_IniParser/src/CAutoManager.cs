@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Instance;
-using NaClNet;
 using Navigation;
 using UnityEngine;
 
@@ -128,7 +126,7 @@ public partial class CAutoManager : MonoBehaviour
 		{
 			return;
 		}
-		if (!Global.SlotMgr.IsQuitSlotUseItem(EQUICK_SLOT.QUICK_AUTOPOTION))
+		if (!Global.SlotMgr.IsQuitSlotUseItem(EQUICK_SLOT.EQUICK_SLOT_ITEM1))
 		{
 			return;
 		}
@@ -143,7 +141,7 @@ public partial class CAutoManager : MonoBehaviour
 		// counts as two reasons to drink.
 		if (!flag && this.m_BaseObject.ObjectStatus.m_MP < this.m_BaseObject.ObjectStatus.m_MaxMP)
 		{
-			int quitSlotUseItemPoint = Global.SlotMgr.GetQuitSlotUseItemPoint(EQUICK_SLOT.QUICK_AUTOPOTION);
+			int quitSlotUseItemPoint = Global.SlotMgr.GetQuitSlotUseItemPoint(EQUICK_SLOT.EQUICK_SLOT_ITEM1);
 			if (this.m_BaseObject.ObjectStatus.m_MaxMP < quitSlotUseItemPoint)
 			{
 				// With MaxMP 400, MP must fall below 60 (15%) to trigger.
@@ -159,7 +157,7 @@ public partial class CAutoManager : MonoBehaviour
 		}
 		if (flag || flag2)
 		{
-			Global.SlotMgr.QuitSlotUseItem(EQUICK_SLOT.QUICK_AUTOPOTION);
+			Global.SlotMgr.QuitSlotUseItem(EQUICK_SLOT.EQUICK_SLOT_ITEM1);
 		}
 	}
 
@@ -248,7 +246,7 @@ public partial class CAutoManager : MonoBehaviour
                 if (m_BaseObject.ObjectState.IsStun == false)
                 {
                     //내가 캐릭이라면
-                    if (m_BaseObject.GetObjectType() == EOBJECT_TYPE.EOT_HERO &&
+                    if (m_BaseObject.GetObjectType() == EOBJECT_TYPE.OBJECT_HERO &&
                         Global.HERO.ClickTargetTouchSystem() == false &&
                         Global.HERO.Move() == true)
                     {
@@ -349,7 +347,7 @@ public partial class CAutoManager : MonoBehaviour
 		
 		switch(Global.HERO.ObjectState.PVPState)
 		{
-			case EOBJECT_PVPSTATE.EOP_PEACE:
+			case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_NONE:
 			{
 				//평화모드 
 				if(Global.SceneMgr.IsPvpMap())
@@ -369,9 +367,9 @@ public partial class CAutoManager : MonoBehaviour
 				}                
 			}
 			break;
-			case EOBJECT_PVPSTATE.EOP_GULID:
-			case EOBJECT_PVPSTATE.EOP_ALLIENCE:
-			case EOBJECT_PVPSTATE.EOP_ALL:
+			case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_GUILD:
+			case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_PARTY:
+			case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_ALL:
 			{
 				//길드 모드나 얼라이언스 = 사용자 우선
 				if(Global.SkillMgr.NextTargetUserSearch(Global.HERO, Global.HERO.ObjectState.PVPState, Global.HERO.ObjectIdentity.m_GuildId))
@@ -382,9 +380,9 @@ public partial class CAutoManager : MonoBehaviour
 				}				
 			}
 			break;
-			case EOBJECT_PVPSTATE.EOP_HUNTING:
+			case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_TEAM:
 			{
-				if(Global.SkillMgr.NextTargetSearch(Global.HERO, EOBJECT_TYPE.EOT_UNIT))
+				if(Global.SkillMgr.NextTargetSearch(Global.HERO, EOBJECT_TYPE.OBJECT_CHARACTER))
 				{
 					this.CheckSearch_Field();
 				}
@@ -399,7 +397,7 @@ public partial class CAutoManager : MonoBehaviour
 	/// </summary>
 	private void CheckSearch_Field()
 	{
-		this.m_HuntingPos = this.SearchTargetPos(this.m_SearchDistance, EOBJECT_TYPE.EOT_MONSTER);
+		this.m_HuntingPos = this.SearchTargetPos(this.m_SearchDistance, EOBJECT_TYPE.OBJECT_MONSTER);
 		if(this.m_HuntingPos != Vector3.zero)
 		{
 			this.m_AutoState = CAutoManager.EAutoState.HuntingMove;
@@ -408,7 +406,7 @@ public partial class CAutoManager : MonoBehaviour
 		{
 			if(Global.InDungeonMgr.IsInDun)
 			{
-				this.m_HuntingPos = this.SearchTargetPosAll(EOBJECT_TYPE.EOT_MONSTER);
+				this.m_HuntingPos = this.SearchTargetPosAll(EOBJECT_TYPE.OBJECT_MONSTER);
 				if(this.m_HuntingPos != Vector3.zero)
 				{
 					this.m_AutoState = CAutoManager.EAutoState.HuntingMove;
@@ -504,7 +502,7 @@ public partial class CAutoManager : MonoBehaviour
 	/// </summary>
 	public void ResetSelectSkill(ushort SkillId)
 	{
-		if(this.m_BaseObject.GetObjectType() != EOBJECT_TYPE.EOT_HERO)
+		if(this.m_BaseObject.GetObjectType() != EOBJECT_TYPE.OBJECT_HERO)
 		{
 			return;
 		}
@@ -512,7 +510,7 @@ public partial class CAutoManager : MonoBehaviour
 		if(SkillId == this.m_UserSelectSkillId)
 		{
 			CBottomWindow bottomWnd = 
-			Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.WINDOW_ID_BOTTOM);
+			Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow);
 			if(null != bottomWnd)
 			{
 				bottomWnd.ResetTween();
@@ -543,7 +541,7 @@ public partial class CAutoManager : MonoBehaviour
 						if(def.Value.Mp > Global.HERO.ObjectStatus.m_MP)		
 						{
 							CBottomWindow bottomWindow = 
-								Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.WINDOW_ID_BOTTOM);
+								Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow);
 							if(null != bottomWindow)
 							{
 								bottomWindow.ResetTween();
@@ -643,16 +641,16 @@ public partial class CAutoManager : MonoBehaviour
 		int MaskLayer = 0;
 		switch(ObjType)
 		{
-		case EOBJECT_TYPE.EOT_HERO:
+		case EOBJECT_TYPE.OBJECT_HERO:
 			MaskLayer = GlobalValue.MaskHero;
 		    break;
-		case EOBJECT_TYPE.EOT_UNIT:
+		case EOBJECT_TYPE.OBJECT_CHARACTER:
 			MaskLayer = GlobalValue.MaskUnit;
 		    break;
-		case EOBJECT_TYPE.EOT_MONSTER:
+		case EOBJECT_TYPE.OBJECT_MONSTER:
 			MaskLayer = GlobalValue.MaskMonster;
 		    break;
-		case EOBJECT_TYPE.EOT_NPC:
+		case EOBJECT_TYPE.OBJECT_NPC:
 			MaskLayer = GlobalValue.MaskNpc;
 		    break;
 		default:
@@ -706,10 +704,10 @@ public partial class CAutoManager : MonoBehaviour
 		Dictionary<uint, CBaseObject> objList;
 		switch(ObjType)
 		{
-		case EOBJECT_TYPE.EOT_UNIT:    
+		case EOBJECT_TYPE.OBJECT_CHARACTER:    
 			objList = Global.ObjectMgr.PCs;
             break; 		
-		case EOBJECT_TYPE.EOT_MONSTER:    
+		case EOBJECT_TYPE.OBJECT_MONSTER:    
 			objList = Global.ObjectMgr.Monsters;
             break; 
 		default:
@@ -862,12 +860,12 @@ public partial class CAutoManager : MonoBehaviour
 			
 			switch(this.m_State)
 			{
-				case EQUEST_STATE.EQUEST_START:
+				case EQUEST_STATE.EQUEST_STATE_RECVSTANDBY:
 				break;
-				case EQUEST_STATE.EQUEST_ACTIVE:
+				case EQUEST_STATE.EQUEST_STATE_ACTIVE:
 					this.AutoQuestActive();
 				break;
-				case EQUEST_STATE.EQUEST_END:
+				case EQUEST_STATE.EQUEST_STATE_COMPLETE:
 				break;
 			}
 		}
@@ -927,7 +925,7 @@ public partial class CAutoManager : MonoBehaviour
 		//1.퀘스트 필드로 이동
 		switch(State)
 		{
-		case EQUEST_STATE.EQUEST_START:
+		case EQUEST_STATE.EQUEST_STATE_RECVSTANDBY:
 			{
 				if(Quest.Value.OrderNpcId == 0)
 				{
@@ -945,7 +943,7 @@ public partial class CAutoManager : MonoBehaviour
 				SetQuestMoveNpc(OrderNpcId, OrderNpcFieldId);
 			}
 			break;
-		case EQUEST_STATE.EQUEST_END:
+		case EQUEST_STATE.EQUEST_STATE_COMPLETE:
 			{
 				if(Quest.Value.RewardNpcId == 0)
 				{
@@ -986,7 +984,7 @@ public partial class CAutoManager : MonoBehaviour
 				SetQuestMoveNpc(OrderNpcId, OrderNpcFieldId);
 			}
 			break;
-		case EQUEST_STATE.EQUEST_ACTIVE:
+		case EQUEST_STATE.EQUEST_STATE_ACTIVE:
 			AutoQuestActive();
 			return ;
 		default:
@@ -1096,7 +1094,7 @@ public partial class CAutoManager : MonoBehaviour
 			else
 			{
 			    {
-                    CHeroMenuWindow winDynamic = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.WINDOW_ID_HERO_MENU_WINDOW);
+                    CHeroMenuWindow winDynamic = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                     if (null != winDynamic)
                     {
                         winDynamic.SetActiveWindow(true);
@@ -1105,7 +1103,7 @@ public partial class CAutoManager : MonoBehaviour
                 }
 
                 CDungeonEnterWindow EnterWindow = 
-					Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.WINDOW_ID_DUNGEON_ENTER);
+					Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
 				if(EnterWindow != null)
 				{
 					if(NIndunDef.Value.Type == (int)EIndunMode.INDUN_MODE_NORMAL)
@@ -1242,7 +1240,7 @@ public partial class CAutoManager : MonoBehaviour
 			return ;
 		
 		Vector3 Pos;
-		if(this.GetObjectRegenPos(EOBJECT_TYPE.EOT_NPC, DefID, out Pos) == false)
+		if(this.GetObjectRegenPos(EOBJECT_TYPE.OBJECT_NPC, DefID, out Pos) == false)
 		{
 			return ;
 		}
@@ -1352,7 +1350,7 @@ public partial class CAutoManager : MonoBehaviour
 		if(Def == null)
 			return false;
 		Vector3 Pos;
-		if(this.GetObjectRegenPos(EOBJECT_TYPE.EOT_MONSTER, DefID, out Pos) == false)
+		if(this.GetObjectRegenPos(EOBJECT_TYPE.OBJECT_MONSTER, DefID, out Pos) == false)
 		{
 			return false;
 		}
@@ -1682,7 +1680,7 @@ public partial class CAutoManager : MonoBehaviour
 		{
 			return true;
 		}
-		if(this.m_BaseObject.GetObjectType() == EOBJECT_TYPE.EOT_HERO)
+		if(this.m_BaseObject.GetObjectType() == EOBJECT_TYPE.OBJECT_HERO)
 		{
 			return Global.HERO.IsSkillDelay(0);
 		}

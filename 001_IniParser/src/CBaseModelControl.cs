@@ -151,8 +151,8 @@ public abstract class CBaseModelControl : MonoBehaviour
                     {
                         switch (m_BaseObject.GetObjectType())
                         {
-                            case EOBJECT_TYPE.eOBJECT_TYPE_PC:
-                            case EOBJECT_TYPE.eOBJECT_TYPE_ENEMY:
+                            case EOBJECT_TYPE.OBJECT_HERO:
+                            case EOBJECT_TYPE.OBJECT_CHARACTER:
                                 if (m_AniContorl.IsMove(true) && !m_BaseObject.ObjectState.IsDie)
                                 {
                                     m_AniContorl.CrossFade(m_AniContorl[EAnimationType.Idle], WrapMode.Loop);
@@ -249,13 +249,13 @@ public abstract class CBaseModelControl : MonoBehaviour
         // PC and summon objects are updated every frame. Enemies are updated here only in PvP.
         switch (m_BaseObject.ObjectIdentity.m_Type)
         {
-            case EOBJECT_TYPE.eOBJECT_TYPE_PC:
-            case EOBJECT_TYPE.eOBJECT_TYPE_Summon:
+            case EOBJECT_TYPE.OBJECT_HERO:
+            case EOBJECT_TYPE.OBJECT_PET:
                 {
                     m_BaseObject.Update();
                 }
                 break;
-            case EOBJECT_TYPE.eOBJECT_TYPE_ENEMY:
+            case EOBJECT_TYPE.OBJECT_CHARACTER:
                 {
                     if (Global.PvpMgr.IsPvp) //PVP모드에서만
                     {
@@ -663,7 +663,7 @@ public abstract class CBaseModelControl : MonoBehaviour
             if (BaseObject != null)
             {
                 ECommonAnimationID eAniID = m_AniContorl[EAnimationType.Run];
-                if (eAniID != ECommonAnimationID._NONE)
+                if (eAniID != ECommonAnimationID.None)
                 {
                     string strName = CAniControl.ConvertToAnimationName(eAniID);
                     m_AniContorl.SetAnimationSpeed(strName, BaseObject.MoveSpeed());
@@ -1278,7 +1278,7 @@ public abstract class CBaseModelControl : MonoBehaviour
             {
                 switch (BaseObject.GetObjectType())
                 {
-                    case EOBJECT_TYPE.eOBJECT_TYPE_NPC:
+                    case EOBJECT_TYPE.OBJECT_NPC:
                         break;
                     default:
                         {

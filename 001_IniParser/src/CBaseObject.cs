@@ -132,7 +132,7 @@ public abstract class CBaseObject
                 // state instead of the default colour for their type.
                 string Color = NameCardColor.GetNameColor(GetObjectType());
 
-                if (GetObjectType() == EOBJECT_TYPE.EOBJECT_TYPE_MONSTER)
+                if (GetObjectType() == EOBJECT_TYPE.OBJECT_MONSTER)
                 {
                     if (Global.SceneMgr.CurrentDef != null)
                     {
@@ -182,7 +182,7 @@ public abstract class CBaseObject
         {
             string Color = NameCardColor.GetNameColor(GetObjectType());
 
-            if (GetObjectType() == EOBJECT_TYPE.EOBJECT_TYPE_MONSTER)
+            if (GetObjectType() == EOBJECT_TYPE.OBJECT_MONSTER)
             {
                 if (Global.SceneMgr.CurrentDef != null && Global.SceneMgr.CurrentDef.Value.PvpType != 0)
                 {
@@ -216,12 +216,12 @@ public abstract class CBaseObject
     {
         string Color = NameCardColor.GetNameColor(GetObjectType());
 
-        if (ObjectState.PVPState == EOBJECT_PVPSTATE.EVIOLET)
+        if (ObjectState.PVPState == EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_ALL)
         {
             Color = NameCardColor.PkColor;
         }
 
-        if (ObjectState.PVPState == EOBJECT_PVPSTATE.SOCIETY)
+        if (ObjectState.PVPState == EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_GUILD)
         {
             if (Global.PartyMgr.IsParty == false || Global.PartyMgr.IsPartyMember(m_ObjectIdentity.m_Idx) == false)
             {
@@ -229,7 +229,7 @@ public abstract class CBaseObject
             }
         }
 
-        if (ObjectState.PVPState == EOBJECT_PVPSTATE.RACE)
+        if (ObjectState.PVPState == EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_TEAM)
         {
             if (Global.GuildMgr.IsGuild == false || ObjectIdentity.m_GuildId != Global.GuildMgr.GuildId)
             {
@@ -237,7 +237,7 @@ public abstract class CBaseObject
             }
         }
 
-		if (ObjectState.PVPState == EOBJECT_PVPSTATE.Group)
+		if (ObjectState.PVPState == EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_PARTY)
         {
             if (Global.PvpMgr.IsTeamMember(m_ObjectIdentity.m_Idx) == false)
             {

@@ -66,7 +66,7 @@ public class CBootyManager
         if( !Booty.HasValue )
             return;
 
-        if( Booty.Value.Type == ( ushort )EBOOTY_TYPE.TRANS ) {
+        if( Booty.Value.Type == ( ushort )EBOOTY_TYPE.BOOTY_TYPE_TRANSFORM ) {
             if( Global.NoticeMgr.IsNoticeAlarm( ENoticeAlarmType.SYSTEM, ENoticeAlarmSubType.SYSTEM_TRANS ) )
                 return;
 
@@ -154,7 +154,7 @@ public class CBootyManager
     {
         Global.TerritoryMgr.CheckUpgradeNew( false );
 
-        CTransformWindow Wnd = Global.WindowMgr.GetActiveWindow<CTransformWindow>( EWINDOW_ID.TRANSFORM );
+        CTransformWindow Wnd = Global.WindowMgr.GetActiveWindow<CTransformWindow>( EWINDOW_ID.TransformWindow );
         if( Wnd != null &&
             Wnd.IsActive() )
             Wnd.UIReset();

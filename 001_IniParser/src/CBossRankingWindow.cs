@@ -34,7 +34,7 @@ public class CBossRankingWindow : CWindow
         if (bActive == false)
         {
             // The window is destroyed whenever it is hidden, so each opening builds a new one.
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.BOSS_RANKING);
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.BossRankingWindow);
         }
     }
     
@@ -163,20 +163,20 @@ public class CBossRankingWindow : CWindow
             }
         }
 
-        if (Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.ECONTENTS_TYPE_DUNGEON,
+        if (Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.DUNGEON,
                                     true, this) == false)
         {
             return;
         }
 
-        CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+        CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 
         if (null != HeroMenuWindow)
         {
             HeroMenuWindow.SetActiveWindow(true);
             HeroMenuWindow.OnShowChallenge();
 
-            CDungeonEnterWindow DungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON_ENTER);
+            CDungeonEnterWindow DungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
             if (DungeonEnterWindow != null)
                 DungeonEnterWindow.OnClickDungeonBtn(DungeonEnterWindow.m_ChallengeBtn[3]);
 

@@ -87,8 +87,8 @@ public class CBottomWindow : CWindow
         
         // Slot 0 maps to QUICK4 and slot 1 to QUICK5. The potion notice and the quick-slot locks
         // assume index 0 is QUICK4, so both rows must change together.
-        m_QuickItemIcon[0].Data = EQUICK_SLOT.QUICK4;
-        m_QuickItemIcon[1].Data = EQUICK_SLOT.QUICK5;
+        m_QuickItemIcon[0].Data = EQUICK_SLOT.EQUICK_SLOT_ITEM1;
+        m_QuickItemIcon[1].Data = EQUICK_SLOT.EQUICK_SLOT_ITEM2;
 
         // 자동 설정
         m_AutoHunting.gameObject.SetActive(false);
@@ -506,7 +506,7 @@ public class CBottomWindow : CWindow
     ///
     public void OnAutoHuntingBtn()
     {
-        CLeftQuestWindow Window = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LEFT_QUEST);
+        CLeftQuestWindow Window = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow);
 
         if (null != Window)
             Window.AllSelectSpriteOff();
@@ -523,7 +523,7 @@ public class CBottomWindow : CWindow
         if (!IsActive())
             return;
 
-        if (!Global.SlotMgr.IsSetQuitSlotItem(EQUICK_SLOT.QUICK4))
+        if (!Global.SlotMgr.IsSetQuitSlotItem(EQUICK_SLOT.EQUICK_SLOT_ITEM1))
         {
             m_bPotionNoticeCheck = true;
             m_bPotionNoticeReOpenCheck = true;
@@ -535,7 +535,7 @@ public class CBottomWindow : CWindow
 
         // The alarm fires when the count drops below m_iItemNoticeCnt. With the value 11, 10
         // potions trigger it and 11 do not.
-        if (m_iItemNoticeCnt > Global.ItemMgr.GetItemCount(Global.SlotMgr.GetQuitSlotItemID(EQUICK_SLOT.QUICK4)))
+        if (m_iItemNoticeCnt > Global.ItemMgr.GetItemCount(Global.SlotMgr.GetQuitSlotItemID(EQUICK_SLOT.EQUICK_SLOT_ITEM1)))
         {
             m_PotionAlarm.SetActive(true);
 
@@ -649,12 +649,12 @@ public class CBottomWindow : CWindow
         {
             switch ((EOBJECT_PVPSTATE)Global.HERO.ObjectState.PVPState)
             {
-                case EOBJECT_PVPSTATE.NONE:                    
+                case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_NONE:                    
                     // In field 1000 with no PvP, the button targets the nearest NPC and walks to
                     // it rather than attacking.
                     if (Global.HERO.ObjectInfo.m_FieldId == 1000)            // 직할령!, 상호 상의하에 변경될 수 있음.
                     {
-                        Global.SkillMgr.NextTargetSearch(Global.HERO, EOBJECT_TYPE.NPC);
+                        Global.SkillMgr.NextTargetSearch(Global.HERO, EOBJECT_TYPE.OBJECT_NPC);
                      
                         CBaseObject Target = Global.HERO.GetTarget();
                         if (Target != null)
@@ -669,15 +669,15 @@ public class CBottomWindow : CWindow
                         // On PvP maps the search tries a hostile user first and falls back to
                         // monsters.
                         if (!Global.SkillMgr.NextTargetUserSearch(Global.HERO, Global.HERO.ObjectState.PVPState, Global.HERO.ObjectIdentity.m_GuildId))
-                            Global.SkillMgr.NextTargetSearch(Global.HERO, EOBJECT_TYPE.MONSTER);
+                            Global.SkillMgr.NextTargetSearch(Global.HERO, EOBJECT_TYPE.OBJECT_MONSTER);
                     }
                     else
-                        Global.SkillMgr.NextTargetSearch(Global.HERO, EOBJECT_TYPE.MONSTER);
+                        Global.SkillMgr.NextTargetSearch(Global.HERO, EOBJECT_TYPE.OBJECT_MONSTER);
                     break;
-                case EOBJECT_PVPSTATE.PARTY:                    
-                case EOBJECT_PVPSTATE.GUILD:                    
-                case EOBJECT_PVPSTATE.VIP:                    
-                case EOBJECT_PVPSTATE.EVIL:
+                case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_PARTY:                    
+                case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_GUILD:                    
+                case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_TEAM:                    
+                case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_ALL:
                     Global.SkillMgr.NextTargetSearch(Global.HERO);
                     break;            
             }
@@ -771,7 +771,7 @@ public class CBottomWindow : CWindow
                     m_TransformBtn.isEnabled = false;
                 }
                 break;
-            case ECONTENTS_LIMIT_SUB_TYPE.HIDE:
+            case ECONTENTS_LIMIT_SUB_TYPE.DISABLE:
                 {
                     m_Transform.SetActive(false);
                     m_TransformLock.SetActive(false);
@@ -832,7 +832,7 @@ public class CBottomWindow : CWindow
     private void LockQuickSlot()
     {
         if (Global.HERO.ObjectState.IsItemStop &&
-            Global.SlotMgr.IsSetQuitSlotItem(EQUICK_SLOT.QUICK4))
+            Global.SlotMgr.IsSetQuitSlotItem(EQUICK_SLOT.EQUICK_SLOT_ITEM1))
         {
             if (!m_QuilckSlotLock[0].gameObject.activeSelf)
                 m_QuilckSlotLock[0].gameObject.SetActive(true);
@@ -844,7 +844,7 @@ public class CBottomWindow : CWindow
         }
 
         if (Global.HERO.ObjectState.IsItemStop &&
-        Global.SlotMgr.IsSetQuitSlotItem(EQUICK_SLOT.QUICK5))
+        Global.SlotMgr.IsSetQuitSlotItem(EQUICK_SLOT.EQUICK_SLOT_ITEM2))
         {
             if (!m_QuilckSlotLock[1].gameObject.activeSelf)
                 m_QuilckSlotLock[1].gameObject.SetActive(true);

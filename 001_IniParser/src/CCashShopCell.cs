@@ -175,7 +175,7 @@ public class CCashShopCell : UIReuseScrollViewCell
         // keeps the previous value, which OnBuyBtnClick then uses.
         switch( (EPROPERTY_TYPE)m_Data.m_Product[m_iProductIdx].ShopItem.PriceType )
         {
-            case EPROPERTY_TYPE.BOOTY:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY:
                 SBootyDEF? kBootyDef = Global.DataMgr.GetBootyDef( (uint)m_Data.m_Product[m_iProductIdx].ShopItem.PriceId );
 
                 if( kBootyDef != null )
@@ -187,7 +187,7 @@ public class CCashShopCell : UIReuseScrollViewCell
 
             break;
 
-            case EPROPERTY_TYPE.ITEM:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
                 SItemDEF? kItemDef = Global.DataMgr.GetItemDef( (ushort)m_Data.m_Product[m_iProductIdx].ShopItem.PriceId );
                 if( kItemDef != null )
                 {
@@ -197,7 +197,7 @@ public class CCashShopCell : UIReuseScrollViewCell
 
             break;
 
-            case EPROPERTY_TYPE.POINT:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_POINT:
                 SPointDEF? kPointDef = Global.DataMgr.GetPointDef( (EPOINT_TYPE)m_Data.m_Product[m_iProductIdx].ShopItem.PriceId );
                 if( kPointDef != null )
                 {
@@ -206,7 +206,7 @@ public class CCashShopCell : UIReuseScrollViewCell
                 }
                 
             break;
-            case EPROPERTY_TYPE.IAP:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_CASH:
                 Global.DataMgr.SetAtlasSprite2D( 282, m_PriceTypeSprite, true );
                     m_szPriceName = Global.DataMgr.GetInterFaceText( 49u );   
                 break;
@@ -237,7 +237,7 @@ public class CCashShopCell : UIReuseScrollViewCell
         {
             switch( (EPROPERTY_TYPE)m_Data.m_Product[m_iProductIdx].ProductItemData[0].Type )
             {
-                case EPROPERTY_TYPE.BOOTY:
+                case EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY:
                     SBootyDEF? kBootyDef = Global.DataMgr.GetBootyDef( (uint)m_Data.m_Product[m_iProductIdx].ProductItemData[0].Id );
 
                     if( kBootyDef != null )
@@ -247,7 +247,7 @@ public class CCashShopCell : UIReuseScrollViewCell
 
                 break;
 
-                case EPROPERTY_TYPE.ITEM:
+                case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
                     SItemDEF? kItemDef = Global.DataMgr.GetItemDef( (ushort)m_Data.m_Product[m_iProductIdx].ProductItemData[0].Id );
                     if( kItemDef != null )
                     {
@@ -256,7 +256,7 @@ public class CCashShopCell : UIReuseScrollViewCell
 
                 break;
 
-                case EPROPERTY_TYPE.POINT:
+                case EPROPERTY_TYPE.EPROPERTY_TYPE_POINT:
                     SPointDEF? kPointDef = Global.DataMgr.GetPointDef( (EPOINT_TYPE)m_Data.m_Product[m_iProductIdx].ProductItemData[0].Id );
                     if( kPointDef != null )
                     {
@@ -371,7 +371,7 @@ public class CCashShopCell : UIReuseScrollViewCell
             if( bResult == true)
             {
                 Global.WindowMgr.WaitingWindow.Play( true, true );
-                if( m_Data.m_Product[m_iProductIdx].ShopItem.PriceType == (uint)EPROPERTY_TYPE.IAP )
+                if( m_Data.m_Product[m_iProductIdx].ShopItem.PriceType == (uint)EPROPERTY_TYPE.EPROPERTY_TYPE_CASH )
                 {
                     Global.WindowMgr.WaitingWindow.Play( true, true );
                     Global.IAPManager.ReqPaymentPayload(m_Data.m_Product[ m_iProductIdx].ShopItem.szCode,  m_Data.m_Product[m_iProductIdx].ShopItem.ProductId );
@@ -400,7 +400,7 @@ public class CCashShopCell : UIReuseScrollViewCell
 
         switch( (EPROPERTY_TYPE)m_Data.m_Product[m_iProductIdx].ShopItem.PriceType )
         {
-            case EPROPERTY_TYPE.BOOTY:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY:
                 Global.WindowMgr.CreateMsgBoxPointByBooty( null, 
                                                            szMsg, 
                                                            m_Data.m_Product[m_iProductIdx].ShopItem.PriceId, 
@@ -409,7 +409,7 @@ public class CCashShopCell : UIReuseScrollViewCell
                                                            msgBoxEvent );
             break;
 
-            case EPROPERTY_TYPE.ITEM:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
                 Global.WindowMgr.CreateMsgBoxPointByItem( null, 
                                                           szMsg, 
                                                           m_Data.m_Product[m_iProductIdx].ShopItem.PriceId, 
@@ -418,7 +418,7 @@ public class CCashShopCell : UIReuseScrollViewCell
                                                           msgBoxEvent );
             break;
 
-            case EPROPERTY_TYPE.POINT:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_POINT:
                 Global.WindowMgr.CreateMsgBoxPoint( null, 
                                                     szMsg, 
                                                     (EPOINT_TYPE)m_Data.m_Product[m_iProductIdx].ShopItem.PriceId, 
@@ -426,7 +426,7 @@ public class CCashShopCell : UIReuseScrollViewCell
                                                     m_Data.m_Win,
                                                     msgBoxEvent );
             break;
-            case EPROPERTY_TYPE.IAP:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_CASH:
 
                 // Attribute bit 8 adds an extra interface line to the in-app purchase
                 // confirmation.
@@ -521,7 +521,7 @@ public class CCashShopCell : UIReuseScrollViewCell
 
         for( int iArray = 0; iArray < m_Data.m_Product[m_iProductIdx].ProductItemData.Count; iArray++ )
         {
-            if( m_Data.m_Product[m_iProductIdx].ProductItemData[iArray].Type == (byte)EPROPERTY_TYPE.ITEM )
+            if( m_Data.m_Product[m_iProductIdx].ProductItemData[iArray].Type == (byte)EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM )
             {
                 ushort SlotNum = Global.ItemMgr.FindEmptySlotPos( m_Data.m_Product[m_iProductIdx].ProductItemData[iArray].Id, m_Data.m_Product[m_iProductIdx].ProductItemData[iArray].Amount );
                 // Rewards that find no slot (the FindEmptySlotPos result 132) each need a free

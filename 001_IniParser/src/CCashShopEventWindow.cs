@@ -56,7 +56,7 @@ public class CCashShopEventWindow : CWindow
 
         m_MoveCashItem.isEnabled = true;
 
-        CGuideWindow guideWin = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GUIDE);
+        CGuideWindow guideWin = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
 
         // While a tutorial guide runs, the move button is disabled so the guide flow cannot be
         // left.
@@ -69,7 +69,7 @@ public class CCashShopEventWindow : CWindow
         if (m_CashShopEvent == null)
             return;
 
-        CHeroMenuWindow HeroMenu = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+        CHeroMenuWindow HeroMenu = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 
         if (HeroMenu != null)
         {
@@ -93,7 +93,7 @@ public class CCashShopEventWindow : CWindow
                 Global.GameMgr.m_CashShopEventData.SaveData(m_CashShopEvent.Value.Idx, m_CashShopEvent.Value.Category);
         }
 
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.CASHSHOP_EVENT);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.CashShopEventWindow);
         // Opening the next queued event runs after this window is destroyed, so events show one at
         // a time.
         Global.CashShopMgr.CashEventOpen();

@@ -72,7 +72,7 @@ public class CCashShopManager
 
         // With no cash-shop window, the event pop-up is tried instead. A window that exists but is
         // inactive gets neither.
-        CCashShopWindow winCashShop = Global.WindowMgr.GetActiveWindow<CCashShopWindow>(EWINDOW_ID.EWINDOW_ID_CASHSHOP);
+        CCashShopWindow winCashShop = Global.WindowMgr.GetActiveWindow<CCashShopWindow>(EWINDOW_ID.CashShopWindow);
         if (null != winCashShop)
         {
             if (winCashShop.IsActive())
@@ -149,10 +149,10 @@ public class CCashShopManager
 
         switch (m_CashShopType)
         {
-            case ECASHSHOP_TYPE.CASHSHOP:
-            case ECASHSHOP_TYPE.CASHSHOP_INNER:
+            case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_SHOP:
+            case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_SHOP:
                 {
-                    CCashShopWindow win = Global.WindowMgr.GetActiveWindow<CCashShopWindow>(EWINDOW_ID.EWINDOW_ID_CASHSHOP);
+                    CCashShopWindow win = Global.WindowMgr.GetActiveWindow<CCashShopWindow>(EWINDOW_ID.CashShopWindow);
                     if (null != win)
                     {
                         if (win.IsActive())
@@ -174,7 +174,7 @@ public class CCashShopManager
             case ECASHSHOP_TYPE.GACHA_EXTRACT:
             case ECASHSHOP_TYPE.GACHA_SUMMON:
                 {
-                    CEventWindow win = Global.WindowMgr.GetActiveWindow<CEventWindow>(EWINDOW_ID.EWINDOW_ID_EVENT);
+                    CEventWindow win = Global.WindowMgr.GetActiveWindow<CEventWindow>(EWINDOW_ID.EventWindow);
                     if (null != win && win.IsActive())
                         win.LoadCategory(m_CashShopType, Category, CashItem);
                 }
@@ -187,10 +187,10 @@ public class CCashShopManager
     { 
         switch (m_CashShopType)
         {
-            case ECASHSHOP_TYPE.CASHSHOP:
-            case ECASHSHOP_TYPE.CASHSHOP_INNER:
+            case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_SHOP:
+            case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_SHOP:
                 {
-                    CCashShopWindow win = Global.WindowMgr.GetActiveWindow<CCashShopWindow>(EWINDOW_ID.EWINDOW_ID_CASHSHOP);
+                    CCashShopWindow win = Global.WindowMgr.GetActiveWindow<CCashShopWindow>(EWINDOW_ID.CashShopWindow);
                     if (null != win && win.IsActive())
                         win.LoadCategory();
                 }
@@ -199,7 +199,7 @@ public class CCashShopManager
             case ECASHSHOP_TYPE.GACHA_EXTRACT:
             case ECASHSHOP_TYPE.GACHA_SUMMON:
                 {
-                    CEventWindow win = Global.WindowMgr.GetActiveWindow<CEventWindow>(EWINDOW_ID.EWINDOW_ID_EVENT);
+                    CEventWindow win = Global.WindowMgr.GetActiveWindow<CEventWindow>(EWINDOW_ID.EventWindow);
                     if (null != win && win.IsActive())
                         win.LoadCategory(m_CashShopType);
                 }
@@ -212,10 +212,10 @@ public class CCashShopManager
     {
         switch (m_CashShopType)
         {
-            case ECASHSHOP_TYPE.CASHSHOP:
-            case ECASHSHOP_TYPE.CASHSHOP_INNER:
+            case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_SHOP:
+            case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_SHOP:
                 {
-                    CCashShopWindow win = Global.WindowMgr.GetActiveWindow<CCashShopWindow>(EWINDOW_ID.EWINDOW_ID_CASHSHOP);
+                    CCashShopWindow win = Global.WindowMgr.GetActiveWindow<CCashShopWindow>(EWINDOW_ID.CashShopWindow);
                     if (null != win && win.IsActive())
                         win.UpdateCashItemEvent();
                 }
@@ -235,10 +235,10 @@ public class CCashShopManager
     {
         switch (m_CashShopType)
         {
-            case ECASHSHOP_TYPE.CASHSHOP:
-            case ECASHSHOP_TYPE.CASHSHOP_INNER:
+            case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_SHOP:
+            case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_SHOP:
                 {
-                    CCashShopWindow win = Global.WindowMgr.GetActiveWindow<CCashShopWindow>(EWINDOW_ID.EWINDOW_ID_CASHSHOP);
+                    CCashShopWindow win = Global.WindowMgr.GetActiveWindow<CCashShopWindow>(EWINDOW_ID.CashShopWindow);
                     if (null != win && win.IsActive())
                     {
                         if (bSeccessComplete)
@@ -252,7 +252,7 @@ public class CCashShopManager
             case ECASHSHOP_TYPE.GACHA_EXTRACT:
             case ECASHSHOP_TYPE.GACHA_SUMMON:
                 {
-                    CEventWindow win = Global.WindowMgr.GetActiveWindow<CEventWindow>(EWINDOW_ID.EWINDOW_ID_EVENT);
+                    CEventWindow win = Global.WindowMgr.GetActiveWindow<CEventWindow>(EWINDOW_ID.EventWindow);
                     if (null != win && win.IsActive())
                         win.CompleteBuy(m_CashShopType, bSeccessComplete);
                 }
@@ -416,7 +416,7 @@ public class CCashShopManager
     /// </summary>
     public void CashEventOpen()
     {
-        CGuideWindow GuideWin = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.EWINDOW_ID_GUIDE);
+        CGuideWindow GuideWin = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
         if (null != GuideWin && GuideWin.IsGuide)
             return;
 
@@ -432,7 +432,7 @@ public class CCashShopManager
                 {
                     if (!Global.GameMgr.m_CashShopEventData.IsTodayNotOpen(iter.Current.Value.Category))
                     {
-                        CCashShopEventWindow win = Global.WindowMgr.GetActiveWindow<CCashShopEventWindow>(EWINDOW_ID.EWINDOW_ID_CASHSHOPEVENT);
+                        CCashShopEventWindow win = Global.WindowMgr.GetActiveWindow<CCashShopEventWindow>(EWINDOW_ID.CashShopEventWindow);
                         if (null != win)
                         {
                             if (!win.IsActive())
@@ -440,7 +440,7 @@ public class CCashShopManager
                         }
                         else
                         {
-                            win = Global.WindowMgr.GetDynamicWindow<CCashShopEventWindow>(EWINDOW_ID.EWINDOW_ID_CASHSHOPEVENT);
+                            win = Global.WindowMgr.GetDynamicWindow<CCashShopEventWindow>(EWINDOW_ID.CashShopEventWindow);
                             if (null != win && !win.IsActive())
                                 win.SetActiveWindow(true);
                         }

@@ -85,16 +85,16 @@ public class CCashShopWindow : CWindow
         if (eType == ECASHSHOP_TYPE.CASH_LIMITED)
             return;
 
-        SetCategoryData(ECASHSHOP_TYPE.CASH);
+        SetCategoryData(ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_CHARGE);
 
         m_Toggle[0].value = true;
     }
 
-    public void SetCategoryData(ECASHSHOP_TYPE eType = ECASHSHOP_TYPE.CASH)
+    public void SetCategoryData(ECASHSHOP_TYPE eType = ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_CHARGE)
     {
         // The shop type stays CASH whatever is passed; eType only chooses which tab definitions
         // are read.
-        m_eShopType = ECASHSHOP_TYPE.CASH;
+        m_eShopType = ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_CHARGE;
 
         for (int i = 0; i < m_ShopCategory.Length; ++i)
         {
@@ -549,6 +549,6 @@ public class CCashShopWindow : CWindow
 
     public void onClickWithrowExplain()
     {
-        Global.WindowMgr.GetDynamicWindow<CTOSPopupWindow>(EWINDOW_ID.CASH_WITHDRAW_POPUP);
+        Global.WindowMgr.GetDynamicWindow<CTOSPopupWindow>(EWINDOW_ID.TOSPopupWindow);
     }
 }

@@ -18,7 +18,7 @@ public class CChangeUserSiteWindow : CWindow
     {
         // ESC is locked when this account type is chosen; OnCancel does not unlock it here.
         Global.GameMgr.LockESC = true;
-        m_AccountType = EACCOUNT_TYPE.EACCOUNT_NAVER;
+        m_AccountType = EACCOUNT_TYPE.Naver;
     }
 
     public void OnCancel()
@@ -26,8 +26,8 @@ public class CChangeUserSiteWindow : CWindow
         // Cancel saves the login scene type as None, closes this popup and restores the login
         // window's back panel and UI, if that window is active.
         Global.GameMgr.m_Option.SaveDataLoginSceneType(ELOGIN_SCENE_TYPE.None);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.CHANGE_USER_SITE_POPUP);
-        CLoginWindow pLoginWindow = Global.WindowMgr.GetActiveWindow<CLoginWindow>(EWINDOW_ID.LOGIN);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.ChangeUserSiteWindow);
+        CLoginWindow pLoginWindow = Global.WindowMgr.GetActiveWindow<CLoginWindow>(EWINDOW_ID.LoginWindow);
         if (pLoginWindow != null)
         {
             if (pLoginWindow.m_Back.activeSelf == false)

@@ -1,10 +1,6 @@
 using UnityEngine;
 using System;
-using stResourceDownLoad;
 using System.Collections.Generic;
-using GameDefine;
-using Client;
-using GameDefine.Conditions;
 
 /// <summary>
 /// Player character. It keeps equipment, costume, wing and transformation parts on the unit in step
@@ -38,7 +34,7 @@ public class CCharacter : CBaseObject
         ModelData.m_BaseObject = this;
         m_ObjectIdentity.m_Id = ModelData.m_Id;
         m_ObjectIdentity.m_Name = ModelData.m_Name;
-        m_ObjectIdentity.m_Type = EOBJECT_TYPE.EOT_USER;
+        m_ObjectIdentity.m_Type = EOBJECT_TYPE.OBJECT_CHARACTER;
         // The transform manager is created here and set to null in ModelDestroy. Code that runs
         // after destruction must check it for null.
         m_TransformMgr = new CTransformManager(this);
@@ -130,7 +126,7 @@ public class CCharacter : CBaseObject
                 // The transform definition is always stored, but the models are swapped in only
                 // while the state says the character is transformed.
                 if (ObjectState.IsTransform == true)
-                    TransformMgr.Transform(false);
+                    TransformMgr.Transform(false, 0);
             }
         }
     }
@@ -151,10 +147,10 @@ public class CCharacter : CBaseObject
     /// </summary>
     public override void CalcLoadModelCnt()
     {
-        for(int i=(int)EITEM_EQUIP.EIE_END_COSTUME-1; i >= (int)EITEM_EQUIP.EIE_START_COSTUME; --i)
+        for(int i=(int)EITEM_EQUIP.ITEM_EQUIP_COSTUME_END-1; i >= (int)EITEM_EQUIP.ITEM_EQUIP_COSTUME_BEGIN; --i)
         {
             // A hidden helmet loads no model, so it adds nothing to the count.
-            if(EITEM_EQUIP.EIE_COSTUME_HELMET == (EITEM_EQUIP)i && true == ObjectState.IsHideHelmet)
+            if(EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD == (EITEM_EQUIP)i && true == ObjectState.IsHideHelmet)
                 continue;
             
             if( null != m_EquipItemInfo[(EITEM_EQUIP)i])
@@ -168,7 +164,7 @@ public class CCharacter : CBaseObject
 
             // Base slots sit at the same offset from zero as costume slots from EIE_START_COSTUME.
             // For example, costume slot EIE_START_COSTUME+2 maps to base slot 2.
-            ushort ItemListIndex = (ushort)(i - (int)EITEM_EQUIP.EIE_START_COSTUME);
+            ushort ItemListIndex = (ushort)(i - (int)EITEM_EQUIP.ITEM_EQUIP_COSTUME_BEGIN);
             if( null != m_EquipItemInfo[(EITEM_EQUIP)ItemListIndex])
             {
                 if( 0 != m_EquipItemInfo[(EITEM_EQUIP)ItemListIndex].Def.Value.ModelId)
@@ -185,13 +181,13 @@ public class CCharacter : CBaseObject
     /// </summary>
     public override void EquipItems()
     {
-        for(int i=(int)EITEM_EQUIP.EIE_END-1; i >= (int)EITEM_EQUIP.EIE_START; --i)
+        for(int i=(int)EITEM_EQUIP.ITEM_EQUIP_END-1; i >= (int)EITEM_EQUIP.ITEM_EQUIP_BEGIN; --i)
         {
             switch((EITEM_EQUIP)i)
             {
             // While the helmet is hidden, both the base and the costume helmet are skipped.
-            case EITEM_EQUIP.EIE_HELMET:
-            case EITEM_EQUIP.EIE_COSTUME_HELMET:
+            case EITEM_EQUIP.ITEM_EQUIP_HEAD:
+            case EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD:
                 if(ObjectState.IsHideHelmet)
                     continue;
                 break;
@@ -301,9 +297,9 @@ public class CCharacter : CBaseObject
                     {
                         // Weapon_Dummy or Back_Dummy의 gender는 언제나 0입니다
                         if(Info.m_Parts == ECHAR_PARTS.L_Weapon_Dummy || Info.m_Parts == ECHAR_PARTS.R_Weapon_Dummy)
-                            Gender = ECHARACTER_GENDER.EG_MALE;
+                            Gender = ECHARACTER_GENDER.ECHARACTER_GENDER_MALE;
                         else if(Info.m_Parts == ECHAR_PARTS.Back_Dummy)
-                            Gender = ECHARACTER_GENDER.EG_MALE;
+                            Gender = ECHARACTER_GENDER.ECHARACTER_GENDER_MALE;
                     }
 
                     Global.AssetBundleMgr.AddEquipmentREF(new KeyValuePair<uint, ECHARACTER_GENDER>(ModelId, Gender), Unit.DestroyModel);
@@ -329,7 +325,7 @@ public class CCharacter : CBaseObject
                 case ECHAR_PARTS.L_Weapon_Dummy:
                 case ECHAR_PARTS.R_Weapon_Dummy:
                 case ECHAR_PARTS.Back_Dummy:
-                    Gender = ECHARACTER_GENDER.EG_MALE;
+                    Gender = ECHARACTER_GENDER.ECHARACTER_GENDER_MALE;
                     break;
                 }
                 
@@ -351,12 +347,12 @@ public class CCharacter : CBaseObject
         
         switch ((EITEM_EQUIP)Pos)
         {
-            case EITEM_EQUIP.EIE_HELMET: CheckPos = EITEM_EQUIP.EIE_COSTUME_HELMET; break;
-            case EITEM_EQUIP.EIE_ARMOR: CheckPos = EITEM_EQUIP.EIE_COSTUME_ARMOR; break;
-            case EITEM_EQUIP.EIE_LWEAPON: CheckPos = EITEM_EQUIP.EIE_COSTUME_LWEAPON; break;
-            case EITEM_EQUIP.EIE_RWEAPON: CheckPos = EITEM_EQUIP.EIE_COSTUME_RWEAPON; break;
-            case EITEM_EQUIP.EIE_GLOVE: CheckPos = EITEM_EQUIP.EIE_COSTUME_GLOVE; break;
-            case EITEM_EQUIP.EIE_BOOTS: CheckPos = EITEM_EQUIP.EIE_COSTUME_BOOTS; break;
+            case EITEM_EQUIP.ITEM_EQUIP_HEAD: CheckPos = EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD; break;
+            case EITEM_EQUIP.ITEM_EQUIP_BODY: CheckPos = EITEM_EQUIP.ITEM_EQUIP_COSTUME_BODY; break;
+            case EITEM_EQUIP.ITEM_EQUIP_LWEAPON: CheckPos = EITEM_EQUIP.ITEM_EQUIP_COSTUME_LWEAPON; break;
+            case EITEM_EQUIP.ITEM_EQUIP_RWEAPON: CheckPos = EITEM_EQUIP.ITEM_EQUIP_COSTUME_RWEAPON; break;
+            case EITEM_EQUIP.ITEM_EQUIP_HAND: CheckPos = EITEM_EQUIP.ITEM_EQUIP_COSTUME_HAND; break;
+            case EITEM_EQUIP.ITEM_EQUIP_FOOT: CheckPos = EITEM_EQUIP.ITEM_EQUIP_COSTUME_FOOT; break;
             default:
                 return true; // 장신구는 무조건 통과
         }
@@ -382,12 +378,12 @@ public class CCharacter : CBaseObject
         
         switch ((EITEM_EQUIP)Pos)
         {
-            case EITEM_EQUIP.EIE_COSTUME_HELMET: CheckPos = EITEM_EQUIP.EIE_HELMET; break;
-            case EITEM_EQUIP.EIE_COSTUME_ARMOR: CheckPos = EITEM_EQUIP.EIE_ARMOR; break;
-            case EITEM_EQUIP.EIE_COSTUME_LWEAPON: CheckPos = EITEM_EQUIP.EIE_LWEAPON; break;
-            case EITEM_EQUIP.EIE_COSTUME_RWEAPON: CheckPos = EITEM_EQUIP.EIE_RWEAPON; break;
-            case EITEM_EQUIP.EIE_COSTUME_GLOVE: CheckPos = EITEM_EQUIP.EIE_GLOVE; break;
-            case EITEM_EQUIP.EIE_COSTUME_BOOTS: CheckPos = EITEM_EQUIP.EIE_BOOTS; break;
+            case EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD: CheckPos = EITEM_EQUIP.ITEM_EQUIP_HEAD; break;
+            case EITEM_EQUIP.ITEM_EQUIP_COSTUME_BODY: CheckPos = EITEM_EQUIP.ITEM_EQUIP_BODY; break;
+            case EITEM_EQUIP.ITEM_EQUIP_COSTUME_LWEAPON: CheckPos = EITEM_EQUIP.ITEM_EQUIP_LWEAPON; break;
+            case EITEM_EQUIP.ITEM_EQUIP_COSTUME_RWEAPON: CheckPos = EITEM_EQUIP.ITEM_EQUIP_RWEAPON; break;
+            case EITEM_EQUIP.ITEM_EQUIP_COSTUME_HAND: CheckPos = EITEM_EQUIP.ITEM_EQUIP_HAND; break;
+            case EITEM_EQUIP.ITEM_EQUIP_COSTUME_FOOT: CheckPos = EITEM_EQUIP.ITEM_EQUIP_FOOT; break;
             default:
                 return; // 장신구는 체크 안함
         }
@@ -464,7 +460,7 @@ public class CCharacter : CBaseObject
                     {
                         // When the slot had no part yet, idle is restarted so the animation picks
                         // up the new part.
-                        if(m_UnitControl.m_AniContorl.IsIdle() == true)
+                        if(m_UnitControl.m_AniContorl.IsIdle(true) == true)
                         {
                             m_UnitControl.m_AniContorl.CrossFade(m_UnitControl.m_AniContorl[EAnimationType.Idle]);
                         }
@@ -515,7 +511,7 @@ public class CCharacter : CBaseObject
     {
         ItemRemoveProcess(Type);
         CheckItemCostume(Type, false, true, true);
-        m_EquipItemInfo.SetItem(Type, 0);
+        m_EquipItemInfo.SetItem(Type, 0, null, false);
 
         // While transformed, base-part visibility follows the transform part rather than the
         // removed item.
@@ -554,11 +550,11 @@ public class CCharacter : CBaseObject
             if(Wing.m_PartsInfo[0] != null && m_UnitControl != null)
                 RemovePartsProcess(Wing.m_EquipModelID, ref Wing.m_PartsInfo[0]);
         }
-        else if(Wing.State == EWING_STATE.EWS_ENABLE && deleteObject == false)
+        else if(Wing.State == EWING_STATE.EWING_STATE_VISIBLE_ON && deleteObject == false)
         {
             // Wing models are always keyed as male, matching how back dummy references are added
             // and removed.
-            ECHARACTER_GENDER Gender = ECHARACTER_GENDER.EG_MALE;
+            ECHARACTER_GENDER Gender = ECHARACTER_GENDER.ECHARACTER_GENDER_MALE;
             bool bBasePartsActive = Global.DataMgr.GetModelBasePartsActive(Wing.m_WingDef.Value.ModelId, Gender);
             // The load count is raised before the load starts.
             Unit.LoadModelCnt++;
@@ -620,7 +616,7 @@ public class CCharacter : CBaseObject
             if(bAsync)
                 Unit.LoadModelCnt++;
 
-            EquipPartsProcess(ModelID, ECHARACTER_GENDER.EG_MALE, Parts, bBasePartsActive, bAsync, bVisible,
+            EquipPartsProcess(ModelID, ECHARACTER_GENDER.ECHARACTER_GENDER_MALE, Parts, bBasePartsActive, bAsync, bVisible,
                 (CPartsInfo Info) =>
                 {
                     Wing.m_EquipModelID = ModelID;
@@ -684,7 +680,7 @@ public class CCharacter : CBaseObject
         
         ECHARACTER_GENDER Gender = (ECHARACTER_GENDER)ObjectInfo.m_Gender;
         
-        for(int i=0; i < (int)EITEM_EQUIP.EIE_END; ++i)
+        for(int i=0; i < (int)EITEM_EQUIP.ITEM_EQUIP_END; ++i)
         {
             EITEM_EQUIP Type = (EITEM_EQUIP)i;
             
@@ -694,9 +690,9 @@ public class CCharacter : CBaseObject
                 switch(Type)
                 {
                 // Weapons use the male key, to match how their references were added.
-                case EITEM_EQUIP.EIE_LWEAPON:
-                case EITEM_EQUIP.EIE_RWEAPON:
-                    EquipGender = ECHARACTER_GENDER.EG_MALE;
+                case EITEM_EQUIP.ITEM_EQUIP_LWEAPON:
+                case EITEM_EQUIP.ITEM_EQUIP_RWEAPON:
+                    EquipGender = ECHARACTER_GENDER.ECHARACTER_GENDER_MALE;
                     break;
                 }
 
@@ -763,24 +759,24 @@ public class CCharacter : CBaseObject
         switch(Type)
         {
         case ECHAR_PARTS.hair:
-            Info = GetPartsInfo(EITEM_EQUIP.EIE_COSTUME_HELMET);
+            Info = GetPartsInfo(EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD);
             if(null == Info)
-                Info = GetPartsInfo(EITEM_EQUIP.EIE_HELMET);
+                Info = GetPartsInfo(EITEM_EQUIP.ITEM_EQUIP_HEAD);
             
             // The face base part follows hair visibility.
             m_UnitControl.SetBasePartsActive(ECHAR_PARTS.face, bActive);
             break;
 
         case ECHAR_PARTS.hand:
-            Info = GetPartsInfo(EITEM_EQUIP.EIE_COSTUME_GLOVE);
+            Info = GetPartsInfo(EITEM_EQUIP.ITEM_EQUIP_COSTUME_HAND);
             if(null == Info)
-                Info = GetPartsInfo(EITEM_EQUIP.EIE_GLOVE);
+                Info = GetPartsInfo(EITEM_EQUIP.ITEM_EQUIP_HAND);
             break;
 
         case ECHAR_PARTS.body:
-            Info = GetPartsInfo(EITEM_EQUIP.EIE_COSTUME_ARMOR);
+            Info = GetPartsInfo(EITEM_EQUIP.ITEM_EQUIP_COSTUME_BODY);
             if(null == Info)
-                Info = GetPartsInfo(EITEM_EQUIP.EIE_ARMOR);
+                Info = GetPartsInfo(EITEM_EQUIP.ITEM_EQUIP_BODY);
 
             // Wing 컨트롤
             if(null != Wing && null != Wing.m_PartsInfo[0] && null != Wing.m_PartsInfo[0].m_Go)
@@ -788,15 +784,15 @@ public class CCharacter : CBaseObject
             break;
             
         case ECHAR_PARTS.foot:
-            Info = GetPartsInfo(EITEM_EQUIP.EIE_COSTUME_BOOTS);
+            Info = GetPartsInfo(EITEM_EQUIP.ITEM_EQUIP_COSTUME_FOOT);
             if(null == Info)
-                Info = GetPartsInfo(EITEM_EQUIP.EIE_BOOTS);
+                Info = GetPartsInfo(EITEM_EQUIP.ITEM_EQUIP_FOOT);
             break;
             
         case ECHAR_PARTS.R_Weapon_Dummy:
-            Info = GetPartsInfo(EITEM_EQUIP.EIE_COSTUME_RWEAPON);
+            Info = GetPartsInfo(EITEM_EQUIP.ITEM_EQUIP_COSTUME_RWEAPON);
             if(null == Info)
-                Info = GetPartsInfo(EITEM_EQUIP.EIE_RWEAPON);
+                Info = GetPartsInfo(EITEM_EQUIP.ITEM_EQUIP_RWEAPON);
             break;
             
         case ECHAR_PARTS.foot_Dummy:

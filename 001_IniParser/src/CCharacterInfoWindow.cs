@@ -106,8 +106,8 @@ public class CCharacterInfoWindow : CWindow
 
 			UpdateViewModel();
 
-			Global.WindowMgr.HideWindow(EWINDOW_ID.MESSAGE_BOX);
-			Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.CHARACTER_INFO, null);
+			Global.WindowMgr.HideWindow(EWINDOW_ID.NoticeListWindow);
+			Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.CharacterInfoWindow, null);
 		}
 		else
 		{
@@ -122,9 +122,9 @@ public class CCharacterInfoWindow : CWindow
 
 			// The shared view model was repurposed for the other player, so the hero menu must
 			// rebuild its own model and equipment.
-			if (Global.WindowMgr.IsActiveWindow(EWINDOW_ID.HERO_MENU))
+			if (Global.WindowMgr.IsActiveWindow(EWINDOW_ID.HeroMenuWindow))
 			{
-				var window = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				var window = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if (window != null)
 				{
 					window.SetModel();
@@ -132,7 +132,7 @@ public class CCharacterInfoWindow : CWindow
 				}
 			}
 
-			Global.WindowMgr.PopDisplayStack();
+			Global.WindowMgr.PopDisplayStack(false);
 		}
 	}
 
@@ -143,7 +143,7 @@ public class CCharacterInfoWindow : CWindow
 
 		// A wing is only removed from the model when one was added for this view.
 		if (m_WingInfo != null)
-			Global.ViewCharacter.AddWing(EWING_STATE.NONE);
+			Global.ViewCharacter.AddWing(EWING_STATE.EWING_STATE_VISIBLE_OFF);
 
 		for (int i = 0; i < m_ItemList.Length; ++i)
 			m_ItemList[i] = null;
@@ -228,7 +228,7 @@ public class CCharacterInfoWindow : CWindow
 		if (m_WingInfo != null)
 			Global.ViewCharacter.AddWing((EWING_STATE)m_WingInfo.Value.State, m_WingInfo.Value.Grade, m_WingInfo.Value.CostumeId);
 		else
-			Global.ViewCharacter.AddWing(EWING_STATE.NONE);
+			Global.ViewCharacter.AddWing(EWING_STATE.EWING_STATE_VISIBLE_OFF);
 
 		Global.ViewCharacter.SetSelectAni((ECHARACTER_CLASS)m_ViewInfo.Value.Class);
 	}
@@ -369,7 +369,7 @@ public class CCharacterInfoWindow : CWindow
 		SetActiveWindow(false);
 
 		if (Global.NoticeMgr.IsShowNoticeAlarms())
-			Global.WindowMgr.ShowWindow(EWINDOW_ID.MESSAGE_BOX);
+			Global.WindowMgr.ShowWindow(EWINDOW_ID.NoticeListWindow);
 	}
 
 	public override void OnDragChild(GameObject Child, Vector2 Delta)

@@ -23,7 +23,7 @@ public class CCharacterModelControl : CBaseModelControl
     {
         // Only user objects forward trigger contacts; monsters, NPCs and pets ignore them here.
         if(m_BaseObject != null)
-            if(m_BaseObject.GetObjectType() == EOBJECT_TYPE.EOBJECT_TYPE_USER)
+            if(m_BaseObject.GetObjectType() == EOBJECT_TYPE.OBJECT_CHARACTER)
             {
                 m_BaseObject.OnTriggerEnter(other);
             }
@@ -61,7 +61,7 @@ public class CCharacterModelControl : CBaseModelControl
 
         if (m_BaseObject != null)
         {
-            if (m_BaseObject.GetObjectType() == EOBJECT_TYPE.EOBJECT_TYPE_USER)
+            if (m_BaseObject.GetObjectType() == EOBJECT_TYPE.OBJECT_CHARACTER)
             {
                 // User models survive scene loads, so they are not rebuilt on every map change.
                 DontDestroyOnLoad(this);

@@ -63,7 +63,7 @@ public class CChatManager
         m_RaceChatList.Clear();
         m_TeamChatList.Clear();
 
-        CChatWindow Window = Global.WindowMgr.GetActiveWindow<CChatWindow>( EWINDOW_ID.CHAT );
+        CChatWindow Window = Global.WindowMgr.GetActiveWindow<CChatWindow>( EWINDOW_ID.ChatWindow );
         if (null != Window)
         {
             Window.SmallGridClear();
@@ -185,7 +185,7 @@ public class CChatManager
 
         
 		// Data.ObjectId becomes the link id so a clicked notice can point back to its object.
-		AnsChattingMsg(null, szMsg, ECHAT_TYPE.OPERATION, Data.Type, Data.ObjectId );
+		AnsChattingMsg(null, szMsg, ECHAT_TYPE.ECHAT_TYPE_NOTICE, Data.Type, Data.ObjectId );
     }
 
     /// <summary>
@@ -211,7 +211,7 @@ public class CChatManager
                 break;
         }
 
-        AnsChattingMsg( null, szMsg, ECHAT_TYPE.OPERATION, Data.Type );
+        AnsChattingMsg( null, szMsg, ECHAT_TYPE.ECHAT_TYPE_NOTICE, Data.Type );
     }
 
     /// <summary>
@@ -222,7 +222,7 @@ public class CChatManager
     {
         // OPERATION text comes from local tables, so only player chat goes through the word
         // filter; empty text skips the filter call.
-        if (ChatType != ECHAT_TYPE.OPERATION && string.IsNullOrEmpty(szChatMsg) == false)
+        if (ChatType != ECHAT_TYPE.ECHAT_TYPE_NOTICE && string.IsNullOrEmpty(szChatMsg) == false)
         {
             szChatMsg = Global.DataMgr.ChangeFilterword(szChatMsg);
         }
@@ -256,30 +256,30 @@ public class CChatManager
 
         switch (Data.ChatType)
         {
-            case ECHAT_TYPE.OPERATION:
+            case ECHAT_TYPE.ECHAT_TYPE_NOTICE:
                 AddList(ref m_SystemList, Data);
                 break;
-            case ECHAT_TYPE.WORLD:
+            case ECHAT_TYPE.ECHAT_TYPE_WORLD:
                 AddList(ref m_WorldChatList, Data);
                 break;
-            case ECHAT_TYPE.GUILD:
+            case ECHAT_TYPE.ECHAT_TYPE_GUILD:
                 AddList(ref m_GuildChatList, Data);
                 break;
-            case ECHAT_TYPE.PARTY:
+            case ECHAT_TYPE.ECHAT_TYPE_PARTY:
                 AddList(ref m_PartyChatList, Data);
                 break;
-            case ECHAT_TYPE.RACE:
+            case ECHAT_TYPE.ECHAT_TYPE_RACE:
                 AddList(ref m_RaceChatList, Data);
                 break;
-            case ECHAT_TYPE.WHISPER:
+            case ECHAT_TYPE.ECHAT_TYPE_WHISPER:
                 AddList(ref m_WhisperChatList, Data);
                 break;
-            case ECHAT_TYPE.TEAM:
+            case ECHAT_TYPE.ECHAT_TYPE_TEAM:
                 AddList(ref m_TeamChatList, Data);
                 break;
         }
 
-        CChatWindow Window = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.CHAT);
+        CChatWindow Window = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
         // The window is updated only when the current field id is 1000 or more; the history is
         // stored either way.
         if (null != Window && Global.SceneMgr.CurrentFieldID >= 1000)

@@ -52,7 +52,7 @@ public class CChatMsgCell : UIReuseScrollViewCell
 
             switch( m_Data.m_ChatData.ChatType )
             {
-                case (ECHAT_TYPE)CHAT.NOTICE:
+                case ECHAT_TYPE.ECHAT_TYPE_NOTICE:
                     {
                         m_CellText.color = NGUIText.ParseColor("ffffff", 0);
                         // Only notices let NGUI parse colour and markup codes in the text. Player
@@ -61,37 +61,37 @@ public class CChatMsgCell : UIReuseScrollViewCell
                     }
                     break;
 
-                case (ECHAT_TYPE)CHAT.SYSTEM:
+                case ECHAT_TYPE.ECHAT_TYPE_SYSTEM:
                 {
                     m_CellText.color = NGUIText.ParseColor("ff8c00", 0);
                 }
                 break;
 
-                case (ECHAT_TYPE)CHAT.WORLD:
+                case ECHAT_TYPE.ECHAT_TYPE_WORLD:
                 {
                     m_CellText.color = NGUIText.ParseColor("ff8c00", 0);
                 }
                 break;
 
-                case (ECHAT_TYPE)CHAT.GUILD:
+                case ECHAT_TYPE.ECHAT_TYPE_GUILD:
                 {
                     m_CellText.color = NGUIText.ParseColor("1DDB16", 0);
                 }
                 break;
 
-                case (ECHAT_TYPE)CHAT.PARTY:
+                case ECHAT_TYPE.ECHAT_TYPE_PARTY:
                 {
                     m_CellText.color = NGUIText.ParseColor("12eaff", 0);
                 }
                 break;
 
-                case (ECHAT_TYPE)CHAT.WHISPER:
+                case ECHAT_TYPE.ECHAT_TYPE_WHISPER:
                 {
                     m_CellText.color = NGUIText.ParseColor("8041D9", 0);
                 }
                 break;
                  
-                case (ECHAT_TYPE)CHAT.NATION:
+                case ECHAT_TYPE.ECHAT_TYPE_RACE:
                 {
                     m_CellText.color = NGUIText.ParseColor("8a2be2", 0);
                 }
@@ -113,18 +113,18 @@ public class CChatMsgCell : UIReuseScrollViewCell
     {
         switch( m_Data.m_ChatData.ChatType )
         {
-            case (ECHAT_TYPE)CHAT.NOTICE:
+            case ECHAT_TYPE.ECHAT_TYPE_NOTICE:
             {
                 m_RaceMark.gameObject.SetActive( false );
             }
             break;
 
-            case ( ECHAT_TYPE )CHAT.SYSTEM:
-            case ( ECHAT_TYPE )CHAT.WORLD:
-            case ( ECHAT_TYPE )CHAT.GUILD:
-            case ( ECHAT_TYPE )CHAT.PARTY:
-            case ( ECHAT_TYPE )CHAT.WHISPER:
-            case ( ECHAT_TYPE )CHAT.NATION:
+            case ECHAT_TYPE.ECHAT_TYPE_SYSTEM:
+            case ECHAT_TYPE.ECHAT_TYPE_WORLD:
+            case ECHAT_TYPE.ECHAT_TYPE_GUILD:
+            case ECHAT_TYPE.ECHAT_TYPE_PARTY:
+            case ECHAT_TYPE.ECHAT_TYPE_WHISPER:
+            case ECHAT_TYPE.ECHAT_TYPE_RACE:
             {
                 switch( ( ECHARACTER_RACE )m_Data.m_ChatData.SendInfo.Race )
                 {
@@ -169,13 +169,13 @@ public class CChatMsgCell : UIReuseScrollViewCell
     public void OnClick()
     {
         // Clicks on chat rows do nothing while the cash shop window is open.
-        if( Global.WindowMgr.IsActiveWindow( EWINDOW_ID.CASHSHOP ) == true )
+        if( Global.WindowMgr.IsActiveWindow( EWINDOW_ID.CashShopWindow ) == true )
         {
             return ;
         }
 
         // 거래, 시스템 공지인 경우 툴팁 처리
-        if( m_Data.m_ChatData.LinkType != (byte)ESYSTEMNOTICE_TYPE.NONE )
+        if( m_Data.m_ChatData.LinkType != (byte)ESYSTEMNOTICE_TYPE.ESYSTEMNOTICE_NONE )
         {
             switch( ( ESYSTEMNOTICE_TYPE )m_Data.m_ChatData.LinkType )
             {
@@ -208,7 +208,7 @@ public class CChatMsgCell : UIReuseScrollViewCell
             }
 
             // 캐릭터 정보 확인 요청
-            CChatWindow ChatWin = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.CHAT);
+            CChatWindow ChatWin = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
             if( ChatWin != null )
             {
                 ChatWin.OnCellClick( m_Data ) ;
@@ -293,7 +293,7 @@ public class CChatMsgCell : UIReuseScrollViewCell
     {
         // GetActiveWindow is assumed to return the chat window here, since this button exists only
         // in a chat cell.
-        CChatWindow ChatWin = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.CHAT);
+        CChatWindow ChatWin = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
         ChatWin.SetBigMode(CChatWindow.ETab.WHISPER, true);
         ChatWin.SetWhisperInput(m_Data.m_ChatData.SendInfo.szName);
     }
@@ -411,7 +411,7 @@ public class CChatMsgCell : UIReuseScrollViewCell
     private void OnDrag( Vector2 delta )
     {
         // 위도우가 있을때만
-        CChatWindow chatWin = Global.WindowMgr.GetActiveWindow<CChatWindow>( EWINDOW_ID.CHAT ) as CChatWindow;
+        CChatWindow chatWin = Global.WindowMgr.GetActiveWindow<CChatWindow>( EWINDOW_ID.ChatWindow ) as CChatWindow;
         if( chatWin != null )
         {
             chatWin.SetScroll();

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using UnityEngine;
-using PD;
 
 public class CChatWindow : CWindow
 {
@@ -227,7 +226,7 @@ public class CChatWindow : CWindow
                 // While guide data exists, the big layout is not left showing on activation.
                 if (m_Type == CChatWindow.EWIN_TYPE.BIG)
                 {
-                    Global.WindowMgr.HideWindow(EWINDOW_ID.ChatWin);
+                    Global.WindowMgr.HideWindow(EWINDOW_ID.ChatWindow);
                 }
             }
         }
@@ -267,32 +266,32 @@ public class CChatWindow : CWindow
         uint MsgID = 0;
         switch (ChatType)
         {
-            case ECHAT_TYPE.CHAT_SYSTEM:
+            case ECHAT_TYPE.ECHAT_TYPE_SYSTEM:
                 MsgID = 3005;
                 break;
-            case ECHAT_TYPE.CHAT_WORLD:
+            case ECHAT_TYPE.ECHAT_TYPE_WORLD:
                 MsgID = 3001;
                 break;
             case ECHAT_TYPE.CHAT_WORLD_PARTY_RECRUIT:
                 MsgID = 3006;
                 break;
-            case ECHAT_TYPE.CHAT_GUILD:
+            case ECHAT_TYPE.ECHAT_TYPE_GUILD:
                 MsgID = 3002;
                 break;
             case ECHAT_TYPE.CHAT_GUILD_RECRUIT:
                 MsgID = 3003;
                 break;
-            case ECHAT_TYPE.CHAT_TEAM:
+            case ECHAT_TYPE.ECHAT_TYPE_TEAM:
                 MsgID = 3009;
                 break;
-            case ECHAT_TYPE.CHAT_WHISPER:
+            case ECHAT_TYPE.ECHAT_TYPE_WHISPER:
                 MsgID = 3004;
                 break;
         }
 
         if (string.IsNullOrEmpty(Name) == false)
         {
-            if (ChatType == ECHAT_TYPE.CHAT_WHISPER)
+            if (ChatType == ECHAT_TYPE.ECHAT_TYPE_WHISPER)
             {
                 //귓속말의 경우 해당 idx가 자신의 idx이면 받은 메세지로 처리한다.
                 //어차피 자신의 Name으로는 귓속말을 보낼수 없기때문이다.
@@ -329,7 +328,7 @@ public class CChatWindow : CWindow
         bool bSpecial = false;
         // System lines use the CutStringRevisebyWidth overload with an extra out string. That
         // string is put at the front of the next cell before the next cut.
-        if (ChatData.ChatType == ECHAT_TYPE.CHAT_SYSTEM)
+        if (ChatData.ChatType == ECHAT_TYPE.ECHAT_TYPE_SYSTEM)
         {
             bSpecial = true;
         }
@@ -399,13 +398,13 @@ public class CChatWindow : CWindow
             case ETab.ALL:
                 return true;
             case ETab.WORLD:
-                if(Type == ECHAT_TYPE.CHAT_WORLD)
+                if(Type == ECHAT_TYPE.ECHAT_TYPE_WORLD)
                 {
                     return true;
                 }
                 return false;
             case ETab.GUILD:
-                if (Type == ECHAT_TYPE.CHAT_GUILD)
+                if (Type == ECHAT_TYPE.ECHAT_TYPE_GUILD)
                 {
                     return true;
                 }
@@ -417,19 +416,19 @@ public class CChatWindow : CWindow
                 }
                 return false;
             case ETab.WHISPER:
-                if (Type == ECHAT_TYPE.CHAT_WHISPER)
+                if (Type == ECHAT_TYPE.ECHAT_TYPE_WHISPER)
                 {
                     return true;
                 }
                 return false;
             case ETab.SYSTEM:
-                if (Type == ECHAT_TYPE.CHAT_SYSTEM)
+                if (Type == ECHAT_TYPE.ECHAT_TYPE_SYSTEM)
                 {
                     return true;
                 }
                 return false;
             case ETab.TEAM:
-                if (Type == ECHAT_TYPE.CHAT_TEAM)
+                if (Type == ECHAT_TYPE.ECHAT_TYPE_TEAM)
                 {
                     return true;
                 }
@@ -449,7 +448,7 @@ public class CChatWindow : CWindow
             for (int i = 0; i < CellText.Length; ++i)
             {
                 //작은 창에서 채팅 필터가 설정되어 있을때 시스템 메세지은 빼고보여준다.
-                if (m_SmallFilter == false && CellText[i].m_ChatData.ChatType == ECHAT_TYPE.CHAT_SYSTEM)
+                if (m_SmallFilter == false && CellText[i].m_ChatData.ChatType == ECHAT_TYPE.ECHAT_TYPE_SYSTEM)
                 {
                     continue;
                 }
@@ -805,7 +804,7 @@ public class CChatWindow : CWindow
         m_Type = EWIN_TYPE.SMALL;
         SetSmall();
 
-        CNoticeListWindow NoticeWin = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWin);
+        CNoticeListWindow NoticeWin = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWindow);
         if (NoticeWin != null)
         {
             NoticeWin.SetNoticePos();
@@ -879,7 +878,7 @@ public class CChatWindow : CWindow
         }
         SetUpdateDragAmount(m_BigChatGrid, m_BigReuseScrollView, m_BigScrollCount);
         SetBigMode(m_BigTab);
-        Global.WindowMgr.HideWindow(EWINDOW_ID.ChatWin);
+        Global.WindowMgr.HideWindow(EWINDOW_ID.ChatWindow);
     }
 
     //귓속말 상대 입력
@@ -1017,7 +1016,7 @@ public class CChatWindow : CWindow
 
         //ECHAT_TYPE에 따른 갱신이 안되었을때 처리하는 곳
         //길드에 가입하지 않았을때 길드로 보내려 하는 경우 채팅 창에 출력해줌
-        if (ChatType == ECHAT_TYPE.CHAT_GUILD && Global.GuildMgr.IsGuild == false)
+        if (ChatType == ECHAT_TYPE.ECHAT_TYPE_GUILD && Global.GuildMgr.IsGuild == false)
         {
             Global.ChatMgr.AnsChattingMsg(null, Global.DataMgr.GetInterFaceText(3052), ChatType);
             return;
@@ -1028,14 +1027,14 @@ public class CChatWindow : CWindow
             return;
         }
 
-        if (ChatType == ECHAT_TYPE.CHAT_TEAM && Global.PvpMgr.IsPvp == false)
+        if (ChatType == ECHAT_TYPE.ECHAT_TYPE_TEAM && Global.PvpMgr.IsPvp == false)
         {
             Global.ChatMgr.AnsChattingMsg(null, Global.DataMgr.GetInterFaceText(3055), ChatType);
             return;
         }
 
         //귓속말의 경우 하나의 InputValue에 처리하므로 따로한다.
-        if(ChatType == ECHAT_TYPE.CHAT_WHISPER)
+        if(ChatType == ECHAT_TYPE.ECHAT_TYPE_WHISPER)
         {
             // These typed commands are handled only in whisper mode. They are still sent on to the
             // target when a target is filled in.
@@ -1088,23 +1087,23 @@ public class CChatWindow : CWindow
     //입력칸에 Enter를 입력했을 때 호출되는 함수
     public void OnSubmitChatMsg()
     {
-        ECHAT_TYPE ChatType = ECHAT_TYPE.CHAT_WORLD;
+        ECHAT_TYPE ChatType = ECHAT_TYPE.ECHAT_TYPE_WORLD;
         switch(m_InputMode)
         {
             case EINPUT.WORLD:
-                ChatType = ECHAT_TYPE.CHAT_WORLD;
+                ChatType = ECHAT_TYPE.ECHAT_TYPE_WORLD;
                 break;
             case EINPUT.GUILD:
-                ChatType = ECHAT_TYPE.CHAT_GUILD;
+                ChatType = ECHAT_TYPE.ECHAT_TYPE_GUILD;
                 break;
             case EINPUT.PARTY:
                 ChatType = ECHAT_TYPE.CHAT_GUILD_RECRUIT;
                 break;
             case EINPUT.TEAM:
-                ChatType = ECHAT_TYPE.CHAT_TEAM;
+                ChatType = ECHAT_TYPE.ECHAT_TYPE_TEAM;
                 break;
             case EINPUT.WHISPER:
-                ChatType = ECHAT_TYPE.CHAT_WHISPER;
+                ChatType = ECHAT_TYPE.ECHAT_TYPE_WHISPER;
                 break;
         }
 
@@ -1242,7 +1241,7 @@ public class CChatWindow : CWindow
         Close();
 
         //큰 창일 시 채팅 창과 연결된 버튼이 안 보이므로 HeroMenu Active여부에 따른 버튼 변경
-        CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWin);
+        CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (HeroMenuWin != null)
         {
             if (m_Type == EWIN_TYPE.BIG)
@@ -1257,7 +1256,7 @@ public class CChatWindow : CWindow
             {
                 if (Global.GameMgr.m_GuideData != null)
                 {
-                    Global.WindowMgr.ActiveWindow(EWINDOW_ID.ChatWin, false);
+                    Global.WindowMgr.ActiveWindow(EWINDOW_ID.ChatWindow, false);
                 }
             }
         }
@@ -1265,7 +1264,7 @@ public class CChatWindow : CWindow
         {
             if (Global.GameMgr.m_GuideData != null)
             {
-                Global.WindowMgr.ActiveWindow(EWINDOW_ID.ChatWin, false);
+                Global.WindowMgr.ActiveWindow(EWINDOW_ID.ChatWindow, false);
             }
         }
     }
@@ -1286,7 +1285,7 @@ public class CChatWindow : CWindow
 
     public void OnInputModeBtn()
     {
-        CPopUpMenuWindow PopupWin = Global.WindowMgr.GetDynamicWindow<CPopUpMenuWindow>(EWINDOW_ID.PopUpMenuWin);
+        CPopUpMenuWindow PopupWin = Global.WindowMgr.GetDynamicWindow<CPopUpMenuWindow>(EWINDOW_ID.PopUpMenuWindow);
 
         int BtnCount = 0;
 
@@ -1392,7 +1391,7 @@ public class CChatWindow : CWindow
         }
 
         //큰 창일 시 채팅 창과 연결된 버튼이 안 보이므로 HeroMenu Active여부에 따른 버튼 변경
-        CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWin);
+        CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (HeroMenuWin != null)
         {
             if (m_Type == EWIN_TYPE.BIG)
@@ -1416,7 +1415,7 @@ public class CChatWindow : CWindow
             }
         }
 
-        CNoticeListWindow NoticeWin = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWin);
+        CNoticeListWindow NoticeWin = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWindow);
         if (NoticeWin != null)
         {
             NoticeWin.SetNoticePos();
@@ -1429,14 +1428,14 @@ public class CChatWindow : CWindow
         m_Type = EWIN_TYPE.SMALL;
         SetSmall();
 
-        CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWin);
+        CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (HeroMenuWin != null)
         {
             HeroMenuWin.UpdateChatWin(true);
             SetLayer(true);
         }
 
-        CNoticeListWindow NoticeWin = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWin);
+        CNoticeListWindow NoticeWin = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWindow);
         if (NoticeWin != null)
         {
             NoticeWin.SetNoticePos();
@@ -1468,7 +1467,7 @@ public class CChatWindow : CWindow
         }
 
         //큰 창일 시 채팅 창과 연결된 버튼이 안 보이므로 HeroMenu Active여부에 따른 버튼 변경
-        CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWin);
+        CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (HeroMenuWin != null)
         {
             if (m_Type == EWIN_TYPE.BIG)
@@ -1481,7 +1480,7 @@ public class CChatWindow : CWindow
             }
         }
 
-        CNoticeListWindow NoticeWin = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWin);
+        CNoticeListWindow NoticeWin = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWindow);
         if (NoticeWin != null)
         {
             NoticeWin.SetNoticePos();

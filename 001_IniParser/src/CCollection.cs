@@ -50,10 +50,10 @@ public class CCollection : MonoBehaviour
         if( m_Territory.Value.Grade != 0 )
             switch ( m_Territory.Value.State )
             {
-            case (int)ETERRITORY_STATE.NOT_APPLIED:
+            case (int)ETERRITORY_STATE.ETERRITORY_STATE_NONE:
                 m_Balloon.SetActive(false);
                 break;
-            case (int)ETERRITORY_STATE.PROCESSING:
+            case (int)ETERRITORY_STATE.ETERRITORY_STATE_START:
                 // A LeftTime of zero leaves the end time at 0, so the next UpdateUITimer tick
                 // finds it already expired and flips the slot to COMPLETE.
                 if( m_Territory.Value.LeftTime == 0f )
@@ -62,7 +62,7 @@ public class CCollection : MonoBehaviour
 
                 m_Balloon.SetActive(false);
                 break;
-            case (int)ETERRITORY_STATE.COMPLETE:
+            case (int)ETERRITORY_STATE.ETERRITORY_STATE_END:
                 m_Balloon.SetActive( true );
                 
                 SetRewardIcon();
@@ -200,7 +200,7 @@ public class CCollection : MonoBehaviour
 
         switch (m_Territory.Value.State)
         {
-            case (int)ETERRITORY_STATE.NOT_APPLIED:
+            case (int)ETERRITORY_STATE.ETERRITORY_STATE_NONE:
                 m_TimeIcon.gameObject.SetActive(false);
 
                 if ( m_Territory.Value.Grade == 0 )
@@ -235,7 +235,7 @@ public class CCollection : MonoBehaviour
                                              TableInfo.Value.YieldCount );
                 }
                 break;
-            case (int)ETERRITORY_STATE.PROCESSING:
+            case (int)ETERRITORY_STATE.ETERRITORY_STATE_START:
                 STerritoryClientDef? CellInfo = 
                     Global.DataMgr.GetTerritoryClientDef(m_Territory.Value.Type, m_Territory.Value.Grade == 0 ? (ushort)1 : m_Territory.Value.Grade);
 
@@ -255,7 +255,7 @@ public class CCollection : MonoBehaviour
                 Global.DataMgr.SetAtlasSprite2D(CellInfo.Value.RewardIconId, m_TimeIcon, true);
 
                 break;
-            case (int)ETERRITORY_STATE.COMPLETE:
+            case (int)ETERRITORY_STATE.ETERRITORY_STATE_END:
 
                 m_NameObj.SetActive(true);
                 m_TimeObj.SetActive(false);
@@ -307,7 +307,7 @@ public class CCollection : MonoBehaviour
 
             CHARACTER_TERRITORY Cell = CellInfo.Value;
             Cell.LeftTime = 0f;
-            Cell.State = (int)ETERRITORY_STATE.COMPLETE;
+            Cell.State = (int)ETERRITORY_STATE.ETERRITORY_STATE_END;
 
             Global.TerritoryMgr.Set(Cell);
 
@@ -392,7 +392,7 @@ public class CCollection : MonoBehaviour
             return;
         }
 
-        CTerritoryWindow Win = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>( EWINDOW_ID.WINDOW_ID_CITERRITORYWINDOW );
+        CTerritoryWindow Win = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>( EWINDOW_ID.TerritoryWindow );
         if( null == Win ) return;
         if( true != Win.IsActive() ) return;
 
@@ -400,12 +400,12 @@ public class CCollection : MonoBehaviour
         {
             switch( m_Territory.Value.State )
             {
-            case (int)ETERRITORY_STATE.NOT_APPLIED:
+            case (int)ETERRITORY_STATE.ETERRITORY_STATE_NONE:
 
                 Win.ShowTerritoryInfo( (ETERRITORY_TYPE)m_Territory.Value.Type );
 
                 break;
-            case (int)ETERRITORY_STATE.PROCESSING:
+            case (int)ETERRITORY_STATE.ETERRITORY_STATE_START:
                 STerritoryDef? TableTerritory = Global.DataMgr.GetTerritoryList( m_Territory.Value.Type, m_Territory.Value.Grade );
 
                 if( !TableTerritory.HasValue ) return;
@@ -428,7 +428,7 @@ public class CCollection : MonoBehaviour
                 }
                 
                 break;
-            case (int)ETERRITORY_STATE.COMPLETE:
+            case (int)ETERRITORY_STATE.ETERRITORY_STATE_END:
                 // A finished territory is collected straight away with no confirmation.
                 Global.NetworkMgr.ReqTerritoryReward(m_Territory.Value.Type, (int)STerritoryFinishType.ITEM);
                 break;
@@ -446,7 +446,7 @@ public class CCollection : MonoBehaviour
 
         switch( (EPROPERTY_TYPE)Data.Value.RewardPriceType )
         {
-            case EPROPERTY_TYPE.BOOTY:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY:
                 SBootyDEF? m_TableBooty = Global.DataMgr.GetBootyDef( Data.Value.RewardPriceId );
                 if( m_TableBooty.HasValue )
                 {
@@ -456,7 +456,7 @@ public class CCollection : MonoBehaviour
                         Global.DataMgr.GetNameText( m_TableBooty.Value.NameId ) );
                 }
                 break;
-            case EPROPERTY_TYPE.ITEM:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
                 SItemDEF? m_TableItem = Global.DataMgr.GetItemDef( Data.Value.RewardPriceId );
                 if( m_TableItem.HasValue )
                 {
@@ -466,7 +466,7 @@ public class CCollection : MonoBehaviour
                         Global.DataMgr.GetNameText( m_TableItem.Value.NameId ) );
                 }
                 break;
-            case EPROPERTY_TYPE.POINT:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_POINT:
                 SPointDEF? m_TablePoint = Global.DataMgr.GetPointDef( (EPOINT_TYPE)Data.Value.RewardPriceId );
                 if( m_TablePoint.HasValue )
                 {
@@ -487,7 +487,7 @@ public class CCollection : MonoBehaviour
         // Expects m_Territory to have a value; the only caller has already checked it.
         STerritoryDef? TableTerritory = Global.DataMgr.GetTerritoryList( m_Territory.Value.Type, m_Territory.Value.Grade );
         if( !TableTerritory.HasValue ) return false;
-        if( TableTerritory.Value.RewardPriceType != (int)EPROPERTY_TYPE.POINT ) return false;
+        if( TableTerritory.Value.RewardPriceType != (int)EPROPERTY_TYPE.EPROPERTY_TYPE_POINT ) return false;
         return true;
     }
 

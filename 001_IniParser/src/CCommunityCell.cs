@@ -57,7 +57,7 @@ public class CCommunityCell : UIReuseScrollViewCell
     public void OnInviteButton()
     {
         // 초대하기
-        CInviteWindow Win = Global.WindowMgr.GetActiveWindow<CInviteWindow>( EWINDOW_ID.INVITE );
+        CInviteWindow Win = Global.WindowMgr.GetActiveWindow<CInviteWindow>( EWINDOW_ID.InviteWindow );
 
         if( Win != null )
         {

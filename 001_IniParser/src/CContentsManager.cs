@@ -31,7 +31,7 @@ public class CContentsManager
     /// </summary>
     public void Init()
     {
-        for (byte i = (byte)ECONTENTS_LIMIT_TYPE.CHAT; i < (byte)ECONTENTS_LIMIT_TYPE.MAX; ++i)
+        for (byte i = (byte)ECONTENTS_LIMIT_TYPE.ENHANCED; i < (byte)ECONTENTS_LIMIT_TYPE.END; ++i)
         {
             if (m_ContentsLimit.ContainsKey(i))
             {
@@ -78,7 +78,7 @@ public class CContentsManager
     /// </summary>
     public void CheckContentsLimit(bool bNotic)
     {
-        for (byte i = (byte)ECONTENTS_LIMIT_TYPE.CHAT; i < (byte)ECONTENTS_LIMIT_TYPE.MAX; ++i)
+        for (byte i = (byte)ECONTENTS_LIMIT_TYPE.ENHANCED; i < (byte)ECONTENTS_LIMIT_TYPE.END; ++i)
         {
             if (m_ContentsLimit[i].LimitType == ECONTENTS_LIMIT_SUB_TYPE.NONE)
             {
@@ -132,22 +132,22 @@ public class CContentsManager
                             switch ((ECONTENTS_LIMIT_TYPE)LimitDef.Value.Type)
                             {
                                 case ECONTENTS_LIMIT_TYPE.CHAT_TEAM:
-                                    Global.NoticeMgr.AddNoticeAlarm(ENoticeAlarmType.SYSTEM, ENoticeAlarmSubType.SYSTEM_ALARM_CONTENTS_LIMIT, Global.DataMgr.GetInterFaceText(LimitDef.Value.TextID));
+                                    Global.NoticeMgr.AddNoticeAlarm(ENoticeAlarmType.SYSTEM, ENoticeAlarmSubType.SYSTEM_HERO, Global.DataMgr.GetInterFaceText(LimitDef.Value.TextID));
                                     break;
                                 case ECONTENTS_LIMIT_TYPE.VISUAL_CLOTH:
                                     Global.NoticeMgr.AddNoticeAlarm(ENoticeAlarmType.SYSTEM, ENoticeAlarmSubType.SYSTEM_ALARM_SHOW_COSTUME, Global.DataMgr.GetInterFaceText(LimitDef.Value.TextID));
                                     break;
                                 case ECONTENTS_LIMIT_TYPE.DUEL_WING:
-                                    Global.NoticeMgr.AddNoticeAlarm(ENoticeAlarmType.SYSTEM, ENoticeAlarmSubType.SYSTEM_ALARM_WING_OPEN, Global.DataMgr.GetInterFaceText(LimitDef.Value.TextID));
+                                    Global.NoticeMgr.AddNoticeAlarm(ENoticeAlarmType.SYSTEM, ENoticeAlarmSubType.SYSTEM_WING_OPEN, Global.DataMgr.GetInterFaceText(LimitDef.Value.TextID));
                                     break;
                                 case ECONTENTS_LIMIT_TYPE.AUTO_BATTLE:
-                                    Global.NoticeMgr.AddNoticeAlarm(ENoticeAlarmType.SHORTCUT, ENoticeAlarmSubType.SHORTCUT_ALARM_SHORTCUT_OPEN, Global.DataMgr.GetInterFaceText(LimitDef.Value.TextID));
+                                    Global.NoticeMgr.AddNoticeAlarm(ENoticeAlarmType.SYSTEM, ENoticeAlarmSubType.SHORTCUT_ALARM_SHORTCUT_OPEN, Global.DataMgr.GetInterFaceText(LimitDef.Value.TextID));
                                     break;
                                 case ECONTENTS_LIMIT_TYPE.JUMP:
-                                    Global.NoticeMgr.AddNoticeAlarm(ENoticeAlarmType.SHORTCUT, ENoticeAlarmSubType.SHORTCUT_ALARM_SHORTCUT_OPEN, Global.DataMgr.GetInterFaceText(LimitDef.Value.TextID));
+                                    Global.NoticeMgr.AddNoticeAlarm(ENoticeAlarmType.SYSTEM, ENoticeAlarmSubType.SHORTCUT_ALARM_SHORTCUT_OPEN, Global.DataMgr.GetInterFaceText(LimitDef.Value.TextID));
                                     break;
                                 case ECONTENTS_LIMIT_TYPE.ROLL_DICE:
-                                    Global.NoticeMgr.AddNoticeAlarm(ENoticeAlarmType.SHORTCUT, ENoticeAlarmSubType.SHORTCUT_ALARM_SHORTCUT_OPEN, Global.DataMgr.GetInterFaceText(LimitDef.Value.TextID));
+                                    Global.NoticeMgr.AddNoticeAlarm(ENoticeAlarmType.SYSTEM, ENoticeAlarmSubType.SHORTCUT_ALARM_SHORTCUT_OPEN, Global.DataMgr.GetInterFaceText(LimitDef.Value.TextID));
                                     break;
                                 default:
                                     Global.NoticeMgr.AddNoticeAlarm(ENoticeAlarmType.SYSTEM, ENoticeAlarmSubType.SYSTEM_HERO, Global.DataMgr.GetInterFaceText(LimitDef.Value.TextID));
@@ -229,12 +229,12 @@ public class CContentsManager
 
     public void UpdateUI()
     {
-        CBottomWindow bottomWindow = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BOTTOM);
+        CBottomWindow bottomWindow = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow);
         if(bottomWindow != null)
         {
             bottomWindow.CheckContentsLimit();
         }
-        CHeroStateWindow heroStaleWindow = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HERO_STATE);
+        CHeroStateWindow heroStaleWindow = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);
         if (heroStaleWindow != null)
         {
             heroStaleWindow.CheckContentsLimit();
@@ -354,7 +354,7 @@ public class CContentsManager
     /// </summary>
     public void CheckContentsLimit_Cheat()
     {
-        for ( byte i = (byte)ECONTENTS_LIMIT_TYPE.CHAT; i < (byte)ECONTENTS_LIMIT_TYPE.MAX; ++i )
+        for ( byte i = (byte)ECONTENTS_LIMIT_TYPE.ENHANCED; i < (byte)ECONTENTS_LIMIT_TYPE.END; ++i )
         {
             if ( m_ContentsLimit[i].LimitType == ECONTENTS_LIMIT_SUB_TYPE.NONE )
                 continue;

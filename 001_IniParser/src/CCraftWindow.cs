@@ -180,9 +180,9 @@ public class CCraftWindow : CWindow
 	public override void OnIconClick(CBaseIcon Icon)
 	{
 		CItemIcon2D itemIcon = Icon as CItemIcon2D;
-		if (itemIcon.m_Item.ItemDef.Value.Type == (short)EITEM_TYPE.Craft)
+		if (itemIcon.m_Item.ItemDef.Value.Type == (short)EITEM_TYPE.ITEM_TYPE_JEWEL)
 		{
-			if (itemIcon.m_Item.ItemDef.Value.SubType == (short)EITEM_SUBTYPE.CRAFT_DETACH)
+			if (itemIcon.m_Item.ItemDef.Value.SubType == (short)EITEM_SUBTYPE.ITEM_SUBTYPE_JEWEL_CRAFT)
 			{
 				Global.ItemMgr.ShowToolTip(itemIcon.m_Item, EITEM_TOOL_TIP_TYPE.CRAFTDETACH);
 				return;
@@ -247,19 +247,19 @@ public class CCraftWindow : CWindow
 
 		switch (PriceType)
 		{
-			case (ushort)EPOINT_TYPE.POINT:
-				if (Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT) < Price)
+			case (ushort)EPOINT_TYPE.POINT_TYPE_IAN:
+				if (Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_IAN) < Price)
 				{
 					// Shows the shortfall for points, for example price 500 with 320 held gives
 					// 180.
-					long lack = Price - Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT);
+					long lack = Price - Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_IAN);
 					Global.WindowMgr.CreateMsgBox(string.Format(Global.DataMgr.GetInterFaceText(414), lack), EMSG_BOX_STYLE.OK, this);
 					return;
 				}
 				Message = string.Format(Global.DataMgr.GetInterFaceText(403), Price.ToString(), Global.DataMgr.GetNameText(SelectItem.ItemDef.Value.NameId));
 				break;
-			case (ushort)EPOINT_TYPE.CASH:
-				if (Global.HERO.Money.GetCurrency(EPOINT_TYPE.CASH) < Price)
+			case (ushort)EPOINT_TYPE.POINT_TYPE_CRISTAL:
+				if (Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL) < Price)
 				{
 					Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(409), EMSG_BOX_STYLE.OK, this);
 					return;
@@ -313,16 +313,16 @@ public class CCraftWindow : CWindow
 
 		switch (PriceType)
 		{
-			case (ushort)EPOINT_TYPE.POINT:
-				if (Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT) < Price)
+			case (ushort)EPOINT_TYPE.POINT_TYPE_IAN:
+				if (Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_IAN) < Price)
 				{
 					Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(408), EMSG_BOX_STYLE.OK, this);
 					return;
 				}
 				Message = string.Format(Global.DataMgr.GetInterFaceText(404), Price.ToString(), Global.DataMgr.GetNameText(SelectItem.ItemDef.Value.NameId));
 				break;
-			case (ushort)EPOINT_TYPE.CASH:
-				if (Global.HERO.Money.GetCurrency(EPOINT_TYPE.CASH) < Price)
+			case (ushort)EPOINT_TYPE.POINT_TYPE_CRISTAL:
+				if (Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL) < Price)
 				{
 					Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(409), EMSG_BOX_STYLE.OK, this);
 					return;
@@ -385,7 +385,7 @@ public class CCraftWindow : CWindow
 	//---------------------------------------------------------------------------
 	public void UpdateResult()
 	{
-		CDirectorWindow directorWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DIRECTOR);
+		CDirectorWindow directorWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
 		directorWindow.ShowWorkEffect(ShowResult, 1f);
 	}
 

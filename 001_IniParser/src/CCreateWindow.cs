@@ -22,9 +22,9 @@ public class CCreateWindow : CWindow
     public CButtonControl[] m_HairButton;
     public CButtonControl[] m_HairSubButton;
 
-    private ECHARACTER_RACE m_Race = ECHARACTER_RACE.HUMAN;
-    private ECHARACTER_CLASS m_Class = ECHARACTER_CLASS.WARRIOR;
-    private ECHARACTER_GENDER m_Gender = ECHARACTER_GENDER.MALE;
+    private ECHARACTER_RACE m_Race = ECHARACTER_RACE.ECHARACTER_RACE_HUMAN;
+    private ECHARACTER_CLASS m_Class = ECHARACTER_CLASS.ECHARACTER_CLASS_FIGHTER;
+    private ECHARACTER_GENDER m_Gender = ECHARACTER_GENDER.ECHARACTER_GENDER_MALE;
 
     private ushort m_HaiaGroup = 0;
     private ushort m_HaiaSub = 0;
@@ -120,9 +120,9 @@ public class CCreateWindow : CWindow
     {
         if (bActive)
         {
-            m_Gender = ECHARACTER_GENDER.MALE;
-            m_Race = ECHARACTER_RACE.HUMAN;
-            m_Class = ECHARACTER_CLASS.WARRIOR;
+            m_Gender = ECHARACTER_GENDER.ECHARACTER_GENDER_MALE;
+            m_Race = ECHARACTER_RACE.ECHARACTER_RACE_HUMAN;
+            m_Class = ECHARACTER_CLASS.ECHARACTER_CLASS_FIGHTER;
             // Hair must be reset before the model is built so that m_Hair is 0 for the current
             // gender and race.
             SetHair_Init();
@@ -182,7 +182,7 @@ public class CCreateWindow : CWindow
 
     public void OnBtnMale()
     {
-        m_Gender = ECHARACTER_GENDER.MALE;
+        m_Gender = ECHARACTER_GENDER.ECHARACTER_GENDER_MALE;
         // Changing gender or race resets hair, because hair sprite ids depend on both. The base
         // parts are then rebuilt with the reset hair index.
         SetHair_Init();
@@ -205,7 +205,7 @@ public class CCreateWindow : CWindow
 
     public void OnBtnFemale()
     {
-        m_Gender = ECHARACTER_GENDER.FEMALE;
+        m_Gender = ECHARACTER_GENDER.ECHARACTER_GENDER_FEMALE;
         SetHair_Init();
         Global.SelectMgr.Character.Unit.SetVisibleEquipMeshRenderer(false);
         Global.SelectMgr.SetDefaultParts(m_Race, m_Class, m_Gender, 0, m_Hair);
@@ -226,7 +226,7 @@ public class CCreateWindow : CWindow
 
     public void OnBtnRace0()
     {
-        m_Race = ECHARACTER_RACE.HUMAN;
+        m_Race = ECHARACTER_RACE.ECHARACTER_RACE_HUMAN;
         SetHair_Init();
         Global.SelectMgr.Character.Unit.SetVisibleEquipMeshRenderer(false);
         Global.SelectMgr.SetDefaultParts(m_Race, m_Class, m_Gender, 0, m_Hair);
@@ -236,7 +236,7 @@ public class CCreateWindow : CWindow
 
     public void OnBtnRace1()
     {
-        m_Race = ECHARACTER_RACE.ELF;
+        m_Race = ECHARACTER_RACE.ECHARACTER_RACE_ELF;
         SetHair_Init();
         Global.SelectMgr.Character.Unit.SetVisibleEquipMeshRenderer(false);
         Global.SelectMgr.SetDefaultParts(m_Race, m_Class, m_Gender, 0, m_Hair);
@@ -246,7 +246,7 @@ public class CCreateWindow : CWindow
 
     public void OnBtnRace2()
     {
-        m_Race = ECHARACTER_RACE.ORC;
+        m_Race = ECHARACTER_RACE.ECHARACTER_RACE_BEAST;
         SetHair_Init();
         Global.SelectMgr.Character.Unit.SetVisibleEquipMeshRenderer(false);
         Global.SelectMgr.SetDefaultParts(m_Race, m_Class, m_Gender, 0, m_Hair);
@@ -256,7 +256,7 @@ public class CCreateWindow : CWindow
 
     public void OnBtnClass0()
     {
-        m_Class = ECHARACTER_CLASS.WARRIOR;
+        m_Class = ECHARACTER_CLASS.ECHARACTER_CLASS_FIGHTER;
         // Changing class only swaps equipment and animation; hair and base parts are kept.
         Global.SelectMgr.SetSelectEquip(m_Race, m_Class, m_Gender, true, null);
         Global.SelectMgr.SetSelectAni(m_Class);
@@ -265,7 +265,7 @@ public class CCreateWindow : CWindow
 
     public void OnBtnClass1()
     {
-        m_Class = ECHARACTER_CLASS.RANGER;
+        m_Class = ECHARACTER_CLASS.ECHARACTER_CLASS_RANGER;
         Global.SelectMgr.SetSelectEquip(m_Race, m_Class, m_Gender, true, null);
         Global.SelectMgr.SetSelectAni(m_Class);
         SetClass();
@@ -273,7 +273,7 @@ public class CCreateWindow : CWindow
 
     public void OnBtnClass2()
     {
-        m_Class = ECHARACTER_CLASS.MAGICIAN;
+        m_Class = ECHARACTER_CLASS.ECHARACTER_CLASS_MAGICIAN;
         Global.SelectMgr.SetSelectEquip(m_Race, m_Class, m_Gender, true, null);
         Global.SelectMgr.SetSelectAni(m_Class);
         SetClass();
@@ -338,7 +338,7 @@ public class CCreateWindow : CWindow
 
         for (int i = 0; i < m_HairButton.Length; i++)
         {
-            if (m_Gender == ECHARACTER_GENDER.MALE)
+            if (m_Gender == ECHARACTER_GENDER.ECHARACTER_GENDER_MALE)
             {
                 // Hair button sprites are 1000 + race*10 + i for male and 1100 + race*10 + i
                 // otherwise. For example, race 2 button 1 female gives 1121.

@@ -44,7 +44,7 @@ public class CCurrencyManager
         }
         else
         {
-            if (EPOINT_TYPE.PVP_WIN == PointType || EPOINT_TYPE.ROYALTY == PointType || EPOINT_TYPE.HONOR == PointType)
+            if (EPOINT_TYPE.POINT_TYPE_ARENA == PointType || EPOINT_TYPE.POINT_TYPE_ROYALTY == PointType || EPOINT_TYPE.POINT_TYPE_HONOR == PointType)
             {
                 if (m_Currencys[PointType].m_Point != Point)
                 {
@@ -124,7 +124,7 @@ public class CCurrencyManager
 
     void UpdateNewUI()
     {
-        CRightTopWIndow win = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RIGHTTOP);
+        CRightTopWIndow win = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
         if (null != win && win.IsActive())
         {
             win.SetNewSprite();
@@ -137,7 +137,7 @@ public class CCurrencyManager
     /// </summary>
     void UpdateUI(EPOINT_TYPE Type)
     {
-        CHeroMenuWindow win = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+        CHeroMenuWindow win = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (null != win && win.IsActive())
         {
             win.UpdatePoint(Type);

@@ -190,17 +190,17 @@ public class CCutSceneManager
 			EMONSTER_CLASS kClass = (EMONSTER_CLASS)sMonsterDEF.Value.Class;
 			switch(kClass)
 			{
-			case EMONSTER_CLASS.Boss:
+			case EMONSTER_CLASS.EMONSTER_CLASS_BOSS:
 			{
 				iDynamicPoolCount = 1;
 				iDynamicPerCount = 1;
 			}break;
-			case EMONSTER_CLASS.Master:
+			case EMONSTER_CLASS.EMONSTER_CLASS_BOSS:
 			{
 				iDynamicPoolCount = 4;
 				iDynamicPerCount = 4;
 			}break;
-			case EMONSTER_CLASS.Normal:
+			case EMONSTER_CLASS.EMONSTER_CLASS_NORMAL:
 			{
 				iDynamicPoolCount = 8;
 				iDynamicPerCount = 8;		
@@ -220,7 +220,7 @@ public class CCutSceneManager
 				if( true == CRevivalWindow.IsOpen() )
 				{
 					// 부활창이 열린 후에 조건에 의해서 계속 닫혀있는 것을 막아야 하기 때문에
-					CRevivalWindow RevivalWindow = Global.WindowMgr.GetActiveWindow<CRevivalWindow>(EWINDOW_ID.EWINDOW_GAME_START);
+					CRevivalWindow RevivalWindow = Global.WindowMgr.GetActiveWindow<CRevivalWindow>(EWINDOW_ID.RevivalWindow);
 					if( null != RevivalWindow )
 					{
 						// Saved so the countdown can be put back after HideWindowAll has hidden
@@ -230,8 +230,8 @@ public class CCutSceneManager
 				}
 				// These two windows are passed to HideWindowAll, so the director cut and the
 				// revival window are treated apart from the rest.
-				EWINDOW_ID[] OpenWindows = {EWINDOW_ID.EWINDOW_DIRECTOR,
-											EWINDOW_ID.EWINDOW_GAME_START};
+				EWINDOW_ID[] OpenWindows = {EWINDOW_ID.DirectorWindow,
+											EWINDOW_ID.RevivalWindow};
 				Global.WindowMgr.HideWindowAll(OpenWindows);
 
 				if( 0 != AniId)
@@ -257,7 +257,7 @@ public class CCutSceneManager
 
 		if( true == CRevivalWindow.IsOpen() )
 		{
-			CRevivalWindow RevivalWindow = Global.WindowMgr.GetDynamicWindow<CRevivalWindow>(EWINDOW_ID.EWINDOW_GAME_START);
+			CRevivalWindow RevivalWindow = Global.WindowMgr.GetDynamicWindow<CRevivalWindow>(EWINDOW_ID.RevivalWindow);
 			if( null != RevivalWindow )
 			{
 				// The saved time is put back only while the countdown has time left, then the
@@ -318,7 +318,7 @@ public class CCutSceneManager
 				Global.HERO.MoveStop();
 			}
 
-			CDirectorWindow DirectorWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>( EWINDOW_ID.EWINDOW_DIRECTOR );
+			CDirectorWindow DirectorWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>( EWINDOW_ID.DirectorWindow );
 
 			// The model scene starts only after the boss cut finishes.
 			DirectorWindow.ShowBossMonsterCut( CutScene.Value.AtlasId, delegate() {
@@ -336,7 +336,7 @@ public class CCutSceneManager
 		// auto-hunting is started again.
 		HideMonsterCutScene();
 
-		CDirectorWindow DirectorWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>( EWINDOW_ID.EWINDOW_DIRECTOR );
+		CDirectorWindow DirectorWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>( EWINDOW_ID.DirectorWindow );
 		DirectorWindow.HideMonsterCut();
 
 		if( true == m_IsAutoHunting )

@@ -5,7 +5,6 @@ using System.Runtime.CompilerServices;
 using System.IO;
 using Debug = UnityEngine.Debug;
 
-using QuaraLin;
 
 public partial class CDataManager
 {
@@ -102,14 +101,14 @@ public partial class CDataManager
 								case EDATA_IN_ASSET_NAME.guildboss:								LoadGuildBoss(br); break;
 								// One loader serves all three race level tables, and the race
 								// argument chooses which table receives the data.
-								case EDATA_IN_ASSET_NAME.beastlevdef:							LoadCharacterLevDef(ECHARACTER_RACE.BEASTMAN, br); break;
-								case EDATA_IN_ASSET_NAME.elflevdef:							    LoadCharacterLevDef(ECHARACTER_RACE.ELF, br); break;
-                                case EDATA_IN_ASSET_NAME.humanlevdef:                           LoadCharacterLevDef(ECHARACTER_RACE.HUMAN, br); break;
+								case EDATA_IN_ASSET_NAME.beastlevdef:							LoadCharacterLevDef(ECHARACTER_RACE.ECHARACTER_RACE_BEAST, br); break;
+								case EDATA_IN_ASSET_NAME.elflevdef:							    LoadCharacterLevDef(ECHARACTER_RACE.ECHARACTER_RACE_ELF, br); break;
+                                case EDATA_IN_ASSET_NAME.humanlevdef:                           LoadCharacterLevDef(ECHARACTER_RACE.ECHARACTER_RACE_HUMAN, br); break;
                                 // One loader also serves the class level tables, and the class
                                 // argument chooses the target table.
-                                case EDATA_IN_ASSET_NAME.fighterlevdef:                         LoadCharacterClassLevDef(ECHARACTER_CLASS.FIHGTER, br); break;
-                                case EDATA_IN_ASSET_NAME.magicianlevdef:                        LoadCharacterClassLevDef(ECHARACTER_CLASS.MAGICIAN, br); break;
-                                case EDATA_IN_ASSET_NAME.rangerlevdef:                          LoadCharacterClassLevDef(ECHARACTER_CLASS.RANGER, br); break;
+                                case EDATA_IN_ASSET_NAME.fighterlevdef:                         LoadCharacterClassLevDef(ECHARACTER_CLASS.ECHARACTER_CLASS_FIGHTER, br); break;
+                                case EDATA_IN_ASSET_NAME.magicianlevdef:                        LoadCharacterClassLevDef(ECHARACTER_CLASS.ECHARACTER_CLASS_MAGICIAN, br); break;
+                                case EDATA_IN_ASSET_NAME.rangerlevdef:                          LoadCharacterClassLevDef(ECHARACTER_CLASS.ECHARACTER_CLASS_RANGER, br); break;
                                 case EDATA_IN_ASSET_NAME.wingdef:                               LoadWingDef(br); break;
                                 case EDATA_IN_ASSET_NAME.wingability:                           LoadWingAbilityList(br); break;
                                 case EDATA_IN_ASSET_NAME.territoryClientdef:                    LoadTerritoryClientDef(br); break;
@@ -241,7 +240,7 @@ public partial class CDataManager
 			{
 				switch ((EOBJECT_TYPE)_Enumerator.Current.Value[i].ObjectType)
 				{
-					case EOBJECT_TYPE.MONSTER:
+					case EOBJECT_TYPE.OBJECT_MONSTER:
 						{ 
 							// Here continue moves on to the next spawn entry in the for loop, not
 							// out of the switch. Since HashSet.Add ignores duplicates anyway, this
@@ -252,7 +251,7 @@ public partial class CDataManager
 							break;	
 						}
 						
-					case EOBJECT_TYPE.NPC:
+					case EOBJECT_TYPE.OBJECT_NPC:
 						{ 
 							if (hashSetNPC.Contains(_Enumerator.Current.Value[i].ObjectId))
 								continue;

@@ -549,7 +549,7 @@ public partial class CDataManager
             Reader.Read(byte_data, 0, (int)strucrSize);
             SRegenDataDEF Data = (SRegenDataDEF)ByteArrToStruct(byte_data, typeof(SRegenDataDEF));
        
-            // Keyed by RegenId, so a duplicate RegenId throws and ends the load.
+            // Grouped by RegenId; rows sharing a RegenId go into one list.
             m_RegenDataList.Add(Data.RegenId, Data);
 
             curSize += strucrSize;

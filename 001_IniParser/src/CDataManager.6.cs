@@ -754,7 +754,7 @@ public partial class CDataManager {
 		var itr = m_BootyDef.GetEnumerator();
 		while( itr.MoveNext() )
 		{
-			if( itr.Current.Value.Type == ( ushort )EBOOTY_TYPE.EBOOTY_TYPE_ASTRA )
+			if( itr.Current.Value.Type == ( ushort )EBOOTY_TYPE.BOOTY_TYPE_ASTRA )
 			{
 				if( Dic == null )
 					Dic = new Dictionary<ushort, List<SBootyDEF>>();

@@ -4,7 +4,6 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine;
-using Net;
 using System.Text.RegularExpressions;
 
 public partial class CDataManager
@@ -239,12 +238,12 @@ public partial class CDataManager
     {
         switch (pointType)
 		{
-			case EPOINT_TYPE.EPOINT_GOLD:					return GetInterFaceText(211);
-			case EPOINT_TYPE.EPOINT_SILVER:					return GetInterFaceText(212);
-			case EPOINT_TYPE.EPOINT_COPPER:					return GetInterFaceText(213);
-			case EPOINT_TYPE.EPOINT_POINT:					return GetInterFaceText(214);
-			case EPOINT_TYPE.EPOINT_GUILDCONT:				return GetInterFaceText(175);
-			case EPOINT_TYPE.EPOINT_TERRITORY:				return GetInterFaceText(216);
+			case EPOINT_TYPE.POINT_TYPE_MONEY:					return GetInterFaceText(211);
+			case EPOINT_TYPE.POINT_TYPE_SILVER:					return GetInterFaceText(212);
+			case EPOINT_TYPE.POINT_TYPE_COPPER:					return GetInterFaceText(213);
+			case EPOINT_TYPE.POINT_TYPE_IAN:					return GetInterFaceText(214);
+			case EPOINT_TYPE.POINT_TYPE_GUILD:				return GetInterFaceText(175);
+			case EPOINT_TYPE.POINT_TYPE_TERRITORY:				return GetInterFaceText(216);
 			default:
 				Debug.LogError("Out of Range pointType");
 				return null;

@@ -28,7 +28,7 @@ public class CDecomposeResultCell : UIReuseScrollViewCell
 		// CDecomposeResultData.
 		switch ( (EPROPERTY_TYPE)m_Data.m_RewardType )
 		{
-		case EPROPERTY_TYPE.EPROPERTYTYPE_BOOTY:
+		case EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY:
 			SBootyDEF? bootyData = Global.DataMgr.GetBootyDef( m_Data.m_RewardId );
 			if ( bootyData != null )
 			{
@@ -42,7 +42,7 @@ public class CDecomposeResultCell : UIReuseScrollViewCell
 					m_ItemCountLabel.text = string.Format( "x {0} ~ {1}", m_Data.m_MinAmount, m_Data.m_MaxAmount );
 			}
 			break;
-		case EPROPERTY_TYPE.EPROPERTYTYPE_ITEM:
+		case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
 			SItemDEF? itemData = Global.DataMgr.GetItemDef( m_Data.m_RewardId );
 			if ( itemData != null )
 			{
@@ -54,7 +54,7 @@ public class CDecomposeResultCell : UIReuseScrollViewCell
 					m_ItemCountLabel.text = string.Format( "x {0} ~ {1}", m_Data.m_MinAmount, m_Data.m_MaxAmount );
 			}
 			break;
-		case EPROPERTY_TYPE.EPROPERTYTYPE_POINT:
+		case EPROPERTY_TYPE.EPROPERTY_TYPE_POINT:
 			SPointDEF? pointData = Global.DataMgr.GetPointDef( (EPOINT_TYPE)m_Data.m_RewardId );
 			if ( pointData != null )
 			{
@@ -81,14 +81,14 @@ public class CDecomposeResultCell : UIReuseScrollViewCell
 		// Only booty and items open a tooltip; clicking a point reward does nothing.
 		switch ( (EPROPERTY_TYPE)m_Data.m_RewardType )
 		{
-		case EPROPERTY_TYPE.EPROPERTYTYPE_BOOTY:
+		case EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY:
 			SBootyDEF? bootyData = Global.DataMgr.GetBootyDef( m_Data.m_RewardId );
 			if ( bootyData != null )
 			{
 				Global.BootyMgr.ShowToolTip( bootyData );
 			}
 			break;
-		case EPROPERTY_TYPE.EPROPERTYTYPE_ITEM:
+		case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
 			SItemDEF? itemData = Global.DataMgr.GetItemDef( m_Data.m_RewardId );
 			if ( itemData != null )
 			{

@@ -438,13 +438,13 @@ public class CDecomposeWindow : CWindow
 
     public void UpdateResult()
     {
-        CDirectorWindow DeirectionWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DIRECTOR);
+        CDirectorWindow DeirectionWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
         DeirectionWindow.ShowWorkEffect(ShowResult);
     }
 
     private void ShowResult()
     {
-        CDirectorWindow DeirectionWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DIRECTOR);
+        CDirectorWindow DeirectionWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
         DeirectionWindow.ShowSuccessEffect();
         Clear(true);
     }

@@ -293,11 +293,11 @@ public class CDescentWindow : CWindow
             { 
                 if (bResult)
                 {
-                    CHeroMenuWindow Window = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+                    CHeroMenuWindow Window = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                     if (null != Window && Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.CRAFT, true, this))
                     {
                         Window.OnShowCraft();
-                        CItemWorkshopWindow CraftWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEMWORKSHOP);
+                        CItemWorkshopWindow CraftWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
                         // Relies on OnShowCraft having opened the workshop window, because the
                         // result of GetActiveWindow is not checked for null.
                         CraftWindow.SetItem(Item);
@@ -513,7 +513,7 @@ public class CDescentWindow : CWindow
     public void UpdateResult(bool bResult)
     {
         m_bResult = bResult;
-        CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DIRECTOR);
+        CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
         Window.ShowWorkEffect(ShowResult, 1.0f);
     }
 
@@ -521,7 +521,7 @@ public class CDescentWindow : CWindow
     {
         if (m_bResult)
         {
-            CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DIRECTOR);
+            CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
             Window.ShowSuccessEffect(
                 delegate()
                 {
@@ -533,7 +533,7 @@ public class CDescentWindow : CWindow
         }
         else
         {
-            CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DIRECTOR);
+            CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
             Window.ShowFailEffect(
                 delegate()
                 {

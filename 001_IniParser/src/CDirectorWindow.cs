@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Mabinogi_Network;
 
 /// <summary>
 /// Overlay that plays one-shot effects over the screen; each Show method opens the window if
@@ -235,7 +234,7 @@ public class CDirectorWindow : CWindow
 	/// The tween waits ShowTime seconds, then fades over 0.5 seconds; the default gives about 1.5
 	/// seconds before OnTweenSuccessEffect.
 	/// </summary>
-	public void ShowSuccessEffect( Action EndCallBack, float ShowTime = 1.0f )
+	public void ShowSuccessEffect( Action EndCallBack = null, float ShowTime = 1.0f )
 	{
 		if( IsActive() == false )
 		{

@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.Text;
-using Protocol;
-using ProtocolEnum;
-using CustomDefine;
 
 /// <summary>
 /// Button for one dungeon entry. SetInfo fills it from a dungeon definition and records the enabled

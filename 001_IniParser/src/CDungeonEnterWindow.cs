@@ -173,7 +173,7 @@ public class CDungeonEnterWindow : CWindow
 		m_Challenge.SetActive(false);
 
 		InitDataDungeon(EINDUN_TYPE.EINDUN_TYPE_NORMAL, m_NormalBtn);
-		InitDataDungeon(EINDUN_TYPE.EINDUN_TYPE_HARD, m_EliteBtn);
+		InitDataDungeon(EINDUN_TYPE.EINDUN_TYPE_ELITE, m_EliteBtn);
 		InitDataDungeon(EINDUN_TYPE.EINDUN_TYPE_CHAOS, m_ChaosBtn);
 
 		m_eType = EDUNGEON_UI_TYPE.EDUNGEON_UI_TYPE_DUNGEON;
@@ -572,7 +572,7 @@ public class CDungeonEnterWindow : CWindow
 						switch (indunrewardlist[i].Type)
 						{
 							case (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEM:
-							case (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEM_INVEN:
+							case (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEMEX:
 								{
 									SItemDEF? Def = Global.DataMgr.GetItemDef(indunrewardlist[i].ItemId);
 
@@ -596,7 +596,7 @@ public class CDungeonEnterWindow : CWindow
 									break;
 								}
 							case (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT:
-							case (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT_INVEN:
+							case (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINTEX:
 								{
 									Global.DataMgr.SetPointSpriteIcon2D((EPOINT_TYPE)indunrewardlist[i].ItemId, m_MissionRewardIcon[i]);
 									SPointDEF? Def = Global.DataMgr.GetPointDef((EPOINT_TYPE)indunrewardlist[i].ItemId);
@@ -631,7 +631,7 @@ public class CDungeonEnterWindow : CWindow
 		switch (Reward.Type)
 		{
 			case (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEM:
-			case (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEM_INVEN:
+			case (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEMEX:
 				{
 					SItemDEF? def = Global.DataMgr.GetItemDef(Reward.ItemId);
 					if (def != null)
@@ -647,7 +647,7 @@ public class CDungeonEnterWindow : CWindow
 					break;
 				}
 			case (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT:
-			case (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT_INVEN:
+			case (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINTEX:
 				CCurrencyManager.ShowToolTip((EPOINT_TYPE)Reward.ItemId);
 				break;
 		}
@@ -824,7 +824,7 @@ public class CDungeonEnterWindow : CWindow
 			switch (ClearCountRewardList[i].Type)
 			{
 				case (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEM:
-				case (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEM_INVEN:
+				case (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEMEX:
 					SItemDEF? itemDef = Global.DataMgr.GetItemDef(ClearCountRewardList[i].ItemId);
 					if (itemDef != null)
 						m_ClearRewardIcon[i].SetSprite(itemDef.Value.IconId);
@@ -836,7 +836,7 @@ public class CDungeonEnterWindow : CWindow
 						m_ClearRewardIcon[i].SetSprite(bootyDef.Value.IconId);
 					break;
 				case (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT:
-				case (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT_INVEN:
+				case (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINTEX:
 					Global.DataMgr.SetPointSpriteIcon2D((EPOINT_TYPE)ClearCountRewardList[i].ItemId, m_ClearRewardIcon[i]);
 					break;
 				case (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_EXP:
@@ -857,7 +857,7 @@ public class CDungeonEnterWindow : CWindow
 		switch (Reward.Type)
 		{
 			case (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEM:
-			case (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEM_INVEN:
+			case (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEMEX:
 				SItemDEF? ItemDef = Global.DataMgr.GetItemDef(Reward.ItemId);
 				if (ItemDef != null)
 					Global.ItemMgr.ShowSimpleToolTip(ItemDef, false);
@@ -869,7 +869,7 @@ public class CDungeonEnterWindow : CWindow
 					Global.BootyMgr.ShowToolTip(BootyDef);
 				break;
 			case (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT:
-			case (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT_INVEN:
+			case (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINTEX:
 				CCurrencyManager.ShowToolTip((EPOINT_TYPE)Reward.ItemId, Reward.Amount);
 				break;
 			case (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_EXP:
@@ -894,7 +894,7 @@ public class CDungeonEnterWindow : CWindow
 
 		// The Hero menu shows action points for normal and hard and chaos points for chaos; it is
 		// only changed if that window is open.
-		CHeroMenuWindow win = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+		CHeroMenuWindow win = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 
 		if (win != null && win.IsActive() == true)
 		{
@@ -914,7 +914,7 @@ public class CDungeonEnterWindow : CWindow
 		m_EliteBack.SetActive(true);
 		m_ChaosBack.SetActive(false);
 
-		CHeroMenuWindow win = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+		CHeroMenuWindow win = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 
 		if (win != null && win.IsActive() == true)
 		{
@@ -934,7 +934,7 @@ public class CDungeonEnterWindow : CWindow
 		m_EliteBack.SetActive(false);
 		m_ChaosBack.SetActive(true);
 
-		CHeroMenuWindow win = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+		CHeroMenuWindow win = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 
 		if (win != null && win.IsActive() == true)
 		{
@@ -969,7 +969,7 @@ public class CDungeonEnterWindow : CWindow
 
 	public void OnClose()
 	{
-		CHeroMenuWindow win = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+		CHeroMenuWindow win = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 
 		if (win != null)
 			win.OnClose();
@@ -1263,7 +1263,7 @@ public class CDungeonEnterWindow : CWindow
 	// 도움말 버튼 클릭 시
 	public void OnHelpButtonClick()
 	{
-		CGameToolTip win = Global.WindowMgr.GetActiveWindow<CGameToolTip>(EWINDOW_ID.TOOLTIP);
+		CGameToolTip win = Global.WindowMgr.GetActiveWindow<CGameToolTip>(EWINDOW_ID.GameToolTip);
 		if (win != null && win.IsActive())
 		{
 			win.HideTip();

@@ -49,7 +49,7 @@ public class CDungeonReadyWindow : CWindow
                 StartCoroutine( "Coroutine_Time" );
             }
 
-            Global.WindowMgr.AddDisplayWindow(EWINDOW_ID.READY, null );
+            Global.WindowMgr.AddDisplayWindow(EWINDOW_ID.DungeonReadyWindow, null );
         }
     }
 	//------------------------------------------------------------------------------------
@@ -57,10 +57,10 @@ public class CDungeonReadyWindow : CWindow
     {
         if(CRevivalWindow.IsOpen())
         {
-            CRevivalWindow CRevivalWindow = Global.WindowMgr.GetActiveWindow<CRevivalWindow>(EWINDOW_ID.REVIVAL);
+            CRevivalWindow CRevivalWindow = Global.WindowMgr.GetActiveWindow<CRevivalWindow>(EWINDOW_ID.RevivalWindow);
             if(CRevivalWindow == null || CRevivalWindow.IsActive() == false)
             {
-                CRevivalWindow = Global.WindowMgr.GetDynamicWindow<CRevivalWindow>(EWINDOW_ID.REVIVAL );
+                CRevivalWindow = Global.WindowMgr.GetDynamicWindow<CRevivalWindow>(EWINDOW_ID.RevivalWindow );
             }
         }
     }
@@ -124,7 +124,7 @@ public class CDungeonReadyWindow : CWindow
 
         // Reached when time runs out with no answer; the window destroys itself.
         Reset();
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.READY );
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DungeonReadyWindow );
     }
 	//------------------------------------------------------------------------------------
     public void OnBtnReady()
@@ -141,7 +141,7 @@ public class CDungeonReadyWindow : CWindow
         Global.NetworkMgr.ReqCancelMatchingIndun();
         Reset();
         Global.WindowMgr.PopDisplayStack(false);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.READY );
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DungeonReadyWindow );
     }
     /// <summary>
     /// Back key acts like Cancel but skips PopDisplayStack, which OnCancel calls.
@@ -150,6 +150,6 @@ public class CDungeonReadyWindow : CWindow
     {
         Global.NetworkMgr.ReqCancelMatchingIndun();
         Reset();
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.READY );
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DungeonReadyWindow );
     }
 }

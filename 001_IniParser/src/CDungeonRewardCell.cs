@@ -35,8 +35,8 @@ public class CDungeonRewardCell : UIReuseScrollViewCell
 
 		switch ( (EINDUN_REWARDTYPE)m_Data.m_IndunReward.Value.Type )
 		{
-		case EINDUN_REWARDTYPE.ITEM_ONLY:
-		case EINDUN_REWARDTYPE.ITEM:
+		case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEM:
+		case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEM:
 		{
 			SItemDEF? itemData = Global.DataMgr.GetItemDef( m_Data.m_IndunReward.Value.ItemId );
 			if ( itemData != null )
@@ -46,8 +46,8 @@ public class CDungeonRewardCell : UIReuseScrollViewCell
 			}
 		}
 			break;
-		case EINDUN_REWARDTYPE.BOOTY_ONLY:
-		case EINDUN_REWARDTYPE.BOOTY:
+		case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_BOOTY:
+		case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_BOOTY:
 		{
 			SBootyDEF? bootyData = Global.DataMgr.GetBootyDef( m_Data.m_IndunReward.Value.ItemId );
 			if ( bootyData != null )
@@ -57,8 +57,8 @@ public class CDungeonRewardCell : UIReuseScrollViewCell
 			}
 		}
 			break;
-		case EINDUN_REWARDTYPE.POINT_ONLY:
-		case EINDUN_REWARDTYPE.POINT:
+		case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT:
+		case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT:
 			// For points, the icon is set even when no point definition is found; only the label
 			// depends on the lookup.
 			Global.DataMgr.SetPointSpriteIcon2D( (EPOINT_TYPE)m_Data.m_IndunReward.Value.ItemId, m_RewardIcon );
@@ -68,7 +68,7 @@ public class CDungeonRewardCell : UIReuseScrollViewCell
 				m_RewardLabel.text = Global.DataMgr.GetGameText( pointData.Value.NameId );
 			}
 			break;
-		case EINDUN_REWARDTYPE.EXP_ONLY:
+		case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_EXP:
 			Global.DataMgr.SetExpSpriteIcon2D( m_RewardIcon );
 			m_RewardLabel.text = Global.DataMgr.GetInterFaceText( 13 );			
 			break;
@@ -88,8 +88,8 @@ public class CDungeonRewardCell : UIReuseScrollViewCell
 	{
 		switch ( (EINDUN_REWARDTYPE)m_Data.m_IndunReward.Value.Type )
 		{
-		case EINDUN_REWARDTYPE.ITEM_ONLY:
-		case EINDUN_REWARDTYPE.ITEM:
+		case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEM:
+		case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEM:
 		{
 			SItemDEF? itemData = Global.DataMgr.GetItemDef( m_Data.m_IndunReward.Value.ItemId );
 			if ( itemData != null )
@@ -98,8 +98,8 @@ public class CDungeonRewardCell : UIReuseScrollViewCell
 			}
 		}
 			break;
-		case EINDUN_REWARDTYPE.BOOTY_ONLY:
-		case EINDUN_REWARDTYPE.BOOTY:
+		case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_BOOTY:
+		case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_BOOTY:
 		{
 			SBootyDEF? bootyData = Global.DataMgr.GetBootyDef( m_Data.m_IndunReward.Value.ItemId );
 			if ( bootyData != null )
@@ -108,12 +108,12 @@ public class CDungeonRewardCell : UIReuseScrollViewCell
 			}
 		}
 			break;
-		case EINDUN_REWARDTYPE.POINT_ONLY:
-		case EINDUN_REWARDTYPE.POINT:
+		case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT:
+		case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT:
 			CCurrencyManager.ShowToolTip( (EPOINT_TYPE)m_Data.m_IndunReward.Value.ItemId );
 			break;
 		// Experience rewards have no tooltip.
-		case EINDUN_REWARDTYPE.EXP_ONLY:
+		case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_EXP:
 			break;
 		}
 	}

@@ -147,7 +147,7 @@ public class CDungeonWindow : CWindow
         m_InputCollider.SetActive(false);
 
         if(bDestroy == true)
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DUNGEON );
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DungeonWindow );
     }
     //------------------------------------------------------------------------------------
     IEnumerator Coroutine_InfoTime()
@@ -175,7 +175,7 @@ public class CDungeonWindow : CWindow
         if(m_DungeonInfoTweenPosition.amountPerDelta <= 0.0f)
         {
             m_DungeonInfo.SetActive(false);
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DUNGEON );
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DungeonWindow );
         }
     }
     //------------------------------------------------------------------------------------
@@ -200,7 +200,7 @@ public class CDungeonWindow : CWindow
         Global.WindowMgr.HideSystemWindow(this);
 
 
-        CMapWindow CMapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MAP);
+        CMapWindow CMapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
         if(CMapWindow != null && CMapWindow.IsActive())
             CMapWindow.Close(false);
 
@@ -366,21 +366,21 @@ public class CDungeonWindow : CWindow
         
         for(int i=0; i<Info.Length; ++i)
         {
-            if(Info[i].Type == (byte)EINDUN_REWARDTYPE.EXP)
+            if(Info[i].Type == (byte)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_EXP)
             {
                 m_ExpLabel.from = 0;
                 m_ExpLabel.to = Info[i].Amount;
                 m_RewardExp = Info[i].Amount;
             }
-            else if(Info[i].Type == (byte)EINDUN_REWARDTYPE.CURRENCY)
+            else if(Info[i].Type == (byte)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT)
             {
-                if(Info[i].ItemId == (byte)EPOINT_TYPE.MONEY)
+                if(Info[i].ItemId == (byte)EPOINT_TYPE.POINT_TYPE_MONEY)
                 {
                     m_GoldLabel.from = 0;
                     m_GoldLabel.to = Info[i].Amount;
                     m_RewardGlod = Info[i].Amount;
                 }
-                if(Info[i].ItemId == (byte)EPOINT_TYPE.BONUSSTAT)
+                if(Info[i].ItemId == (byte)EPOINT_TYPE.POINT_TYPE_BONUSSTAT)
                 {
                     m_SkillLabel.from = 0;
                     m_SkillLabel.to = Info[i].Amount;
@@ -397,14 +397,14 @@ public class CDungeonWindow : CWindow
                     m_Repeat.SetActive(true);
                 }
             }
-            else if(Info[i].Type == (byte)EINDUN_REWARDTYPE.POINT)
+            else if(Info[i].Type == (byte)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT)
             {
                 Global.DataMgr.SetPointSpriteIcon2D((EPOINT_TYPE)Info[i].ItemId, m_RepeatIcon );
                 m_RepeatLabel.from = 0;
                 m_RepeatLabel.to = Info[i].Amount;
                 m_Repeat.SetActive(true);
             }
-            else if(Info[i].Type == (byte)EINDUN_REWARDTYPE.BOOTY)
+            else if(Info[i].Type == (byte)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_BOOTY)
             {
                 SBootyDEF? Def = Global.DataMgr.GetBootyDef(Info[i].ItemId );
                 if(Def != null)
@@ -540,7 +540,7 @@ public class CDungeonWindow : CWindow
         m_RewardBtn[m_SelectRewardNum].SetBackground(false);
         m_RewardBtn[m_SelectRewardNum].SetHighlight(true);
 
-        if(Type == EINDUN_REWARDTYPE.EXP)
+        if(Type == EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_EXP)
         {
             Global.DataMgr.SetExpSpriteIcon2D(m_RewardIcon[m_SelectRewardNum] );
             m_RewardIconPos[m_SelectRewardNum].gameObject.SetActive(true);
@@ -555,7 +555,7 @@ public class CDungeonWindow : CWindow
                 Global.SoundAction.PlaySFX(9026,true );
             }
         }
-        else if(Type == EINDUN_REWARDTYPE.ITEM)
+        else if(Type == EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEM)
         {
             SItemDEF? ItemDef = Global.DataMgr.GetItemDef(ItemId);
             if(ItemDef != null)
@@ -566,7 +566,7 @@ public class CDungeonWindow : CWindow
                 m_RewardIconPos[m_SelectRewardNum].gameObject.GetComponent<TweenPosition>().PlayForward();
                 m_RewardIcon[m_SelectRewardNum].SetCount(Amount);
 
-                if(ItemDef.Value.Type == (byte)EITEM_TYPE.EQUIP || ItemDef.Value.Type == (byte)EITEM_TYPE.WEAPON)
+                if(ItemDef.Value.Type == (byte)EITEM_TYPE.ITEM_TYPE_ARMOR || ItemDef.Value.Type == (byte)EITEM_TYPE.ITEM_TYPE_WEAPON)
                 {
                     SItemLimit? ItemLimitDef = Global.DataMgr.GetItemLimit(ItemDef.Value.LimitId );
                     if(ItemLimitDef != null)
@@ -587,7 +587,7 @@ public class CDungeonWindow : CWindow
                 }
             }
         }
-        else if(Type == EINDUN_REWARDTYPE.CURRENCY)
+        else if(Type == EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT)
         {
             Global.DataMgr.SetPointSpriteIcon2D((EPOINT_TYPE)ItemId, m_RewardIcon[m_SelectRewardNum] );
             m_RewardIconPos[m_SelectRewardNum].gameObject.SetActive(true);
@@ -596,13 +596,13 @@ public class CDungeonWindow : CWindow
             m_RewardIcon[m_SelectRewardNum].SetCount(Amount);
             // Only gold is compared with the clear gold reward; other currencies never get the
             // highlight.
-            if(m_RewardGlod <= Amount && ItemId == (byte)EPOINT_TYPE.MONEY)
+            if(m_RewardGlod <= Amount && ItemId == (byte)EPOINT_TYPE.POINT_TYPE_MONEY)
             {
                 m_Hit[m_SelectRewardNum].SetActive(true);
                 Global.SoundAction.PlaySFX(9026,true );
             }
         }
-        else if(Type == (EINDUN_REWARDTYPE)EINDUN_REWARDTYPE.BOOTY )
+        else if(Type == (EINDUN_REWARDTYPE)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_BOOTY )
         {
             SBootyDEF? Def = Global.DataMgr.GetBootyDef(ItemId );
             if(Def != null)
@@ -647,7 +647,7 @@ public class CDungeonWindow : CWindow
         m_InputCollider.SetActive(false);
 
         if(bDestroy == true)
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DUNGEON );
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DungeonWindow );
     }
     //------------------------------------------------------------------------------------
     public void SetGuildSummon(bool bActive)
@@ -675,7 +675,7 @@ public class CDungeonWindow : CWindow
     //------------------------------------------------------------------------------------
     public void OnGuildSummon()
     {
-        CGuildBossWindow GuildBossWindow = Global.WindowMgr.GetDynamicWindow<CGuildBossWindow>(EWINDOW_ID.GUILD_BOSS );
+        CGuildBossWindow GuildBossWindow = Global.WindowMgr.GetDynamicWindow<CGuildBossWindow>(EWINDOW_ID.GuildBossWindow );
         if(null != GuildBossWindow )
         {
             GuildBossWindow.SetActiveWindow(true );
@@ -697,7 +697,7 @@ public class CDungeonWindow : CWindow
         m_InputCollider.SetActive(false);
 
         if(bDestroy == true)
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DUNGEON );
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DungeonWindow );
     }
     //------------------------------------------------------------------------------------
     public void ShowRound(ushort Round)

@@ -230,7 +230,7 @@ public class CEffect : MonoBehaviour
 		}
 	}
 
-	public void EffectEnd(bool bCallBack)
+	public void EffectEnd(bool bCallBack = true)
 	{
 		if ( m_CallBack != null && bCallBack )
 		{

@@ -321,7 +321,7 @@ public class CEnhancedWindow : CWindow
 
         // Walks every ability type in enum order, and expects BaseAbility to hold a key for each
         // one.
-        for (EITEMABILITY_TYPE i = EITEMABILITY_TYPE.MIN_ATT; i < EITEMABILITY_TYPE.MAX_COUNT; ++i)
+        for (EITEMABILITY_TYPE i = EITEMABILITY_TYPE.ITEMABILITY_TYPE_BEGIN; i < EITEMABILITY_TYPE.ITEMABILITY_TYPE_END; ++i)
         {
             float fBaseAbility = BaseAbility[i];
             float fEnhanceAbility = Global.ItemMgr.Calculate_ItemEnhanceAbility(i, BaseAbility, EnhanceAbility);
@@ -548,7 +548,7 @@ public class CEnhancedWindow : CWindow
     public void UpdateResult(bool bResult)
     {
         m_bResult = bResult;
-        CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DIRECTOR);
+        CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
         Window.ShowWorkEffect(ShowResult, 1.0f);
     }
 
@@ -556,7 +556,7 @@ public class CEnhancedWindow : CWindow
     {
         if (m_bResult)
         {
-            CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DIRECTOR);
+            CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
             Window.ShowSuccessEffect(
                 delegate()
                 {
@@ -569,7 +569,7 @@ public class CEnhancedWindow : CWindow
         }
         else
         {
-            CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DIRECTOR);
+            CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
             Window.ShowFailEffect(
                 delegate()
                 {

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Shared;
-using Shared.Math;
 
 /// <summary>
 /// Event dungeon icon whose label counts down to the opening time.

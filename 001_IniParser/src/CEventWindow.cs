@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Mabinogi_Network;
 
 /// <summary>
 /// Tab host for event pages; button index, new-mark index and EEVENT_TYPE value must line up.
@@ -50,14 +49,14 @@ public class CEventWindow : CWindow
 
 			if( Global.GameMgr.m_GuideData != null )
 			{
-				Global.WindowMgr.HideWindow(EWINDOW_ID.CASHSHOP_WINDOW);
+				Global.WindowMgr.HideWindow(EWINDOW_ID.CashShopWindow);
 			}
 		}
 		else
 		{
 			// Closing refreshes the bottom menu's attendance button, which may depend on rewards
 			// taken here.
-			CBottomWindow Window = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BOTTOM_MENU_WINDOW);
+			CBottomWindow Window = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow);
 			if(Window != null)
 			{
 				Window.UpdateAttendBtnState();
@@ -266,7 +265,7 @@ public class CEventWindow : CWindow
 	{
 		switch(eCashShopType)
 		{
-		case ECASHSHOP_TYPE.ECASHSHOP_TYPE_MOUNTHPAY:
+		case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_MOUNTH:
 			{
 				if(m_MounthPayWin.IsActive() == true)
 				{
@@ -275,7 +274,7 @@ public class CEventWindow : CWindow
 			}
 			break;
 
-		case ECASHSHOP_TYPE.ECASHSHOP_TYPE_PACKAGE_GIFTCARD:
+		case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_PACKAGE:
 			{
 				if(m_CPackageWin.IsActive() == true)
 				{
@@ -299,7 +298,7 @@ public class CEventWindow : CWindow
 	{
 		switch(eCashShopType)
 		{
-		case ECASHSHOP_TYPE.ECASHSHOP_TYPE_MOUNTHPAY:
+		case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_MOUNTH:
 			{
 				if(m_MounthPayWin.IsActive() == true)
 				{
@@ -308,7 +307,7 @@ public class CEventWindow : CWindow
 			}
 			break;
 
-		case ECASHSHOP_TYPE.ECASHSHOP_TYPE_PACKAGE_GIFTCARD:
+		case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_PACKAGE:
 			{
 				if(m_CPackageWin.IsActive() == true)
 				{
@@ -332,7 +331,7 @@ public class CEventWindow : CWindow
 	{
 		switch(eCashShopType)
 		{
-		case ECASHSHOP_TYPE.ECASHSHOP_TYPE_MOUNTHPAY:
+		case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_MOUNTH:
 			{
 				if(m_MounthPayWin.IsActive() == true)
 				{
@@ -350,7 +349,7 @@ public class CEventWindow : CWindow
 			}
 			break;
 
-		case ECASHSHOP_TYPE.ECASHSHOP_TYPE_PACKAGE_GIFTCARD:
+		case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_PACKAGE:
 			{
 				if(m_CPackageWin.IsActive() == true)
 				{
@@ -382,6 +381,6 @@ public class CEventWindow : CWindow
 
 	public void onClickWithrowExplain()
 	{
-		Global.WindowMgr.GetDynamicWindow<CTOSPopupWindow>(EWINDOW_ID.USERDNA_EXPLAIN_WINDOW);
+		Global.WindowMgr.GetDynamicWindow<CTOSPopupWindow>(EWINDOW_ID.TOSPopupWindow);
 	}
 }

@@ -73,7 +73,7 @@ public class CFriendListCell : UIReuseScrollViewCell
 	/// </summary>
 	public void OnBtnClick()
 	{
-		CPopUpMenuWindow popUpWin = Global.WindowMgr.GetDynamicWindow<CPopUpMenuWindow>( EWINDOW_ID.EWINDOW_ID_POPUPMENU );
+		CPopUpMenuWindow popUpWin = Global.WindowMgr.GetDynamicWindow<CPopUpMenuWindow>( EWINDOW_ID.PopUpMenuWindow );
 		Vector2 vOffset = new Vector2( 120f, 45f );
 		popUpWin.SetPopUpMenu( m_MenuBtn, vOffset );
 		popUpWin.SetActiveWindow( true );
@@ -95,13 +95,13 @@ public class CFriendListCell : UIReuseScrollViewCell
 			// 직업
 			switch( (ECHARACTER_CLASS)m_Data.m_Class )
 			{
-			case ECHARACTER_CLASS.ECHARACTER_CLASS_DK:
+			case ECHARACTER_CLASS.ECHARACTER_CLASS_FIGHTER:
 				Global.DataMgr.SetAtlasSprite( 100u, m_ClassSprite );
 				break;
-			case ECHARACTER_CLASS.ECHARACTER_CLASS_WIZ:
+			case ECHARACTER_CLASS.ECHARACTER_CLASS_MAGICIAN:
 				Global.DataMgr.SetAtlasSprite( 101u, m_ClassSprite );
 				break;
-			case ECHARACTER_CLASS.ECHARACTER_CLASS_ELF:
+			case ECHARACTER_CLASS.ECHARACTER_CLASS_RANGER:
 				Global.DataMgr.SetAtlasSprite( 102u, m_ClassSprite );
 				break;
 			}
@@ -198,7 +198,7 @@ public class CFriendListCell : UIReuseScrollViewCell
 
 	private void Whisper()
 	{
-		CChatWindow chatWin = Global.WindowMgr.GetDynamicWindow<CChatWindow>( EWINDOW_ID.EWINDOW_ID_CHAT );
+		CChatWindow chatWin = Global.WindowMgr.GetDynamicWindow<CChatWindow>( EWINDOW_ID.ChatWindow );
 
 		if ( null != chatWin )
 		{
@@ -206,7 +206,7 @@ public class CFriendListCell : UIReuseScrollViewCell
 				chatWin.SetActiveWindow( true );
 
 			// The hero menu is closed before the chat switches to big whisper mode.
-			CHeroMenuWindow heroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>( EWINDOW_ID.EWINDOW_ID_HEROMENU );
+			CHeroMenuWindow heroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>( EWINDOW_ID.HeroMenuWindow );
 			if ( null != heroMenuWin && heroMenuWin.IsActive() )
 			{
 				heroMenuWin.OnClose();
@@ -241,7 +241,7 @@ public class CFriendListCell : UIReuseScrollViewCell
 	{
 		Global.FriendMgr.DeleteBlock( m_Data.m_CharName );
 
-		CMessengerWindow messengeWin = Global.WindowMgr.GetActiveWindow<CMessengerWindow>( EWINDOW_ID.EWINDOW_ID_MESSENGER );
+		CMessengerWindow messengeWin = Global.WindowMgr.GetActiveWindow<CMessengerWindow>( EWINDOW_ID.MessengerWindow );
 		if ( null != messengeWin && messengeWin.IsActive() )
 		{
 			messengeWin.LoadList();

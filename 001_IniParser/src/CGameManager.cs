@@ -60,7 +60,7 @@ public class CGameManager : MonoBehaviour
     //background
     public bool m_RunInBackground = false;
     // Window Select
-    EWINDOW_SELECT  m_WindowSelect = EWINDOW_SELECT.NONE;    
+    EWINDOW_SELECT  m_WindowSelect = EWINDOW_SELECT.None;    
 
     public EWINDOW_SELECT WindowSelct
     {
@@ -177,7 +177,7 @@ public class CGameManager : MonoBehaviour
             Debug.LogWarning("[CHECK..............Enable -> Debug Window    ................CHECK]");
             Debug.LogWarning("--------------------------------------------------------------------");
 
-            Global.WindowMgr.GetDynamicWindow<CDebugWindow>(EWINDOW_ID.DEBUG);            
+            Global.WindowMgr.GetDynamicWindow<CDebugWindow>(EWINDOW_ID.DebugWindow);            
         }
 
         Global.IgawMgr.StartSession();
@@ -284,7 +284,7 @@ public class CGameManager : MonoBehaviour
                 else if (true == Global.InDungeonMgr.IsInDun)
                 {
                     m_bExit = false;
-                    if (true == Global.WindowMgr.PopDisplayStack())
+                    if (true == Global.WindowMgr.PopDisplayStack(true))
                     {
                         string strMsg;
                         if (true == Global.ArenaMgr.IsArena)
@@ -316,7 +316,7 @@ public class CGameManager : MonoBehaviour
                             {
                                 if (m_GuideData != null)
                                 {
-                                    Global.WindowMgr.ActiveWindow(EWINDOW_ID.GUIDE);
+                                    Global.WindowMgr.ActiveWindow(EWINDOW_ID.GuideWindow);
                                 }
                             }
                         });
@@ -356,16 +356,16 @@ public class CGameManager : MonoBehaviour
                             {
                                 // The system menu toggles only when the display stack had nothing
                                 // else to close.
-                                if (true == Global.WindowMgr.PopDisplayStack())
+                                if (true == Global.WindowMgr.PopDisplayStack(true))
                                 {
 
-                                    if (false == Global.WindowMgr.GetActiveWindow<CSystemMenuWindow>(EWINDOW_ID.SYSTEM))
+                                    if (false == Global.WindowMgr.GetActiveWindow<CSystemMenuWindow>(EWINDOW_ID.SystemMenuWindow))
                                     {
-                                        Global.WindowMgr.GetDynamicWindow<CSystemMenuWindow>(EWINDOW_ID.SYSTEM);                            
+                                        Global.WindowMgr.GetDynamicWindow<CSystemMenuWindow>(EWINDOW_ID.SystemMenuWindow);                            
                                     }                                 
                                     else
                                     {
-                                        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.SYSTEM);
+                                        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.SystemMenuWindow);
                                     }                                  
                                 }                               
                             }
@@ -383,7 +383,7 @@ public class CGameManager : MonoBehaviour
                 }
 
                 bool bWeb = false;
-                CWebNoticeWindow web = Global.WindowMgr.GetActiveWindow<CWebNoticeWindow>(EWINDOW_ID.WEB_USERCENTER);
+                CWebNoticeWindow web = Global.WindowMgr.GetActiveWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
                 if (web != null && web.IsActive())
                 {
                     bWeb = true;
@@ -405,7 +405,7 @@ public class CGameManager : MonoBehaviour
                     else if (bWeb == true)
                     {
                         CWebNoticeWindow web2 = Global.WindowMgr.GetActiveWindow<CWebNoticeWindow>(
-                            EWINDOW_ID.WEB_USERCENTER);
+                            EWINDOW_ID.WebNoticeWindow);
                         if (web2 != null)
                         {
                             web2.ShowWebView();
@@ -446,7 +446,7 @@ public class CGameManager : MonoBehaviour
         if (null != Global.HERO)
             Global.HERO.LoadLevelClear();
 
-        Global.WindowMgr.OpenLoadingWindow();
+        Global.WindowMgr.OpenLoadingWindow(true);
     }
 
     /// <summary>
@@ -470,7 +470,7 @@ public class CGameManager : MonoBehaviour
             CashEventReset();
 
             m_Option.SaveDataUseGCM(true, false);
-            m_Option.SaveDataAccountType(EACCOUNT_TYPE.NONE, false);
+            m_Option.SaveDataAccountType(EACCOUNT_TYPE.None, false);
             m_Option.SaveDataUseGCMRegID(null, true);
         }
 
@@ -598,7 +598,7 @@ public class CGameManager : MonoBehaviour
 
         if (null != Global.WindowMgr)
         {
-            CGuideWindow guideWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GUIDE);
+            CGuideWindow guideWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
             if (null != guideWindow)
             {
                 guideWindow.Reset();
@@ -653,18 +653,18 @@ public class CGameManager : MonoBehaviour
         if (null != Global.HERO)
             Global.ObjectMgr.DeleteObject(Global.HERO.GetObjectType(), Global.HERO.GetId());
 
-        CMapWindow mapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MAP);
+        CMapWindow mapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
         if (null != mapWindow)
             mapWindow.Close(true);
 
-        CSystemMsgWindow systemMsgWindow = Global.WindowMgr.GetActiveWindow<CSystemMsgWindow>(EWINDOW_ID.SYSTEM_MESSAGE);
+        CSystemMsgWindow systemMsgWindow = Global.WindowMgr.GetActiveWindow<CSystemMsgWindow>(EWINDOW_ID.SystemMsgWindow);
         if (null != systemMsgWindow)
             systemMsgWindow.Clear();
 
-        CGuideWindow guideWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GUIDE);
+        CGuideWindow guideWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
         if( null != guideWindow )
         {
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GUIDE);
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GuideWindow);
         }
 
         Global.WindowMgr.HideWindowAll();

@@ -185,7 +185,7 @@ public class CGameOptionWindow : CWindow
             {
                 m_ChangeViewTimeNetwork = false;
                 Global.GameMgr.m_Option.SaveViewTimeNetwork(false);
-                window = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BOTTOM);
+                window = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow);
                 if (window != null)
                 {
                     window.EnableViewTimeNetwork();
@@ -227,7 +227,7 @@ public class CGameOptionWindow : CWindow
             // is looked up again only if not.
             if(window == null)
             {
-                window = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BOTTOM);
+                window = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow);
             }
             if(window != null)
             {
@@ -264,7 +264,7 @@ public class CGameOptionWindow : CWindow
             {
                 m_ChangeViewTimeNetwork = false;
                 Global.GameMgr.m_Option.SaveViewTimeNetwork(true);
-                CBottomWindow window = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BOTTOM);
+                CBottomWindow window = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow);
                 if (window != null)
                 {
                     window.EnableViewTimeNetwork();
@@ -623,7 +623,7 @@ public class CGameOptionWindow : CWindow
         SetTab( ETAB_KIND.GameOption );
         // The auto-battle potion group is shown only while a usable item sits in the potion quick
         // slot.
-        if ( Global.SlotMgr.IsQuitSlotUseItem(EQUICK_SLOT.POTION) == true )
+        if ( Global.SlotMgr.IsQuitSlotUseItem(EQUICK_SLOT.EQUICK_SLOT_ITEM1) == true )
             m_GroupAutoBattle.SetActive(true);
         else
             m_GroupAutoBattle.SetActive(false);
@@ -755,10 +755,10 @@ public class CGameOptionWindow : CWindow
     public void OnAutoPotionSetting()
     {
         // Requires a potion in the quick slot that restores a non-zero amount.
-        if ( Global.SlotMgr.IsQuitSlotUseItem(EQUICK_SLOT.POTION) == false )
+        if ( Global.SlotMgr.IsQuitSlotUseItem(EQUICK_SLOT.EQUICK_SLOT_ITEM1) == false )
             return;
 
-        int quickSlotValue = Global.SlotMgr.GetQuitSlotUseItemPoint(EQUICK_SLOT.POTION);
+        int quickSlotValue = Global.SlotMgr.GetQuitSlotUseItemPoint(EQUICK_SLOT.EQUICK_SLOT_ITEM1);
         if (quickSlotValue == 0)
             return;
         // The threshold is set so that one potion just refills HP. For example, with 1000 max HP
@@ -1073,11 +1073,11 @@ public class CGameOptionWindow : CWindow
     public void OnClose()
     {
         // 로그인 상황이면.. 돌려 놔야겠군
-        CLoginWindow login = Global.WindowMgr.GetActiveWindow<CLoginWindow>(EWINDOW_ID.LOGIN);
+        CLoginWindow login = Global.WindowMgr.GetActiveWindow<CLoginWindow>(EWINDOW_ID.LoginWindow);
         if (login != null)
             login.SetMainCameraDepth(true);
 
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GAME_OPTION);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GameOptionWindow);
     }
 
     //------------------------------------------------------------
@@ -1117,15 +1117,14 @@ public class CGameOptionWindow : CWindow
 
         switch ( Global.GameMgr.m_Option.AccountType )
         {
-            case EACCOUNT_TYPE.INTRO:
-            case EACCOUNT_TYPE.USER_ID:
+            case EACCOUNT_TYPE.Guest:
                 m_LogoutBtn.SetActive( false );
                 m_DestoryAccountBtn.SetActive( true );
                 m_ConnectAccount.gameObject.SetActive(false);
                 break;
-            case EACCOUNT_TYPE.FB:
-            case EACCOUNT_TYPE.GOOGLE:
-            case EACCOUNT_TYPE.GC:
+            case EACCOUNT_TYPE.Facebook:
+            case EACCOUNT_TYPE.Google:
+            case EACCOUNT_TYPE.GameCenter:
                 m_LogoutBtn.SetActive( true );
                 m_DestoryAccountBtn.SetActive( true );
                 DisableGuestAccount();
@@ -1173,7 +1172,7 @@ public class CGameOptionWindow : CWindow
         switch( m_LoginSceneType )
         {
             // NONE means no logout was started from this window, so nothing is torn down.
-            case ELOGIN_SCENE_TYPE.NONE:
+            case ELOGIN_SCENE_TYPE.None:
                 Debug.LogError( "check" );
                 return;
         }
@@ -1182,21 +1181,21 @@ public class CGameOptionWindow : CWindow
             Global.ObjectMgr.DeleteObject(Global.HERO.GetObjectType(), Global.HERO.GetId());
 
         //미니맵 제거
-        CMapWindow mapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MAP);
+        CMapWindow mapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
         if (mapWindow != null)
         {
             mapWindow.Close(true);
         }
 
         // 시스템 메세지 삭제
-        CSystemMsgWindow systemMsgWindow = Global.WindowMgr.GetActiveWindow<CSystemMsgWindow>(EWINDOW_ID.SYSTEM_MSG);
+        CSystemMsgWindow systemMsgWindow = Global.WindowMgr.GetActiveWindow<CSystemMsgWindow>(EWINDOW_ID.SystemMsgWindow);
         if (systemMsgWindow != null)
             systemMsgWindow.Clear();
 
         // 가이드창이 열려 있을시 제거(퀘스트클리어 후 열리는 부분)
-        CGuideWindow guideWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GUIDE); ;
+        CGuideWindow guideWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow); ;
         if (guideWindow != null)
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GUIDE);
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GuideWindow);
 
         // 퀘스트 데이터 리셋
         Global.QuestMgr.Init();
@@ -1225,15 +1224,15 @@ public class CGameOptionWindow : CWindow
     {
         switch( Global.GameMgr.m_Option.AccountType )
         {
-            case EACCOUNT_TYPE.INTRO:
+            case EACCOUNT_TYPE.Guest:
                 break;
 
-            case EACCOUNT_TYPE.GOOGLE:
+            case EACCOUNT_TYPE.Google:
                 Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(12026), EMSG_BOX_STYLE.YES_NO, this, (bResult) =>
                 {
                     if( bResult == true )
                     {
-                        Global.AccountManager.Create( EACCOUNT_TYPE.GOOGLE );
+                        Global.AccountManager.Create( EACCOUNT_TYPE.Google );
                         Global.AccountManager.Google.RequestLogOut( ( text ) =>
                         {
                             // Google's reply text must parse to 0 for success. A failed parse also
@@ -1275,7 +1274,7 @@ public class CGameOptionWindow : CWindow
 
                 break;
 
-            case EACCOUNT_TYPE.GC:
+            case EACCOUNT_TYPE.GameCenter:
                 // GO는 지원 하지 않습니다.
                 Debug.LogWarning("GO Unsupport");
                 break;
@@ -1293,7 +1292,7 @@ public class CGameOptionWindow : CWindow
         if (Global.HERO == null)
             return;
 
-        CWebNoticeWindow noticeWindow = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WEBNOTICE);
+        CWebNoticeWindow noticeWindow = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
         if (noticeWindow != null)
         {
             string userName = string.Format(Global.DataMgr.GetInterFaceText(12133), Global.HERO.ObjectIdentity.m_Name);
@@ -1309,7 +1308,7 @@ public class CGameOptionWindow : CWindow
     // 엑셔리온 카페
     public void OnCafe()
     {
-        CWebNoticeWindow noticeWindow = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WEBNOTICE);
+        CWebNoticeWindow noticeWindow = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
         if (noticeWindow != null)
         {
             noticeWindow.Init(EWEB_TYPE.URL, Global.DataMgr.GetInterFaceText(792), Global.DataMgr.GetInterFaceText(12034));
@@ -1317,7 +1316,7 @@ public class CGameOptionWindow : CWindow
     }
     public void OnNotice()
     {
-        CWebNoticeWindow noticeWindow = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WEBNOTICE);
+        CWebNoticeWindow noticeWindow = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
         if (noticeWindow != null)
         {
             noticeWindow.Init(EWEB_TYPE.URL, Global.DataMgr.GetInterFaceText(790), Global.DataMgr.GetInterFaceText(12035));
@@ -1339,21 +1338,21 @@ public class CGameOptionWindow : CWindow
                 {
                     switch (Global.GameMgr.m_Option.AccountType)
                     {
-                        case EACCOUNT_TYPE.INTRO:
+                        case EACCOUNT_TYPE.Guest:
                             // 서버에 계정삭제 요청후 성공하면 화면 전환
                             if (!Global.NetworkMgr.ReqDeleteUser(Global.GameMgr.GetUserId()))
                                 Debug.Log("faild... ReqDeleteUser");
                             break;
 
-                        case EACCOUNT_TYPE.GOOGLE:
-                            Global.AccountManager.Create(EACCOUNT_TYPE.GOOGLE);
+                        case EACCOUNT_TYPE.Google:
+                            Global.AccountManager.Create(EACCOUNT_TYPE.Google);
                             Global.AccountManager.Google.RequestGoogleRevokeAccess((text) =>
                             {
                                 Global.WindowMgr.WaitingWindow.Play(true, true);
                                 string strId;
                                 // Inside the Google branch, AccountType is already GOOGLE, so the
                                 // ID sent is GlobalValue.AccountID.
-                                if (Global.GameMgr.m_Option.AccountType == EACCOUNT_TYPE.INTRO)
+                                if (Global.GameMgr.m_Option.AccountType == EACCOUNT_TYPE.Guest)
                                     strId = Global.GameMgr.GetUserId();
                                 else
                                     strId = GlobalValue.AccountID;
@@ -1383,9 +1382,9 @@ public class CGameOptionWindow : CWindow
         var accountStr = string.Empty;
         switch(Global.GameMgr.m_Option.AccountType)
         {
-            case EACCOUNT_TYPE.FB: accountStr = Global.DataMgr.GetInterFaceText(12042); break;
-            case EACCOUNT_TYPE.GOOGLE: accountStr = Global.DataMgr.GetInterFaceText(12043); break;
-            case EACCOUNT_TYPE.GC: accountStr = Global.DataMgr.GetInterFaceText(12044); break;
+            case EACCOUNT_TYPE.Facebook: accountStr = Global.DataMgr.GetInterFaceText(12042); break;
+            case EACCOUNT_TYPE.Google: accountStr = Global.DataMgr.GetInterFaceText(12043); break;
+            case EACCOUNT_TYPE.GameCenter: accountStr = Global.DataMgr.GetInterFaceText(12044); break;
 
             // 게스트와 인트로계정은 수행하지 않음
             default: return;
@@ -1402,11 +1401,11 @@ public class CGameOptionWindow : CWindow
     {
         switch (Global.GameMgr.m_Option.AccountType)
         {
-            case EACCOUNT_TYPE.INTRO:
+            case EACCOUNT_TYPE.Guest:
                 Global.GameMgr.ClearUserId();
                 break;
-            case EACCOUNT_TYPE.GC:
-            case EACCOUNT_TYPE.GOOGLE:
+            case EACCOUNT_TYPE.GameCenter:
+            case EACCOUNT_TYPE.Google:
                 break;
         }
 
@@ -1538,9 +1537,9 @@ public class CGameOptionWindow : CWindow
         uint textKey = 0;
         switch( Global.GameMgr.m_StoreType )
         {
-            case EPAYMENT_STORE.GOOGLE:     textKey = 12072;    break;
-            case EPAYMENT_STORE.APPLE:      textKey = 12073;    break;
-            case EPAYMENT_STORE.ONESTORE:   textKey = 12074;     break;
+            case EPAYMENT_STORE.EPAYMENT_STORE_GOOGLE:     textKey = 12072;    break;
+            case EPAYMENT_STORE.EPAYMENT_STORE_APPLE:      textKey = 12073;    break;
+            case EPAYMENT_STORE.EPAYMENT_STORE_ONESTORE:   textKey = 12074;     break;
             default:
                 Debug.LogError("Out of Range... store");
                 return;
@@ -1562,7 +1561,7 @@ public class CGameOptionWindow : CWindow
         if ( Global.HERO == null )
             return;
 
-        CWebNoticeWindow noticeWindow = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>( EWINDOW_ID.WEBNOTICE );
+        CWebNoticeWindow noticeWindow = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>( EWINDOW_ID.WebNoticeWindow );
         if ( noticeWindow != null )
         {
             string _UserName = string.Format(Global.DataMgr.GetInterFaceText(12135), Global.HERO.ObjectIdentity.m_Name);
@@ -1740,7 +1739,7 @@ public class CGameOptionWindow : CWindow
         if ( Global.HERO == null )
             return;
 
-        CWebNoticeWindow noticeWindow = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>( EWINDOW_ID.WEBNOTICE );
+        CWebNoticeWindow noticeWindow = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>( EWINDOW_ID.WebNoticeWindow );
         if ( noticeWindow != null )
         {
             string _UserName = string.Format(Global.DataMgr.GetInterFaceText(12134), Global.HERO.ObjectIdentity.m_Name);

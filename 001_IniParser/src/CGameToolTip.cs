@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using quariren;
 
 /// <summary>
 /// Popup tooltip opened through the static Show overloads. One window instance is reused, and its
@@ -296,7 +295,7 @@ public class CGameToolTip : CWindow
 	public static void Show(string text, bool bInputClose = true)
 	{
 		CGameToolTip GameToolTip =
-			Global.WindowMgr.GetDynamicWindow<CGameToolTip>(EWINDOW_ID.E_GAMETOOLTIP);
+			Global.WindowMgr.GetDynamicWindow<CGameToolTip>(EWINDOW_ID.GameToolTip);
 		if (GameToolTip != null)
 		{
 			// The window is activated before SetTip because Unity cannot start a coroutine on an
@@ -313,7 +312,7 @@ public class CGameToolTip : CWindow
 	public static void Show(string text, float CloseTime)
 	{
 		CGameToolTip GameToolTip =
-			Global.WindowMgr.GetDynamicWindow<CGameToolTip>(EWINDOW_ID.E_GAMETOOLTIP);
+			Global.WindowMgr.GetDynamicWindow<CGameToolTip>(EWINDOW_ID.GameToolTip);
 		if (GameToolTip != null)
 		{
 			if (GameToolTip.IsActive() == false)
@@ -328,7 +327,7 @@ public class CGameToolTip : CWindow
 	public static void Show(string text, uint AtlasID, bool bInputClose = true)
 	{
 		CGameToolTip GameToolTip =
-			Global.WindowMgr.GetDynamicWindow<CGameToolTip>(EWINDOW_ID.E_GAMETOOLTIP);
+			Global.WindowMgr.GetDynamicWindow<CGameToolTip>(EWINDOW_ID.GameToolTip);
 		if (GameToolTip != null)
 		{
 			if (GameToolTip.IsActive() == false)
@@ -343,7 +342,7 @@ public class CGameToolTip : CWindow
 	public static void Show(string text,  uint AtlasID, float CloseTime)
 	{
 		CGameToolTip GameToolTip =
-			Global.WindowMgr.GetDynamicWindow<CGameToolTip>(EWINDOW_ID.E_GAMETOOLTIP);
+			Global.WindowMgr.GetDynamicWindow<CGameToolTip>(EWINDOW_ID.GameToolTip);
 		if (GameToolTip != null)
 		{
 			if (GameToolTip.IsActive() == false)

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ClientDataModel;
 
 public class CGearscoreWindow : CWindow
 {
@@ -154,11 +153,11 @@ public class CGearscoreWindow : CWindow
 
 	void OpenClear()
 	{
-		CMapWindow wndMap = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MAP);
+		CMapWindow wndMap = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
 		if (wndMap != null && true == wndMap.IsActiveMiniMap())
 			return;
 
-		CNpcWindow mapWnd = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NPC);
+		CNpcWindow mapWnd = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NpcWindow);
 		if (mapWnd != null && true == mapWnd.IsActive())
 		{
 			return;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using ClientDataModel;
 using System.Text;
 using System.Collections.Generic;
 using System;
@@ -36,7 +35,7 @@ public class CGrowthPlanWindow : CWindow
         {
             // Closing the window hands the shop type back to PACKAGE. The opposite change happens
             // in SetChatItemList.
-            Global.CashShopMgr.ResetCashSHopType(ECASHSHOP_TYPE.PACKAGE);
+            Global.CashShopMgr.ResetCashSHopType(ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_PACKAGE);
         }
     }
 
@@ -266,7 +265,7 @@ public class CGrowthPlanWindow : CWindow
                     }
                 }
                 break;
-            case EPROPERTY_TYPE.ITEM:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
                 {
                     SItemDEF? itemDef = Global.DataMgr.GetItemDef(m_ShopItem.PriceId);
                     if (itemDef.HasValue)
@@ -276,7 +275,7 @@ public class CGrowthPlanWindow : CWindow
                     }
                 }
                 break;
-            case EPROPERTY_TYPE.POINT:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_POINT:
                 {
                     SPointDEF? pointDef = Global.DataMgr.GetPointDef((EPOINT_TYPE)m_ShopItem.PriceId);
                     if (pointDef.HasValue)
@@ -286,7 +285,7 @@ public class CGrowthPlanWindow : CWindow
                     }
                 }
                 break;
-            case EPROPERTY_TYPE.REALCASH:        //캐쉬는 ID가 없다.
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_CASH:        //캐쉬는 ID가 없다.
                 {  //유료캐쉬
                     // Real cash has no price id, so a fixed icon and a fixed name text are used.
                     Global.DataMgr.SetAtlasSprite2D(282, m_PriteTypeSprite);
@@ -378,7 +377,7 @@ public class CGrowthPlanWindow : CWindow
         string msg = Global.CashShopMgr.GetBuyMsg(m_ShopItem.PriceType, m_ShopItem.Price, m_szPriceName, szPoacuctName,0);
         // Products marked SKIP that are paid with real cash get an extra line added to the
         // confirmation text.
-        if(0 != (m_ProductData.Value.Attrib & (uint)ECASHITEM_ATTRIB.SKIP) && (int)EPROPERTY_TYPE.REALCASH == m_ShopItem.PriceType)
+        if(0 != (m_ProductData.Value.Attrib & (uint)ECASHITEM_ATTRIB.SKIP) && (int)EPROPERTY_TYPE.EPROPERTY_TYPE_CASH == m_ShopItem.PriceType)
         {
             msg = string.Format("{0}\n{1}", msg, Global.DataMgr.GetInterFaceText(12130));
         }
@@ -388,7 +387,7 @@ public class CGrowthPlanWindow : CWindow
             Global.WindowMgr.WaitingWindow.Play();
             // Real cash purchases go through the in-app payment request. All other price types are
             // bought directly over the network.
-            if ((int)EPROPERTY_TYPE.REALCASH == m_ShopItem.PriceType)
+            if ((int)EPROPERTY_TYPE.EPROPERTY_TYPE_CASH == m_ShopItem.PriceType)
             {
                 Global.WindowMgr.WaitingWindow.Play();
                 Global.IAPManager.ReqPaymentPayload(m_ShopItem.szCode, m_ShopItem.ProductId);

@@ -202,7 +202,7 @@ public class CGuideWindow : CWindow
 			Global.GameMgr.m_GuideData.SaveCompleteGuide(DataGuideDef.Value.Id);
 		}
 		
-		Global.WindowMgr.DestroyDynamicWindow( EWINDOW_ID.WaitingAttend );
+		Global.WindowMgr.DestroyDynamicWindow( EWINDOW_ID.GuideWindow );
 		// Cleared after saving, because the save calls above still need m_GuideData.
 		Global.GameMgr.m_GuideData = null;
 	}
@@ -261,21 +261,21 @@ public class CGuideWindow : CWindow
 		// Guide types without a case here leave m_CurStep unchanged.
 		switch( (EGUIDE_TYPE) m_NextGuideDef.Value.Type )
 		{
-			case EGUIDE_TYPE.NPCTalk: m_CurStep = EGUIDE_STEP.Guide_NPCTalk_Start; break;
-			case EGUIDE_TYPE.Equipment: m_CurStep = EGUIDE_STEP.Equipment_Start; break;
-			case EGUIDE_TYPE.QuickSlot: m_CurStep = EGUIDE_STEP.QuickSlot_Start; break;
-			case EGUIDE_TYPE.LearnSkill: m_CurStep = EGUIDE_STEP.LearnSkill_Start; break;
-			case EGUIDE_TYPE.Item_Enhanced: m_CurStep = EGUIDE_STEP.Item_Enhanced_Start; break;
-			case EGUIDE_TYPE.Item_Decompose: m_CurStep = EGUIDE_STEP.Item_Decompose_Start; break;
-			case EGUIDE_TYPE.Wing: m_CurStep = EGUIDE_STEP.Wing_Start; break;
-			case EGUIDE_TYPE.Territory: m_CurStep = EGUIDE_STEP.Territory_Start; break;
-			case EGUIDE_TYPE.Dungeon: m_CurStep = EGUIDE_STEP.Dungeon_Start; break;
-			case EGUIDE_TYPE.Astra: m_CurStep = EGUIDE_STEP.Astra_Start; break;
-			case EGUIDE_TYPE.Event_Dungeon: m_CurStep = EGUIDE_STEP.Event_Dungeon_Start; break;
-			case EGUIDE_TYPE.Item_Craft: m_CurStep = EGUIDE_STEP.Item_Craft_Start; break;
-			case EGUIDE_TYPE.Quest_Navigation: m_CurStep = EGUIDE_STEP.Quest_Navigation_Start; break;
-			case EGUIDE_TYPE.Trans_Button: m_CurStep = EGUIDE_STEP.Trans_Button_Start; break;
-			case EGUIDE_TYPE.Link_Button: m_CurStep = EGUIDE_STEP.Link_Button_Start; break;
+			case EGUIDE_TYPE.EGUIDE_TYPE_NPCTALK: m_CurStep = EGUIDE_STEP.Guide_NPCTalk_Start; break;
+			case EGUIDE_TYPE.EGUIDE_TYPE_ITEM_EQUIP: m_CurStep = EGUIDE_STEP.Equipment_Start; break;
+			case EGUIDE_TYPE.EGUIDE_TYPE_ITEM_QUICKSLOT: m_CurStep = EGUIDE_STEP.QuickSlot_Start; break;
+			case EGUIDE_TYPE.EGUIDE_TYPE_LEARN_SKILL: m_CurStep = EGUIDE_STEP.LearnSkill_Start; break;
+			case EGUIDE_TYPE.EGUIDE_TYPE_ITEM_ENHANCED: m_CurStep = EGUIDE_STEP.Item_Enhanced_Start; break;
+			case EGUIDE_TYPE.EGUIDE_TYPE_ITEM_DECOMPOSE: m_CurStep = EGUIDE_STEP.Item_Decompose_Start; break;
+			case EGUIDE_TYPE.EGUIDE_TYPE_WING: m_CurStep = EGUIDE_STEP.Wing_Start; break;
+			case EGUIDE_TYPE.EGUIDE_TYPE_TERRITORY: m_CurStep = EGUIDE_STEP.Territory_Start; break;
+			case EGUIDE_TYPE.EGUIDE_TYPE_DUNGEON: m_CurStep = EGUIDE_STEP.Dungeon_Start; break;
+			case EGUIDE_TYPE.EGUIDE_TYPE_ASTRA: m_CurStep = EGUIDE_STEP.Astra_Start; break;
+			case EGUIDE_TYPE.EGUIDE_TYPE_EVENT_DUNGEON: m_CurStep = EGUIDE_STEP.Event_Dungeon_Start; break;
+			case EGUIDE_TYPE.EGUIDE_TYPE_ITEM_CRAFT: m_CurStep = EGUIDE_STEP.Item_Craft_Start; break;
+			case EGUIDE_TYPE.EGUIDE_TYPE_QUEST_NAVIGATION: m_CurStep = EGUIDE_STEP.Quest_Navigation_Start; break;
+			case EGUIDE_TYPE.EGUIDE_TYPE_TRANS_BUTTON: m_CurStep = EGUIDE_STEP.Trans_Button_Start; break;
+			case EGUIDE_TYPE.EGUIDE_TYPE_LINK_BUTTON: m_CurStep = EGUIDE_STEP.Link_Button_Start; break;
 		}
 	}
 	
@@ -296,7 +296,7 @@ public class CGuideWindow : CWindow
 			//아니면 현 퀘스트 단계에서 시작
 			else
 			{
-				List<CQuest> QuestMains = Global.QuestMgr.GetQuestList(EQUEST_TYPE.MAIN);
+				List<CQuest> QuestMains = Global.QuestMgr.GetQuestList(EQUEST_TYPE.EQUEST_TYPE_MAIN);
 				
 				if( 0 != QuestMains.Count )
 				{
@@ -350,7 +350,7 @@ public class CGuideWindow : CWindow
 							if( 0 == iter_guide.Current.Value.StartQuestId && 0 == iter_guide.Current.Value.EndQuestId )
 							{
 								//진행중인 퀘스트가 메인 퀘스트일 경우
-								if( (ushort)EQUEST_TYPE.MAIN == iter_guide.Current.Value.Type )
+								if( (ushort)EQUEST_TYPE.EQUEST_TYPE_MAIN == iter_guide.Current.Value.Type )
 								{
 									m_NextGuideDef = iter_guide.Current.Value;
 									break;
@@ -368,7 +368,7 @@ public class CGuideWindow : CWindow
 					{
 						SCompleteQuest SCQ = WillRecvQuestList[i];
 						
-						if(SCQ.QuestDef.Value.Type == (byte)EQUEST_TYPE.MAIN )
+						if(SCQ.QuestDef.Value.Type == (byte)EQUEST_TYPE.EQUEST_TYPE_MAIN )
 						{
 							//다음 튜토리얼 대상 검색
 							Dictionary< ushort, SGuideDef >.Enumerator iter_guide = Global.DataMgr.GetGuideDef().GetEnumerator();
@@ -385,7 +385,7 @@ public class CGuideWindow : CWindow
 								if( 0 == iter_guide.Current.Value.EndQuestId )
 								{
 									//진행중인 퀘스트가 메인 퀘스트일 경우
-									if( (ushort)EQUEST_TYPE.MAIN == iter_guide.Current.Value.Type )
+									if( (ushort)EQUEST_TYPE.EQUEST_TYPE_MAIN == iter_guide.Current.Value.Type )
 									{
 										m_NextGuideDef = iter_guide.Current.Value;
 										break;
@@ -460,7 +460,7 @@ public class CGuideWindow : CWindow
 	//현 시점에서 퀘스트를 체크
 	private void CheckQuest()
 	{
-		List<CQuest> Mains = Global.QuestMgr.GetQuestList(EQUEST_TYPE.MAIN);
+		List<CQuest> Mains = Global.QuestMgr.GetQuestList(EQUEST_TYPE.EQUEST_TYPE_MAIN);
 		
 		if( 0 < Mains.Count )
 		{
@@ -485,7 +485,7 @@ public class CGuideWindow : CWindow
 			{
 				SCompleteQuest SCQ = WillQuestMains[i];
 				
-				if( SCQ.QuestDef.Value.Type == (byte)(EQUEST_TYPE.MAIN) )
+				if( SCQ.QuestDef.Value.Type == (byte)(EQUEST_TYPE.EQUEST_TYPE_MAIN) )
 				{
 					m_CurWillRecvMainQuest = WillQuestMains[i].QuestDef;
 					break;
@@ -550,12 +550,12 @@ public class CGuideWindow : CWindow
 	/// </summary>
 	private bool CheackStartGuide_Skill()
 	{
-		CBottomWindow win = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomMenu);
+		CBottomWindow win = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow);
 		
 		if( 3 > win.GetSetQuickSlotCnt() )
 		{
 			long CheckMoney = CheckLearnSkillMoney();
-			if(CheckMoney <= Global.HERO.Money.GetCurrency( EPOINT_TYPE.Gold ))
+			if(CheckMoney <= Global.HERO.Money.GetCurrency( EPOINT_TYPE.POINT_TYPE_MONEY ))
 			{
 				return true;
 			}
@@ -575,7 +575,7 @@ public class CGuideWindow : CWindow
 		
 		if( null != item )
 		{
-			CEquipItemInfo.CItemInfo heroItem = Global.HERO.EquipItemInfo[EITEM_EQUIP.WEAPON];
+			CEquipItemInfo.CItemInfo heroItem = Global.HERO.EquipItemInfo[EITEM_EQUIP.ITEM_EQUIP_RWEAPON];
 			if( null != heroItem )
 			{
 				CItem Targetitem = Global.ItemMgr.FindItemByItemDefIdWithEquip( heroItem.Def.Value.Id );
@@ -586,7 +586,7 @@ public class CGuideWindow : CWindow
 				if( null != NextItemEnhanceDef)
 				{
 					long CheckMoney = CheckEnhanceMoney(NextItemEnhanceDef);
-					if(CheckMoney <= Global.HERO.Money.GetCurrency( EPOINT_TYPE.Gold ))
+					if(CheckMoney <= Global.HERO.Money.GetCurrency( EPOINT_TYPE.POINT_TYPE_MONEY ))
 					{
 						return true;
 					}
@@ -594,7 +594,7 @@ public class CGuideWindow : CWindow
 			}
 			else
 			{
-				CItem TargetItem = Global.ItemMgr.FindItemByItemEquipType(EITEM_TYPE.TUTORIAL_NEK); //한번만 다시 조회해본다 편의상 
+				CItem TargetItem = Global.ItemMgr.FindItemByItemEquipType(EITEM_TYPE.ITEM_TYPE_ACCESSORY); //한번만 다시 조회해본다 편의상 
 				
 				if( null != TargetItem )
 				{
@@ -603,7 +603,7 @@ public class CGuideWindow : CWindow
 					if( null != NextItemEnhanceDef)
 					{
 						long CheckMoney = CheckEnhanceMoney(NextItemEnhanceDef);
-						if(CheckMoney <= Global.HERO.Money.GetCurrency( EPOINT_TYPE.Gold ))
+						if(CheckMoney <= Global.HERO.Money.GetCurrency( EPOINT_TYPE.POINT_TYPE_MONEY ))
 						{
 							return true;
 						}
@@ -642,7 +642,7 @@ public class CGuideWindow : CWindow
 		// and marked complete when it fails. The other types always start.
 		switch( (EGUIDE_TYPE)m_NextGuideDef.Value.Type )
 		{
-			case EGUIDE_TYPE.NPCTalk:
+			case EGUIDE_TYPE.EGUIDE_TYPE_NPCTALK:
 				
 				if( Save )
 				{
@@ -654,70 +654,70 @@ public class CGuideWindow : CWindow
 				SetPosArrow( EARROW_TYPE.UI_OpenGuideNPCTalk );
 				break;
 				
-			case EGUIDE_TYPE.Equipment:
+			case EGUIDE_TYPE.EGUIDE_TYPE_ITEM_EQUIP:
 				
 				bool IsEquipItem = CheackStartGuide_Item();
 				StartGuideProssess( Save, IsEquipItem,EGUIDE_STEP.Equipment_Start );
 				break;
 				
 			
-			case EGUIDE_TYPE.QuickSlot:
+			case EGUIDE_TYPE.EGUIDE_TYPE_ITEM_QUICKSLOT:
 				
 				bool IsQuickItem = CheackStartGuide_Item();
 				StartGuideProssess(Save, IsQuickItem, EGUIDE_STEP.QuickSlot_Start);
 				break;
 				
-			case EGUIDE_TYPE.LearnSkill:
+			case EGUIDE_TYPE.EGUIDE_TYPE_LEARN_SKILL:
 				
 				bool IsLearnSkill = CheackStartGuide_Skill();
 				StartGuideProssess(Save, IsLearnSkill, EGUIDE_STEP.LearnSkill_Start);
 				break;
 			
-			case EGUIDE_TYPE.Item_Enhanced:
+			case EGUIDE_TYPE.EGUIDE_TYPE_ITEM_ENHANCED:
 				
 				bool IsEnhancedItem = CheackStartGuid_Enhance();
 				StartGuideProssess(Save, IsEnhancedItem, EGUIDE_STEP.Item_Enhanced_Start);
 				break;
 			
-			case EGUIDE_TYPE.Item_Decompose:
+			case EGUIDE_TYPE.EGUIDE_TYPE_ITEM_DECOMPOSE:
 				
 				bool IsDecomposeItem = CheackStartGuide_Item();
 				StartGuideProssess(Save, IsDecomposeItem, EGUIDE_STEP.Item_Decompose_Start);
 				break;
 				
-			case EGUIDE_TYPE.Wing:
+			case EGUIDE_TYPE.EGUIDE_TYPE_WING:
 				StartGuideProssess(Save, true, EGUIDE_STEP.Wing_Start);
 				break;
 				
-			case EGUIDE_TYPE.Territory:
+			case EGUIDE_TYPE.EGUIDE_TYPE_TERRITORY:
 				StartGuideProssess(Save, true, EGUIDE_STEP.Territory_Start);
 				break;
 				
-			case EGUIDE_TYPE.Dungeon:				
+			case EGUIDE_TYPE.EGUIDE_TYPE_DUNGEON:				
 				StartGuideProssess(Save, true, EGUIDE_STEP.Dungeon_Start);
 				break;
 				
-			case EGUIDE_TYPE.Astra:
+			case EGUIDE_TYPE.EGUIDE_TYPE_ASTRA:
 				StartGuideProssess(Save, true, EGUIDE_STEP.Astra_Start);
 				break;
 				
-			case EGUIDE_TYPE.Event_Dungeon:
+			case EGUIDE_TYPE.EGUIDE_TYPE_EVENT_DUNGEON:
 				StartGuideProssess(Save, true, EGUIDE_STEP.Event_Dungeon_Start);
 				break;
 			
-			case EGUIDE_TYPE.Item_Craft:
+			case EGUIDE_TYPE.EGUIDE_TYPE_ITEM_CRAFT:
 				StartGuideProssess(Save, true, EGUIDE_STEP.Item_Craft_Start);
 				break;
 			
-			case EGUIDE_TYPE.Quest_Navigation:
+			case EGUIDE_TYPE.EGUIDE_TYPE_QUEST_NAVIGATION:
 				StartGuideProssess(Save, true, EGUIDE_STEP.Quest_Navigation_Start);
 				break;
 			
-			case EGUIDE_TYPE.Trans_Button:				
+			case EGUIDE_TYPE.EGUIDE_TYPE_TRANS_BUTTON:				
 				StartGuideProssess(Save, true, EGUIDE_STEP.Trans_Button_Start);
 				break;
 				
-			case EGUIDE_TYPE.Link_Button:
+			case EGUIDE_TYPE.EGUIDE_TYPE_LINK_BUTTON:
 				StartGuideProssess(Save, true, EGUIDE_STEP.Link_Button_Start);
 				break;
 		}
@@ -892,7 +892,7 @@ public class CGuideWindow : CWindow
 		
 		// The window references are fetched lazily and cached. A window that was not active at
 		// first lookup is fetched again on later ticks.
-		if( null == m_NpcWindow ) { m_NpcWindow = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NPC); }
+		if( null == m_NpcWindow ) { m_NpcWindow = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NpcWindow); }
 		
 		//NPC 윈도우 체크
 		if( null != m_NpcWindow && m_NpcWindow.IsActive() )
@@ -915,7 +915,7 @@ public class CGuideWindow : CWindow
 		}
 		else
 		{
-			if( null == m_LeftQuestWindow ) { m_LeftQuestWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuest); }
+			if( null == m_LeftQuestWindow ) { m_LeftQuestWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow); }
 			
 			//LeftWindow 체크
 			if( m_LeftQuestWindow.IsActive() )
@@ -926,14 +926,14 @@ public class CGuideWindow : CWindow
 					
 					switch(State)
 					{
-					case EQUEST_STATE.ACCEPT:
-					case EQUEST_STATE.COMPLETE:
-					case EQUEST_STATE.ACCEPTABLE:
+					case EQUEST_STATE.EQUEST_STATE_RECVSTANDBY:
+					case EQUEST_STATE.EQUEST_STATE_COMPLETE:
+					case EQUEST_STATE.EQUEST_STATE_RECVSTANDBY:
 						switch( m_CurQuestStep )
 						{
 							case EGUIDE_STEP.Quest_LeftWindow:
 								//조건이 모두 충족한 경우
-								if( EQUEST_STATE.COMPLETE == State )
+								if( EQUEST_STATE.EQUEST_STATE_COMPLETE == State )
 								{
 									if( m_CurQuestStep == EGUIDE_STEP.Quest_LeftWindow )
 									{
@@ -1000,14 +1000,14 @@ public class CGuideWindow : CWindow
 								)
 								{
 									//몹이 있을 경우 체크
-									if( EQUEST_STATE.ACCEPTABLE != State )
+									if( EQUEST_STATE.EQUEST_STATE_RECVSTANDBY != State )
 									{
 										//몹 헌팅 퀘스트이거나 대화급 퀘스트의 경우에는 자동동행을 끊었다 재시작할 경우로 판단한다.
 										switch( (EQUEST_SUBJECTTYPE)m_CurMainQuest.m_QuestProcess.Value.SubjectType )
 										{
 											//관련 몹 존재 할시
 											case EQUEST_SUBJECTTYPE.MOB_GROUP:
-											case EQUEST_SUBJECTTYPE.MOB:
+											case EQUEST_SUBJECTTYPE.EQUEST_SUBJECTTYPE_KILLMONSTER:
 												//자동동행이 끝났으니..
 												if( false == Global.HERO.ObjectState.IsAutoHunting )
 												{
@@ -1019,7 +1019,7 @@ public class CGuideWindow : CWindow
 												//퀘스트 조건을 충족하지 못하였거나 이미 초과했을 수도 있으니..
 												else
 												{
-													if( EQUEST_STATE.COMPLETE == State )
+													if( EQUEST_STATE.EQUEST_STATE_COMPLETE == State )
 													{
 														m_CurQuestStep = EGUIDE_STEP.Quest_LeftWindow;
 														SetActiveBlockArea(false);
@@ -1066,7 +1066,7 @@ public class CGuideWindow : CWindow
 								break;								
 							case EGUIDE_STEP.Quest_UseItem:
 								//완료가 되면 제자리로 가기
-								if( EQUEST_STATE.COMPLETE == State )
+								if( EQUEST_STATE.EQUEST_STATE_COMPLETE == State )
 								{
 									m_CurQuestStep = EGUIDE_STEP.Quest_LeftWindow;
 									SetActiveBlockArea(false);
@@ -1145,8 +1145,8 @@ public class CGuideWindow : CWindow
 	{
 		if( enable )
 		{
-			if( null == m_NpcWindow ) { m_NpcWindow = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NPC); }
-			if( null == m_LeftQuestWindow ) { m_LeftQuestWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuest); }
+			if( null == m_NpcWindow ) { m_NpcWindow = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NpcWindow); }
+			if( null == m_LeftQuestWindow ) { m_LeftQuestWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow); }
 			
 			m_LeftQuestWindow.EnableGuide(this,"OnClickLeftWinodw","OnClickLeftWindowItem","OnClickLeftWindowOnOff");
 		}
@@ -1286,7 +1286,7 @@ public class CGuideWindow : CWindow
 		SetActiveNPCTalkBase(false);
 		SetActiveGuideBtn(false);
 		
-		CRightTopWIndow window = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RIGHT_TOP);
+		CRightTopWIndow window = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
 		
 		GameObject go;
 		UIWidget widget;
@@ -1307,7 +1307,7 @@ public class CGuideWindow : CWindow
 	{
 		m_PopupBlockArea.DestroyCopyGameObject();
 		
-		CRightTopWIndow window = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RIGHT_TOP);
+		CRightTopWIndow window = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
 		window.DisableGuide();
 	}
 	
@@ -1385,7 +1385,7 @@ public class CGuideWindow : CWindow
 	/// </summary>
 	private void SetGuideItem()
 	{
-		CInventoryWindow InevtoryWin = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.INVENTORY);
+		CInventoryWindow InevtoryWin = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
 		UIWidget widget = null;
 		GameObject go;
 		
@@ -1407,7 +1407,7 @@ public class CGuideWindow : CWindow
 						// weapon is equipped and a TUTORIAL_NEK item exists, the guide item.
 						case EGUIDE_STEP.Item_Enhanced_UI_Inventory_Click_Item:
 						{
-							CEquipItemInfo.CItemInfo Info = Global.HERO.EquipItemInfo[EITEM_EQUIP.WEAPON];
+							CEquipItemInfo.CItemInfo Info = Global.HERO.EquipItemInfo[EITEM_EQUIP.ITEM_EQUIP_RWEAPON];
 							
 							if( null != Info )
 							{
@@ -1415,7 +1415,7 @@ public class CGuideWindow : CWindow
 							}
 							else
 							{
-								Item = Global.ItemMgr.FindItemByItemEquipType(EITEM_TYPE.TUTORIAL_NEK); //한번만 다시 조회
+								Item = Global.ItemMgr.FindItemByItemEquipType(EITEM_TYPE.ITEM_TYPE_ACCESSORY); //한번만 다시 조회
 								
 								if( null == Item )
 								{
@@ -1454,17 +1454,17 @@ public class CGuideWindow : CWindow
 	{
 		switch( (EGUIDE_TYPE)m_NextGuideDef.Value.Type )
 		{
-			case EGUIDE_TYPE.Equipment:
-			case EGUIDE_TYPE.QuickSlot:
-			case EGUIDE_TYPE.Item_Decompose:
-			case EGUIDE_TYPE.Item_Craft:
+			case EGUIDE_TYPE.EGUIDE_TYPE_ITEM_EQUIP:
+			case EGUIDE_TYPE.EGUIDE_TYPE_ITEM_QUICKSLOT:
+			case EGUIDE_TYPE.EGUIDE_TYPE_ITEM_DECOMPOSE:
+			case EGUIDE_TYPE.EGUIDE_TYPE_ITEM_CRAFT:
 				if( null == m_NextGuideDef ) { return 0; }
 				return m_NextGuideDef.Value.ItemId;
 				
-            case EGUIDE_TYPE.Item_Enhanced:
-				CEquipItemInfo.CItemInfo Info = Global.HERO.EquipItemInfo[EITEM_EQUIP.WEAPON];
+            case EGUIDE_TYPE.EGUIDE_TYPE_ITEM_ENHANCED:
+				CEquipItemInfo.CItemInfo Info = Global.HERO.EquipItemInfo[EITEM_EQUIP.ITEM_EQUIP_RWEAPON];
 				if( null != Info ) { return Info.Def.Value.Id; }			
-				CItem Item = Global.ItemMgr.FindItemByItemEquipType(EITEM_TYPE.TUTORIAL_NEK); //한번만 다시 조회해본다 편의상
+				CItem Item = Global.ItemMgr.FindItemByItemEquipType(EITEM_TYPE.ITEM_TYPE_ACCESSORY); //한번만 다시 조회해본다 편의상
 				if( null == Item ) { return 0; }
 				return Item.m_ItemDefID;
 		}
@@ -1678,7 +1678,7 @@ public class CGuideWindow : CWindow
 			case EGUIDE_STEP.Equipment_UI_HomeButton:
 				CloseGuideHome();
 
-				CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if( null != HeroMenuWin )
 				{
 					SetActiveArrow(true);
@@ -1697,7 +1697,7 @@ public class CGuideWindow : CWindow
 				break;
 				
 			case EGUIDE_STEP.Equipment_UI_Inventory_Open:
-				CHeroMenuWindow HeroMenuWin2 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenuWin2 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				
 				if( null != HeroMenuWin2 )
 				{
@@ -1710,26 +1710,26 @@ public class CGuideWindow : CWindow
 				break;
 				
 			case EGUIDE_STEP.Equipment_UI_Inventory_Click_EquipItem:
-				CInventoryWindow Inventory = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.INVENTORY);
+				CInventoryWindow Inventory = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
 				Inventory.DisableGuide(m_CurStep, ref m_BackupInventorySlotButton);
 				Inventory.GuideClickItem( m_NextGuideDef.Value.ItemId );
 				m_PopupBlockArea.DestroyCopyGameObject();
 				
-				CItemInfoWindow ItemInfoWin = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ITEM_INFO);
+				CItemInfoWindow ItemInfoWin = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ItemInfoWindow);
 				UIWidget widget1;
 				ItemInfoWin.EnableGuide( m_CurStep, this, "OnNextStep", out widget1 );
 				SetPosArrowFromPopupBlockArea(widget1, false);
 				break;
 			
 			case EGUIDE_STEP.Equipment_UI_Inventory_Tooltip_Click_EquipButton:
-				CItemInfoWindow ItemInfoWin2 = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ITEM_INFO);
+				CItemInfoWindow ItemInfoWin2 = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ItemInfoWindow);
 				ItemInfoWin2.DisableGuide();
 			
 				//아이템 착용
 				
 				m_PopupBlockArea.DestroyCopyGameObject();
 				
-				CHeroMenuWindow HeroMenuWin3 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenuWin3 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				UIWidget widget2; GameObject go2;
 				if( HeroMenuWin3.EnableGuide(m_CurStep, this, "OnNextStep", out go2, out widget2 ) )
 				{
@@ -1743,7 +1743,7 @@ public class CGuideWindow : CWindow
 				break;
 			
 			case EGUIDE_STEP.Equipment_UI_Inventory_Close:
-				CHeroMenuWindow HeroMenuWin4 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenuWin4 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if( null != HeroMenuWin4 )
 				{
 					HeroMenuWin4.DisableGuide( m_CurStep );
@@ -1778,7 +1778,7 @@ public class CGuideWindow : CWindow
 			case EGUIDE_STEP.QuickSlot_UI_HomeButton:
 				CloseGuideHome();
 				
-				CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if( null != HeroMenuWin )
 				{
 					SetActiveArrow(true);
@@ -1798,7 +1798,7 @@ public class CGuideWindow : CWindow
 				break;
 				
 			case EGUIDE_STEP.QuickSlot_UI_Inventory_Open:
-				CHeroMenuWindow HeroMenuWin2 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenuWin2 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				
 				if( null != HeroMenuWin2 )
 				{
@@ -1811,25 +1811,25 @@ public class CGuideWindow : CWindow
 				break;
 				
 			case EGUIDE_STEP.QuickSlot_UI_Inventory_Click_PotionItem:
-				CInventoryWindow Inventory = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.INVENTORY);
+				CInventoryWindow Inventory = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
 				Inventory.DisableGuide(m_CurStep, ref m_BackupInventorySlotButton);
 				Inventory.GuideClickItem( m_NextGuideDef.Value.ItemId );
 				
 				m_PopupBlockArea.DestroyCopyGameObject();
 				
-				CItemInfoWindow ItemInfoWin = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ITEM_INFO);
+				CItemInfoWindow ItemInfoWin = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ItemInfoWindow);
 				UIWidget widget1;
 				ItemInfoWin.EnableGuide( m_CurStep, this, "OnNextStep", out widget1 );
 				SetPosArrowFromPopupBlockArea(widget1, false);
 				break;
 			
 			case EGUIDE_STEP.QuickSlot_UI_Inventory_Tooltip_Click_QuickSlotButton:
-				CItemInfoWindow ItemInfoWin2 = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ITEM_INFO);
+				CItemInfoWindow ItemInfoWin2 = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ItemInfoWindow);
 				ItemInfoWin2.DisableGuide();
 				
 				m_PopupBlockArea.DestroyCopyGameObject();
 				
-				CHeroMenuWindow HeroMenuWin3 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenuWin3 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				UIWidget widget2; GameObject go2;
 				if( HeroMenuWin3.EnableGuide(m_CurStep, this, "OnNextStep", out go2, out widget2 ) )
 				{
@@ -1844,7 +1844,7 @@ public class CGuideWindow : CWindow
 			
 			case EGUIDE_STEP.QuickSlot_UI_Inventory_Close:
 				
-				CHeroMenuWindow HeroMenuWin4 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenuWin4 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if( null != HeroMenuWin4 )
 				{
 					HeroMenuWin4.DisableGuide( m_CurStep );
@@ -1879,7 +1879,7 @@ public class CGuideWindow : CWindow
 			case EGUIDE_STEP.LearnSkill_UI_HomeButton:
 				CloseGuideHome();
 				
-				CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if( null != HeroMenuWin )
 				{
 					SetActiveArrow(true);
@@ -1899,7 +1899,7 @@ public class CGuideWindow : CWindow
 				break;
 				
 			case EGUIDE_STEP.LearnSkill_UI_Skill_Open:
-				CHeroMenuWindow HeroMenuWin2 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenuWin2 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				
 				if( null != HeroMenuWin2 )
 				{
@@ -1916,7 +1916,7 @@ public class CGuideWindow : CWindow
 					SetActiveArrow(true);
 					SetActiveBlockArea(true);
 					SetActivePopupBlockArea(true);
-					CSkilllearnWindow win = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SKILL_LEARN);
+					CSkilllearnWindow win = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow);
 				
 					UIWidget widget1; GameObject go1;
 					win.EnableGuide(m_CurStep, this, "OnNextStep", out widget1, out go1 );
@@ -1936,7 +1936,7 @@ public class CGuideWindow : CWindow
 			
 			case EGUIDE_STEP.LearnSkill_UI_Skill_Click_ActiveSkill:
 				UIWidget widget2; GameObject go2;
-				CSkilllearnWindow win2 = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SKILL_LEARN);
+				CSkilllearnWindow win2 = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow);
 				m_PopupBlockArea.DestroyCopyGameObject();
 				win2.EnableGuide(m_CurStep, this, "OnNextStep", out widget2, out go2 );
 				SetPosArrowAndCopyGameObjectFromPopup(go2, widget2, true);
@@ -1975,7 +1975,7 @@ public class CGuideWindow : CWindow
 				myPanel2.depth = m_OldDepth;
 				
 				UIWidget widget4; GameObject go3;
-				CSkilllearnWindow win3 = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SKILL_LEARN);
+				CSkilllearnWindow win3 = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow);
 				win3.EnableGuide(m_CurStep, this, "OnNextStep", out widget4, out go3 );
 				SetPosArrowAndCopyGameObjectFromPopup(go3, widget4, true);
 				break;
@@ -1985,7 +1985,7 @@ public class CGuideWindow : CWindow
 				m_PopupBlockArea.DestroyCopyGameObject();
 				
 				UIWidget widget5; GameObject go5;
-				CSkilllearnWindow win5= Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SKILL_LEARN);
+				CSkilllearnWindow win5= Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow);
 				win5.EnableGuide(m_CurStep, this, "OnNextStep", out widget5, out go5 );
 				SetPosArrowAndCopyGameObjectFromPopupOverlay(go5, widget5, true);
 				
@@ -1997,7 +1997,7 @@ public class CGuideWindow : CWindow
 				m_PopupBlockArea.DestroyCopyGameObject();
 				
 				UIWidget widget6; GameObject go6;
-				CSkilllearnWindow win6 = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SKILL_LEARN);
+				CSkilllearnWindow win6 = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow);
 				win6.EnableGuide(m_CurStep, this, "OnNextStep", out widget6, out go6 );
 				SetPosArrowAndCopyGameObjectFromPopup(go6, widget6, true);
 				
@@ -2008,7 +2008,7 @@ public class CGuideWindow : CWindow
 				
 				m_PopupBlockArea.DestroyCopyGameObject();
 				
-				CHeroMenuWindow HeroMenuWin3 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenuWin3 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				UIWidget widget7; GameObject go7;
 				if( HeroMenuWin3.EnableGuide(m_CurStep, this, "OnNextStep", out go7, out widget7 ) )
 				{
@@ -2022,7 +2022,7 @@ public class CGuideWindow : CWindow
 				break;
 				
 			case EGUIDE_STEP.LearnSkill_UI_Skill_Close:
-				CHeroMenuWindow HeroMenuWin4 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenuWin4 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if( null != HeroMenuWin4 )
 				{
 					HeroMenuWin4.DisableGuide( m_CurStep );
@@ -2057,7 +2057,7 @@ public class CGuideWindow : CWindow
 				
 				CloseGuideHome();
 				
-				CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if( null != HeroMenuWin )
 				{
 					SetActiveArrow(true);
@@ -2078,7 +2078,7 @@ public class CGuideWindow : CWindow
 				
 			case EGUIDE_STEP.Item_Enhanced_UI_Inventory_EquipButton:
 				
-				CHeroMenuWindow HeroMenuWin2 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenuWin2 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				
 				if( null != HeroMenuWin2 )
 				{
@@ -2089,7 +2089,7 @@ public class CGuideWindow : CWindow
 				SetActivePopupBlockArea(false);
 				
 				UIWidget widget4; GameObject go4;
-				CInventoryWindow Inventory = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.INVENTORY);
+				CInventoryWindow Inventory = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
 				
 				//이미 인벤 장착 UI 창이 떠있을 경우
 				if( Inventory.m_Toggle[2].value )
@@ -2116,7 +2116,7 @@ public class CGuideWindow : CWindow
 			
 			case EGUIDE_STEP.Item_Enhanced_UI_Inventory_EquipButton_Wait:
 				
-				CInventoryWindow Inventory2 = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.INVENTORY);
+				CInventoryWindow Inventory2 = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
 				Inventory2.DisableGuide(m_CurStep, ref m_BackupInventorySlotButton);
 				UIWidget widget5; GameObject go5;
 				if( Inventory2.EnableGuide(m_CurStep, m_NextGuideDef.Value.ItemId, this, "OnNextStep", out go5, out widget5, out m_BackupInventorySlotButton ) )
@@ -2138,17 +2138,17 @@ public class CGuideWindow : CWindow
 				break;			
 				
 			case EGUIDE_STEP.Item_Enhanced_UI_EnhancedButton:
-				CInventoryWindow Inventory3 = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.INVENTORY);
+				CInventoryWindow Inventory3 = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
 				Inventory3.DisableGuide( m_CurStep, ref m_BackupInventorySlotButton );
 				Inventory3.GuideClickItem( GetNeedItemId() );
 				
 				m_PopupBlockArea.DestroyCopyGameObject();
 				
-				CItemInfoWindow ItemInfoWin1 = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ITEM_INFO);
+				CItemInfoWindow ItemInfoWin1 = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ItemInfoWindow);
 				UIWidget tmp;
 				ItemInfoWin1.EnableGuide( m_CurStep, null, null, out tmp );
 				
-				CItemWorkshopWindow ItemWorkshop = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+				CItemWorkshopWindow ItemWorkshop = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
 				
 				tmp = null;
 				GameObject goWorkshop;
@@ -2160,12 +2160,12 @@ public class CGuideWindow : CWindow
 			
 			case EGUIDE_STEP.Item_Enhanced_UI_EnhancedEnd:
 				
-				CItemInfoWindow ItemInfoWin = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ITEM_INFO);
+				CItemInfoWindow ItemInfoWin = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ItemInfoWindow);
 				ItemInfoWin.DisableGuide();
 				
 				m_PopupBlockArea.DestroyCopyGameObject();
 				
-				CHeroMenuWindow HeroMenuWin3 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenuWin3 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				
 				UIWidget widget6; GameObject go6;
 				if( HeroMenuWin3.EnableGuide(m_CurStep, this, "OnNextStep", out go6, out widget6 ) )
@@ -2182,7 +2182,7 @@ public class CGuideWindow : CWindow
 			
 			case EGUIDE_STEP.Item_Enhanced_UI_Close:
 				
-				CHeroMenuWindow HeroMenuWin4 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenuWin4 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if( null != HeroMenuWin4 )
 				{
 					HeroMenuWin4.DisableGuide( m_CurStep );
@@ -2217,7 +2217,7 @@ public class CGuideWindow : CWindow
 				
 				CloseGuideHome();
 				
-				CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if( null != HeroMenuWin )
 				{
 					SetActiveArrow(true);
@@ -2237,7 +2237,7 @@ public class CGuideWindow : CWindow
 				break;
 				
 			case EGUIDE_STEP.Item_Decompose_UI_Inventory_EquipButton:
-				CHeroMenuWindow HeroMenuWin2 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenuWin2 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				
 				if( null != HeroMenuWin2 )
 				{
@@ -2248,7 +2248,7 @@ public class CGuideWindow : CWindow
 				SetActivePopupBlockArea(false);
 				
 				UIWidget widget4; GameObject go4;
-				CInventoryWindow Inventory = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.INVENTORY);
+				CInventoryWindow Inventory = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
 				
 				//이미 인벤 장착 UI 창이 떠있을 경우
 				if( Inventory.m_Toggle[2].value )
@@ -2273,7 +2273,7 @@ public class CGuideWindow : CWindow
 				break;
 			
 			case EGUIDE_STEP.Item_Decompose_UI_Inventory_EquipButton_Wait:
-				CInventoryWindow Inventory2 = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.INVENTORY);
+				CInventoryWindow Inventory2 = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
 				Inventory2.DisableGuide(m_CurStep, ref m_BackupInventorySlotButton);
 				UIWidget widget5; GameObject go5;
 				if( Inventory2.EnableGuide(m_CurStep, m_NextGuideDef.Value.ItemId, this, "OnNextStep", out go5, out widget5, out m_BackupInventorySlotButton ) )
@@ -2296,15 +2296,15 @@ public class CGuideWindow : CWindow
 				
 			case EGUIDE_STEP.Item_Decompose_UI_DecomposeButton:
 				
-				CInventoryWindow Inventory3 = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.INVENTORY);
+				CInventoryWindow Inventory3 = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
 				Inventory3.DisableGuide( m_CurStep, ref m_BackupInventorySlotButton );
 				Inventory3.GuideClickItem( GetNeedItemId() );
 				
-				CItemInfoWindow ItemInfoWin1 = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ITEM_INFO);
+				CItemInfoWindow ItemInfoWin1 = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ItemInfoWindow);
 				UIWidget tmp;
 				ItemInfoWin1.EnableGuide( m_CurStep, null, null, out tmp );
 				
-				CItemWorkshopWindow ItemWorkshop = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+				CItemWorkshopWindow ItemWorkshop = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
 				
 				tmp = null;
 				GameObject goWorkshop;
@@ -2315,10 +2315,10 @@ public class CGuideWindow : CWindow
 				break;
 			
 			case EGUIDE_STEP.Item_Decompose_UI_DecomposeEnd:
-				CItemInfoWindow ItemInfoWin = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ITEM_INFO);
+				CItemInfoWindow ItemInfoWin = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ItemInfoWindow);
 				ItemInfoWin.DisableGuide();
 				
-				CHeroMenuWindow HeroMenuWin3 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenuWin3 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				
 				UIWidget widget6; GameObject go6;
 				if( HeroMenuWin3.EnableGuide(m_CurStep, this, "OnNextStep", out go6, out widget6 ) )
@@ -2334,7 +2334,7 @@ public class CGuideWindow : CWindow
 				break;
 			
 			case EGUIDE_STEP.Item_Decompose_UI_Close:
-				CHeroMenuWindow HeroMenuWin4 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenuWin4 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if( null != HeroMenuWin4 )
 				{
 					HeroMenuWin4.DisableGuide( m_CurStep );
@@ -2370,7 +2370,7 @@ public class CGuideWindow : CWindow
 				
 			case EGUIDE_STEP.Wing_HomeButton:
 				CloseGuideHome();
-				CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if( null != HeroMenuWin )
 				{
 					SetActiveArrow(true);
@@ -2390,7 +2390,7 @@ public class CGuideWindow : CWindow
 				break;
 				
 			case EGUIDE_STEP.Wing_UI_Open:
-				CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				HeroMenu.DisableGuide( m_CurStep );
 				
 				m_PopupBlockArea.DestroyCopyGameObject();
@@ -2400,7 +2400,7 @@ public class CGuideWindow : CWindow
 				
 			case EGUIDE_STEP.Wing_UI_End:
 				SetActiveNPCTalkBase(false);
-				CWingWindow win = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WING);
+				CWingWindow win = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WingWindow);
 				
 				if( null != win )
 				{
@@ -2412,7 +2412,7 @@ public class CGuideWindow : CWindow
 				break;
 				
 			case EGUIDE_STEP.Wing_UI_Close:
-				CWingWindow win2 = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WING);
+				CWingWindow win2 = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WingWindow);
 				if( null != win2 ) { win2.DisableGuide(m_CurStep); }
 				
 				m_PopupBlockArea.DestroyCopyGameObject();
@@ -2446,7 +2446,7 @@ public class CGuideWindow : CWindow
 				
 			case EGUIDE_STEP.Territory_HomeButton:
 				CloseGuideHome();
-				CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if( null != HeroMenuWin )
 				{
 					SetActiveArrow(true);
@@ -2466,7 +2466,7 @@ public class CGuideWindow : CWindow
 				break;
 				
 			case EGUIDE_STEP.Territory_UI_Open:
-				CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				
 				if( null != HeroMenu )
 				{
@@ -2484,7 +2484,7 @@ public class CGuideWindow : CWindow
 				//싱크 가이드 에러로 1페이지 모든 속성을 복구
 				m_PopupBlockArea.ClearCalcInBoxSetting();
 				
-				CHeroMenuWindow HeroMenu2 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenu2 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				
 				if( null != HeroMenu2 )
 				{
@@ -2520,7 +2520,7 @@ public class CGuideWindow : CWindow
 				
 			case EGUIDE_STEP.Dungeon_HomeButton:
 				CloseGuideHome();
-				CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if( null != HeroMenuWin )
 				{
 					SetActiveArrow(true);
@@ -2540,7 +2540,7 @@ public class CGuideWindow : CWindow
 				break;
 				
 			case EGUIDE_STEP.Dungeon_UI_Open:
-				CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				HeroMenu.DisableGuide( m_CurStep );
 				
 				m_PopupBlockArea.DestroyCopyGameObject();
@@ -2551,7 +2551,7 @@ public class CGuideWindow : CWindow
 			case EGUIDE_STEP.Dungeon_UI_End:
 				SetActiveNPCTalkBase(false);
 				
-				CDungeonEnterWindow Win = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON_ENTER);
+				CDungeonEnterWindow Win = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
 				
 				if( null != Win )
 				{
@@ -2564,7 +2564,7 @@ public class CGuideWindow : CWindow
 				
 			case EGUIDE_STEP.Dungeon_UI_Close:
 				m_PopupBlockArea.DestroyCopyGameObject();
-				CDungeonEnterWindow Win2 = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON_ENTER);
+				CDungeonEnterWindow Win2 = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
 				if( null != Win2 )
 				{
 					Win2.DisableGuide(m_CurStep);
@@ -2597,7 +2597,7 @@ public class CGuideWindow : CWindow
 				
 			case EGUIDE_STEP.Event_Dungeon_HomeButton:
 				CloseGuideHome();
-				CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if( null != HeroMenuWin )
 				{
 					SetActiveArrow(true);
@@ -2617,7 +2617,7 @@ public class CGuideWindow : CWindow
 				break;
 				
 			case EGUIDE_STEP.Event_Dungeon_UI_Open:
-				CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				HeroMenu.DisableGuide( m_CurStep );
 				
 				m_PopupBlockArea.DestroyCopyGameObject();
@@ -2659,7 +2659,7 @@ public class CGuideWindow : CWindow
 				
 			case EGUIDE_STEP.Astra_HomeButton:
 				CloseGuideHome();
-				CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if( null != HeroMenuWin )
 				{
 					SetActiveArrow(true);
@@ -2679,7 +2679,7 @@ public class CGuideWindow : CWindow
 				break;
 				
 			case EGUIDE_STEP.Astra_UI_Open:
-				CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				HeroMenu.DisableGuide( m_CurStep );
 				
 				m_PopupBlockArea.DestroyCopyGameObject();
@@ -2691,7 +2691,7 @@ public class CGuideWindow : CWindow
 				
 				SetActiveNPCTalkBase(false);
 				
-				CAstraWindow Win = Global.WindowMgr.GetActiveWindow<CAstraWindow>(EWINDOW_ID.ASTRA);
+				CAstraWindow Win = Global.WindowMgr.GetActiveWindow<CAstraWindow>(EWINDOW_ID.AstraWindow);
 				if( null != Win )
 				{
 					UIWidget widget; GameObject go;
@@ -2704,7 +2704,7 @@ public class CGuideWindow : CWindow
 				
 				m_PopupBlockArea.DestroyCopyGameObject();
 				
-				CAstraWindow Win2 = Global.WindowMgr.GetActiveWindow<CAstraWindow>(EWINDOW_ID.ASTRA);
+				CAstraWindow Win2 = Global.WindowMgr.GetActiveWindow<CAstraWindow>(EWINDOW_ID.AstraWindow);
 				if( null != Win2 )
 				{
 					Win2.DisableGuide(m_CurStep);
@@ -2737,7 +2737,7 @@ public class CGuideWindow : CWindow
 				
 			case EGUIDE_STEP.Item_Craft_HomeButton:
 				CloseGuideHome();
-				CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if( null != HeroMenuWin )
 				{
 					SetActiveArrow(true);
@@ -2757,7 +2757,7 @@ public class CGuideWindow : CWindow
 				break;
 				
 			case EGUIDE_STEP.Item_Craft_UI_Open:
-				CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				HeroMenu.DisableGuide( m_CurStep );
 				
 				m_PopupBlockArea.DestroyCopyGameObject();
@@ -2768,7 +2768,7 @@ public class CGuideWindow : CWindow
 			case EGUIDE_STEP.Item_Craft_UI_End:
 				SetActiveNPCTalkBase(false);
 				
-				CItemWorkshopWindow Win = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+				CItemWorkshopWindow Win = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
 				if( null != Win )
 				{
 					UIWidget widget; GameObject go;
@@ -2780,7 +2780,7 @@ public class CGuideWindow : CWindow
 			case EGUIDE_STEP.Item_Craft_UI_Close:
 				m_PopupBlockArea.DestroyCopyGameObject();
 				
-				CItemWorkshopWindow Win2 = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+				CItemWorkshopWindow Win2 = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
 				if( null != Win2 )
 				{
 					Win2.DisableGuide(m_CurStep);
@@ -2818,7 +2818,7 @@ public class CGuideWindow : CWindow
 				SetActiveGuideBtn(false);
 				
 				//BottomMenu 체크
-				CBottomWindow Win = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomMenu);
+				CBottomWindow Win = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow);
 				if( null != Win && Win.IsActive() )
 				{
 					SetActiveArrow(true);
@@ -2838,7 +2838,7 @@ public class CGuideWindow : CWindow
 				break;
 				
 			case EGUIDE_STEP.Trans_Button_UI_Button:
-				CBottomWindow Win2 = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomMenu);
+				CBottomWindow Win2 = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow);
 				Win2.DisableGuide( m_CurStep );
 
 				m_PopupBlockArea.DestroyCopyGameObject();
@@ -2886,7 +2886,7 @@ public class CGuideWindow : CWindow
 				SetActiveNPCTalkBase(false);
 				SetActiveGuideBtn(false);
 				
-				CHeroStateWindow Win = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroState );
+				CHeroStateWindow Win = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow );
 				//HeroState 체크
 				if(null != Win )
 				{
@@ -2914,7 +2914,7 @@ public class CGuideWindow : CWindow
 				break;
 				
 			case EGUIDE_STEP.Link_Button_UI_Button:
-				CHeroStateWindow Win2 = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroState);
+				CHeroStateWindow Win2 = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);
 				Win2.DisableGuide( m_CurStep );
 
 				m_PopupBlockArea.DestroyCopyGameObject();
@@ -2974,7 +2974,7 @@ public class CGuideWindow : CWindow
 			case EARROW_TYPE.LeftQuest:
 				if( null != m_CurMainQuest )
 				{
-					Vector3 pos = m_LeftQuestWindow.GetGuideUIPos( m_CurMainQuest.m_QuestID );
+					Vector3 pos = m_LeftQuestWindow.GetGuideUIPos( m_CurMainQuest.m_QuestID, false );
 					// Offsets the arrow 100 to the right and 10 up from the quest entry, so it
 					// sits beside the text rather than on it.
 					pos.x += 100.0f;
@@ -2995,7 +2995,7 @@ public class CGuideWindow : CWindow
 			case EARROW_TYPE.LeftQuestWillRecv:
 				if( null != m_CurWillRecvMainQuest )
 				{
-					Vector3 pos = m_LeftQuestWindow.GetGuideUIPos( m_CurWillRecvMainQuest.Value.Id );
+					Vector3 pos = m_LeftQuestWindow.GetGuideUIPos( m_CurWillRecvMainQuest.Value.Id, false );
 					pos.x += 100.0f;
 					pos.y += 10.0f;
 					m_GuidArrow.transform.localPosition = pos;
@@ -3055,7 +3055,7 @@ public class CGuideWindow : CWindow
 	
 	public void OnHomeBtn()
 	{
-		CRightTopWIndow window = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RIGHT_TOP);
+		CRightTopWIndow window = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
 		window.DisableGuide();
 			
 		NextStep();
@@ -3090,7 +3090,7 @@ public class CGuideWindow : CWindow
 		WaitForSeconds rtn2 = new WaitForSeconds(0.2f);
 		while (true)
 		{
-			CHeroMenuWindow MenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+			CHeroMenuWindow MenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 		
 			if( false == Global.RestExpMgr.IsWindowActive() && 
 		        false == Global.RestExpMgr.IsWillRecv() &&

@@ -22,14 +22,14 @@ public class CGuildBossWindow : CWindow
 		base.OnActive(bActive);
 		if(bActive == true)
 		{
-			CBossRankingWindow BossRankingWindow = Global.WindowMgr.GetActiveWindow<CBossRankingWindow>(EWINDOW_ID.BOSS_RANKING);
+			CBossRankingWindow BossRankingWindow = Global.WindowMgr.GetActiveWindow<CBossRankingWindow>(EWINDOW_ID.BossRankingWindow);
 			if(null != BossRankingWindow)
 			{
 				BossRankingWindow.SetActiveWindow(false);
 			}
 			// The ranking window is hidden before its dynamic instance is destroyed, so it is
 			// never left shown while this window opens.
-			Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.BOSS_RANKING);
+			Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.BossRankingWindow);
 
 			// Selection is cleared before the grid reloads, so Summon does nothing until a boss
 			// cell is picked again.
@@ -41,15 +41,15 @@ public class CGuildBossWindow : CWindow
 
 			if(null != Global.GameMgr.m_GuideData)
 			{
-				Global.WindowMgr.HideWindow(EWINDOW_ID.BTN_MAIN);
+				Global.WindowMgr.HideWindow(EWINDOW_ID.GuideWindow);
 			}
-			Global.WindowMgr.AddDisplayWindow(EWINDOW_ID.BOSS_SUMMON);
+			Global.WindowMgr.AddDisplayWindow(EWINDOW_ID.GuildBossWindow);
 		}
 		else
 		{
 			if(null != Global.GameMgr.m_GuideData)
 			{
-				Global.WindowMgr.ActiveWindow(EWINDOW_ID.BTN_MAIN, true);
+				Global.WindowMgr.ActiveWindow(EWINDOW_ID.GuideWindow, true);
 			}
 		}
 	}

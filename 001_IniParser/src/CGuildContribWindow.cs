@@ -34,7 +34,7 @@ public class CGuildContribWindow : CWindow {
 			{
 				LoadContrib();
 			}
-            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.GUILD_CONTRIB, this);
+            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.GuildContribWindow, this);
         }
 	}
 	public void Clear()
@@ -74,7 +74,7 @@ public class CGuildContribWindow : CWindow {
 	}
 	public void UpdateResult()
 	{
-		CDirectorWindow DirWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DIRECTOR);
+		CDirectorWindow DirWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
 		if(null != DirWindow)
 		{							
 			// The list reloads only after the effect, so the new state appears once it ends.

@@ -51,14 +51,14 @@ public class CGuildEventCell : UIReuseScrollViewCell
 		switch( ( EGUILD_EVENTTYPE )m_Data.m_EventType )
 		{
 			// 1:기여
-		case EGUILD_EVENTTYPE.EVENTTYPE_CONTRIB:
+		case EGUILD_EVENTTYPE.EGUILD_EVENTTYPE_CONTRIB:
 			{
 				m_Data.m_Win.OpenContribWin();
 			}
 			break;
 			
 			// 2:길드보스 보상
-		case EGUILD_EVENTTYPE.EVENTTYPE_REWARD:
+		case EGUILD_EVENTTYPE.EGUILD_EVENTTYPE_GUILDBOSS:
 			{
 				m_Data.m_Win.OpenGuildBossWin();
 			}

@@ -79,10 +79,10 @@ public class CGuildInfoCell : UIReuseScrollViewCell
             case EGUILD_JOIN_STATE.eJoinLev:
                 m_GuildJoinTypeLabel.text = string.Format(Global.DataMgr.GetInterFaceText(241), m_Data.m_NeedCharLev);
                 break;
-            case EGUILD_JOIN_STATE.eJoinPermmit:
+            case EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_ACCEPT:
                 m_GuildJoinTypeLabel.text = Global.DataMgr.GetInterFaceText((int)TEXT_GUILD.JOIN_REQUEST);
                 break;
-            case EGUILD_JOIN_STATE.eJoinFree:
+            case EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_AUTO:
                 m_GuildJoinTypeLabel.text = Global.DataMgr.GetInterFaceText((int)TEXT_GUILD.JOIN_FREE);
                 break;
         }

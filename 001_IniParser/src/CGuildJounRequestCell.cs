@@ -39,13 +39,13 @@ public class CGuildJounRequestCell : UIReuseScrollViewCell
         //플레이어 클래스 표시
         switch((ECHARACTER_CLASS)m_Data.m_Class)
         {
-            case ECHARACTER_CLASS.CLASS_ATTACK:    //근접
+            case ECHARACTER_CLASS.ECHARACTER_CLASS_FIGHTER:    //근접
                 Global.DataMgr.SetAtlasSprite(100, m_ClassType);
                 break;
-            case ECHARACTER_CLASS.CLASS_ASSIST:     //지원
+            case ECHARACTER_CLASS.ECHARACTER_CLASS_MAGICIAN:     //지원
                 Global.DataMgr.SetAtlasSprite(101, m_ClassType);
                 break;
-            case ECHARACTER_CLASS.CLASS_RANGE:     //원거리
+            case ECHARACTER_CLASS.ECHARACTER_CLASS_RANGER:     //원거리
                 Global.DataMgr.SetAtlasSprite(102, m_ClassType);
                 break;
         }

@@ -1,4 +1,3 @@
-using PacketStructDef;
 
 /// <summary>
 /// Has no members.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using AssemblyCSharp;
 using System;
 
 public class CHero : CCharacter
@@ -75,7 +74,7 @@ public class CHero : CCharacter
         ModelData.m_BaseObject = this;
         m_ObjectIdentity.m_Id = ModelData.m_Id;
         m_ObjectIdentity.m_Name = ModelData.m_Name;
-        m_ObjectIdentity.m_Type = EOBJECT_TYPE.OBJECT_TYPE_HERO;
+        m_ObjectIdentity.m_Type = EOBJECT_TYPE.OBJECT_HERO;
         Global.HERO = this;
 
         m_MoveDelayTime = Time.time;
@@ -229,8 +228,8 @@ public class CHero : CCharacter
         {
             switch ((EITEM_EQUIP)i)
             {
-                case EITEM_EQUIP.EI_HELMET:
-                case EITEM_EQUIP.EI_COSTUME_HELMET:
+                case EITEM_EQUIP.ITEM_EQUIP_HEAD:
+                case EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD:
                     {
                         if (Global.HERO.ObjectState.IsHideHelmet)
                         {
@@ -252,7 +251,7 @@ public class CHero : CCharacter
     {
         if (Wing != null)
         {
-            Wing.SetEquip(true);
+            Wing.SetEquip(true, true);
         }
     }
 
@@ -318,7 +317,7 @@ public class CHero : CCharacter
 
     public override void Update()
     {
-        if (Application.loadedLevelName == ELevelName.Select.ToString())
+        if (Application.loadedLevelName == EMAP.Select.ToString())
         {
             //SelectLevel 캐릭터 회전시 클릭되어 타겟이 잡힘. 문제 방지
             return;
@@ -865,7 +864,7 @@ public class CHero : CCharacter
 
         if (BaseObject.Unit != null)
         {
-            if(BaseObject.ObjectIdentity.m_Type != EOBJECT_TYPE.OBJECT_TYPE_NPC)
+            if(BaseObject.ObjectIdentity.m_Type != EOBJECT_TYPE.OBJECT_NPC)
             {
                 BaseObject.Unit.SetShadow(false);
             }
@@ -894,7 +893,7 @@ public class CHero : CCharacter
 
                     if (BaseObject.ObjectState.IsTransform)
                     {
-                        if (BaseObject.GetObjectType() == EOBJECT_TYPE.OBJECT_TYPE_HERO || BaseObject.GetObjectType() == EOBJECT_TYPE.OBJECT_TYPE_USER)
+                        if (BaseObject.GetObjectType() == EOBJECT_TYPE.OBJECT_HERO || BaseObject.GetObjectType() == EOBJECT_TYPE.OBJECT_CHARACTER)
                         {
                             // A transformed player's ring is scaled from the hero's own
                             // CharacterDef size, not from the target's radius. Example: size 1
@@ -945,7 +944,7 @@ public class CHero : CCharacter
 
                 if (BaseObject.ObjectState.IsTransform)
                 {
-                    if (BaseObject.GetObjectType() == EOBJECT_TYPE.OBJECT_TYPE_HERO || BaseObject.GetObjectType() == EOBJECT_TYPE.OBJECT_TYPE_USER)
+                    if (BaseObject.GetObjectType() == EOBJECT_TYPE.OBJECT_HERO || BaseObject.GetObjectType() == EOBJECT_TYPE.OBJECT_CHARACTER)
                     {
                         TargetEffectScale.x = m_CharacterDef.Value.Size / TargetEffectScale.x;
                         TargetEffectScale.x = TargetEffectScale.x + TargetEffectScale.x * 0.8f;
@@ -1005,7 +1004,7 @@ public class CHero : CCharacter
 
     protected void SetTatgetWindow (CBaseObject BaseObject)
     {
-        CTargetWindow TargetWindow = Global.WindowMgr.GetDynamicWindow<CTargetWindow>(EWINDOW_ID.DYNAMIC_WINDOW_ID_GAME_TARGET);
+        CTargetWindow TargetWindow = Global.WindowMgr.GetDynamicWindow<CTargetWindow>(EWINDOW_ID.TargetWindow);
         if(TargetWindow != null)
         {
             TargetWindow.SetTarget(BaseObject); 
@@ -1089,8 +1088,8 @@ public class CHero : CCharacter
         {
             switch (BaseObject.GetObjectType())
             {
-                case EOBJECT_TYPE.OBJECT_TYPE_USER:
-                case EOBJECT_TYPE.OBJECT_TYPE_MONSTER:
+                case EOBJECT_TYPE.OBJECT_CHARACTER:
+                case EOBJECT_TYPE.OBJECT_MONSTER:
                     {
                         FollowTargetClear();
                         SetTarget(BaseObject);                                               
@@ -1099,7 +1098,7 @@ public class CHero : CCharacter
                
                 // Clicking an NPC stops auto hunting and walks to it. The conversation is
                 // requested once the hero reaches it.
-                case EOBJECT_TYPE.OBJECT_TYPE_NPC:
+                case EOBJECT_TYPE.OBJECT_NPC:
                     {
                         if (ObjectState.IsAutoHunting)
                         {
@@ -1114,7 +1113,7 @@ public class CHero : CCharacter
                         m_bNpcFollowTarget = true;
                         return true;
                     }
-                case EOBJECT_TYPE.OBJECT_TYPE_HERO:
+                case EOBJECT_TYPE.OBJECT_HERO:
                     {
                         return true;
                     }
@@ -1129,7 +1128,7 @@ public class CHero : CCharacter
         {
             switch (BaseObject.GetObjectType())
             {
-                case EOBJECT_TYPE.OBJECT_TYPE_NPC:
+                case EOBJECT_TYPE.OBJECT_NPC:
                     {
                         if (!m_bFollowTarget)
                         {
@@ -1302,7 +1301,7 @@ public class CHero : CCharacter
 
         switch(m_FollowTarget.GetObjectType())
         {
-            case EOBJECT_TYPE.OBJECT_TYPE_NPC:
+            case EOBJECT_TYPE.OBJECT_NPC:
                 {
                     // No NPC talk is requested during a map change.
                     if(!ObjectState.IsMapchange)
@@ -1352,7 +1351,7 @@ public class CHero : CCharacter
             {            
                 switch(ModelControl.BaseObject.GetObjectType())
                 {
-                    case EOBJECT_TYPE.OBJECT_TYPE_NPC:
+                    case EOBJECT_TYPE.OBJECT_NPC:
                         {
                             CNpc Npc = ModelControl.BaseObject as CNpc;
                             if (Npc != null)
@@ -1503,7 +1502,7 @@ public class CHero : CCharacter
 
         if(CRevivalWindow.IsOpen())
         {
-            CRevivalWindow RevivalWindow = Global.WindowMgr.GetDynamicWindow<CRevivalWindow>(EWINDOW_ID.DYNAMIC_WINDOW_ID_GAME_REVIVAL);
+            CRevivalWindow RevivalWindow = Global.WindowMgr.GetDynamicWindow<CRevivalWindow>(EWINDOW_ID.RevivalWindow);
             if(RevivalWindow != null)
             {
                 RevivalWindow.IsAutoHero = ObjectState.IsAutoHunting;
@@ -1599,13 +1598,13 @@ public class CHero : CCharacter
     public override void SetMoveSpeed(float Speed)
     {
         base.SetMoveSpeed(Speed);
-        ObjectStatusEx.SetStatus(ESTATUS_TYPE.ECHAR_MS, Speed);
+        ObjectStatusEx.SetStatus(ESTATUS_TYPE.ESTATUS_TYPE_MOVE_SPEED, Speed);
     }
 
     public override void SetAttackSpeed(float Speed)
     {
         base.SetAttackSpeed(Speed);
-        ObjectStatusEx.SetStatus(ESTATUS_TYPE.ECHAR_AS, Speed);
+        ObjectStatusEx.SetStatus(ESTATUS_TYPE.ESTATUS_TYPE_ATTACK_SPEED, Speed);
     }
 
     public CEffectMousePos MouseTarget
@@ -1652,7 +1651,7 @@ public class CHero : CCharacter
     {
         base.SetRestric(Restric);
 
-        CBottomWindow BottomWindow = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.ACTIVE_WINDOW_ID_GAME_BOTTOM);
+        CBottomWindow BottomWindow = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow);
         if(BottomWindow != null)
         {
             BottomWindow.CheckState();

@@ -135,7 +135,7 @@ public class CHeroMenuWindow : CWindow
                 OnShowMain();             
             }
 
-            Global.WindowMgr.AddDisplayWindow(EWINDOW_ID.HeroMenu);
+            Global.WindowMgr.AddDisplayWindow(EWINDOW_ID.HeroMenuWindow);
         }
         else    
         {
@@ -148,14 +148,14 @@ public class CHeroMenuWindow : CWindow
             // While in a dungeon, the dungeon HUD is brought back when the menu closes.
             if (Global.InDungeonMgr.IsInDun == true)
             {
-                CDungeonWindow DungeonWindow = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.Dungeon);
+                CDungeonWindow DungeonWindow = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
                 if ( null != DungeonWindow )
                     DungeonWindow.SetActiveWindow(true);
             }
 
             if ( true == Global.NoticeMgr.IsShowNoticeAlarms() )
             {
-                Global.WindowMgr.ShowWindow(EWINDOW_ID.NoticeAlarm, true);
+                Global.WindowMgr.ShowWindow(EWINDOW_ID.NoticeListWindow, true);
                 Global.NoticeMgr.UpdateNoticeAlarm();
             }
 
@@ -185,11 +185,11 @@ public class CHeroMenuWindow : CWindow
         // Each marker is reset first and then set only when its content is unlocked, so a locked
         // feature never shows a marker.
         m_TransformNewSprite.SetActive(false);
-        if ( true == Global.ContentsMgr.IsActiveContents( ECONTENTS_LIMIT_TYPE.eTransform, false) )
+        if ( true == Global.ContentsMgr.IsActiveContents( ECONTENTS_LIMIT_TYPE.TRANSFORM, false) )
             m_TransformNewSprite.SetActive( Global.HERO.TransformMgr.IsTransfromUpgrade()                   );
 
         m_GuildNewSprite.SetActive( false );
-        if ( true == Global.ContentsMgr.IsActiveContents( ECONTENTS_LIMIT_TYPE.eGuild, false) )
+        if ( true == Global.ContentsMgr.IsActiveContents( ECONTENTS_LIMIT_TYPE.GUILD, false) )
             m_GuildNewSprite.SetActive(     Global.GuildMgr.NewWait                                         );
 
         m_CollectionNewSprite.SetActive( false );
@@ -198,7 +198,7 @@ public class CHeroMenuWindow : CWindow
 
         if (Global.TerritoryMgr.NewTerritory || newTryCheck)
         {
-            if ( Global.ContentsMgr.IsActiveContents( ECONTENTS_LIMIT_TYPE.eTerritory, false) )
+            if ( Global.ContentsMgr.IsActiveContents( ECONTENTS_LIMIT_TYPE.TERRITORY, false) )
                 m_CollectionNewSprite.SetActive(true);
         }
         
@@ -220,11 +220,11 @@ public class CHeroMenuWindow : CWindow
 
         m_ChallengeNewSprite.SetActive( false );
         if ( Global.InDungeonMgr.IsEnterChanallenge() && 
-             Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.eChanllenge, false) )
+             Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.CHALLENGE, false) )
            m_ChallengeNewSprite.SetActive(true);
 
         // The right-top HUD mirrors these markers and is refreshed together with them.
-        CRightTopWIndow RightTopWin = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>( EWINDOW_ID.RightTop );
+        CRightTopWIndow RightTopWin = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>( EWINDOW_ID.RightTopWindow );
         if ( null != RightTopWin )
             RightTopWin.SetNewSprite();
     }
@@ -321,7 +321,7 @@ public class CHeroMenuWindow : CWindow
             // The wing model is rebuilt only when something visible differs: no wing yet, wing
             // data lost after respawn, a grade change, or a costume change. This avoids reloading
             // the same wing on every equipment update.
-            if ( Global.HERO.Wing.IsActive && (Global.HERO.Wing.State == EWING_STATE.EStand))
+            if ( Global.HERO.Wing.IsActive && (Global.HERO.Wing.State == EWING_STATE.EWING_STATE_VISIBLE_ON))
             {
                 if ((Global.ViewCharacter.Model.Wing == null) // 날개 미생성.
                     || !Global.ViewCharacter.Model.Wing.m_WingDef.HasValue // 리스폰시 발생, 날개 속성 없음.
@@ -333,18 +333,18 @@ public class CHeroMenuWindow : CWindow
              }
             else if ( Global.HERO.Wing.IsCostume )  // 의상 만 있는 상태.
             {
-                Global.ViewCharacter.AddWing( EWING_STATE.EStand, grade, costumeid, WingAsync );
+                Global.ViewCharacter.AddWing( EWING_STATE.EWING_STATE_VISIBLE_ON, grade, costumeid, WingAsync );
             }  
             else
             {
                 // With no active wing and no costume, an empty placeholder wing is still added, so
                 // the model always has a wing slot.
-                Global.ViewCharacter.AddWing(EWING_STATE.ENone, 0); // 비활성중 아무것도 없으면 깡통 날개.
+                Global.ViewCharacter.AddWing(EWING_STATE.EWING_STATE_VISIBLE_OFF, 0); // 비활성중 아무것도 없으면 깡통 날개.
             }
         }
         else
         {
-            Global.ViewCharacter.AddWing( EWING_STATE.ENone, 0 );
+            Global.ViewCharacter.AddWing( EWING_STATE.EWING_STATE_VISIBLE_OFF, 0 );
         }
 
         // 애니.
@@ -359,13 +359,13 @@ public class CHeroMenuWindow : CWindow
     {
         if ( Costume == true )        
         {
-            Global.ViewCharacter.AddWing( EWING_STATE.EStand, 0, Global.HERO.Wing.m_PreviewCostumeID );
+            Global.ViewCharacter.AddWing( EWING_STATE.EWING_STATE_VISIBLE_ON, 0, Global.HERO.Wing.m_PreviewCostumeID );
         }
         else
         {
             if ( Global.HERO.Wing.IsCostume == false && Global.ViewCharacter.Model.Wing.IsCostume == true )            
                 Global.ViewCharacter.Model.Wing.RemoveCostumeID();
-            Global.ViewCharacter.AddWing( EWING_STATE.EStand, Global.HERO.Wing.m_PreviewWingGrade, 0 );
+            Global.ViewCharacter.AddWing( EWING_STATE.EWING_STATE_VISIBLE_ON, Global.HERO.Wing.m_PreviewWingGrade, 0 );
         }
     }
 
@@ -375,8 +375,8 @@ public class CHeroMenuWindow : CWindow
     {
         if (Load)
         {
-            // Equipment slot 16 corresponds to EITEM_EQUIP_EXTRA7 and slot 0 to
-            // EITEM_EQUIP_WEAPON, judging by the paired calls below. When slot 16 is filled it
+            // Equipment slot 16 corresponds to ITEM_EQUIP_COSTUME_HEAD and slot 0 to
+            // ITEM_EQUIP_HEAD, judging by the paired calls below. When slot 16 is filled it
             // takes priority, and the weapon slot is not touched.
             if (Global.HERO.EquipItemInfo.ItemInfo[16] != null)    // this for 망치 장착 모델 착용.
             {
@@ -388,12 +388,12 @@ public class CHeroMenuWindow : CWindow
                 {
                     // The old model is removed before loading, so the active-mode container never
                     // holds two models for the slot.
-                    Global.HERO.ItemRemoveEquipModel(EITEM_EQUIP.EITEM_EQUIP_EXTRA7);  // 이전 모델 제거.
-                    Global.HERO.ItemEquipLoadModel(EITEM_EQUIP.EITEM_EQUIP_EXTRA7);    // 활성 모드에 컨테이너에 변경된 무기 모델 삽입.
+                    Global.HERO.ItemRemoveEquipModel(EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD);  // 이전 모델 제거.
+                    Global.HERO.ItemEquipLoadModel(EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD);    // 활성 모드에 컨테이너에 변경된 무기 모델 삽입.
                 }
                 else
                 {
-                    Global.HERO.ItemEquipLoadModel(EITEM_EQUIP.EITEM_EQUIP_EXTRA7);    // 해제 하였으므로 기물 모델 교체.
+                    Global.HERO.ItemEquipLoadModel(EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD);    // 해제 하였으므로 기물 모델 교체.
                 }
             }
             else if (Global.HERO.EquipItemInfo.ItemInfo[0] != null)                  // this for 무기 착용 모델 착용.
@@ -404,12 +404,12 @@ public class CHeroMenuWindow : CWindow
                 // 무기 모델 교체에 따른 활성 모드 갱신.
                 if (Global.HERO.EquipItemInfo.ItemInfo[0].PartsInfo != null)
                 {
-                    Global.HERO.ItemRemoveEquipModel(EITEM_EQUIP.EITEM_EQUIP_WEAPON);  // 이전 모델 제거.
-                    Global.HERO.ItemEquipLoadModel(EITEM_EQUIP.EITEM_EQUIP_WEAPON);    // 활성 모드에 컨테이너에 변경된 무기 모델 삽입.
+                    Global.HERO.ItemRemoveEquipModel(EITEM_EQUIP.ITEM_EQUIP_HEAD);  // 이전 모델 제거.
+                    Global.HERO.ItemEquipLoadModel(EITEM_EQUIP.ITEM_EQUIP_HEAD);    // 활성 모드에 컨테이너에 변경된 무기 모델 삽입.
                 }
                 else
                 {
-                    Global.HERO.ItemEquipLoadModel(EITEM_EQUIP.EITEM_EQUIP_WEAPON);    // 해제 하였으므로 기물 모델 교체.
+                    Global.HERO.ItemEquipLoadModel(EITEM_EQUIP.ITEM_EQUIP_HEAD);    // 해제 하였으므로 기물 모델 교체.
                 }
             }
         }
@@ -420,23 +420,23 @@ public class CHeroMenuWindow : CWindow
             if (Global.HERO.EquipItemInfo.ItemInfo[16] != null)    // this for 태권 장착 모델 착용.
             {
                 // 태권 착용 해제.
-                Global.ViewCharacter.RemoveEquipmentModel(EITEM_EQUIP.EITEM_EQUIP_EXTRA7);
+                Global.ViewCharacter.RemoveEquipmentModel(EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD);
                 
                 // 활성 모드 장착을 해제에 따른 활성 모드 갱신.
                 if (Global.HERO.EquipItemInfo.ItemInfo[16].PartsInfo != null)
                 {
-                    Global.HERO.ItemRemoveEquipModel(EITEM_EQUIP.EITEM_EQUIP_EXTRA7);  // 이전 모델 제거.
+                    Global.HERO.ItemRemoveEquipModel(EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD);  // 이전 모델 제거.
                 }
             }
             else if (Global.HERO.EquipItemInfo.ItemInfo[0] != null)                  // this for 무기 착용 모델 착용.
             {
                 // 무기 제거.
-                Global.ViewCharacter.RemoveEquipmentModel(EITEM_EQUIP.EITEM_EQUIP_WEAPON);
+                Global.ViewCharacter.RemoveEquipmentModel(EITEM_EQUIP.ITEM_EQUIP_HEAD);
                 
                 // 변경 모드 장착을 해제에 따른 활성 모드 갱신.
                 if (Global.HERO.EquipItemInfo.ItemInfo[0].PartsInfo != null)
                 {
-                    Global.HERO.ItemRemoveEquipModel(EITEM_EQUIP.EITEM_EQUIP_WEAPON);  // 이전 모델 제거.
+                    Global.HERO.ItemRemoveEquipModel(EITEM_EQUIP.ITEM_EQUIP_HEAD);  // 이전 모델 제거.
                 }
             }
         }
@@ -492,26 +492,26 @@ public class CHeroMenuWindow : CWindow
 
     public void UpdatePoint(EPOINT_TYPE Type)
     {
-        if (Type == EPOINT_TYPE.EPOINT_TYPE_CRISTAL)
-            SetPoint(m_Cristal, Global.HERO.Money.GetCurrency(EPOINT_TYPE.EPOINT_TYPE_CRISTAL));
+        if (Type == EPOINT_TYPE.POINT_TYPE_CRISTAL)
+            SetPoint(m_Cristal, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL));
 
-        if (Type == EPOINT_TYPE.EPOINT_TYPE_GOLD)
-            SetPoint(m_Gold, Global.HERO.Money.GetCurrency(EPOINT_TYPE.EPOINT_TYPE_GOLD));
+        if (Type == EPOINT_TYPE.POINT_TYPE_MONEY)
+            SetPoint(m_Gold, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_MONEY));
 
-        if (Type == EPOINT_TYPE.EPOINT_TYPE_SKILLPOINT)
-            SetPoint(m_SkillPoint, Global.HERO.Money.GetCurrency(EPOINT_TYPE.EPOINT_TYPE_SKILLPOINT));
+        if (Type == EPOINT_TYPE.POINT_TYPE_SKILL)
+            SetPoint(m_SkillPoint, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_SKILL));
 
-        if (Type == EPOINT_TYPE.EPOINT_TYPE_IAN)
-            SetPoint(m_IanPoint, Global.HERO.Money.GetCurrency(EPOINT_TYPE.EPOINT_TYPE_IAN));
+        if (Type == EPOINT_TYPE.POINT_TYPE_IAN)
+            SetPoint(m_IanPoint, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_IAN));
 
-        if (Type == EPOINT_TYPE.EPOINT_TYPE_ACTION)
-            SetPoint(m_ActionPoint, Global.HERO.Money.GetCurrency(EPOINT_TYPE.EPOINT_TYPE_ACTION));
+        if (Type == EPOINT_TYPE.POINT_TYPE_ACTION)
+            SetPoint(m_ActionPoint, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ACTION));
 
-        if (Type == EPOINT_TYPE.EPOINT_TYPE_ARENA)
-            SetPoint(m_ArenaPoint, Global.HERO.Money.GetCurrency(EPOINT_TYPE.EPOINT_TYPE_ARENA));
+        if (Type == EPOINT_TYPE.POINT_TYPE_ARENA)
+            SetPoint(m_ArenaPoint, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ARENA));
 
-        if (Type == EPOINT_TYPE.EPOINT_TYPE_CHAOSPOINT)
-            SetPoint(m_ChaosPoint, Global.HERO.Money.GetCurrency(EPOINT_TYPE.EPOINT_TYPE_CHAOSPOINT));
+        if (Type == EPOINT_TYPE.POINT_TYPE_CHAOS)
+            SetPoint(m_ChaosPoint, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CHAOS));
     }
 
     /// <summary>
@@ -525,13 +525,13 @@ public class CHeroMenuWindow : CWindow
 
     public void UpdatePointAll()
     {
-        SetPoint(m_Cristal,     Global.HERO.Money.GetCurrency(EPOINT_TYPE.EPOINT_TYPE_CRISTAL));
-        SetPoint(m_Gold,        Global.HERO.Money.GetCurrency(EPOINT_TYPE.EPOINT_TYPE_GOLD));
-        SetPoint(m_SkillPoint,  Global.HERO.Money.GetCurrency(EPOINT_TYPE.EPOINT_TYPE_SKILLPOINT));
-        SetPoint(m_IanPoint,    Global.HERO.Money.GetCurrency(EPOINT_TYPE.EPOINT_TYPE_IAN));
-        SetPoint(m_ActionPoint, Global.HERO.Money.GetCurrency(EPOINT_TYPE.EPOINT_TYPE_ACTION));
-        SetPoint(m_ArenaPoint,  Global.HERO.Money.GetCurrency(EPOINT_TYPE.EPOINT_TYPE_ARENA));
-        SetPoint(m_ChaosPoint,  Global.HERO.Money.GetCurrency(EPOINT_TYPE.EPOINT_TYPE_CHAOSPOINT));
+        SetPoint(m_Cristal,     Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL));
+        SetPoint(m_Gold,        Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_MONEY));
+        SetPoint(m_SkillPoint,  Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_SKILL));
+        SetPoint(m_IanPoint,    Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_IAN));
+        SetPoint(m_ActionPoint, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ACTION));
+        SetPoint(m_ArenaPoint,  Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ARENA));
+        SetPoint(m_ChaosPoint,  Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CHAOS));
         SetPoint(m_AncientCoin, Global.ItemMgr.GetItemCount((EITEM_TYPE)31, (EITEM_SUBTYPE)900));
     }
 
@@ -539,31 +539,31 @@ public class CHeroMenuWindow : CWindow
     {
         if (Tween == m_Cristal)
         {
-            CCurrencyManager.ShowToolTip(EPOINT_TYPE.EPOINT_TYPE_CRISTAL);
+            CCurrencyManager.ShowToolTip(EPOINT_TYPE.POINT_TYPE_CRISTAL);
         }
         else if (Tween == m_Gold)
         {
-            CCurrencyManager.ShowToolTip(EPOINT_TYPE.EPOINT_TYPE_GOLD);
+            CCurrencyManager.ShowToolTip(EPOINT_TYPE.POINT_TYPE_MONEY);
         }
         else if (Tween == m_SkillPoint)
         {
-            CCurrencyManager.ShowToolTip(EPOINT_TYPE.EPOINT_TYPE_SKILLPOINT);
+            CCurrencyManager.ShowToolTip(EPOINT_TYPE.POINT_TYPE_SKILL);
         }
         else if (Tween == m_IanPoint)
         {
-            CCurrencyManager.ShowToolTip(EPOINT_TYPE.EPOINT_TYPE_IAN);
+            CCurrencyManager.ShowToolTip(EPOINT_TYPE.POINT_TYPE_IAN);
         }
         else if (Tween == m_ActionPoint)
         {
-            CCurrencyManager.ShowToolTip(EPOINT_TYPE.EPOINT_TYPE_ACTION);
+            CCurrencyManager.ShowToolTip(EPOINT_TYPE.POINT_TYPE_ACTION);
         }
         else if (Tween == m_ArenaPoint)
         {
-            CCurrencyManager.ShowToolTip(EPOINT_TYPE.EPOINT_TYPE_ARENA);
+            CCurrencyManager.ShowToolTip(EPOINT_TYPE.POINT_TYPE_ARENA);
         }
         else if (Tween == m_ChaosPoint)
         {
-            CCurrencyManager.ShowToolTip(EPOINT_TYPE.EPOINT_TYPE_CHAOSPOINT);
+            CCurrencyManager.ShowToolTip(EPOINT_TYPE.POINT_TYPE_CHAOS);
         }
         else if (Tween == m_AncientCoin)
         {
@@ -620,7 +620,7 @@ public class CHeroMenuWindow : CWindow
         m_MainMenuBts.SetActive(true);
         m_MainBack.SetActive(false);
 
-        CChatWindow ChatWin = Global.WindowMgr.GetDynamicWindow<CChatWindow>(EWINDOW_ID.ChatNormal);
+        CChatWindow ChatWin = Global.WindowMgr.GetDynamicWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
         if (null != ChatWin)
         {
             // The chat window is activated before being reset, so its depth and position calls run
@@ -632,7 +632,7 @@ public class CHeroMenuWindow : CWindow
             ChatWin.Close();
         }
 
-        CInventoryWindow InvenWin = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.Inventory);
+        CInventoryWindow InvenWin = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
         if (null != InvenWin)
         {
             if (InvenWin.IsActive())
@@ -642,29 +642,29 @@ public class CHeroMenuWindow : CWindow
         // Sub windows are destroyed rather than hidden, so each screen is rebuilt fresh by
         // GetDynamicWindow on its next visit. The inventory is only deactivated because it is
         // shared by bag, store and alchemy.
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Wing);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Territory);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Transform);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.MailBox);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.SkillLearn);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Astra);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Achieve);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Quest);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Rank);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Making);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Alchemy);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DungeonEnter);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.HeroStatus);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.NpcStore);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.ItemWorkshop);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.WingWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.TerritoryWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.TransformWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.MailBoxWIndow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.SkilllearnWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.AstraWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.AchieveWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.QuestWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.RankWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.MakingWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.AlchemyWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DungeonEnterWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.HeroStatusWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.NpcStoreWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.ItemWorkshopWindow);
         Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.EquipmentLock);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Equipment);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Guild);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GameOption);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Messenger);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Arena);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.CashShop);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Event);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.EquipmentWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GuildWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GameOptionWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.MessengerWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.ArenaWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.CashShopWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.EventWindow);
 
         ViewCamera1.SetActive(false);
         ViewCamera2.SetActive(false);
@@ -680,7 +680,7 @@ public class CHeroMenuWindow : CWindow
         m_AncientCoin.gameObject.SetActive(false);
 
         Global.ItemMgr.HideToolTip();
-        Global.WindowMgr.HideWindow(EWINDOW_ID.NoticeAlarm);
+        Global.WindowMgr.HideWindow(EWINDOW_ID.NoticeListWindow);
     }
 
     public void SetMainBack(bool bActive)
@@ -708,7 +708,7 @@ public class CHeroMenuWindow : CWindow
     /// </summary>
     private void ShowSkillToMain()
     {
-        CSkilllearnWindow SkillLearnWin = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SkillLearn);
+        CSkilllearnWindow SkillLearnWin = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow);
         if (null != SkillLearnWin)
         {
             if (SkillLearnWin.IsActive() )
@@ -754,7 +754,7 @@ public class CHeroMenuWindow : CWindow
 
         ViewCamera1.SetActive(true);
 
-        CChatWindow ChatWin = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatNormal);
+        CChatWindow ChatWin = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
         if (null != ChatWin)
         {
             // The small chat is drawn one depth above this panel so it stays visible over the
@@ -773,7 +773,7 @@ public class CHeroMenuWindow : CWindow
         // pending.
         if (true == Global.NoticeMgr.IsNoticeAlarms())
         {
-            Global.WindowMgr.ShowWindow(EWINDOW_ID.NoticeAlarm, true);
+            Global.WindowMgr.ShowWindow(EWINDOW_ID.NoticeListWindow, true);
             Global.NoticeMgr.UpdateNoticeAlarm();
         }
 
@@ -795,7 +795,7 @@ public class CHeroMenuWindow : CWindow
 
             if (Global.GameMgr.m_GuideData != null)
             {
-                Global.WindowMgr.ActiveWindow(EWINDOW_ID.Guide, true);
+                Global.WindowMgr.ActiveWindow(EWINDOW_ID.GuideWindow, true);
             }
 
             return true;
@@ -833,16 +833,16 @@ public class CHeroMenuWindow : CWindow
             case EWIN_TYPE.Polishing:
             case EWIN_TYPE.Decompose:
             case EWIN_TYPE.Descent:
-                BackCallBack(EWINDOW_ID.ItemWorkshop, BeforType);
+                BackCallBack(EWINDOW_ID.ItemWorkshopWindow, BeforType);
                 break;
             case EWIN_TYPE.Arena:
-                BackCallBack(EWINDOW_ID.Arena, BeforType);
+                BackCallBack(EWINDOW_ID.ArenaWindow, BeforType);
                 break;
             case EWIN_TYPE.Dungeon:
-                BackCallBack(EWINDOW_ID.DungeonEnter, BeforType);
+                BackCallBack(EWINDOW_ID.DungeonEnterWindow, BeforType);
                 break;
             case EWIN_TYPE.Territory:
-                BackCallBack(EWINDOW_ID.Territory, BeforType);
+                BackCallBack(EWINDOW_ID.TerritoryWindow, BeforType);
                 break;
             default: OnShowMain(); break;
         }
@@ -861,7 +861,7 @@ public class CHeroMenuWindow : CWindow
 
             if (Global.GameMgr.m_GuideData != null)
             {
-                Global.WindowMgr.ActiveWindow(EWINDOW_ID.Guide, true);
+                Global.WindowMgr.ActiveWindow(EWINDOW_ID.GuideWindow, true);
             }
 
             Global.WindowMgr.PopDisplayStack(false);
@@ -897,16 +897,16 @@ public class CHeroMenuWindow : CWindow
             case EWIN_TYPE.Polishing:
             case EWIN_TYPE.Decompose:
             case EWIN_TYPE.Descent:
-                BackCallBack( EWINDOW_ID.ItemWorkshop, BeforType );
+                BackCallBack( EWINDOW_ID.ItemWorkshopWindow, BeforType );
                 break;
             case EWIN_TYPE.Arena:
-                BackCallBack(EWINDOW_ID.Arena, BeforType);
+                BackCallBack(EWINDOW_ID.ArenaWindow, BeforType);
                 break; 
             case EWIN_TYPE.Dungeon:
-                BackCallBack( EWINDOW_ID.DungeonEnter, BeforType );
+                BackCallBack( EWINDOW_ID.DungeonEnterWindow, BeforType );
                 break;
             case EWIN_TYPE.Territory:
-                BackCallBack( EWINDOW_ID.Territory, BeforType );
+                BackCallBack( EWINDOW_ID.TerritoryWindow, BeforType );
                 break;
             default: OnShowMain(); break;
         }
@@ -955,14 +955,14 @@ public class CHeroMenuWindow : CWindow
         SetMainBack(true);
         ShowModel(m_LeftTop2.transform, m_RightBottom2.transform);
 
-        CEquipmentWindow EquipWin = Global.WindowMgr.GetDynamicWindow<CEquipmentWindow>(EWINDOW_ID.Equipment);
+        CEquipmentWindow EquipWin = Global.WindowMgr.GetDynamicWindow<CEquipmentWindow>(EWINDOW_ID.EquipmentWindow);
         if (null == EquipWin)
         {
             Debug.LogError("EquipmentWindow == null");
             return;
         }
 
-        CInventoryWindow InvenWin = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.Inventory);
+        CInventoryWindow InvenWin = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
         if (null == InvenWin)
         {
             Debug.LogError("InventoryWindow == null");
@@ -970,7 +970,7 @@ public class CHeroMenuWindow : CWindow
         }
         InvenWin.SetActiveWindow(true, EINVENTORY_MODE.Use);
         
-        CHeroStatusWindow StatusWin = Global.WindowMgr.GetDynamicWindow<CHeroStatusWindow>(EWINDOW_ID.HeroStatus);
+        CHeroStatusWindow StatusWin = Global.WindowMgr.GetDynamicWindow<CHeroStatusWindow>(EWINDOW_ID.HeroStatusWindow);
         if (null == StatusWin)
         {
             Debug.LogError("HeroStatusWindow == null");
@@ -993,7 +993,7 @@ public class CHeroMenuWindow : CWindow
               
         m_SkillPoint.gameObject.SetActive(true);
 
-        CSkilllearnWindow SkillLearnWin = Global.WindowMgr.GetDynamicWindow<CSkilllearnWindow>(EWINDOW_ID.SkillLearn);
+        CSkilllearnWindow SkillLearnWin = Global.WindowMgr.GetDynamicWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow);
         if (null == SkillLearnWin)
         {
             Debug.LogError("SkilllearnWindow == null");
@@ -1010,7 +1010,7 @@ public class CHeroMenuWindow : CWindow
     //내구도 복구
     public void OnShowEnhanced()
     {
-        if (false == Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.eEnhanced, true, this))
+        if (false == Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.ENHANCED, true, this))
             return;
 
         Clear();
@@ -1019,7 +1019,7 @@ public class CHeroMenuWindow : CWindow
         PushBeforStack(m_Type);
         m_Type = EWIN_TYPE.Enhanced;
 
-        CItemWorkshopWindow ItemWorkShop = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshop);
+        CItemWorkshopWindow ItemWorkShop = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (null == ItemWorkShop)
             return;
 
@@ -1033,7 +1033,7 @@ public class CHeroMenuWindow : CWindow
 
     public void OnShowCraft()
     {
-        if (false == Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.eCraft, true, this))
+        if (false == Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.CRAFT, true, this))
             return;
 
         Clear();
@@ -1042,7 +1042,7 @@ public class CHeroMenuWindow : CWindow
         PushBeforStack(m_Type);
         m_Type = EWIN_TYPE.Craft;
 
-        CItemWorkshopWindow ItemWorkShop = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshop);
+        CItemWorkshopWindow ItemWorkShop = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (null == ItemWorkShop)
             return;
 
@@ -1056,7 +1056,7 @@ public class CHeroMenuWindow : CWindow
 
     public void OnShowPolishing()
     {
-        if (false == Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.ePolishing, true, this))
+        if (false == Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.POLISHING, true, this))
             return;
 
         Clear();
@@ -1065,7 +1065,7 @@ public class CHeroMenuWindow : CWindow
         PushBeforStack(m_Type);
         m_Type = EWIN_TYPE.Polishing;
 
-        CItemWorkshopWindow ItemWorkShop = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshop);
+        CItemWorkshopWindow ItemWorkShop = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (null == ItemWorkShop)
             return;
 
@@ -1079,7 +1079,7 @@ public class CHeroMenuWindow : CWindow
 
     public void OnShowDecompose()
     {
-        if (false == Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.eDecompose, true, this))
+        if (false == Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.DECOMPOSE, true, this))
             return;
 
         Clear();
@@ -1088,7 +1088,7 @@ public class CHeroMenuWindow : CWindow
         PushBeforStack(m_Type);
         m_Type = EWIN_TYPE.Decompose;
 
-        CItemWorkshopWindow ItemWorkShop = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshop);
+        CItemWorkshopWindow ItemWorkShop = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (null == ItemWorkShop)
             return;
 
@@ -1102,7 +1102,7 @@ public class CHeroMenuWindow : CWindow
 
     public void OnShowDescent()
     {
-        if (false == Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.eDescent, true, this))
+        if (false == Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.DESCENT, true, this))
             return;
 
         Clear();
@@ -1111,7 +1111,7 @@ public class CHeroMenuWindow : CWindow
         PushBeforStack(m_Type);
         m_Type = EWIN_TYPE.Descent;
 
-        CItemWorkshopWindow ItemWorkShop = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshop);
+        CItemWorkshopWindow ItemWorkShop = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (null == ItemWorkShop)
             return;
 
@@ -1135,7 +1135,7 @@ public class CHeroMenuWindow : CWindow
 
         SetMainBack(true);
 
-        CQuestWindow QuestWindow = Global.WindowMgr.GetDynamicWindow<CQuestWindow>(EWINDOW_ID.Quest);
+        CQuestWindow QuestWindow = Global.WindowMgr.GetDynamicWindow<CQuestWindow>(EWINDOW_ID.QuestWindow);
         if (null == QuestWindow)
         {
             Debug.LogError("QuestWindow == null");
@@ -1157,7 +1157,7 @@ public class CHeroMenuWindow : CWindow
 
         SetMainBack(true);
 
-        CRankWindow rankWindow = Global.WindowMgr.GetDynamicWindow<CRankWindow>(EWINDOW_ID.Rank);
+        CRankWindow rankWindow = Global.WindowMgr.GetDynamicWindow<CRankWindow>(EWINDOW_ID.RankWindow);
         if (null == rankWindow)
         {
             Debug.LogError("QuestWindow == null");
@@ -1172,7 +1172,7 @@ public class CHeroMenuWindow : CWindow
     //=========================================================================================
     public void OnShowGuild()
     {
-        if (false == Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.eGuild, true, this))
+        if (false == Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.GUILD, true, this))
             return;
 
         Clear();
@@ -1182,7 +1182,7 @@ public class CHeroMenuWindow : CWindow
 
         SetMainBack(true);
 
-        CGuildWindow GuildWindow = Global.WindowMgr.GetDynamicWindow<CGuildWindow>(EWINDOW_ID.Guild);
+        CGuildWindow GuildWindow = Global.WindowMgr.GetDynamicWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null == GuildWindow)
         {
             Debug.LogError("AstraWindow == null");
@@ -1210,7 +1210,7 @@ public class CHeroMenuWindow : CWindow
             return;
         }
 
-        CMailBoxWindow MailWin = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MailBox);
+        CMailBoxWindow MailWin = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
         if (null != MailWin)
         {
                 if (MailWin.IsActive() )
@@ -1222,7 +1222,7 @@ public class CHeroMenuWindow : CWindow
         m_Type = EWIN_TYPE.Post;
         SetMainBack(true);
 
-        CMailBoxWindow MailBoxWindow = Global.WindowMgr.GetDynamicWindow<CMailBoxWindow>(EWINDOW_ID.MailBox);
+        CMailBoxWindow MailBoxWindow = Global.WindowMgr.GetDynamicWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
         if (null == MailBoxWindow)
         {
             Debug.LogError("MailBoxWindow == null");
@@ -1245,7 +1245,7 @@ public class CHeroMenuWindow : CWindow
 
         SetMainBack(true);
 
-        CAchieveWindow AchieveWindow = Global.WindowMgr.GetDynamicWindow<CAchieveWindow>(EWINDOW_ID.Achieve);
+        CAchieveWindow AchieveWindow = Global.WindowMgr.GetDynamicWindow<CAchieveWindow>(EWINDOW_ID.AchieveWindow);
         if (null == AchieveWindow)
         {
             Debug.LogError("AchieveWindow == null");
@@ -1262,7 +1262,7 @@ public class CHeroMenuWindow : CWindow
     {
         // The arena opens only outside a dungeon, with no pending PvP request and no matchmaking.
         // While the arena is closed, a timed message shows how long remains.
-        if ( false == Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.eArena, true, this))
+        if ( false == Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.ARENA, true, this))
             return;
 
         if ( Global.InDungeonMgr.IsInDun )
@@ -1290,7 +1290,7 @@ public class CHeroMenuWindow : CWindow
             // OK box.
             float remainsec = Global.ArenaMgr.ArenaLifeTime - ( Time.time - Global.ArenaMgr.ArenaLifeStartTime );
             if ( remainsec > 0.0f )
-                Global.WindowMgr.CreateMsgBoxTime( Global.DataMgr.GetInterFaceText(ETEXT_INTERFACE.it_00747), remainsec, this);
+                Global.WindowMgr.CreateMsgBoxTime( Global.DataMgr.GetInterFaceText(ETEXT_INTERFACE.it_00747), remainsec, this, null);
             else 
                 Global.WindowMgr.CreateMsgBox( Global.DataMgr.GetInterFaceText(ETEXT_INTERFACE.it_00747), EMSG_BOX_STYLE.OK, this); 
             return;
@@ -1303,14 +1303,14 @@ public class CHeroMenuWindow : CWindow
         SetMainBack(true);
         m_ArenaPoint.gameObject.SetActive(true);
 
-        CArenaWindow ArenaWindow = Global.WindowMgr.GetDynamicWindow<CArenaWindow>(EWINDOW_ID.Arena);
+        CArenaWindow ArenaWindow = Global.WindowMgr.GetDynamicWindow<CArenaWindow>(EWINDOW_ID.ArenaWindow);
         if (null == ArenaWindow )
         {
             Debug.LogError("ArenaWindow == null");
             return;
         }
 
-        SetPointInitTime(EPOINT_TYPE.EPOINT_TYPE_ARENA);
+        SetPointInitTime(EPOINT_TYPE.POINT_TYPE_ARENA);
         
 
         m_TitleLabel.text = Global.DataMgr.GetInterFaceText(ETEXT_INTERFACE.it_00908);//"투기장";
@@ -1321,7 +1321,7 @@ public class CHeroMenuWindow : CWindow
     //=========================================================================================
     public void OnShowDungeon()
     {
-        if (false == Global.ContentsMgr.IsActiveContents( ECONTENTS_LIMIT_TYPE.eDungeon, true, this))
+        if (false == Global.ContentsMgr.IsActiveContents( ECONTENTS_LIMIT_TYPE.DUNGEON, true, this))
             return;
 
         //인던 상태체크
@@ -1364,7 +1364,7 @@ public class CHeroMenuWindow : CWindow
 
         SetMainBack(true);
 
-        SPointDEF ?Data = Global.DataMgr.GetPointDef( EPOINT_TYPE.EPOINT_TYPE_ACTION );
+        SPointDEF ?Data = Global.DataMgr.GetPointDef( EPOINT_TYPE.POINT_TYPE_ACTION );
         if ( Data.HasValue )
         {
             m_ActionMaxPoint.gameObject.SetActive(true);
@@ -1372,7 +1372,7 @@ public class CHeroMenuWindow : CWindow
             m_ActionMaxPoint.text = String.Format("/{0}", Data.Value.MaxPoint);
         }
 
-        CDungeonEnterWindow DugeonListWindow = Global.WindowMgr.GetDynamicWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnter);
+        CDungeonEnterWindow DugeonListWindow = Global.WindowMgr.GetDynamicWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
         if ( null == DugeonListWindow )
         {
             Debug.LogError("DungeonEnterWindow == null");
@@ -1399,7 +1399,7 @@ public class CHeroMenuWindow : CWindow
 
         SetMainBack(true);
 
-        CInventoryWindow InvenWin = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.Inventory);
+        CInventoryWindow InvenWin = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
         if (null == InvenWin)
         {
             Debug.LogError("InventoryWindow == null");
@@ -1407,7 +1407,7 @@ public class CHeroMenuWindow : CWindow
         }
         InvenWin.SetActiveWindow(true, EINVENTORY_MODE.Use);
 
-        CNpcStoreWindow NpcStoreWin = Global.WindowMgr.GetDynamicWindow<CNpcStoreWindow>(EWINDOW_ID.NpcStore);
+        CNpcStoreWindow NpcStoreWin = Global.WindowMgr.GetDynamicWindow<CNpcStoreWindow>(EWINDOW_ID.NpcStoreWindow);
         if (null == NpcStoreWin)
         {
             Debug.LogError("TransformWindow == null");
@@ -1422,7 +1422,7 @@ public class CHeroMenuWindow : CWindow
     //=========================================================================================
     public void OnShowTransform()
     {
-        if (false == Global.ContentsMgr.IsActiveContents( ECONTENTS_LIMIT_TYPE.eTransform, true, this))
+        if (false == Global.ContentsMgr.IsActiveContents( ECONTENTS_LIMIT_TYPE.TRANSFORM, true, this))
             return;
 
 
@@ -1433,7 +1433,7 @@ public class CHeroMenuWindow : CWindow
         ViewCamera3.SetActive(true);
         SetMainBack(true);
 
-        CTransformWindow TransformWin = Global.WindowMgr.GetDynamicWindow<CTransformWindow>(EWINDOW_ID.Transform);
+        CTransformWindow TransformWin = Global.WindowMgr.GetDynamicWindow<CTransformWindow>(EWINDOW_ID.TransformWindow);
         if (null == TransformWin)
         {
             Debug.LogError("TransformWindow == null");
@@ -1448,7 +1448,7 @@ public class CHeroMenuWindow : CWindow
     //=========================================================================================
     public void OnShowChallenge()
     {
-        if (false == Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.eChanllenge, true, this))
+        if (false == Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.CHALLENGE, true, this))
             return;
 
         //인던 상태체크
@@ -1482,7 +1482,7 @@ public class CHeroMenuWindow : CWindow
         m_Type = EWIN_TYPE.Dungeon;
         SetMainBack(true);
         
-        CDungeonEnterWindow DugeonListWindow = Global.WindowMgr.GetDynamicWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnter);
+        CDungeonEnterWindow DugeonListWindow = Global.WindowMgr.GetDynamicWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
         if (null == DugeonListWindow)
         {
             Debug.LogError("DungeonEnterWindow == null");
@@ -1517,7 +1517,7 @@ public class CHeroMenuWindow : CWindow
     /// </summary>
     private void AttendToClose()
     {
-        CEventWindow EventWin = Global.WindowMgr.GetActiveWindow<CEventWindow>(EWINDOW_ID.Event);
+        CEventWindow EventWin = Global.WindowMgr.GetActiveWindow<CEventWindow>(EWINDOW_ID.EventWindow);
         if (null != EventWin)
         {
             if (EventWin.IsActive())
@@ -1549,7 +1549,7 @@ public class CHeroMenuWindow : CWindow
     /// </summary>
     private void SkillToClose()
     {
-        CSkilllearnWindow SkillLearnWin = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SkillLearn);
+        CSkilllearnWindow SkillLearnWin = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow);
         if (null != SkillLearnWin)
         {
             if (SkillLearnWin.IsActive() )
@@ -1592,14 +1592,14 @@ public class CHeroMenuWindow : CWindow
 
         if (Global.GameMgr.m_GuideData != null)
         {
-            Global.WindowMgr.ActiveWindow(EWINDOW_ID.Guide, true);
-            CGuideWindow GuideWin = Global.WindowMgr.GetDynamicWindow<CGuideWindow>(EWINDOW_ID.Guide);
+            Global.WindowMgr.ActiveWindow(EWINDOW_ID.GuideWindow, true);
+            CGuideWindow GuideWin = Global.WindowMgr.GetDynamicWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
             // GuideWin is used without a null check. It relies on ActiveWindow having just created
             // the guide window.
             GuideWin.UpdateState();
         }
 
-        CRightTopWIndow RightTopWin = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTop);
+        CRightTopWIndow RightTopWin = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
         if ( null != RightTopWin )
             RightTopWin.SetNewSprite();
     }
@@ -1610,7 +1610,7 @@ public class CHeroMenuWindow : CWindow
     //=========================================================================================
     public void OnShowWing()
     {        
-        if (false == Global.ContentsMgr.IsActiveContents( ECONTENTS_LIMIT_TYPE.eWing, true, this))
+        if (false == Global.ContentsMgr.IsActiveContents( ECONTENTS_LIMIT_TYPE.WING, true, this))
             return;
 
         Clear();
@@ -1624,7 +1624,7 @@ public class CHeroMenuWindow : CWindow
         SetMainBack(true);
 
 
-        CWingWindow WingWin = Global.WindowMgr.GetDynamicWindow<CWingWindow>(EWINDOW_ID.Wing);
+        CWingWindow WingWin = Global.WindowMgr.GetDynamicWindow<CWingWindow>(EWINDOW_ID.WingWindow);
         if (null == WingWin)
         {
             Debug.LogError("CWingWindow == null");
@@ -1639,7 +1639,7 @@ public class CHeroMenuWindow : CWindow
     //=========================================================================================
     public void OnShowAstra()
     {
-        if (false == Global.ContentsMgr.IsActiveContents( ECONTENTS_LIMIT_TYPE.eAstra, true, this))
+        if (false == Global.ContentsMgr.IsActiveContents( ECONTENTS_LIMIT_TYPE.ASTRA, true, this))
             return;
 
         Clear();
@@ -1647,7 +1647,7 @@ public class CHeroMenuWindow : CWindow
         m_Type = EWIN_TYPE.Astra;
         SetMainBack(true);
 
-        CAstraWindow AstraWindow = Global.WindowMgr.GetDynamicWindow<CAstraWindow>(EWINDOW_ID.Astra);
+        CAstraWindow AstraWindow = Global.WindowMgr.GetDynamicWindow<CAstraWindow>(EWINDOW_ID.AstraWindow);
         if (null == AstraWindow)
         {
             Debug.LogError("AstraWindow == null");
@@ -1664,7 +1664,7 @@ public class CHeroMenuWindow : CWindow
     //=========================================================================================
     public void OnShowTerritory()
     {
-        if (false == Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.eTerritory, true, this))
+        if (false == Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.TERRITORY, true, this))
             return;
 
         Clear();
@@ -1673,14 +1673,14 @@ public class CHeroMenuWindow : CWindow
 
         SetMainBack(true);
 
-        CChatWindow ChatWin = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatNormal);
+        CChatWindow ChatWin = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
         if (null != ChatWin)
         {
             ChatWin.SetSmallChatDepth(m_Panel.depth + 1);
             ChatWin.SetHeroMenuPos();
         }
 
-        CTerritoryWindow TerritoryWin = Global.WindowMgr.GetDynamicWindow<CTerritoryWindow>(EWINDOW_ID.Territory);
+        CTerritoryWindow TerritoryWin = Global.WindowMgr.GetDynamicWindow<CTerritoryWindow>(EWINDOW_ID.TerritoryWindow);
         if (null == TerritoryWin)
         {
             Debug.LogError("TerritoryWin == null");
@@ -1691,7 +1691,7 @@ public class CHeroMenuWindow : CWindow
         m_CollectionNewSprite.SetActive(false);
         Global.TerritoryMgr.NewTerritory = false;
 
-        CRightTopWIndow RightTopWin = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>( EWINDOW_ID.RightTop );
+        CRightTopWIndow RightTopWin = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>( EWINDOW_ID.RightTopWindow );
         if ( null != RightTopWin )
             RightTopWin.SetNewSprite();
     }
@@ -1701,7 +1701,7 @@ public class CHeroMenuWindow : CWindow
     // =========================================================================
     public void OnShowMake()
     {
-        if (false == Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.eMake, true, this))
+        if (false == Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.MAKE, true, this))
             return;
 
         Clear();
@@ -1711,7 +1711,7 @@ public class CHeroMenuWindow : CWindow
         SetMainBack(true);
         ViewCamera1.SetActive(true);
 
-        CMakingWindow MakingWin = Global.WindowMgr.GetDynamicWindow<CMakingWindow>(EWINDOW_ID.Making);
+        CMakingWindow MakingWin = Global.WindowMgr.GetDynamicWindow<CMakingWindow>(EWINDOW_ID.MakingWindow);
         if (null == MakingWin)
         {
             Debug.LogError("AlchemyWindow == null");
@@ -1726,7 +1726,7 @@ public class CHeroMenuWindow : CWindow
     // =========================================================================
     public void OnShowAlchemy()
     {
-        if (false == Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.eAlchemy, true, this))
+        if (false == Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.ALCHEMY, true, this))
             return;
 
         Clear();
@@ -1735,7 +1735,7 @@ public class CHeroMenuWindow : CWindow
 
         SetMainBack(true);
 
-        CInventoryWindow InvenWin = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.Inventory);
+        CInventoryWindow InvenWin = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
         if (null == InvenWin)
         {
             Debug.LogError("InventoryWindow == null");
@@ -1743,7 +1743,7 @@ public class CHeroMenuWindow : CWindow
         }
         InvenWin.SetActiveWindow(true, EINVENTORY_MODE.Alchemy);
 
-        CAlchemyWindow AlchemyWin = Global.WindowMgr.GetDynamicWindow<CAlchemyWindow>(EWINDOW_ID.Alchemy);
+        CAlchemyWindow AlchemyWin = Global.WindowMgr.GetDynamicWindow<CAlchemyWindow>(EWINDOW_ID.AlchemyWindow);
         if (null == AlchemyWin)
         {
             Debug.LogError("AlchemyWindow == null");
@@ -1770,7 +1770,7 @@ public class CHeroMenuWindow : CWindow
         SetMainBack(true);
 
         
-        CEventWindow EventWin = Global.WindowMgr.GetDynamicWindow<CEventWindow>(EWINDOW_ID.Event);
+        CEventWindow EventWin = Global.WindowMgr.GetDynamicWindow<CEventWindow>(EWINDOW_ID.EventWindow);
         if (null == EventWin)
         {
             Debug.LogError("EventWin == null");
@@ -1793,7 +1793,7 @@ public class CHeroMenuWindow : CWindow
         m_Type = EWIN_TYPE.Event;
         SetMainBack(true);
 
-        CEventWindow EventWin = Global.WindowMgr.GetDynamicWindow<CEventWindow>(EWINDOW_ID.Event);
+        CEventWindow EventWin = Global.WindowMgr.GetDynamicWindow<CEventWindow>(EWINDOW_ID.EventWindow);
         if (null == EventWin)
         {
             Debug.LogError("EventWin == null");
@@ -1821,7 +1821,7 @@ public class CHeroMenuWindow : CWindow
         m_Type = EWIN_TYPE.Option;
         SetMainBack(true);
 
-        CGameOptionWindow GameOptionWin = Global.WindowMgr.GetDynamicWindow<CGameOptionWindow>(EWINDOW_ID.GameOption);
+        CGameOptionWindow GameOptionWin = Global.WindowMgr.GetDynamicWindow<CGameOptionWindow>(EWINDOW_ID.GameOptionWindow);
         if (null == GameOptionWin)
         {
             Debug.LogError("GameOptionWindow == null");
@@ -1840,7 +1840,7 @@ public class CHeroMenuWindow : CWindow
 
         Global.GameMgr.WindowSelct = select;
 
-        CGameOptionWindow GameOptionWin = Global.WindowMgr.GetDynamicWindow<CGameOptionWindow>(EWINDOW_ID.GameOption);
+        CGameOptionWindow GameOptionWin = Global.WindowMgr.GetDynamicWindow<CGameOptionWindow>(EWINDOW_ID.GameOptionWindow);
         if (null == GameOptionWin)
         {
             Debug.LogError("GameOptionWindow == null");
@@ -1859,7 +1859,7 @@ public class CHeroMenuWindow : CWindow
         m_Type = EWIN_TYPE.Messenger;
         SetMainBack(true);
 
-        CMessengerWindow MessengerWin = Global.WindowMgr.GetDynamicWindow<CMessengerWindow>(EWINDOW_ID.Messenger);
+        CMessengerWindow MessengerWin = Global.WindowMgr.GetDynamicWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
         if (null == MessengerWin)
         {
             Debug.LogError("MeessengerWindow == null");
@@ -1879,14 +1879,14 @@ public class CHeroMenuWindow : CWindow
         m_Type = EWIN_TYPE.CashSHop;
         SetMainBack(true);
 
-        CCashShopWindow CashShopWin = Global.WindowMgr.GetDynamicWindow<CCashShopWindow>(EWINDOW_ID.CashShop);
+        CCashShopWindow CashShopWin = Global.WindowMgr.GetDynamicWindow<CCashShopWindow>(EWINDOW_ID.CashShopWindow);
         if (null == CashShopWin)
         {
             Debug.LogError("CashShopWindow == null");
             return;
         }
 
-        CashShopWin.SetCashShopType(ECASHSHOP_TYPE.eShop);
+        CashShopWin.SetCashShopType(ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_SHOP);
         m_AncientCoin.gameObject.SetActive(true);
 
         m_TitleLabel.text = Global.DataMgr.GetInterFaceText(ETEXT_INTERFACE.it_00926);
@@ -1905,10 +1905,10 @@ public class CHeroMenuWindow : CWindow
 
         m_TitleLabel.text = Global.DataMgr.GetInterFaceText(ETEXT_INTERFACE.it_00926);
 
-        CCashShopWindow CashShopWin = Global.WindowMgr.GetActiveWindow<CCashShopWindow>(EWINDOW_ID.CashShop);
+        CCashShopWindow CashShopWin = Global.WindowMgr.GetActiveWindow<CCashShopWindow>(EWINDOW_ID.CashShopWindow);
         if (null == CashShopWin)
         {
-            CashShopWin = Global.WindowMgr.GetDynamicWindow<CCashShopWindow>(EWINDOW_ID.CashShop);
+            CashShopWin = Global.WindowMgr.GetDynamicWindow<CCashShopWindow>(EWINDOW_ID.CashShopWindow);
             if (null == CashShopWin)
             {
                 OnBack();
@@ -1943,7 +1943,7 @@ public class CHeroMenuWindow : CWindow
     {
         // The loop counter is a byte, so eLIMIT_MAX must stay at 255 or below. Adding a limit type
         // past that range would make the loop wrap and never end.
-        for(byte i = (byte)ECONTENTS_LIMIT_TYPE.eEnhanced; i < (byte)ECONTENTS_LIMIT_TYPE.eLIMIT_MAX; ++i)
+        for(byte i = (byte)ECONTENTS_LIMIT_TYPE.ENHANCED; i < (byte)ECONTENTS_LIMIT_TYPE.eLIMIT_MAX; ++i)
         {
             bool bIncludeNewContents;
             // bIncludeNewContents comes back true when the content has just unlocked. In that case
@@ -1954,7 +1954,7 @@ public class CHeroMenuWindow : CWindow
             // exactly as the last call set it.
             switch(eType)
             {
-            case ECONTENTS_LIMIT_SUB_TYPE.eNONE:
+            case ECONTENTS_LIMIT_SUB_TYPE.NONE:
                 // ECONTENTS_LIMIT_TYPE values start at eEnhanced, so button index is the enum
                 // value minus one. m_ContentsBtn must be laid out in the inspector in the same
                 // order as the enum, from eEnhanced up to just before eLIMIT_MAX. For example, the
@@ -1974,7 +1974,7 @@ public class CHeroMenuWindow : CWindow
                     Global.ContentsMgr.SetNew((ECONTENTS_LIMIT_TYPE)i);
                 }
                 break;
-            case ECONTENTS_LIMIT_SUB_TYPE.eLOCK:
+            case ECONTENTS_LIMIT_SUB_TYPE.LOCK:
                 if(m_ContentsBtn[i-1].gameObject.activeSelf == false)
                 {
                     m_ContentsBtn[i-1].gameObject.SetActive(true);
@@ -1985,7 +1985,7 @@ public class CHeroMenuWindow : CWindow
                 m_ContentsBtn[i-1].SetLock(true);
                 m_ContentsBtn[i-1].SetDisabledColor(true);
                 break;
-            case ECONTENTS_LIMIT_SUB_TYPE.eINVISIBLE:
+            case ECONTENTS_LIMIT_SUB_TYPE.DISABLE:
                 if(m_ContentsBtn[i-1].gameObject.activeSelf == true)
                 {
                     m_ContentsBtn[i-1].gameObject.SetActive(false);
@@ -2063,7 +2063,7 @@ public class CHeroMenuWindow : CWindow
     {
         switch( eType )
         {
-            case EPOINT_TYPE.EPOINT_TYPE_ARENA: SetArenaPointInitTime(); break;
+            case EPOINT_TYPE.POINT_TYPE_ARENA: SetArenaPointInitTime(); break;
         }
     }
 
@@ -2078,7 +2078,7 @@ public class CHeroMenuWindow : CWindow
         StopCoroutine("Coroutine_ArenaPointInitTime");
 
         m_ArenaMaxPoint.text = string.Empty;
-        SPointDEF? MaxPoint = Global.DataMgr.GetPointDef(EPOINT_TYPE.EPOINT_TYPE_ARENA);
+        SPointDEF? MaxPoint = Global.DataMgr.GetPointDef(EPOINT_TYPE.POINT_TYPE_ARENA);
         if (MaxPoint.HasValue)
         {
             SB.Clear();
@@ -2087,7 +2087,7 @@ public class CHeroMenuWindow : CWindow
         }
 
         m_ArenaInitTime.gameObject.SetActive( false );
-        CCurrency Curr = Global.HERO.Money.GetCurrencyData( EPOINT_TYPE.EPOINT_TYPE_ARENA );
+        CCurrency Curr = Global.HERO.Money.GetCurrencyData( EPOINT_TYPE.POINT_TYPE_ARENA );
         if (null != Curr)
         {
             if( MaxPoint.Value.MaxPoint > Curr.m_Point )
@@ -2116,9 +2116,9 @@ public class CHeroMenuWindow : CWindow
     /// </summary>
     IEnumerator Coroutine_ArenaPointInitTime()
     {
-        CArenaWindow ArenaWindow = Global.WindowMgr.GetActiveWindow<CArenaWindow>(EWINDOW_ID.Arena);
-        CCurrency CurrData = Global.HERO.Money.GetCurrencyData(EPOINT_TYPE.EPOINT_TYPE_ARENA);
-        SPointDEF? PointData = Global.DataMgr.GetPointDef(EPOINT_TYPE.EPOINT_TYPE_ARENA);
+        CArenaWindow ArenaWindow = Global.WindowMgr.GetActiveWindow<CArenaWindow>(EWINDOW_ID.ArenaWindow);
+        CCurrency CurrData = Global.HERO.Money.GetCurrencyData(EPOINT_TYPE.POINT_TYPE_ARENA);
+        SPointDEF? PointData = Global.DataMgr.GetPointDef(EPOINT_TYPE.POINT_TYPE_ARENA);
 
         if (null == CurrData)
         {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using SERVER;
 using UnityEngine;
 
 public class CHeroStateWindow : CWindow
@@ -463,7 +462,7 @@ public class CHeroStateWindow : CWindow
     public void UpdateFilter()
     {
         float fLowHPRate = (float)Global.HERO.ObjectStatus.m_HP / (float)Global.HERO.ObjectStatus.m_MaxHP;
-        CFilterWindow dynamicWindow = Global.WindowMgr.GetDynamicWindow<CFilterWindow>(EWINDOW_ID.WID_PLAYDUNGEON_FILTER_UI);
+        CFilterWindow dynamicWindow = Global.WindowMgr.GetDynamicWindow<CFilterWindow>(EWINDOW_ID.FilterWindow);
         if (dynamicWindow == null)
         {
             return;
@@ -497,17 +496,17 @@ public class CHeroStateWindow : CWindow
         {
             return;
         }
-        CMapWindow activeWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.WID_MAP);
+        CMapWindow activeWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
         if (activeWindow != null && activeWindow.IsActiveMiniMap())
         {
             return;
         }
-        CNpcWindow activeWindow2 = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.WID_NPC);
+        CNpcWindow activeWindow2 = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NpcWindow);
         if (activeWindow2 != null && activeWindow2.IsActive())
         {
             return;
         }
-        CHeroMenuWindow dynamicWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.WID_HERO_MENU);
+        CHeroMenuWindow dynamicWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (null != dynamicWindow)
         {
             if (!dynamicWindow.IsActive())
@@ -546,7 +545,7 @@ public class CHeroStateWindow : CWindow
     public void OnPkModeBtn1()
     {
         this.m_PkModeBack.SetActive(false);
-        if (Global.HERO.ObjectState.PVPState != EOBJECT_PVPSTATE.PVPSTATE_FORCE && !Global.NetworkMgr.IsNetLock(ENET_LOCK.PKMODE))
+        if (Global.HERO.ObjectState.PVPState != EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_GUILD && !Global.NetworkMgr.IsNetLock(ENET_LOCK.PKMODE))
         {
             Global.NetworkMgr.ReqChangePvpState(1);
         }
@@ -555,7 +554,7 @@ public class CHeroStateWindow : CWindow
     public void OnPkModeBtn2()
     {
         this.m_PkModeBack.SetActive(false);
-        if (Global.HERO.ObjectState.PVPState != EOBJECT_PVPSTATE.PVPSTATE_NOTMAL && !Global.NetworkMgr.IsNetLock(ENET_LOCK.PKMODE))
+        if (Global.HERO.ObjectState.PVPState != EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_PARTY && !Global.NetworkMgr.IsNetLock(ENET_LOCK.PKMODE))
         {
             Global.NetworkMgr.ReqChangePvpState(2);
         }
@@ -564,7 +563,7 @@ public class CHeroStateWindow : CWindow
     public void OnPkModeBtn3()
     {
         this.m_PkModeBack.SetActive(false);
-        if (Global.HERO.ObjectState.PVPState != EOBJECT_PVPSTATE.PVPSTATE_FULL && !Global.NetworkMgr.IsNetLock(ENET_LOCK.PKMODE))
+        if (Global.HERO.ObjectState.PVPState != EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_ALL && !Global.NetworkMgr.IsNetLock(ENET_LOCK.PKMODE))
         {
             Global.NetworkMgr.ReqChangePvpState(3);
         }
@@ -572,7 +571,7 @@ public class CHeroStateWindow : CWindow
 
     public void OnLinkBtn()
     {
-        CLinkSystemWindow dynamicWindow = Global.WindowMgr.GetDynamicWindow<CLinkSystemWindow>(EWINDOW_ID.WID_LINKSYSTEM);
+        CLinkSystemWindow dynamicWindow = Global.WindowMgr.GetDynamicWindow<CLinkSystemWindow>(EWINDOW_ID.LinkSystemWindow);
         if (null != dynamicWindow && !dynamicWindow.IsActive())
         {
             dynamicWindow.SetActiveWindow(true);
@@ -643,19 +642,19 @@ public class CHeroStateWindow : CWindow
     /// </summary>
     public void UpdatePkMode()
     {
-        if (Global.HERO.ObjectState.PVPState == EOBJECT_PVPSTATE.PVPSTATE_DEFAULT)
+        if (Global.HERO.ObjectState.PVPState == EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_NONE)
         {
             this.SetSelect(0);
         }
-        else if (Global.HERO.ObjectState.PVPState == EOBJECT_PVPSTATE.PVPSTATE_FORCE)
+        else if (Global.HERO.ObjectState.PVPState == EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_GUILD)
         {
             this.SetSelect(1);
         }
-        else if (Global.HERO.ObjectState.PVPState == EOBJECT_PVPSTATE.PVPSTATE_NOTMAL)
+        else if (Global.HERO.ObjectState.PVPState == EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_PARTY)
         {
             this.SetSelect(2);
         }
-        else if (Global.HERO.ObjectState.PVPState == EOBJECT_PVPSTATE.PVPSTATE_FULL)
+        else if (Global.HERO.ObjectState.PVPState == EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_ALL)
         {
             this.SetSelect(3);
         }

@@ -46,7 +46,7 @@ public class CIAPGoogle
                 // does not stay open.
                 switch ((EIABHELPER_ERROR)PurchaseData.Response)
                 {
-                    case EIABHELPER_ERROR.NONE:
+                    case EIABHELPER_ERROR.OK:
 
                         // The waiting window stays up until the server answers and
                         // AnsPaymentPurchaseProduct stops it.
@@ -63,7 +63,7 @@ public class CIAPGoogle
                         break;
                     // After a cancel, the user is offered a way to the restore screen in the hero
                     // menu, if that menu is open.
-                    case EIABHELPER_ERROR.USER_CANCELED:
+                    case EIABHELPER_ERROR.IABHELPER_USER_CANCELLED:
 
                         Global.NetworkMgr.ReqCancelPaymentPurchase(payload);
                         Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(12068), EMSG_BOX_STYLE.YES_NO, null, (bool bResult) =>
@@ -71,7 +71,7 @@ public class CIAPGoogle
                             if (bResult)
                             {
                                 //이전 구매정보 복구 화면 처리
-                                CHeroMenuWindow _HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroGameInfo);
+                                CHeroMenuWindow _HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                                 if (_HeroMenu != null)
                                 {
                                     _HeroMenu.ShowGameOption(EWINDOW_SELECT.GameOptionRestore);
@@ -82,7 +82,7 @@ public class CIAPGoogle
                         break;
                     // The purchase may be already owned and not yet consumed; restore is the path
                     // that sends it to the server.
-                    case EIABHELPER_ERROR.ITEM_ALREADY_OWNED:
+                    case EIABHELPER_ERROR.BILLING_RESPONSE_RESULT_ITEM_ALREADY_OWNED:
 
                         Global.NetworkMgr.ReqCancelPaymentPurchase(payload);
                         Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(12062), EMSG_BOX_STYLE.OK ,null ,null ); // 구매한 아이템 입니다.
@@ -103,7 +103,7 @@ public class CIAPGoogle
                             // Yes opens the support web page in the HTML viewer.
                             if( bResult == true )	// 고객센터
                             {
-                                CWebNoticeWindow	pWindow = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>( EWINDOW_ID.HTMLViewer );
+                                CWebNoticeWindow	pWindow = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>( EWINDOW_ID.WebNoticeWindow );
                                 if ( pWindow != null ) 
                                     pWindow.Init( EWEB_TYPE.URL, Global.DataMgr.GetInterFaceText( 791 ) , Global.DataMgr.GetInterFaceText( 12064 ) );
                             }
@@ -126,7 +126,7 @@ public class CIAPGoogle
             SPurchase aPurchase = new SPurchase(json);
             // If the consume fails, no message is shown, but the waiting window is still stopped
             // below.
-            if (aPurchase.Response == (int)EIABHELPER_ERROR.NONE)
+            if (aPurchase.Response == (int)EIABHELPER_ERROR.OK)
             {
                 if (ConsumeError == true)
                 {
@@ -217,7 +217,7 @@ public class CIAPManager
 
         switch (Global.GameMgr.m_StoreType)
         {
-            case EPAYMENT_STORE.GOOGLE:
+            case EPAYMENT_STORE.EPAYMENT_STORE_GOOGLE:
                 if (m_Google != null)
                 {
                     if( callback != null )
@@ -228,10 +228,10 @@ public class CIAPManager
                 m_Google = new CIAPGoogle();
                 m_Google.Init(idx, val, callback);
                 break;
-            case EPAYMENT_STORE.ONE:
+            case EPAYMENT_STORE.EPAYMENT_STORE_ONESTORE:
                 switch (GlobalValue.Loacle)
                 {
-                    case ELOCALE.KOR:
+                    case ELOCALE.Korea:
                     case ELOCALE.ENG:
                     case ELOCALE.JPN:
                         if (m_One != null)
@@ -288,10 +288,10 @@ public class CIAPManager
 
         switch( Global.GameMgr.m_StoreType )
         {
-            case EPAYMENT_STORE.GOOGLE:
+            case EPAYMENT_STORE.EPAYMENT_STORE_GOOGLE:
                 switch (GlobalValue.Loacle)
                 {
-                    case ELOCALE.KOR:
+                    case ELOCALE.Korea:
                     case ELOCALE.ENG:
                     case ELOCALE.JPN:
                         if (m_Google == null)
@@ -308,10 +308,10 @@ public class CIAPManager
                         break;
                 }
                 break;
-            case EPAYMENT_STORE.ONE:
+            case EPAYMENT_STORE.EPAYMENT_STORE_ONESTORE:
                 switch (GlobalValue.Loacle)
                 {
-                    case ELOCALE.KOR:
+                    case ELOCALE.Korea:
                     case ELOCALE.ENG:
                     case ELOCALE.JPN:
                         if (m_One == null)
@@ -349,10 +349,10 @@ public class CIAPManager
 
         switch( Global.GameMgr.m_StoreType )
         {
-            case EPAYMENT_STORE.GOOGLE:
+            case EPAYMENT_STORE.EPAYMENT_STORE_GOOGLE:
                 m_Google.AnsPaymentPayload(m_szSku, payload);
                 break;
-            case EPAYMENT_STORE.ONE:
+            case EPAYMENT_STORE.EPAYMENT_STORE_ONESTORE:
                 m_One.AnsPaymentPayload(m_szSku, payload);
                 break;
         }
@@ -362,7 +362,7 @@ public class CIAPManager
     {
         switch (Global.GameMgr.m_StoreType)
         {
-            case EPAYMENT_STORE.GOOGLE:
+            case EPAYMENT_STORE.EPAYMENT_STORE_GOOGLE:
                 if (m_Google == null)
                 {
                     Debug.LogWarning("Google == null");
@@ -370,7 +370,7 @@ public class CIAPManager
                 }
                 m_Google.AnsPaymentPurchaseProduct(ConsumeError);
                 break;
-            case EPAYMENT_STORE.ONE:
+            case EPAYMENT_STORE.EPAYMENT_STORE_ONESTORE:
                 if (m_One == null)
                 {
                     Debug.LogWarning("One == null");
@@ -388,7 +388,7 @@ public class CIAPManager
     {
         switch (Global.GameMgr.m_StoreType)
         {
-            case EPAYMENT_STORE.GOOGLE:
+            case EPAYMENT_STORE.EPAYMENT_STORE_GOOGLE:
                 if (m_Google == null)
                 {
                     Debug.LogWarning("m_Google == null");
@@ -397,7 +397,7 @@ public class CIAPManager
 
                 m_Google.PaymentRestore();
                 break;
-            case EPAYMENT_STORE.ONE:
+            case EPAYMENT_STORE.EPAYMENT_STORE_ONESTORE:
                 if (m_One == null)
                 {
                     Debug.LogWarning("m_One == null");

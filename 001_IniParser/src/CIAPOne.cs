@@ -56,7 +56,7 @@ public class CIAPOne
         {
           if (bResult == true)
           {
-            CHeroMenuWindow win = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+            CHeroMenuWindow win = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
             if (win != null)
             {
               win.ShowGameOption(EWINDOW_SELECT.GameOptionRestore);

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Shared;
-using Shared.Math;
 
 /// <summary>
 /// Icon with a cooldown overlay whose fill is recomputed every frame by a coroutine reading

@@ -108,7 +108,7 @@ public class CIgawokrsManager
     bool IsRunOK()
     {
         // Returns false for the Google Play store type and true for every other store type.
-        if (Global.GameMgr.m_StoreType != EPAYMENT_STORE.EPAYMENT_GOOGLEPLAY)
+        if (Global.GameMgr.m_StoreType != EPAYMENT_STORE.EPAYMENT_STORE_GOOGLE)
             return true;
 
         return false;

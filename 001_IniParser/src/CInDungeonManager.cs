@@ -114,10 +114,10 @@ public class CInDungeonManager
 
     public void Init()
     {
-        CDungeonWindow DungeonWindow = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DUNGEON);
+        CDungeonWindow DungeonWindow = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
         if (null != DungeonWindow)
         {
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DUNGEON);
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DungeonWindow);
         }
 
         ReqIndunList();
@@ -151,13 +151,13 @@ public class CInDungeonManager
         m_DungeonRanking.Clear();
         m_HeroRanking.Clear();
 
-        CDungeonEnterWindow EnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEONENTER);
+        CDungeonEnterWindow EnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
         if (null != EnterWindow)
         {
             EnterWindow.UpdateMatching();
         }
 
-        CRightTopWIndow RightTopWIndow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RIGHTTOP);
+        CRightTopWIndow RightTopWIndow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
         if (null != RightTopWIndow)
         {
             RightTopWIndow.SetDungeonMatching(IsMatching);
@@ -203,8 +203,8 @@ public class CInDungeonManager
         {
             switch ((EINDUN_TYPE)InDunDef.Value.Type)
             {
-                case EINDUN_TYPE.ARENA: Global.ArenaMgr.AnsLoginInDun(); break;
-                case EINDUN_TYPE.PVP: Global.PvpMgr.AnsLoginInDun(); break;
+                case EINDUN_TYPE.EINDUN_TYPE_ARENA: Global.ArenaMgr.AnsLoginInDun(); break;
+                case EINDUN_TYPE.EINDUN_TYPE_PVP: Global.PvpMgr.AnsLoginInDun(); break;
             }
         }
 	}
@@ -239,8 +239,8 @@ public class CInDungeonManager
         {
             switch ((EINDUN_TYPE)InDunDef.Value.Type)
             {
-                case EINDUN_TYPE.ARENA: Global.ArenaMgr.EndLoadArena(); break;
-                case EINDUN_TYPE.PVP: Global.PvpMgr.EndLoadPvp(); break;
+                case EINDUN_TYPE.EINDUN_TYPE_ARENA: Global.ArenaMgr.EndLoadArena(); break;
+                case EINDUN_TYPE.EINDUN_TYPE_PVP: Global.PvpMgr.EndLoadPvp(); break;
             }
         }
     }
@@ -273,8 +273,8 @@ public class CInDungeonManager
         {
             switch ((EINDUN_TYPE)InDunDef.Value.Type)
             {
-                case EINDUN_TYPE.ARENA: Global.ArenaMgr.AnsLoginSession(); break;
-                case EINDUN_TYPE.PVP: Global.PvpMgr.AnsLoginSession(); break;
+                case EINDUN_TYPE.EINDUN_TYPE_ARENA: Global.ArenaMgr.AnsLoginSession(); break;
+                case EINDUN_TYPE.EINDUN_TYPE_PVP: Global.PvpMgr.AnsLoginSession(); break;
             }
         }
 	}
@@ -300,13 +300,13 @@ public class CInDungeonManager
         if (false == m_bLodingSession)
             return;
 
-        CHeroStateWindow HeroStateWindow = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HEROSTATE);
+        CHeroStateWindow HeroStateWindow = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);
         if (null != HeroStateWindow)
         {
             HeroStateWindow.ResetPkMode();
         }
 
-        CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+        CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (null != HeroMenuWindow)
         {
             // The dungeon just left decides which menu tab reopens, so the player lands back on
@@ -316,11 +316,11 @@ public class CInDungeonManager
             {
                 switch ((EINDUN_TYPE)InDunDef.Value.Type)
                 {
-                    case EINDUN_TYPE.PVP: Global.PvpMgr.EndLoadSession(); break;
-                    case EINDUN_TYPE.ARENA: Global.ArenaMgr.EndLoadSession(); break;
-                    case EINDUN_TYPE.NORMAL:
-                    case EINDUN_TYPE.ELITE:
-                    case EINDUN_TYPE.DEVIL:
+                    case EINDUN_TYPE.EINDUN_TYPE_PVP: Global.PvpMgr.EndLoadSession(); break;
+                    case EINDUN_TYPE.EINDUN_TYPE_ARENA: Global.ArenaMgr.EndLoadSession(); break;
+                    case EINDUN_TYPE.EINDUN_TYPE_NORMAL:
+                    case EINDUN_TYPE.EINDUN_TYPE_ELITE:
+                    case EINDUN_TYPE.EINDUN_TYPE_CHAOS:
                         {
                             if (false == HeroMenuWindow.IsActive())
                             {
@@ -328,14 +328,14 @@ public class CInDungeonManager
                             }
                             HeroMenuWindow.OnShowDungeon();
 
-                            CDungeonEnterWindow DungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEONENTER);
+                            CDungeonEnterWindow DungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
                             if (null != DungeonEnterWindow)
                             {
                                 // DEVIL maps to the chaos tab and NORMAL to the normal tab. The
                                 // only remaining type in this branch, ELITE, maps to the hard tab.
-                                if (InDunDef.Value.Type == (ushort)EINDUN_TYPE.DEVIL)
+                                if (InDunDef.Value.Type == (ushort)EINDUN_TYPE.EINDUN_TYPE_CHAOS)
                                     DungeonEnterWindow.SetChaosTab();
-                                else if (InDunDef.Value.Type == (ushort)EINDUN_TYPE.NORMAL)
+                                else if (InDunDef.Value.Type == (ushort)EINDUN_TYPE.EINDUN_TYPE_NORMAL)
                                     DungeonEnterWindow.SetNormalTab();
                                 else
                                     DungeonEnterWindow.SetHardTab();
@@ -343,10 +343,10 @@ public class CInDungeonManager
                                 DungeonEnterWindow.SelectDungeon(InDunDef);
                             }
                         } break;
-                    case EINDUN_TYPE.TIME:
-                    case EINDUN_TYPE.ENDLESS:
-                    case EINDUN_TYPE.BATTLE:
-                    case EINDUN_TYPE.EVENT:
+                    case EINDUN_TYPE.EINDUN_TYPE_CHALLENGE:
+                    case EINDUN_TYPE.EINDUN_TYPE_WAVE:
+                    case EINDUN_TYPE.EINDUN_TYPE_BOSS:
+                    case EINDUN_TYPE.EINDUN_TYPE_MISSION:
                         {
                             if (false == HeroMenuWindow.IsActive())
                             {
@@ -355,7 +355,7 @@ public class CInDungeonManager
 
                             HeroMenuWindow.OnShowChallenge();
 
-                            CDungeonEnterWindow DungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEONENTER);
+                            CDungeonEnterWindow DungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
                             if (null != DungeonEnterWindow)
                             {
                                 DungeonEnterWindow.SelectDungeon(InDunDef);
@@ -406,13 +406,13 @@ public class CInDungeonManager
 
     public void IndunLogout()
     {
-        CTimerWindow TimerWindow = Global.WindowMgr.GetActiveWindow<CTimerWindow>(EWINDOW_ID.TIMER);
+        CTimerWindow TimerWindow = Global.WindowMgr.GetActiveWindow<CTimerWindow>(EWINDOW_ID.TimerWindow);
         if (null != TimerWindow)
         {
             TimerWindow.StopTime();
         }
 
-        CDungeonWindow DungeonWindow = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DUNGEON);
+        CDungeonWindow DungeonWindow = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
         if (null != DungeonWindow)
         {
             DungeonWindow.HideExitDungeon(true);
@@ -437,7 +437,7 @@ public class CInDungeonManager
     /// </summary>
     public void WaitState()
     {
-        CDungeonWindow DungeonWindow = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DUNGEON);
+        CDungeonWindow DungeonWindow = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
         DungeonWindow.ShowDungeonWait();
 
 
@@ -449,8 +449,8 @@ public class CInDungeonManager
         {
             switch ((EINDUN_TYPE)InDunDef.Value.Type)
             {
-                case EINDUN_TYPE.ARENA: Global.ArenaMgr.WaitState(); break;
-                case EINDUN_TYPE.PVP: Global.PvpMgr.WaitState(); break;
+                case EINDUN_TYPE.EINDUN_TYPE_ARENA: Global.ArenaMgr.WaitState(); break;
+                case EINDUN_TYPE.EINDUN_TYPE_PVP: Global.PvpMgr.WaitState(); break;
             }
         }
     }
@@ -462,9 +462,9 @@ public class CInDungeonManager
         {
             switch ((EINDUN_TYPE)IndunDef.Value.Type)
             {
-                case EINDUN_TYPE.ARENA:
+                case EINDUN_TYPE.EINDUN_TYPE_ARENA:
                     {
-                        CDungeonWindow DungeonWindow = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DUNGEON);
+                        CDungeonWindow DungeonWindow = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
                         if (null != DungeonWindow)
                         {
                             DungeonWindow.HideDungeonWait();
@@ -474,9 +474,9 @@ public class CInDungeonManager
                         Global.ArenaMgr.BeginState();
                     }
                     break;
-                case EINDUN_TYPE.PVP:
+                case EINDUN_TYPE.EINDUN_TYPE_PVP:
                     {
-                        CDungeonWindow DungeonWindow = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DUNGEON);
+                        CDungeonWindow DungeonWindow = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
                         if (null != DungeonWindow)
                         {
                             DungeonWindow.HideDungeonWait(true);
@@ -487,7 +487,7 @@ public class CInDungeonManager
                     break;
                 default:
                     {
-                        CDungeonWindow DungeonWindow = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DUNGEON);
+                        CDungeonWindow DungeonWindow = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
                         DungeonWindow.HideDungeonWait();
                         DungeonWindow.ShowDungeonInfo(IndunDef, WaitTime);
                     }
@@ -505,36 +505,36 @@ public class CInDungeonManager
         {
             switch ((EINDUN_TYPE)IndunDef.Value.Type)
             {
-                case EINDUN_TYPE.ARENA:
+                case EINDUN_TYPE.EINDUN_TYPE_ARENA:
                     {
-                        CDungeonWindow DungeonWindow = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DUNGEON);
+                        CDungeonWindow DungeonWindow = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
                         DungeonWindow.HideDungeonInfo();
 
                         Global.ArenaMgr.RunState(RunTime);
                     }
                     break;
-                case EINDUN_TYPE.PVP:
+                case EINDUN_TYPE.EINDUN_TYPE_PVP:
                     {
-                        CTimerWindow TimerWindow = Global.WindowMgr.GetDynamicWindow<CTimerWindow>(EWINDOW_ID.TIMER);
+                        CTimerWindow TimerWindow = Global.WindowMgr.GetDynamicWindow<CTimerWindow>(EWINDOW_ID.TimerWindow);
                         TimerWindow.SetTime(CTimerWindow.EType.Normal, RunTime, Global.DataMgr.GetInterFaceText(179));
                         Global.PvpMgr.RunState(RunTime);
                     }
                     break;
                 default:
                     {
-                        CDungeonWindow DungeonWindow = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DUNGEON);
+                        CDungeonWindow DungeonWindow = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
                         DungeonWindow.HideDungeonInfo();
 
-                        CTimerWindow TimerWindow = Global.WindowMgr.GetDynamicWindow<CTimerWindow>(EWINDOW_ID.TIMER);
+                        CTimerWindow TimerWindow = Global.WindowMgr.GetDynamicWindow<CTimerWindow>(EWINDOW_ID.TimerWindow);
                         TimerWindow.SetTime(CTimerWindow.EType.Normal, RunTime, Global.DataMgr.GetInterFaceText(179));
 
                         DungeonWindow.ShowExitDungeon();
                         // Auto hunting is resumed after a 0.5 second delay in every default-branch
                         // dungeon except guild boss, which enables guild summoning instead.
-                        if(IndunDef.Value.Type != (ushort)EINDUN_TYPE.GUILDBOSS)
+                        if(IndunDef.Value.Type != (ushort)EINDUN_TYPE.EINDUN_TYPE_GUILD)
                             Global.HERO.AutoManager.AutoHuntingDelay(0.5f);
 
-                        if (IndunDef.Value.Type == (ushort)EINDUN_TYPE.GUILDBOSS)
+                        if (IndunDef.Value.Type == (ushort)EINDUN_TYPE.EINDUN_TYPE_GUILD)
                         {
                             DungeonWindow.SetGuildSummon(true);
                         }
@@ -548,7 +548,7 @@ public class CInDungeonManager
     {
         Global.WindowMgr.HideSystemWindow();
 
-        CTimerWindow TimerWindow = Global.WindowMgr.GetActiveWindow<CTimerWindow>(EWINDOW_ID.TIMER);
+        CTimerWindow TimerWindow = Global.WindowMgr.GetActiveWindow<CTimerWindow>(EWINDOW_ID.TimerWindow);
         if (null != TimerWindow)
         {
             TimerWindow.StopTime();
@@ -560,12 +560,12 @@ public class CInDungeonManager
         // field id has no dungeon definition.
         switch ((EINDUN_TYPE)IndunDef.Value.Type)
         {
-            case EINDUN_TYPE.ARENA: Global.ArenaMgr.EndState(bResult, TimeOut, Info, Score); break;
-            case EINDUN_TYPE.PVP: Global.PvpMgr.EndState(bResult, TimeOut, Info, TeamInfo); break;
-            case EINDUN_TYPE.ENDLESS:
+            case EINDUN_TYPE.EINDUN_TYPE_ARENA: Global.ArenaMgr.EndState(bResult, TimeOut, Info, Score); break;
+            case EINDUN_TYPE.EINDUN_TYPE_PVP: Global.PvpMgr.EndState(bResult, TimeOut, Info, TeamInfo); break;
+            case EINDUN_TYPE.EINDUN_TYPE_WAVE:
                 {
                     Global.WindowMgr.HideWindow(EWINDOW_ID.ENDLESSAUTOREPAIR);
-                    CDungeonWindow DungeonWindow = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DUNGEON);
+                    CDungeonWindow DungeonWindow = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
                     DungeonWindow.HideExitDungeon(false);
                     // Only endless dungeons report a round number. Other types pass -1.
                     DungeonWindow.ShowResult((short)Round, bResult, TimeOut, Info, ClearTime, ClearGrade, RewardBox);
@@ -573,7 +573,7 @@ public class CInDungeonManager
             default:
                 {
                     Global.WindowMgr.HideWindow(EWINDOW_ID.ENDLESSAUTOREPAIR);
-                    CDungeonWindow DungeonWindow = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DUNGEON);
+                    CDungeonWindow DungeonWindow = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
                     DungeonWindow.HideExitDungeon(false);
                     DungeonWindow.ShowResult(-1, bResult, TimeOut, Info, ClearTime, ClearGrade, RewardBox);
                 } break;
@@ -589,14 +589,14 @@ public class CInDungeonManager
         SIndunDEF? InDunDef = Global.DataMgr.GetIndunDef(InDunFieldId);
         switch ((EINDUN_TYPE)InDunDef.Value.Type)
         {
-            case EINDUN_TYPE.ARENA:
+            case EINDUN_TYPE.EINDUN_TYPE_ARENA:
                 {
                     Global.ArenaMgr.DestroyState();
 
                     ConnectServer = EFromToServer.InDunToSession;
                     Global.NetworkMgr.ReqLogout();
                 } break;
-            case EINDUN_TYPE.PVP:
+            case EINDUN_TYPE.EINDUN_TYPE_PVP:
                 {
                     Global.PvpMgr.DestroyState();
 
@@ -605,14 +605,14 @@ public class CInDungeonManager
                 } break;
             default:
                 {
-                    CDungeonWindow DungeonWindow = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DUNGEON);
+                    CDungeonWindow DungeonWindow = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
                     DungeonWindow.HideResult();
                     DungeonWindow.ShowExitDungeon();
                     
-                    CTimerWindow TimerWindow = Global.WindowMgr.GetDynamicWindow<CTimerWindow>(EWINDOW_ID.TIMER);
+                    CTimerWindow TimerWindow = Global.WindowMgr.GetDynamicWindow<CTimerWindow>(EWINDOW_ID.TimerWindow);
                     // The timer callback captures DungeonWindow. The logout is requested only when
                     // the countdown completes.
-                    TimerWindow.SetTime(CTimerWindow.EType.Normal, 60.0f, Global.DataMgr.GetInterFaceText(180),
+                    TimerWindow.SetTime(CTimerWindow.EType.Normal, 60.0f, Global.DataMgr.GetInterFaceText(180), true,
                         ()=>
                         {
                             DungeonWindow.HideExitDungeon(true);
@@ -638,13 +638,13 @@ public class CInDungeonManager
         {
             m_MatchingInDunId = 0;
         }
-        CDungeonEnterWindow EnterDungeonWindow =  Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEONENTER);
+        CDungeonEnterWindow EnterDungeonWindow =  Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
         if (null != EnterDungeonWindow)
         {
             EnterDungeonWindow.UpdateMatching();
         }
 
-        CRightTopWIndow RightTopWIndow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RIGHTTOP);
+        CRightTopWIndow RightTopWIndow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
         if (null != RightTopWIndow)
         {
             RightTopWIndow.SetDungeonMatching(IsMatching);
@@ -841,10 +841,10 @@ public class CInDungeonManager
     /// </summary>
     public void SetInvite(ushort Level)
     {
-        CInviteWindow InviteWindow = Global.WindowMgr.GetDynamicWindow<CInviteWindow>(EWINDOW_ID.INVITE);
+        CInviteWindow InviteWindow = Global.WindowMgr.GetDynamicWindow<CInviteWindow>(EWINDOW_ID.InviteWindow);
         if (null != InviteWindow)
         {
-            CDungeonEnterWindow EnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEONENTER);
+            CDungeonEnterWindow EnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
             if (null != EnterWindow)
             {
                 UIPanel panel = EnterWindow.gameObject.GetComponent<UIPanel>();
@@ -867,7 +867,7 @@ public class CInDungeonManager
             return;
         }
 
-        CDungeonEnterWindow EnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEONENTER);
+        CDungeonEnterWindow EnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
         if (null != EnterWindow)
         {
             // The price shown and charged comes from the dungeon currently selected in the entry
@@ -877,7 +877,7 @@ public class CInDungeonManager
                 Msg,
                 (EPOINT_TYPE)EnterWindow.SelectDef.Value.PriceType, EnterWindow.SelectDef.Value.Price, null,
                 (b) => {
-                    Global.WindowMgr.HideWindow(EWINDOW_ID.INVITE);
+                    Global.WindowMgr.HideWindow(EWINDOW_ID.InviteWindow);
                     if (b == true)
                     {
                         Global.NetworkMgr.ReqInviteMatchingIndun(InviteList);
@@ -956,27 +956,27 @@ public class CInDungeonManager
     public bool IsEnterChanallenge()
     {
         bool enter = false;
-        enter = IsDungeonTypeEnter(EINDUN_TYPE.TIME);
-        if (!enter) enter = IsDungeonTypeEnter(EINDUN_TYPE.ENDLESS);
-        if (!enter) enter = IsDungeonTypeEnter(EINDUN_TYPE.BATTLE);
-        if (!enter) enter = IsDungeonTypeEnter(EINDUN_TYPE.PVP);
+        enter = IsDungeonTypeEnter(EINDUN_TYPE.EINDUN_TYPE_CHALLENGE);
+        if (!enter) enter = IsDungeonTypeEnter(EINDUN_TYPE.EINDUN_TYPE_WAVE);
+        if (!enter) enter = IsDungeonTypeEnter(EINDUN_TYPE.EINDUN_TYPE_BOSS);
+        if (!enter) enter = IsDungeonTypeEnter(EINDUN_TYPE.EINDUN_TYPE_PVP);
 
         return enter;
     }
 
     public bool IsEnterNormal()
     { 
-        return IsDungeonTypeEnter(EINDUN_TYPE.NORMAL);
+        return IsDungeonTypeEnter(EINDUN_TYPE.EINDUN_TYPE_NORMAL);
     }
 
     public bool IsEnterElite()
     {
-        return IsDungeonTypeEnter(EINDUN_TYPE.ELITE);
+        return IsDungeonTypeEnter(EINDUN_TYPE.EINDUN_TYPE_ELITE);
     }
 
     public bool IsEnterChaos()
     {
-        return IsDungeonTypeEnter(EINDUN_TYPE.DEVIL);
+        return IsDungeonTypeEnter(EINDUN_TYPE.EINDUN_TYPE_CHAOS);
     }
 
 

@@ -91,15 +91,15 @@ public class CInfluence
 								return;
 							}
 
-							if ( ( InfluenceInfo.m_InfluenceDEF.Value.Attrib & ( int )EINFLUENCE_ATTRIB.USE_AUTOSCALE ) != 0 )
+							if ( ( InfluenceInfo.m_InfluenceDEF.Value.Attrib & ( int )EINFLUENCE_ATTRIB.INFLUENCE_ATTRIB_EFFECT_AUTO_SCALE ) != 0 )
 							{
 								float Size = m_BaseObjcet.GetModelAutoScaleValue();
 								if ( Size != 0 )
 								{
 									switch ( m_BaseObjcet.ObjectIdentity.m_Type )
 									{
-									case EOBJECT_TYPE.HERO:
-                  case EOBJECT_TYPE.PARTS:
+									case EOBJECT_TYPE.OBJECT_HERO:
+                  case EOBJECT_TYPE.OBJECT_CHARACTER:
                     // Heroes and parts use half the auto-scale value.
                     Size *= 0.5f;
 										break;
@@ -114,8 +114,8 @@ public class CInfluence
 							{
 								switch ( m_BaseObjcet.ObjectIdentity.m_Type )
 								{
-								case EOBJECT_TYPE.HERO:
-								case EOBJECT_TYPE.PARTS:
+								case EOBJECT_TYPE.OBJECT_HERO:
+								case EOBJECT_TYPE.OBJECT_CHARACTER:
 									ModelCenter = 1.5f;
 									break;
 								}

@@ -31,7 +31,7 @@ public class CInfluenceInfo
     // Non-stacking influences always report zero stacks.
     uint Count = 0;
 
-    if ((m_InfluenceDEF.Value.Attrib & (uint)EINFLUENCE_ATTRIB.OVERLAP) != 0)
+    if ((m_InfluenceDEF.Value.Attrib & (uint)EINFLUENCE_ATTRIB.INFLUENCE_ATTRIB_OVERLAP) != 0)
     {
       // Value is the summed effect, so dividing by the per-stack rate gives the count, e.g. 30 /
       // 10 = 3; Abs keeps it positive for negative rates.

@@ -62,15 +62,15 @@ public class CInfluenceManager
 							// character.
 							eff.transform.localRotation = ApplyObject.Unit.GetModelLocalRotation();
 
-							if ( ( InfluenceDEF.Value.Attrib & ( int )EINFLUENCE_ATTRIB.USE_AUTOSCALE ) != 0 )
+							if ( ( InfluenceDEF.Value.Attrib & ( int )EINFLUENCE_ATTRIB.INFLUENCE_ATTRIB_EFFECT_AUTO_SCALE ) != 0 )
 							{
 								float Size = ApplyObject.GetModelAutoScaleValue();
 								if ( Size != 0 )
 								{
 									switch ( ApplyObject.ObjectIdentity.m_Type )
 									{
-									case EOBJECT_TYPE.HERO:
-                  case EOBJECT_TYPE.PARTS:
+									case EOBJECT_TYPE.OBJECT_HERO:
+                  case EOBJECT_TYPE.OBJECT_CHARACTER:
                     Size *= 0.5f;
 										break;
 									}
@@ -82,8 +82,8 @@ public class CInfluenceManager
 							{
 								switch ( ApplyObject.ObjectIdentity.m_Type )
 								{
-								case EOBJECT_TYPE.HERO:
-								case EOBJECT_TYPE.PARTS:
+								case EOBJECT_TYPE.OBJECT_HERO:
+								case EOBJECT_TYPE.OBJECT_CHARACTER:
 									ModelCenter = 1.5f;
 									break;
 								}
@@ -100,7 +100,7 @@ public class CInfluenceManager
 			// Stored whether or not an effect was requested, so the influence is tracked even when
 			// it has no visuals.
 			ApplyObject.ObjectInfluence.AddInfluenceInfo( InfluenceInfo.Pos , Info );
-			if ( ApplyObject.GetObjectType() == EOBJECT_TYPE.HERO )
+			if ( ApplyObject.GetObjectType() == EOBJECT_TYPE.OBJECT_HERO )
 			{
         // The notice is only shown for heroes whose influence has text.
         if (Info.m_InfluenceDEF.Value.TextId != 0)
@@ -109,7 +109,7 @@ public class CInfluenceManager
           Global.NoticeMgr.AddNotic(Info.m_InfluenceDEF.Value.Id, Info.m_InfluenceDEF.Value.IconId, Text);
         }
 
-        CHeroStateWindow HeroStateWindow = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>( EWINDOW_ID.HERO_STATE );
+        CHeroStateWindow HeroStateWindow = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>( EWINDOW_ID.HeroStateWindow );
 				if ( HeroStateWindow != null )
 				{
 					HeroStateWindow.AddInfluence( InfluenceInfo.Pos , Info.m_ApplyTime , Info.m_InfluenceDEF.Value , Info.GetOverlapCount() );
@@ -144,9 +144,9 @@ public class CInfluenceManager
 				// kept.
 				ApplyObject.ObjectInfluence.UpdateInfluenceInfo( InfluenceInfo.Pos , InfluenceInfo.LeftTime , InfluenceInfo.Value );
 
-				if ( ApplyObject.GetObjectType() == EOBJECT_TYPE.HERO )
+				if ( ApplyObject.GetObjectType() == EOBJECT_TYPE.OBJECT_HERO )
 				{
-					CHeroStateWindow HeroStateWindow = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>( EWINDOW_ID.HERO_STATE );
+					CHeroStateWindow HeroStateWindow = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>( EWINDOW_ID.HeroStateWindow );
 					if ( HeroStateWindow != null )
 					{
 						HeroStateWindow.UpdateInfluence( InfluenceInfo.Pos , ( float )InfluenceInfo.LeftTime / 1000.0f , Info.GetOverlapCount() );
@@ -177,9 +177,9 @@ public class CInfluenceManager
 			InfluenceInfo.m_InfluenceEffect.EffectEnd( true );
 		}
 		ApplyObject.ObjectInfluence.DelInfluenceInfo( Idx );
-		if ( ApplyObject.GetObjectType() == EOBJECT_TYPE.HERO )
+		if ( ApplyObject.GetObjectType() == EOBJECT_TYPE.OBJECT_HERO )
 		{
-			CHeroStateWindow HeroStateWindow = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>( EWINDOW_ID.HERO_STATE );
+			CHeroStateWindow HeroStateWindow = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>( EWINDOW_ID.HeroStateWindow );
 			if ( HeroStateWindow != null )
 			{
 				HeroStateWindow.DelInfluence( ( uint )Idx );
@@ -200,9 +200,9 @@ public class CInfluenceManager
 		{
 			ApplyObject.ObjectInfluence.Clear();
 		}
-		if ( ApplyObject.GetObjectType() == EOBJECT_TYPE.HERO )
+		if ( ApplyObject.GetObjectType() == EOBJECT_TYPE.OBJECT_HERO )
 		{
-			CHeroStateWindow HeroStateWindow = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>( EWINDOW_ID.HERO_STATE );
+			CHeroStateWindow HeroStateWindow = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>( EWINDOW_ID.HeroStateWindow );
 			if ( HeroStateWindow != null )
 			{
 				HeroStateWindow.DelInfluence();

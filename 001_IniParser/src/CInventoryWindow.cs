@@ -98,28 +98,28 @@ public class CInventoryWindow : CWindow, IMark
     /// </summary>
     void ItemSortOrder()
     {
-        m_ItemSortOrder.Add((ushort)EITEM_TYPE.MATERIAL, (byte)0);
-        m_ItemSortOrder.Add((ushort)EITEM_TYPE.CRAFT, (byte)1);
-        m_ItemSortOrder.Add((ushort)EITEM_TYPE.POTION, (byte)2);
-        m_ItemSortOrder.Add((ushort)EITEM_TYPE.WEAPON, (byte)3);
-        m_ItemSortOrder.Add((ushort)EITEM_TYPE.ARMOR, (byte)4);
-        m_ItemSortOrder.Add((ushort)EITEM_TYPE.CLOTHING, (byte)5);
-        m_ItemSortOrder.Add((ushort)EITEM_TYPE.ALCHEMY, (byte)6);
+        m_ItemSortOrder.Add((ushort)EITEM_TYPE.ITEM_TYPE_MATERIAL, (byte)0);
+        m_ItemSortOrder.Add((ushort)EITEM_TYPE.ITEM_TYPE_JEWEL, (byte)1);
+        m_ItemSortOrder.Add((ushort)EITEM_TYPE.ITEM_TYPE_POTION, (byte)2);
+        m_ItemSortOrder.Add((ushort)EITEM_TYPE.ITEM_TYPE_WEAPON, (byte)3);
+        m_ItemSortOrder.Add((ushort)EITEM_TYPE.ITEM_TYPE_ARMOR, (byte)4);
+        m_ItemSortOrder.Add((ushort)EITEM_TYPE.ITEM_TYPE_COSTUME, (byte)5);
+        m_ItemSortOrder.Add((ushort)EITEM_TYPE.ITEM_TYPE_ALCHEMY, (byte)6);
 
         m_SortItemTap0 = null;
-        m_SortItemTap1 = new EITEM_TYPE[1] {EITEM_TYPE.MATERIAL,};
-        m_SortItemTap2 = new EITEM_TYPE[3] {EITEM_TYPE.WEAPON,EITEM_TYPE.ARMOR,EITEM_TYPE.CLOTHING,};
-        m_SortItemTap3 = new EITEM_TYPE[1] {EITEM_TYPE.CRAFT,};
-        m_SortItemTap4 = new EITEM_SUBTYPE[1] { EITEM_SUBTYPE.EITEM_SUBTYPE_CRAFT_MATERIAL, };
+        m_SortItemTap1 = new EITEM_TYPE[1] {EITEM_TYPE.ITEM_TYPE_MATERIAL,};
+        m_SortItemTap2 = new EITEM_TYPE[3] {EITEM_TYPE.ITEM_TYPE_WEAPON,EITEM_TYPE.ITEM_TYPE_ARMOR,EITEM_TYPE.ITEM_TYPE_COSTUME,};
+        m_SortItemTap3 = new EITEM_TYPE[1] {EITEM_TYPE.ITEM_TYPE_JEWEL,};
+        m_SortItemTap4 = new EITEM_SUBTYPE[1] { EITEM_SUBTYPE.ITEM_SUBTYPE_JEWEL_CRAFT, };
         m_SortItemTap5 = new EITEM_SUBTYPE[5]{   //#HAIR CUSTOMIZE : EITEM_SUBTYPE_HAIR추가
-                            EITEM_SUBTYPE.EITEM_SUBTYPE_RUNESTONE,     // 600
-                            EITEM_SUBTYPE.EITEM_SUBTYPE_RUNECARD,     // 602
-                            EITEM_SUBTYPE.EITEM_SUBTYPE_ENCHANTSCROLL,  // 603
-                            EITEM_SUBTYPE.EITEM_SUBTYPE_FEATHER,      // 604
-                            EITEM_SUBTYPE.EITEM_SUBTYPE_HAIR,          // 605  #HAIR CUSTOMIZE
+                            EITEM_SUBTYPE.ITEM_SUBTYPE_JEWEL_ENHANCE,     // 600
+                            EITEM_SUBTYPE.ITEM_SUBTYPE_JEWEL_REFORGE,     // 602
+                            EITEM_SUBTYPE.ITEM_SUBTYPE_JEWEL_POLISHING,  // 603
+                            EITEM_SUBTYPE.ITEM_SUBTYPE_JEWEL_ENHANCEAID,      // 604
+                            EITEM_SUBTYPE.ITEM_SUBTYPE_JEWEL_DESCENT,          // 605  #HAIR CUSTOMIZE
                         };
-        m_SortItemTap6 = new EITEM_TYPE[1] { EITEM_TYPE.ALCHEMY, };
-        m_SortItemTap7 = new EITEM_TYPE[2] { EITEM_TYPE.SCROLL, EITEM_TYPE.POTION };
+        m_SortItemTap6 = new EITEM_TYPE[1] { EITEM_TYPE.ITEM_TYPE_ALCHEMY, };
+        m_SortItemTap7 = new EITEM_TYPE[2] { EITEM_TYPE.ITEM_TYPE_BOX, EITEM_TYPE.ITEM_TYPE_POTION };
     }
 
     /// <summary>
@@ -872,7 +872,7 @@ void SortItem(List<ushort> List, EINVENTORY_SORT Sort, EITEM_TYPE[] Type, EITEM_
         // Locked items can be viewed but are never added to the sell list.
         if (m_SelectItemIcon.m_Item.IsLock() == false)
         {
-            CNpcStoreWindow npcStore = Global.WindowMgr.GetActiveWindow<CNpcStoreWindow>(EWINDOW_ID.NPC_STORE);
+            CNpcStoreWindow npcStore = Global.WindowMgr.GetActiveWindow<CNpcStoreWindow>(EWINDOW_ID.NpcStoreWindow);
             if (null != npcStore && npcStore.IsActive())
             {
                 npcStore.AddSellItem(m_SelectItemIcon.m_Item);
@@ -882,13 +882,13 @@ void SortItem(List<ushort> List, EINVENTORY_SORT Sort, EITEM_TYPE[] Type, EITEM_
 
     void IconClickEnhancedMode()
     {
-        CItemWorkshopWindow Win = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+        CItemWorkshopWindow Win = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (Win != null)
         {
             // Feather enchant items go to the rate slot of the enhance panel, and everything else
             // becomes the item to enhance.
-            if (m_SelectItemIcon.m_Item.ItemDef.Value.Type == (ushort)EITEM_TYPE.ENCHANT
-                && m_SelectItemIcon.m_Item.ItemDef.Value.SubType == (ushort)EITEM_SUBTYPE.EITEM_SUBTYPE_FEATHER)  // (604) 확률 증가 아이템
+            if (m_SelectItemIcon.m_Item.ItemDef.Value.Type == (ushort)EITEM_TYPE.ITEM_TYPE_JEWEL
+                && m_SelectItemIcon.m_Item.ItemDef.Value.SubType == (ushort)EITEM_SUBTYPE.ITEM_SUBTYPE_JEWEL_ENHANCEAID)  // (604) 확률 증가 아이템
             {
                 Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.VIEW, false, 0);
                 Win.Enhanced.SetRateItem(m_SelectItemIcon.m_Item);
@@ -907,13 +907,13 @@ void SortItem(List<ushort> List, EINVENTORY_SORT Sort, EITEM_TYPE[] Type, EITEM_
 
     void IconClickCraftMode()
     {
-        CItemWorkshopWindow Win = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+        CItemWorkshopWindow Win = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (Win != null)
         {
             // Craft materials are only shown in a tooltip, with the attach option once a craft
             // item is set. They never replace the craft item.
-            if (m_SelectItemIcon.m_Item.ItemDef.Value.Type == (ushort)EITEM_TYPE.ENCHANT 
-                && m_SelectItemIcon.m_Item.ItemDef.Value.SubType == (ushort)EITEM_SUBTYPE.EITEM_SUBTYPE_CRAFT_MATERIAL)
+            if (m_SelectItemIcon.m_Item.ItemDef.Value.Type == (ushort)EITEM_TYPE.ITEM_TYPE_JEWEL 
+                && m_SelectItemIcon.m_Item.ItemDef.Value.SubType == (ushort)EITEM_SUBTYPE.ITEM_SUBTYPE_JEWEL_CRAFT)
             {
                 if (Win.Craft.IsSetItem())
                 {
@@ -934,7 +934,7 @@ void SortItem(List<ushort> List, EINVENTORY_SORT Sort, EITEM_TYPE[] Type, EITEM_
 
     void IconClickPolishingMode()
     {
-        CItemWorkshopWindow Win = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+        CItemWorkshopWindow Win = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (Win != null)
         {
             Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.VIEW, false, 0);
@@ -944,7 +944,7 @@ void SortItem(List<ushort> List, EINVENTORY_SORT Sort, EITEM_TYPE[] Type, EITEM_
 
     void IconClickDecomposeMode()
     {
-        CItemWorkshopWindow Win = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+        CItemWorkshopWindow Win = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (Win != null)
         {
             Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.VIEW, false, 0);
@@ -959,7 +959,7 @@ void SortItem(List<ushort> List, EINVENTORY_SORT Sort, EITEM_TYPE[] Type, EITEM_
 
     void IconClickDescentMode()
     {
-        CItemWorkshopWindow Win = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+        CItemWorkshopWindow Win = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         // Clicking an item already placed in the descent panel takes it back out. Other items open
         // the descent tooltip.
         if (null != Win && Win.Descent.IsActive())
@@ -1099,7 +1099,7 @@ void SortItem(List<ushort> List, EINVENTORY_SORT Sort, EITEM_TYPE[] Type, EITEM_
         if (UIToggle.current.value == false)
             return;
 
-        CGuideWindow Guide = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GUIDE);
+        CGuideWindow Guide = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
         // Advances the guide only when the toggle is turned on, not when it turns off.
         Guide.OnNextStep();
     }
@@ -1223,14 +1223,14 @@ void SortItem(List<ushort> List, EINVENTORY_SORT Sort, EITEM_TYPE[] Type, EITEM_
                 {
                     // Prefers the equipped weapon. When none is equipped, it falls back to the
                     // first weapon in the bag, and the ItemID passed in is ignored.
-                    CEquipItemInfo.CItemInfo Info = Global.HERO.EquipItemInfo[EITEM_EQUIP.EQUIP_WEAPON];
+                    CEquipItemInfo.CItemInfo Info = Global.HERO.EquipItemInfo[EITEM_EQUIP.ITEM_EQUIP_RWEAPON];
                     if (Info != null)
                     {
                         ItemID = Info.Def.Value.Id;
                     }
                     else
                     {
-                        CItem temp = Global.ItemMgr.FindItemByItemEquipType(EITEM_TYPE.WEAPON);
+                        CItem temp = Global.ItemMgr.FindItemByItemEquipType(EITEM_TYPE.ITEM_TYPE_WEAPON);
                         if (temp == null)
                         {
                             Debug.LogWarning("item == null");
@@ -1258,14 +1258,14 @@ void SortItem(List<ushort> List, EINVENTORY_SORT Sort, EITEM_TYPE[] Type, EITEM_
 
             case EGUIDE_STEP.Item_Enhanced_UI_Inventory_Click_Item:
                 {
-                    CEquipItemInfo.CItemInfo Info = Global.HERO.EquipItemInfo[EITEM_EQUIP.EQUIP_WEAPON];
+                    CEquipItemInfo.CItemInfo Info = Global.HERO.EquipItemInfo[EITEM_EQUIP.ITEM_EQUIP_RWEAPON];
                     if (Info != null)
                     {
                         ItemID = Info.Def.Value.Id;
                     }
                     else
                     {
-                        CItem temp = Global.ItemMgr.FindItemByItemEquipType(EITEM_TYPE.WEAPON);
+                        CItem temp = Global.ItemMgr.FindItemByItemEquipType(EITEM_TYPE.ITEM_TYPE_WEAPON);
                         if (temp == null)
                         {
                             Debug.LogWarning("item == null");

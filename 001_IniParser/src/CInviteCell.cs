@@ -33,7 +33,7 @@ public class CInviteCell : UIReuseScrollViewCell
 
     public void OnDeleteButton()
     {
-        CInviteWindow win = Global.WindowMgr.GetActiveWindow<CInviteWindow>(EWINDOW_ID.INVITE);
+        CInviteWindow win = Global.WindowMgr.GetActiveWindow<CInviteWindow>(EWINDOW_ID.InviteWindow);
         if (win != null)
         {
             win.SetCommunityInvite(m_Data.m_Name, false);

@@ -47,7 +47,7 @@ public class CInviteWindow : CWindow
 
             // Deactivating destroys this dynamic window, so the callbacks are cleared first and a
             // later instance starts without stale ones.
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.INVITE);
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.InviteWindow);
         }
     }
 

@@ -153,16 +153,16 @@ public class CItemInfoWindow : CWindow
 
             // The popup is pushed onto and popped from the display stack only while the character
             // info window is open, keeping the pushes and pops paired.
-            if (Global.WindowMgr.GetActiveWindow<CCharacterInfoWindow>(EWINDOW_ID.CHAR_INFO) != null)
+            if (Global.WindowMgr.GetActiveWindow<CCharacterInfoWindow>(EWINDOW_ID.CharacterInfoWindow) != null)
             {
                 Global.WindowMgr.PopDisplayStack(false);
             }
         }
         else
         {
-            if (Global.WindowMgr.GetActiveWindow<CCharacterInfoWindow>(EWINDOW_ID.CHAR_INFO) != null)
+            if (Global.WindowMgr.GetActiveWindow<CCharacterInfoWindow>(EWINDOW_ID.CharacterInfoWindow) != null)
             {
-                Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.ITEM_INFO, this);
+                Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.ItemInfoWindow, this);
             }
         }
 
@@ -386,7 +386,7 @@ public class CItemInfoWindow : CWindow
 
             #region [ TIP TYPE : DECOMPOSE ]
             // Decompose shows nothing, and left and center stay hidden.
-            case EITEM_TOOL_TIP_TYPE.DECOMPOSE:
+            case EITEM_TOOL_TIP_TYPE.DESCENT:
                 break;
             #endregion
         }

@@ -137,16 +137,16 @@ public class CItemManager
 
     public CItem FindItemByItemEquipType(EITEM_TYPE FindType)
     {
-        EITEM_SUBTYPE findSubType = EITEM_SUBTYPE.EST_NULL;
+        EITEM_SUBTYPE findSubType = EITEM_SUBTYPE.ITEM_SUMTYPE_UNKNOWN;
         ushort findHeroLv = Global.HERO.ObjectInfo.m_Lev;
         switch ((ECHARACTER_CLASS)Global.HERO.ObjectInfo.m_Class)
         {
-            case ECHARACTER_CLASS.STRENGTH:
-                findSubType = EITEM_SUBTYPE.EST_STRENGTH; break;
-            case ECHARACTER_CLASS.AGILITY:
-                findSubType = EITEM_SUBTYPE.EST_AGILITY; break;
-            case ECHARACTER_CLASS.INTELLIGENT:
-                findSubType = EITEM_SUBTYPE.EST_INTELLIGENT; break;
+            case ECHARACTER_CLASS.ECHARACTER_CLASS_FIGHTER:
+                findSubType = EITEM_SUBTYPE.ITEM_SUBTYPE_WEAPON_SWORD; break;
+            case ECHARACTER_CLASS.ECHARACTER_CLASS_RANGER:
+                findSubType = EITEM_SUBTYPE.ITEM_SUBTYPE_WEAPON_GUN; break;
+            case ECHARACTER_CLASS.ECHARACTER_CLASS_MAGICIAN:
+                findSubType = EITEM_SUBTYPE.ITEM_SUBTYPE_WEAPON_STAFF; break;
         }
         for (ushort i = (ushort)ITEM_DEFINE.INVENTORY_START; i < (ushort)ITEM_DEFINE.INVEN_MAX; i++)
         {
@@ -354,17 +354,17 @@ public class CItemManager
     public void UIReset(bool WingAsync = false)
     {
         CEquipmentWindow equipmentWindow
-            = Global.WindowMgr.GetActiveWindow<CEquipmentWindow>(EWINDOW_ID.EQUIPMENT);
+            = Global.WindowMgr.GetActiveWindow<CEquipmentWindow>(EWINDOW_ID.EquipmentWindow);
         if (equipmentWindow != null && equipmentWindow.IsActive())
             equipmentWindow.UIReset();
 
         CInventoryWindow inventoryWindow
-            = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.INVENTORY);
+            = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
         if (inventoryWindow != null && inventoryWindow.IsActive())
             inventoryWindow.UIReset();
 
         CHeroMenuWindow heroMenu
-            = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO);
+            = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (heroMenu != null && heroMenu.IsActive())
         {
             heroMenu.UIReset(WingAsync);
@@ -376,7 +376,7 @@ public class CItemManager
     public void UpdateUIAccordingToRestric()
     {
         CInventoryWindow inventoryWindow
-            = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.INVENTORY);
+            = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
         if (null != inventoryWindow && inventoryWindow.IsActive())
             inventoryWindow.CheckStateLimit();
     }
@@ -428,9 +428,9 @@ public class CItemManager
         // Enhance level 0 means no effect; an existing effect is left alone in that case.
         if (Enhance == 0)
             return;
-        if (BaseObject.GetObjectType() == EOBJECT_TYPE.EOT_EMOTION ||
-            BaseObject.GetObjectType() == EOBJECT_TYPE.EOT_NPC ||
-            BaseObject.GetObjectType() == EOBJECT_TYPE.EOT_AUCTIONEER)
+        if (BaseObject.GetObjectType() == EOBJECT_TYPE.OBJECT_EMOTION ||
+            BaseObject.GetObjectType() == EOBJECT_TYPE.OBJECT_NPC ||
+            BaseObject.GetObjectType() == EOBJECT_TYPE.OBJECT_AUCTIONEER)
             return;
         GameObject EquipmentGameObject = BaseObject.GetEquipmentGameObject(Type);
         if (EquipmentGameObject == null)
@@ -444,14 +444,14 @@ public class CItemManager
         // their level.
         BaseObject.EquipItemInfo[Type].Enhance = (byte)Enhance;
         uint id = 0;
-        if (Def.Value.Type != (ushort)(EITEM_TYPE.ET_EQUIP))
+        if (Def.Value.Type != (ushort)(EITEM_TYPE.ITEM_TYPE_WEAPON))
             return;
 
         switch ((EITEM_SUBTYPE)Def.Value.SubType)
         {
-            case EITEM_SUBTYPE.EST_STRENGTH: id = ItemEnhanceEffect.Value.Weapon1; break;
-            case EITEM_SUBTYPE.EST_AGILITY: id = ItemEnhanceEffect.Value.Weapon2; break;
-            case EITEM_SUBTYPE.EST_INTELLIGENT: id = ItemEnhanceEffect.Value.Weapon3; break;
+            case EITEM_SUBTYPE.ITEM_SUBTYPE_WEAPON_SWORD: id = ItemEnhanceEffect.Value.Weapon1; break;
+            case EITEM_SUBTYPE.ITEM_SUBTYPE_WEAPON_GUN: id = ItemEnhanceEffect.Value.Weapon2; break;
+            case EITEM_SUBTYPE.ITEM_SUBTYPE_WEAPON_STAFF: id = ItemEnhanceEffect.Value.Weapon3; break;
             default: Debug.LogError("Out of Range..." + (EITEM_SUBTYPE)Def.Value.SubType); break;
         }
 
@@ -555,7 +555,7 @@ public class CItemManager
 
             // _EIE_MAX means "no equip slot to check"; ItemUse passes it, and UseEquip passes the
             // item's own slot.
-            if (EquipPos < EITEM_EQUIP._EIE_MAX)
+            if (EquipPos < EITEM_EQUIP.ITEM_EQUIP_MAX)
             {
                 if (Item.ItemLimit.Value.Equip != (int)EquipPos)
                 {
@@ -574,7 +574,7 @@ public class CItemManager
         if (Item == null)
             return false;
 
-        if (TryItemUse(Item, EITEM_EQUIP._EIE_MAX) == false)
+        if (TryItemUse(Item, EITEM_EQUIP.ITEM_EQUIP_MAX) == false)
             return false;
 
         string noticeStr = string.Format(Global.DataMgr.GetInterFaceText((uint)EINTERFACE.NTC_USE_ITEM), Global.DataMgr.GetNameText(Item.ItemDef.Value.NameId));
@@ -582,13 +582,13 @@ public class CItemManager
 
         switch ((EITEM_TYPE) Item.ItemDef.Value.Type)
         {
-            case EITEM_TYPE.ET_EQUIP:           // 장비
-            case EITEM_TYPE.ET_WING:            // 날개
-            case EITEM_TYPE.ET_DECO:            // 꾸미기
-            case EITEM_TYPE.ET_WEALTH:          // 재력
+            case EITEM_TYPE.ITEM_TYPE_WEAPON:           // 장비
+            case EITEM_TYPE.ITEM_TYPE_ARMOR:            // 날개
+            case EITEM_TYPE.ITEM_TYPE_ACCESSORY:            // 꾸미기
+            case EITEM_TYPE.ITEM_TYPE_COSTUME:          // 재력
                 // Only items that have an equip slot below _EIE_MAX are handled here; for others
                 // result stays false.
-                if (Item.ItemLimit.Value.Equip < (int)EITEM_EQUIP._EIE_MAX)
+                if (Item.ItemLimit.Value.Equip < (int)EITEM_EQUIP.ITEM_EQUIP_MAX)
                 {
                     result = UseEquip(Item);
 
@@ -603,9 +603,9 @@ public class CItemManager
                         Global.NoticeMgr.AddPopUpNotice(noticeStr);
                 }
                 break;
-            case EITEM_TYPE.ET_POTION:          // 물약
+            case EITEM_TYPE.ITEM_TYPE_POTION:          // 물약
                 {
-                    if (Item.ItemDef.Value.SubType == (int) EITEM_SUBTYPE.EST_RECOVER_POTION) // 회복포션
+                    if (Item.ItemDef.Value.SubType == (int) EITEM_SUBTYPE.ITEM_SUBTYPE_POTION_RECOVERY) // 회복포션
                     {
                         if (Global.HERO != null)
                         {
@@ -627,7 +627,7 @@ public class CItemManager
                             }
                         }
                     }
-                    else if (Item.ItemDef.Value.SubType == (int)EITEM_SUBTYPE.EST_ETERNAL_MOUNT)    // 펫 소환 포션
+                    else if (Item.ItemDef.Value.SubType == (int)EITEM_SUBTYPE.ITEM_SUBTYPE_POTION_TRANSFORM)    // 펫 소환 포션
                     {
                         if (Global.HERO != null)
                         {
@@ -650,7 +650,7 @@ public class CItemManager
                     }
                 }
                 break;
-            case EITEM_TYPE.ET_IMMEDIATE:       // 즉시사용
+            case EITEM_TYPE.ITEM_TYPE_BOX:       // 즉시사용
                 result = UseItem(Item);
                 break;
         }
@@ -664,7 +664,7 @@ public class CItemManager
         // even when no request is sent.
         if (Item.m_SlotPos >= (int)ITEM_DEFINE.INVENTORY_START && Item.m_SlotPos < (ushort)ITEM_DEFINE.INVEN_MAX)
         {
-            Item.SetLock();
+            Item.SetLock(true);
             Global.NetworkMgr.ReqUseItem(Item.m_SlotPos);
         }
 
@@ -694,12 +694,12 @@ public class CItemManager
             // server swaps the two.
             CItem PairItem = FindItem(Item.ItemLimit.Value.Equip);
             if (PairItem != null)
-                PairItem.SetLock();
+                PairItem.SetLock(true);
 
             Global.NetworkMgr.ReqEquipItem((ushort)Item.ItemLimit.Value.Equip, Item.m_SlotPos);
         }
 
-        Item.SetLock();
+        Item.SetLock(true);
         return true;
     }
 
@@ -724,7 +724,7 @@ public class CItemManager
         if (Item.IsLock())
             return false;
 
-        Item.SetLock();
+        Item.SetLock(true);
         Global.NetworkMgr.ReqRemoveItem(Item.m_SlotPos);
         return true;
     }
@@ -751,7 +751,7 @@ public class CItemManager
         uint Id = 0;
         switch (Type)
         {
-            case EPROPERTY_TYPE.ITEM:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
                 {
                     var Def = Global.DataMgr.GetItemDef(ItemId);
                     if (Def == null)
@@ -760,7 +760,7 @@ public class CItemManager
                     Id = Def.Value.DropObjId;
                 }
                 break;
-            case EPROPERTY_TYPE.POINT:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_POINT:
                 {
                     var Def = Global.DataMgr.GetPointDef((EPOINT_TYPE)ItemId);
                     if (Def == null)
@@ -769,7 +769,7 @@ public class CItemManager
                     Id = Def.Value.DropObjId;
                 }
                 break;
-            case EPROPERTY_TYPE.BOOTY:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY:
                 {
                     var Def = Global.DataMgr.GetBootyDef(ItemId);
                     if (Def == null)
@@ -856,7 +856,7 @@ public class CItemManager
                             SDropItem? DropItemRtn = Global.ItemMgr.GetDropItem((uint)EffRtn.GetCallBackRtn());
                             if (DropItemRtn != null)
                             {
-                                if (DropItem.Type == (int)EPROPERTY_TYPE.ITEM)
+                                if (DropItem.Type == (int)EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM)
                                 {
                                     // An item drop is picked only if it can stack onto an existing
                                     // slot or fit into an empty one. Otherwise the collider is
@@ -1016,7 +1016,7 @@ public class CItemManager
         if (ItemDef != null)
         {
             // EST_NULL acts as a wildcard and matches any subtype of the given type.
-            if (SubType == EITEM_SUBTYPE.EST_NULL)
+            if (SubType == EITEM_SUBTYPE.ITEM_SUMTYPE_UNKNOWN)
                 return (ItemDef.Value.Type == (ushort)Type);
             return (ItemDef.Value.Type == (ushort)Type) && (ItemDef.Value.SubType == (ushort)SubType);
         }
@@ -1027,42 +1027,42 @@ public class CItemManager
     {
         if (BaseObject == null)
             return false;
-        if (BaseObject.GetObjectType() == EOBJECT_TYPE.EOT_EMOTION ||
-            BaseObject.GetObjectType() == EOBJECT_TYPE.EOT_NPC ||
-            BaseObject.GetObjectType() == EOBJECT_TYPE.EOT_AUCTIONEER)
+        if (BaseObject.GetObjectType() == EOBJECT_TYPE.OBJECT_EMOTION ||
+            BaseObject.GetObjectType() == EOBJECT_TYPE.OBJECT_NPC ||
+            BaseObject.GetObjectType() == EOBJECT_TYPE.OBJECT_AUCTIONEER)
             return false;
 
         if (Weapon > 0)
         {
-            // Checks the two slots starting at EIE_THREE, which GetCharParts maps to the right and
+            // Checks the two slots starting at ITEM_EQUIP_RWEAPON, which GetCharParts maps to the right and
             // left weapon dummies.
-            for (int i = (int)EITEM_EQUIP.EIE_THREE; i < (int)EITEM_EQUIP.EIE_THREE + 2; ++i)
+            for (int i = (int)EITEM_EQUIP.ITEM_EQUIP_RWEAPON; i < (int)EITEM_EQUIP.ITEM_EQUIP_RWEAPON + 2; ++i)
             {
 
                 EITEM_EQUIP Type = (EITEM_EQUIP)i;
                 if (BaseObject.EquipItemInfo[Type] != null)
                 {
                     // Weapon is a bit mask: 1 strength, 2 agility, 4 intelligence. A value of 8 or
-                    // more accepts any equipped item of type ET_EQUIP. Example: 3 accepts strength
+                    // more accepts any equipped item of type ITEM_TYPE_WEAPON. Example: 3 accepts strength
                     // or agility weapons.
                     if (Weapon >= 8)
                     {
-                        if (CompItemType(BaseObject.EquipItemInfo[Type].Def, EITEM_TYPE.ET_EQUIP, EITEM_SUBTYPE.EST_NULL) == true)
+                        if (CompItemType(BaseObject.EquipItemInfo[Type].Def, EITEM_TYPE.ITEM_TYPE_WEAPON, EITEM_SUBTYPE.ITEM_SUMTYPE_UNKNOWN) == true)
                             return true;
                     }
                     else
                     {
                         if ((Weapon & 0x001) != 0 &&
-                            CompItemType(BaseObject.EquipItemInfo[Type].Def, EITEM_TYPE.ET_EQUIP,
-                                              EITEM_SUBTYPE.EST_STRENGTH) == true)
+                            CompItemType(BaseObject.EquipItemInfo[Type].Def, EITEM_TYPE.ITEM_TYPE_WEAPON,
+                                              EITEM_SUBTYPE.ITEM_SUBTYPE_WEAPON_SWORD) == true)
                             return true;
                         if ((Weapon & 0x002) != 0 &&
-                            CompItemType(BaseObject.EquipItemInfo[Type].Def, EITEM_TYPE.ET_EQUIP,
-                                              EITEM_SUBTYPE.EST_AGILITY) == true)
+                            CompItemType(BaseObject.EquipItemInfo[Type].Def, EITEM_TYPE.ITEM_TYPE_WEAPON,
+                                              EITEM_SUBTYPE.ITEM_SUBTYPE_WEAPON_GUN) == true)
                             return true;
                         if ((Weapon & 0x004) != 0 &&
-                            CompItemType(BaseObject.EquipItemInfo[Type].Def, EITEM_TYPE.ET_EQUIP,
-                                              EITEM_SUBTYPE.EST_INTELLIGENT) == true)
+                            CompItemType(BaseObject.EquipItemInfo[Type].Def, EITEM_TYPE.ITEM_TYPE_WEAPON,
+                                              EITEM_SUBTYPE.ITEM_SUBTYPE_WEAPON_STAFF) == true)
                             return true;
                     }
                 }
@@ -1079,11 +1079,11 @@ public class CItemManager
     {
         if (BaseObject == null)
             return false;
-        if (BaseObject.GetObjectType() == EOBJECT_TYPE.EOT_EMOTION ||
-            BaseObject.GetObjectType() == EOBJECT_TYPE.EOT_NPC ||
-            BaseObject.GetObjectType() == EOBJECT_TYPE.EOT_AUCTIONEER)
+        if (BaseObject.GetObjectType() == EOBJECT_TYPE.OBJECT_EMOTION ||
+            BaseObject.GetObjectType() == EOBJECT_TYPE.OBJECT_NPC ||
+            BaseObject.GetObjectType() == EOBJECT_TYPE.OBJECT_AUCTIONEER)
             return false;
-        for (int i = (int)EITEM_EQUIP.EIE_THREE; i < (int)EITEM_EQUIP.EIE_THREE + 2; ++i)
+        for (int i = (int)EITEM_EQUIP.ITEM_EQUIP_RWEAPON; i < (int)EITEM_EQUIP.ITEM_EQUIP_RWEAPON + 2; ++i)
         {
 
             EITEM_EQUIP Type = (EITEM_EQUIP)i;
@@ -1100,33 +1100,33 @@ public class CItemManager
     {
         switch (Type)
         {
-            case EITEM_EQUIP.EIE_ONE:
-            case EITEM_EQUIP.EIE_FOURTEEN:
+            case EITEM_EQUIP.ITEM_EQUIP_HEAD:
+            case EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD:
                 {
                     return ECHAR_PARTS.hair;
                 }
-            case EITEM_EQUIP.EIE_TWO:
-            case EITEM_EQUIP.EIE_FIFTEEN:
+            case EITEM_EQUIP.ITEM_EQUIP_BODY:
+            case EITEM_EQUIP.ITEM_EQUIP_COSTUME_BODY:
                 {
                     return ECHAR_PARTS.body;
                 }
-            case EITEM_EQUIP.EIE_THREE:
-            case EITEM_EQUIP.EIE_SIXTEEN:
+            case EITEM_EQUIP.ITEM_EQUIP_RWEAPON:
+            case EITEM_EQUIP.ITEM_EQUIP_COSTUME_RWEAPON:
                 {
                     return ECHAR_PARTS.R_Weapon_Dummy;
                 }
-            case EITEM_EQUIP.EIE_FOUR:
-            case EITEM_EQUIP.EIE_SEVENTEEN:
+            case EITEM_EQUIP.ITEM_EQUIP_LWEAPON:
+            case EITEM_EQUIP.ITEM_EQUIP_COSTUME_LWEAPON:
                 {
                     return ECHAR_PARTS.L_Weapon_Dummy;
                 }
-            case EITEM_EQUIP.EIE_SIX:
-            case EITEM_EQUIP.EIE_NINETEEN:
+            case EITEM_EQUIP.ITEM_EQUIP_FOOT:
+            case EITEM_EQUIP.ITEM_EQUIP_COSTUME_FOOT:
                 {
                     return ECHAR_PARTS.foot;
                 }
-            case EITEM_EQUIP.EIE_FIVE:
-            case EITEM_EQUIP.EIE_EIGHTEEN:
+            case EITEM_EQUIP.ITEM_EQUIP_HAND:
+            case EITEM_EQUIP.ITEM_EQUIP_COSTUME_HAND:
                 {
                     return ECHAR_PARTS.hand;
                 }
@@ -1165,53 +1165,53 @@ public class CItemManager
             switch (Type)
             {
                 #region 어태커
-                case EITEMABILITY_TYPE.PAD:
+                case EITEMABILITY_TYPE.ITEMABILITY_TYPE_PHYATT:
                     {
                         // Enhanced value = flat enhance bonus plus a percentage of the base
                         // ability taken from the matching _EX key. Example: base 200, enhance 15,
                         // PAD_EX 10 gives 15 + 200 * 10 / 100 = 35. Every key used must be present
                         // in both dictionaries, or the indexer throws KeyNotFoundException.
-                        SetValue = EnhancedAbility[Type] + ItemAbility[Type] * EnhancedAbility[EITEMABILITY_TYPE.PAD_EX] / 100;
+                        SetValue = EnhancedAbility[Type] + ItemAbility[Type] * EnhancedAbility[EITEMABILITY_TYPE.ITEMABILITY_TYPE_PHYATTRATE] / 100;
                     }
                     break;
-                case EITEMABILITY_TYPE.MAD:
+                case EITEMABILITY_TYPE.ITEMABILITY_TYPE_MAGATT:
                     {
-                        SetValue = EnhancedAbility[Type] + ItemAbility[Type] * EnhancedAbility[EITEMABILITY_TYPE.MAD_EX] / 100;
+                        SetValue = EnhancedAbility[Type] + ItemAbility[Type] * EnhancedAbility[EITEMABILITY_TYPE.ITEMABILITY_TYPE_MAGATTRATE] / 100;
                     }
                     break;
                 #endregion
                 #region 디펜더
-                case EITEMABILITY_TYPE.PDD:
+                case EITEMABILITY_TYPE.ITEMABILITY_TYPE_PHYDEF:
                     {
-                        SetValue = EnhancedAbility[Type] + ItemAbility[Type] * EnhancedAbility[EITEMABILITY_TYPE.PDD_EX] / 100;
+                        SetValue = EnhancedAbility[Type] + ItemAbility[Type] * EnhancedAbility[EITEMABILITY_TYPE.ITEMABILITY_TYPE_PHYDEFRATE] / 100;
                     }
                     break;
-                case EITEMABILITY_TYPE.MDD:
+                case EITEMABILITY_TYPE.ITEMABILITY_TYPE_MAGDEF:
                     {
-                        SetValue = EnhancedAbility[Type] + ItemAbility[Type] * EnhancedAbility[EITEMABILITY_TYPE.MDD_EX] / 100;
+                        SetValue = EnhancedAbility[Type] + ItemAbility[Type] * EnhancedAbility[EITEMABILITY_TYPE.ITEMABILITY_TYPE_MAGDEFRATE] / 100;
                     }
                     break;
                 #endregion
                 #region 기타
-                case EITEMABILITY_TYPE.CRI:
+                case EITEMABILITY_TYPE.ITEMABILITY_TYPE_CRITICAL:
                     {
-                        SetValue = EnhancedAbility[Type] + ItemAbility[Type] * EnhancedAbility[EITEMABILITY_TYPE.CRI_EX] / 100;
+                        SetValue = EnhancedAbility[Type] + ItemAbility[Type] * EnhancedAbility[EITEMABILITY_TYPE.ITEMABILITY_TYPE_CRITICALATTACK] / 100;
                     }
                     break;
-                case EITEMABILITY_TYPE.ACCURACY:
+                case EITEMABILITY_TYPE.ITEMABILITY_TYPE_HIT:
                     {
-                        SetValue = EnhancedAbility[Type] + ItemAbility[Type] * EnhancedAbility[EITEMABILITY_TYPE.ACCURACY_EX] / 100;
+                        SetValue = EnhancedAbility[Type] + ItemAbility[Type] * EnhancedAbility[EITEMABILITY_TYPE.ITEMABILITY_TYPE_PENETRATERATE] / 100;
                     }
                     break;
                 #endregion
-                case EITEMABILITY_TYPE.MAX_HP:
+                case EITEMABILITY_TYPE.ITEMABILITY_TYPE_MAXHP:
                     {
-                        SetValue = EnhancedAbility[Type] + ItemAbility[Type] * EnhancedAbility[EITEMABILITY_TYPE.MAX_HP_EX] / 100;
+                        SetValue = EnhancedAbility[Type] + ItemAbility[Type] * EnhancedAbility[EITEMABILITY_TYPE.ITEMABILITY_TYPE_MAXHPRATE] / 100;
                     }
                     break;
-                case EITEMABILITY_TYPE.MAX_MP:
+                case EITEMABILITY_TYPE.ITEMABILITY_TYPE_MAXMP:
                     {
-                        SetValue = EnhancedAbility[Type] + ItemAbility[Type] * EnhancedAbility[EITEMABILITY_TYPE.MAX_MP_EX] / 100;
+                        SetValue = EnhancedAbility[Type] + ItemAbility[Type] * EnhancedAbility[EITEMABILITY_TYPE.ITEMABILITY_TYPE_MAXMPRATE] / 100;
                     }
                     break;
                 default:
@@ -1243,52 +1243,52 @@ public class CItemManager
             switch (Type)
             {
                 #region 어태커
-                case EITEMABILITY_TYPE.PAD:
+                case EITEMABILITY_TYPE.ITEMABILITY_TYPE_PHYATT:
                     {
                         // Reforge value = a percentage of the polishing value from the _EX key
                         // plus the flat reforge value. Example: polishing 40, PAD_EX 25, PAD 5
                         // gives 40 * 0.25 + 5 = 15.
-                        SetValue = PolishingAbility[Type] * (ReforgeAbility[EITEMABILITY_TYPE.PAD_EX] / 100) + ReforgeAbility[EITEMABILITY_TYPE.PAD];
+                        SetValue = PolishingAbility[Type] * (ReforgeAbility[EITEMABILITY_TYPE.ITEMABILITY_TYPE_PHYATTRATE] / 100) + ReforgeAbility[EITEMABILITY_TYPE.ITEMABILITY_TYPE_PHYATT];
                     }
                     break;
-                case EITEMABILITY_TYPE.MAD:
+                case EITEMABILITY_TYPE.ITEMABILITY_TYPE_MAGATT:
                     {
-                        SetValue = PolishingAbility[Type] * (ReforgeAbility[EITEMABILITY_TYPE.MAD_EX] / 100) + ReforgeAbility[EITEMABILITY_TYPE.MAD];
+                        SetValue = PolishingAbility[Type] * (ReforgeAbility[EITEMABILITY_TYPE.ITEMABILITY_TYPE_MAGATTRATE] / 100) + ReforgeAbility[EITEMABILITY_TYPE.ITEMABILITY_TYPE_MAGATT];
                     }
                     break;
                 #endregion
                 #region 디펜더
-                case EITEMABILITY_TYPE.PDD:
+                case EITEMABILITY_TYPE.ITEMABILITY_TYPE_PHYDEF:
                     {
-                        SetValue = PolishingAbility[Type] * (ReforgeAbility[EITEMABILITY_TYPE.PDD_EX] / 100) + ReforgeAbility[EITEMABILITY_TYPE.PDD];
+                        SetValue = PolishingAbility[Type] * (ReforgeAbility[EITEMABILITY_TYPE.ITEMABILITY_TYPE_PHYDEFRATE] / 100) + ReforgeAbility[EITEMABILITY_TYPE.ITEMABILITY_TYPE_PHYDEF];
                     }
                     break;
-                case EITEMABILITY_TYPE.MDD:
+                case EITEMABILITY_TYPE.ITEMABILITY_TYPE_MAGDEF:
                     {
-                        SetValue = PolishingAbility[Type] * (ReforgeAbility[EITEMABILITY_TYPE.MDD_EX] / 100) + ReforgeAbility[EITEMABILITY_TYPE.MDD];
+                        SetValue = PolishingAbility[Type] * (ReforgeAbility[EITEMABILITY_TYPE.ITEMABILITY_TYPE_MAGDEFRATE] / 100) + ReforgeAbility[EITEMABILITY_TYPE.ITEMABILITY_TYPE_MAGDEF];
                     }
                     break;
                 #endregion
                 #region 기타
-                case EITEMABILITY_TYPE.CRI:
+                case EITEMABILITY_TYPE.ITEMABILITY_TYPE_CRITICAL:
                     {
-                        SetValue = PolishingAbility[Type] * (ReforgeAbility[EITEMABILITY_TYPE.CRI_EX] / 100) + ReforgeAbility[EITEMABILITY_TYPE.CRI];
+                        SetValue = PolishingAbility[Type] * (ReforgeAbility[EITEMABILITY_TYPE.ITEMABILITY_TYPE_CRITICALATTACK] / 100) + ReforgeAbility[EITEMABILITY_TYPE.ITEMABILITY_TYPE_CRITICAL];
                     }
                     break;
-                case EITEMABILITY_TYPE.ACCURACY:
+                case EITEMABILITY_TYPE.ITEMABILITY_TYPE_HIT:
                     {
-                        SetValue = PolishingAbility[Type] * (ReforgeAbility[EITEMABILITY_TYPE.ACCURACY_EX] / 100) + ReforgeAbility[EITEMABILITY_TYPE.ACCURACY];
+                        SetValue = PolishingAbility[Type] * (ReforgeAbility[EITEMABILITY_TYPE.ITEMABILITY_TYPE_PENETRATERATE] / 100) + ReforgeAbility[EITEMABILITY_TYPE.ITEMABILITY_TYPE_HIT];
                     }
                     break;
                 #endregion
-                case EITEMABILITY_TYPE.MAX_HP:
+                case EITEMABILITY_TYPE.ITEMABILITY_TYPE_MAXHP:
                     {
-                        SetValue = PolishingAbility[Type] * (ReforgeAbility[EITEMABILITY_TYPE.MAX_HP_EX] / 100) + ReforgeAbility[EITEMABILITY_TYPE.MAX_HP];
+                        SetValue = PolishingAbility[Type] * (ReforgeAbility[EITEMABILITY_TYPE.ITEMABILITY_TYPE_MAXHPRATE] / 100) + ReforgeAbility[EITEMABILITY_TYPE.ITEMABILITY_TYPE_MAXHP];
                     }
                     break;
-                case EITEMABILITY_TYPE.MAX_MP:
+                case EITEMABILITY_TYPE.ITEMABILITY_TYPE_MAXMP:
                     {
-                        SetValue = PolishingAbility[Type] * (ReforgeAbility[EITEMABILITY_TYPE.MAX_MP_EX] / 100) + ReforgeAbility[EITEMABILITY_TYPE.MAX_MP];
+                        SetValue = PolishingAbility[Type] * (ReforgeAbility[EITEMABILITY_TYPE.ITEMABILITY_TYPE_MAXMPRATE] / 100) + ReforgeAbility[EITEMABILITY_TYPE.ITEMABILITY_TYPE_MAXMP];
                     }
                     break;
                 default:
@@ -1310,20 +1310,20 @@ public class CItemManager
         // HpValue and HpExValue both read MAX_HP here, so MAX_HP is added into all four attack and
         // defence terms. The definition-based overload below reads MAX_MP for the second value, so
         // the two overloads can score the same item differently.
-        float HpValue = (float)Item.GetItemAllAbility(EITEMABILITY_TYPE.MAX_HP);
-        float HpExValue = (float)Item.GetItemAllAbility(EITEMABILITY_TYPE.MAX_HP);
-        float ETCPad = (float)Item.GetItemAllAbility(EITEMABILITY_TYPE.PAD) + HpValue;
-        float ETCMad = (float)Item.GetItemAllAbility(EITEMABILITY_TYPE.MAD) + HpValue;
-        float ETCPdd = (float)Item.GetItemAllAbility(EITEMABILITY_TYPE.PDD) + HpExValue;
-        float ETCMdd = (float)Item.GetItemAllAbility(EITEMABILITY_TYPE.MDD) + HpExValue;
+        float HpValue = (float)Item.GetItemAllAbility(EITEMABILITY_TYPE.ITEMABILITY_TYPE_MAXHP);
+        float HpExValue = (float)Item.GetItemAllAbility(EITEMABILITY_TYPE.ITEMABILITY_TYPE_MAXHP);
+        float ETCPad = (float)Item.GetItemAllAbility(EITEMABILITY_TYPE.ITEMABILITY_TYPE_PHYATT) + HpValue;
+        float ETCMad = (float)Item.GetItemAllAbility(EITEMABILITY_TYPE.ITEMABILITY_TYPE_MAGATT) + HpValue;
+        float ETCPdd = (float)Item.GetItemAllAbility(EITEMABILITY_TYPE.ITEMABILITY_TYPE_PHYDEF) + HpExValue;
+        float ETCMdd = (float)Item.GetItemAllAbility(EITEMABILITY_TYPE.ITEMABILITY_TYPE_MAGDEF) + HpExValue;
 
-        float Pas = (float)Item.GetItemAllAbility(EITEMABILITY_TYPE.PAS_LARGER);
-        float PasEx = (float)Item.GetItemAllAbility(EITEMABILITY_TYPE.PAS_LARGER_EX);
-        float Cri = (float)Item.GetItemAllAbility(EITEMABILITY_TYPE.CRI);
-        float Accuracy = (float)Item.GetItemAllAbility(EITEMABILITY_TYPE.ACCURACY);
-        float Dodge = (float)Item.GetItemAllAbility(EITEMABILITY_TYPE.DODGE);
+        float Pas = (float)Item.GetItemAllAbility(EITEMABILITY_TYPE.ITEMABILITY_TYPE_ATTACK);
+        float PasEx = (float)Item.GetItemAllAbility(EITEMABILITY_TYPE.ITEMABILITY_TYPE_ATTACKRATE);
+        float Cri = (float)Item.GetItemAllAbility(EITEMABILITY_TYPE.ITEMABILITY_TYPE_CRITICAL);
+        float Accuracy = (float)Item.GetItemAllAbility(EITEMABILITY_TYPE.ITEMABILITY_TYPE_HIT);
+        float Dodge = (float)Item.GetItemAllAbility(EITEMABILITY_TYPE.ITEMABILITY_TYPE_DODGE);
 
-        float MHD = (float)Item.GetItemAllAbility(EITEMABILITY_TYPE.MHD);
+        float MHD = (float)Item.GetItemAllAbility(EITEMABILITY_TYPE.ITEMABILITY_TYPE_DEFENSE);
 
 
         // Gear score weights: critical 0.6, accuracy 1, the four attack/defence sums 1.5 each, and
@@ -1345,22 +1345,22 @@ public class CItemManager
         if (Ability == null)
             return 0f;
 
-        float HpValue = (float)Calculate_ItemAllAbility(EITEMABILITY_TYPE.MAX_HP, Ability, null, null, null, null);
+        float HpValue = (float)Calculate_ItemAllAbility(EITEMABILITY_TYPE.ITEMABILITY_TYPE_MAXHP, Ability, null, null, null, null);
         // This reads MAX_MP, while the CItem overload reads MAX_HP for the same role; the two
         // scores therefore disagree whenever MAX_HP and MAX_MP differ.
-        float HpExValue = (float)Calculate_ItemAllAbility(EITEMABILITY_TYPE.MAX_MP, Ability, null, null, null, null);
-        float ETCPad = (float)Calculate_ItemAllAbility(EITEMABILITY_TYPE.PAD, Ability, null, null, null, null) + HpValue;
-        float ETCMad = (float)Calculate_ItemAllAbility(EITEMABILITY_TYPE.MAD, Ability, null, null, null, null) + HpValue;
-        float ETCPdd = (float)Calculate_ItemAllAbility(EITEMABILITY_TYPE.PDD, Ability, null, null, null, null) + HpExValue;
-        float ETCMdd = (float)Calculate_ItemAllAbility(EITEMABILITY_TYPE.MDD, Ability, null, null, null, null) + HpExValue;
+        float HpExValue = (float)Calculate_ItemAllAbility(EITEMABILITY_TYPE.ITEMABILITY_TYPE_MAXMP, Ability, null, null, null, null);
+        float ETCPad = (float)Calculate_ItemAllAbility(EITEMABILITY_TYPE.ITEMABILITY_TYPE_PHYATT, Ability, null, null, null, null) + HpValue;
+        float ETCMad = (float)Calculate_ItemAllAbility(EITEMABILITY_TYPE.ITEMABILITY_TYPE_MAGATT, Ability, null, null, null, null) + HpValue;
+        float ETCPdd = (float)Calculate_ItemAllAbility(EITEMABILITY_TYPE.ITEMABILITY_TYPE_PHYDEF, Ability, null, null, null, null) + HpExValue;
+        float ETCMdd = (float)Calculate_ItemAllAbility(EITEMABILITY_TYPE.ITEMABILITY_TYPE_MAGDEF, Ability, null, null, null, null) + HpExValue;
 
-        float Pas = (float)Calculate_ItemAllAbility(EITEMABILITY_TYPE.PAS_LARGER, Ability, null, null, null, null);
-        float PasEx = (float)Calculate_ItemAllAbility(EITEMABILITY_TYPE.PAS_LARGER_EX, Ability, null, null, null, null);
-        float Cri = (float)Calculate_ItemAllAbility(EITEMABILITY_TYPE.CRI, Ability, null, null, null, null);
-        float Accuracy = (float)Calculate_ItemAllAbility(EITEMABILITY_TYPE.ACCURACY, Ability, null, null, null, null);
-        float Dodge = (float)Calculate_ItemAllAbility(EITEMABILITY_TYPE.DODGE, Ability, null, null, null, null);
+        float Pas = (float)Calculate_ItemAllAbility(EITEMABILITY_TYPE.ITEMABILITY_TYPE_ATTACK, Ability, null, null, null, null);
+        float PasEx = (float)Calculate_ItemAllAbility(EITEMABILITY_TYPE.ITEMABILITY_TYPE_ATTACKRATE, Ability, null, null, null, null);
+        float Cri = (float)Calculate_ItemAllAbility(EITEMABILITY_TYPE.ITEMABILITY_TYPE_CRITICAL, Ability, null, null, null, null);
+        float Accuracy = (float)Calculate_ItemAllAbility(EITEMABILITY_TYPE.ITEMABILITY_TYPE_HIT, Ability, null, null, null, null);
+        float Dodge = (float)Calculate_ItemAllAbility(EITEMABILITY_TYPE.ITEMABILITY_TYPE_DODGE, Ability, null, null, null, null);
 
-        float MHD = (float)Calculate_ItemAllAbility(EITEMABILITY_TYPE.MHD, Ability, null, null, null, null);
+        float MHD = (float)Calculate_ItemAllAbility(EITEMABILITY_TYPE.ITEMABILITY_TYPE_DEFENSE, Ability, null, null, null, null);
 
 
         float Result = Cri * 0.6f + Accuracy
@@ -1398,10 +1398,10 @@ public class CItemManager
         uint GradeText = 0;
         switch (Grade)
         {
-            case EITEM_GRADE.NORMAL: GradeText = (uint)EINTERFACE.NAME_NORMAL; break;
-            case EITEM_GRADE.RARE: GradeText = (uint)EINTERFACE.NAME_RARE; break;
+            case EITEM_GRADE.ITEM_GRADE_NORMAL: GradeText = (uint)EINTERFACE.NAME_NORMAL; break;
+            case EITEM_GRADE.ITEM_GRADE_RARE: GradeText = (uint)EINTERFACE.NAME_RARE; break;
             case EITEM_GRADE.HERO: GradeText = (uint)EINTERFACE.NAME_EPIC; break;
-            case EITEM_GRADE.UNIQUE: GradeText = (uint)EINTERFACE.NAME_UNIQUE; break;
+            case EITEM_GRADE.ITEM_GRADE_UNIQUE: GradeText = (uint)EINTERFACE.NAME_UNIQUE; break;
             default: return string.Empty;
         }
 
@@ -1422,13 +1422,13 @@ public class CItemManager
         var Limit = Global.DataMgr.GetItemLimit(Def.Value.LimitId);
         if (Limit != null)
         {
-            if (Def.Value.Type <= (int)EITEM_TYPE.ET_WEALTH)
+            if (Def.Value.Type <= (int)EITEM_TYPE.ITEM_TYPE_COSTUME)
             {
                 // The equip slot is added to EQUIPMENT_HEAD to pick the text, so slot names must
                 // stay in the same order as EITEM_EQUIP.
                 Str.AppendFormat("{0} : {1}", Global.DataMgr.GetInterFaceText((uint)EINTERFACE.EQUIPMENT_TYPE), Global.DataMgr.GetInterFaceText((uint)((int)EINTERFACE.EQUIPMENT_HEAD + Limit.Value.Equip)));
 
-                if (Def.Value.Type <= (int)EITEM_TYPE.ET_DECO)
+                if (Def.Value.Type <= (int)EITEM_TYPE.ITEM_TYPE_ACCESSORY)
                     Str.AppendFormat("   [#{0}[FFFFFF]]", SetItemGrade((EITEM_GRADE)Def.Value.Grade));
 
                 Str.AppendLine();
@@ -1467,7 +1467,7 @@ public class CItemManager
         }
         else
         {
-            if (Def.Value.Type > (int)EITEM_TYPE.ET_WEALTH)
+            if (Def.Value.Type > (int)EITEM_TYPE.ITEM_TYPE_COSTUME)
             {
                 Str.AppendFormat("{0} : {1}", Global.DataMgr.GetInterFaceText((uint)EINTERFACE.EQUIPMENT_TYPE), Global.DataMgr.GetInterFaceText((uint)((int)EINTERFACE.CON_LIST_1 + Def.Value.Type)));
                 Str.AppendLine();
@@ -1495,7 +1495,7 @@ public class CItemManager
 
     public void ShowToolTipDef(SItemDEF? Def, bool bCloseCollider = false, int Depth = 0)
     {
-        var ItemInfoWindow = Global.WindowMgr.GetDynamicWindow<CItemInfoWindow>(EWINDOW_ID.ITEM_INFO);
+        var ItemInfoWindow = Global.WindowMgr.GetDynamicWindow<CItemInfoWindow>(EWINDOW_ID.ItemInfoWindow);
         if (null != ItemInfoWindow)
         {
             if (ItemInfoWindow.IsActive() == false)
@@ -1510,7 +1510,7 @@ public class CItemManager
 
     public void ShowToolTip(CItem Item, EITEM_TOOL_TIP_TYPE Type, bool bCloseCollider = false, int Depth = 0)
     {
-        var ItemInfoWindow = Global.WindowMgr.GetDynamicWindow<CItemInfoWindow>(EWINDOW_ID.ITEM_INFO);
+        var ItemInfoWindow = Global.WindowMgr.GetDynamicWindow<CItemInfoWindow>(EWINDOW_ID.ItemInfoWindow);
         if (ItemInfoWindow != null)
         {
             if (ItemInfoWindow.IsActive() == false)
@@ -1526,7 +1526,7 @@ public class CItemManager
     public void ShowToolTipView(CItem Item, CItemInfoWindow.EType Type,
         bool bCloseCollider = false, int Depth = 0)
     {
-        var ItemInfoWindow = Global.WindowMgr.GetDynamicWindow<CItemInfoWindow>(EWINDOW_ID.ITEM_INFO);
+        var ItemInfoWindow = Global.WindowMgr.GetDynamicWindow<CItemInfoWindow>(EWINDOW_ID.ItemInfoWindow);
         if (ItemInfoWindow  != null)
         {
             if (ItemInfoWindow.IsActive() == false)
@@ -1541,7 +1541,7 @@ public class CItemManager
 
     public void HideToolTip()
     {
-        var ItemInfoWindow = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ITEM_INFO);
+        var ItemInfoWindow = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ItemInfoWindow);
         if (ItemInfoWindow != null)
         {
             ItemInfoWindow.Close();

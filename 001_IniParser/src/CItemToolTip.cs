@@ -171,8 +171,8 @@ public class CItemToolTip : CWindow
         {
             // A bare definition never shows tabs, because SetBaseAbility hides them. Equipment
             // shows its flat table stats.
-            if (Def.Value.Type == (byte)EITEM_TYPE.WEAPONARMOR || Def.Value.Type == (byte)EITEM_TYPE.SETARMORGEAR
-                || Def.Value.Type == (byte)EITEM_TYPE.SETARMORLEATHER || Def.Value.Type == (byte)EITEM_TYPE.SETARMORCLOTH)
+            if (Def.Value.Type == (byte)EITEM_TYPE.ITEM_TYPE_WEAPON || Def.Value.Type == (byte)EITEM_TYPE.ITEM_TYPE_ARMOR
+                || Def.Value.Type == (byte)EITEM_TYPE.ITEM_TYPE_ACCESSORY || Def.Value.Type == (byte)EITEM_TYPE.ITEM_TYPE_COSTUME)
             {
                 m_Ability.gameObject.SetActive(true);
                 SetBaseAbility(Def);
@@ -181,7 +181,7 @@ public class CItemToolTip : CWindow
             {
                 // Shop items that carry an ability table show those stats. In this branch the
                 // ability panel is not turned on here, so it stays however Clear left it.
-                if (Def.Value.Type == (byte)EITEM_TYPE.ITEM_SHOP && Def.Value.AbilityId > 0)
+                if (Def.Value.Type == (byte)EITEM_TYPE.ITEM_TYPE_BOX && Def.Value.AbilityId > 0)
                 {
                     m_Tap.gameObject.SetActive(false);
                     SetBaseAbility(Def);
@@ -220,8 +220,8 @@ public class CItemToolTip : CWindow
         // OnTab handler, which fills the stats. That is why m_Item must already be assigned above.
         if (Item.ItemDef != null)
         {
-            if (Item.ItemDef.Value.Type == (byte)EITEM_TYPE.WEAPONARMOR || Item.ItemDef.Value.Type == (byte)EITEM_TYPE.SETARMORGEAR
-                || Item.ItemDef.Value.Type == (byte)EITEM_TYPE.SETARMORLEATHER || Item.ItemDef.Value.Type == (byte)EITEM_TYPE.SETARMORCLOTH)
+            if (Item.ItemDef.Value.Type == (byte)EITEM_TYPE.ITEM_TYPE_WEAPON || Item.ItemDef.Value.Type == (byte)EITEM_TYPE.ITEM_TYPE_ARMOR
+                || Item.ItemDef.Value.Type == (byte)EITEM_TYPE.ITEM_TYPE_ACCESSORY || Item.ItemDef.Value.Type == (byte)EITEM_TYPE.ITEM_TYPE_COSTUME)
             {
                 m_Tap.gameObject.SetActive(true);
                 m_Ability.gameObject.SetActive(true);
@@ -229,7 +229,7 @@ public class CItemToolTip : CWindow
             }
             else
             {
-                if (Item.ItemDef.Value.Type == (byte)EITEM_TYPE.ITEM_SHOP && Item.ItemDef.Value.AbilityId > 0)
+                if (Item.ItemDef.Value.Type == (byte)EITEM_TYPE.ITEM_TYPE_BOX && Item.ItemDef.Value.AbilityId > 0)
                 {
                     m_Tap.gameObject.SetActive(false);
                     m_Ability.gameObject.SetActive(true);
@@ -288,7 +288,7 @@ public class CItemToolTip : CWindow
         EITEM_TYPE Type = (EITEM_TYPE)Def.Value.Type;
         // Grade is shown for weapon, gear and leather sets. Cloth sets are not in this check, so
         // they show no grade.
-        if (Type == EITEM_TYPE.WEAPONARMOR || Type == EITEM_TYPE.SETARMORGEAR || Type == EITEM_TYPE.SETARMORLEATHER)
+        if (Type == EITEM_TYPE.ITEM_TYPE_WEAPON || Type == EITEM_TYPE.ITEM_TYPE_ARMOR || Type == EITEM_TYPE.ITEM_TYPE_ACCESSORY)
         {
             m_ItemGrade.text = SetItemGrade((EITEM_GRADE)Def.Value.Grade);
         }
@@ -303,7 +303,7 @@ public class CItemToolTip : CWindow
         {
             switch (Type)
             {
-                case EITEM_TYPE.SETARMORGEAR:
+                case EITEM_TYPE.ITEM_TYPE_ARMOR:
                     // The type name text id is the base of the type's block plus the subtype's
                     // offset from the first subtype of that type. For example, the second gear
                     // subtype gives 501. Types without their own block use 550 plus the raw type
@@ -311,19 +311,19 @@ public class CItemToolTip : CWindow
                     SB.AppendFormat("{0} : {1}\n", Global.DataMgr.GetInterFaceText(499), Global.DataMgr.GetInterFaceText((uint)(500 + Def.Value.SubType - (int)ESUBITEM_TYPE.ARMGEAR)));
                     m_ItemType.text = SB.ToString();
                     break;
-                case EITEM_TYPE.SETARMORLEATHER:
+                case EITEM_TYPE.ITEM_TYPE_ACCESSORY:
                     SB.AppendFormat("{0} : {1}\n", Global.DataMgr.GetInterFaceText(499), Global.DataMgr.GetInterFaceText((uint)(510 + Def.Value.SubType - (int)ESUBITEM_TYPE.ARMLEATHER)));
                     m_ItemType.text = SB.ToString();
                     break;
-                case EITEM_TYPE.SETARMORCLOTH:
+                case EITEM_TYPE.ITEM_TYPE_COSTUME:
                     SB.AppendFormat("{0} : {1}\n", Global.DataMgr.GetInterFaceText(499), Global.DataMgr.GetInterFaceText((uint)(520 + Def.Value.SubType - (int)ESUBITEM_TYPE.ARMCLOTH)));
                     m_ItemType.text = SB.ToString();
                     break;
-                case EITEM_TYPE.CONSUMABLE:
+                case EITEM_TYPE.ITEM_TYPE_POTION:
                     SB.AppendFormat("{0} : {1}\n", Global.DataMgr.GetInterFaceText(499), Global.DataMgr.GetInterFaceText((uint)(530 + Def.Value.SubType - (int)ESUBITEM_TYPE.CONSUMABLE_POTION_HP_MP)));
                     m_ItemType.text = SB.ToString();
                     break;
-                case EITEM_TYPE.CASH:
+                case EITEM_TYPE.ITEM_TYPE_TICKET:
                     SB.AppendFormat("{0} : {1}\n", Global.DataMgr.GetInterFaceText(499), Global.DataMgr.GetInterFaceText((uint)(540 + Def.Value.SubType - (int)ESUBITEM_TYPE.CASH)));
                     m_ItemType.text = SB.ToString();
                     break;
@@ -369,7 +369,7 @@ public class CItemToolTip : CWindow
         }
         else
         {
-            if (Type == EITEM_TYPE.WEAPONARMOR || Type == EITEM_TYPE.SETARMORGEAR || Type == EITEM_TYPE.SETARMORLEATHER || Type == EITEM_TYPE.SETARMORCLOTH)
+            if (Type == EITEM_TYPE.ITEM_TYPE_WEAPON || Type == EITEM_TYPE.ITEM_TYPE_ARMOR || Type == EITEM_TYPE.ITEM_TYPE_ACCESSORY || Type == EITEM_TYPE.ITEM_TYPE_COSTUME)
             {
                 m_ItemType.text = string.Empty;
             }
@@ -411,7 +411,7 @@ public class CItemToolTip : CWindow
         uint TextID = 0;
         switch (Grade)
         {
-            case EITEM_GRADE.NORMAL:        TextID = 480; break;
+            case EITEM_GRADE.ITEM_GRADE_NORMAL:        TextID = 480; break;
             case EITEM_GRADE.HIGH:          TextID = 481; break;
             case EITEM_GRADE.EXCELLENT:     TextID = 482; break;
             case EITEM_GRADE.EPIC:          TextID = 483; break;
@@ -432,7 +432,7 @@ public class CItemToolTip : CWindow
             // table must hold a key for each type or the indexer throws. Index i picks format text
             // 3300+i and scale text 3500+i; the scale is parsed as a float with Convert.ToSingle
             // and must parse in the current culture.
-            for (int i = 0; i < (int)EITEMABILITY_TYPE.MAX; ++i)
+            for (int i = 0; i < (int)EITEMABILITY_TYPE.ITEMABILITY_TYPE_END; ++i)
             {
                 float Abl = Ability[((EITEMABILITY_TYPE)i)];
                 if (Abl != 0)
@@ -443,7 +443,7 @@ public class CItemToolTip : CWindow
                     SB.AppendFormat(Global.DataMgr.GetInterFaceText((uint)(3300 + i)), (Abl * point));
                     // The newline is left off only when i is the last index, not the last non-zero
                     // entry, so the text can still end with a trailing newline.
-                    if ((i + 1) < (int)EITEMABILITY_TYPE.MAX)
+                    if ((i + 1) < (int)EITEMABILITY_TYPE.ITEMABILITY_TYPE_END)
                     {
                         SB.Append("\n");
                     }
@@ -470,7 +470,7 @@ public class CItemToolTip : CWindow
         ClearAbility(true);
 
         SB.Clear();
-        for (int i = 0; i < (int)EITEMABILITY_TYPE.MAX; ++i)
+        for (int i = 0; i < (int)EITEMABILITY_TYPE.ITEMABILITY_TYPE_END; ++i)
         {
             float BaseAbl       = Item.GetItemBaseAbility((EITEMABILITY_TYPE)i);
             float EnhanceAbl    = Item.GetItemEnhanceAbility((EITEMABILITY_TYPE)i);
@@ -511,7 +511,7 @@ public class CItemToolTip : CWindow
         if (PolishingAbility == null)
             return;
         SB.Clear();
-        for (int i = 0; i < (int)EITEMABILITY_TYPE.MAX; ++i)
+        for (int i = 0; i < (int)EITEMABILITY_TYPE.ITEMABILITY_TYPE_END; ++i)
         {
             float PolAbl    = PolishingAbility[(EITEMABILITY_TYPE)i];
             // This reads from m_Item, not the Item parameter. Every caller passes m_Item, so the
@@ -566,7 +566,7 @@ public class CItemToolTip : CWindow
             // Ability
             if (SB.Length > 0)
                 SB.Remove(0, SB.Length);
-            for (int j = 0; j < (int)EITEMABILITY_TYPE.MAX; ++j)
+            for (int j = 0; j < (int)EITEMABILITY_TYPE.ITEMABILITY_TYPE_END; ++j)
             {
                 float CaftAbl = Item.GetCraftAbility((EITEMABILITY_TYPE)j, i);
                 if (CaftAbl != 0)
@@ -597,7 +597,7 @@ public class CItemToolTip : CWindow
         if (AllAbility == null)
             return;
         SB.Clear();
-        for (int i = 0; i < (int)EITEMABILITY_TYPE.MAX; ++i)
+        for (int i = 0; i < (int)EITEMABILITY_TYPE.ITEMABILITY_TYPE_END; ++i)
         {
             float Abl = Item.GetItemAllAbility((EITEMABILITY_TYPE)i);
             float point = Convert.ToSingle(Global.DataMgr.GetInterFaceText(3500 + (uint)i));
@@ -754,7 +754,7 @@ public class CItemToolTip : CWindow
         {
             case EITEM_TOOL_TIP_TYPE.EQUIP:
                 m_Buttons.gameObject.SetActive(true);
-                if (Def.Value.Type != (int)EITEM_TYPE.SETARMORCLOTH)
+                if (Def.Value.Type != (int)EITEM_TYPE.ITEM_TYPE_COSTUME)
                 {
                     m_TipButtons[0].gameObject.SetActive(true);
                     m_TipButtons[0].SetText(Global.DataMgr.GetInterFaceText(863));
@@ -774,11 +774,11 @@ public class CItemToolTip : CWindow
 
                 switch ((EITEM_TYPE)Def.Value.Type)
                 {
-                    case EITEM_TYPE.ITEM:
+                    case EITEM_TYPE.ITEM_TYPE_MATERIAL:
                         m_Delete.gameObject.SetActive(true);
                         m_Delete.m_TempData = EBUTTON_FUNC.REMOVE;
                         break;
-                    case EITEM_TYPE.ITEM_SHOP:
+                    case EITEM_TYPE.ITEM_TYPE_BOX:
                         m_Delete.gameObject.SetActive(true);
                         m_Delete.m_TempData = EBUTTON_FUNC.REMOVE;
                         // For alchemy, the button appears only when the player holds at least the
@@ -801,9 +801,9 @@ public class CItemToolTip : CWindow
                             m_TipButtons[3].m_TempData = EBUTTON_FUNC.CRAFT;
                         }
                         break;
-                    case EITEM_TYPE.WEAPONARMOR:
-                    case EITEM_TYPE.SETARMORGEAR:
-                    case EITEM_TYPE.SETARMORLEATHER:
+                    case EITEM_TYPE.ITEM_TYPE_WEAPON:
+                    case EITEM_TYPE.ITEM_TYPE_ARMOR:
+                    case EITEM_TYPE.ITEM_TYPE_ACCESSORY:
                         m_TipButtons[0].gameObject.SetActive(true);
                         m_TipButtons[0].SetText(Global.DataMgr.GetInterFaceText(863));
                         m_TipButtons[0].m_TempData = EBUTTON_FUNC.UPGRADE;
@@ -823,7 +823,7 @@ public class CItemToolTip : CWindow
                         m_Delete.gameObject.SetActive(true);
                         m_Delete.m_TempData = EBUTTON_FUNC.REMOVE;
                         break;
-                    case EITEM_TYPE.SETARMORCLOTH:
+                    case EITEM_TYPE.ITEM_TYPE_COSTUME:
                         m_Delete.gameObject.SetActive(true);
                         m_Delete.m_TempData = EBUTTON_FUNC.REMOVE;
 
@@ -831,7 +831,7 @@ public class CItemToolTip : CWindow
                         m_TipButtons[3].SetText(Global.DataMgr.GetInterFaceText(114));
                         m_TipButtons[3].m_TempData = EBUTTON_FUNC.USE;
                         break;
-                    case EITEM_TYPE.CONSUMABLE:
+                    case EITEM_TYPE.ITEM_TYPE_POTION:
                         if (Def.Value.SubType == (int)ESUBITEM_TYPE.CONSUMABLE_POTION_HP_MP)
                         {
                             m_Delete.gameObject.SetActive(true);
@@ -877,7 +877,7 @@ public class CItemToolTip : CWindow
                             m_Delete.m_TempData = EBUTTON_FUNC.REMOVE;
                         }
                         break;
-                    case EITEM_TYPE.CASH:
+                    case EITEM_TYPE.ITEM_TYPE_TICKET:
                         m_Delete.gameObject.SetActive(true);
                         m_Delete.m_TempData = EBUTTON_FUNC.REMOVE;
 
@@ -919,9 +919,9 @@ public class CItemToolTip : CWindow
                         {
                             switch ((EITEM_TYPE)Item.ItemDef.Value.Type)
                             {
-                                case EITEM_TYPE.WEAPONARMOR:
-                                case EITEM_TYPE.SETARMORGEAR:
-                                case EITEM_TYPE.SETARMORLEATHER:
+                                case EITEM_TYPE.ITEM_TYPE_WEAPON:
+                                case EITEM_TYPE.ITEM_TYPE_ARMOR:
+                                case EITEM_TYPE.ITEM_TYPE_ACCESSORY:
                                     m_Buttons.gameObject.SetActive(true);
 
                                     m_TipButtons[1].gameObject.SetActive(true);
@@ -963,7 +963,7 @@ public class CItemToolTip : CWindow
             case EBUTTON_FUNC.USE:
                 // The window closes when the stack had 1 or fewer left. The count is read after a
                 // successful use, so closing depends on the value ItemUse leaves behind.
-                if (Global.ItemMgr.ItemUse(m_Item.m_SlotPos) == true)
+                if (Global.ItemMgr.ItemUse(m_Item.m_SlotPos, true) == true)
                 {
                     if (1 >= m_Item.GetItemCount())
                         m_ItemInfoWindow.Close();
@@ -984,7 +984,7 @@ public class CItemToolTip : CWindow
                 });
                 break;
             case EBUTTON_FUNC.SELL:
-                CNpcStoreWindow Store = Global.WindowMgr.GetActiveWindow<CNpcStoreWindow>(EWINDOW_ID.STORE);
+                CNpcStoreWindow Store = Global.WindowMgr.GetActiveWindow<CNpcStoreWindow>(EWINDOW_ID.NpcStoreWindow);
                 if (Store != null && Store.IsActive())
                 {
                     Store.AddSellItem(m_Item);
@@ -992,12 +992,12 @@ public class CItemToolTip : CWindow
                 } 
                 break;
             case EBUTTON_FUNC.SELECT:
-                CItemWorkshopWindow Workshop = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEMWORKSHOP);
+                CItemWorkshopWindow Workshop = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
                 Workshop.SetItem(m_Item);
                 m_ItemInfoWindow.Close();
                 break;
             case EBUTTON_FUNC.CRAFT:
-                CHeroMenuWindow CraftHeroWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+                CHeroMenuWindow CraftHeroWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (null != CraftHeroWindow && CraftHeroWindow.IsActive())
                 {
                     CraftHeroWindow.OnShowCraft();
@@ -1005,12 +1005,12 @@ public class CItemToolTip : CWindow
                 break;
             case EBUTTON_FUNC.CRAFTATTACH:
                 m_ItemInfoWindow.Close();
-                CItemWorkshopWindow WorkshopWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEMWORKSHOP);
+                CItemWorkshopWindow WorkshopWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
                 WorkshopWindow.Craft.ToolTipAttach(ref m_Item);
                 break;
             case EBUTTON_FUNC.CRAFTDETACH:
                 m_ItemInfoWindow.Close();
-                CItemWorkshopWindow WorkshopWindow2 = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEMWORKSHOP);
+                CItemWorkshopWindow WorkshopWindow2 = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
                 WorkshopWindow2.Craft.ToolTipDetach(ref m_Item);
                 break;
             case EBUTTON_FUNC.QUICKSLOT1:
@@ -1019,29 +1019,29 @@ public class CItemToolTip : CWindow
                 // request, and slot 5 matches QUICK_5.
                 m_ItemInfoWindow.Close();
                 {
-                    if (Global.SlotMgr.IsQuitSlotItem(EQUICK_SLOT.QUICK_5, m_Item.m_ItemDefID))
+                    if (Global.SlotMgr.IsQuitSlotItem(EQUICK_SLOT.EQUICK_SLOT_ITEM1, m_Item.m_ItemDefID))
                     {
                         Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText(2002));
                         return;
                     }
-                    Global.SlotMgr.AddQuitSlotItem(EQUICK_SLOT.QUICK_5, m_Item.m_ItemDefID);
+                    Global.SlotMgr.AddQuitSlotItem(EQUICK_SLOT.EQUICK_SLOT_ITEM1, m_Item.m_ItemDefID);
                     Global.NetworkMgr.ReqRegisterQuickSlot(5, m_Item.m_ItemDefID);
                 }
                 break;
             case EBUTTON_FUNC.QUICKSLOT2:
                 m_ItemInfoWindow.Close();
                 {
-                    if (Global.SlotMgr.IsQuitSlotItem(EQUICK_SLOT.QUICK_6, m_Item.m_ItemDefID))
+                    if (Global.SlotMgr.IsQuitSlotItem(EQUICK_SLOT.EQUICK_SLOT_ITEM2, m_Item.m_ItemDefID))
                     {
                         Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText(2002));
                         return;
                     }
-                    Global.SlotMgr.AddQuitSlotItem(EQUICK_SLOT.QUICK_6, m_Item.m_ItemDefID);
+                    Global.SlotMgr.AddQuitSlotItem(EQUICK_SLOT.EQUICK_SLOT_ITEM2, m_Item.m_ItemDefID);
                     Global.NetworkMgr.ReqRegisterQuickSlot(6, m_Item.m_ItemDefID);
                 }
                 break;
             case EBUTTON_FUNC.UPGRADE:
-                CItemWorkshopMenuWindow WMenu = Global.WindowMgr.GetDynamicWindow<CItemWorkshopMenuWindow>(EWINDOW_ID.ITEMWORKSHOPMENU);
+                CItemWorkshopMenuWindow WMenu = Global.WindowMgr.GetDynamicWindow<CItemWorkshopMenuWindow>(EWINDOW_ID.ItemWorkshopMenuWindow);
                 if (null != WMenu)
                 {
                     WMenu.SetActiveWindow(true);
@@ -1051,12 +1051,12 @@ public class CItemToolTip : CWindow
                 m_ItemInfoWindow.Close();
                 break;
             case EBUTTON_FUNC.ALCHEMY:
-                CHeroMenuWindow AlchemyHeroWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+                CHeroMenuWindow AlchemyHeroWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (null != AlchemyHeroWindow && AlchemyHeroWindow.IsActive())
                 {
                     AlchemyHeroWindow.OnShowAlchemy();
 
-                    CAlchemyWindow Alchemy = Global.WindowMgr.GetActiveWindow<CAlchemyWindow>(EWINDOW_ID.ALCHEMY);
+                    CAlchemyWindow Alchemy = Global.WindowMgr.GetActiveWindow<CAlchemyWindow>(EWINDOW_ID.AlchemyWindow);
                     if (null != Alchemy)
                     {
                         Alchemy.SetItem(m_Item);
@@ -1065,7 +1065,7 @@ public class CItemToolTip : CWindow
                 m_ItemInfoWindow.Close();
                 break;
             case EBUTTON_FUNC.DECOMPOSE:
-                CHeroMenuWindow DecomposeHeroWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+                CHeroMenuWindow DecomposeHeroWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (DecomposeHeroWindow == null)
                     return;
                 if (DecomposeHeroWindow.IsActive() == false)
@@ -1075,14 +1075,14 @@ public class CItemToolTip : CWindow
                 // window stays open.
                 DecomposeHeroWindow.OnShowDecompose();
 
-                CItemWorkshopWindow WindowObj = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEMWORKSHOP);
+                CItemWorkshopWindow WindowObj = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
                 if (WindowObj == null)
                     return;
                 WindowObj.SetItem(m_Item);
                 break;
             case EBUTTON_FUNC.DESCENT:
                 {
-                    CItemWorkshopWindow WindowObj2 = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEMWORKSHOP);
+                    CItemWorkshopWindow WindowObj2 = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
                     if (WindowObj2 != null)
                     {
                         // The item is set only if descent is active and the item is not already
@@ -1092,13 +1092,13 @@ public class CItemToolTip : CWindow
                             WindowObj2.Descent.SetDescentItem(m_Item);
                         }
 
-                        Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.ITEMWORKSHOPMENU, null);
+                        Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.ItemWorkshopMenuWindow, null);
                     }
                 }
                 break;
             case EBUTTON_FUNC.DESCENTMATERIAL:
                 {
-                    CItemWorkshopWindow WindowObj3 = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEMWORKSHOP);
+                    CItemWorkshopWindow WindowObj3 = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
                     if (WindowObj3 != null)
                     {
                         if ((WindowObj3.Descent.IsActive() == true) && (WindowObj3.Descent.IsMaterialItem(m_Item) == false))
@@ -1106,19 +1106,19 @@ public class CItemToolTip : CWindow
                             WindowObj3.Descent.SetMaterialItem(m_Item);
                         }
 
-                        Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.ITEMWORKSHOPMENU, null);
+                        Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.ItemWorkshopMenuWindow, null);
                     }
                 }
                 break;
             case EBUTTON_FUNC.ENHANCED:
-                CHeroMenuWindow EnhancedHeroWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+                CHeroMenuWindow EnhancedHeroWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (EnhancedHeroWindow == null)
                     return;
                 if (EnhancedHeroWindow.IsActive() == false)
                     return;
                 EnhancedHeroWindow.OnShowEnhanced();
 
-                CItemWorkshopWindow WindowObj1 = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEMWORKSHOP);
+                CItemWorkshopWindow WindowObj1 = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
                 if (WindowObj1 == null)
                     return;
                 WindowObj1.SetItem(m_Item);

@@ -52,7 +52,7 @@ public class CItemWorkshopMenuWindow : CWindow
             // The popup is pushed only on the hidden-to-shown transition, so repeated show calls
             // don't stack duplicates.
             if (gameObject.activeSelf == false)
-                Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.ITEM_WORKSHOP_MENU, null);
+                Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.ItemWorkshopMenuWindow, null);
         }
         else
         {
@@ -77,7 +77,7 @@ public class CItemWorkshopMenuWindow : CWindow
     /// </summary>
     public void OnSetEnhanced()
     {
-        CHeroMenuWindow HeroMenuWnd = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+        CHeroMenuWindow HeroMenuWnd = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (HeroMenuWnd == null)
             return;
         if (HeroMenuWnd.IsActive() == false)
@@ -85,7 +85,7 @@ public class CItemWorkshopMenuWindow : CWindow
 
         HeroMenuWnd.OnShowEnhanced();
 
-        CItemWorkshopWindow ItemWorkshopWnd = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+        CItemWorkshopWindow ItemWorkshopWnd = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (ItemWorkshopWnd == null)
             return;
 
@@ -95,7 +95,7 @@ public class CItemWorkshopMenuWindow : CWindow
 
     public void OnSetCraft()
     {
-        CHeroMenuWindow HeroMenuWnd = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+        CHeroMenuWindow HeroMenuWnd = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (HeroMenuWnd == null)
             return;
         if (HeroMenuWnd.IsActive() == false)
@@ -103,7 +103,7 @@ public class CItemWorkshopMenuWindow : CWindow
 
         HeroMenuWnd.OnShowCraft();
 
-        CItemWorkshopWindow ItemWorkshopWnd = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+        CItemWorkshopWindow ItemWorkshopWnd = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (ItemWorkshopWnd == null)
             return;
 
@@ -113,7 +113,7 @@ public class CItemWorkshopMenuWindow : CWindow
 
     public void OnSetPolishing()
     {
-        CHeroMenuWindow HeroMenuWnd = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+        CHeroMenuWindow HeroMenuWnd = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (HeroMenuWnd == null)
             return;
         if (HeroMenuWnd.IsActive() == false)
@@ -121,7 +121,7 @@ public class CItemWorkshopMenuWindow : CWindow
 
         HeroMenuWnd.OnShowPolishing();
 
-        CItemWorkshopWindow ItemWorkshopWnd = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+        CItemWorkshopWindow ItemWorkshopWnd = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (ItemWorkshopWnd == null)
             return;
 
@@ -141,7 +141,7 @@ public class CItemWorkshopMenuWindow : CWindow
             return;
         }
 
-        CHeroMenuWindow HeroMenuWnd = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+        CHeroMenuWindow HeroMenuWnd = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (HeroMenuWnd == null)
             return;
         if (HeroMenuWnd.IsActive() == false)
@@ -150,7 +150,7 @@ public class CItemWorkshopMenuWindow : CWindow
         HeroMenuWnd.OnShowDecompose();
 
 
-        CItemWorkshopWindow ItemWorkshopWnd = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+        CItemWorkshopWindow ItemWorkshopWnd = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (ItemWorkshopWnd == null)
             return;
 
@@ -167,7 +167,7 @@ public class CItemWorkshopMenuWindow : CWindow
             return;
         }
 
-        CHeroMenuWindow HeroMenuWnd = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+        CHeroMenuWindow HeroMenuWnd = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (HeroMenuWnd == null)
             return;
         if (HeroMenuWnd.IsActive() == false)
@@ -176,7 +176,7 @@ public class CItemWorkshopMenuWindow : CWindow
         HeroMenuWnd.OnShowDescent();
 
 
-        CItemWorkshopWindow ItemWorkshopWnd = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+        CItemWorkshopWindow ItemWorkshopWnd = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (ItemWorkshopWnd == null)
             return;
 

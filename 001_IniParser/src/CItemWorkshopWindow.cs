@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Protocol;
-using Module.Log;
 
 /// <summary>
 /// Workshop screen hosting one sub-window per tab and driving the inventory window shown beside it.
@@ -158,7 +156,7 @@ public class CItemWorkshopWindow : CWindow
 
 		// Uses GetActiveWindow, not GetDynamicWindow, so closing never creates the inventory, it
 		// only hides one already open.
-		CInventoryWindow Inventory = Global.WindowMgr.GetActiveWindow<CInventoryWindow> ( EWINDOW_ID.INVENTORY );
+		CInventoryWindow Inventory = Global.WindowMgr.GetActiveWindow<CInventoryWindow> ( EWINDOW_ID.InventoryWindow );
 		if ( Inventory != null )
 		{
 			Inventory.SetActiveWindow( false );
@@ -176,7 +174,7 @@ public class CItemWorkshopWindow : CWindow
 
 		// GetDynamicWindow may create the inventory; a null result leaves the workshop page open
 		// without it.
-		CInventoryWindow Inventory = Global.WindowMgr.GetDynamicWindow<CInventoryWindow> ( EWINDOW_ID.INVENTORY );
+		CInventoryWindow Inventory = Global.WindowMgr.GetDynamicWindow<CInventoryWindow> ( EWINDOW_ID.InventoryWindow );
 		if ( Inventory != null )
 		{
 			Inventory.SetActiveWindow( true, EINVENTORY_MODE.Enhanced );
@@ -208,7 +206,7 @@ public class CItemWorkshopWindow : CWindow
 
         m_Tab = ETab.REFORGE;
 
-        CInventoryWindow Inventory = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.INVENTORY);
+        CInventoryWindow Inventory = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
         if (Inventory != null)
         {
             Inventory.SetShowEquip(true);
@@ -225,7 +223,7 @@ public class CItemWorkshopWindow : CWindow
 
         m_Tab = ETab.CRAFT;
 
-		CInventoryWindow Inventory = Global.WindowMgr.GetDynamicWindow<CInventoryWindow> ( EWINDOW_ID.INVENTORY );
+		CInventoryWindow Inventory = Global.WindowMgr.GetDynamicWindow<CInventoryWindow> ( EWINDOW_ID.InventoryWindow );
 		if ( Inventory != null )
 		{
 			Inventory.SetActiveWindow( true, EINVENTORY_MODE.Craft );
@@ -251,7 +249,7 @@ public class CItemWorkshopWindow : CWindow
 
         m_Tab = ETab.POLISHING;
 
-        CInventoryWindow Inventory = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.INVENTORY);
+        CInventoryWindow Inventory = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
         if (Inventory != null)
         {
             Inventory.SetActiveWindow(true, EINVENTORY_MODE.Polishing);
@@ -277,7 +275,7 @@ public class CItemWorkshopWindow : CWindow
 
         m_Tab = ETab.DECOMPOSE;
 
-        CInventoryWindow Inventory = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.INVENTORY);
+        CInventoryWindow Inventory = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
         if (Inventory != null)
         {
             Inventory.SetActiveWindow(true, EINVENTORY_MODE.Decompose);
@@ -304,7 +302,7 @@ public class CItemWorkshopWindow : CWindow
 
         m_Tab = ETab.DESCENT;
 
-        CInventoryWindow Inventory = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.INVENTORY);
+        CInventoryWindow Inventory = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
         if (Inventory != null)
         {
             Inventory.SetActiveWindow(true, EINVENTORY_MODE.Descent);

@@ -51,7 +51,7 @@ public class CLeftPartyCell : UIReuseScrollViewCell
 
     public void OnBtnClick()
     {
-        CPopUpMenuWindow popwin = Global.WindowMgr.GetDynamicWindow<CPopUpMenuWindow>(EWINDOW_ID.POPUP_MENU);
+        CPopUpMenuWindow popwin = Global.WindowMgr.GetDynamicWindow<CPopUpMenuWindow>(EWINDOW_ID.PopUpMenuWindow);
 
         SPopUpMenuBtn[] btnArr;
         // Only a party leader outside PvP gets the kick entry, placed before the profile entry.
@@ -97,7 +97,7 @@ public class CLeftPartyCell : UIReuseScrollViewCell
             msg = string.Format(Global.DataMgr.GetInterFaceText(675), m_Data.m_PartyData.szName);
         }
 
-        CLeftPartyWindow win = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>(EWINDOW_ID.LEFTPARTY);
+        CLeftPartyWindow win = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>(EWINDOW_ID.LeftPartyWindow);
         Global.WindowMgr.CreateMsgBox(msg, EMSG_BOX_STYLE.YES_NO, win, ( btnCase ) =>
         {
             if (btnCase == true)

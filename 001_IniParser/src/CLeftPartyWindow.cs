@@ -127,11 +127,11 @@ public class CLeftPartyWindow : CWindow
         {
             // Opening this panel first pushes the quest and skirmish panels closed so only one
             // side panel is out at a time.
-            CLeftQuestWindow QuestWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LEFT_QUEST);
+            CLeftQuestWindow QuestWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow);
             if (QuestWindow != null)
                 QuestWindow.MoveWindow(false);
 
-            CSkirmishStateWindow SkirmishWindow = Global.WindowMgr.GetActiveWindow<CSkirmishStateWindow>(EWINDOW_ID.SKIRMISH_STATE);
+            CSkirmishStateWindow SkirmishWindow = Global.WindowMgr.GetActiveWindow<CSkirmishStateWindow>(EWINDOW_ID.SkirmishStateWindow);
             if (SkirmishWindow != null)
                 SkirmishWindow.MoveWindow(false);
 
@@ -151,11 +151,11 @@ public class CLeftPartyWindow : CWindow
     {
         if (bState)
         {
-            CLeftQuestWindow QuestWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LEFT_QUEST);
+            CLeftQuestWindow QuestWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow);
             if (QuestWindow != null)
                 QuestWindow.MoveWindow(false);
 
-            CSkirmishStateWindow SkirmishWindow = Global.WindowMgr.GetActiveWindow<CSkirmishStateWindow>(EWINDOW_ID.SKIRMISH_STATE);
+            CSkirmishStateWindow SkirmishWindow = Global.WindowMgr.GetActiveWindow<CSkirmishStateWindow>(EWINDOW_ID.SkirmishStateWindow);
             if (SkirmishWindow != null)
                 SkirmishWindow.MoveWindow(false);
 

@@ -50,16 +50,16 @@ public class CLeftQuestCell : UIReuseScrollViewCell
 
         switch (m_State)
         {
-            case EQUEST_STATE.eQS_INSERTED:
+            case EQUEST_STATE.EQUEST_STATE_RECVSTANDBY:
                 m_QuestState.text = Global.DataMgr.GetInterFaceText(817);
                 break;
-            case EQUEST_STATE.eQS_ORDER:
+            case EQUEST_STATE.EQUEST_STATE_ACTIVE:
                 m_QuestState.text = Global.DataMgr.GetInterFaceText(818);
                 break;
-            case EQUEST_STATE.eQS_SUCCESS:
+            case EQUEST_STATE.EQUEST_STATE_ACHIEVE:
                 m_QuestState.text = Global.DataMgr.GetInterFaceText(815);
                 break;
-            case EQUEST_STATE.eQS_COMPLETE:
+            case EQUEST_STATE.EQUEST_STATE_COMPLETE:
                 m_QuestState.text = Global.DataMgr.GetInterFaceText(816);
                 break;
         }
@@ -88,7 +88,7 @@ public class CLeftQuestCell : UIReuseScrollViewCell
 
         m_Icon.SetSprite( ItemDef.Value.IconId );
 
-        if (m_State == EQUEST_STATE.eQS_SUCCESS)
+        if (m_State == EQUEST_STATE.EQUEST_STATE_ACHIEVE)
             m_SelectItemSpirte.gameObject.SetActive(true);
         else
             m_SelectItemSpirte.gameObject.SetActive(false);
@@ -101,7 +101,7 @@ public class CLeftQuestCell : UIReuseScrollViewCell
             return;
         }
 
-        if( m_State != EQUEST_STATE.eQS_SUCCESS )
+        if( m_State != EQUEST_STATE.EQUEST_STATE_ACHIEVE )
         {
             return;
         }
@@ -137,7 +137,7 @@ public class CLeftQuestCell : UIReuseScrollViewCell
         {
             // An inserted quest is not started here; it only reports the level and previous-quest
             // requirements and returns.
-            if (m_State == EQUEST_STATE.eQS_INSERTED)
+            if (m_State == EQUEST_STATE.EQUEST_STATE_RECVSTANDBY)
             {
                 if(Global.HERO.ObjectInfo.m_Lev < questDef.Value.MinLev)
                 {
@@ -171,7 +171,7 @@ public class CLeftQuestCell : UIReuseScrollViewCell
         if (Data == null)
             return;
 
-        CLeftQuestWindow win = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LEFTQUEST);
+        CLeftQuestWindow win = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow);
 
         if (win == null)
             return;
@@ -180,19 +180,19 @@ public class CLeftQuestCell : UIReuseScrollViewCell
         // type 9 and zero field or coordinates are skipped.
         switch (m_State)
         {
-            case EQUEST_STATE.eQS_ORDER:
+            case EQUEST_STATE.EQUEST_STATE_ACTIVE:
                 if (Data.Value.OrderNpcId == 0)
                     return;
                 if (Data.Value.OrderNpcFieldId == 0)
                     return;
                 break;
-            case EQUEST_STATE.eQS_COMPLETE:
+            case EQUEST_STATE.EQUEST_STATE_COMPLETE:
                 if (Data.Value.RewardNpcId == 0)
                     return;
                 if (Data.Value.RewardNpcFieldId == 0)
                     return;
                 break;
-            case EQUEST_STATE.eQS_SUCCESS:
+            case EQUEST_STATE.EQUEST_STATE_ACHIEVE:
                 SQuestProcess? questProcess = Global.DataMgr.GetQuestProcess(Data.Value.ProcessId);
                 if (questProcess == null)
                     return;

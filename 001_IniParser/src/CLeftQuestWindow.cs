@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using PacketDataDef;
-using DataTableType;
 
 /// <summary>
 /// Side quest panel: lists active quests and receivable quests grouped by type, slides in and out
@@ -49,7 +48,7 @@ public class CLeftQuestWindow : CWindow
 
         // The party panel is told to slide away so the two left-side panels are not shown open at
         // the same time.
-        CLeftPartyWindow kLeftPartyWindow = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>( EWINDOW_ID.LEFT_PARTY_WINDOW );
+        CLeftPartyWindow kLeftPartyWindow = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>( EWINDOW_ID.LeftPartyWindow );
         if (null != kLeftPartyWindow)
         {
             kLeftPartyWindow.MoveWindow( false );
@@ -130,7 +129,7 @@ public class CLeftQuestWindow : CWindow
                     return;
 
                 //길드 미가입시 길드 퀘스트 보여주지 않음
-                if (Def.Value.Type == (byte)EQUEST_TYPE.GUILD && Global.GuildMgr.GuildId == 0)
+                if (Def.Value.Type == (byte)EQUEST_TYPE.EQUEST_TYPE_GUILDDAILY && Global.GuildMgr.GuildId == 0)
                     continue;
 
                 CQuest newQuest = new CQuest();
@@ -150,7 +149,7 @@ public class CLeftQuestWindow : CWindow
                 {
                     if(Global.QuestMgr.IsCompleteQuest(Def.Value.PrevQuestId) == true)
                     {
-                        QuestInfo.State = (byte)EQUEST_STATE.READY;
+                        QuestInfo.State = (byte)EQUEST_STATE.EQUEST_STATE_RECVSTANDBY;
                     }
                 }
 
@@ -166,7 +165,7 @@ public class CLeftQuestWindow : CWindow
         }
 
         // Grid 그리기
-        for (EQUEST_TYPE type = EQUEST_TYPE.TYPE01; type <= EQUEST_TYPE.TYPE05; ++type)
+        for (EQUEST_TYPE type = EQUEST_TYPE.EQUEST_TYPE_MAIN; type <= EQUEST_TYPE.EQUEST_TYPE_RACE; ++type)
         {
             if (tempQuestList.ContainsKey(type))
             {
@@ -239,7 +238,7 @@ public class CLeftQuestWindow : CWindow
         else
         {
             
-            CLeftPartyWindow kLeftPartyWidnow = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>( EWINDOW_ID.LEFT_PARTY_WINDOW );
+            CLeftPartyWindow kLeftPartyWidnow = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>( EWINDOW_ID.LeftPartyWindow );
             if (null != kLeftPartyWidnow)
             {
                 kLeftPartyWidnow.MoveWindow( false );
@@ -261,7 +260,7 @@ public class CLeftQuestWindow : CWindow
     {
         if( bState )
         {
-            CLeftPartyWindow kLeftPartyWidnow = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>( EWINDOW_ID.LEFT_PARTY_WINDOW );
+            CLeftPartyWindow kLeftPartyWidnow = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>( EWINDOW_ID.LeftPartyWindow );
             if (null != kLeftPartyWidnow)
             {
                 kLeftPartyWidnow.MoveWindow( false );
@@ -304,27 +303,27 @@ public class CLeftQuestWindow : CWindow
         
         switch (Type)
         {
-            case EQUEST_TYPE.TYPE01:
+            case EQUEST_TYPE.EQUEST_TYPE_MAIN:
                 {
                     Data.m_QuestType = Global.DataMgr.GetInterFaceText( 809u );
                 }
                 break;
-            case EQUEST_TYPE.TYPE02:
+            case EQUEST_TYPE.EQUEST_TYPE_SUB:
                 {
                     Data.m_QuestType = Global.DataMgr.GetInterFaceText( 810u );
                 }
                 break;
-            case EQUEST_TYPE.TYPE03:
+            case EQUEST_TYPE.EQUEST_TYPE_DAILY:
                 {
                     Data.m_QuestType = Global.DataMgr.GetInterFaceText( 811u );
                 }
                 break;
-            case EQUEST_TYPE.GUILD:
+            case EQUEST_TYPE.EQUEST_TYPE_GUILDDAILY:
                 {
                     Data.m_QuestType = Global.DataMgr.GetInterFaceText( 812u );
                 }
                 break;
-            case EQUEST_TYPE.TYPE05:
+            case EQUEST_TYPE.EQUEST_TYPE_RACE:
                 {
                     Data.m_QuestType = Global.DataMgr.GetInterFaceText( 813u );
                 }
@@ -407,7 +406,7 @@ public class CLeftQuestWindow : CWindow
         if (QData == null)
             return;
         // Once the reward has been taken, the quest's row is removed instead of updated.
-        if (QData.m_QuestInfo.Value.State == ( int )EQUEST_STATE.COMPLETE_REWARD )
+        if (QData.m_QuestInfo.Value.State == ( int )EQUEST_STATE.EQUEST_STATE_ACHIEVE )
         {
             RemoveWindQuest(QData.m_QuestID);
         }
@@ -538,7 +537,7 @@ public class CLeftQuestWindow : CWindow
             {
                 if ( ItemIcon == true )
                 {
-                    CGuideWindow kWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GUIDE_WINDOW);                    
+                    CGuideWindow kWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);                    
                     UIWidget widget = kCell.m_ItemIcon.GetComponentInChildren<UIWidget>();
                     // Bounds are taken relative to the guide window's block area so the guide can
                     // place its highlight in its own space.
@@ -549,7 +548,7 @@ public class CLeftQuestWindow : CWindow
                     Transform back = kCell.transform.FindChild("Back");
                     if ( null != back )
                     {
-                        CGuideWindow kWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GUIDE_WINDOW);
+                        CGuideWindow kWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
                         UISprite sprite = back.GetComponent<UISprite>();
                         return sprite.CalculateBounds(kWindow.m_BlockArea.transform).center;
                     }
@@ -569,7 +568,7 @@ public class CLeftQuestWindow : CWindow
             return Vector3.zero;
         }
 
-        CGuideWindow kWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GUIDE_WINDOW);
+        CGuideWindow kWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
         
         UIWidget widget = btn.GetComponentInChildren<UIWidget>();
         return widget.CalculateBounds(kWindow.m_BlockArea.transform).center;
@@ -638,7 +637,7 @@ public class CLeftQuestWindow : CWindow
                 // is showing.
                 kCell.OnBtnClick();
 
-                CGuideWindow kGuideWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>( EWINDOW_ID.GUIDE_WINDOW );
+                CGuideWindow kGuideWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>( EWINDOW_ID.GuideWindow );
                 if ( null != kGuideWindow && kGuideWindow.IsActive() )
                 {
                     kGuideWindow.OnClickLeftWinodw( kCell );

@@ -29,15 +29,15 @@ public class CLinkSystemManager
         ELINK_GRADE_TYPE eGradeType = (ELINK_GRADE_TYPE)Data.Value.GradeType;
         switch (eGradeType)
         {
-            case ELINK_GRADE_TYPE.Level:
+            case ELINK_GRADE_TYPE.ELINK_GRADE_TYPE_LEVEL:
                 // GradeCommon receives a single progress value; each branch below reduces its stat
                 // to one ushort first.
                 return GradeCommon(Data.Value.Id, Global.HERO.ObjectInfo.m_Lev);
-            case ELINK_GRADE_TYPE.EquipmentType:
+            case ELINK_GRADE_TYPE.ELINK_GRADE_TYPE_EQUIPMENT:
                 return GradeEquipmentType(Data.Value.Id);
-            case ELINK_GRADE_TYPE.EnhancedType:
+            case ELINK_GRADE_TYPE.ELINK_GRADE_TYPE_ENHANCED:
                 return GradeEnhancedType(Data.Value.Id);  
-            case ELINK_GRADE_TYPE.Wing:
+            case ELINK_GRADE_TYPE.ELINK_GRADE_TYPE_WING:
                 {
                     if( Global.HERO.Wing == null)
                         return 0;
@@ -58,10 +58,10 @@ public class CLinkSystemManager
 
                     return GradeCommon(Data.Value.Id, Exp);
                 }
-            case ELINK_GRADE_TYPE.Astra:
+            case ELINK_GRADE_TYPE.ELINK_GRADE_TYPE_ASTRA:
                 {
                     List<CBooty> listAstra = null;
-                    Global.BootyMgr.GetBootyList(EBOOTY_TYPE.Astra, out listAstra);
+                    Global.BootyMgr.GetBootyList(EBOOTY_TYPE.BOOTY_TYPE_ASTRA, out listAstra);
                     if (null == listAstra)
                         return 0;
 
@@ -74,12 +74,12 @@ public class CLinkSystemManager
 
                     return GradeCommon(Data.Value.Id, Grade);
                 }
-            case ELINK_GRADE_TYPE.Skill:
+            case ELINK_GRADE_TYPE.ELINK_GRADE_TYPE_SKILL:
                 return GradeCommon(Data.Value.Id, Global.SkillMgr.GetSkillLearnCnt());
             case ELINK_GRADE_TYPE.Transcend:
                 {
                     List<CBooty> listTranscend = null;
-                    Global.BootyMgr.GetBootyList(EBOOTY_TYPE.TRANSFORM, out listTranscend);
+                    Global.BootyMgr.GetBootyList(EBOOTY_TYPE.BOOTY_TYPE_TRANSFORM, out listTranscend);
                     if (null == listTranscend)
                         return 0;
 
@@ -284,35 +284,35 @@ public class CLinkSystemManager
         switch(Type)
         {
             // 강화
-            case ELINK_CONTENTS_TYPE.EquipEnhance:
-                return Global.ContentsMgr.IsActiveContentsByPopup(ECONTENTS_LIMIT_TYPE.HeroMenu_Enhanced);
+            case ELINK_CONTENTS_TYPE.ENHANCED:
+                return Global.ContentsMgr.IsActiveContentsByPopup(ECONTENTS_LIMIT_TYPE.ENHANCED);
                                                 
             // 제작
-            case ELINK_CONTENTS_TYPE.RecipeCraft:
-                return Global.ContentsMgr.IsActiveContentsByPopup(ECONTENTS_LIMIT_TYPE.HeroMenu_Craft);
+            case ELINK_CONTENTS_TYPE.CRAFT:
+                return Global.ContentsMgr.IsActiveContentsByPopup(ECONTENTS_LIMIT_TYPE.CRAFT);
             
             // 아스트라
-            case ELINK_CONTENTS_TYPE.Astra:
-                return Global.ContentsMgr.IsActiveContentsByPopup(ECONTENTS_LIMIT_TYPE.HeroMenu_Astra);
+            case ELINK_CONTENTS_TYPE.ASTRA:
+                return Global.ContentsMgr.IsActiveContentsByPopup(ECONTENTS_LIMIT_TYPE.ASTRA);
 
             // 윙
-            case ELINK_CONTENTS_TYPE.Wing:
-                return Global.ContentsMgr.IsActiveContentsByPopup(ECONTENTS_LIMIT_TYPE.HeroMenu_Wing);
+            case ELINK_CONTENTS_TYPE.WING:
+                return Global.ContentsMgr.IsActiveContentsByPopup(ECONTENTS_LIMIT_TYPE.WING);
 
             // 변신(초월)
             case ELINK_CONTENTS_TYPE.Transcend:
                 return Global.ContentsMgr.IsActiveContentsByPopup(ECONTENTS_LIMIT_TYPE.HeroMenu_Transcend);
 
             // 영지
-            case ELINK_CONTENTS_TYPE.Territory:
-                return Global.ContentsMgr.IsActiveContentsByPopup(ECONTENTS_LIMIT_TYPE.HeroMenu_Territory);
+            case ELINK_CONTENTS_TYPE.TERRITORY:
+                return Global.ContentsMgr.IsActiveContentsByPopup(ECONTENTS_LIMIT_TYPE.TERRITORY);
 
             // 콜로세움
-            case ELINK_CONTENTS_TYPE.Colloseum:
-                return Global.ContentsMgr.IsActiveContentsByPopup(ECONTENTS_LIMIT_TYPE.HeroMenu_Arena);
+            case ELINK_CONTENTS_TYPE.ARENA:
+                return Global.ContentsMgr.IsActiveContentsByPopup(ECONTENTS_LIMIT_TYPE.ARENA);
 
             // 군단
-            case ELINK_CONTENTS_TYPE.Legion:
+            case ELINK_CONTENTS_TYPE.GUILD:
                 return Global.ContentsMgr.IsActiveContentsByPopup(ECONTENTS_LIMIT_TYPE.HeroMenu_Legion);
 
             // 어비스
@@ -332,45 +332,45 @@ public class CLinkSystemManager
         if (!IsActiveContents((ELINK_CONTENTS_TYPE)Data.Value.Type))
             return;
 
-        CHeroMenuWindow heroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU, false);
+        CHeroMenuWindow heroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow, false);
         if (null == heroMenuWindow)
             return;
 
         switch ((ELINK_CONTENTS_TYPE)Data.Value.Type)
         {
             // 스킬 배우기
-            case ELINK_CONTENTS_TYPE.SkillLearn:
+            case ELINK_CONTENTS_TYPE.SKILL:
                 heroMenuWindow.SetActiveWindow(true);
                 heroMenuWindow.OnShowSkillLearn();                
                 break;
             // 업적
-            case ELINK_CONTENTS_TYPE.Achieve:
+            case ELINK_CONTENTS_TYPE.ACHIEVE:
                 heroMenuWindow.SetActiveWindow(true);
                 heroMenuWindow.OnShowAchieve();
                 break;
             // 우편
-            case ELINK_CONTENTS_TYPE.CashShop:
+            case ELINK_CONTENTS_TYPE.CASHSHOP:
                 // 우편은 현재 따로 없다.
                 heroMenuWindow.SetActiveWindow(true);
                 heroMenuWindow.OnShowCashShopbyCategory(0);
                 break;
             // 강화
-            case ELINK_CONTENTS_TYPE.EquipEnhance:
+            case ELINK_CONTENTS_TYPE.ENHANCED:
                 heroMenuWindow.SetActiveWindow(true);
                 heroMenuWindow.OnShowEnhanced();
                 break;
             // 제작
-            case ELINK_CONTENTS_TYPE.RecipeCraft:
+            case ELINK_CONTENTS_TYPE.CRAFT:
                 heroMenuWindow.SetActiveWindow(true);
                 heroMenuWindow.OnShowCraft();              
                 break;
             // 아스트라
-            case ELINK_CONTENTS_TYPE.Astra:
+            case ELINK_CONTENTS_TYPE.ASTRA:
                 heroMenuWindow.SetActiveWindow(true);
                 heroMenuWindow.OnShowAstra();
                 break;
             // 윙 
-            case ELINK_CONTENTS_TYPE.Wing:
+            case ELINK_CONTENTS_TYPE.WING:
                 heroMenuWindow.SetActiveWindow(true);
                 heroMenuWindow.OnShowWing();
                 break;
@@ -380,17 +380,17 @@ public class CLinkSystemManager
                 heroMenuWindow.OnShowTransform();
                 break;
             // 영지
-            case ELINK_CONTENTS_TYPE.Territory:
+            case ELINK_CONTENTS_TYPE.TERRITORY:
                 heroMenuWindow.SetActiveWindow(true);
                 heroMenuWindow.OnShowTerritory();
                 break;
             // 콜로세움
-            case ELINK_CONTENTS_TYPE.Colloseum:
+            case ELINK_CONTENTS_TYPE.ARENA:
                 heroMenuWindow.SetActiveWindow(true);
                 heroMenuWindow.OnShowArena();
                 break;
             // 군단
-            case ELINK_CONTENTS_TYPE.Legion:
+            case ELINK_CONTENTS_TYPE.GUILD:
                 {
                     // Without a guild, only a notice is shown and the hero menu stays closed.
                     if (Global.HERO.ObjectIdentity.m_GuildId == 0)
@@ -403,7 +403,7 @@ public class CLinkSystemManager
                     heroMenuWindow.OnShowGuild();
                     // The guild window is fetched only after OnShowGuild, so it is already active
                     // and its first tab can be selected.
-                    CGuildWindow guildWindow = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+                    CGuildWindow guildWindow = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
                     if (null != guildWindow)
                     {
                         guildWindow.Tab01();
@@ -411,7 +411,7 @@ public class CLinkSystemManager
                 }
                 break;
             // NPC 이동
-            case ELINK_CONTENTS_TYPE.MoveNpc:
+            case ELINK_CONTENTS_TYPE.MOVENPC:
                 {
                     // For MoveNpc links, DataValue and Amount are passed through to MoveToNPC, and
                     // MsgId selects the notice text.
@@ -429,7 +429,7 @@ public class CLinkSystemManager
                 }
                 break;
             // 던젼
-            case ELINK_CONTENTS_TYPE.Indun:
+            case ELINK_CONTENTS_TYPE.DUNGEON:
                 {                    
                     heroMenuWindow.SetActiveWindow(true);
                     DungeonOpen(Data);
@@ -472,7 +472,7 @@ public class CLinkSystemManager
             }
         }
 
-        CHeroMenuWindow heroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+        CHeroMenuWindow heroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (null != heroMenuWindow)
         {
             heroMenuWindow.SetActiveWindow(true);
@@ -480,10 +480,10 @@ public class CLinkSystemManager
             // raid types open the challenge list instead. Any other type activates the menu only.
             switch ((EINDUN_TYPE)IndunType)
             {
-                case EINDUN_TYPE.NORMAL:
+                case EINDUN_TYPE.EINDUN_TYPE_NORMAL:
                     {
                         heroMenuWindow.OnShowDungeon();
-                        CDungeonEnterWindow dungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON_ENTER);
+                        CDungeonEnterWindow dungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
                         if (null != dungeonEnterWindow)
                         {
                             dungeonEnterWindow.SetNormalTab();
@@ -494,10 +494,10 @@ public class CLinkSystemManager
                         }
                     }
                     break;
-                case EINDUN_TYPE.HARD:
+                case EINDUN_TYPE.EINDUN_TYPE_ELITE:
                     {
                         heroMenuWindow.OnShowDungeon();
-                        CDungeonEnterWindow dungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON_ENTER);
+                        CDungeonEnterWindow dungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
                         if (null != dungeonEnterWindow)
                         {
                             dungeonEnterWindow.SetHardTab();
@@ -508,10 +508,10 @@ public class CLinkSystemManager
                         }
                     }
                     break;
-                case EINDUN_TYPE.CHAOS:
+                case EINDUN_TYPE.EINDUN_TYPE_CHAOS:
                     {
                         heroMenuWindow.OnShowDungeon();
-                        CDungeonEnterWindow dungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON_ENTER);
+                        CDungeonEnterWindow dungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
                         if (null != dungeonEnterWindow)
                         {
                             dungeonEnterWindow.SetChaosTab();
@@ -531,7 +531,7 @@ public class CLinkSystemManager
                 case EINDUN_TYPE.VULCAN_FURIE:
                     {
                         heroMenuWindow.OnShowChallenge();
-                        CDungeonEnterWindow dungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON_ENTER);
+                        CDungeonEnterWindow dungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
                         // Challenge types select a dungeon only when a specific id was given, and
                         // set no tab.
                         if (null != dungeonEnterWindow && indunDef != null)

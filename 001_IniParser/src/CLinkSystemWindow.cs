@@ -1,4 +1,3 @@
-using DataTableType;
 using PacketDataDef;
 using System.Collections.Generic;
 
@@ -44,11 +43,11 @@ public class CLinkSystemWindow : CWindow
 
             m_eUIType = ELINK_TYPE.ELINK_TYPE_GROWTH;
 
-            Global.WindowMgr.AddDisplayPopup( EWINDOW_ID.LINK_WINDOW, null );
+            Global.WindowMgr.AddDisplayPopup( EWINDOW_ID.LinkSystemWindow, null );
         }
         else
         {
-            Global.WindowMgr.DestroyDynamicWindow( EWINDOW_ID.LINK_WINDOW );
+            Global.WindowMgr.DestroyDynamicWindow( EWINDOW_ID.LinkSystemWindow );
         }
     }
 
@@ -92,7 +91,7 @@ public class CLinkSystemWindow : CWindow
     {
         SetActiveWindow( false );
         Global.WindowMgr.PopDisplayStack( false );
-        Global.WindowMgr.DestroyDynamicWindow( EWINDOW_ID.LINK_WINDOW );
+        Global.WindowMgr.DestroyDynamicWindow( EWINDOW_ID.LinkSystemWindow );
     }
 
     public void UpdateLinkList()

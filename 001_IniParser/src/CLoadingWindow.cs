@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataTableType;
 
 /// <summary>
 /// Loading screen: random tip and background image, plus a progress bar.

@@ -3,10 +3,6 @@ using System.Collections;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Reflection;
-using SBGameScene;
-using SBGameScene.field;
-using SBGameScene.character;
-using Nettention.Proud;
 
 public class CLoginWindow : CWindow
 {
@@ -52,14 +48,14 @@ public class CLoginWindow : CWindow
         // yet loaded, so reloading after a logout never repeats it.
         if (Global.GameMgr.m_Option.LoginSceneType == ELOGIN_SCENE_TYPE.None)
         {
-            Global.WindowMgr.AddWindows(EWINDOW_ID.DataLoad, this);
+            Global.WindowMgr.AddWindows(EWINDOW_ID.LoginWindow, this);
         }
         else if(Global.GameMgr.m_Option.LoginSceneType == ELOGIN_SCENE_TYPE.ChangeUserSite || Global.GameMgr.m_Option.LoginSceneType == ELOGIN_SCENE_TYPE.Logout || 
         Global.GameMgr.m_Option.LoginSceneType == ELOGIN_SCENE_TYPE.BackLogin)
         {
             if (Global.DataMgr.m_bIsLoad == false)
             {
-                Global.WindowMgr.AddWindows(EWINDOW_ID.DataLoad, this);
+                Global.WindowMgr.AddWindows(EWINDOW_ID.LoginWindow, this);
             }
         }
 
@@ -121,13 +117,13 @@ public class CLoginWindow : CWindow
 
 			switch (Global.GameMgr.m_StoreType)
 			{
-			case EPAYMENT_STORE.GOOGLE:
+			case EPAYMENT_STORE.EPAYMENT_STORE_GOOGLE:
 				builtIn = "G";
 				break;
-			case EPAYMENT_STORE.ONESTORE:
+			case EPAYMENT_STORE.EPAYMENT_STORE_ONESTORE:
 				builtIn = "O";
 				break;
-			case EPAYMENT_STORE.AMAZON:
+			case EPAYMENT_STORE.EPAYMENT_STORE_AMAZON:
 				builtIn = "A";
 				break;
 			default:
@@ -295,7 +291,7 @@ public class CLoginWindow : CWindow
     /// </summary>
     public void EnableWebNoticeGUI(bool bStart = true)
     {
-        CWebNoticeWindow window = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WEB_NOTICE);
+        CWebNoticeWindow window = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
         if (window != null)
         {
             EWEB_TYPE eType = EWEB_TYPE.Start;
@@ -305,7 +301,7 @@ public class CLoginWindow : CWindow
             }
 
             //임시
-            if (Global.AssetBundleMgr.m_ResourceLoadType == EResourceLoadType.Local)
+            if (Global.AssetBundleMgr.m_ResourceLoadType == ERESOURCE_LOAD_TYPE.AssetBundleStreaming)
             {
                 window.Init(eType, Global.DataMgr.GetPatchText(200), "http://203.0.113.10:80/Test1/Android");
             }
@@ -363,9 +359,9 @@ public class CLoginWindow : CWindow
                             {
                                 // A player with no saved account gets the terms window before any
                                 // login button can be used.
-                                if (Global.GameMgr.m_Option.AccountType == EACCOUNT_TYPE.NONE)
+                                if (Global.GameMgr.m_Option.AccountType == EACCOUNT_TYPE.None)
                                 {
-                                    var cTOSWindow = Global.WindowMgr.GetDynamicWindow<CTOSWindow>(EWINDOW_ID.TOS);
+                                    var cTOSWindow = Global.WindowMgr.GetDynamicWindow<CTOSWindow>(EWINDOW_ID.TOSWindow);
                                 }
                             }
 
@@ -388,10 +384,10 @@ public class CLoginWindow : CWindow
 
         switch (accountType)
         {
-            case EACCOUNT_TYPE.NONE:
+            case EACCOUNT_TYPE.None:
                 switch (Global.GameMgr.m_Locale)
                 {
-                    case ELOCALE.KOR:
+                    case ELOCALE.Korea:
                         OnGoogleLoginBtn();
                         break;
                     default:
@@ -399,13 +395,13 @@ public class CLoginWindow : CWindow
                         break;
                 }
                 break;
-            case EACCOUNT_TYPE.GUEST:
+            case EACCOUNT_TYPE.Guest:
                 OnGuestLoginBtn();
                 break;
-            case EACCOUNT_TYPE.NHN:
+            case EACCOUNT_TYPE.Naver:
                 OnNaverLoginBtn();
                 break;
-            case EACCOUNT_TYPE.GOOGLE:
+            case EACCOUNT_TYPE.Google:
                 OnGoogleLoginBtn();
                 break;
             default:
@@ -443,7 +439,7 @@ public class CLoginWindow : CWindow
 
         // If the server select window is already open, it is only brought back. No connection is
         // made and the account type is unchanged.
-        CServerSelectWindow serverSelectWindow = Global.WindowMgr.GetActiveWindow<CServerSelectWindow>(EWINDOW_ID.SERVER_SELECT);
+        CServerSelectWindow serverSelectWindow = Global.WindowMgr.GetActiveWindow<CServerSelectWindow>(EWINDOW_ID.ServerSelectWindow);
         if (serverSelectWindow == null)
         {
             Global.WindowMgr.WaitingWindow.Play();
@@ -456,9 +452,9 @@ public class CLoginWindow : CWindow
 
 
             // guest 계정 타입으로 셋팅
-            if(Global.GameMgr.m_Option.AccountType != EACCOUNT_TYPE.GUEST)
+            if(Global.GameMgr.m_Option.AccountType != EACCOUNT_TYPE.Guest)
             {
-                Global.GameMgr.m_Option.SaveDataAccountType(EACCOUNT_TYPE.GUEST);
+                Global.GameMgr.m_Option.SaveDataAccountType(EACCOUNT_TYPE.Guest);
             }
         }
         else
@@ -495,9 +491,9 @@ public class CLoginWindow : CWindow
                 Global.NetworkMgr.Connect((ushort)serverIPAndport.Port, serverIPAndport.Ip);
 
                 // google 계정 타입으로 셋팅
-                if(Global.GameMgr.m_Option.AccountType != EACCOUNT_TYPE.GOOGLE)
+                if(Global.GameMgr.m_Option.AccountType != EACCOUNT_TYPE.Google)
                 {
-                    Global.GameMgr.m_Option.SaveDataAccountType(EACCOUNT_TYPE.GOOGLE);
+                    Global.GameMgr.m_Option.SaveDataAccountType(EACCOUNT_TYPE.Google);
                 }
             }
             else
@@ -526,7 +522,7 @@ public class CLoginWindow : CWindow
             m_Back.SetActive(true);
             Camera.main.depth = 3f;
         }
-        CChangeUserSiteWindow window = Global.WindowMgr.GetDynamicWindow<CChangeUserSiteWindow>(EWINDOW_ID.USER_SITE);
+        CChangeUserSiteWindow window = Global.WindowMgr.GetDynamicWindow<CChangeUserSiteWindow>(EWINDOW_ID.ChangeUserSiteWindow);
         if (window == null)
         {
             Debug.LogError("Error");
@@ -548,7 +544,7 @@ public class CLoginWindow : CWindow
                 m_OtherLogin.SetActive(true);
                 m_LabelGuest.text = Global.DataMgr.GetPatchText(105);
                 break;
-            case ELOCALE.KOR:
+            case ELOCALE.Korea:
                 m_Login.SetActive(true);
                 m_OtherLogin.SetActive(false);
                 m_LabelLogin.text = Global.DataMgr.GetPatchText(104);
@@ -585,7 +581,7 @@ public class CLoginWindow : CWindow
         EACCOUNT_TYPE accountType = Global.GameMgr.m_Option.AccountType;
         switch (accountType)
         {
-            case EACCOUNT_TYPE.NONE:
+            case EACCOUNT_TYPE.None:
                 // The change-account button is hidden for a new player and shown only in the
                 // Google case below, so a non-Google account may leave an earlier state in place.
                 m_ChangeAccount.SetActive(false);
@@ -597,7 +593,7 @@ public class CLoginWindow : CWindow
                         m_OtherLogin.SetActive(true);
                         m_LabelGuest.text = Global.DataMgr.GetPatchText(105);
                         break;
-                    case ELOCALE.KOR:
+                    case ELOCALE.Korea:
                         m_Login.SetActive(true);
                         m_OtherLogin.SetActive(false);
                         m_LabelLogin.text = Global.DataMgr.GetPatchText(104);
@@ -608,15 +604,15 @@ public class CLoginWindow : CWindow
                 }
                
                 break;
-            case EACCOUNT_TYPE.GUEST:
-            case EACCOUNT_TYPE.NHN:
-            case EACCOUNT_TYPE.GOOGLE:
-            case EACCOUNT_TYPE.FB:
+            case EACCOUNT_TYPE.Guest:
+            case EACCOUNT_TYPE.Naver:
+            case EACCOUNT_TYPE.Google:
+            case EACCOUNT_TYPE.Facebook:
                 m_OtherLogin.SetActive(false);
                 m_Login.SetActive(true);                
                 m_LabelLogin.text = Global.DataMgr.GetPatchText(104);
 
-                if(Global.GameMgr.m_Option.AccountType == EACCOUNT_TYPE.GOOGLE)
+                if(Global.GameMgr.m_Option.AccountType == EACCOUNT_TYPE.Google)
                 {
                     m_ChangeAccount.SetActive(true);
                 }
@@ -634,9 +630,9 @@ public class CLoginWindow : CWindow
     {
         switch (Global.GameMgr.m_Option.AccountType)
         {
-            case EACCOUNT_TYPE.GUEST:
+            case EACCOUNT_TYPE.Guest:
                 break;
-            case EACCOUNT_TYPE.GOOGLE:
+            case EACCOUNT_TYPE.Google:
                 Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(12126), EMSG_BOX_STYLE.YES_NO, this,
                         (bResult) => {
                             if (bResult)
@@ -644,7 +640,7 @@ public class CLoginWindow : CWindow
                                 Global.WindowMgr.WaitingWindow.Play();
                                 // A fresh Google account object is created before the change
                                 // request, so the request runs on a new instance.
-                                Global.AccountManager.Create(EACCOUNT_TYPE.GOOGLE);
+                                Global.AccountManager.Create(EACCOUNT_TYPE.Google);
                                 Global.AccountManager.Google.RequestChangeAccount((jsonData) =>
                                 {
                                     // Only the exact reply "OK" moves on to logout. Any other
@@ -658,7 +654,7 @@ public class CLoginWindow : CWindow
                             }
                         });
                 break;
-            case EACCOUNT_TYPE.FB:
+            case EACCOUNT_TYPE.Facebook:
                 Debug.LogWarning("FB Unsupport");
                 break;
             default:
@@ -689,7 +685,7 @@ public class CLoginWindow : CWindow
                 // On success the saved account type and guide progress are cleared, so the next
                 // entry acts like a new player. The guide data is created for the current server
                 // when it does not exist yet.
-                Global.GameMgr.m_Option.ClearAccountType();
+                Global.GameMgr.m_Option.ClearAccountType(true);
                 if (Global.GameMgr.m_GuideData != null)
                 {
                     Global.GameMgr.m_GuideData.Reset();
@@ -721,7 +717,7 @@ public class CLoginWindow : CWindow
         CWebNoticeWindow window = null;
         if (bActive)
         {
-            window = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WEB_NOTICE);
+            window = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
             if (window != null && bActive)
             {
                 EWEB_TYPE eType = EWEB_TYPE.Patch;
@@ -731,11 +727,11 @@ public class CLoginWindow : CWindow
         }
         else
         {
-            window = Global.WindowMgr.GetActiveWindow<CWebNoticeWindow>(EWINDOW_ID.WEB_NOTICE);
+            window = Global.WindowMgr.GetActiveWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
 
             if(window != null)
             {
-                window.CloseWebView();
+                window.CloseWebView(false);
             }
         }
     }

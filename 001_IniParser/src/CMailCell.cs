@@ -44,7 +44,7 @@ public class CMailCell : UIReuseScrollViewCell
         }
 
         m_MailSelect.gameObject.SetActive(false);
-        CMailBoxWindow win = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MAILBOX);
+        CMailBoxWindow win = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
         // The selection highlight depends on the open mailbox window, so a reused row is
         // recomputed on every update.
         if (win != null && win.IsActive())
@@ -58,7 +58,7 @@ public class CMailCell : UIReuseScrollViewCell
 
     public void OnBtnClick()
     {
-        CMailBoxWindow win = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MAILBOX);
+        CMailBoxWindow win = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
 
         if (win == null)
             return;

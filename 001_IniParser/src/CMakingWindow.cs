@@ -134,7 +134,7 @@ public class CMakingWindow : CWindow
     /** 탭 클릭 후 표시 될 슬롯 목록 최초 생성 */
     private void AddMakeItem()
     {    
-        CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.WINDOW_ID_HEROMENU);
+        CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 
         // Only the equipment tab shows the character model and the try-on controls; other tabs
         // hide the model and show the explanation text instead.
@@ -367,14 +367,14 @@ public class CMakingWindow : CWindow
         int index = (int)Icon.Data;
         switch ((EPROPERTY_TYPE)m_RecipeList[index].Type)
         {
-            case EPROPERTY_TYPE.POTION:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
                 {
                     SBootyDEF? booty = Global.DataMgr.GetBootyDef(m_RecipeList[index].ItemId);
                     Global.BootyMgr.ShowToolTip(booty);
                     break;
                 }
 
-            case EPROPERTY_TYPE.ITEM:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
                 {
                     SItemDEF? item = Global.DataMgr.GetItemDef(m_RecipeList[index].ItemId);
                     if (item != null)
@@ -481,7 +481,7 @@ public class CMakingWindow : CWindow
             {
                 switch ((EPROPERTY_TYPE)m_RecipeList[cnt].Type)
                 {
-                    case EPROPERTY_TYPE.POTION:
+                    case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
                         {
                             SBootyDEF? Def1 = Global.DataMgr.GetBootyDef(m_RecipeList[cnt].ItemId);
 
@@ -497,7 +497,7 @@ public class CMakingWindow : CWindow
                         }
                         break;
 
-                    case EPROPERTY_TYPE.ITEM:
+                    case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
                         {
                             SItemDEF? Def2 = Global.DataMgr.GetItemDef(m_RecipeList[cnt].ItemId);
 
@@ -517,7 +517,7 @@ public class CMakingWindow : CWindow
 
     public void UpdateResult()
     {
-        CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.WINDOW_ID_DIRECTOR);
+        CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
         if (null != Window)
         {
             Window.ShowWorkEffect(new System.Action(ShowResult), 1.0f);
@@ -528,7 +528,7 @@ public class CMakingWindow : CWindow
 
     private void ShowResult()
     {
-        CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.WINDOW_ID_DIRECTOR);
+        CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
         if (null != Window)
             Window.ShowSuccessEffect(null, 1.0f);
 
@@ -546,7 +546,7 @@ public class CMakingWindow : CWindow
 
             switch ((EPROPERTY_TYPE)m_RecipeList[cnt].Type)
             {
-                case EPROPERTY_TYPE.POTION:
+                case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
                     {
                         SBootyDEF? Booty = Global.DataMgr.GetBootyDef(m_RecipeList[cnt].ItemId);
 
@@ -569,7 +569,7 @@ public class CMakingWindow : CWindow
                         }
                     }
                     break;
-                case EPROPERTY_TYPE.ITEM:
+                case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
                     {
                         SItemDEF? RecipeDef = Global.DataMgr.GetItemDef(m_RecipeList[cnt].ItemId);
                         if (RecipeDef.HasValue == false)

@@ -34,7 +34,7 @@ public class CMapInfoCell : UIReuseScrollViewCell
         // previous use of this cell.
         switch (m_Data.m_ObjectType)
         {
-            case (int)EOBJECT_TYPE.OBJECT_MON:
+            case (int)EOBJECT_TYPE.OBJECT_MONSTER:
                 {
                     SMonsterDEF? kMonsterDEF = Global.DataMgr.GetMonsterDef(m_Data.m_ObjectId);
                     if (kMonsterDEF != null)
@@ -72,7 +72,7 @@ public class CMapInfoCell : UIReuseScrollViewCell
     /// </summary>
     public void BtnClick()
     {
-        CMapWindow kMapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MAP);
+        CMapWindow kMapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
         if (kMapWindow.SelectMapInfoCell == this)
         {
             Global.MiniMap.RemoveLoactionTracking();

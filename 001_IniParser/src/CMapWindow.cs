@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using PacketDataDef;
-using AccountDataDef;
 
 /// <summary>
 /// Map window holding the minimap, the region map and the world map tabs, the hero coordinate
@@ -315,7 +314,7 @@ public class CMapWindow : CWindow
                 SetActiveMap(true);
                 Global.MiniMap.ChangeMode(EMinimpMode.FullCurMap);
                 // The window is registered on the display stack so that OnBtnCloseMap can pop it.
-                Global.WindowMgr.AddDisplayWindow(EWINDOW_ID.MAP, null);
+                Global.WindowMgr.AddDisplayWindow(EWINDOW_ID.MapWindow, null);
                 Global.MiniMap.RemoveLoactionTracking();
                 LoadMapData(Global.MiniMap.m_MapIdx);
                 Global.WindowMgr.HideSystemWindow(this);
@@ -328,7 +327,7 @@ public class CMapWindow : CWindow
         Close(false);
         if (Global.GameMgr.m_GuideData != null)
         {
-            Global.WindowMgr.ActiveWindow(EWINDOW_ID.QUEST_GUIDE, false);
+            Global.WindowMgr.ActiveWindow(EWINDOW_ID.GuideWindow, false);
         }   
     }
 
@@ -338,7 +337,7 @@ public class CMapWindow : CWindow
         //마지막 윈도우 닫을 때 혹시 퀘스트가이드가 있다면 켜지도록
         if (Global.GameMgr.m_GuideData != null)
         {
-            Global.WindowMgr.ActiveWindow(EWINDOW_ID.QUEST_GUIDE, false);
+            Global.WindowMgr.ActiveWindow(EWINDOW_ID.GuideWindow, false);
         }   
 
         // Only the button path pops the display stack. The Android back path only closes.
@@ -406,7 +405,7 @@ public class CMapWindow : CWindow
 
         // Looked up once and captured by the dialog callbacks. When no entry exists, the move is
         // priced at 0 gold.
-        SPointUse? PointUseData = Global.DataMgr.GetPointUse(EPOINTUSE_TYPE.MOVE_WORLD);
+        SPointUse? PointUseData = Global.DataMgr.GetPointUse(EPOINTUSE_TYPE.EPOINTUSE_TYPE_MOVEMAP);
         // VIP heroes get a plain yes/no prompt that moves without any cost check.
         if (Global.VipMgr.IsVip())
         {
@@ -435,7 +434,7 @@ public class CMapWindow : CWindow
             // Three-button prompt. LEFT pays for an instant move and RIGHT starts auto travel to
             // the field.
             Global.WindowMgr.CreateMsgBox3Btn(FieldName, Global.DataMgr.GetInterFaceText(2002), Global.DataMgr.GetInterFaceText(2001), Global.DataMgr.GetInterFaceText(2003), true, false, true
-                , (PointUseData == null) ? EPOINT_TYPE.GOLD : (EPOINT_TYPE)PointUseData.Value.PointType
+                , (PointUseData == null) ? EPOINT_TYPE.POINT_TYPE_MONEY : (EPOINT_TYPE)PointUseData.Value.PointType
                 , (PointUseData == null) ? 0 : PointUseData.Value.PointBalance
                 , this, delegate(CMsgBox3Btn.EResult Result)
             {
@@ -448,7 +447,7 @@ public class CMapWindow : CWindow
                             Global.HERO.AutoManager.StopAutoHunting();
 
                         long Money = (PointUseData == null) ? 0 : PointUseData.Value.PointBalance;
-                        EPOINT_TYPE PointType = (PointUseData == null) ? EPOINT_TYPE.GOLD : (EPOINT_TYPE)PointUseData.Value.PointType;
+                        EPOINT_TYPE PointType = (PointUseData == null) ? EPOINT_TYPE.POINT_TYPE_MONEY : (EPOINT_TYPE)PointUseData.Value.PointType;
                         // This client-side balance check stops a request the hero cannot afford
                         // before the confirm box appears.
                         if (Money > Global.HERO.Money.GetCurrency(PointType))
@@ -471,7 +470,7 @@ public class CMapWindow : CWindow
                                 //마지막에 퀘스트가이드가 있다면 켜지도록
                                 if (Global.GameMgr.m_GuideData != null)
                                 {
-                                    Global.WindowMgr.ActiveWindow(EWINDOW_ID.QUEST_GUIDE, false);
+                                    Global.WindowMgr.ActiveWindow(EWINDOW_ID.GuideWindow, false);
                                 }
                             }
 
@@ -490,7 +489,7 @@ public class CMapWindow : CWindow
 							//마지막에 퀘스트가이드가 있다면 켜지도록
 							if( Global.GameMgr.m_GuideData != null)
 							{
-								Global.WindowMgr.ActiveWindow(EWINDOW_ID.QUEST_GUIDE,false);
+								Global.WindowMgr.ActiveWindow(EWINDOW_ID.GuideWindow,false);
 							}							
                         }
                         break;

@@ -241,7 +241,7 @@ public class CMinimap : MonoBehaviour
             {
                 Init(Global.SceneMgr.CurrentFieldID, terrain.transform.localPosition, terrain.terrainData.size.x,
                      terrain.terrainData.size.z);
-                CMapWindow Map = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MAP);
+                CMapWindow Map = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
                 if (Map != null)
                 {
                     // If the map window is already open, it is refreshed for the new field.
@@ -518,7 +518,7 @@ public class CMinimap : MonoBehaviour
         float scale = 0.4f;
         switch (eType)
         {
-            case EOBJECT_TYPE.ORDER:
+            case EOBJECT_TYPE.OBJECT_CHARACTER:
                 // Player characters appear only in PvP.
                 if (Global.PvpMgr.IsPvp == false)
                 {
@@ -552,7 +552,7 @@ public class CMinimap : MonoBehaviour
                 }
                 break;
 
-            case EOBJECT_TYPE.MONSTER:
+            case EOBJECT_TYPE.OBJECT_MONSTER:
                 MinimapIcon.transform.parent = m_Monsters;
                 if (MinimapIcon.transform.localScale.x != scale)
                 {
@@ -572,7 +572,7 @@ public class CMinimap : MonoBehaviour
                 }
                 break;
 
-            case EOBJECT_TYPE.NPC:
+            case EOBJECT_TYPE.OBJECT_NPC:
                 MinimapIcon.transform.parent = m_NPCs;
                 if (MinimapIcon.transform.localScale.x != scale)
                 {
@@ -604,7 +604,7 @@ public class CMinimap : MonoBehaviour
     {
         switch (eType)
         {
-            case EOBJECT_TYPE.ORDER:
+            case EOBJECT_TYPE.OBJECT_CHARACTER:
                 Transform go;
                 if (m_CharacterObjects.TryGetValue(id, out go))
                 {
@@ -613,7 +613,7 @@ public class CMinimap : MonoBehaviour
                 }
                 break;
 
-            case EOBJECT_TYPE.MONSTER:
+            case EOBJECT_TYPE.OBJECT_MONSTER:
                 if (m_MonsterObjects.TryGetValue(id, out go))
                 {
                     Global.PoolMgr.Despawn(go.gameObject);
@@ -621,7 +621,7 @@ public class CMinimap : MonoBehaviour
                 }
                 break;
 
-            case EOBJECT_TYPE.NPC:
+            case EOBJECT_TYPE.OBJECT_NPC:
                 if (m_NPCObjects.ContainsKey(id))
                 {
                     Global.PoolMgr.Despawn(m_NPCObjects[id].gameObject);
@@ -635,7 +635,7 @@ public class CMinimap : MonoBehaviour
     {
         switch (eType)
         {
-            case EOBJECT_TYPE.ORDER:
+            case EOBJECT_TYPE.OBJECT_CHARACTER:
                 Transform go;
                 if (m_CharacterObjects.TryGetValue(id, out go))
                 {
@@ -659,7 +659,7 @@ public class CMinimap : MonoBehaviour
                 }
                 break;
 
-            case EOBJECT_TYPE.MONSTER:
+            case EOBJECT_TYPE.OBJECT_MONSTER:
                 if (m_MonsterObjects.TryGetValue(id, out go))
                 {
                     go.localPosition = ConvertUnitMapPos(pos);
@@ -676,7 +676,7 @@ public class CMinimap : MonoBehaviour
         var e = m_CharacterObjects.GetEnumerator();
         while (e.MoveNext())
         {
-            CBaseObject obj = Global.ObjectMgr.GetObject(EOBJECT_TYPE.ORDER, e.Current.Key);
+            CBaseObject obj = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, e.Current.Key);
             if (obj == null)
             {
                 continue;
@@ -811,11 +811,11 @@ public class CMinimap : MonoBehaviour
             // the icon is not tracked in the list.
             switch ((EOBJECT_TYPE)ObjecType)
             {
-                case EOBJECT_TYPE.MONSTER:
+                case EOBJECT_TYPE.OBJECT_MONSTER:
                     Sprite.color = Color.red;
                     break;
 
-                case EOBJECT_TYPE.NPC:
+                case EOBJECT_TYPE.OBJECT_NPC:
                     Sprite.color = Color.green;
                     break;
 

@@ -20,7 +20,7 @@ public class CMonster : CBaseObject
         ModelData.m_BaseObject = this;
         m_ObjectIdentity.m_Id = ModelData.m_Id;
         m_ObjectIdentity.m_Name = ModelData.m_Name;
-        m_ObjectIdentity.m_Type = EOBJECT_TYPE.EOBJECT_TYPE_MONSTER;
+        m_ObjectIdentity.m_Type = EOBJECT_TYPE.OBJECT_MONSTER;
     }
 
     override public void ModelDestroy()
@@ -157,7 +157,7 @@ public class CMonster : CBaseObject
     {
         switch (Type)
         {
-            case EITEM_EQUIP.ITEM_EQUIP_WEAPON:
+            case EITEM_EQUIP.ITEM_EQUIP_RWEAPON:
                 {
                     return null;
                 }

@@ -202,7 +202,7 @@ public class CMounthPayInfo : MonoBehaviour
 
         switch ((EPROPERTY_TYPE)m_ShopItemInfo.PriceType)
         {
-            case EPROPERTY_TYPE.BOOTY:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY:
                 SBootyDEF? Booty = Global.DataMgr.GetBootyDef(m_ShopItemInfo.PriceId);
                 if (Booty != null)
                 {
@@ -211,7 +211,7 @@ public class CMounthPayInfo : MonoBehaviour
                     m_szPriceName = Global.DataMgr.GetNameText(Booty.Value.NameId);
                 }
                 break;
-            case EPROPERTY_TYPE.ITEM:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
                 SItemDEF? Item = Global.DataMgr.GetItemDef(m_ShopItemInfo.PriceId);
                 if (Item != null)
                 { 
@@ -220,7 +220,7 @@ public class CMounthPayInfo : MonoBehaviour
                     m_szPriceName = Global.DataMgr.GetNameText(Item.Value.NameId);
                 }
                 break;
-            case EPROPERTY_TYPE.POINT:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_POINT:
                 SPointDEF? Point = Global.DataMgr.GetPointDef((EPOINT_TYPE)m_ShopItemInfo.PriceId);
                 if (Point != null)
                 { 
@@ -229,7 +229,7 @@ public class CMounthPayInfo : MonoBehaviour
                     m_szPriceName = Global.DataMgr.GetNameText(Point.Value.NameId);
                 }
                 break;
-            case EPROPERTY_TYPE.IN_APP:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_CASH:
                 Global.DataMgr.SetAtlasSprite2D(282, m_PriceSprite, true);                
                 m_PriceLabel.text = string.Format("{0:n0}", m_ShopItemInfo.Price);
                 m_szPriceName = Global.DataMgr.GetInterFaceText( 49 );
@@ -263,7 +263,7 @@ public class CMounthPayInfo : MonoBehaviour
         // The extra warning line is added only when the whole BUYCHECKWORD flag is set and the
         // product is paid by in-app purchase.
         if (((uint)m_ProductDef.Value.Attrib & ( uint )EPRODUCT_ATTRIBUTE.BUYCHECKWORD ) == ( uint )EPRODUCT_ATTRIBUTE.BUYCHECKWORD
-            && m_ShopItemInfo.PriceType == (int)EPROPERTY_TYPE.IN_APP )
+            && m_ShopItemInfo.PriceType == (int)EPROPERTY_TYPE.EPROPERTY_TYPE_CASH )
         {
             szComment = string.Format( "{0}\n{1}", szComment, Global.DataMgr.GetInterFaceText( 12130 ) );
         }
@@ -272,7 +272,7 @@ public class CMounthPayInfo : MonoBehaviour
         {
             if (bResult)
             {
-                if (m_ShopItemInfo.PriceType == (int)EPROPERTY_TYPE.IN_APP)
+                if (m_ShopItemInfo.PriceType == (int)EPROPERTY_TYPE.EPROPERTY_TYPE_CASH)
                 {
                     Global.IAPManager.ReqPaymentPayload(m_ShopItemInfo.szCode, m_ShopItemInfo.ProductId);
                 }

@@ -27,14 +27,14 @@ public class CMounthPayWindow : CWindow
         {
             // Releasing the shop type on close keeps later item-list replies from being routed to
             // this window.
-            Global.CashShopMgr.ResetCashSHopType(ECASHSHOP_TYPE.MOUNTHPAY);
+            Global.CashShopMgr.ResetCashSHopType(ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_MOUNTH);
         }        
     }
 
     private void SetChatItemList()
     {
         Global.WindowMgr.WaitingWindow.Play(true, true);
-        Global.CashShopMgr.SetCashShopType(ECASHSHOP_TYPE.MOUNTHPAY);
+        Global.CashShopMgr.SetCashShopType(ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_MOUNTH);
         // The reply arrives in LoadCategory(Category, CashItem), which stops the waiting
         // indicator.
         Global.NetworkMgr.ReqCashItemList(2, (byte)ShopDEFINE.CASHSHOPSTORETABID.MOUNTHPAY);
@@ -43,7 +43,7 @@ public class CMounthPayWindow : CWindow
     public void LoadCategory()
     {
         Global.WindowMgr.WaitingWindow.Play(true, true);
-        Global.CashShopMgr.SetCashShopType(ECASHSHOP_TYPE.MOUNTHPAY);
+        Global.CashShopMgr.SetCashShopType(ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_MOUNTH);
         Global.NetworkMgr.ReqCashItemList(2, (byte)ShopDEFINE.CASHSHOPSTORETABID.MOUNTHPAY);
     }
 

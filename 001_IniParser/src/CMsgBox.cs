@@ -5,7 +5,6 @@ using System;
 /// Callback signature for two-way popups: true for Yes or OK, false for No, the Android back button
 /// or any dismissal.
 /// </summary>
-public delegate void MsgBoxEvent( bool bResult );
 
 /// <summary>
 /// Yes/No or single OK popup. Every close path runs the callback before the object is destroyed.
@@ -45,7 +44,7 @@ public class CMsgBox : CWindow
 		else
 		{			
 			m_WindowPanel.depth += Global.WindowMgr.IncPopupCount();
-			Global.WindowMgr.AddDisplayPopup( EWINDOW_ID.MSGBOX, this );
+			Global.WindowMgr.AddDisplayPopup( EWINDOW_ID.MsgBox, this );
 		}
 	}
 

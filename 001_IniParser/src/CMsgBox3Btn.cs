@@ -60,7 +60,7 @@ public class CMsgBox3Btn : CWindow
 		else
 		{			
 			m_WindowPanel.depth += Global.WindowMgr.IncPopupCount();
-			Global.WindowMgr.AddDisplayPopup( EWINDOW_ID.MSGBOX, this );
+			Global.WindowMgr.AddDisplayPopup( EWINDOW_ID.MsgBox, this );
 		}
 	}
 

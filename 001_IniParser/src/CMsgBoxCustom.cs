@@ -33,7 +33,7 @@ public class CMsgBoxCustom : CWindow
 		else
 		{			
 			m_WindowPanel.depth += Global.WindowMgr.IncPopupCount();
-			Global.WindowMgr.AddDisplayPopup( EWINDOW_ID.MSGBOX, this );
+			Global.WindowMgr.AddDisplayPopup( EWINDOW_ID.MsgBox, this );
 		}
 	}
 

@@ -39,7 +39,7 @@ public class CMsgBoxEdit : CWindow
 		else
 		{			
 			m_WindowPanel.depth += Global.WindowMgr.IncPopupCount();
-			Global.WindowMgr.AddDisplayPopup( EWINDOW_ID.MSGBOX, this );
+			Global.WindowMgr.AddDisplayPopup( EWINDOW_ID.MsgBox, this );
 		}
 	}
 

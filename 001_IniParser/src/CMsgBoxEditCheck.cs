@@ -38,7 +38,7 @@ public class CMsgBoxEditCheck : CWindow
 		else
 		{			
 			m_WindowPanel.depth += Global.WindowMgr.IncPopupCount();
-			Global.WindowMgr.AddDisplayPopup( EWINDOW_ID.MSGBOX, this );
+			Global.WindowMgr.AddDisplayPopup( EWINDOW_ID.MsgBox, this );
 		}
 	}
 

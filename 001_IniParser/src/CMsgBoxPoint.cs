@@ -56,7 +56,7 @@ public class CMsgBoxPoint : CWindow
 		else
 		{			
 			m_WindowPanel.depth += Global.WindowMgr.IncPopupCount();
-			Global.WindowMgr.AddDisplayPopup( EWINDOW_ID.MSGBOX, this );
+			Global.WindowMgr.AddDisplayPopup( EWINDOW_ID.MsgBox, this );
 		}
 	}
 
@@ -184,7 +184,7 @@ public class CMsgBoxPoint : CWindow
 				// Shortfall, e.g. cost 500 with 320 held gives 180.
 				long LackValue = m_Value - Global.HERO.Money.GetCurrency( m_PointType );				
 
-				if( m_PointType != 0 && m_PointType != EPOINT_TYPE.GOLD && m_PointType != EPOINT_TYPE.HAPPYPOINT )
+				if( m_PointType != 0 && m_PointType != EPOINT_TYPE.POINT_TYPE_MONEY && m_PointType != EPOINT_TYPE.POINT_TYPE_IAN )
 				{
 					string InterString = string.Format( Global.DataMgr.GetInterFaceText( 372 ), CCurrencyManager.GetPointName( m_PointType ), LackValue);
 					Global.NoticeMgr.AddPopUpNotice( InterString );
@@ -209,13 +209,13 @@ public class CMsgBoxPoint : CWindow
 	/// </summary>
 	private void SetPoint()
 	{
-		uint ItemCount = Global.ItemMgr.GetItemCount( EITEM_TYPE.POINT_PACK, EITEM_SUBTYPE.IST_GAME_POINT, (int)m_PointType );
+		uint ItemCount = Global.ItemMgr.GetItemCount( EITEM_TYPE.ITEM_TYPE_COIN, EITEM_SUBTYPE.ITEM_SUBTYPE_COIN_ANCIENT, (int)m_PointType );
 
 		if( ItemCount != 0 )
 		{
 			uint ConfirmText = 178;
 
-			if( m_PointType == EPOINT_TYPE.HAPPYPOINT )
+			if( m_PointType == EPOINT_TYPE.POINT_TYPE_IAN )
 				ConfirmText = 749;
 
 			Global.WindowMgr.CreateMsgBox( Global.DataMgr.GetInterFaceText( ConfirmText ),
@@ -227,7 +227,7 @@ public class CMsgBoxPoint : CWindow
 
 												// The pack is looked up again at answer time because
 												// it may have been used or removed meanwhile.
-												CItem Item = Global.ItemMgr.FindItem(EITEM_TYPE.POINT_PACK, EITEM_SUBTYPE.IST_GAME_POINT, (int)m_PointType );
+												CItem Item = Global.ItemMgr.FindItem(EITEM_TYPE.ITEM_TYPE_COIN, EITEM_SUBTYPE.ITEM_SUBTYPE_COIN_ANCIENT, (int)m_PointType );
 												
 												if( Item != null )
 												{
@@ -247,7 +247,7 @@ public class CMsgBoxPoint : CWindow
 										   {
 												if( b == false ) return;
 
-												CHeroMenuWindow HeroWnd = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>( EWINDOW_ID.HEROMENU );
+												CHeroMenuWindow HeroWnd = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>( EWINDOW_ID.HeroMenuWindow );
 												if( HeroWnd != null )
 												{
 													if( HeroWnd.IsActive() == false ) HeroWnd.SetActiveWindow( true );
@@ -256,7 +256,7 @@ public class CMsgBoxPoint : CWindow
 													// HAPPYPOINT open the HAPPY_POINT category.
 													if( m_PointType == 0 )
 														HeroWnd.OnShowCashShopbyCategory( (int)ECASH_CATEGORY.POINT );
-													if( m_PointType == EPOINT_TYPE.GOLD || m_PointType == EPOINT_TYPE.HAPPYPOINT )
+													if( m_PointType == EPOINT_TYPE.POINT_TYPE_MONEY || m_PointType == EPOINT_TYPE.POINT_TYPE_IAN )
 														HeroWnd.OnShowCashShopbyCategory( (int)ECASH_CATEGORY.HAPPY_POINT );
 												}	
 										   });

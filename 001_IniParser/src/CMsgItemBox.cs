@@ -1,15 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// One reward entry. For POINT, Id holds an EPOINT_TYPE value.
-/// </summary>
-public class SMsgItemBoxData
-{
-	public EMSGITEMBOX_TYPE Type;
-	public uint Id;
-	public byte Count;
-}
-
 public class CMsgItemBox : CWindow
 {	
 	public UILabel m_TextLable;

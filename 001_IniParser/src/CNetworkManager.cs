@@ -2397,7 +2397,7 @@ public class CNetworkManager : CSocket
 	public bool ReqCharacterEvent(ushort EventId)
 	{
 		PacketDef.REQ_CHARACTEREVENT Packet = new PacketDef.REQ_CHARACTEREVENT();
-		Packet.Header.Cmd		= (ushort)ESEND_CMD.SEND_CMD_DELETEFRIEND;
+		Packet.Header.Cmd		= (ushort)ESEND_CMD.SEND_CMD_CHARACTEREVENT;
 		Packet.EventId			= EventId;
 		
 		byte[] Buf = CPacket.PacketToBytes<PacketDef.REQ_CHARACTEREVENT>(Packet);

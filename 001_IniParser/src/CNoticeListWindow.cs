@@ -58,7 +58,7 @@ public class CNoticeListWindow : CWindow
 
     public void SetNoticePos()
     {
-        CChatWindow win = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.CHAT);
+        CChatWindow win = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
         if(win != null)
         {
             if (win.WinType == CChatWindow.EWIN_TYPE.SMALL || win.WinType == CChatWindow.EWIN_TYPE.MIDDLE)
@@ -243,7 +243,7 @@ public class CNoticeListWindow : CWindow
 
     public void OnMail()
     {
-        CGuideWindow win = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GUIDE);
+        CGuideWindow win = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
         if (win != null && win.IsGuide == true)
         {
             return;
@@ -255,7 +255,7 @@ public class CNoticeListWindow : CWindow
 
     public void OnParty()
     {
-        CGuideWindow win = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GUIDE);
+        CGuideWindow win = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
         if (win != null && win.IsGuide == true)
         {
             return;
@@ -267,7 +267,7 @@ public class CNoticeListWindow : CWindow
 
     public void OnGuild()
     {
-        CGuideWindow win = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GUIDE);
+        CGuideWindow win = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
         if (win != null && win.IsGuide == true)
         {
             return;
@@ -279,7 +279,7 @@ public class CNoticeListWindow : CWindow
 
     public void OnCommunity()
     {
-        CGuideWindow win = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GUIDE);
+        CGuideWindow win = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
         if (win != null && win.IsGuide == true)
         {
             return;
@@ -290,7 +290,7 @@ public class CNoticeListWindow : CWindow
 
     public void OnInvite()
     {
-        CGuideWindow win = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GUIDE);
+        CGuideWindow win = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
         if (win != null && win.IsGuide == true)
         {
             return;
@@ -301,7 +301,7 @@ public class CNoticeListWindow : CWindow
 
     public void OnSystem()
     {
-        CGuideWindow win = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GUIDE);
+        CGuideWindow win = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
         if (win != null && win.IsGuide == true)
         {
             return;

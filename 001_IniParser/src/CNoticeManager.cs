@@ -9,7 +9,7 @@ public class CNoticeManager {
         
     }
 
-    public void AddNoticeAlarm( ENoticeAlarmType Type, ENoticeAlarmSubType SubType, string NoticeStr, object Data, float DeleteTime = 0f, bool bUIUpdate = true ) {
+    public void AddNoticeAlarm( ENoticeAlarmType Type, ENoticeAlarmSubType SubType, string NoticeStr, object Data = null, float DeleteTime = 0f, bool bUIUpdate = true ) {
         //  새로운 노티스를 추가한다.
         SNoticeAlarm NoticeData = new SNoticeAlarm();
         // Ids start at 0 and rise by one per alarm, so two alarms with the same text and data
@@ -36,7 +36,7 @@ public class CNoticeManager {
         m_NoticeAlarms[Type].Add(NoticeData);
         //  UI에 반영한다.
         if (bUIUpdate) {
-            CNoticeListWindow Wnd = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NOTICE_LIST);
+            CNoticeListWindow Wnd = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWindow);
             if (Wnd != null) {
                 // The list window is shown only when IsShowNoticeAlarms allows it, such as outside
                 // loading, the arena and cutscenes. Otherwise the counts are still updated on the
@@ -67,7 +67,7 @@ public class CNoticeManager {
     }
 
     public void UpdateNoticeAlarm() {
-        CNoticeListWindow Wnd = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NOTICE_LIST);
+        CNoticeListWindow Wnd = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWindow);
         if (Wnd != null) {
             // This method shows the window unconditionally and skips the IsShowNoticeAlarms check
             // that AddNoticeAlarm applies.
@@ -95,7 +95,7 @@ public class CNoticeManager {
 
         if (bNone)
         {
-            CNoticeListWindow Wnd = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NOTICE_LIST);
+            CNoticeListWindow Wnd = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWindow);
             if (Wnd != null)
             {
                 Wnd.SetActiveWindow(false);
@@ -109,7 +109,7 @@ public class CNoticeManager {
     /// </summary>
     public void AlarmDelete()
     {
-        CNoticeListWindow Wnd = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NOTICE_LIST);
+        CNoticeListWindow Wnd = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWindow);
         foreach ( KeyValuePair<ENoticeAlarmType, List<SNoticeAlarm>> kvp in m_NoticeAlarms ) {
             List<SNoticeAlarm> alarm = kvp.Value;
             alarm.Clear();
@@ -130,7 +130,7 @@ public class CNoticeManager {
     /// window is available.
     /// </summary>
     public void UpdateAlarmDelete() {
-        CNoticeListWindow Wnd = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NOTICE_LIST);
+        CNoticeListWindow Wnd = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWindow);
         if (Wnd == null) {
             return;
         }
@@ -176,7 +176,7 @@ public class CNoticeManager {
         m_NoticeAlarms[AlarmData.Value.m_Type].Remove(AlarmData.Value);
         //  UI에 반영한다.
         if (bUIUpdate) {
-            CNoticeListWindow Wnd = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NOTICE_LIST);
+            CNoticeListWindow Wnd = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWindow);
             if (Wnd != null) {
                 Wnd.UIReset();
                 Wnd.SetAlarm((int)AlarmData.Value.m_Type, m_NoticeAlarms[AlarmData.Value.m_Type].Count);
@@ -200,7 +200,7 @@ public class CNoticeManager {
         }
         //  UI에 반영한다.
         if (bUIUpdate) {
-            CNoticeListWindow Wnd = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NOTICE_LIST);
+            CNoticeListWindow Wnd = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWindow);
             if (Wnd != null) {
                 Wnd.UIReset();
                 Wnd.SetAlarm((int)Type, m_NoticeAlarms[Type].Count);
@@ -226,7 +226,7 @@ public class CNoticeManager {
         }
         //  UI에 반영한다.
         if (bUIUpdate) {
-            CNoticeListWindow Wnd = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NOTICE_LIST);
+            CNoticeListWindow Wnd = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWindow);
             if (Wnd != null) {
                 Wnd.UIReset();
                 Wnd.SetAlarm((int)Type, m_NoticeAlarms[Type].Count);
@@ -337,7 +337,7 @@ public class CNoticeManager {
     private void SetGuildSubFunction(SNoticeAlarm? AlarmData) {
         switch (AlarmData.Value.m_SubType) {
             case ENoticeAlarmSubType.GUILD_NOTIC:
-                CHeroMenuWindow GuildWnd = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+                CHeroMenuWindow GuildWnd = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (null != GuildWnd) {
                     if (!GuildWnd.IsActive()) {
                         GuildWnd.SetActiveWindow(true);
@@ -401,7 +401,7 @@ public class CNoticeManager {
         // m_Data must hold a boxed ushort exactly; unboxing a boxed int here would throw.
         ushort FieldId = (ushort)AlarmData.Value.m_Data;
         SIndunDEF? IndunDef = Global.DataMgr.GetIndunDef(FieldId);
-        CHeroMenuWindow HeroWnd = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+        CHeroMenuWindow HeroWnd = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (null == HeroWnd) {
             return;
         }
@@ -414,9 +414,9 @@ public class CNoticeManager {
         // menu, but selects no dungeon.
         if (IndunDef.HasValue) {
             switch ((EINDUN_TYPE)IndunDef.Value.Type) {
-                case EINDUN_TYPE.HARD:
+                case EINDUN_TYPE.EINDUN_TYPE_ELITE:
                     HeroWnd.OnShowDungeon();
-                    CDungeonEnterWindow DungeonWnd = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON_ENTER);
+                    CDungeonEnterWindow DungeonWnd = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
                     // The tab and selection are applied only if OnShowDungeon actually brought the
                     // enter window up.
                     if (null != DungeonWnd && DungeonWnd.IsActive()) {
@@ -424,9 +424,9 @@ public class CNoticeManager {
                         DungeonWnd.SelectDungeon(IndunDef);
                     }
                     break;
-                case EINDUN_TYPE.CHALLENGE:
+                case EINDUN_TYPE.EINDUN_TYPE_CHALLENGE:
                     HeroWnd.OnShowDungeon();
-                    CDungeonEnterWindow ChaosWnd = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON_ENTER);
+                    CDungeonEnterWindow ChaosWnd = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
                     if (null != ChaosWnd && ChaosWnd.IsActive()) {
                         ChaosWnd.SetChaosTab();
                         ChaosWnd.SelectDungeon(IndunDef);
@@ -488,7 +488,7 @@ public class CNoticeManager {
     private void SetMailSubFunction(SNoticeAlarm? AlarmData) {
         switch (AlarmData.Value.m_SubType) {
             case ENoticeAlarmSubType.MAIL_NOTIC:
-                CHeroMenuWindow MailWnd = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+                CHeroMenuWindow MailWnd = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (null != MailWnd) {
                     if (!MailWnd.IsActive()) {
                         MailWnd.SetActiveWindow(true);
@@ -497,13 +497,13 @@ public class CNoticeManager {
                 }
                 break;
             case ENoticeAlarmSubType.MAIL_ACHIEVE:
-                CHeroMenuWindow AchieveWnd = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+                CHeroMenuWindow AchieveWnd = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (null != AchieveWnd) {
                     if (!AchieveWnd.IsActive()) {
                         AchieveWnd.SetActiveWindow(true);
                     }
                     AchieveWnd.OnShowAchieve();
-                    CAchieveWindow Wnd = Global.WindowMgr.GetActiveWindow<CAchieveWindow>(EWINDOW_ID.ACHIEVE_MAIN);
+                    CAchieveWindow Wnd = Global.WindowMgr.GetActiveWindow<CAchieveWindow>(EWINDOW_ID.AchieveWindow);
                     if (Wnd != null) {
                         // m_Data is a boxed ushort; a value of 1 selects toggle 0, and any other
                         // value selects toggle 1.
@@ -516,7 +516,7 @@ public class CNoticeManager {
                 }
                 break;
             case ENoticeAlarmSubType.MAIL_CASHACHIEVE:
-                CHeroMenuWindow CashWnd = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+                CHeroMenuWindow CashWnd = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (null != CashWnd) {
                     if (!CashWnd.IsActive()) {
                         CashWnd.SetActiveWindow(true);
@@ -527,7 +527,7 @@ public class CNoticeManager {
         }
         // Clears all mail alarms of this subtype at once, then closes the notice list.
         this.DeleteNoticeAlarm(AlarmData.Value.m_Type, AlarmData.Value.m_SubType, true);
-        CNoticeListWindow Wnd2 = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NOTICE_LIST);
+        CNoticeListWindow Wnd2 = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWindow);
         if (Wnd2 != null) {
             Wnd2.OnListClose();
         }
@@ -540,7 +540,7 @@ public class CNoticeManager {
                 // SetFunction still removes the single clicked alarm.
                 return;
             case ENoticeAlarmSubType.SYSTEM_SKILL:
-                CHeroMenuWindow SkillWnd = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+                CHeroMenuWindow SkillWnd = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (null != SkillWnd) {
                     if (!SkillWnd.IsActive()) {
                         SkillWnd.SetActiveWindow(true);
@@ -550,7 +550,7 @@ public class CNoticeManager {
                 break;
             case ENoticeAlarmSubType.SYSTEM_TRANS:
             case ENoticeAlarmSubType.SYSTEM_TRANS_OPEN:
-                CHeroMenuWindow TransWnd = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+                CHeroMenuWindow TransWnd = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (null != TransWnd) {
                     if (!TransWnd.IsActive()) {
                         TransWnd.SetActiveWindow(true);
@@ -559,7 +559,7 @@ public class CNoticeManager {
                 }
                 break;
             case ENoticeAlarmSubType.SYSTEM_COLLECTION:
-                CHeroMenuWindow TerritoryWnd = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+                CHeroMenuWindow TerritoryWnd = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (null != TerritoryWnd) {
                     if (!TerritoryWnd.IsActive()) {
                         TerritoryWnd.SetActiveWindow(true);
@@ -568,7 +568,7 @@ public class CNoticeManager {
                 }
                 break;
             case ENoticeAlarmSubType.SYSTEM_ARENA:
-                CHeroMenuWindow ArenaWnd = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+                CHeroMenuWindow ArenaWnd = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (null != ArenaWnd) {
                     if (!ArenaWnd.IsActive()) {
                         ArenaWnd.SetActiveWindow(true);
@@ -581,7 +581,7 @@ public class CNoticeManager {
                 break;
             case ENoticeAlarmSubType.SYSTEM_ASTRA:
             case ENoticeAlarmSubType.SYSTEM_ASTRA_OPEN:
-                CHeroMenuWindow AstraWnd = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+                CHeroMenuWindow AstraWnd = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (null != AstraWnd) {
                     if (!AstraWnd.IsActive()) {
                         AstraWnd.SetActiveWindow(true);
@@ -591,7 +591,7 @@ public class CNoticeManager {
                 break;
             case ENoticeAlarmSubType.SYSTEM_WING:
             case ENoticeAlarmSubType.SYSTEM_WING_OPEN:
-                CHeroMenuWindow WingWnd = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+                CHeroMenuWindow WingWnd = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (null != WingWnd) {
                     if (!WingWnd.IsActive()) {
                         WingWnd.SetActiveWindow(true);
@@ -601,7 +601,7 @@ public class CNoticeManager {
                 break;
         }
         this.DeleteNoticeAlarm(AlarmData.Value.m_Type, AlarmData.Value.m_SubType, true);
-        CNoticeListWindow Wnd2 = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NOTICE_LIST);
+        CNoticeListWindow Wnd2 = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWindow);
         if (Wnd2 != null) {
             Wnd2.OnListClose();
         }
@@ -635,10 +635,10 @@ public class CNoticeManager {
         if (!IsNoticeAlarms()) {
             return false;
         }
-        if (Global.WindowMgr.IsActiveWindow(EWINDOW_ID.CUTSCENE)) {
+        if (Global.WindowMgr.IsActiveWindow(EWINDOW_ID.DirectorWindow)) {
             return false;
         }
-        CHeroMenuWindow HeroWnd = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+        CHeroMenuWindow HeroWnd = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (HeroWnd != null && HeroWnd.IsActive() && HeroWnd.WinType != CHeroMenuWindow.eWindowType.None) {
             return false;
         }        
@@ -648,7 +648,7 @@ public class CNoticeManager {
     public void AddMsgHeadLine( string str ) {
         // Null or empty text is ignored and does not open the window.
         if ( !string.IsNullOrEmpty(str) ) {
-            CSystemMsgWindow Wnd = Global.WindowMgr.GetDynamicWindow<CSystemMsgWindow>(EWINDOW_ID.SYSTEM_MSG);
+            CSystemMsgWindow Wnd = Global.WindowMgr.GetDynamicWindow<CSystemMsgWindow>(EWINDOW_ID.SystemMsgWindow);
             if (Wnd != null) {
                 if (!Wnd.IsActive() ) {
                     Wnd.SetActiveWindow( true );
@@ -660,7 +660,7 @@ public class CNoticeManager {
 
     public void AddMsgNotice_Item( SItemDEF? Def, ushort Count, ushort SlotPos, bool bPop ) {
         if ( Def.HasValue ) {
-            CNoticeWindow Wnd = Global.WindowMgr.GetActiveWindow<CNoticeWindow>(EWINDOW_ID.NOTICE);
+            CNoticeWindow Wnd = Global.WindowMgr.GetActiveWindow<CNoticeWindow>(EWINDOW_ID.NoticeWindow);
             if (Wnd != null) {
                 if ( !Wnd.IsActive() ) {
                     Wnd.SetActiveWindow( true );
@@ -675,11 +675,11 @@ public class CNoticeManager {
         }
     }
 
-    public void AddMsgNotice_BootyCollect(ushort DefId, ushort Count, bool bPop) {
+    public void AddMsgNotice_BootyCollect(ushort DefId, ushort Count, bool bPop = true) {
         // An unknown booty id shows nothing.
         SBootyDEF? Def = Global.DataMgr.GetBootyDef(DefId);
         if (Def.HasValue) {
-            CNoticeWindow Wnd = Global.WindowMgr.GetActiveWindow<CNoticeWindow>(EWINDOW_ID.NOTICE);
+            CNoticeWindow Wnd = Global.WindowMgr.GetActiveWindow<CNoticeWindow>(EWINDOW_ID.NoticeWindow);
             if (Wnd != null) {
                 if (!Wnd.IsActive()) {
                     Wnd.SetActiveWindow(true);
@@ -693,7 +693,7 @@ public class CNoticeManager {
     }
 
     public void AddNotic_Quest( uint SpriteId, ushort Id, string Notic ) {
-        CNoticeWindow Wnd = Global.WindowMgr.GetActiveWindow<CNoticeWindow>(EWINDOW_ID.NOTICE);
+        CNoticeWindow Wnd = Global.WindowMgr.GetActiveWindow<CNoticeWindow>(EWINDOW_ID.NoticeWindow);
         if (Wnd != null) {
             if (!Wnd.IsActive()) {
                 Wnd.SetActiveWindow(true);
@@ -703,7 +703,7 @@ public class CNoticeManager {
     }
 
     public void AddNotic( ushort Id, uint SpriteId, string Notic ) {
-        CNoticeWindow Wnd = Global.WindowMgr.GetActiveWindow<CNoticeWindow>(EWINDOW_ID.NOTICE);
+        CNoticeWindow Wnd = Global.WindowMgr.GetActiveWindow<CNoticeWindow>(EWINDOW_ID.NoticeWindow);
         if (Wnd != null) {
             if (!Wnd.IsActive()) {
                 Wnd.SetActiveWindow(true);
@@ -724,13 +724,13 @@ public class CNoticeManager {
     // 경험치 획득 시 알림 추가
     public void AddMsgNotice_Exp(uint Exp ) {
         // Gain notices are dropped while a cutscene is active, not deferred.
-        if (Global.WindowMgr.IsActiveWindow(EWINDOW_ID.CUTSCENE)) {
+        if (Global.WindowMgr.IsActiveWindow(EWINDOW_ID.DirectorWindow)) {
             return;
         }
         // A zero gain shows nothing. AddMsgNotice_Point has no such check and passes zero or
         // negative amounts through.
         if (Exp > 0) {
-            CNoticeWindow Wnd = Global.WindowMgr.GetActiveWindow<CNoticeWindow>(EWINDOW_ID.NOTICE);
+            CNoticeWindow Wnd = Global.WindowMgr.GetActiveWindow<CNoticeWindow>(EWINDOW_ID.NoticeWindow);
             if (Wnd != null) {
                 if (!Wnd.IsActive()) {
                     Wnd.SetActiveWindow(true);
@@ -742,11 +742,11 @@ public class CNoticeManager {
 
     //  재화 획득 시 알림 추가
     public void AddMsgNotice_Point(EPOINT_TYPE Type, long Point) {
-        if (Global.WindowMgr.IsActiveWindow(EWINDOW_ID.CUTSCENE)) {
+        if (Global.WindowMgr.IsActiveWindow(EWINDOW_ID.DirectorWindow)) {
             return;
         }
 
-        CNoticeWindow Wnd = Global.WindowMgr.GetActiveWindow<CNoticeWindow>(EWINDOW_ID.NOTICE);
+        CNoticeWindow Wnd = Global.WindowMgr.GetActiveWindow<CNoticeWindow>(EWINDOW_ID.NoticeWindow);
         if (Wnd != null) {
             if (!Wnd.IsActive()) {
                 Wnd.SetActiveWindow(true);
@@ -760,7 +760,7 @@ public class CNoticeManager {
     /// </summary>
     public void AddPopUpNotice(string Text) {
         if (!string.IsNullOrEmpty(Text)) {
-            CPopUpNoticeWindow PopUpWnd = Global.WindowMgr.GetDynamicWindow<CPopUpNoticeWindow>(EWINDOW_ID.POPUP_NOTICE);
+            CPopUpNoticeWindow PopUpWnd = Global.WindowMgr.GetDynamicWindow<CPopUpNoticeWindow>(EWINDOW_ID.PopUpNoticeWindow);
             if (PopUpWnd != null) {
                 if (!PopUpWnd.IsActive()) {
                     PopUpWnd.SetActiveWindow(true);

@@ -243,10 +243,10 @@ public class CNoticeWindow : CWindow
                     EITEM_TYPE eType = (EITEM_TYPE)info.Def.Value.Type;
                     switch (eType)
                     {
-                        case EITEM_TYPE.EQUIP_WEAPON:
-                        case EITEM_TYPE.EQUIP_ARMOUR:
-                        case EITEM_TYPE.EQUIP_HELMET:
-                        case EITEM_TYPE.EQUIP_BOOTS:
+                        case EITEM_TYPE.ITEM_TYPE_WEAPON:
+                        case EITEM_TYPE.ITEM_TYPE_ARMOR:
+                        case EITEM_TYPE.ITEM_TYPE_ACCESSORY:
+                        case EITEM_TYPE.ITEM_TYPE_COSTUME:
                             IsEquip = true;
                             break;
                         default:
@@ -637,23 +637,23 @@ public class CNoticeWindow : CWindow
     {
         switch (Type)
         {
-            case EPOINT_TYPE.CRYSTAL:
+            case EPOINT_TYPE.POINT_TYPE_CRISTAL:
                 return EPointNoticType.Cristal;
-            case EPOINT_TYPE.MONEY:
+            case EPOINT_TYPE.POINT_TYPE_MONEY:
                 return EPointNoticType.Money;
-            case EPOINT_TYPE.IAP:
+            case EPOINT_TYPE.POINT_TYPE_IAN:
                 return EPointNoticType.Ian;
-            case EPOINT_TYPE.POINT_SKILL:
+            case EPOINT_TYPE.POINT_TYPE_SKILL:
                 return EPointNoticType.Skill;
-            case EPOINT_TYPE.POINT_ACTION:
+            case EPOINT_TYPE.POINT_TYPE_ACTION:
                 return EPointNoticType.Action;
-            case EPOINT_TYPE.POINT_ACHIEVE:
+            case EPOINT_TYPE.POINT_TYPE_ACHIEVE:
                 return EPointNoticType.Achieve;
-            case EPOINT_TYPE.GUILDPOINT:
+            case EPOINT_TYPE.POINT_TYPE_GUILD:
                 return EPointNoticType.Guild;
-            case EPOINT_TYPE.ARENAPOINT:
+            case EPOINT_TYPE.POINT_TYPE_ARENA:
                 return EPointNoticType.Arena;
-            case EPOINT_TYPE.CHAOSPOINT:
+            case EPOINT_TYPE.POINT_TYPE_CHAOS:
                 return EPointNoticType.Chaos;
         }
         return EPointNoticType.Max;
@@ -664,25 +664,25 @@ public class CNoticeWindow : CWindow
         switch (Type)
         {
             case EPointNoticType.Cristal:
-                return EPOINT_TYPE.CRYSTAL;
+                return EPOINT_TYPE.POINT_TYPE_CRISTAL;
             case EPointNoticType.Money:
-                return EPOINT_TYPE.MONEY;
+                return EPOINT_TYPE.POINT_TYPE_MONEY;
             case EPointNoticType.Ian:
-                return EPOINT_TYPE.IAP;
+                return EPOINT_TYPE.POINT_TYPE_IAN;
             case EPointNoticType.Skill:
-                return EPOINT_TYPE.POINT_SKILL;
+                return EPOINT_TYPE.POINT_TYPE_SKILL;
             case EPointNoticType.Action:
-                return EPOINT_TYPE.POINT_ACTION;
+                return EPOINT_TYPE.POINT_TYPE_ACTION;
             case EPointNoticType.Achieve:
-                return EPOINT_TYPE.POINT_ACHIEVE;
+                return EPOINT_TYPE.POINT_TYPE_ACHIEVE;
             case EPointNoticType.Guild:
-                return EPOINT_TYPE.GUILDPOINT;
+                return EPOINT_TYPE.POINT_TYPE_GUILD;
             case EPointNoticType.Arena:
-                return EPOINT_TYPE.ARENAPOINT;
+                return EPOINT_TYPE.POINT_TYPE_ARENA;
             case EPointNoticType.Chaos:
-                return EPOINT_TYPE.CHAOSPOINT;
+                return EPOINT_TYPE.POINT_TYPE_CHAOS;
         }
-        return EPOINT_TYPE.END;
+        return EPOINT_TYPE.POINT_TYPE_MAX;
     }
     
     /// <summary>
@@ -709,7 +709,7 @@ public class CNoticeWindow : CWindow
                 if (Sprite != null)
                 {
                     EPOINT_TYPE Index = NoticTypeToType(Type);
-                    if (Index != EPOINT_TYPE.END)
+                    if (Index != EPOINT_TYPE.POINT_TYPE_MAX)
                     {
                         Global.DataMgr.SetPointSprite2D(Index, Sprite);
                     }

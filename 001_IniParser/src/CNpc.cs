@@ -31,7 +31,7 @@ public class CNpc : CBaseObject
         ModelData.m_BaseObject = this;
         m_ObjectIdentity.m_Id = ModelData.m_Id;
         m_ObjectIdentity.m_Name = ModelData.m_Name;
-        m_ObjectIdentity.m_Type = EOBJECT_TYPE.EOBJECT_TYPE_NPC;
+        m_ObjectIdentity.m_Type = EOBJECT_TYPE.OBJECT_NPC;
     }
 
     override public void ModelDestroy()

@@ -40,7 +40,7 @@ public class CNpcCommCell : UIReuseScrollViewCell
 
     public void OnBtnClick()
     {
-        CNpcWindow kWindow = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NPCTALK);
+        CNpcWindow kWindow = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NpcWindow);
         if (null == kWindow)
             return;
 
@@ -51,7 +51,7 @@ public class CNpcCommCell : UIReuseScrollViewCell
         {                
             // Gifts are ignored while the friendship change effect is playing, so one click cannot
             // send overlapping requests.
-            case ENPCCOMM_TYPE.GIVE_GIFT:
+            case ENPCCOMM_TYPE.ENPCCOMM_TYPE_GIFT:
                 {
                     if (kWindow.IsActive() && !kWindow.IsFriendshipChangePlay() && m_Data != null)
                     {
@@ -64,7 +64,7 @@ public class CNpcCommCell : UIReuseScrollViewCell
 
                             switch ((EPROPERTY_TYPE)m_Data.m_GiftData.Value.Type)
                             {
-                                case EPROPERTY_TYPE.ITEM:
+                                case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
                                     {
                                         SItemDEF? ItemDef = Global.DataMgr.GetItemDef(m_Data.m_GiftData.Value.ItemId);
                                         if(ItemDef != null)
@@ -76,7 +76,7 @@ public class CNpcCommCell : UIReuseScrollViewCell
                                             // premium-currency offer is opened instead.
                                             if (lCount >= m_Data.m_GiftData.Value.Amount)
                                             {
-                                                Global.NetworkMgr.ReqNpcFriendshipGift(m_Data.m_NpcId, (ushort)EPROPERTY_TYPE.ITEM, ItemDef.Value.Id);
+                                                Global.NetworkMgr.ReqNpcFriendshipGift(m_Data.m_NpcId, (ushort)EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM, ItemDef.Value.Id);
                                                 return;
                                             }
                                         }
@@ -84,7 +84,7 @@ public class CNpcCommCell : UIReuseScrollViewCell
                                         CreateMsgBoxNpcFriendShipCash();
                                     }
                                     return;
-                                case EPROPERTY_TYPE.MONEY:
+                                case EPROPERTY_TYPE.EPROPERTY_TYPE_POINT:
                                     {
                                         SPointDEF? Point = Global.DataMgr.GetPointDef((EPOINT_TYPE)m_Data.m_GiftData.Value.ItemId);
                                         if (Point != null)
@@ -93,7 +93,7 @@ public class CNpcCommCell : UIReuseScrollViewCell
 
                                             if (lCount >= m_Data.m_GiftData.Value.Amount)
                                             {
-                                                Global.NetworkMgr.ReqNpcFriendshipGift(m_Data.m_NpcId, (ushort)EPROPERTY_TYPE.MONEY, Point.Value.Type);
+                                                Global.NetworkMgr.ReqNpcFriendshipGift(m_Data.m_NpcId, (ushort)EPROPERTY_TYPE.EPROPERTY_TYPE_POINT, Point.Value.Type);
                                                 return;
                                             }
                                         }
@@ -101,7 +101,7 @@ public class CNpcCommCell : UIReuseScrollViewCell
                                         CreateMsgBoxNpcFriendShipCash();
                                     }
                                     return;
-                                case EPROPERTY_TYPE.BOOTY:
+                                case EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY:
                                     {
                                         SBootyDEF? kBooty = Global.DataMgr.GetBootyDef(m_Data.m_GiftData.Value.ItemId);
                                         if (kBooty != null)
@@ -110,7 +110,7 @@ public class CNpcCommCell : UIReuseScrollViewCell
 
                                             if (lCount >= m_Data.m_GiftData.Value.Amount)
                                             {
-                                                Global.NetworkMgr.ReqNpcFriendshipGift(m_Data.m_NpcId, (ushort)EPROPERTY_TYPE.BOOTY, kBooty.Value.Id);
+                                                Global.NetworkMgr.ReqNpcFriendshipGift(m_Data.m_NpcId, (ushort)EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY, kBooty.Value.Id);
                                                 return;
                                             }
                                         }
@@ -125,19 +125,19 @@ public class CNpcCommCell : UIReuseScrollViewCell
                 }
             // The friendship request is sent even when the window is inactive or no friendship
             // info exists; only the reply text depends on them.
-            case ENPCCOMM_TYPE.TALK:
+            case ENPCCOMM_TYPE.ENPCCOMM_TYPE_TALK:
                 {
                     if (kWindow.IsActive() && kTalk != null)
                     {
                         switch (m_Data.m_TalkType)
                         {
-                            case ENPC_COMM_TALKTYPE.JOKE:
+                            case ENPC_COMM_TALKTYPE.ENPC_COMM_TALKTYPE_JOKE:
                                 unTalkId = kTalk.Value.JokeId;
                                 break;
-                            case ENPC_COMM_TALKTYPE.LISTEN:
+                            case ENPC_COMM_TALKTYPE.ENPC_COMM_TALKTYPE_LISTEN:
                                 unTalkId = kTalk.Value.ListenId;
                                 break;
-                            case ENPC_COMM_TALKTYPE.SALUTATION:
+                            case ENPC_COMM_TALKTYPE.ENPC_COMM_TALKTYPE_SALUTATION:
                                 unTalkId = kTalk.Value.SalutationId;
                                 break;
                         }
@@ -155,7 +155,7 @@ public class CNpcCommCell : UIReuseScrollViewCell
     {
         switch (m_Data.m_CommType)
         {
-            case ENPCCOMM_TYPE.TALK:
+            case ENPCCOMM_TYPE.ENPCCOMM_TYPE_TALK:
                 {
                     m_Explain00.gameObject.SetActive(false);
                     m_Explain01.gameObject.SetActive(false);
@@ -165,7 +165,7 @@ public class CNpcCommCell : UIReuseScrollViewCell
                     m_Explain02.text = Global.DataMgr.GetInterFaceText((uint)m_Data.m_TalkType+612);
                 }
                 break;
-            case ENPCCOMM_TYPE.GIVE_GIFT:
+            case ENPCCOMM_TYPE.ENPCCOMM_TYPE_GIFT:
                 {
                     m_Explain00.gameObject.SetActive(true);
                     m_Explain01.gameObject.SetActive(true);
@@ -183,14 +183,14 @@ public class CNpcCommCell : UIReuseScrollViewCell
     {
         bool bActive = false;
 
-        if (m_Data.m_CommType == ENPCCOMM_TYPE.GIVE_GIFT && m_Data != null)
+        if (m_Data.m_CommType == ENPCCOMM_TYPE.ENPCCOMM_TYPE_GIFT && m_Data != null)
         {
             SNpcFriendshipGift? kGiftData = m_Data.m_GiftData;
             if (kGiftData != null)
             {
                 switch ((EPROPERTY_TYPE)m_Data.m_GiftData.Value.Type)
                 {
-                    case EPROPERTY_TYPE.ITEM:
+                    case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
                         {
                             SItemDEF? ItemDef = Global.DataMgr.GetItemDef(m_Data.m_GiftData.Value.ItemId);
                             if(ItemDef != null)
@@ -214,7 +214,7 @@ public class CNpcCommCell : UIReuseScrollViewCell
                             }
                         }
                         break;
-                    case EPROPERTY_TYPE.MONEY:
+                    case EPROPERTY_TYPE.EPROPERTY_TYPE_POINT:
                         {
                             SPointDEF? Point = Global.DataMgr.GetPointDef((EPOINT_TYPE)m_Data.m_GiftData.Value.ItemId);
                             if (Point != null)
@@ -238,7 +238,7 @@ public class CNpcCommCell : UIReuseScrollViewCell
                             }
                         }
                         break;
-                    case EPROPERTY_TYPE.BOOTY:
+                    case EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY:
                         {
                             SBootyDEF? kBooty = Global.DataMgr.GetBootyDef(m_Data.m_GiftData.Value.ItemId);
                             if (kBooty != null)
@@ -291,7 +291,7 @@ public class CNpcCommCell : UIReuseScrollViewCell
     /// </summary>
     private void CreateMsgBoxNpcFriendShipCash()
     {
-        CNpcWindow kWindow = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NPCTALK);
+        CNpcWindow kWindow = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NpcWindow);
         if (null != kWindow && kWindow.IsActive())
         {
             SNpcFriendshipGift? kCashGift = null;
@@ -301,7 +301,7 @@ public class CNpcCommCell : UIReuseScrollViewCell
             {
                 for (int i = 0; i < kGiftList.Count; ++i)
                 {
-                    if (kGiftList[i].Type == (ushort)EPROPERTY_TYPE.MONEY && kGiftList[i].ItemId == 0)
+                    if (kGiftList[i].Type == (ushort)EPROPERTY_TYPE.EPROPERTY_TYPE_POINT && kGiftList[i].ItemId == 0)
                     {
                         kCashGift = kGiftList[i];
                         break;
@@ -352,7 +352,7 @@ public class CNpcCommCell : UIReuseScrollViewCell
 
                 // The dialog is charged in mileage points for nCount; only a confirmed result
                 // sends the gift request.
-                Global.WindowMgr.CreateMsgBoxPoint(string.Empty, szCashTotal, EPOINT_TYPE.MILEAGE, nCount, null,
+                Global.WindowMgr.CreateMsgBoxPoint(string.Empty, szCashTotal, EPOINT_TYPE.POINT_TYPE_MILEAGE, nCount, null,
                     delegate(bool bResult)
                     {
                         if (bResult)

@@ -21,7 +21,7 @@ public class CNpcQuestCell : UIReuseScrollViewCell
 
     public void OnBtnClick()
     {
-        CNpcWindow npcWindow = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NPCTALK);
+        CNpcWindow npcWindow = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NpcWindow);
         if (npcWindow != null)
         {
             npcWindow.OnCellClick(m_CellData.m_Def);

@@ -94,7 +94,7 @@ public class CNpcStoreWindow : CWindow, IMark
 	void SetBuyTap()
 	{
 		Clear();
-		CInventoryWindow win = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.INVENTORY);
+		CInventoryWindow win = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
 		if (win != null)
 		{
 			win.SetMode(EINVENTORY_MODE.Buy);
@@ -110,7 +110,7 @@ public class CNpcStoreWindow : CWindow, IMark
 	void SetSellTap()
 	{
 		Clear();
-		CInventoryWindow win = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.INVENTORY);
+		CInventoryWindow win = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
 		if (win != null)
 		{
 			win.SetMode(EINVENTORY_MODE.Sell);

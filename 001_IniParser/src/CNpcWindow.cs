@@ -137,7 +137,7 @@ public class CNpcWindow : CWindow
 
         if(bActive)
         {
-            CLeftQuestWindow LeftQuestWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LEFT_QUEST);
+            CLeftQuestWindow LeftQuestWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow);
 
             if(null != LeftQuestWindow)
             {
@@ -148,9 +148,9 @@ public class CNpcWindow : CWindow
 
             // These two windows are listed with HideWindowAll, which appears to exclude them from
             // the hide so the NPC window and the cash event window stay up.
-            EWINDOW_ID[] WIndowId = { EWINDOW_ID.NPC, EWINDOW_ID.CASH_EVENT};
+            EWINDOW_ID[] WIndowId = { EWINDOW_ID.NpcWindow, EWINDOW_ID.CashShopEventWindow};
             Global.WindowMgr.HideWindowAll(WIndowId);
-            Global.WindowMgr.AddDisplayWindow(EWINDOW_ID.NPC, null);
+            Global.WindowMgr.AddDisplayWindow(EWINDOW_ID.NpcWindow, null);
         }
         else
         {
@@ -158,7 +158,7 @@ public class CNpcWindow : CWindow
             // the base windows and destroys this dynamic window.
             Global.CutSceneManager.SetNpcModelCutScene(null);
             Global.WindowMgr.ShowBaseWindow();
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.NPC);
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.NpcWindow);
         }
     }
 
@@ -186,7 +186,7 @@ public class CNpcWindow : CWindow
         {
             for (int i = 0; i < NpcFuncList.Count; ++i)
             {
-                if(NpcFuncList[i].FuncId == (int)ENPC_FUNCTION.REG_QUEST)
+                if(NpcFuncList[i].FuncId == (int)ENPC_FUNCTION.ENPC_FUNCTION_QUEST)
                 {
                     // A quest function gets a button only when JudgmentQuestFunc returns a
                     // positive value for this NPC. Zero or less skips it.
@@ -196,9 +196,9 @@ public class CNpcWindow : CWindow
                     }
                 }
 
-                if(NpcFuncList[i].FuncId == (int)ENPC_FUNCTION.NPC_FRIENDSHIP)
+                if(NpcFuncList[i].FuncId == (int)ENPC_FUNCTION.ENPC_FUNCTION_FRIENDSHIP)
                 {
-                    if (Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.NPC_FRIENDSHIP) == false)
+                    if (Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.NPC) == false)
                     {
                         continue;
                     }
@@ -413,7 +413,7 @@ public class CNpcWindow : CWindow
         if (m_NpcMainFunction.Count >= m_MainButtons.Length)
             return;
 
-        if (Function == ENPC_FUNCTION.NONE)
+        if (Function == ENPC_FUNCTION.ENPC_FUNCTION_NONE)
             return;
 
         // Uses the current count as the key, which packs the functions into slots 0, 1, 2 and so
@@ -683,7 +683,7 @@ public class CNpcWindow : CWindow
             m_QuestRewardIcons[i].m_CountLabel.fontSize = 22;
             switch ((EQUEST_REWARDTYPE)m_RwdList[i].Type)
             {
-                case EQUEST_REWARDTYPE.EXP:
+                case EQUEST_REWARDTYPE.EQUEST_REWARDTYPE_EXP:
                 {
                     Global.DataMgr.SetExpSpriteIcon2D(m_QuestRewardIcons[i]);
                     m_QuestRewardIcons[i].SetCount(string.Format("{0:n0}", m_RwdList[i].Value));
@@ -691,14 +691,14 @@ public class CNpcWindow : CWindow
                 }
                 break;
 
-                case EQUEST_REWARDTYPE.POINT:
+                case EQUEST_REWARDTYPE.EQUEST_REWARDTYPE_POINT:
                 {
                     Global.DataMgr.SetPointSpriteIcon2D((EPOINT_TYPE)m_RwdList[i].ObjectId, m_QuestRewardIcons[i]);
                     m_QuestRewardIcons[i].SetCount(string.Format("{0:n0}", m_RwdList[i].Value));
                 }
                 break;
 
-                case EQUEST_REWARDTYPE.ITEM:
+                case EQUEST_REWARDTYPE.EQUEST_REWARDTYPE_ITEM:
                 {
                     SItemDEF? ItemDef = Global.DataMgr.GetItemDef(m_RwdList[i].ObjectId);
                     if (ItemDef != null)
@@ -720,7 +720,7 @@ public class CNpcWindow : CWindow
                 }
                 break;
 
-                case EQUEST_REWARDTYPE.BOOTY:
+                case EQUEST_REWARDTYPE.EQUEST_REWARDTYPE_BOOTY:
                 {
                     SBootyDEF? BootyDef = Global.DataMgr.GetBootyDef(m_RwdList[i].ObjectId);
                     if (BootyDef != null)
@@ -748,7 +748,7 @@ public class CNpcWindow : CWindow
         // shows reward i.
         int index = (int)Icon.Data;
 
-        if (m_RwdList[index].Type == (byte)EQUEST_REWARDTYPE.ITEM)
+        if (m_RwdList[index].Type == (byte)EQUEST_REWARDTYPE.EQUEST_REWARDTYPE_ITEM)
         {
             SItemDEF? ItemDef = Global.DataMgr.GetItemDef(m_RwdList[index].ObjectId);
             if (null == ItemDef)
@@ -756,7 +756,7 @@ public class CNpcWindow : CWindow
 
             Global.ItemMgr.ShowSimpleToolTip(ItemDef);
         }
-        else if (m_RwdList[index].Type == (byte)EQUEST_REWARDTYPE.BOOTY)
+        else if (m_RwdList[index].Type == (byte)EQUEST_REWARDTYPE.EQUEST_REWARDTYPE_BOOTY)
         {
             SBootyDEF? BootyDef = Global.DataMgr.GetBootyDef(m_RwdList[index].ObjectId);
             if (null == BootyDef)
@@ -764,11 +764,11 @@ public class CNpcWindow : CWindow
 
             Global.BootyMgr.ShowToolTip(BootyDef);
         }
-        else if (m_RwdList[index].Type == (byte)EQUEST_REWARDTYPE.POINT)
+        else if (m_RwdList[index].Type == (byte)EQUEST_REWARDTYPE.EQUEST_REWARDTYPE_POINT)
         {
             CCurrencyManager.ShowToolTip((EPOINT_TYPE)m_RwdList[index].ObjectId, m_RwdList[index].Value);
         }
-        else if (m_RwdList[index].Type == (byte)EQUEST_REWARDTYPE.EXP)
+        else if (m_RwdList[index].Type == (byte)EQUEST_REWARDTYPE.EQUEST_REWARDTYPE_EXP)
         {
             CCurrencyManager.ShowToolTipExp(m_RwdList[index].Value);
         }
@@ -978,7 +978,7 @@ public class CNpcWindow : CWindow
         for (int i = 1; i < 4; ++i)
         {
             CNpcCommonData data = new CNpcCommonData();
-            data.m_CommType = ENPCCOMM_TYPE.COMM;
+            data.m_CommType = ENPCCOMM_TYPE.ENPCCOMM_TYPE_TALK;
             data.m_TalkType = (ENPC_COMM_TALKTYPE)i;
             data.m_NpcId = m_Npc.ObjectIdentity.m_Id;
             data.m_NpcScriptId = m_NpcDef.Value.Id;
@@ -1014,8 +1014,8 @@ public class CNpcWindow : CWindow
             }
 
             CNpcCommonData data = new CNpcCommonData();
-            data.m_CommType = ENPCCOMM_TYPE.GIFT;
-            data.m_TalkType = ENPC_COMM_TALKTYPE.NONE;
+            data.m_CommType = ENPCCOMM_TYPE.ENPCCOMM_TYPE_GIFT;
+            data.m_TalkType = ENPC_COMM_TALKTYPE.ENPC_COMM_TALKTYPE_NONE;
             data.m_NpcId = m_Npc.ObjectIdentity.m_Id;
             data.m_NpcScriptId = m_NpcDef.Value.Id;
             data.m_GiftData = GiftsList[i];
@@ -1054,7 +1054,7 @@ public class CNpcWindow : CWindow
         // Brings the guide window back if a guide is in progress.
         if (Global.GameMgr.m_GuideData != null)
         {
-            Global.WindowMgr.ActiveWindow(EWINDOW_ID.GUIDE_WINDOW, false);
+            Global.WindowMgr.ActiveWindow(EWINDOW_ID.GuideWindow, false);
         }
     }
 
@@ -1100,10 +1100,10 @@ public class CNpcWindow : CWindow
     {
         switch (Function)
         {
-            case ENPC_FUNCTION.SHOP:
+            case ENPC_FUNCTION.ENPC_FUNCTION_SHOP:
                 Global.NetworkMgr.ReqNpcShopItemList(m_Npc.GetId(), 0);
                 break;
-            case ENPC_FUNCTION.PORTAL:
+            case ENPC_FUNCTION.ENPC_FUNCTION_PORTAL:
                 // Only the first PORTAL entry is checked. Field levels of 0 mean no limit. A
                 // failed check shows a notice and stops the move.
                 List<SNpcFunc> vNpcFuncList = Global.DataMgr.GetNpcFuncList(m_Npc.m_NpcDef.Value.FuncListId);
@@ -1114,7 +1114,7 @@ public class CNpcWindow : CWindow
                     for (int i = 0; i < vNpcFuncList.Count; ++i)
                     {
                         // Check the function of portal from NPC-Portal Function
-                        if (vNpcFuncList[i].FuncId == (int)ENPC_FUNCTION.PORTAL)
+                        if (vNpcFuncList[i].FuncId == (int)ENPC_FUNCTION.ENPC_FUNCTION_PORTAL)
                         {
                             // get the detailed data
                             SNpcPortal? sNpcInfo = Global.DataMgr.GetNpcPortal(vNpcFuncList[i].ListId);
@@ -1162,10 +1162,10 @@ public class CNpcWindow : CWindow
                     Global.NetworkMgr.ReqMoveMap(m_Npc.GetId(), 0);
                 }
                 break;
-            case ENPC_FUNCTION.REG_QUEST:
+            case ENPC_FUNCTION.ENPC_FUNCTION_QUEST:
                 SetWindow(ENPC_WIN_TYPE.QUEST_ACCEPT);
                 break;
-            case ENPC_FUNCTION.NPC_FRIENDSHIP:
+            case ENPC_FUNCTION.ENPC_FUNCTION_FRIENDSHIP:
                 SetWindow(ENPC_WIN_TYPE.COMMUNION_MAIN);
                 break;
         }
@@ -1287,7 +1287,7 @@ public class CNpcWindow : CWindow
 
         UISprite BaseSprite = t.GetComponent<UISprite>();
 
-        CGuideWindow guideWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GUIDE_WINDOW);
+        CGuideWindow guideWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
 
         // Bounds are taken in the guide window's block area space. This assumes the guide window
         // is active.

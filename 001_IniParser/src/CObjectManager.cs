@@ -25,9 +25,9 @@ public class CObjectManager : MonoBehaviour
 
         Global.ObjectMgr = this;
 
-        m_Objects.Add(EOBJECT_TYPE.EOBJECT_TYPE_CHARACTER, new Dictionary<uint, CBaseObject>());
-        m_Objects.Add(EOBJECT_TYPE.EOBJECT_TYPE_MONSTER, new Dictionary<uint, CBaseObject>());
-        m_Objects.Add(EOBJECT_TYPE.EOBJECT_TYPE_NPC, new Dictionary<uint, CBaseObject>());
+        m_Objects.Add(EOBJECT_TYPE.OBJECT_CHARACTER, new Dictionary<uint, CBaseObject>());
+        m_Objects.Add(EOBJECT_TYPE.OBJECT_MONSTER, new Dictionary<uint, CBaseObject>());
+        m_Objects.Add(EOBJECT_TYPE.OBJECT_NPC, new Dictionary<uint, CBaseObject>());
 
         // NameToLayer returns -1 if the layer name is not defined in the project settings.
         LayerHero = LayerMask.NameToLayer(ELayerName.Hero.ToString());
@@ -36,30 +36,30 @@ public class CObjectManager : MonoBehaviour
     #endregion
     public Dictionary<uint, CBaseObject> Monsters
     {
-        get { return m_Objects[EOBJECT_TYPE.EOBJECT_TYPE_MONSTER]; }
+        get { return m_Objects[EOBJECT_TYPE.OBJECT_MONSTER]; }
     }
     public Dictionary<uint, CBaseObject> PCs
     {
-        get { return m_Objects[EOBJECT_TYPE.EOBJECT_TYPE_CHARACTER]; }
+        get { return m_Objects[EOBJECT_TYPE.OBJECT_CHARACTER]; }
     }
     public CBaseObject CreateObject(EOBJECT_TYPE ObjType, ref CreateModelData ModelData, bool AddObjMgr = true)
     {
         CBaseObject baseObject = null;
         switch (ObjType)
         {
-            case EOBJECT_TYPE.EOBJECT_TYPE_HERO:
+            case EOBJECT_TYPE.OBJECT_HERO:
                 baseObject = new CHero();
                 break;
-            case EOBJECT_TYPE.EOBJECT_TYPE_CHARACTER:
+            case EOBJECT_TYPE.OBJECT_CHARACTER:
                 baseObject = new CCharacter();
                 break;
-            case EOBJECT_TYPE.EOBJECT_TYPE_MONSTER:
+            case EOBJECT_TYPE.OBJECT_MONSTER:
                 baseObject = new CMonster();
                 break;
-            case EOBJECT_TYPE.EOBJECT_TYPE_NPC:
+            case EOBJECT_TYPE.OBJECT_NPC:
                 baseObject = new CNpc();
                 break;
-            case EOBJECT_TYPE.EOBJECT_TYPE_PET:
+            case EOBJECT_TYPE.OBJECT_PET:
                 baseObject = new CPet();
                 break;
             default:
@@ -81,19 +81,19 @@ public class CObjectManager : MonoBehaviour
         CBaseObject baseObject = null;
         switch (ObjType)
         {
-            case EOBJECT_TYPE.EOBJECT_TYPE_HERO:
+            case EOBJECT_TYPE.OBJECT_HERO:
                 baseObject = new CHero();
                 break;
-            case EOBJECT_TYPE.EOBJECT_TYPE_CHARACTER:
+            case EOBJECT_TYPE.OBJECT_CHARACTER:
                 baseObject = new CCharacter();
                 break;
-            case EOBJECT_TYPE.EOBJECT_TYPE_MONSTER:
+            case EOBJECT_TYPE.OBJECT_MONSTER:
                 baseObject = new CMonster();
                 break;
-            case EOBJECT_TYPE.EOBJECT_TYPE_NPC:
+            case EOBJECT_TYPE.OBJECT_NPC:
                 baseObject = new CNpc();
                 break;
-            case EOBJECT_TYPE.EOBJECT_TYPE_PET:
+            case EOBJECT_TYPE.OBJECT_PET:
                 baseObject = new CPet();
                 break;
             default:
@@ -140,12 +140,12 @@ public class CObjectManager : MonoBehaviour
         {
             switch (ModelData.m_BaseObject.GetObjectType())
             {
-                case EOBJECT_TYPE.EOBJECT_TYPE_HERO:
+                case EOBJECT_TYPE.OBJECT_HERO:
                     modelControl.ModelTransform.parent = HeroParents();
                     modelControl.gameObject.layer = LayerHero;
                     GlobalUtill.SetChildLayer(modelControl.transform, modelControl.gameObject.layer);
                     break;
-                case EOBJECT_TYPE.EOBJECT_TYPE_CHARACTER:
+                case EOBJECT_TYPE.OBJECT_CHARACTER:
                     modelControl.ModelTransform.parent = ObjectParents();
                     modelControl.gameObject.layer = LayerCharacter;
                     GlobalUtill.SetChildLayer(modelControl.transform, modelControl.gameObject.layer);
@@ -192,7 +192,7 @@ public class CObjectManager : MonoBehaviour
                         ModelData.m_BaseObject.ModelDestroy();
                         if (ModelData.m_BaseObject.Unit != null)
                         {
-                            if (type == EOBJECT_TYPE.EOBJECT_TYPE_CHARACTER)
+                            if (type == EOBJECT_TYPE.OBJECT_CHARACTER)
                             {
                                 ModelData.m_BaseObject.UnloadEquip(true);
                                 ModelData.m_BaseObject.WingRemoveEquip(true);
@@ -216,12 +216,12 @@ public class CObjectManager : MonoBehaviour
                     {
                         switch (ModelData.m_BaseObject.GetObjectType())
                         {
-                            case EOBJECT_TYPE.EOBJECT_TYPE_HERO:
+                            case EOBJECT_TYPE.OBJECT_HERO:
                                 modelControl.ModelTransform.parent = HeroParents();
                                 modelControl.gameObject.layer = LayerHero;
                                 GlobalUtill.SetChildLayer(modelControl.transform, modelControl.gameObject.layer);
                                 break;
-                            case EOBJECT_TYPE.EOBJECT_TYPE_CHARACTER:
+                            case EOBJECT_TYPE.OBJECT_CHARACTER:
                                 modelControl.ModelTransform.parent = ObjectParents();
                                 modelControl.gameObject.layer = LayerCharacter;
                                 GlobalUtill.SetChildLayer(modelControl.transform, modelControl.gameObject.layer);
@@ -244,7 +244,7 @@ public class CObjectManager : MonoBehaviour
                         ModelData.m_BaseObject.ModelDestroy();
                         if (ModelData.m_BaseObject.Unit != null)
                         {
-                            if (type == EOBJECT_TYPE.EOBJECT_TYPE_CHARACTER)
+                            if (type == EOBJECT_TYPE.OBJECT_CHARACTER)
                             {
                                 ModelData.m_BaseObject.UnloadEquip(true);
                                 ModelData.m_BaseObject.WingRemoveEquip(true);
@@ -270,8 +270,8 @@ public class CObjectManager : MonoBehaviour
 
         // The hero shares the character dictionary, so every lookup, count and removal applies
         // this same mapping.
-        if (ObjType == EOBJECT_TYPE.EOBJECT_TYPE_HERO)
-            ObjType = EOBJECT_TYPE.EOBJECT_TYPE_CHARACTER;
+        if (ObjType == EOBJECT_TYPE.OBJECT_HERO)
+            ObjType = EOBJECT_TYPE.OBJECT_CHARACTER;
 
         // The PET dictionary is created lazily here; Awake only makes the CHARACTER, MONSTER and
         // NPC ones.
@@ -302,12 +302,12 @@ public class CObjectManager : MonoBehaviour
     {
         switch (ObjType)
         {
-            case EOBJECT_TYPE.EOBJECT_TYPE_HERO:
-                ObjType = EOBJECT_TYPE.EOBJECT_TYPE_CHARACTER;
+            case EOBJECT_TYPE.OBJECT_HERO:
+                ObjType = EOBJECT_TYPE.OBJECT_CHARACTER;
                 break;
-            case EOBJECT_TYPE.EOBJECT_TYPE_MONSTER:
+            case EOBJECT_TYPE.OBJECT_MONSTER:
                 // This check is always true inside the MONSTER case.
-                if (ObjType == EOBJECT_TYPE.EOBJECT_TYPE_MONSTER)
+                if (ObjType == EOBJECT_TYPE.OBJECT_MONSTER)
                 {
                     if (!Global.DataMgr.hashSetModelMon.Contains(ModelID))
                     {
@@ -338,8 +338,8 @@ public class CObjectManager : MonoBehaviour
         if (BaseObject == null)
             return false;
 
-        if (ObjType == EOBJECT_TYPE.EOBJECT_TYPE_HERO)
-            ObjType = EOBJECT_TYPE.EOBJECT_TYPE_CHARACTER;
+        if (ObjType == EOBJECT_TYPE.OBJECT_HERO)
+            ObjType = EOBJECT_TYPE.OBJECT_CHARACTER;
 
         if (m_Objects[ObjType].ContainsKey(BaseObject.GetId()))
         {
@@ -351,8 +351,8 @@ public class CObjectManager : MonoBehaviour
 
     private bool IsObject(EOBJECT_TYPE ObjType, uint ObjectId)
     {
-        if (ObjType == EOBJECT_TYPE.EOBJECT_TYPE_HERO)
-            ObjType = EOBJECT_TYPE.EOBJECT_TYPE_CHARACTER;
+        if (ObjType == EOBJECT_TYPE.OBJECT_HERO)
+            ObjType = EOBJECT_TYPE.OBJECT_CHARACTER;
 
 		return m_Objects [ObjType].ContainsKey (ObjectId);
     }
@@ -363,15 +363,15 @@ public class CObjectManager : MonoBehaviour
     /// </summary>
     protected void RemoveObject(EOBJECT_TYPE ObjType, uint ObjectId)
     {
-        if (ObjType == EOBJECT_TYPE.EOBJECT_TYPE_HERO)
-            ObjType = EOBJECT_TYPE.EOBJECT_TYPE_CHARACTER;
+        if (ObjType == EOBJECT_TYPE.OBJECT_HERO)
+            ObjType = EOBJECT_TYPE.OBJECT_CHARACTER;
 
         if (m_Objects[ObjType].ContainsKey(ObjectId))
         {
             m_Objects[ObjType].Remove(ObjectId);
         }
 
-        if (ObjType == EOBJECT_TYPE.EOBJECT_TYPE_CHARACTER)
+        if (ObjType == EOBJECT_TYPE.OBJECT_CHARACTER)
         {
             if (m_UnloadPC.ContainsKey(ObjectId))
             {
@@ -393,9 +393,9 @@ public class CObjectManager : MonoBehaviour
 
     public CNpc GetObjectByNpcDefId(uint NpcDefId)
     {
-        if (m_Objects.ContainsKey(EOBJECT_TYPE.EOBJECT_TYPE_NPC))
+        if (m_Objects.ContainsKey(EOBJECT_TYPE.OBJECT_NPC))
         {
-            var iter = m_Objects[EOBJECT_TYPE.EOBJECT_TYPE_NPC].GetEnumerator();
+            var iter = m_Objects[EOBJECT_TYPE.OBJECT_NPC].GetEnumerator();
             while (iter.MoveNext())
             {
                 CNpc mobObj = iter.Current.Value as CNpc;
@@ -416,9 +416,9 @@ public class CObjectManager : MonoBehaviour
 
     public CMonster GetObjectByMonsterId(ushort MonsterId)
     {
-        if (m_Objects.ContainsKey(EOBJECT_TYPE.EOBJECT_TYPE_MONSTER))
+        if (m_Objects.ContainsKey(EOBJECT_TYPE.OBJECT_MONSTER))
         {
-            var iter = m_Objects[EOBJECT_TYPE.EOBJECT_TYPE_MONSTER].GetEnumerator();
+            var iter = m_Objects[EOBJECT_TYPE.OBJECT_MONSTER].GetEnumerator();
             while (iter.MoveNext())
             {
                 CMonster mobObj = iter.Current.Value as CMonster;
@@ -439,9 +439,9 @@ public class CObjectManager : MonoBehaviour
 
     public CCharacter GetObjectByCharacterIdx(ulong Idx)
     {
-        if (m_Objects.ContainsKey(EOBJECT_TYPE.EOBJECT_TYPE_CHARACTER))
+        if (m_Objects.ContainsKey(EOBJECT_TYPE.OBJECT_CHARACTER))
         {
-            var iter = m_Objects[EOBJECT_TYPE.EOBJECT_TYPE_CHARACTER].GetEnumerator();
+            var iter = m_Objects[EOBJECT_TYPE.OBJECT_CHARACTER].GetEnumerator();
 			while (iter.MoveNext ())
 			{
 				CCharacter chaObj = iter.Current.Value as CCharacter;
@@ -459,8 +459,8 @@ public class CObjectManager : MonoBehaviour
 
     public Dictionary<uint, CBaseObject> GetObjectDic(EOBJECT_TYPE ObjType)
     {
-        if (ObjType == EOBJECT_TYPE.EOBJECT_TYPE_HERO)
-            ObjType = EOBJECT_TYPE.EOBJECT_TYPE_CHARACTER;
+        if (ObjType == EOBJECT_TYPE.OBJECT_HERO)
+            ObjType = EOBJECT_TYPE.OBJECT_CHARACTER;
 
 		if (m_Objects.ContainsKey(ObjType))
 		{
@@ -471,9 +471,9 @@ public class CObjectManager : MonoBehaviour
 
 	public void ResetCharacterName()
 	{
-        if (m_Objects.ContainsKey(EOBJECT_TYPE.EOBJECT_TYPE_CHARACTER))
+        if (m_Objects.ContainsKey(EOBJECT_TYPE.OBJECT_CHARACTER))
 		{
-			var iter = m_Objects[EOBJECT_TYPE.EOBJECT_TYPE_CHARACTER].GetEnumerator();
+			var iter = m_Objects[EOBJECT_TYPE.OBJECT_CHARACTER].GetEnumerator();
 			while (iter.MoveNext())
 			{
 				CBaseObject chaObj = iter.Current.Value;
@@ -487,8 +487,8 @@ public class CObjectManager : MonoBehaviour
 
     public CBaseObject GetObject(EOBJECT_TYPE ObjType, uint Id)
     {
-        if (ObjType == EOBJECT_TYPE.EOBJECT_TYPE_HERO)
-            ObjType = EOBJECT_TYPE.EOBJECT_TYPE_CHARACTER;
+        if (ObjType == EOBJECT_TYPE.OBJECT_HERO)
+            ObjType = EOBJECT_TYPE.OBJECT_CHARACTER;
 
         if (m_Objects.ContainsKey(ObjType))
             if (m_Objects[ObjType].ContainsKey(Id))
@@ -498,8 +498,8 @@ public class CObjectManager : MonoBehaviour
 
     public int GetObjectCnt(EOBJECT_TYPE ObjType)
     {
-        if (ObjType == EOBJECT_TYPE.EOBJECT_TYPE_HERO)
-            ObjType = EOBJECT_TYPE.EOBJECT_TYPE_CHARACTER;
+        if (ObjType == EOBJECT_TYPE.OBJECT_HERO)
+            ObjType = EOBJECT_TYPE.OBJECT_CHARACTER;
 
 		if (m_Objects.ContainsKey(ObjType))
 		{
@@ -515,17 +515,17 @@ public class CObjectManager : MonoBehaviour
     /// </summary>
     public void DeleteObject(EOBJECT_TYPE ObjType, uint Id)
     {
-        if (ObjType == EOBJECT_TYPE.EOBJECT_TYPE_HERO)
-            ObjType = EOBJECT_TYPE.EOBJECT_TYPE_CHARACTER;
+        if (ObjType == EOBJECT_TYPE.OBJECT_HERO)
+            ObjType = EOBJECT_TYPE.OBJECT_CHARACTER;
 
         CBaseObject baseObject = GetObject(ObjType, Id);
         if (baseObject == null)
         {
             switch (ObjType)
             {
-                case EOBJECT_TYPE.EOBJECT_TYPE_CHARACTER:
-                case EOBJECT_TYPE.EOBJECT_TYPE_MONSTER:
-                case EOBJECT_TYPE.EOBJECT_TYPE_NPC:
+                case EOBJECT_TYPE.OBJECT_CHARACTER:
+                case EOBJECT_TYPE.OBJECT_MONSTER:
+                case EOBJECT_TYPE.OBJECT_NPC:
                     RemoveObject(ObjType, Id);
                     break;
                 default:
@@ -539,7 +539,7 @@ public class CObjectManager : MonoBehaviour
             // The model GameObject is returned to the pool, not destroyed.
             if (baseObject.Unit != null)
             {
-                if (ObjType == EOBJECT_TYPE.EOBJECT_TYPE_CHARACTER)
+                if (ObjType == EOBJECT_TYPE.OBJECT_CHARACTER)
                 {
                     baseObject.UnloadEquip(true);
                     baseObject.WingRemoveEquip(true);
@@ -571,11 +571,11 @@ public class CObjectManager : MonoBehaviour
                 CBaseObject baseObject = iter.Current.Value;
                 if (baseObject != null && baseObject.Unit != null)
                 {
-                    if (!bHeroDelete && baseObject.GetObjectType() == EOBJECT_TYPE.EOBJECT_TYPE_HERO)
+                    if (!bHeroDelete && baseObject.GetObjectType() == EOBJECT_TYPE.OBJECT_HERO)
                     {
                         continue;
                     }
-                    if (!bHeroDelete && baseObject.GetObjectType() == EOBJECT_TYPE.EOBJECT_TYPE_PET)
+                    if (!bHeroDelete && baseObject.GetObjectType() == EOBJECT_TYPE.OBJECT_PET)
                     {
                         var pet = baseObject as CPet;
                         if (pet.IsOwnerHero == true)
@@ -615,10 +615,10 @@ public class CObjectManager : MonoBehaviour
                     {
                         switch (baseObject.GetObjectType())
                         {
-                            case EOBJECT_TYPE.EOBJECT_TYPE_HERO:
-                            case EOBJECT_TYPE.EOBJECT_TYPE_CHARACTER:
+                            case EOBJECT_TYPE.OBJECT_HERO:
+                            case EOBJECT_TYPE.OBJECT_CHARACTER:
                                 continue;
-                            case EOBJECT_TYPE.EOBJECT_TYPE_PET:
+                            case EOBJECT_TYPE.OBJECT_PET:
                                 {
                                     var pet = baseObject as CPet;
                                     if (pet.IsOwnerHero == true)
@@ -672,7 +672,7 @@ public class CObjectManager : MonoBehaviour
     /// </summary>
     public int GetLoadPCCnt()
     {
-        return m_Objects[EOBJECT_TYPE.EOBJECT_TYPE_CHARACTER].Count - m_UnloadPC.Count;
+        return m_Objects[EOBJECT_TYPE.OBJECT_CHARACTER].Count - m_UnloadPC.Count;
     }
 
     /// <summary>
@@ -762,7 +762,7 @@ public class CObjectManager : MonoBehaviour
 
         // The hero is stored in the character dictionary (HERO is mapped to CHARACTER), so it has
         // to be skipped explicitly.
-        var iter = m_Objects[EOBJECT_TYPE.EOBJECT_TYPE_CHARACTER].GetEnumerator();
+        var iter = m_Objects[EOBJECT_TYPE.OBJECT_CHARACTER].GetEnumerator();
         while (iter.MoveNext())
         {
             if (iter.Current.Value != null)
@@ -986,7 +986,7 @@ public class CObjectManager : MonoBehaviour
         if (Global.HERO != null)
         {
             CBaseObject baseObject = Global.HERO as CBaseObject;
-            AddObject(EOBJECT_TYPE.EOBJECT_TYPE_HERO, ref baseObject);
+            AddObject(EOBJECT_TYPE.OBJECT_HERO, ref baseObject);
 
             var petList = Global.HERO.GetPetList();
             if (petList != null)
@@ -997,7 +997,7 @@ public class CObjectManager : MonoBehaviour
                     var pet = iter.Current.Value as CBaseObject;
                     if (pet != null)
                     {
-                        AddObject(EOBJECT_TYPE.EOBJECT_TYPE_PET, ref pet);
+                        AddObject(EOBJECT_TYPE.OBJECT_PET, ref pet);
                     }
                 }
             }
@@ -1029,9 +1029,9 @@ public class CObjectManager : MonoBehaviour
             ModelData.m_Dir.Set(Info.DirX, 0, Info.DirY);
             ModelData.m_Name = Info.szName;
             ModelData.m_ModelPath = Global.DataMgr.GetModelFileName(DefTmp.Value.ModelId);
-            ModelData.m_ModelType = EMODEL_TYPE.EMODEL_TYPE_3D;
+            ModelData.m_ModelType = EMODEL_TYPE.MODEL_CHARACTER;
             ModelData.m_BaseObject = null;
-			CHero Obj = CreateObject(EOBJECT_TYPE.EOBJECT_TYPE_HERO, ref ModelData) as CHero;
+			CHero Obj = CreateObject(EOBJECT_TYPE.OBJECT_HERO, ref ModelData) as CHero;
 			if (Obj != null)
 			{
 				Obj.m_CharacterDef = DefTmp;
@@ -1198,9 +1198,9 @@ public class CObjectManager : MonoBehaviour
             ModelData.m_Dir.Set(Info.DirX, 0f, Info.DirY);
             ModelData.m_Name = Info.szName;
             ModelData.m_ModelPath = Global.DataMgr.GetModelFileName(DefTmp.Value.ModelId);
-            ModelData.m_ModelType = EMODEL_TYPE.EMODEL_TYPE_3D;
+            ModelData.m_ModelType = EMODEL_TYPE.MODEL_CHARACTER;
             ModelData.m_BaseObject = null;
-			CCharacter Obj = CreateObject(EOBJECT_TYPE.EOBJECT_TYPE_CHARACTER, ref ModelData) as CCharacter;
+			CCharacter Obj = CreateObject(EOBJECT_TYPE.OBJECT_CHARACTER, ref ModelData) as CCharacter;
 			if (Obj != null)
 			{
                 Obj.m_CharacterDef = DefTmp;
@@ -1265,7 +1265,7 @@ public class CObjectManager : MonoBehaviour
                 // The character model is requested asynchronously while the hero's model is built
                 // synchronously, so the wing below is always initialised with the model-loaded
                 // flag false here.
-                CreateObjectModelAsync(EOBJECT_TYPE.EOBJECT_TYPE_CHARACTER, ModelData);
+                CreateObjectModelAsync(EOBJECT_TYPE.OBJECT_CHARACTER, ModelData);
                 if (WingInfo != null)
                 {
                     Obj.CreateWing();
@@ -1280,7 +1280,7 @@ public class CObjectManager : MonoBehaviour
 				}
                 if (Global.PvpMgr.IsPvp == true)
                 {
-                    Global.MiniMap.AddUnit(EOBJECT_TYPE.EOBJECT_TYPE_CHARACTER, ModelData, Obj.ObjectIdentity.m_Idx);
+                    Global.MiniMap.AddUnit(EOBJECT_TYPE.OBJECT_CHARACTER, ModelData, Obj.ObjectIdentity.m_Idx);
                 }
 
                 return true;
@@ -1338,7 +1338,7 @@ public class CObjectManager : MonoBehaviour
 
         // The id is reserved before the pool may finish asynchronously, so a delete that arrives
         // before the pool is ready removes the reservation and the callback's object is dropped.
-        AddAsyncObject(EOBJECT_TYPE.EOBJECT_TYPE_MONSTER, MonsterInfo.Id, Def.Value.ModelId);
+        AddAsyncObject(EOBJECT_TYPE.OBJECT_MONSTER, MonsterInfo.Id, Def.Value.ModelId);
 
         // These defaults (8 preallocated, cull above 15) apply to any class not listed below.
         int cosmicNeedObject = 8;
@@ -1346,17 +1346,17 @@ public class CObjectManager : MonoBehaviour
         int allocBlock = 4;
         switch ((EMONSTER_CLASS)Def.Value.Class)
         {
-            case EMONSTER_CLASS.EMONSTER_CLASS_BOSS_MONSTER:
+            case EMONSTER_CLASS.EMONSTER_CLASS_BOSS:
                 cosmicNeedObject = 1;
                 cosmicMaxObject = 1;
                 allocBlock = 1;
                 break;
-            case EMONSTER_CLASS.EMONSTER_CLASS_ELITE_MONSTER:
+            case EMONSTER_CLASS.EMONSTER_CLASS_ELITE:
                 cosmicNeedObject = 1;
                 cosmicMaxObject = 1;
                 allocBlock = 1;
                 break;
-            case EMONSTER_CLASS.EMONSTER_CLASS_NORMAL_MONSTER:
+            case EMONSTER_CLASS.EMONSTER_CLASS_NORMAL:
                 {
                     switch (Global.GameMgr.m_Option.DevieMemoryLevel)
                     {
@@ -1397,9 +1397,9 @@ public class CObjectManager : MonoBehaviour
             ModelData.m_Dir.Set(MonsterInfo.DirX, 0, MonsterInfo.DirY);
             ModelData.m_Name = Global.DataMgr.GetNameText(Def.Value.NameId);
             ModelData.m_ModelPath = Global.DataMgr.GetModelFileName(Def.Value.ModelId);
-            ModelData.m_ModelType = EMODEL_TYPE.EMODEL_TYPE_3D;
+            ModelData.m_ModelType = EMODEL_TYPE.MODEL_CHARACTER;
             ModelData.m_BaseObject = null;
-            CMonster Obj = CreateAsyncObject(EOBJECT_TYPE.EOBJECT_TYPE_MONSTER, ref ModelData) as CMonster;
+            CMonster Obj = CreateAsyncObject(EOBJECT_TYPE.OBJECT_MONSTER, ref ModelData) as CMonster;
             if (Obj != null)
             {
                 Obj.m_MonsterDef = Def;
@@ -1425,8 +1425,8 @@ public class CObjectManager : MonoBehaviour
                     }
                 }
 
-                CreateObjectModelAsync(EOBJECT_TYPE.EOBJECT_TYPE_MONSTER, ModelData);
-                Global.MiniMap.AddUnit(EOBJECT_TYPE.EOBJECT_TYPE_MONSTER, ModelData, 0);
+                CreateObjectModelAsync(EOBJECT_TYPE.OBJECT_MONSTER, ModelData);
+                Global.MiniMap.AddUnit(EOBJECT_TYPE.OBJECT_MONSTER, ModelData, 0);
             }
         });
 
@@ -1451,7 +1451,7 @@ public class CObjectManager : MonoBehaviour
             return false;
         }
 
-        AddAsyncObject(EOBJECT_TYPE.EOBJECT_TYPE_NPC, Info.Id, 0);
+        AddAsyncObject(EOBJECT_TYPE.OBJECT_NPC, Info.Id, 0);
 
         CheckDynamicPool(Def.Value.ModelId,
             1,  
@@ -1475,9 +1475,9 @@ public class CObjectManager : MonoBehaviour
             m_StringBuilder.AppendFormat("{0}\n{1}", Global.DataMgr.GetNameText(Def.Value.JobNameId), Global.DataMgr.GetNameText(Def.Value.NameId));
             ModelData.m_Name = m_StringBuilder.ToString();
             ModelData.m_ModelPath = Global.DataMgr.GetModelFileName(Def.Value.ModelId);
-            ModelData.m_ModelType = EMODEL_TYPE.EMODEL_TYPE_3D;
+            ModelData.m_ModelType = EMODEL_TYPE.MODEL_CHARACTER;
             ModelData.m_BaseObject = null;
-            CNpc Obj = CreateAsyncObject(EOBJECT_TYPE.EOBJECT_TYPE_NPC, ref ModelData) as CNpc;
+            CNpc Obj = CreateAsyncObject(EOBJECT_TYPE.OBJECT_NPC, ref ModelData) as CNpc;
             if (Obj != null)
             {
                 Obj.m_NpcDef = Def;
@@ -1488,8 +1488,8 @@ public class CObjectManager : MonoBehaviour
                 Obj.ObjectInfo.m_Race = Info.Race;
                 Obj.ObjectState.SetState((EOBJECT_STATE)Info.State);
 
-                CreateObjectModelAsync(EOBJECT_TYPE.EOBJECT_TYPE_NPC, ModelData);
-                Global.MiniMap.AddUnit(EOBJECT_TYPE.EOBJECT_TYPE_NPC, ModelData, 0);
+                CreateObjectModelAsync(EOBJECT_TYPE.OBJECT_NPC, ModelData);
+                Global.MiniMap.AddUnit(EOBJECT_TYPE.OBJECT_NPC, ModelData, 0);
             }
         });
         return true;
@@ -1504,7 +1504,7 @@ public class CObjectManager : MonoBehaviour
             return false;
         }
 
-        AddAsyncObject(EOBJECT_TYPE.EOBJECT_TYPE_PET, Info.Id, 0);
+        AddAsyncObject(EOBJECT_TYPE.OBJECT_PET, Info.Id, 0);
 
         CheckDynamicPool(Def.Value.ModelId,
             1,  
@@ -1518,12 +1518,12 @@ public class CObjectManager : MonoBehaviour
             // The pet may have been deleted while its pool was loading. Pets use the synchronous
             // path, which fills the null reservation through AddObject, so a reserved id would
             // make that add fail.
-            if (IsObject(EOBJECT_TYPE.EOBJECT_TYPE_PET, Info.Id))
+            if (IsObject(EOBJECT_TYPE.OBJECT_PET, Info.Id))
             {
                 CreateModelData ModelData;
                 ModelData = new CreateModelData();
                 ModelData.m_Id = Info.Id;
-                ModelData.m_ModelType = EMODEL_TYPE.EMODEL_TYPE_PET;
+                ModelData.m_ModelType = EMODEL_TYPE.MODEL_PET;
                 ModelData.m_ModelPath = Global.DataMgr.GetModelFileName(Def.Value.ModelId);
                 ModelData.m_Pos.Set(Info.PosX, 0, Info.PosY);
                 ModelData.m_DestPos.Set(Info.DestPosX, 0, Info.DestPosY);
@@ -1531,7 +1531,7 @@ public class CObjectManager : MonoBehaviour
                 m_StringBuilder.AppendFormat("{0}\n{1}", Info.szName, Global.DataMgr.GetNameText(Def.Value.NameId));
                 ModelData.m_Name = m_StringBuilder.ToString();
                 ModelData.m_Dir.Set(Info.DirX, 0, Info.DirY);
-                CPet Obj = CreateObject(EOBJECT_TYPE.EOBJECT_TYPE_PET, ref ModelData) as CPet;
+                CPet Obj = CreateObject(EOBJECT_TYPE.OBJECT_PET, ref ModelData) as CPet;
                 if (Obj != null)
                 {
                     Obj.ObjectInfo.m_Class = Info.Class;
@@ -1544,7 +1544,7 @@ public class CObjectManager : MonoBehaviour
                     Obj.m_Def = Def;
                     Obj.SetOwner(Info.OwnerId);
 
-                    CreateObjectModelAsync(EOBJECT_TYPE.EOBJECT_TYPE_PET, ModelData);
+                    CreateObjectModelAsync(EOBJECT_TYPE.OBJECT_PET, ModelData);
                 }
             }
             // The completion callback runs whether or not the pet was created.

@@ -188,7 +188,7 @@ public class CPackageCell : UIReuseScrollViewCell
 
         switch ((EPROPERTY_TYPE)m_Data.ShopItem.PriceType)
         {
-            case EPROPERTY_TYPE.BOOTY:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY:
                 {
                     SBootyDEF? kBooty = Global.DataMgr.GetBootyDef(m_Data.ShopItem.PriceId);
                     if (null != kBooty)
@@ -198,7 +198,7 @@ public class CPackageCell : UIReuseScrollViewCell
                     }
                 }
                 break;
-            case EPROPERTY_TYPE.ITEM:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
                 {
                     SItemDEF? kItem = Global.DataMgr.GetItemDef(m_Data.ShopItem.PriceId);
                     if (null != kItem)
@@ -208,7 +208,7 @@ public class CPackageCell : UIReuseScrollViewCell
                     }
                 }
                 break;
-            case EPROPERTY_TYPE.MONEY:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_POINT:
                 {
                     SPointDEF? kMoney = Global.DataMgr.GetPointDef((EPOINT_TYPE)m_Data.ShopItem.PriceId);
                     if(null != kMoney)
@@ -218,7 +218,7 @@ public class CPackageCell : UIReuseScrollViewCell
                     }
                 }
                 break;
-            case EPROPERTY_TYPE.CASH:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_CASH:
                 {
                     Global.DataMgr.SetAtlasSprite2D(282, m_PriceTypeSprite, true);
                     m_szPriceName = Global.DataMgr.GetInterFaceText(49);
@@ -285,7 +285,7 @@ public class CPackageCell : UIReuseScrollViewCell
 
         string msg = Global.CashShopMgr.GetBuyMsg(m_Data.ShopItem.PriceType, m_Data.ShopItem.Price, m_szPriceName, m_NameLabel.text, 0);
         // Attribute bit 0x08 adds an extra line to the confirmation for real-money purchases only.
-        if((m_Data.ProductData.Value.Attrib & 0x08) != 0 && m_Data.ShopItem.PriceType == (int)EPROPERTY_TYPE.CASH)
+        if((m_Data.ProductData.Value.Attrib & 0x08) != 0 && m_Data.ShopItem.PriceType == (int)EPROPERTY_TYPE.EPROPERTY_TYPE_CASH)
         {
             msg = string.Format("{0}\n{1}", msg, Global.DataMgr.GetInterFaceText(12130));
         }
@@ -298,7 +298,7 @@ public class CPackageCell : UIReuseScrollViewCell
                    // The waiting overlay is shown before the request; real-money items go through
                    // store payment, the rest through a server purchase.
                    Global.WindowMgr.WaitingWindow.Play(true);
-                   if (m_Data.ShopItem.PriceType == (int)EPROPERTY_TYPE.CASH)
+                   if (m_Data.ShopItem.PriceType == (int)EPROPERTY_TYPE.EPROPERTY_TYPE_CASH)
                    {
                        Global.IAPManager.ReqPaymentPayload(m_Data.ShopItem.szCode, m_Data.ShopItem.ProductId);
                    }

@@ -160,12 +160,12 @@ public class CPartyManager
 
 		if( m_IsParty == true )
 		{
-			CLeftPartyWindow LeftPartyWindow = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>(EWINDOW_ID.LEFT_PARTY);
+			CLeftPartyWindow LeftPartyWindow = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>(EWINDOW_ID.LeftPartyWindow);
 
 			// Party UI 생성
 			if(LeftPartyWindow == null)
 			{
-				CLeftQuestWindow LeftQuestWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LEFT_QUEST);
+				CLeftQuestWindow LeftQuestWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow);
 				if( LeftQuestWindow != null )
 				{
 					// The quest window is moved aside before the party window is created in the
@@ -173,7 +173,7 @@ public class CPartyManager
 					LeftQuestWindow.MoveWindow(false);
 				}
 
-				LeftPartyWindow = Global.WindowMgr.GetDynamicWindow<CLeftPartyWindow>(EWINDOW_ID.LEFT_PARTY);
+				LeftPartyWindow = Global.WindowMgr.GetDynamicWindow<CLeftPartyWindow>(EWINDOW_ID.LeftPartyWindow);
 			}
 
 			if(LeftPartyWindow != null)
@@ -183,7 +183,7 @@ public class CPartyManager
 		}
 		else
 		{
-			Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.LEFT_PARTY);
+			Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.LeftPartyWindow);
 		}
 	}
 

@@ -3,6 +3,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Security.Cryptography;
 
@@ -78,7 +79,7 @@ public struct SPatchFileData
             m_ConServerInfo.Clear();
         }
 
-        Dictionary<string, KeyData>.Enumerator Seter = data["Connect Server"].KeyData.GetEnumerator();
+        Dictionary<string, KeyData>.Enumerator Seter = data["Connect Server"].ToDictionary(k => k.KeyName).GetEnumerator();
         while (Seter.MoveNext())
         {
             int bupass = int.Parse(Seter.Current.Value.Value);
@@ -108,7 +109,7 @@ public struct SPatchFileData
 
         }
 
-        Dictionary<string, KeyData>.Enumerator seter = data["Patch List"].KeyData.GetEnumerator();
+        Dictionary<string, KeyData>.Enumerator seter = data["Patch List"].ToDictionary(k => k.KeyName).GetEnumerator();
 
         while (seter.MoveNext())
         {
@@ -217,14 +218,14 @@ public class CPatch : MonoBehaviour
 
             switch (GlobalValue.Loacle)
             {
-                case ELOCALE.DEV:
-                case ELOCALE.QA:
+                case ELOCALE.Korea_Test:
                 {
                     url = "http://dev.patch-host.example/patch/client";
                 }
                 break;
 
-                case ELOCALE.REAL:
+                case ELOCALE.Korea:
+                case ELOCALE.Korea_ELVELIA:
                 {
                     url = "http://res.patch-host.example/client";
                 }
@@ -235,9 +236,9 @@ public class CPatch : MonoBehaviour
         {
             switch (GlobalValue.Loacle)
             {
-                case ELOCALE.DEV:
-                case ELOCALE.QA:
-                case ELOCALE.REAL:
+                case ELOCALE.Korea_Test:
+                case ELOCALE.Korea:
+                case ELOCALE.Korea_ELVELIA:
                 {
                     switch (GlobalValue.ResurceLoadType)
                     {
@@ -487,7 +488,7 @@ public class CPatch : MonoBehaviour
         if (!CheckAppVersion())
         {
             // 애플이 아니면 팝업 띄우고 앱 종료
-			if(Global.GameMgr.m_StoreType != EPAYMENT_STORE.APPLE)
+			if(Global.GameMgr.m_StoreType != EPAYMENT_STORE.EPAYMENT_STORE_APPLE)
 			{
 				CMsgBox msgBox = Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetPatchText(9999), EMSG_BOX_STYLE.OK, null, delegate(bool bResult)
 				{
@@ -495,13 +496,13 @@ public class CPatch : MonoBehaviour
 					{
 						switch (Global.GameMgr.m_StoreType)
 						{
-						case EPAYMENT_STORE.APPLE:
+						case EPAYMENT_STORE.EPAYMENT_STORE_APPLE:
 							Application.OpenURL(m_PatchFileData.m_AppURL[0]);
 							break;
-						case EPAYMENT_STORE.GOOGLE:
+						case EPAYMENT_STORE.EPAYMENT_STORE_GOOGLE:
 							Application.OpenURL(m_PatchFileData.m_AppURL[1]);
 							break;
-							case EPAYMENT_STORE.DAUM:
+							case EPAYMENT_STORE.EPAYMENT_STORE_DAUM:
 							Debug.Log(m_PatchFileData.m_AppURL[0]);
 							break;
 						default:
@@ -794,7 +795,7 @@ public class CPatch : MonoBehaviour
     {
         if (!success)
         {			
-			CWebNoticeWindow activeWindow = Global.WindowMgr.GetActiveWindow<CWebNoticeWindow>(EWINDOW_ID.WEB_NOTICE_WINDOW);
+			CWebNoticeWindow activeWindow = Global.WindowMgr.GetActiveWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
 
 			if (activeWindow != null && activeWindow.IsActive())
 			{

@@ -61,7 +61,7 @@ public class CPaymentLogCell : UIReuseScrollViewCell
         // an empty item list would throw here.
         switch ((EPROPERTY_TYPE)m_ProductItemData[0].Type)
         {
-            case EPROPERTY_TYPE.BOOTY:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY:
                 SBootyDEF? BootyData = Global.DataMgr.GetBootyDef(m_ProductItemData[0].Id);
                 if (BootyData != null)
                 {
@@ -69,7 +69,7 @@ public class CPaymentLogCell : UIReuseScrollViewCell
                 }
                 break;
 
-            case EPROPERTY_TYPE.ITEM:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
                 SItemDEF? ItemData = Global.DataMgr.GetItemDef(m_ProductItemData[0].Id);
                 if (ItemData != null)
                 {
@@ -77,7 +77,7 @@ public class CPaymentLogCell : UIReuseScrollViewCell
                 }
                 break;
 
-            case EPROPERTY_TYPE.POINT:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_POINT:
                 SPointDEF? PointData = Global.DataMgr.GetPointDef((EPOINT_TYPE)m_ProductItemData[0].Id);
                 if (PointData != null)
                 {
@@ -111,7 +111,7 @@ public class CPaymentLogCell : UIReuseScrollViewCell
             float bonus = (float)m_ProductItemData[i].Amount * m_Data.m_PaymentLog.EventBonus;
             switch ((EPROPERTY_TYPE)m_ProductItemData[i].Type)
             {
-                case EPROPERTY_TYPE.BOOTY:
+                case EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY:
                     SBootyDEF? BootyData = Global.DataMgr.GetBootyDef(m_ProductItemData[i].Id);
                     if (BootyData != null)
                     {
@@ -125,7 +125,7 @@ public class CPaymentLogCell : UIReuseScrollViewCell
                     }
                     break;
 
-                case EPROPERTY_TYPE.ITEM:
+                case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
                     SItemDEF? ItemData = Global.DataMgr.GetItemDef(m_ProductItemData[i].Id);
                     if(ItemData != null)
                     {
@@ -137,7 +137,7 @@ public class CPaymentLogCell : UIReuseScrollViewCell
                     }
                     break;
 
-                case EPROPERTY_TYPE.POINT:
+                case EPROPERTY_TYPE.EPROPERTY_TYPE_POINT:
                     SPointDEF? PointData = Global.DataMgr.GetPointDef((EPOINT_TYPE)m_ProductItemData[i].Id);
                     if (PointData != null)
                     {
@@ -193,21 +193,21 @@ public class CPaymentLogCell : UIReuseScrollViewCell
         // three leave it as the reused cell last had it.
         switch ((EPAYMENT_STATE)m_Data.m_PaymentLog.State)
         {
-            case EPAYMENT_STATE._DEFAULT:
+            case EPAYMENT_STATE.EPAYMENT_STATE_NORMAL:
                 {
                     m_WithdrawBtn.gameObject.SetActive(true);
                     m_WithdrawBtn.enabled = true;
                     m_CashProductwithdrawState.gameObject.SetActive(false);
                 }
                 break;
-            case EPAYMENT_STATE._WITHDRAWING:
+            case EPAYMENT_STATE.EPAYMENT_STATE_WITHDRAWING:
                 {
                     m_WithdrawBtn.gameObject.SetActive(false);
                     m_CashProductwithdrawState.gameObject.SetActive(true);
                     m_CashProductwithdrawState.text = Global.DataMgr.GetInterFaceText((int)EINTERFACE_TEXT_DEF.ITF_ETC_WITHDRAW_WITHDRAWBLE_STATE_WITHDRAWING_TEXT);
                 }
                 break;
-            case EPAYMENT_STATE._WITHDRAW:
+            case EPAYMENT_STATE.EPAYMENT_STATE_WITHDRAWED:
                 {
                     m_WithdrawBtn.gameObject.SetActive(false);
                     m_CashProductwithdrawState.gameObject.SetActive(true);
@@ -238,7 +238,7 @@ public class CPaymentLogCell : UIReuseScrollViewCell
         if (m_Data.m_Win.IsActive() == false)
             return;
 
-        if (m_Data.m_PaymentLog.State != (byte)EPAYMENT_STATE._DEFAULT)
+        if (m_Data.m_PaymentLog.State != (byte)EPAYMENT_STATE.EPAYMENT_STATE_NORMAL)
             return;
 
         if ((m_CashProductData.Value.Attrib & (int)ECASH_PRODUCT_ATTRIBUTE.DELETE) != 0)
@@ -286,7 +286,7 @@ public class CPaymentLogCell : UIReuseScrollViewCell
                     if (Global.HERO == null)
                         return;
 
-                    CWebNoticeWindow webWindow = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WEBNOTICE);
+                    CWebNoticeWindow webWindow = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
                     if (null != webWindow)
                     {
                         string szSupportText = string.Format(Global.DataMgr.GetInterFaceText((int)EINTERFACE_TEXT_DEF.ITF_ETC_WITHDRAW_EMAIL_OPTION_TEXT), Global.HERO.ObjectIdentity.m_Name);

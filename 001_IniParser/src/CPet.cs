@@ -38,7 +38,7 @@ public class CPet : CBaseObject
         ModelData.m_BaseObject = this;
         m_ObjectIdentity.m_Id = ModelData.m_Id;
         m_ObjectIdentity.m_Name = ModelData.m_Name;
-        m_ObjectIdentity.m_Type = EOBJECT_TYPE.EOBJECT_TYPE_PET;
+        m_ObjectIdentity.m_Type = EOBJECT_TYPE.OBJECT_PET;
     }
 
     override public void ModelDestroy()
@@ -73,7 +73,7 @@ public class CPet : CBaseObject
 
         // This repeats the check in SetOwner, so the auto manager is attached whichever runs
         // first, the owner being set or the model finishing.
-        if (Unit != null && m_Owner!= null && m_Owner.GetObjectType() == EOBJECT_TYPE.EOBJECT_TYPE_OTHER_PLAYER)
+        if (Unit != null && m_Owner!= null && m_Owner.GetObjectType() == EOBJECT_TYPE.OBJECT_CHARACTER)
         {
             // The pet model persists across scene loads.
             GameObject.DontDestroyOnLoad(Unit);
@@ -94,8 +94,8 @@ public class CPet : CBaseObject
         m_bOwnerHero = false;
         // The owner is looked up as a human, then must report the other-player type before the
         // auto manager is attached.
-        m_Owner = Global.ObjectMgr.GetObject(EOBJECT_TYPE.EOBJECT_TYPE_HUMAN, OwnerId);
-        if (Unit != null && m_Owner != null && m_Owner.GetObjectType() == EOBJECT_TYPE.EOBJECT_TYPE_OTHER_PLAYER)
+        m_Owner = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, OwnerId);
+        if (Unit != null && m_Owner != null && m_Owner.GetObjectType() == EOBJECT_TYPE.OBJECT_CHARACTER)
         {
             m_PetAutoManager = Unit.gameObject.GetComponent<CPetAutoManager>();
             if (m_PetAutoManager == null)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Module.Log;
 
 /// <summary>
 /// Polishing page: shows the chosen item's current polish bonuses and the cost of the next polish,
@@ -275,13 +274,13 @@ public class CPolishingWindow : CWindow
     /// </summary>
     public void UpdateResult()
     {
-        CDirectorWindow CDirectorWindow_ = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DIRECTIONWINDOW);
+        CDirectorWindow CDirectorWindow_ = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
         CDirectorWindow_.ShowWorkEffect(new Action(ShowResult), 1);
     }
 
     private void ShowResult()
     {
-        CDirectorWindow CDirectorWindow_ = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DIRECTIONWINDOW);
+        CDirectorWindow CDirectorWindow_ = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
 
         Vector3 move = new Vector3(40, -30, 0);
         CDirectorWindow_.ShowSlotSuccessEffect(m_IconPos.transform, move, () =>

@@ -18,7 +18,7 @@ public class CPopUpMenuWindow : CWindow
 		if( !bActive )
 		{
 			Global.WindowMgr.DecPopupCount();
-			Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.POPUP_MENU);
+			Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.PopUpMenuWindow);
 		}
 		else
 		{

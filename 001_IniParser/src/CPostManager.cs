@@ -75,7 +75,7 @@ public class CPostManager
 
 	public void ReSetUI()
 	{
-		CMailBoxWindow Window = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MAIL_BOX);
+		CMailBoxWindow Window = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
 		if(null == Window)
 			return;
 
@@ -93,7 +93,7 @@ public class CPostManager
 
 	public void OpenFirstPost()
 	{
-		CMailBoxWindow Window = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MAIL_BOX);
+		CMailBoxWindow Window = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
 		if(null == Window)
 			return;
 
@@ -104,7 +104,7 @@ public class CPostManager
 
 	public void SetPostInfo(int PageSize, ushort ListNum)
 	{
-		CMailBoxWindow Window = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MAIL_BOX);
+		CMailBoxWindow Window = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
 		if(null == Window)
 			return;
 
@@ -127,7 +127,7 @@ public class CPostManager
 		}
 
 		// UI 처리
-		CMailBoxWindow Window = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MAIL_BOX);
+		CMailBoxWindow Window = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
 		if(null != Window && Window.IsActive())
 			Window.AnsDeletePost(PostIdx);
 	}

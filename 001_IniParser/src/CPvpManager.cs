@@ -64,7 +64,7 @@ public class CPvpManager
 
 		// The skirmish window is destroyed when returning to the session; the state window is
 		// destroyed in DestroyState.
-		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.SKIRMISH);
+		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.SkirmishWindow);
 	}
 
 
@@ -73,7 +73,7 @@ public class CPvpManager
 		m_IsPvp = true;
 
 		// 점령전 시작전 상태 UI 활성화
-		CHeroStateWindow HeroStateWindow = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HERO_STATE);
+		CHeroStateWindow HeroStateWindow = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);
 		if(HeroStateWindow != null)
 		{
 			// CurrentDef is read through Value, so this throws if the scene definition is null.
@@ -81,10 +81,10 @@ public class CPvpManager
 		}
 
 		// Quest UI 비활성화
-		Global.WindowMgr.HideWindow(EWINDOW_ID.LEFT_QUEST);
+		Global.WindowMgr.HideWindow(EWINDOW_ID.LeftQuestWindow);
 
 		// SkrimishState UI
-		CSkirmishStateWindow SkirmishStateWindow = Global.WindowMgr.GetDynamicWindow<CSkirmishStateWindow>(EWINDOW_ID.SKIRMISH_STATE);
+		CSkirmishStateWindow SkirmishStateWindow = Global.WindowMgr.GetDynamicWindow<CSkirmishStateWindow>(EWINDOW_ID.SkirmishStateWindow);
 		if(SkirmishStateWindow != null)
 		{
 			if( !SkirmishStateWindow.IsActive() )
@@ -94,14 +94,14 @@ public class CPvpManager
 		}
 
 		// Chat UI
-		CChatWindow ChatWin = Global.WindowMgr.GetDynamicWindow<CChatWindow>(EWINDOW_ID.CHAT_MAIN);
+		CChatWindow ChatWin = Global.WindowMgr.GetDynamicWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
 		if(ChatWin != null)
 		{
 			ChatWin.SetTeamMode(true);
 		}
 
 		// 결투훈련관 전투 시작하면 닫기.
-		CMapWindow pMapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MAP);
+		CMapWindow pMapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
 		if (pMapWindow != null)
 		{
 			// OnBtnOpenMap is called on the open map to close it when the battle starts.
@@ -109,7 +109,7 @@ public class CPvpManager
 		}
 
 		// right top button set event
-		CRightTopWIndow pRightTopWIndow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>( EWINDOW_ID.RIGHT_TOP );
+		CRightTopWIndow pRightTopWIndow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>( EWINDOW_ID.RightTopWindow );
 		if( null != pRightTopWIndow )
 		{
 			pRightTopWIndow.SetEventBtn( true );
@@ -119,7 +119,7 @@ public class CPvpManager
 	public void BeginState()
 	{
 		// 결투훈련관 전투 시작 카운터 UI
-		CSkirmishWindow SkirmishWindow = Global.WindowMgr.GetDynamicWindow<CSkirmishWindow>(EWINDOW_ID.SKIRMISH);
+		CSkirmishWindow SkirmishWindow = Global.WindowMgr.GetDynamicWindow<CSkirmishWindow>(EWINDOW_ID.SkirmishWindow);
 		if(SkirmishWindow != null)
 		{
 			if( !SkirmishWindow.IsActive() )
@@ -134,14 +134,14 @@ public class CPvpManager
     public void RunState(float RunTime)
     {
 		// 결투훈련관 시작 카운터 UI 비활성화.
-		CSkirmishWindow SkirmishWindow = Global.WindowMgr.GetActiveWindow<CSkirmishWindow>(EWINDOW_ID.SKIRMISH);
+		CSkirmishWindow SkirmishWindow = Global.WindowMgr.GetActiveWindow<CSkirmishWindow>(EWINDOW_ID.SkirmishWindow);
 		if(SkirmishWindow != null)
 		{
 			SkirmishWindow.HideStart();
 		}
 
 		// 정보 업데이트.
-		CSkirmishStateWindow SkirmishStateWindow = Global.WindowMgr.GetActiveWindow<CSkirmishStateWindow>(EWINDOW_ID.SKIRMISH_STATE);
+		CSkirmishStateWindow SkirmishStateWindow = Global.WindowMgr.GetActiveWindow<CSkirmishStateWindow>(EWINDOW_ID.SkirmishStateWindow);
 		if(SkirmishStateWindow != null)
 		{
 			SkirmishStateWindow.MoveWindow(true);
@@ -157,13 +157,13 @@ public class CPvpManager
 		Global.HERO.AutoManager.StopAutoHunting();
 
 		// 보스 소환
-		Global.WindowMgr.DestroyDynamicWindow( EWINDOW_ID.BOSS_SUMMON );
+		Global.WindowMgr.DestroyDynamicWindow( EWINDOW_ID.GuildBossWindow );
 
-		Global.WindowMgr.HideWindow(EWINDOW_ID.QUEST);
+		Global.WindowMgr.HideWindow(EWINDOW_ID.QuestWindow);
 
 
 		// 시작 UI 보이기
-		CSkirmishWindow SkirmishWindow = Global.WindowMgr.GetActiveWindow<CSkirmishWindow>(EWINDOW_ID.SKIRMISH);
+		CSkirmishWindow SkirmishWindow = Global.WindowMgr.GetActiveWindow<CSkirmishWindow>(EWINDOW_ID.SkirmishWindow);
 		if(SkirmishWindow != null)
 		{
 			if( !SkirmishWindow.IsActive() )
@@ -181,14 +181,14 @@ public class CPvpManager
 		// Team data is cleared first, so later icon updates treat no one as a team member.
 		DeleteTeamMember();
 
-		CChatWindow ChatWin = Global.WindowMgr.GetDynamicWindow<CChatWindow>(EWINDOW_ID.CHAT_MAIN);
+		CChatWindow ChatWin = Global.WindowMgr.GetDynamicWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
 		if(ChatWin != null)
 		{
 			ChatWin.SetTeamMode( false );
 		}
 
-		Global.WindowMgr.DestroyDynamicWindow( EWINDOW_ID.LEFT_PARTY );
-		Global.WindowMgr.DestroyDynamicWindow( EWINDOW_ID.SKIRMISH_STATE );
+		Global.WindowMgr.DestroyDynamicWindow( EWINDOW_ID.LeftPartyWindow );
+		Global.WindowMgr.DestroyDynamicWindow( EWINDOW_ID.SkirmishStateWindow );
 	}
 
 
@@ -261,19 +261,19 @@ public class CPvpManager
 			return;
 		}
 
-		CLeftPartyWindow LeftPartyWindow = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>(EWINDOW_ID.LEFT_PARTY);
+		CLeftPartyWindow LeftPartyWindow = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>(EWINDOW_ID.LeftPartyWindow);
 
 		// Party UI 생성
 		if(null == LeftPartyWindow)
 		{
 			// The state window is moved aside before the party window is made in its place.
-			CSkirmishStateWindow SkirmishStateWindow = Global.WindowMgr.GetActiveWindow<CSkirmishStateWindow>(EWINDOW_ID.SKIRMISH_STATE);
+			CSkirmishStateWindow SkirmishStateWindow = Global.WindowMgr.GetActiveWindow<CSkirmishStateWindow>(EWINDOW_ID.SkirmishStateWindow);
 			if( null != SkirmishStateWindow )
 			{
 				SkirmishStateWindow.MoveWindow(false);
 			}
 
-			LeftPartyWindow = Global.WindowMgr.GetDynamicWindow<CLeftPartyWindow>(EWINDOW_ID.LEFT_PARTY);
+			LeftPartyWindow = Global.WindowMgr.GetDynamicWindow<CLeftPartyWindow>(EWINDOW_ID.LeftPartyWindow);
 		}
 
 		if(null != LeftPartyWindow)

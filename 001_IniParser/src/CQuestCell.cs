@@ -41,7 +41,7 @@ public class CQuestCell : UIReuseScrollViewCell
         m_QuestName.text = m_Data.m_QuestName;
         m_QUestExplain.text = m_Data.m_QuestExplain;
 
-        if(m_Data.m_State == EQUEST_STATE.COMPLE)
+        if(m_Data.m_State == EQUEST_STATE.EQUEST_STATE_COMPLETE)
         {
             m_CompleteState.gameObject.SetActive(true);
         }
@@ -51,7 +51,7 @@ public class CQuestCell : UIReuseScrollViewCell
     //Quest Cell Click
     public void OnBtnClick()
     {
-        CQuestWindow questWindow = Global.WindowMgr.GetActiveWindow<CQuestWindow>(EWINDOW_ID.QUEST);
+        CQuestWindow questWindow = Global.WindowMgr.GetActiveWindow<CQuestWindow>(EWINDOW_ID.QuestWindow);
 
         if (questWindow != null)
         {

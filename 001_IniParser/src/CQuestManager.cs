@@ -25,7 +25,7 @@ public class CQuestManager
         Clear();
         // One inner list per quest type, indexed by the type value. Everything that indexes
         // m_QuestList by type assumes this ran.
-        for (int i = 0; i < (int)EQUEST_TYPE.end; ++i)
+        for (int i = 0; i < (int)EQUEST_TYPE.EQUEST_TYPE_MAX; ++i)
             m_QuestList.Add(new List<CQuest>());
 
         // The auto quest list comes from the data manager's list, so clearing it in ListClear
@@ -37,7 +37,7 @@ public class CQuestManager
     {
         ListClear();
 
-        CLeftQuestWindow QuestView = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.WID_LEFTQUEST);
+        CLeftQuestWindow QuestView = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow);
         if (QuestView != null)
             QuestView.GridClear();
     }
@@ -75,8 +75,8 @@ public class CQuestManager
     //일일퀘스트 초기화
     public void ClearDailyQuest(ushort Type)
     {
-        CLeftQuestWindow QuestView = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.WID_LEFTQUEST);
-        CQuestWindow QuestWindow = Global.WindowMgr.GetActiveWindow<CQuestWindow>(EWINDOW_ID.WID_QUEST);
+        CLeftQuestWindow QuestView = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow);
+        CQuestWindow QuestWindow = Global.WindowMgr.GetActiveWindow<CQuestWindow>(EWINDOW_ID.QuestWindow);
 
         // Each daily quest is also cleared from the complete, reward and pending-auto lists, so
         // AutoQuestReq at the end can request it again. Type is used directly as the index into
@@ -603,7 +603,7 @@ public class CQuestManager
         {
             if (Global.GameMgr.m_GuideData != null)
             {
-                CGuideWindow Guide = Global.WindowMgr.GetDynamicWindow<CGuideWindow>(EWINDOW_ID.WID_GUIDEQUEST);
+                CGuideWindow Guide = Global.WindowMgr.GetDynamicWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
                 Guide.UpdateState();
             }
 
@@ -613,11 +613,11 @@ public class CQuestManager
 
     public void LeftWindowUpdate(CQuest QData)
     {
-        CLeftQuestWindow LeftQuests = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.WID_LEFTQUEST);
+        CLeftQuestWindow LeftQuests = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow);
         if (null != LeftQuests && LeftQuests.IsActive())
             LeftQuests.LeftWindowUpdate(QData);
 
-        CQuestWindow QuestWindow = Global.WindowMgr.GetActiveWindow<CQuestWindow>(EWINDOW_ID.WID_QUEST);
+        CQuestWindow QuestWindow = Global.WindowMgr.GetActiveWindow<CQuestWindow>(EWINDOW_ID.QuestWindow);
         if (null != QuestWindow && QuestWindow.IsActive())
             QuestWindow.UpdateQuest();
     }
@@ -690,13 +690,13 @@ public class CQuestManager
         if (m_QuestList == null)
             return;
 
-        for (int i = 0; i < (int)EQUEST_TYPE.end; ++i)
+        for (int i = 0; i < (int)EQUEST_TYPE.EQUEST_TYPE_MAX; ++i)
         {
             for (int j = 0; j < m_QuestList[i].Count; ++j)
             {
                 if (m_QuestList[i][j].m_QuestProcess.Value.SubjectType != CProcess.TYPE.MOVE) continue;
                 if (Global.HERO.ObjectInfo.m_FieldId != m_QuestList[i][j].m_QuestProcess.Value.FieldId) continue;
-                if (m_QuestList[i][j].m_QuestInfo.Value.State != (int)EQUEST_STATE.PROCEEDING) continue;
+                if (m_QuestList[i][j].m_QuestInfo.Value.State != (int)EQUEST_STATE.EQUEST_STATE_ACTIVE) continue;
 
                 AddQuestPos(m_QuestList[i][j].m_QuestID, m_QuestList[i][j].m_QuestProcess);
             }
@@ -795,7 +795,7 @@ public class CQuestManager
             }
 
             //클라에서 프로세스 최신화안된 퀘스트 체크
-            if (Data.State == (int)EQUEST_STATE.PROCEEDING)
+            if (Data.State == (int)EQUEST_STATE.EQUEST_STATE_ACTIVE)
             {
                 SQuestProcess? pProcDef = Global.DataMgr.GetQuestProcess(pCNTDef.Value.ProcessId);
                 if (!pProcDef.HasValue)
@@ -810,27 +810,27 @@ public class CQuestManager
                 // changes the state.
                 if(Data.Progress >= pProcDef.Value.SubjectValue)
                 {
-                    Data.State = (int)EQUEST_STATE.REWARDSTANDBY;
+                    Data.State = (int)EQUEST_STATE.EQUEST_STATE_ACHIEVE;
                 }
             }
 
             switch ((EQUEST_STATE)Data.State)
             {
-                case EQUEST_STATE.PROCEEDING:
+                case EQUEST_STATE.EQUEST_STATE_ACTIVE:
                 {
                     AddQuest(Data);
 
                     RemoveWillRecvQuest(Data.QuestId);
                 }
                 break;
-                case EQUEST_STATE.REWARDSTANDBY:
+                case EQUEST_STATE.EQUEST_STATE_ACHIEVE:
                 {
                     AddRewardStandby(Data.QuestId, pCNTDef.Value.RewardNpcId);
 
                     AddQuest(Data);
                 }
                 break;
-                case EQUEST_STATE.COMPLETE:
+                case EQUEST_STATE.EQUEST_STATE_COMPLETE:
                 {
                     AddCompleteQuest(Data.QuestId, pCNTDef.Value.RewardNpcId);
 
@@ -864,15 +864,15 @@ public class CQuestManager
             return;
         
         //프로세스 체크
-        if(QuestData.State == (int)EQUEST_STATE.PROCEEDING || QuestData.State == (int)EQUEST_STATE.REWARDSTANDBY)
+        if(QuestData.State == (int)EQUEST_STATE.EQUEST_STATE_ACTIVE || QuestData.State == (int)EQUEST_STATE.EQUEST_STATE_ACHIEVE)
         {
             if (QuestData.Progress >= pProcDef.Value.SubjectValue)
             {
-                QuestData.State = (int)EQUEST_STATE.REWARDSTANDBY;
+                QuestData.State = (int)EQUEST_STATE.EQUEST_STATE_ACHIEVE;
             }
             else
             {
-                QuestData.State = (int)EQUEST_STATE.PROCEEDING;
+                QuestData.State = (int)EQUEST_STATE.EQUEST_STATE_ACTIVE;
             }
         }
         // The stored quest gets the corrected state before the switch below. UpdateQuest logs and
@@ -884,7 +884,7 @@ public class CQuestManager
 
         switch ((EQUEST_STATE)QuestData.State)
         {
-            case EQUEST_STATE.PROCEEDING:
+            case EQUEST_STATE.EQUEST_STATE_ACTIVE:
                 {
                     if (IsActiveQuest(QuestData.QuestId))
                     {
@@ -897,7 +897,7 @@ public class CQuestManager
                     }
                 }
                 break;
-            case EQUEST_STATE.REWARDSTANDBY:
+            case EQUEST_STATE.EQUEST_STATE_ACHIEVE:
                 {
                     DeleteQuestPos(QuestData.QuestId);
                     RemoveWillRecvQuest(QuestData.QuestId);
@@ -919,7 +919,7 @@ public class CQuestManager
                     }
                 }
                 break;
-            case EQUEST_STATE.COMPLETE:
+            case EQUEST_STATE.EQUEST_STATE_COMPLETE:
                 {
                     RemoveRewardStandbyQuest(QuestData.QuestId);
                     RemoveQuest(QuestData);
@@ -933,7 +933,7 @@ public class CQuestManager
 
                     AutoQuestReq();
 
-                    CNpcWindow NpcWindow = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.WID_NPC);
+                    CNpcWindow NpcWindow = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NpcWindow);
                     if (null != NpcWindow && NpcWindow.IsActive())
                         NpcWindow.ClearQuest();
 
@@ -943,7 +943,7 @@ public class CQuestManager
 
                     if (Global.GameMgr.m_GuideData != null)
                     {
-                        CGuideWindow Guide = Global.WindowMgr.GetDynamicWindow<CGuideWindow>(EWINDOW_ID.WID_GUIDEQUEST);
+                        CGuideWindow Guide = Global.WindowMgr.GetDynamicWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
                         Guide.UpdateState();
                         Guide.CheckEndGuide(QuestData.QuestId);
                     }
@@ -954,7 +954,7 @@ public class CQuestManager
                 break;
         }
 
-        CHeroMenuWindow MenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.WID_HEROMENU);
+        CHeroMenuWindow MenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (null != MenuWindow && MenuWindow.IsActive())
             MenuWindow.UpdateContentsLimit();
     }
@@ -1007,7 +1007,7 @@ public class CQuestManager
         { //현재퀘스트
             Data.State = 1;
         }
-        else if (pDef.Value.Type == (ushort)EQUEST_TYPE.NORMAL)
+        else if (pDef.Value.Type == (ushort)EQUEST_TYPE.EQUEST_TYPE_SUB)
         { //추천퀘스트
             Data.State = 0;
         }
@@ -1153,7 +1153,7 @@ public class CQuestManager
 
     public void NpcQuestState()
     {
-        Dictionary<uint, CBaseObject> Objects = Global.ObjectMgr.GetObjectDic(EOBJECT_TYPE.NPC);
+        Dictionary<uint, CBaseObject> Objects = Global.ObjectMgr.GetObjectDic(EOBJECT_TYPE.OBJECT_NPC);
         if (Objects == null)
             return;
 

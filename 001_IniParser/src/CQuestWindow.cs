@@ -131,23 +131,23 @@ public class CQuestWindow : CWindow
                 // text.
                 switch ((EQUEST_TYPE)CanAceptQuest[i][j].m_QuestDef.Value.Type)
                 {
-                    case EQUEST_TYPE.EQUEST_MAIN:
+                    case EQUEST_TYPE.EQUEST_TYPE_MAIN:
                         Type = Global.DataMgr.GetInterFaceText(809);
                         break;
 
-                    case EQUEST_TYPE.EQUEST_STORY:
+                    case EQUEST_TYPE.EQUEST_TYPE_SUB:
                         Type = Global.DataMgr.GetInterFaceText(810);
                         break;
 
-                    case EQUEST_TYPE.EQUEST_BRANCH:
+                    case EQUEST_TYPE.EQUEST_TYPE_RACE:
                         Type = Global.DataMgr.GetInterFaceText(811);
                         break;
 
-                    case EQUEST_TYPE.EQUEST_MISSION:
+                    case EQUEST_TYPE.EQUEST_TYPE_DAILY:
                         Type = Global.DataMgr.GetInterFaceText(812);
                         break;
 
-                    case EQUEST_TYPE.EQUEST_REPEAT_MISSION:
+                    case EQUEST_TYPE.EQUEST_TYPE_GUILDDAILY:
                         Type = Global.DataMgr.GetInterFaceText(813);
                         break;
                 }
@@ -180,23 +180,23 @@ public class CQuestWindow : CWindow
 
             switch ((EQUEST_TYPE)WillRwdQuest[i].QuestDef.Value.Type)
             {
-                case EQUEST_TYPE.EQUEST_MAIN:
+                case EQUEST_TYPE.EQUEST_TYPE_MAIN:
                     QuestType = Global.DataMgr.GetInterFaceText(809);
                     break;
 
-                case EQUEST_TYPE.EQUEST_STORY:
+                case EQUEST_TYPE.EQUEST_TYPE_SUB:
                     QuestType = Global.DataMgr.GetInterFaceText(810);
                     break;
 
-                case EQUEST_TYPE.EQUEST_BRANCH:
+                case EQUEST_TYPE.EQUEST_TYPE_RACE:
                     QuestType = Global.DataMgr.GetInterFaceText(811);
                     break;
 
-                case EQUEST_TYPE.EQUEST_MISSION:
+                case EQUEST_TYPE.EQUEST_TYPE_DAILY:
                     QuestType = Global.DataMgr.GetInterFaceText(812);
                     break;
 
-                case EQUEST_TYPE.EQUEST_REPEAT_MISSION:
+                case EQUEST_TYPE.EQUEST_TYPE_GUILDDAILY:
                     QuestType = Global.DataMgr.GetInterFaceText(813);
                     break;
             }
@@ -211,7 +211,7 @@ public class CQuestWindow : CWindow
             QuestData.m_QuestExplain = Explain;
             // State is forced to complete, because these entries come from the awaiting-reward
             // list rather than quest info.
-            QuestData.m_State = EQUEST_STATE.EQUEST_COMPLETE;
+            QuestData.m_State = EQUEST_STATE.EQUEST_STATE_COMPLETE;
 
             m_Grid.AddItem(QuestData, false);
         }
@@ -360,13 +360,13 @@ public class CQuestWindow : CWindow
                 case EQUEST_REWARDTYPE.EQUEST_REWARDTYPE_DROPITEM:
                 case EQUEST_REWARDTYPE.EQUEST_REWARDTYPE_MON:
                 case EQUEST_REWARDTYPE.EQUEST_REWARDTYPE_ENCHANT:
-                case EQUEST_REWARDTYPE.EQUEST_REWARDTYPE_END:
+                case EQUEST_REWARDTYPE.EQUEST_REWARDTYPE_MAX:
                 case EQUEST_REWARDTYPE.EQUEST_REWARDTYPE_REGION:
                     m_QuestRewards[i].gameObject.SetActive(false);
                     m_QuestRewardPos[i].gameObject.SetActive(false);
                     break;
 
-                case EQUEST_REWARDTYPE.EQUEST_REWARDTYPE_BOOT:
+                case EQUEST_REWARDTYPE.EQUEST_REWARDTYPE_BOOTY:
                     var Booty = Global.DataMgr.GetBootyDef(m_RwdList[i].ObjectId);
                     if (Booty != null)
                     {
@@ -400,7 +400,7 @@ public class CQuestWindow : CWindow
             }
         }
 
-        if (m_RwdList[(int)RwdSprite.Data].Type == (int)EQUEST_REWARDTYPE.EQUEST_REWARDTYPE_BOOT)
+        if (m_RwdList[(int)RwdSprite.Data].Type == (int)EQUEST_REWARDTYPE.EQUEST_REWARDTYPE_BOOTY)
         {
             var Booty = Global.DataMgr.GetBootyDef(m_RwdList[(int)RwdSprite.Data].ObjectId);
             if (Booty != null)

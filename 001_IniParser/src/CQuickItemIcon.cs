@@ -1,6 +1,4 @@
 using UnityEngine;
-using Shared;
-using Shared.Option;
 
 /// <summary>
 /// Quick slot bound by item definition id rather than by item instance. Its count is polled from
@@ -132,7 +130,7 @@ public class CQuickItemIcon : CItemIcon
                     m_ItemCount = tempCount;
                     SetCount(m_ItemCount.ToString());
 
-                    CBottomWindow BottomWindow = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BOTTOM_MENU);
+                    CBottomWindow BottomWindow = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow);
                     if (null != BottomWindow && BottomWindow.IsActive())
                     {
                         // The bottom menu is told whenever the held count changes.

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Shared;
-using Shared.Option;
 
 public class CQuickItemIcon2D : CItemIcon2D
 {
@@ -130,7 +128,7 @@ public class CQuickItemIcon2D : CItemIcon2D
                     m_ItemCount = tempCount;
                     SetCount(m_ItemCount.ToString());
 
-                    CBottomWindow BottomWindow = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BOTTOM_MENU);
+                    CBottomWindow BottomWindow = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow);
                     if (null != BottomWindow && BottomWindow.IsActive())
                     {
                         // The bottom menu is told whenever the held count changes.

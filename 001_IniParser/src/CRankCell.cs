@@ -37,7 +37,7 @@ public class CRankCell : UIReuseScrollViewCell {
         m_NameLabel.text = m_Data.szName;
         m_LevlLabel.text = string.Format("Lv.{0}", m_Data.Lev);
 
-        if (m_Data.Gender == (byte)EGENDER.GENDER_MALE)
+        if (m_Data.Gender == (byte)ECHARACTER_GENDER.ECHARACTER_GENDER_MALE)
         {
             // Race sprites are found by adding the race value to a base id per gender, so the
             // sprite ids must follow the race order.
@@ -89,7 +89,7 @@ public class CRankCell : UIReuseScrollViewCell {
             m_FightingLabel.text = string.Empty;
         }
 
-        CRankWindow rankwindow = Global.WindowMgr.GetActiveWindow<CRankWindow>(EWINDOW_ID.RANKWINDOW);
+        CRankWindow rankwindow = Global.WindowMgr.GetActiveWindow<CRankWindow>(EWINDOW_ID.RankWindow);
         if(rankwindow != null)
         {
             // Each bound row asks the window about its page id, so the ranking can request more

@@ -487,19 +487,19 @@ public class CRecvParser
                 // local user id; the others use GlobalValue.AccountID.
                 switch (Global.GameMgr.m_Option.AccountType)
                 {
-                    case EACCOUNT_TYPE.EACCOUNT_TYPE_NUS:
+                    case EACCOUNT_TYPE.Guest:
                         {
-                            Global.NetworkMgr.ReqServerInfo(EACCOUNT_TYPE.EACCOUNT_TYPE_NUS, Global.GameMgr.GetUserId());
+                            Global.NetworkMgr.ReqServerInfo(EACCOUNT_TYPE.Guest, Global.GameMgr.GetUserId());
                         }
                         break;
-                    case EACCOUNT_TYPE.EACCOUNT_TYPE_GPGS:
+                    case EACCOUNT_TYPE.Google:
                         {
-                            Global.NetworkMgr.ReqServerInfo(EACCOUNT_TYPE.EACCOUNT_TYPE_GPGS, GlobalValue.AccountID);
+                            Global.NetworkMgr.ReqServerInfo(EACCOUNT_TYPE.Google, GlobalValue.AccountID);
                         }
                         break;
-                    case EACCOUNT_TYPE.EACCOUNT_TYPE_FBINSTANT:
+                    case EACCOUNT_TYPE.Facebook:
                         {
-                            Global.NetworkMgr.ReqServerInfo(EACCOUNT_TYPE.EACCOUNT_TYPE_FBINSTANT, GlobalValue.AccountID);
+                            Global.NetworkMgr.ReqServerInfo(EACCOUNT_TYPE.Facebook, GlobalValue.AccountID);
                         }
                         break;
                     // Unknown account type: the LOGIN lock is released so the UI is not left
@@ -515,23 +515,23 @@ public class CRecvParser
                 // ChangeUserSite.
                 if (Global.GameMgr.m_Option.LoginSceneType == ELOGIN_SCENE_TYPE.ChangeUserSite)
                 {
-                    CChangeUserSiteWindow window = Global.WindowMgr.GetActiveWindow<CChangeUserSiteWindow>(EWINDOW_ID.EWINDOW_ID_CHANGEUSERSITE);
+                    CChangeUserSiteWindow window = Global.WindowMgr.GetActiveWindow<CChangeUserSiteWindow>(EWINDOW_ID.ChangeUserSiteWindow);
                     // If the window is gone, nothing is sent and the LOGIN lock is not touched.
                     if (window != null)
                     {
                         switch (window.AccountType)
                         {
-                            case EACCOUNT_TYPE.EACCOUNT_TYPE_GPGS:
+                            case EACCOUNT_TYPE.Google:
                                 {
                                     // The site change is always from NUS to the site chosen in the
                                     // window, pairing the local user id with
                                     // GlobalValue.AccountID.
-                                    Global.NetworkMgr.ReqChangeUserSite(EACCOUNT_TYPE.EACCOUNT_TYPE_NUS, Global.GameMgr.GetUserId(), EACCOUNT_TYPE.EACCOUNT_TYPE_GPGS, GlobalValue.AccountID);
+                                    Global.NetworkMgr.ReqChangeUserSite(EACCOUNT_TYPE.Guest, Global.GameMgr.GetUserId(), EACCOUNT_TYPE.Google, GlobalValue.AccountID);
                                 }
                                 break;
-                            case EACCOUNT_TYPE.EACCOUNT_TYPE_FBINSTANT:
+                            case EACCOUNT_TYPE.Facebook:
                                 {
-                                    Global.NetworkMgr.ReqChangeUserSite(EACCOUNT_TYPE.EACCOUNT_TYPE_NUS, Global.GameMgr.GetUserId(), EACCOUNT_TYPE.EACCOUNT_TYPE_FBINSTANT, GlobalValue.AccountID);
+                                    Global.NetworkMgr.ReqChangeUserSite(EACCOUNT_TYPE.Guest, Global.GameMgr.GetUserId(), EACCOUNT_TYPE.Facebook, GlobalValue.AccountID);
                                 }
                                 break;
                             default:
@@ -546,17 +546,17 @@ public class CRecvParser
                     switch (Global.GameMgr.m_Option.AccountType)
                     {
                         // Native
-                        case EACCOUNT_TYPE.EACCOUNT_TYPE_NUS:
+                        case EACCOUNT_TYPE.Guest:
                             // Every login path checks the LOGIN lock first, so a second connect
                             // event cannot send a duplicate login request.
                             if (Global.NetworkMgr.IsNetLock(ENET_LOCK.LOGIN) == false)
                             {
-                                Global.NetworkMgr.ReqLogin(EACCOUNT_TYPE.EACCOUNT_TYPE_NUS, Global.GameMgr.GetUserId(), null, Global.AccountManager.ServerUserPush);
+                                Global.NetworkMgr.ReqLogin(EACCOUNT_TYPE.Guest, Global.GameMgr.GetUserId(), null, Global.AccountManager.ServerUserPush);
                             }
                             break;
 
                         // Google Play Game Console
-                        case EACCOUNT_TYPE.EACCOUNT_TYPE_GPGS:
+                        case EACCOUNT_TYPE.Google:
                             // Without an account manager, GPGS login is sent with no profile and
                             // no push data.
                             if (Global.IsAccountManager)
@@ -568,14 +568,14 @@ public class CRecvParser
                                 {
                                     if (Global.NetworkMgr.IsNetLock(ENET_LOCK.LOGIN) == false)
                                     {
-                                        Global.NetworkMgr.ReqLogin(EACCOUNT_TYPE.EACCOUNT_TYPE_GPGS, GlobalValue.AccountID, Global.AccountManager.ServerUserProfile, Global.AccountManager.ServerUserPush);
+                                        Global.NetworkMgr.ReqLogin(EACCOUNT_TYPE.Google, GlobalValue.AccountID, Global.AccountManager.ServerUserProfile, Global.AccountManager.ServerUserPush);
                                     }
                                 }
                                 else
                                 {
                                     if (Global.NetworkMgr.IsNetLock(ENET_LOCK.LOGIN) == false)
                                     {
-                                        Global.NetworkMgr.ReqLogin(EACCOUNT_TYPE.EACCOUNT_TYPE_GPGS, GlobalValue.AccountID, null, Global.AccountManager.ServerUserPush);
+                                        Global.NetworkMgr.ReqLogin(EACCOUNT_TYPE.Google, GlobalValue.AccountID, null, Global.AccountManager.ServerUserPush);
                                     }
                                 }
                             }
@@ -583,26 +583,26 @@ public class CRecvParser
                             {
                                 if (Global.NetworkMgr.IsNetLock(ENET_LOCK.LOGIN) == false)
                                 {
-                                    Global.NetworkMgr.ReqLogin(EACCOUNT_TYPE.EACCOUNT_TYPE_GPGS, GlobalValue.AccountID, null, null);
+                                    Global.NetworkMgr.ReqLogin(EACCOUNT_TYPE.Google, GlobalValue.AccountID, null, null);
                                 }
                             }
                             break;
 
-                        case EACCOUNT_TYPE.EACCOUNT_TYPE_FBINSTANT:
+                        case EACCOUNT_TYPE.Facebook:
                             if (Global.IsAccountManager)
                             {
                                 if (Global.AccountManager.IsChangeData)
                                 {
                                     if (Global.NetworkMgr.IsNetLock(ENET_LOCK.LOGIN) == false)
                                     {
-                                        Global.NetworkMgr.ReqLogin(EACCOUNT_TYPE.EACCOUNT_TYPE_FBINSTANT, GlobalValue.AccountID, Global.AccountManager.ServerUserProfile, Global.AccountManager.ServerUserPush);
+                                        Global.NetworkMgr.ReqLogin(EACCOUNT_TYPE.Facebook, GlobalValue.AccountID, Global.AccountManager.ServerUserProfile, Global.AccountManager.ServerUserPush);
                                     }
                                 }
                                 else
                                 {
                                     if (Global.NetworkMgr.IsNetLock(ENET_LOCK.LOGIN) == false)
                                     {
-                                        Global.NetworkMgr.ReqLogin(EACCOUNT_TYPE.EACCOUNT_TYPE_FBINSTANT, GlobalValue.AccountID, null, Global.AccountManager.ServerUserPush);
+                                        Global.NetworkMgr.ReqLogin(EACCOUNT_TYPE.Facebook, GlobalValue.AccountID, null, Global.AccountManager.ServerUserPush);
                                     }
                                 }
                             }
@@ -610,13 +610,13 @@ public class CRecvParser
                             {
                                 if (Global.NetworkMgr.IsNetLock(ENET_LOCK.LOGIN) == false)
                                 {
-                                    Global.NetworkMgr.ReqLogin(EACCOUNT_TYPE.EACCOUNT_TYPE_FBINSTANT, GlobalValue.AccountID, null, null);
+                                    Global.NetworkMgr.ReqLogin(EACCOUNT_TYPE.Facebook, GlobalValue.AccountID, null, null);
                                 }
                             }
                             break;
 
                         // None Account
-                        case EACCOUNT_TYPE.EACCOUNT_TYPE_NONE:
+                        case EACCOUNT_TYPE.None:
                             UnityEngine.Debug.LogWarning("RP Unsupport");
                             Global.NetworkMgr.NetUnLock(ENET_LOCK.LOGIN);
                             return false;
@@ -668,14 +668,14 @@ public class CRecvParser
                 {
                     switch (Global.GameMgr.m_Option.AccountType)
                     {
-                        case EACCOUNT_TYPE.EACCOUNT_TYPE_NUS:
+                        case EACCOUNT_TYPE.Guest:
                             {
                                 Global.NetworkMgr.Delete();
                             }
                             break;
                         // FBINSTANT offers a sign-out; accepting it clears the stored account type
                         // and guide data and then quits the app.
-                        case EACCOUNT_TYPE.EACCOUNT_TYPE_FBINSTANT:
+                        case EACCOUNT_TYPE.Facebook:
                             {
                                 Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(12078), EMSG_BOX_STYLE.YES_NO, null, delegate(bool bResult2)
                                 {
@@ -758,7 +758,7 @@ public class CRecvParser
         }
 
         // The list is dropped if the server-select window is not open.
-        CServerSelectWindow window = Global.WindowMgr.GetDynamicWindow<CServerSelectWindow>(EWINDOW_ID.EWINDOW_ID_SERVERCONNECT);
+        CServerSelectWindow window = Global.WindowMgr.GetDynamicWindow<CServerSelectWindow>(EWINDOW_ID.ServerSelectWindow);
         if (window != null)
         {
             window.AddServerList(stateInfoArray, characInfoArray);
@@ -794,7 +794,7 @@ public class CRecvParser
             // is shown, with no error box.
             if (Data.WaitCount > 0)
             {
-                CServerSelectWindow window = Global.WindowMgr.GetActiveWindow<CServerSelectWindow>(EWINDOW_ID.EWINDOW_ID_SERVERCONNECT);
+                CServerSelectWindow window = Global.WindowMgr.GetActiveWindow<CServerSelectWindow>(EWINDOW_ID.ServerSelectWindow);
                 if (window != null && window.IsActive() == true)
                 {
                     window.SetWaitingLines(true, Data.WaitCount);
@@ -813,7 +813,7 @@ public class CRecvParser
             {
                 Global.WindowMgr.WaitingWindow.Stop(0.0f);
                 
-                CServerSelectWindow window = Global.WindowMgr.GetActiveWindow<CServerSelectWindow>(EWINDOW_ID.EWINDOW_ID_SERVERCONNECT);
+                CServerSelectWindow window = Global.WindowMgr.GetActiveWindow<CServerSelectWindow>(EWINDOW_ID.ServerSelectWindow);
                 if (window != null && window.IsActive() == true)
                 { 
                     window.SetWaitingLines(false, 0);
@@ -837,7 +837,7 @@ public class CRecvParser
         CPacketReader PacketReader = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.SYN_ENTERSERVER Data = PacketReader.Read<PacketDef.SYN_ENTERSERVER>();
 
-        CServerSelectWindow window = Global.WindowMgr.GetActiveWindow<CServerSelectWindow>(EWINDOW_ID.EWINDOW_ID_SERVERCONNECT);
+        CServerSelectWindow window = Global.WindowMgr.GetActiveWindow<CServerSelectWindow>(EWINDOW_ID.ServerSelectWindow);
         if (window != null && window.IsActive() == true)
         {
             window.SetWaitingLines(true, Data.WaitCount);
@@ -856,7 +856,7 @@ public class CRecvParser
 
         if (Data.Rtn >= 0)
         {
-            CServerSelectWindow window = Global.WindowMgr.GetActiveWindow<CServerSelectWindow>(EWINDOW_ID.EWINDOW_ID_SERVERCONNECT);
+            CServerSelectWindow window = Global.WindowMgr.GetActiveWindow<CServerSelectWindow>(EWINDOW_ID.ServerSelectWindow);
             if (window != null && window.IsActive() == true)
             {
                 // The name is decoded only on the update path. DeleteServerState gets the entry
@@ -867,7 +867,7 @@ public class CRecvParser
         }
         else
         {
-            CServerSelectWindow window = Global.WindowMgr.GetActiveWindow<CServerSelectWindow>(EWINDOW_ID.EWINDOW_ID_SERVERCONNECT);
+            CServerSelectWindow window = Global.WindowMgr.GetActiveWindow<CServerSelectWindow>(EWINDOW_ID.ServerSelectWindow);
             if (window != null && window.IsActive() == true)
             {
                 window.DeleteServerState(Data.ServerInfo);
@@ -892,7 +892,7 @@ public class CRecvParser
         {
             // On the login screen a failure can be retried; anywhere else a failure shows an error
             // and then quits the app.
-            if (Global.WindowMgr.GetActiveWindow<CLoginWindow>(EWINDOW_ID.EWINDOW_ID_LOGIN) != null)
+            if (Global.WindowMgr.GetActiveWindow<CLoginWindow>(EWINDOW_ID.LoginWindow) != null)
             {
                 Global.WindowMgr.WaitingWindow.Stop(0.0f);
 
@@ -942,7 +942,7 @@ public class CRecvParser
         // On the login screen a disconnect quits after the message. In game the user may go back
         // to login, unless OverlapLogin is set; then SynLogout has already shown its own quit
         // message and no box is shown here.
-        if (Global.WindowMgr.GetActiveWindow<CLoginWindow>(EWINDOW_ID.EWINDOW_ID_LOGIN) != null)
+        if (Global.WindowMgr.GetActiveWindow<CLoginWindow>(EWINDOW_ID.LoginWindow) != null)
         {
             Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(98), EMSG_BOX_STYLE.OK, null, delegate(bool bResult) 
             {
@@ -1024,11 +1024,11 @@ public class CRecvParser
             switch ((EACCOUNT_TYPE)Global.GameMgr.m_Option.AccountType)
             {
                 // Native
-                case EACCOUNT_TYPE.EACCOUNT_TYPE_NUS:
+                case EACCOUNT_TYPE.Guest:
                     break;
 
                 // Google Play Game Console
-                case EACCOUNT_TYPE.EACCOUNT_TYPE_GPGS:
+                case EACCOUNT_TYPE.Google:
                     // Account data is saved only after a confirmed login, and only if it changed,
                     // which matches the profile being sent in SynConnect.
                     if (Global.AccountManager.IsChangeData)
@@ -1037,7 +1037,7 @@ public class CRecvParser
                     }
                     break;
 
-                case EACCOUNT_TYPE.EACCOUNT_TYPE_FBINSTANT:
+                case EACCOUNT_TYPE.Facebook:
                     if (Global.AccountManager.IsChangeData)
                     {
                         Global.AccountManager.SaveUserInfo(true);
@@ -1045,7 +1045,7 @@ public class CRecvParser
                     break;
 
                 // None Account
-                case EACCOUNT_TYPE.EACCOUNT_TYPE_NONE:
+                case EACCOUNT_TYPE.None:
                     UnityEngine.Debug.LogWarning("RP AL Unsupport");
                     break;
 
@@ -1055,11 +1055,11 @@ public class CRecvParser
             }
 
             // Login-related windows are destroyed before the character-select scene loads.
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.EWINDOW_ID_CHANGEUSERSITE);
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.EWINDOW_ID_LOGIN);
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.EWINDOW_ID_SERVERCONNECT);
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.ChangeUserSiteWindow);
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.LoginWindow);
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.ServerSelectWindow);
 
-            Global.SceneMgr.LoadLevel_Scene((ushort)PacketDef.ESCENE_LIST.SCENE_LIST_CHARACTERSELECT);   
+            Global.SceneMgr.LoadLevel_Scene((ushort)EMAP.Select);   
         }
 
         return true;
@@ -1088,7 +1088,7 @@ public class CRecvParser
         Global.GameMgr.LockESC = false;
         Global.WindowMgr.WaitingWindow.Stop(0.0f);
 
-        CGameOptionWindow window = Global.WindowMgr.GetActiveWindow<CGameOptionWindow>(EWINDOW_ID.EWINDOW_ID_GAMEOPTION);
+        CGameOptionWindow window = Global.WindowMgr.GetActiveWindow<CGameOptionWindow>(EWINDOW_ID.GameOptionWindow);
         if (window != null)
         {
             // Only a logout asked for from the options window deletes the network and returns
@@ -1154,7 +1154,7 @@ public class CRecvParser
                         {
                             Global.WindowMgr.WaitingWindow.Play(true, true);
 
-                            Global.NetworkMgr.ReqLogin(EACCOUNT_TYPE.EACCOUNT_TYPE_GPGS, GlobalValue.AccountID, null, Global.AccountManager.ServerUserPush);
+                            Global.NetworkMgr.ReqLogin(EACCOUNT_TYPE.Google, GlobalValue.AccountID, null, Global.AccountManager.ServerUserPush);
                         }
                     }
                 });
@@ -1171,14 +1171,14 @@ public class CRecvParser
                 {
                     // On -1104 the change-site window is shown again; for FBINSTANT the Google
                     // sign-out result is only logged.
-                    Global.WindowMgr.HideWindow(EWINDOW_ID.EWINDOW_ID_SERVERCONNECT);
-                    CChangeUserSiteWindow window = Global.WindowMgr.GetActiveWindow<CChangeUserSiteWindow>(EWINDOW_ID.EWINDOW_ID_CHANGEUSERSITE);
+                    Global.WindowMgr.HideWindow(EWINDOW_ID.ServerSelectWindow);
+                    CChangeUserSiteWindow window = Global.WindowMgr.GetActiveWindow<CChangeUserSiteWindow>(EWINDOW_ID.ChangeUserSiteWindow);
                     if (window != null)
                     {
                         window.SetActiveWindow(true);
                         switch (window.AccountType)
                         {
-                            case EACCOUNT_TYPE.EACCOUNT_TYPE_FBINSTANT:
+                            case EACCOUNT_TYPE.Facebook:
                                 {
                                     Global.AccountManager.Google.RequestLogOut(delegate(string text)
                                     {
@@ -1223,7 +1223,7 @@ public class CRecvParser
         {
             Global.WindowMgr.WaitingWindow.Play(true, true);
 
-            Global.NetworkMgr.ReqLogin(EACCOUNT_TYPE.EACCOUNT_TYPE_GPGS, GlobalValue.AccountID, Global.AccountManager.ServerUserProfile, Global.AccountManager.ServerUserPush);
+            Global.NetworkMgr.ReqLogin(EACCOUNT_TYPE.Google, GlobalValue.AccountID, Global.AccountManager.ServerUserProfile, Global.AccountManager.ServerUserPush);
         }
         return true;
     }
@@ -1248,7 +1248,7 @@ public class CRecvParser
             return true;
         }
 
-        CGameOptionWindow window = Global.WindowMgr.GetActiveWindow<CGameOptionWindow>(EWINDOW_ID.EWINDOW_ID_GAMEOPTION);
+        CGameOptionWindow window = Global.WindowMgr.GetActiveWindow<CGameOptionWindow>(EWINDOW_ID.GameOptionWindow);
         if (window != null)
         {
             window.AnsDestoryAccount();
@@ -1313,7 +1313,7 @@ public class CRecvParser
         CPacketReader PacketReader = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.SYN_EVENTCLEAR Data = PacketReader.Read<PacketDef.SYN_EVENTCLEAR>();
 
-        CRightTopWIndow win = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.EWINDOW_ID_RIGHTTOP);
+        CRightTopWIndow win = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
         if (null != win)
         {
             win.RemoveEventIndun();
@@ -1331,7 +1331,7 @@ public class CRecvParser
         CPacketReader PacketReader = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.SYN_EVENTLIST Data = PacketReader.Read<PacketDef.SYN_EVENTLIST>();
 
-        CRightTopWIndow win = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.EWINDOW_ID_RIGHTTOP);
+        CRightTopWIndow win = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
         if (null != win)
         {
             // Old entries are cleared first, so the list always matches only this packet.

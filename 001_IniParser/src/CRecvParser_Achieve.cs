@@ -165,7 +165,7 @@ public class CRecvParser_Achieve
 		Global.AchieveMgr.UpdateUI(achieveDef.Value.Attrib);
 
 		// Refreshed only when the window exists and is active.
-		CRightTopWIndow window = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RIGHTTOP_MENU);
+		CRightTopWIndow window = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
 		if (null != window)
 		{
 			if (window.IsActive())
@@ -190,7 +190,7 @@ public class CRecvParser_Achieve
 
 		Global.AchieveMgr.UpdateUI();
 
-		CRightTopWIndow window = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RIGHTTOP_MENU);
+		CRightTopWIndow window = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
 		if (null != window)
 		{
 			if (window.IsActive())
@@ -353,7 +353,7 @@ public class CRecvParser_Achieve
 
 		Global.AchieveMgr.UpdateUI(achieveDef.Value.Attrib);
 
-		CRightTopWIndow window = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RIGHTTOP_MENU);
+		CRightTopWIndow window = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
 		if (null != window)
 		{
 			if (window.IsActive())
@@ -375,7 +375,7 @@ public class CRecvParser_Achieve
 		
 		Global.AchieveMgr.UpdateUI();
 
-		CRightTopWIndow window = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RIGHTTOP_MENU);
+		CRightTopWIndow window = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
 		if (null != window)
 		{
 			if (window.IsActive())

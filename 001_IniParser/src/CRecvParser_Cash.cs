@@ -613,7 +613,7 @@ public class CRecvParser_Cash
             }
         }
 
-        CGameOptionWindow wnd = Global.WindowMgr.GetActiveWindow<CGameOptionWindow>(EWINDOW_ID.GAMEOPTION);
+        CGameOptionWindow wnd = Global.WindowMgr.GetActiveWindow<CGameOptionWindow>(EWINDOW_ID.GameOptionWindow);
         if (null != wnd && wnd.IsActive())
         {
             wnd.AddPaymentLog(logs, Packet.PageSize);
@@ -632,7 +632,7 @@ public class CRecvParser_Cash
 
         // The window is looked up before the error check, because the error path also resets its
         // withdraw index.
-        CGameOptionWindow wnd = Global.WindowMgr.GetActiveWindow<CGameOptionWindow>(EWINDOW_ID.GAMEOPTION);
+        CGameOptionWindow wnd = Global.WindowMgr.GetActiveWindow<CGameOptionWindow>(EWINDOW_ID.GameOptionWindow);
 
         // 에러처리
         if (Packet.Header.Rtn < 0)
@@ -725,7 +725,7 @@ public class CRecvParser_Cash
 
         // The coupon window is notified before Rtn is checked, so its input state is released on
         // success and on failure alike.
-        CEventWindow wnd = Global.WindowMgr.GetActiveWindow<CEventWindow>(EWINDOW_ID.EVENT);
+        CEventWindow wnd = Global.WindowMgr.GetActiveWindow<CEventWindow>(EWINDOW_ID.EventWindow);
         if(null != wnd && wnd.IsActive())
         {
             if(wnd.m_CouponWin.IsActive())

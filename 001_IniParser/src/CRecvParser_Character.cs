@@ -7,10 +7,8 @@ using NetWork;
 using NetWork.Tcp;
 using PacketDef;
 using PacketDataDef;
-using PathFind;
 using Navigation;
 
-using GameDefine;
 # region 클래스 설명
 /////////////////////////////////////////////////////////////////////////////////
 //
@@ -38,7 +36,7 @@ public class CRecvParser_Character
 		
 		PacketDef.ANS_INSERTCHARACTER RePacket = Reader.Read<PacketDef.ANS_INSERTCHARACTER>();
 
-		CCreateWindow wnd = Global.WindowMgr.GetActiveWindow<CCreateWindow>(EWINDOW_ID.CREATE);
+		CCreateWindow wnd = Global.WindowMgr.GetActiveWindow<CCreateWindow>(EWINDOW_ID.CreateWindow);
 
         if (wnd != null)
         {
@@ -52,12 +50,12 @@ public class CRecvParser_Character
         if (RePacket.Header.Rtn < 0)
         {
 			string str = string.Format("{0} ({1})",Global.DataMgr.GetInterFaceText(101), RePacket.Header.Rtn);
-            Global.WindowMgr.CreateMsgBox(str);
+            Global.WindowMgr.CreateMsgBox(str, EMSG_BOX_STYLE.OK, null);
             return true;
         }
         // The create window is destroyed only on success. The list request that follows sends the
         // client back to the selection screen.
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.CREATE);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.CreateWindow);
         Global.NetworkMgr.ReqCharacterList(1);
 
         // bFirst equal to 1 marks the account's first character. CharacterComplete is reported
@@ -85,7 +83,7 @@ public class CRecvParser_Character
 		if(RePacket.Header.Rtn < 0)
 		{
 			string str = string.Format("{0} ({1})",Global.DataMgr.GetInterFaceText(102), Global.DataMgr.GetErrorText(RePacket.Header.Rtn));
-            Global.WindowMgr.CreateMsgBox(str);
+            Global.WindowMgr.CreateMsgBox(str, EMSG_BOX_STYLE.OK, null);
 			// On failure the current selection is restored, so the selection screen keeps showing
 			// a character after the error box.
 			Global.SelectMgr.SelectCharacter();
@@ -93,7 +91,7 @@ public class CRecvParser_Character
 			return true;
 		}
 
-		CSelectWindow wnd = Global.WindowMgr.GetActiveWindow<CSelectWindow>(EWINDOW_ID.SELECT);
+		CSelectWindow wnd = Global.WindowMgr.GetActiveWindow<CSelectWindow>(EWINDOW_ID.SelectWindow);
 		
 		if(wnd != null && wnd.IsActive() == true)
             wnd.SetActiveWindow(false);
@@ -164,7 +162,7 @@ public class CRecvParser_Character
 		if(RePacket.Header.Rtn < 0)
 		{
 			string str = string.Format("{0} ({1})",Global.DataMgr.GetInterFaceText(102), Global.DataMgr.GetErrorText(RePacket.Header.Rtn));
-			Global.WindowMgr.CreateMsgBox(str);
+			Global.WindowMgr.CreateMsgBox(str, EMSG_BOX_STYLE.OK, null);
 			
 			return true;
 		}
@@ -267,48 +265,48 @@ public class CRecvParser_Character
                 {
                     switch ((EITEM_EQUIP)ItemList[viewi].Pos)
                     {
-                        case EITEM_EQUIP.HELMET:
-                        case EITEM_EQUIP.COSTUME_HELMET:
+                        case EITEM_EQUIP.ITEM_EQUIP_HEAD:
+                        case EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD:
                             if (!Checked[0])
                             {
                                 Checked[0] = true;
                                 ++Vieweritems;
                             }
                             break;
-                        case EITEM_EQUIP.WEAPON_2:
-                        case EITEM_EQUIP.COSTUME_WEAPON_2:
+                        case EITEM_EQUIP.ITEM_EQUIP_RWEAPON:
+                        case EITEM_EQUIP.ITEM_EQUIP_COSTUME_RWEAPON:
                             if (!Checked[1])
                             {
                                 Checked[1] = true;
                                 ++Vieweritems;
                             }
                             break;
-                        case EITEM_EQUIP.ARMOR_1:
-                        case EITEM_EQUIP.COSTUME_ARMOR_1:
+                        case EITEM_EQUIP.ITEM_EQUIP_BODY:
+                        case EITEM_EQUIP.ITEM_EQUIP_COSTUME_BODY:
                             if (!Checked[2])
                             {
                                 Checked[2] = true;
                                 ++Vieweritems;
                             }
                             break;
-                        case EITEM_EQUIP.ARMOR_2:
-                        case EITEM_EQUIP.COSTUME_ARMOR_2:
+                        case EITEM_EQUIP.ITEM_EQUIP_HAND:
+                        case EITEM_EQUIP.ITEM_EQUIP_COSTUME_HAND:
                             if (!Checked[3])
                             {
                                 Checked[3] = true;
                                 ++Vieweritems;
                             }
                             break;
-                        case EITEM_EQUIP.ARMOR_3:
-                        case EITEM_EQUIP.COSTUME_ARMOR_3:
+                        case EITEM_EQUIP.ITEM_EQUIP_FOOT:
+                        case EITEM_EQUIP.ITEM_EQUIP_COSTUME_FOOT:
                             if (!Checked[4])
                             {
                                 Checked[4] = true;
                                 ++Vieweritems;
                             }
                             break;
-                        case EITEM_EQUIP.ARMOR_4:
-                        case EITEM_EQUIP.COSTUME_ARMOR_4:
+                        case EITEM_EQUIP.ITEM_EQUIP_LWEAPON:
+                        case EITEM_EQUIP.ITEM_EQUIP_COSTUME_LWEAPON:
                             if (!Checked[5])
                             {
                                 Checked[5] = true;
@@ -324,7 +322,7 @@ public class CRecvParser_Character
                 // never drawn. LoadModelCnt lets the unit know how many loads to wait for.
                 if (Vieweritems != 0)
                 {
-                    Global.SelectMgr.Character.Unit.SetVisibleMeshRenderer(false);
+                    Global.SelectMgr.Character.Unit.SetVisibleMeshRenderer(false, false);
                 }
                 Global.SelectMgr.Character.Unit.LoadModelCnt = Vieweritems;
 
@@ -343,8 +341,8 @@ public class CRecvParser_Character
                     {
                         switch ((EITEM_EQUIP)ItemList[vieweri].Pos)
                         {
-                            case EITEM_EQUIP.HELMET:
-                            case EITEM_EQUIP.COSTUME_HELMET:
+                            case EITEM_EQUIP.ITEM_EQUIP_HEAD:
+                            case EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD:
                                 continue;
                         }
                         Global.SelectMgr.AddEquipment(ItemList[vieweri].ItemId, ItemList[vieweri].Enhanced);
@@ -364,11 +362,11 @@ public class CRecvParser_Character
 		// An empty list opens the create window instead of the select window.
 		if(RePacket.CharacterNum == 0)
 		{
-			Global.WindowMgr.GetDynamicWindow<CCreateWindow>(EWINDOW_ID.CREATE, true);
+			Global.WindowMgr.GetDynamicWindow<CCreateWindow>(EWINDOW_ID.CreateWindow, true);
 			return true;
 		}
 		
-		CSelectWindow Selectwnd = Global.WindowMgr.GetDynamicWindow<CSelectWindow>(EWINDOW_ID.SELECT);
+		CSelectWindow Selectwnd = Global.WindowMgr.GetDynamicWindow<CSelectWindow>(EWINDOW_ID.SelectWindow);
 		
 		if(Selectwnd != null)
 		{
@@ -398,7 +396,7 @@ public class CRecvParser_Character
 		
 		PacketDef.ANS_CHARACTERINFO RePacket = Reader.Read<PacketDef.ANS_CHARACTERINFO>();
 
-        CSelectWindow wndSelect = Global.WindowMgr.GetActiveWindow<CSelectWindow>(EWINDOW_ID.SELECT);
+        CSelectWindow wndSelect = Global.WindowMgr.GetActiveWindow<CSelectWindow>(EWINDOW_ID.SelectWindow);
         if (wndSelect != null)
         {
             // The start button is enabled again before the result check, so it works again even
@@ -551,7 +549,7 @@ public class CRecvParser_Character
                     uint petId = PetInfo[i].Id;
                     Global.ObjectMgr.Net_CreatePet(PetInfo[i], delegate()
                         {
-                            CPet pet = Global.ObjectMgr.GetObject(EOBJECT_TYPE.PET, petId) as CPet;
+                            CPet pet = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_PET, petId) as CPet;
                             Global.HERO.AddPet(pet);
                         });
                 }
@@ -561,7 +559,7 @@ public class CRecvParser_Character
             Global.ItemMgr.InvenMaxSize = RePacket.InvenMaxSize;
 
             // 부활 창 끄기
-            CRevivalWindow revivalwnd = Global.WindowMgr.GetActiveWindow<CRevivalWindow>(EWINDOW_ID.REVIVAL);
+            CRevivalWindow revivalwnd = Global.WindowMgr.GetActiveWindow<CRevivalWindow>(EWINDOW_ID.RevivalWindow);
             if (revivalwnd && revivalwnd.IsActive())
             {
                 revivalwnd.SetActiveWindow(false);
@@ -611,7 +609,7 @@ public class CRecvParser_Character
 
         // Net lock, window stack and waiting indicator are all cleared before the result check, so
         // a failed entry does not leave the client locked.
-        Global.NetworkMgr.ClearNetLock();
+        Global.NetworkMgr.ClearNetLock(false);
         Global.WindowMgr.ClearDisplayStack();
         Global.WindowMgr.WaitingWindow.Stop();
 
@@ -686,7 +684,7 @@ public class CRecvParser_Character
                 if(Global.HERO.AutoManager.QuestMapMove == false
                     && Global.HERO.ObjectState.IsAutoMove == false)
                 {
-                    Global.WindowMgr.ActiveWindow(EWINDOW_ID.GUIDE);
+                    Global.WindowMgr.ActiveWindow(EWINDOW_ID.GuideWindow);
                 }
             }
         }
@@ -710,7 +708,7 @@ public class CRecvParser_Character
             return true;
         }
 
-		Global.NetworkMgr.ClearNetLock();
+		Global.NetworkMgr.ClearNetLock(false);
 		Global.SelectMgr.AnsExitSelect();
 		
 		return true;
@@ -828,11 +826,11 @@ public class CRecvParser_Character
 		
 		// The minimap shows characters only during PvP, so a unit is removed from it only then.
 		if(Global.PvpMgr.IsPvp == true)
-			Global.MiniMap.RemoveUnit(EOBJECT_TYPE.CHARACTER, RePacket.Id);
+			Global.MiniMap.RemoveUnit(EOBJECT_TYPE.OBJECT_CHARACTER, RePacket.Id);
 
         Global.HERO.CheckTarget(RePacket.Id);
 
-		Global.ObjectMgr.DeleteObject(EOBJECT_TYPE.CHARACTER, RePacket.Id);		
+		Global.ObjectMgr.DeleteObject(EOBJECT_TYPE.OBJECT_CHARACTER, RePacket.Id);		
 		
 		return true;
     }
@@ -874,7 +872,7 @@ public class CRecvParser_Character
 		
 		PacketDef.SYN_MOVECHARACTER RePacket = Reader.Read<PacketDef.SYN_MOVECHARACTER>();
 
-		CCharacter Character = Global.ObjectMgr.GetObject(EOBJECT_TYPE.CHARACTER, RePacket.Id) as CCharacter;
+		CCharacter Character = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, RePacket.Id) as CCharacter;
         if(Character != null && Character.Unit != null)
 		{
 			Vector3 Position;
@@ -937,7 +935,7 @@ public class CRecvParser_Character
 		// radar map and loads the level.
 		if(Global.HERO.ObjectInfo.m_FieldId != RePacket.FieldId)
 		{
-			CMapWindow wnd = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.RADER);
+			CMapWindow wnd = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
 			if(wnd != null && wnd.IsActive() == true)
 				wnd.Close(true);
 			
@@ -961,7 +959,7 @@ public class CRecvParser_Character
 		
 		PacketDef.SYN_MOVEMAP RePacket = Reader.Read<PacketDef.SYN_MOVEMAP>();
 
-		CCharacter Character = Global.ObjectMgr.GetObject(EOBJECT_TYPE.CHARACTER, RePacket.Id) as CCharacter;
+		CCharacter Character = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, RePacket.Id) as CCharacter;
         if(Character != null && Character.Unit != null)
 		{
 			if(RePacket.bMoving > 0)
@@ -1002,24 +1000,24 @@ public class CRecvParser_Character
 		if(Global.HERO == null || Global.HERO.GetId() != RePacket.Id)
 							return true;
 		
-		Global.HERO.ObjectStatusEx.SetStatus(GameDefine.ESTATUS_TYPE.ST_PHY_ATTACK		, RePacket.PhyAttack);
-		Global.HERO.ObjectStatusEx.SetStatus(GameDefine.ESTATUS_TYPE.ST_PHY_DEFENSE		, RePacket.PhyDefense);
-		Global.HERO.ObjectStatusEx.SetStatus(GameDefine.ESTATUS_TYPE.ST_MAG_ATTACK		, RePacket.MagAttack);
-		Global.HERO.ObjectStatusEx.SetStatus(GameDefine.ESTATUS_TYPE.ST_MAG_DEFENSE		, RePacket.MagDefense);
-		Global.HERO.ObjectStatusEx.SetStatus(GameDefine.ESTATUS_TYPE.ST_CRITICAL		, RePacket.Critical);
-		Global.HERO.ObjectStatusEx.SetStatus(GameDefine.ESTATUS_TYPE.ST_CRITICAL_ATTACK , RePacket.CriticalAttack);
-		Global.HERO.ObjectStatusEx.SetStatus(GameDefine.ESTATUS_TYPE.ST_CRITICAL_BLOCK , RePacket.CriticalBlock);
-		Global.HERO.ObjectStatusEx.SetStatus(GameDefine.ESTATUS_TYPE.ST_PHY_BLOCK		, RePacket.PhyAttackBlock);
-		Global.HERO.ObjectStatusEx.SetStatus(GameDefine.ESTATUS_TYPE.ST_MAG_BLOCK		, RePacket.MagAttackBlock);
-		Global.HERO.ObjectStatusEx.SetStatus(GameDefine.ESTATUS_TYPE.ST_HIT			 	, RePacket.Hit);
-		Global.HERO.ObjectStatusEx.SetStatus(GameDefine.ESTATUS_TYPE.ST_DODGE			, RePacket.Dodge);
-		Global.HERO.ObjectStatusEx.SetStatus(GameDefine.ESTATUS_TYPE.ST_ABSORB_HP		, RePacket.AbsorbHp);
-		Global.HERO.ObjectStatusEx.SetStatus(GameDefine.ESTATUS_TYPE.ST_ABSORB_MP		, RePacket.AbsorbMp);
-		Global.HERO.ObjectStatusEx.SetStatus(GameDefine.ESTATUS_TYPE.ST_PENETRATE		, RePacket.PenetrateRate);
-		Global.HERO.ObjectStatusEx.SetStatus(GameDefine.ESTATUS_TYPE.ST_NEGLECT		, RePacket.NeglectRate);
-		Global.HERO.ObjectStatusEx.SetStatus(GameDefine.ESTATUS_TYPE.ST_SKILL_COOL		, RePacket.SkillCoolTime);
+		Global.HERO.ObjectStatusEx.SetStatus(ESTATUS_TYPE.ESTATUS_TYPE_PHY_ATT		, RePacket.PhyAttack);
+		Global.HERO.ObjectStatusEx.SetStatus(ESTATUS_TYPE.ESTATUS_TYPE_PHY_DEF		, RePacket.PhyDefense);
+		Global.HERO.ObjectStatusEx.SetStatus(ESTATUS_TYPE.ESTATUS_TYPE_MAG_ATT		, RePacket.MagAttack);
+		Global.HERO.ObjectStatusEx.SetStatus(ESTATUS_TYPE.ESTATUS_TYPE_MAG_DEF		, RePacket.MagDefense);
+		Global.HERO.ObjectStatusEx.SetStatus(ESTATUS_TYPE.ESTATUS_TYPE_CRI		, RePacket.Critical);
+		Global.HERO.ObjectStatusEx.SetStatus(ESTATUS_TYPE.ESTATUS_TYPE_CRI_ATT , RePacket.CriticalAttack);
+		Global.HERO.ObjectStatusEx.SetStatus(ESTATUS_TYPE.ESTATUS_TYPE_CRI_BLOCK , RePacket.CriticalBlock);
+		Global.HERO.ObjectStatusEx.SetStatus(ESTATUS_TYPE.ESTATUS_TYPE_PHY_ATTBLOCK		, RePacket.PhyAttackBlock);
+		Global.HERO.ObjectStatusEx.SetStatus(ESTATUS_TYPE.ESTATUS_TYPE_MAG_ATTBLOCK		, RePacket.MagAttackBlock);
+		Global.HERO.ObjectStatusEx.SetStatus(ESTATUS_TYPE.ESTATUS_TYPE_HIT			 	, RePacket.Hit);
+		Global.HERO.ObjectStatusEx.SetStatus(ESTATUS_TYPE.ESTATUS_TYPE_DODGE			, RePacket.Dodge);
+		Global.HERO.ObjectStatusEx.SetStatus(ESTATUS_TYPE.ESTATUS_TYPE_ABSORBHP		, RePacket.AbsorbHp);
+		Global.HERO.ObjectStatusEx.SetStatus(ESTATUS_TYPE.ESTATUS_TYPE_ABSORBMP		, RePacket.AbsorbMp);
+		Global.HERO.ObjectStatusEx.SetStatus(ESTATUS_TYPE.ESTATUS_TYPE_PENETRATERATE		, RePacket.PenetrateRate);
+		Global.HERO.ObjectStatusEx.SetStatus(ESTATUS_TYPE.ESTATUS_TYPE_NEGLECTRATE		, RePacket.NeglectRate);
+		Global.HERO.ObjectStatusEx.SetStatus(ESTATUS_TYPE.ESTATUS_TYPE_SKILL_COOLTIME		, RePacket.SkillCoolTime);
 				
-		CHeroStatusWindow wnd = Global.WindowMgr.GetActiveWindow<CHeroStatusWindow>(EWINDOW_ID.STATUS);
+		CHeroStatusWindow wnd = Global.WindowMgr.GetActiveWindow<CHeroStatusWindow>(EWINDOW_ID.HeroStatusWindow);
 		if(wnd != null && wnd.IsActive() == true)
 			wnd.SetStatus();		
 		
@@ -1047,11 +1045,11 @@ public class CRecvParser_Character
 		Global.HERO.ObjectStatus.ItemScore =  RePacket.ItemScore  ;
 		Global.HERO.ObjectStatus.WingScore =  RePacket.WingScore  ;
 		
-		CHeroStateWindow state = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HEROSTATE);
+		CHeroStateWindow state = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);
 		if(state != null)
 			state.UpdateGearScore();
 		
-		CHeroMenuWindow Menu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+		CHeroMenuWindow Menu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 		if(Menu != null && Menu.IsActive() == true)
 			Menu.UpdateGearScore();
 		return true;	
@@ -1081,11 +1079,11 @@ public class CRecvParser_Character
                 Global.HERO.ObjectState.IsHideHelmet =(RePacket.Options == 1)? true : false;
 		
 		
-		CEquipmentWindow EquipWindow = Global.WindowMgr.GetActiveWindow<CEquipmentWindow>(EWINDOW_ID.EQUIPMENT);
+		CEquipmentWindow EquipWindow = Global.WindowMgr.GetActiveWindow<CEquipmentWindow>(EWINDOW_ID.EquipmentWindow);
 		if(EquipWindow != null && EquipWindow.IsActive() == true)		
 			EquipWindow.UpdateVisibleHelmet();
 		
-		CHeroMenuWindow MenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+		CHeroMenuWindow MenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 		if(MenuWindow != null)
 		{
             if (Global.HERO.ObjectState.IsHideHelmet)
@@ -1114,7 +1112,7 @@ public class CRecvParser_Character
 		
 		PacketDef.SYN_UPDATECHARACTEROPTION RePacket = Reader.Read<PacketDef.SYN_UPDATECHARACTEROPTION>();
 
-		CCharacter Character = Global.ObjectMgr.GetObject(EOBJECT_TYPE.CHARACTER , RePacket.Id) as CCharacter;
+		CCharacter Character = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER , RePacket.Id) as CCharacter;
         if(Character != null)
 		{
 			Character.ObjectState.IsHideHelmet =(RePacket.Options == 1)? true : false;
@@ -1123,28 +1121,28 @@ public class CRecvParser_Character
 			{
                 // When a part model is already loaded it is removed before loading again, so
                 // showing the helmet never stacks two models.
-                if (Character.EquipItemInfo.ItemInfo[(byte)EITEM_EQUIP.COSTUME_HELMET] != null)
+                if (Character.EquipItemInfo.ItemInfo[(byte)EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD] != null)
                 {
-                    if (Character.EquipItemInfo.ItemInfo[(byte)EITEM_EQUIP.COSTUME_HELMET].PartsInfo != null)
+                    if (Character.EquipItemInfo.ItemInfo[(byte)EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD].PartsInfo != null)
                     {
-                        Character.ItemRemoveEquipModel(EITEM_EQUIP.COSTUME_HELMET);
-                        Character.ItemEquipLoadModel(EITEM_EQUIP.COSTUME_HELMET);
+                        Character.ItemRemoveEquipModel(EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD);
+                        Character.ItemEquipLoadModel(EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD);
                     }
                     else
                     {
-                        Character.ItemEquipLoadModel(EITEM_EQUIP.COSTUME_HELMET);
+                        Character.ItemEquipLoadModel(EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD);
                     }
                 }
-                else if (Character.EquipItemInfo.ItemInfo[(byte)EITEM_EQUIP.HELMET] != null)
+                else if (Character.EquipItemInfo.ItemInfo[(byte)EITEM_EQUIP.ITEM_EQUIP_HEAD] != null)
                 {
-                    if (Character.EquipItemInfo.ItemInfo[(byte)EITEM_EQUIP.HELMET].PartsInfo != null)
+                    if (Character.EquipItemInfo.ItemInfo[(byte)EITEM_EQUIP.ITEM_EQUIP_HEAD].PartsInfo != null)
                     {
-                        Character.ItemRemoveEquipModel(EITEM_EQUIP.HELMET);
-                        Character.ItemEquipLoadModel(EITEM_EQUIP.HELMET);
+                        Character.ItemRemoveEquipModel(EITEM_EQUIP.ITEM_EQUIP_HEAD);
+                        Character.ItemEquipLoadModel(EITEM_EQUIP.ITEM_EQUIP_HEAD);
                     }
                     else
                     {
-                        Character.ItemEquipLoadModel(EITEM_EQUIP.HELMET);
+                        Character.ItemEquipLoadModel(EITEM_EQUIP.ITEM_EQUIP_HEAD);
                     }
                 }
 			}
@@ -1152,18 +1150,18 @@ public class CRecvParser_Character
 			{
                 // Hiding removes only a model that is loaded. Slots with no PartsInfo need nothing
                 // done.
-                if (Character.EquipItemInfo.ItemInfo[(byte)EITEM_EQUIP.COSTUME_HELMET] != null)
+                if (Character.EquipItemInfo.ItemInfo[(byte)EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD] != null)
                 {
-                    if (Character.EquipItemInfo.ItemInfo[(byte)EITEM_EQUIP.COSTUME_HELMET].PartsInfo != null)
+                    if (Character.EquipItemInfo.ItemInfo[(byte)EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD].PartsInfo != null)
                     {
-                        Character.ItemRemoveEquipModel(EITEM_EQUIP.COSTUME_HELMET);
+                        Character.ItemRemoveEquipModel(EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD);
                     }
                 }
-                else if (Character.EquipItemInfo.ItemInfo[(byte)EITEM_EQUIP.HELMET] != null)
+                else if (Character.EquipItemInfo.ItemInfo[(byte)EITEM_EQUIP.ITEM_EQUIP_HEAD] != null)
                 {
-                    if (Character.EquipItemInfo.ItemInfo[(byte)EITEM_EQUIP.HELMET].PartsInfo != null)
+                    if (Character.EquipItemInfo.ItemInfo[(byte)EITEM_EQUIP.ITEM_EQUIP_HEAD].PartsInfo != null)
                     {
-                        Character.ItemRemoveEquipModel(EITEM_EQUIP.HELMET);
+                        Character.ItemRemoveEquipModel(EITEM_EQUIP.ITEM_EQUIP_HEAD);
                     }
                 }
 			};
@@ -1203,7 +1201,7 @@ public class CRecvParser_Character
 
         PacketDef.SYN_CHARACTERTP RePacket = Reader.Read<PacketDef.SYN_CHARACTERTP>();
 
-        CBaseObject Object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.CHARACTER, RePacket.Id);
+        CBaseObject Object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, RePacket.Id);
         if (Object != null)
         {
             Object.ObjectStatus.m_TP = RePacket.CurTp;
@@ -1220,7 +1218,7 @@ public class CRecvParser_Character
 
 		PacketDef.SYN_CHARACTERPUSHPULL RePacket = Reader.Read<PacketDef.SYN_CHARACTERPUSHPULL>();
 
-		CBaseObject Object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.CHARACTER, RePacket.Id);
+		CBaseObject Object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, RePacket.Id);
         if(Object != null && Object.Unit != null)
 		{
             Vector3 Pos = new Vector3(RePacket.PosX, 0f, RePacket.PosY);
@@ -1244,7 +1242,7 @@ public class CRecvParser_Character
 
         PacketDef.SYN_CHARACTERSPEED RePacket = Reader.Read<PacketDef.SYN_CHARACTERSPEED>();
 
-        CBaseObject Object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.CHARACTER, RePacket.Id);
+        CBaseObject Object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, RePacket.Id);
         if (Object != null)
         {
 			Object.SetMoveSpeed(RePacket.Speed);
@@ -1261,7 +1259,7 @@ public class CRecvParser_Character
 
         PacketDef.SYN_CHARACTERSPEED RePacket = Reader.Read<PacketDef.SYN_CHARACTERSPEED>();
 
-        CBaseObject Object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.CHARACTER, RePacket.Id);
+        CBaseObject Object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, RePacket.Id);
         if (Object != null)
         {
 			Object.SetAttackSpeed(RePacket.Speed);
@@ -1278,7 +1276,7 @@ public class CRecvParser_Character
 
         PacketDef.SYN_CHARACTERSIZE RePacket = Reader.Read<PacketDef.SYN_CHARACTERSIZE>();
 
-        CBaseObject Object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.CHARACTER, RePacket.Id);
+        CBaseObject Object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, RePacket.Id);
         if (Object != null)
         {
 			Object.SetObjectRadius(RePacket.Size);
@@ -1299,7 +1297,7 @@ public class CRecvParser_Character
 
         PacketDef.SYN_CHARACTERRESTRIC RePacket = Reader.Read<PacketDef.SYN_CHARACTERRESTRIC>();
 
-        CCharacter Character = Global.ObjectMgr.GetObject(EOBJECT_TYPE.CHARACTER, RePacket.Id) as CCharacter;
+        CCharacter Character = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, RePacket.Id) as CCharacter;
         if(Character != null)
 		{
 			bool Stun = false;
@@ -1362,7 +1360,7 @@ public class CRecvParser_Character
             // 실제 경험치 설정
             Global.HERO.ObjectInfo.m_Exp = (UInt32)RePacket.CurExp;
 			
-			CHeroStatusWindow wnd = Global.WindowMgr.GetActiveWindow<CHeroStatusWindow>(EWINDOW_ID.STATUS);
+			CHeroStatusWindow wnd = Global.WindowMgr.GetActiveWindow<CHeroStatusWindow>(EWINDOW_ID.HeroStatusWindow);
 			if(wnd != null && wnd.IsActive() == true)
 				wnd.SetStatus();
 			
@@ -1384,7 +1382,7 @@ public class CRecvParser_Character
 
         PacketDef.SYN_CHARACTERLEVELUP RePacket = Reader.Read<PacketDef.SYN_CHARACTERLEVELUP>();
 		
-		CBaseObject Character = Global.ObjectMgr.GetObject(EOBJECT_TYPE.CHARACTER, RePacket.Id);
+		CBaseObject Character = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, RePacket.Id);
         if (Character != null)
 		{
 			Character.ObjectInfo.m_Lev = RePacket.Lev;
@@ -1401,18 +1399,18 @@ public class CRecvParser_Character
                     Global.SoundAction.PlaySFX(9012, true);
                 }
 
-				CHeroStatusWindow wnd = Global.WindowMgr.GetActiveWindow<CHeroStatusWindow>(EWINDOW_ID.STATUS);
+				CHeroStatusWindow wnd = Global.WindowMgr.GetActiveWindow<CHeroStatusWindow>(EWINDOW_ID.HeroStatusWindow);
 				if(wnd != null && wnd.IsActive() == true)
 					wnd.SetStatus();
 
                 // 새 영지 완성품 체크
-                CTerritoryWindow territoryw = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TERRITORY);
+                CTerritoryWindow territoryw = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TerritoryWindow);
                 if (territoryw != null && territoryw.IsActive() == true)
                 {
                     territoryw.UpdateLevelUp();
                 }
 
-                CLeftQuestWindow questw = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LEFTQUEST);
+                CLeftQuestWindow questw = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow);
                 if (null != questw)
                 {
                     if (questw.IsActive())
@@ -1422,9 +1420,9 @@ public class CRecvParser_Character
                 }
 
                 //! 컨텐츠 잠금 체크 
-				Global.ContentsMgr.CheckContentsLimit();
+				Global.ContentsMgr.CheckContentsLimit(true);
 
-                CHeroMenuWindow herowindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+                CHeroMenuWindow herowindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (herowindow != null)
                 {
                     if (herowindow.IsActive())
@@ -1437,7 +1435,7 @@ public class CRecvParser_Character
 				{
 					// GetActiveWindow may return null here, and CheckEndGuideLevel is called with
 					// no null check.
-					CGuideWindow guidewindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GUIDE);
+					CGuideWindow guidewindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
 					guidewindow.CheckEndGuideLevel();
 				}
 				
@@ -1518,13 +1516,13 @@ public class CRecvParser_Character
         if (RePacket.Log == (byte)PacketDef.eitemPointLog.POINT_QUEST_REWARD ||
             RePacket.Log == (byte)PacketDef.eitemPointLog.POINT_ACHIEVE_REWARD)
         {
-            CWindow active = Global.WindowMgr.GetActiveWindow<CWindow>(EWINDOW_ID.HEROMENU);
+            CWindow active = Global.WindowMgr.GetActiveWindow<CWindow>(EWINDOW_ID.HeroMenuWindow);
 
             // 핵심 악몽 조각, 지혜의 타로 조각일경우
-            if (RePacket.Type == (byte)EPOINT_TYPE.NIGHTMARE_FRAGMENT_POINT || RePacket.Type == (byte)EPOINT_TYPE.TARO_PIECE)
+            if (RePacket.Type == (byte)EPOINT_TYPE.POINT_TYPE_NIGHTMARE_FRAGMENT || RePacket.Type == (byte)EPOINT_TYPE.POINT_TYPE_TARO_PIECE)
             {
                 // 영지메인에서 퀘스트 리워드일 경우
-                CTerritoryMainWindow territoryMain = Global.WindowMgr.GetActiveWindow<CTerritoryMainWindow>(EWINDOW_ID.TERRITORYMAIN);
+                CTerritoryWindow territoryMain = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TerritoryWindow);
                 if (null != territoryMain)
                 {
                     if (territoryMain.IsActive())
@@ -1567,7 +1565,7 @@ public class CRecvParser_Character
         SPointDEF? ptDef = Global.DataMgr.GetPointDef((EPOINT_TYPE)RePacket.Type);
         if (ptDef.HasValue == true)
         {
-            CHeroMenuWindow window = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+            CHeroMenuWindow window = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
             if (null != window)
             {
                 if (window.IsActive())
@@ -1630,9 +1628,9 @@ public class CRecvParser_Character
 		Global.HERO.Money.SetCurrency((EPOINT_TYPE)RePacket.ExchangeType, RePacket.ExchangeBalance);		
 
         // 무안의 속삭임 교환
-        if (RePacket.Type == (Byte)EPOINT_TYPE.EXP_TICKET)
+        if (RePacket.Type == (Byte)EPOINT_TYPE.POINT_TYPE_EXP_TICKET)
         {
-            CAchieveWindow Windowactive = Global.WindowMgr.GetActiveWindow<CAchieveWindow>(EWINDOW_ID.ACHIEVE);
+            CAchieveWindow Windowactive = Global.WindowMgr.GetActiveWindow<CAchieveWindow>(EWINDOW_ID.AchieveWindow);
             if (null != Windowactive)
             {
                 if (Windowactive.IsActive())
@@ -1666,7 +1664,7 @@ public class CRecvParser_Character
         // A revival inside a non-PvP dungeon offers the exit-dungeon option.
         if (Global.InDungeonMgr.IsInDun == true && Global.PvpMgr.IsPvp == false)
         {
-            CDungeonWindow tmpWnd = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DUNGEON);
+            CDungeonWindow tmpWnd = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
             if(tmpWnd != null) {tmpWnd.ShowExitDungeon();}
         }
 
@@ -1683,7 +1681,7 @@ public class CRecvParser_Character
 
         // The revival window is fetched before closing so that its IsAutoHero flag can still be
         // read below.
-        CRevivalWindow wnd = Global.WindowMgr.GetActiveWindow<CRevivalWindow>(EWINDOW_ID.REVIVAL);
+        CRevivalWindow wnd = Global.WindowMgr.GetActiveWindow<CRevivalWindow>(EWINDOW_ID.RevivalWindow);
         if(wnd != null && wnd.IsActive() == true)
 			wnd.SetActiveWindow(false);
 
@@ -1707,7 +1705,7 @@ public class CRecvParser_Character
 			//! PvP 면 레이더 재전송
 			if(Global.PvpMgr.IsPvp == true)
 			{
-				CMapWindow wndMap = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.RADER);
+				CMapWindow wndMap = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
 				if(wndMap)
 					wndMap.OnBtnOpenMap();
 			}
@@ -1728,7 +1726,7 @@ public class CRecvParser_Character
 
 		PacketDef.SYN_REVIVE RePacket = Reader.Read<PacketDef.SYN_REVIVE>();
 		
-		CBaseObject Character = Global.ObjectMgr.GetObject(EOBJECT_TYPE.CHARACTER, RePacket.Id);
+		CBaseObject Character = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, RePacket.Id);
         if(Character != null && Character.Unit != null)
 		{
 			Character.ObjectState.IsDie = false;
@@ -1797,7 +1795,7 @@ public class CRecvParser_Character
 
 		PacketDef.SYN_TRANSFORM RePacket = Reader.Read<PacketDef.SYN_TRANSFORM>();
 		
-		CCharacter Character = Global.ObjectMgr.GetObject(EOBJECT_TYPE.CHARACTER, RePacket.Id) as CCharacter;
+		CCharacter Character = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, RePacket.Id) as CCharacter;
 		if(Character != null)
 		{
 			// For other characters, transformation happens only when a definition exists. Unknown
@@ -1808,7 +1806,7 @@ public class CRecvParser_Character
                 if (TransformDef != null)
 				{
 					Character.TransformMgr.SetTransform(TransformDef);
-					Character.TransformMgr.Transform();
+					Character.TransformMgr.Transform(true, 0);
 				}
 			}
 			else
@@ -1857,7 +1855,7 @@ public class CRecvParser_Character
 			}
 		}
 
-		CTransformWindow wnd = Global.WindowMgr.GetActiveWindow<CTransformWindow>(EWINDOW_ID.TRANSFORM);
+		CTransformWindow wnd = Global.WindowMgr.GetActiveWindow<CTransformWindow>(EWINDOW_ID.TransformWindow);
         if (wnd != null && wnd.IsActive()) {wnd.UIReset();}
 		return true;
     }
@@ -1889,7 +1887,7 @@ public class CRecvParser_Character
 			Global.BootyMgr.AddBooty(RePacket.BootyInfo);
 		}
 
-		CTransformWindow wnd = Global.WindowMgr.GetActiveWindow<CTransformWindow>(EWINDOW_ID.TRANSFORM);
+		CTransformWindow wnd = Global.WindowMgr.GetActiveWindow<CTransformWindow>(EWINDOW_ID.TransformWindow);
 		if(wnd != null && wnd.IsActive())
 		{
 			if(RePacket.bSuccess != 0)
@@ -1922,9 +1920,9 @@ public class CRecvParser_Character
             return true;
         }
 
-        Global.HERO.ObjectState.PVPState = (GameDefine.EOBJECT_PVPSTATE)RePacket.PvpState;
+        Global.HERO.ObjectState.PVPState = (EOBJECT_PVPSTATE)RePacket.PvpState;
 		
-		CHeroStateWindow wnd = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HEROSTATE);
+		CHeroStateWindow wnd = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);
 		if(wnd != null)
 			wnd.UpdatePkMode();
 		
@@ -1940,10 +1938,10 @@ public class CRecvParser_Character
 
 		PacketDef.SYN_CHANGEPVPSTATE RePacket = Reader.Read<PacketDef.SYN_CHANGEPVPSTATE>();
 		
-		CBaseObject Object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.CHARACTER, RePacket.Id);
+		CBaseObject Object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, RePacket.Id);
         if(Object != null && Object.Unit != null)
 		{
-            Object.ObjectState.PVPState = (GameDefine.EOBJECT_PVPSTATE)RePacket.PvpState;
+            Object.ObjectState.PVPState = (EOBJECT_PVPSTATE)RePacket.PvpState;
 			// Setting the name again makes the name display reflect the new PvP state.
 			Object.SetName(Object.ObjectIdentity.m_Name,true);
         }		
@@ -2016,7 +2014,7 @@ public class CRecvParser_Character
 
         PacketDef.ANS_VIEWCHARACTERINFO RePacket = Reader.Read<PacketDef.ANS_VIEWCHARACTERINFO>();
 
-        CGameOptionWindow winOption = Global.WindowMgr.GetActiveWindow<CGameOptionWindow>(EWINDOW_ID.GAMEOPTION);
+        CGameOptionWindow winOption = Global.WindowMgr.GetActiveWindow<CGameOptionWindow>(EWINDOW_ID.GameOptionWindow);
         if(RePacket.Header.Rtn < 0)
         {
 			if(null != winOption)
@@ -2054,7 +2052,7 @@ public class CRecvParser_Character
 
 		// The window is fetched without creating it. If it does not exist, the rest of the packet
 		// is not read.
-		CCharacterInfoWindow wnd = Global.WindowMgr.GetDynamicWindow<CCharacterInfoWindow>(EWINDOW_ID.INFO, false);
+		CCharacterInfoWindow wnd = Global.WindowMgr.GetDynamicWindow<CCharacterInfoWindow>(EWINDOW_ID.CharacterInfoWindow, false);
 		if(wnd == null) return true;
 
 		if(RePacket.bCharacter > 0)
@@ -2103,7 +2101,7 @@ public class CRecvParser_Character
             Global.FriendMgr.InsertFriend(FriendInfo);
 		}
 
-        CMessengerWindow messenger_wnd = Global.WindowMgr.GetActiveWindow<CMessengerWindow>(EWINDOW_ID.MESSENGER);
+        CMessengerWindow messenger_wnd = Global.WindowMgr.GetActiveWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
         if (null != messenger_wnd)
         {
             if (messenger_wnd.IsActive())
@@ -2125,7 +2123,7 @@ public class CRecvParser_Character
 
         Global.FriendMgr.SynFriendInfo(RePacket);
 
-        CMessengerWindow messenger_wnd = Global.WindowMgr.GetActiveWindow<CMessengerWindow>(EWINDOW_ID.MESSENGER);
+        CMessengerWindow messenger_wnd = Global.WindowMgr.GetActiveWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
         if (null != messenger_wnd)
         {
             if (messenger_wnd.IsActive())
@@ -2171,7 +2169,7 @@ public class CRecvParser_Character
 		Global.FriendMgr.InsertFriend(RePacket.FriendInfo);
 		Global.NoticeMgr.AddPopUpNotice(string.Format(Global.DataMgr.GetInterFaceText(687),RePacket.FriendInfo.szName));
 
-        CMessengerWindow messenger_wnd = Global.WindowMgr.GetActiveWindow<CMessengerWindow>(EWINDOW_ID.MESSENGER);
+        CMessengerWindow messenger_wnd = Global.WindowMgr.GetActiveWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
         if (null != messenger_wnd)
         {
             if (messenger_wnd.IsActive())
@@ -2198,7 +2196,7 @@ public class CRecvParser_Character
 		
 		Global.FriendMgr.DeleteFriend(RePacket.FriendIdx);
 
-        CMessengerWindow messenger_wnd = Global.WindowMgr.GetActiveWindow<CMessengerWindow>(EWINDOW_ID.MESSENGER);
+        CMessengerWindow messenger_wnd = Global.WindowMgr.GetActiveWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
         if (null != messenger_wnd)
         {
             if (messenger_wnd.IsActive())
@@ -2248,7 +2246,7 @@ public class CRecvParser_Character
 			return true;
 		}
 
-		CRankWindow RankWindow = Global.WindowMgr.GetActiveWindow<CRankWindow>(EWINDOW_ID.RANK);
+		CRankWindow RankWindow = Global.WindowMgr.GetActiveWindow<CRankWindow>(EWINDOW_ID.RankWindow);
 
 		if(RankWindow != null)
 		{
@@ -2307,7 +2305,7 @@ public class CRecvParser_Character
             return true;
         }
 
-        CRankWindow RankWindow = Global.WindowMgr.GetActiveWindow<CRankWindow>(EWINDOW_ID.RANK);
+        CRankWindow RankWindow = Global.WindowMgr.GetActiveWindow<CRankWindow>(EWINDOW_ID.RankWindow);
 
         if (RankWindow != null)
         {

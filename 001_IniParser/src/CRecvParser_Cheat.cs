@@ -170,7 +170,7 @@ public bool AnsCheatMoveMap(CBuffer PacketBuff)
 		
 		// The open territory window is refreshed only if it is active; otherwise it shows the new
 		// time when next built.
-		CTerritoryWindow win = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TERRITORY);
+		CTerritoryWindow win = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TerritoryWindow);
 		if (win != null)
 		{
 			win.UpdateCollection(Message.Id);

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using NetWork;
-using SERVICE;
 
 public class CRecvParser_Guild
 {
@@ -46,7 +45,7 @@ public class CRecvParser_Guild
         Global.HERO.SetGulidName(packet.GuildName);
         Global.HERO.ObjectIdentity.m_GuildId = packet.GuildIdx;
 
-        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Win && Win.IsActive())
         {
             Win.SetGuildWin();
@@ -92,13 +91,13 @@ public class CRecvParser_Guild
 
         // Unlike the create and join paths, the guild window is rebuilt even when not active, so
         // it shows the no-guild view when reopened.
-        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Win)
         {
             Win.SetGuildWin();
         }
 
-        CLeftQuestWindow LeftQuestWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.QUEST_LEFT);
+        CLeftQuestWindow LeftQuestWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow);
         if (null != LeftQuestWindow)
         {
             if (LeftQuestWindow.IsActive())
@@ -114,7 +113,7 @@ public class CRecvParser_Guild
             SIndunDEF? _IndunDef = Global.DataMgr.GetIndunDef(Global.InDungeonMgr.InDunFieldId);
             if (_IndunDef.HasValue)
             {
-                if (_IndunDef.Value.Type == (int)SERVICE.EINDUNTYPE.EINDUN_TYPE_GUILD)
+                if (_IndunDef.Value.Type == (int)EINDUN_TYPE.EINDUN_TYPE_GUILD)
                 {
                     Global.InDungeonMgr.IndunLogout(); //인던.. 로그아웃!
                 }
@@ -154,14 +153,14 @@ public class CRecvParser_Guild
 
             Global.NoticeMgr.AddPopUpNotice(quitMsg);
 
-            Global.ChatMgr.AnsChattingMsg(null, quitChatMsg, ECHAT_TYPE.GUILD, 0, 0);
+            Global.ChatMgr.AnsChattingMsg(null, quitChatMsg, ECHAT_TYPE.ECHAT_TYPE_GUILD, 0, 0);
         }
 
         // Removal runs even when the name lookup failed, so the local list still drops an unknown
         // index.
         Global.GuildMgr.RemoveGuildMember(packet.CharacterIdx);
 
-        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Win && Win.MyInfoWin.IsActive())
         {
             Win.MyInfoWin.UpdateMemberGrid();
@@ -205,7 +204,7 @@ public class CRecvParser_Guild
             Global.GuildMgr.AddGUildMember(meMber, packet.MemberNum);
         }
 
-        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 
         if (null != Win && Win.IsActive())
         {
@@ -235,7 +234,7 @@ public class CRecvParser_Guild
         }
 
 
-        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 
         if (null != Win && Win.IsActive())
         {
@@ -244,7 +243,7 @@ public class CRecvParser_Guild
             // reader is discarded.
             switch ((EGUILD_SEARCHTYPE)packet.SearchType)
             {
-                case EGUILD_SEARCHTYPE.RANK_UPPER_LIST:
+                case EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_RANKING:
                     {
                         if (Win.RankWin.IsActive())
                         {
@@ -258,8 +257,8 @@ public class CRecvParser_Guild
                         }
                     }
                     break;
-                case EGUILD_SEARCHTYPE.FIND_GUILD_NAME:
-                case EGUILD_SEARCHTYPE.GUILD_NAME_LIST:
+                case EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_KEYWORD:
+                case EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_RANDOM:
                     {
                         if (Win.FindWin.IsActive())
                         {
@@ -271,7 +270,7 @@ public class CRecvParser_Guild
                             }
                             Win.FindWin.m_Grid.UpdateAllCellData();
                         }
-                        else if (Win.RankWin.IsActive() && (EGUILD_SEARCHTYPE)packet.SearchType == EGUILD_SEARCHTYPE.FIND_GUILD_NAME)
+                        else if (Win.RankWin.IsActive() && (EGUILD_SEARCHTYPE)packet.SearchType == EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_KEYWORD)
                         {
                             for (int i = 0; i < packet.GuildNum; i++)
                             {
@@ -303,7 +302,7 @@ public class CRecvParser_Guild
             return true;
         }
 
-        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 
         if (null != Win && Win.IsActive())
         {
@@ -336,7 +335,7 @@ public class CRecvParser_Guild
 
         PacketDef.SYN_SETGUILDRECRUIT packet = Reader.Read<PacketDef.SYN_SETGUILDRECRUIT>();
 
-        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 
         if (null != Win && Win.IsActive()
             && Win.MangeWin.IsActive())
@@ -364,7 +363,7 @@ public class CRecvParser_Guild
             return true;
         }
 
-        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 
         if (null != Win)
         {
@@ -402,7 +401,7 @@ public class CRecvParser_Guild
 
         Global.GuildMgr.SetGuildRecruitInfo(packet.GuildRecruitInfo);
 
-        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Win && Win.IsActive()
             && Win.MangeWin.IsActive())
         {
@@ -434,7 +433,7 @@ public class CRecvParser_Guild
         Global.GuildMgr.SetGuildId(packet.GuildIdx);
         Global.GuildMgr.SetGuildName(packet.GuildName);
 
-        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Win && Win.IsActive())
         {
             if ( Win.FindWin.IsActive())
@@ -469,7 +468,7 @@ public class CRecvParser_Guild
             return true;
         }
 
-        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 
         if (null != Win && Win.IsActive())
         {
@@ -490,7 +489,7 @@ public class CRecvParser_Guild
 
         Global.GuildMgr.AddGUildMember(packet.MemberInfo);
 
-        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 
         if (null != Win && Win.IsActive())
         {
@@ -509,7 +508,7 @@ public class CRecvParser_Guild
         }
     
         Global.NoticeMgr.AddPopUpNotice(string.Format(Global.DataMgr.GetInterFaceText(4126), packet.MemberInfo.szName));
-        Global.ChatMgr.AnsChattingMsg(null, string.Format(Global.DataMgr.GetInterFaceText(4226), packet.MemberInfo.szName), ECHAT_TYPE.GUILD, 0,0);
+        Global.ChatMgr.AnsChattingMsg(null, string.Format(Global.DataMgr.GetInterFaceText(4226), packet.MemberInfo.szName), ECHAT_TYPE.ECHAT_TYPE_GUILD, 0,0);
         return true;
     }
 
@@ -583,7 +582,7 @@ public class CRecvParser_Guild
 
        
 
-        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Win && Win.IsActive()
             && Win.MangeWin.IsActive())
         {
@@ -609,7 +608,7 @@ public class CRecvParser_Guild
             return true;
         }
 
-        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 
         if (null != Win)
         {
@@ -649,7 +648,7 @@ public class CRecvParser_Guild
 
         Global.GuildMgr.SetContribInfo(packet);
 
-        CGuildWindow Win = Global.WindowMgr.GetDynamicWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Win = Global.WindowMgr.GetDynamicWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 
         if (null != Win && Win.IsActive() && Win.EventWin.IsActive() && Win.EventWin.m_ContribWin.IsActive())
         {
@@ -680,7 +679,7 @@ public class CRecvParser_Guild
 
 
 
-        CGuildWindow Win = Global.WindowMgr.GetDynamicWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Win = Global.WindowMgr.GetDynamicWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 
         if (null != Win && Win.IsActive() && Win.EventWin.IsActive() && Win.EventWin.m_ContribWin.IsActive())
         {
@@ -703,11 +702,11 @@ public class CRecvParser_Guild
                 // while Id and Count are still filled.
                 switch ((EGUILD_CONTRIBREWARDTYPE)Reward[i].Type)
                 {
-                    case EGUILD_CONTRIBREWARDTYPE.EXP:
+                    case EGUILD_CONTRIBREWARDTYPE.EGUILD_CONTRIBREWARDTYPE_EXP:
                         kItemDatas[i].Type = EMSGITEMBOX_TYPE.EXP;
 
                         break;
-                    case EGUILD_CONTRIBREWARDTYPE.POINT:
+                    case EGUILD_CONTRIBREWARDTYPE.EGUILD_CONTRIBREWARDTYPE_POINT:
                         kItemDatas[i].Type = EMSGITEMBOX_TYPE.POINT;
                         break;
                 }
@@ -737,7 +736,7 @@ public class CRecvParser_Guild
             // experience, 1:1. For example, +50 contribution gives +50 guild exp.
             Global.GuildMgr.AddExp(packet.AddContribPoint);
 
-            CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+            CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 
             if (null != Win && Win.IsActive() && Win.MyInfoWin.IsActive())
             {
@@ -761,7 +760,7 @@ public class CRecvParser_Guild
         {
             Global.GuildMgr.SetRanking(packet.Ranking);
 
-            CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+            CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 
             if (null != Win && Win.IsActive() && Win.MyInfoWin.IsActive())
             {
@@ -785,7 +784,7 @@ public class CRecvParser_Guild
         if (false == string.IsNullOrEmpty(NewMasterName) && false == string.IsNullOrEmpty(OldMasterName))
         {
             Global.NoticeMgr.AddPopUpNotice(string.Format(Global.DataMgr.GetInterFaceText(4159), OldMasterName, NewMasterName));
-            Global.ChatMgr.AnsChattingMsg(null, string.Format(Global.DataMgr.GetInterFaceText(4259), OldMasterName, NewMasterName), ECHAT_TYPE.GUILD, 0, 0);
+            Global.ChatMgr.AnsChattingMsg(null, string.Format(Global.DataMgr.GetInterFaceText(4259), OldMasterName, NewMasterName), ECHAT_TYPE.ECHAT_TYPE_GUILD, 0, 0);
         }
 
         // Only the two players whose rank changed refetch full guild info, since their own
@@ -799,7 +798,7 @@ public class CRecvParser_Guild
         // names, but the member lookup must still find both entries.
         Global.GuildMgr.ChangeGuildMaster(packet.OldMasterIdx, packet.NewMasterIdx);
 
-        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 
         if (null != Win && Win.IsActive() && Win.MyInfoWin.IsActive())
         {
@@ -824,18 +823,18 @@ public class CRecvParser_Guild
 
             switch ((EGUILDMEMBER_POSITION)packet.Position)
             {
-                case EGUILDMEMBER_POSITION.MASTER:
+                case EGUILDMEMBER_POSITION.EGUILDMEMBER_MASTER:
                     strPostion = Global.DataMgr.GetInterFaceText(4111);
                     break;
-                case EGUILDMEMBER_POSITION.SUBMASTER:
+                case EGUILDMEMBER_POSITION.EGUILDMEMBER_SUBMASTER:
                     strPostion = Global.DataMgr.GetInterFaceText(4112);
                     break;
-                case EGUILDMEMBER_POSITION.MEMBER:
+                case EGUILDMEMBER_POSITION.EGUILDMEMBER_NORMAL:
                     strPostion = Global.DataMgr.GetInterFaceText(4114);
                     break;
             }
             Global.NoticeMgr.AddPopUpNotice(string.Format(Global.DataMgr.GetInterFaceText(4131), Name, strPostion));
-            Global.ChatMgr.AnsChattingMsg(null, string.Format(Global.DataMgr.GetInterFaceText(4231), Name, strPostion), ECHAT_TYPE.GUILD, 0, 0);
+            Global.ChatMgr.AnsChattingMsg(null, string.Format(Global.DataMgr.GetInterFaceText(4231), Name, strPostion), ECHAT_TYPE.ECHAT_TYPE_GUILD, 0, 0);
         }
 
         // The hero's own position is set locally right away and then refreshed from the server via
@@ -850,7 +849,7 @@ public class CRecvParser_Guild
         // not in the list gets no notice but is still passed here.
         Global.GuildMgr.ChangeGuildMemberPosition(packet.CharacterIdx, packet.Position);
 
-        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 
         if (null != Win && Win.IsActive() && Win.MyInfoWin.IsActive())
         {
@@ -875,7 +874,7 @@ public class CRecvParser_Guild
             return true;
         }
 
-        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 
         if (null != Win && Win.MangeWin.IsActive())
         {
@@ -910,7 +909,7 @@ public class CRecvParser_Guild
         // 길드 채팅 창 제거
         Global.ChatMgr.ClearGuildChat();
 
-        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Win)
         {
             Win.SetGuildWin();
@@ -959,7 +958,7 @@ public class CRecvParser_Guild
             charinfo.Class = chatInfo.Class;
 
             // 여기서 ChatMgr에 메시지 전달만 한다.
-            Global.ChatMgr.AnsChattingMsg(charinfo, chatInfo.szChatMsg, ECHAT_TYPE.GUILD, 0, 0);
+            Global.ChatMgr.AnsChattingMsg(charinfo, chatInfo.szChatMsg, ECHAT_TYPE.ECHAT_TYPE_GUILD, 0, 0);
         }
 
         // The flag is set only after every entry has been passed on. A failed Rtn returns earlier
@@ -977,7 +976,7 @@ public class CRecvParser_Guild
 
         Global.GuildMgr.SetNotice(packet.szNotice);
 
-        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 
         if (null != Win && Win.IsActive() && Win.MyInfoWin.IsActive())
         {
@@ -1005,7 +1004,7 @@ public class CRecvParser_Guild
             return true;
         }
 
-        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 
         if (null != Win && Win.IsActive())
         {
@@ -1032,7 +1031,7 @@ public class CRecvParser_Guild
 
         PacketDef.SYN_GUILDIN packet = Reader.Read<PacketDef.SYN_GUILDIN>();
 
-        CCharacter Character = Global.ObjectMgr.GetObject(EOBJECT_TYPE.CHARACTER, packet.Id) as CCharacter;
+        CCharacter Character = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, packet.Id) as CCharacter;
 
         if (null != Character)
         {
@@ -1049,7 +1048,7 @@ public class CRecvParser_Guild
 
         PacketDef.SYN_GUILDOUT packet = Reader.Read<PacketDef.SYN_GUILDOUT>();
 
-        CCharacter Character = Global.ObjectMgr.GetObject(EOBJECT_TYPE.CHARACTER, packet.Id) as CCharacter;
+        CCharacter Character = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, packet.Id) as CCharacter;
 
         if (null != Character)
         {
@@ -1093,7 +1092,7 @@ public class CRecvParser_Guild
         }
 
 
-        CGuildBossWindow Win = Global.WindowMgr.GetDynamicWindow<CGuildBossWindow>(EWINDOW_ID.GUILDBOSS_LIST);
+        CGuildBossWindow Win = Global.WindowMgr.GetDynamicWindow<CGuildBossWindow>(EWINDOW_ID.GuildBossWindow);
         // Boss entries are read only when the window is open and BossNum is positive.
         if (null != Win && Win.IsActive() && 0 < packet.BossNum)
         {
@@ -1128,7 +1127,7 @@ public class CRecvParser_Guild
         Global.HERO.Money.SetCurrency((EPOINT_TYPE)packet.PointType, packet.PointBalance);
 
 
-        CGuildBossWindow Win = Global.WindowMgr.GetDynamicWindow<CGuildBossWindow>(EWINDOW_ID.GUILDBOSS_LIST);
+        CGuildBossWindow Win = Global.WindowMgr.GetDynamicWindow<CGuildBossWindow>(EWINDOW_ID.GuildBossWindow);
         if (null != Win && Win.IsActive() )
         {
                 // A successful summon closes the boss list window.
@@ -1154,7 +1153,7 @@ public class CRecvParser_Guild
             Global.GuildMgr.ChangeMemberState(packet.CharacterIdx, packet.Lev, packet.GearScore, packet.bLogIn);
 
 
-            CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+            CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 
             if (null != Win && Win.IsActive() && Win.MyInfoWin.IsActive())
             {
@@ -1171,7 +1170,7 @@ public class CRecvParser_Guild
 
         PacketDef.SYN_JOINWAITGUILD packet = Reader.Read<PacketDef.SYN_JOINWAITGUILD>();
 
-        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 
         // Only an addition (bIsAdd 1) raises the notice and new markers. Both additions and
         // removals reload the open wait list.
@@ -1179,7 +1178,7 @@ public class CRecvParser_Guild
         {
           
 
-            CHeroMenuWindow heroWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+            CHeroMenuWindow heroWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 
             Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(4157));
             // NewWait keeps the pending-application flag set even if no menu is open to show it
@@ -1234,12 +1233,12 @@ public class CRecvParser_Guild
         if (packet.bIsRecall > 0)
         {
             Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(4069));
-            Global.ChatMgr.AnsChattingMsg(null, Global.DataMgr.GetInterFaceText(4069), ECHAT_TYPE.SYSTEM, 0, 0);
+            Global.ChatMgr.AnsChattingMsg(null, Global.DataMgr.GetInterFaceText(4069), ECHAT_TYPE.ECHAT_TYPE_SYSTEM, 0, 0);
         }
         else
         {
             Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(4073));
-            Global.ChatMgr.AnsChattingMsg(null, Global.DataMgr.GetInterFaceText(4073), ECHAT_TYPE.SYSTEM, 0, 0);
+            Global.ChatMgr.AnsChattingMsg(null, Global.DataMgr.GetInterFaceText(4073), ECHAT_TYPE.ECHAT_TYPE_SYSTEM, 0, 0);
         }
 
 
@@ -1259,7 +1258,7 @@ public class CRecvParser_Guild
             {
                 // The effect applies only inside a guild-type instance. Elsewhere the packet is
                 // read and ignored.
-                if (_IndunDef.Value.Type == (byte)EINDUNTYPE.EINDUN_TYPE_GUILD)
+                if (_IndunDef.Value.Type == (byte)EINDUN_TYPE.EINDUN_TYPE_GUILD)
                 {
                     CMonster Monster = Global.ObjectMgr.GetObjectByMonsterId(packet.MonsterId);
                     if (null != Monster)
@@ -1294,19 +1293,19 @@ public class CRecvParser_Guild
                 // map to the same box type.
                 switch ((EINDUN_REWARDTYPE)rewardInfo.Type)
                 {
-                    case EINDUN_REWARDTYPE.FIRST_ITEM:
-                    case EINDUN_REWARDTYPE.REPEAT_ITEM:
+                    case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEM:
+                    case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEMEX:
                         kItemDatas[i].Type = EMSGITEMBOX_TYPE.ITEM;
                         break;
-                    case EINDUN_REWARDTYPE.FIRST_BOOTY:
+                    case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_BOOTY:
                     case EINDUN_REWARDTYPE.REPEAT_BOOTY:
                         kItemDatas[i].Type = EMSGITEMBOX_TYPE.BOOTY;
                         break;
-                    case EINDUN_REWARDTYPE.FIRST_POINT:
-                    case EINDUN_REWARDTYPE.REPEAT_POINT:
+                    case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT:
+                    case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINTEX:
                         kItemDatas[i].Type = EMSGITEMBOX_TYPE.POINT;
                         break;
-                    case EINDUN_REWARDTYPE.EXP:
+                    case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_EXP:
                         kItemDatas[i].Type = EMSGITEMBOX_TYPE.EXP;
                         break;
                 }
@@ -1314,7 +1313,7 @@ public class CRecvParser_Guild
                 kItemDatas[i].Count = (long)rewardInfo.Amount;
             }
 
-            CWindow wnd = Global.WindowMgr.GetActiveWindow<CWindow>(EWINDOW_ID.HERO_MENU);
+            CWindow wnd = Global.WindowMgr.GetActiveWindow<CWindow>(EWINDOW_ID.HeroMenuWindow);
             Global.WindowMgr.CreateMsgItemBox(Global.DataMgr.GetInterFaceText(466), wnd, kItemDatas);
         }
 

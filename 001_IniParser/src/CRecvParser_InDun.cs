@@ -33,7 +33,7 @@ public class CRecvParser_InDun
             Global.InDungeonMgr.SetMatching( false, 0f, 0 );
             Global.PvpMgr.IsPvpRequest = false;
 
-            CDungeonReadyWindow DungeonReady = Global.WindowMgr.GetDynamicWindow<CDungeonReadyWindow>( EWINDOW_ID.INDUNGEON_READY );
+            CDungeonReadyWindow DungeonReady = Global.WindowMgr.GetDynamicWindow<CDungeonReadyWindow>( EWINDOW_ID.DungeonReadyWindow );
             if( DungeonReady != null )
             {
                 if( DungeonReady.IsActive() == true )
@@ -67,7 +67,7 @@ public class CRecvParser_InDun
             Global.InDungeonMgr.SetMatching( false, 0f, 0 );
             // The ready window is destroyed here rather than hidden, because the client is moving
             // to the instance.
-            Global.WindowMgr.DestroyDynamicWindow( EWINDOW_ID.INDUNGEON_READY );
+            Global.WindowMgr.DestroyDynamicWindow( EWINDOW_ID.DungeonReadyWindow );
 
             Global.InDungeonMgr.IndunLogin( Recv.Token, Recv.FieldId, AloneServerInfo );
 
@@ -186,7 +186,7 @@ public class CRecvParser_InDun
             {
                 // The ready window is reused if it already exists; party flag, required count and
                 // timeout are pushed into it every time.
-                CDungeonReadyWindow DungeonReady = Global.WindowMgr.GetDynamicWindow<CDungeonReadyWindow>( EWINDOW_ID.INDUNGEON_READY );
+                CDungeonReadyWindow DungeonReady = Global.WindowMgr.GetDynamicWindow<CDungeonReadyWindow>( EWINDOW_ID.DungeonReadyWindow );
                 if( DungeonReady != null )
                 { 
                     if( DungeonReady.IsActive() == false )
@@ -216,7 +216,7 @@ public class CRecvParser_InDun
             return true;
         }
 
-		CDungeonReadyWindow DungeonReady = Global.WindowMgr.GetActiveWindow<CDungeonReadyWindow>( EWINDOW_ID.INDUNGEON_READY );
+		CDungeonReadyWindow DungeonReady = Global.WindowMgr.GetActiveWindow<CDungeonReadyWindow>( EWINDOW_ID.DungeonReadyWindow );
 		if( DungeonReady != null )
 		{
 			DungeonReady.SetReadyUpdateCount( Recv.ReadyUserNum );
@@ -349,7 +349,7 @@ public class CRecvParser_InDun
 				// In boss rush, a scene packet with no cutscene marks a new round.
 				if( IndunData.Value.Type == ( byte )EINDUN_TYPE.BOSSRUSH )
 				{
-		            CDungeonWindow dungeonDisplay = Global.WindowMgr.GetActiveWindow<CDungeonWindow>( EWINDOW_ID.DUNGEON_DISPLAY );
+		            CDungeonWindow dungeonDisplay = Global.WindowMgr.GetActiveWindow<CDungeonWindow>( EWINDOW_ID.DungeonWindow );
 		            if( dungeonDisplay != null )
 		            {
 		                dungeonDisplay.ShowRound( Recv.Round );
@@ -360,14 +360,14 @@ public class CRecvParser_InDun
                     // 인던 컷신 끝. 인던 표시
                     Global.CutSceneManager.HideIndunCutScene();
 
-					CTimerWindow TimerWindow = Global.WindowMgr.GetDynamicWindow< CTimerWindow >( EWINDOW_ID.TIMER );
+					CTimerWindow TimerWindow = Global.WindowMgr.GetDynamicWindow< CTimerWindow >( EWINDOW_ID.TimerWindow );
 					// GetDynamicWindow is used here without a null check, so the timer window is
 					// expected to exist inside a dungeon.
 					if( TimerWindow.IsActive() == false )
 						TimerWindow.SetActiveWindow( true );
 
 
-                    CDungeonWindow dungeonDisplay = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>( EWINDOW_ID.DUNGEON_DISPLAY );
+                    CDungeonWindow dungeonDisplay = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>( EWINDOW_ID.DungeonWindow );
                     if ( dungeonDisplay != null )
                     {
                         dungeonDisplay.ShowExitDungeon();
@@ -401,7 +401,7 @@ public class CRecvParser_InDun
             // only passed to EndState.
             if( Recv.bClear != 0 && IndunData.HasValue == true )
             {
-                if( IndunData.Value.Type == ( byte )EINDUN_TYPE.URGENTQUEST )
+                if( IndunData.Value.Type == ( byte )EINDUN_TYPE.EINDUN_TYPE_QUEST )
                 {
                     ItemBoxData = new SMsgItemBoxData[ Recv.RewardNum ];
                 }
@@ -413,18 +413,18 @@ public class CRecvParser_InDun
 
                 if( Recv.bClear != 0 && IndunData.HasValue == true )
                 {
-                    if( IndunData.Value.Type == ( byte )EINDUN_TYPE.URGENTQUEST )
+                    if( IndunData.Value.Type == ( byte )EINDUN_TYPE.EINDUN_TYPE_QUEST )
                     {
                         // Reward types that are not listed keep the default item box type, but
                         // their id and count are still copied.
                         switch( ( EINDUN_REWARDTYPE )RewardInfo[ i ].Type )
                         {
-                            case EINDUN_REWARDTYPE.ITEM:
+                            case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEM:
                             case EINDUN_REWARDTYPE.SOX:
                                 ItemBoxData[ i ].Type = EMSGITEMBOX_TYPE.ITEM;
                             break;
 
-                            case EINDUN_REWARDTYPE.BOOTY:
+                            case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_BOOTY:
                             case EINDUN_REWARDTYPE.SOXBOOTY:
                                 ItemBoxData[ i ].Type = EMSGITEMBOX_TYPE.BOOTY;
                             break;
@@ -434,7 +434,7 @@ public class CRecvParser_InDun
                                 ItemBoxData[ i ].Type = EMSGITEMBOX_TYPE.POINT;
                                 break;
 
-                            case EINDUN_REWARDTYPE.EXP:
+                            case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_EXP:
                                 ItemBoxData[ i ].Type = EMSGITEMBOX_TYPE.EXP;
                                 break;
                         }
@@ -489,7 +489,7 @@ public class CRecvParser_InDun
             return true;
         }
 
-        CDungeonWindow dungeonDisplay = Global.WindowMgr.GetActiveWindow<CDungeonWindow>( EWINDOW_ID.DUNGEON_DISPLAY );
+        CDungeonWindow dungeonDisplay = Global.WindowMgr.GetActiveWindow<CDungeonWindow>( EWINDOW_ID.DungeonWindow );
         if ( dungeonDisplay != null )
         {
             // The reward icon is shown only if the dungeon window is open; the sound plays either
@@ -575,7 +575,7 @@ public class CRecvParser_InDun
         }
 
         //신속 입장 윈도우
-        CDungeonEnterWindow DungeonEnterWindow = Global.WindowMgr.GetActiveWindow< CDungeonEnterWindow >( EWINDOW_ID.DUNGEON_ENTER );
+        CDungeonEnterWindow DungeonEnterWindow = Global.WindowMgr.GetActiveWindow< CDungeonEnterWindow >( EWINDOW_ID.DungeonEnterWindow );
         // Mission data is applied only while the quick-entry window is open; otherwise the answer
         // is dropped.
         if( DungeonEnterWindow != null && DungeonEnterWindow.IsActive() == true )
@@ -602,7 +602,7 @@ public class CRecvParser_InDun
         else
         {
             //신속 입장 윈도우
-            CDungeonEnterWindow DungeonEnterWindow = Global.WindowMgr.GetActiveWindow< CDungeonEnterWindow >( EWINDOW_ID.DUNGEON_ENTER );
+            CDungeonEnterWindow DungeonEnterWindow = Global.WindowMgr.GetActiveWindow< CDungeonEnterWindow >( EWINDOW_ID.DungeonEnterWindow );
             if( DungeonEnterWindow != null && DungeonEnterWindow.IsActive() == true )
             {
                 DungeonEnterWindow.SetMission( Recv.IndunId, Recv.RegenId, Recv.Value, Recv.Progress );
@@ -638,12 +638,12 @@ public class CRecvParser_InDun
                     // Reward types that are not listed keep the default type in the item box.
                     switch( ( EINDUN_REWARDTYPE )RewardInfo.Type )
                     {
-                        case EINDUN_REWARDTYPE.ITEM:
+                        case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEM:
                         case EINDUN_REWARDTYPE.SOX:
                             ItemBoxData[ i ].Type = EMSGITEMBOX_TYPE.ITEM;
                         break;
 
-                        case EINDUN_REWARDTYPE.BOOTY:
+                        case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_BOOTY:
                         case EINDUN_REWARDTYPE.SOXBOOTY:
                             ItemBoxData[ i ].Type = EMSGITEMBOX_TYPE.BOOTY;
                         break;
@@ -653,7 +653,7 @@ public class CRecvParser_InDun
                             ItemBoxData[ i ].Type = EMSGITEMBOX_TYPE.POINT;
                             break;
 
-                        case EINDUN_REWARDTYPE.EXP:
+                        case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_EXP:
                             ItemBoxData[ i ].Type = EMSGITEMBOX_TYPE.EXP;
                         break;
                     }
@@ -662,7 +662,7 @@ public class CRecvParser_InDun
                     ItemBoxData[ i ].Count = RewardInfo.Amount;
                 }
 
-                CWindow Window = Global.WindowMgr.GetActiveWindow<CWindow>( EWINDOW_ID.DUNGEON_ENTER );
+                CWindow Window = Global.WindowMgr.GetActiveWindow<CWindow>( EWINDOW_ID.DungeonEnterWindow );
                 Global.WindowMgr.CreateMsgItemBox( Global.DataMgr.GetInterFaceText( 465 ), Window, ItemBoxData );
             }
 
@@ -670,7 +670,7 @@ public class CRecvParser_InDun
             // added; Global.HERO must not be null here.
             Global.HERO.Money.SetCurrency( (EPOINT_TYPE)Recv.PointType, Recv.PointBalance, 0 );
 
-            CDungeonEnterWindow DungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>( EWINDOW_ID.DUNGEON_ENTER );
+            CDungeonEnterWindow DungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>( EWINDOW_ID.DungeonEnterWindow );
             if( DungeonEnterWindow != null && DungeonEnterWindow.IsActive() == true )
             {
                 // UpdateMission is used here, not SetMission, because a clear changes a mission
@@ -688,7 +688,7 @@ public class CRecvParser_InDun
         CPacketReader Packet = new CPacketReader( PacketBuff.Buff, PacketBuff.BuffSize );
         PacketDef.SYN_INDUNEVENTUPDATE Recv = Packet.Read<PacketDef.SYN_INDUNEVENTUPDATE>();
 
-        CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>( EWINDOW_ID.RIGHT_TOP );
+        CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>( EWINDOW_ID.RightTopWindow );
         // Event state and ranking sync are skipped when the right-top window is not open.
         if( null != RightTopWindow )
         {
@@ -707,7 +707,7 @@ public class CRecvParser_InDun
         CPacketReader Packet = new CPacketReader( PacketBuff.Buff, PacketBuff.BuffSize );
         PacketDef.SYN_ARENAEVENTUPDATE Recv = Packet.Read<PacketDef.SYN_ARENAEVENTUPDATE>();
 
-        CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>( EWINDOW_ID.RIGHT_TOP );
+        CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>( EWINDOW_ID.RightTopWindow );
         if( null != RightTopWindow )
         {
             // Arena events carry no clear counts, so 0 and 0 are passed.
@@ -738,7 +738,7 @@ public class CRecvParser_InDun
         CPacketReader Packet = new CPacketReader( PacketBuff.Buff, PacketBuff.BuffSize );
         PacketDef.SYN_PVPEVENTUPDATE Recv = Packet.Read<PacketDef.SYN_PVPEVENTUPDATE>();
 
-        CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>( EWINDOW_ID.RIGHT_TOP );
+        CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>( EWINDOW_ID.RightTopWindow );
         if( null != RightTopWindow )
         {
             RightTopWindow.AddEventIndun( Recv.PvpEventInfo.IndunId, Recv.PvpEventInfo.State, Recv.PvpEventInfo.LeftTime, 0, 0 );
@@ -762,7 +762,7 @@ public class CRecvParser_InDun
             return true;
         }
 
-        CBossRankingWindow BossWindow = Global.WindowMgr.GetActiveWindow<CBossRankingWindow>( EWINDOW_ID.BOSS_RANKING );
+        CBossRankingWindow BossWindow = Global.WindowMgr.GetActiveWindow<CBossRankingWindow>( EWINDOW_ID.BossRankingWindow );
         // Without the ranking window, the rank records are not read and the cached ranking is not
         // updated.
         if( null == BossWindow )
@@ -987,19 +987,19 @@ public class CRecvParser_InDun
                 // Global.HERO is used without a null check here, unlike in SynMatchingIndun.
                 if ( IndunData.Value.LevMin <= Global.HERO.ObjectInfo.m_Lev )
                 {
-                    CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>( EWINDOW_ID.RIGHT_TOP );
+                    CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>( EWINDOW_ID.RightTopWindow );
                     Global.WindowMgr.CreateMsgBox( Global.DataMgr.GetInterFaceText( 433 ),
                         EMSG_BOX_STYLE.YES_NO, RightTopWindow,
                         delegate( bool bResult )
                         {
                             if( bResult == true )
                             {
-                                CHeroMenuWindow MenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>( EWINDOW_ID.HERO_MENU );
+                                CHeroMenuWindow MenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>( EWINDOW_ID.HeroMenuWindow );
                                 if( null != MenuWindow )
                                 {
                                     MenuWindow.SetActiveWindow( true );
                                     MenuWindow.OnShowChallenge();
-                                    CDungeonEnterWindow DungeonEnterWindow = Global.WindowMgr.GetActiveWindow< CDungeonEnterWindow >( EWINDOW_ID.DUNGEON_ENTER );
+                                    CDungeonEnterWindow DungeonEnterWindow = Global.WindowMgr.GetActiveWindow< CDungeonEnterWindow >( EWINDOW_ID.DungeonEnterWindow );
                                     if( DungeonEnterWindow != null )
                                     {
                                         DungeonEnterWindow.SelectDungeon( IndunData );
@@ -1029,7 +1029,7 @@ public class CRecvParser_InDun
         CPacketReader Packet = new CPacketReader( PacketBuff.Buff, PacketBuff.BuffSize );
         PacketDef.SYN_INDUNSCORE Recv = Packet.Read< PacketDef.SYN_INDUNSCORE >();
 
-        CSkirmishStateWindow SkirmishStateWindow = Global.WindowMgr.GetActiveWindow< CSkirmishStateWindow >( EWINDOW_ID.SKIRMISH_STATE_WINDOW );
+        CSkirmishStateWindow SkirmishStateWindow = Global.WindowMgr.GetActiveWindow< CSkirmishStateWindow >( EWINDOW_ID.SkirmishStateWindow );
         // Every score record is read even when the skirmish window is closed, so the reader stays
         // in step with the packet.
         for( int i = 0; i < Recv.TeamNum; i++ )

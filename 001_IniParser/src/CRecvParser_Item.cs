@@ -104,7 +104,7 @@ public class CRecvParser_Item
         if (Global.HERO.GetId() == Packet.Id)
             return true;
 
-        CBaseObject pObject = Global.ObjectMgr.GetObject(EOBJECT_TYPE.ACTOR, Packet.Id);
+        CBaseObject pObject = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, Packet.Id);
         if (pObject == null || pObject.Unit == null)
             return true;
 
@@ -166,7 +166,7 @@ public class CRecvParser_Item
             if (pItem.m_ItemDefID == Packet.ItemInfo.ItemId)
             {
                 if (Packet.ItemInfo.Amount != 0)
-                    pItem.SetItemCount(Packet.ItemInfo.Amount);
+                    pItem.SetItemCount((uint)Packet.ItemInfo.Amount);
                 else
                     Global.ItemMgr.DeletItem(Packet.ItemInfo.ItemId, Packet.ItemInfo.Pos);
             }
@@ -201,9 +201,9 @@ public class CRecvParser_Item
             {
                 pItem.SetLock(false);
                 Global.ItemMgr.DeletItem(pItem.m_ItemDefID, InvenPos);
-                // A position below EITEM_EQUIP.MAX_NUM is an equipment slot, so the hero's model
+                // A position below EITEM_EQUIP.ITEM_EQUIP_MAX is an equipment slot, so the hero's model
                 // part is removed as well. The `>= 0` test is always true for a ushort.
-                if (InvenPos >= 0 && InvenPos < (ushort)EITEM_EQUIP.MAX_NUM)
+                if (InvenPos >= 0 && InvenPos < (ushort)EITEM_EQUIP.ITEM_EQUIP_MAX)
                     Global.HERO.ItemRemoveEquip((EITEM_EQUIP)InvenPos);
             }
         }
@@ -218,12 +218,12 @@ public class CRecvParser_Item
         NetWork.Tcp.CPacketReader pr = new NetWork.Tcp.CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.SYN_REMOVEITEM Packet = pr.Read<PacketDef.SYN_REMOVEITEM>();
 
-        CBaseObject pObject = Global.ObjectMgr.GetObject(EOBJECT_TYPE.ACTOR, Packet.Id);
+        CBaseObject pObject = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, Packet.Id);
         if (pObject == null)
             return true;
 
         // Only equipment-slot positions change another actor's model. Bag positions are ignored.
-        if (0 <= Packet.InvenPos && Packet.InvenPos < (ushort)EITEM_EQUIP.MAX_NUM)
+        if (0 <= Packet.InvenPos && Packet.InvenPos < (ushort)EITEM_EQUIP.ITEM_EQUIP_MAX)
         {
             pObject.ItemRemoveEquip((EITEM_EQUIP)Packet.InvenPos);
         }
@@ -246,7 +246,7 @@ public class CRecvParser_Item
         Global.NetworkMgr.NetUnLock(ENET_LOCK.ITEM);
 
         // The enhance panel is found before the result check so a failure can reset its display.
-        CItemWorkshopWindow ItemWorkshopWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEMWORKSHOP);
+        CItemWorkshopWindow ItemWorkshopWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         CEnhancedWindow pEnhanced = null;
         if (ItemWorkshopWindow != null)
             pEnhanced = ItemWorkshopWindow.Enhanced;
@@ -270,7 +270,7 @@ public class CRecvParser_Item
             if (pItem != null)
             {
                 if (ItemInfo.Amount != 0)
-                    pItem.SetItemCount(ItemInfo.Amount);
+                    pItem.SetItemCount((uint)ItemInfo.Amount);
                 else
                     Global.ItemMgr.DeletItem(ItemInfo.ItemId, ItemInfo.Pos);
             }
@@ -346,7 +346,7 @@ public class CRecvParser_Item
         NetWork.Tcp.CPacketReader pr = new NetWork.Tcp.CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.SYN_ENHANCEITEM Packet = pr.Read<PacketDef.SYN_ENHANCEITEM>();
 
-        CBaseObject pObject = Global.ObjectMgr.GetObject(EOBJECT_TYPE.ACTOR, Packet.Id);
+        CBaseObject pObject = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, Packet.Id);
         if (pObject == null)
             return true;
 
@@ -389,7 +389,7 @@ public class CRecvParser_Item
             if (pItem != null)
             {
                 if (ItemInfo.Amount != 0)
-                    pItem.SetItemCount(ItemInfo.Amount);
+                    pItem.SetItemCount((uint)ItemInfo.Amount);
                 else
                     Global.ItemMgr.DeletItem(ItemInfo.ItemId, ItemInfo.Pos);
             }
@@ -405,7 +405,7 @@ public class CRecvParser_Item
 
         Global.ItemMgr.UIReset();
 
-        CItemWorkshopWindow ItemWorkshopWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEMWORKSHOP);
+        CItemWorkshopWindow ItemWorkshopWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (ItemWorkshopWindow != null && ItemWorkshopWindow.IsActive() == true)
             ItemWorkshopWindow.Reforge.UpdateResult(Packet.ItemExpRate);
 
@@ -446,13 +446,13 @@ public class CRecvParser_Item
             }
             else
             {
-                pMatItem.SetItemCount(Packet.MatItemInfo.Amount);
+                pMatItem.SetItemCount((uint)Packet.MatItemInfo.Amount);
             }
         }
 
         Global.ItemMgr.UIReset();
 
-        CItemWorkshopWindow ItemWorkshopWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEMWORKSHOP);
+        CItemWorkshopWindow ItemWorkshopWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (ItemWorkshopWindow != null)
             ItemWorkshopWindow.Craft.UpdateResult();
 
@@ -477,7 +477,7 @@ public class CRecvParser_Item
         // reads none of them.
         switch ((EPROPERTY_TYPE)Packet.PriceType)
         {
-            case EPROPERTY_TYPE.POINT:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_POINT:
                 {
                     for (ushort i = 0; i < Packet.PriceNum; i++)
                     {
@@ -487,7 +487,7 @@ public class CRecvParser_Item
                 }
                 break;
 
-            case EPROPERTY_TYPE.ITEM:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
                 {
                     for (ushort i = 0; i < Packet.PriceNum; i++)
                     {
@@ -498,7 +498,7 @@ public class CRecvParser_Item
                         if (pItem != null && pItem.m_ItemDefID == ItemInfo.ItemId)
                         {
                             if (ItemInfo.Amount != 0)
-                                pItem.SetItemCount(ItemInfo.Amount);
+                                pItem.SetItemCount((uint)ItemInfo.Amount);
                             else
                                 Global.ItemMgr.DeletItem(ItemInfo.ItemId, ItemInfo.Pos);
                         }
@@ -515,7 +515,7 @@ public class CRecvParser_Item
 
         Global.ItemMgr.UIReset();
 
-        CItemWorkshopWindow ItemWorkshopWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEMWORKSHOP);
+        CItemWorkshopWindow ItemWorkshopWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (ItemWorkshopWindow != null)
             ItemWorkshopWindow.Polishing.UpdateResult();
 
@@ -550,7 +550,7 @@ public class CRecvParser_Item
                 if ( Item.m_ItemDefID == ItemInfo.ItemId )
                 {
                     if ( ItemInfo.Amount != 0 )
-                        Item.SetItemCount(ItemInfo.Amount);
+                        Item.SetItemCount((uint)ItemInfo.Amount);
                     else
                         Global.ItemMgr.DeletItem(ItemInfo.ItemId, ItemInfo.Pos);
                 }
@@ -583,7 +583,7 @@ public class CRecvParser_Item
             }
         }
 
-        CMakingWindow MakingWindow = Global.WindowMgr.GetActiveWindow<CMakingWindow>(EWINDOW_ID.MAKING);
+        CMakingWindow MakingWindow = Global.WindowMgr.GetActiveWindow<CMakingWindow>(EWINDOW_ID.MakingWindow);
         if ( null != MakingWindow && MakingWindow.IsActive() )
         {
             MakingWindow.UpdateResult();
@@ -635,7 +635,7 @@ public class CRecvParser_Item
                         // An amount of 0 here leaves the item in place. Unlike the other handlers,
                         // this loop does not delete at zero.
                         if (ItemInfo.Amount != 0)
-                            pItem.SetItemCount(ItemInfo.Amount);
+                            pItem.SetItemCount((uint)ItemInfo.Amount);
                     }
                     continue;
                 }
@@ -645,7 +645,7 @@ public class CRecvParser_Item
 
         Global.ItemMgr.UIReset();
 
-        CItemWorkshopWindow ItemWorkshopWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEMWORKSHOP);
+        CItemWorkshopWindow ItemWorkshopWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (ItemWorkshopWindow != null)
             ItemWorkshopWindow.Decompose.UpdateResult();
 
@@ -679,7 +679,7 @@ public class CRecvParser_Item
                 if (Item.m_ItemDefID == ItemInfo.ItemId)
                 {
                     if (ItemInfo.Amount != 0)
-                        Item.SetItemCount(ItemInfo.Amount);
+                        Item.SetItemCount((uint)ItemInfo.Amount);
                     else
                         Global.ItemMgr.DeletItem(ItemInfo.ItemId, ItemInfo.Pos);
                 }
@@ -688,7 +688,7 @@ public class CRecvParser_Item
             Global.ItemMgr.CreatItem(ItemInfo);
         }
 
-        CAlchemyWindow AlchemyWindow = Global.WindowMgr.GetActiveWindow<CAlchemyWindow>(EWINDOW_ID.ALCHEMY);
+        CAlchemyWindow AlchemyWindow = Global.WindowMgr.GetActiveWindow<CAlchemyWindow>(EWINDOW_ID.AlchemyWindow);
         if ( null != AlchemyWindow && AlchemyWindow.IsActive() )
         {
             AlchemyWindow.UpdateResult();
@@ -709,7 +709,7 @@ public class CRecvParser_Item
                     if (pItem.m_ItemDefID == ItemInfo.ItemId)
                     {
                         if (ItemInfo.Amount != 0)
-                            pItem.SetItemCount(ItemInfo.Amount);
+                            pItem.SetItemCount((uint)ItemInfo.Amount);
                     }
                     continue;
                 }
@@ -729,7 +729,7 @@ public class CRecvParser_Item
 
         // The descent panel is found before the result check. On failure it is not reset, unlike
         // the enhance panel.
-        CItemWorkshopWindow ItemWorkshopWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEMWORKSHOP);
+        CItemWorkshopWindow ItemWorkshopWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         CDescentWindow pDescent = null;
         if (ItemWorkshopWindow != null)
             pDescent = ItemWorkshopWindow.Descent;
@@ -748,7 +748,7 @@ public class CRecvParser_Item
             if (pItem != null)
             {
                 if (ItemInfo.Amount != 0)
-                    pItem.SetItemCount(ItemInfo.Amount);
+                    pItem.SetItemCount((uint)ItemInfo.Amount);
                 else
                     Global.ItemMgr.DeletItem(ItemInfo.ItemId, ItemInfo.Pos);
             }
@@ -816,7 +816,7 @@ public class CRecvParser_Item
                 {
                     nPrevAmount = ((uint)ItemInfo.Amount - pItem.GetItemCount());
                     if (ItemInfo.Amount != 0)
-                        pItem.SetItemCount(ItemInfo.Amount);
+                        pItem.SetItemCount((uint)ItemInfo.Amount);
                     else
                         Global.ItemMgr.DeletItem(ItemInfo.ItemId, ItemInfo.Pos);
                 }
@@ -900,7 +900,7 @@ public class CRecvParser_Item
 
 		// The monster may be missing or not a CMonster. It is passed on as null and every drop is
 		// still added.
-		CMonster pMonster = Global.ObjectMgr.GetObject( EOBJECT_TYPE.MONSTER, Packet.Id ) as CMonster;
+		CMonster pMonster = Global.ObjectMgr.GetObject( EOBJECT_TYPE.OBJECT_MONSTER, Packet.Id ) as CMonster;
 
 		for( int i = 0; i < Packet.ItemNum; i++ )
 		{
@@ -948,7 +948,7 @@ public class CRecvParser_Item
 					// The short gain is cast to ushort for the notice. A negative gain would wrap
 					// to a large number.
 					nPrevAmount = (short)(ItemInfo.Amount - pItem.GetItemCount());
-					pItem.SetItemCount( ItemInfo.Amount );
+					pItem.SetItemCount( (uint)ItemInfo.Amount );
 				}
 			}
 			else
@@ -1032,7 +1032,7 @@ public class CRecvParser_Item
                 if (pItem.m_ItemDefID == Info.ItemId)
                 {
                     nPrevAmount = (short)(Info.Amount - pItem.GetItemCount());
-                    pItem.SetItemCount(Info.Amount);
+                    pItem.SetItemCount((uint)Info.Amount);
                 }
             }
             else
@@ -1059,7 +1059,7 @@ public class CRecvParser_Item
         // and shows notices without it.
         if (Packet.Log == 17 || Packet.Log == 16)
         {
-			CWindow pActiveWindow = Global.WindowMgr.GetActiveWindow<CWindow>(EWINDOW_ID.GAME_MENU);
+			CWindow pActiveWindow = Global.WindowMgr.GetActiveWindow<CWindow>(EWINDOW_ID.HeroMenuWindow);
 			Global.WindowMgr.CreateMsgItemBox(Global.DataMgr.GetInterFaceText(468),
 				pActiveWindow, ItemBox);
         }
@@ -1085,7 +1085,7 @@ public class CRecvParser_Item
 
         // The wing object is created before Init, since Init runs on the hero's wing.
         Global.HERO.CreateWing();
-		Global.HERO.Wing.Init(Packet.WingGrade, Packet.WingExp, (EWING_STATE)Packet.State, Packet.CostumeId );
+		Global.HERO.Wing.Init(Packet.WingGrade, Packet.WingExp, (EWING_STATE)Packet.State, Packet.CostumeId, true, true );
 
         return true;
     }
@@ -1111,7 +1111,7 @@ public class CRecvParser_Item
         
         // The slider values must be read from the hero's wing before GrowingUp below replaces
         // them.
-        CWingWindow WingWindows = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WING);
+        CWingWindow WingWindows = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WingWindow);
         if (WingWindows != null)
         {
             float fcurExp = 0.0f;
@@ -1151,7 +1151,7 @@ public class CRecvParser_Item
                 if (pItem.m_ItemDefID == ItemInfo.ItemId)
                 {
                     if (ItemInfo.Amount != 0)
-                        pItem.SetItemCount(ItemInfo.Amount);
+                        pItem.SetItemCount((uint)ItemInfo.Amount);
                     else
                         Global.ItemMgr.DeletItem(ItemInfo.ItemId, ItemInfo.Pos);
                 }
@@ -1207,14 +1207,14 @@ public class CRecvParser_Item
 
         Global.HERO.Wing.Equip((EWING_STATE)Packet.State, true, true);
 
-        CHeroMenuWindow win = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.GAME_MENU);
+        CHeroMenuWindow win = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         // The game menu window is not null-checked before IsActive.
         if (win.IsActive())
         {
             win.UpdateEquipment();
         }
 
-        CWingWindow wingWindow = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WING);
+        CWingWindow wingWindow = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WingWindow);
         if (wingWindow != null)
         {
             wingWindow.UpdateUIEquip();
@@ -1239,7 +1239,7 @@ public class CRecvParser_Item
 
 		Global.HERO.Wing.EquipCostume(Packet.CostumeId, true, true);
 
-		CWingWindow wingWindow = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WING);
+		CWingWindow wingWindow = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WingWindow);
 		if (wingWindow != null)
 		{
 			wingWindow.UpdateUIEquip();
@@ -1257,7 +1257,7 @@ public class CRecvParser_Item
         NetWork.Tcp.CPacketReader pr = new NetWork.Tcp.CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.SYN_EQUIP_WING Packet = pr.Read<PacketDef.SYN_EQUIP_WING>();
 
-        CBaseObject pObject = Global.ObjectMgr.GetObject(EOBJECT_TYPE.ACTOR, Packet.Id);
+        CBaseObject pObject = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, Packet.Id);
         if (pObject == null || pObject.Unit == null)
         {
             UnityEngine.Debug.LogWarning("Search Not Found");
@@ -1299,7 +1299,7 @@ public class CRecvParser_Item
 
 		Global.HERO.Money.SetCurrency((EPOINT_TYPE)Packet.PointType, Packet.PointBalance);
 
-		CWingWindow Window = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WING);
+		CWingWindow Window = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WingWindow);
 
 		for (int i = 0; i < Packet.BootyNum; i++)
 		{
@@ -1417,7 +1417,7 @@ public class CRecvParser_Item
         // The reward box opens only for log codes 13 and 14.
         if (Packet.Log == 14 || Packet.Log == 13)
         {
-			CWindow pActiveWindow = Global.WindowMgr.GetActiveWindow<CWindow>(EWINDOW_ID.GAME_MENU);
+			CWindow pActiveWindow = Global.WindowMgr.GetActiveWindow<CWindow>(EWINDOW_ID.HeroMenuWindow);
 			Global.WindowMgr.CreateMsgItemBox(Global.DataMgr.GetInterFaceText(468),
 				pActiveWindow, ItemBox);
         }
@@ -1425,7 +1425,7 @@ public class CRecvParser_Item
         // measured against the old value.
         Global.BootyMgr.AddBooty(Packet.BootyInfo);
 
-        CTerritoryWindow TerritoryWindow = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TERRITORY);
+        CTerritoryWindow TerritoryWindow = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TerritoryWindow);
         if (null != TerritoryWindow && TerritoryWindow.IsActive())
         {
             TerritoryWindow.UpdateUIDirector();
@@ -1489,7 +1489,7 @@ public class CRecvParser_Item
             Global.NoticeMgr.AddNotic(43, Global.DataMgr.GetInterFaceText(292));
         }
 
-        CTerritoryWindow ThisWindow = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TERRITORY);
+        CTerritoryWindow ThisWindow = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TerritoryWindow);
         if( ThisWindow != null )
         {
             ThisWindow.InitTerritoryLIst();
@@ -1507,7 +1507,7 @@ public class CRecvParser_Item
 
         Global.TerritoryMgr.InitCount();
 
-        CTerritoryWindow ThisWindow = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TERRITORY);
+        CTerritoryWindow ThisWindow = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TerritoryWindow);
         if (null != ThisWindow && ThisWindow.IsActive())
         {
             ThisWindow.InitTerritoryLIst();
@@ -1533,7 +1533,7 @@ public class CRecvParser_Item
             return true;
         }
 
-        CTerritoryWindow Window = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TERRITORY);
+        CTerritoryWindow Window = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TerritoryWindow);
         // Collecting starts only while the territory window is open. Without it TerritoryMgr.Start
         // is never called.
         if (Window == null)
@@ -1655,7 +1655,7 @@ public class CRecvParser_Item
                             nRewardCnt = (uint)(pItem.GetItemCount() - (long)ItemInfo.Amount);
                         }
                     }
-                    pItem.SetItemCount(ItemInfo.Amount);
+                    pItem.SetItemCount((uint)ItemInfo.Amount);
                 }
             }
             else
@@ -1695,7 +1695,7 @@ public class CRecvParser_Item
             Global.BootyMgr.AddBooty(Info);
         }
 
-        CTerritoryWindow Window = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TERRITORY);
+        CTerritoryWindow Window = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TerritoryWindow);
         if (null != Window && Window.IsActive())
         {
             Window.UpdateCollection(Packet.Type);
@@ -1727,16 +1727,16 @@ public class CRecvParser_Item
         Global.TerritoryMgr.End(Packet.Type);
         Global.TerritoryMgr.TerritoryCount(Packet.Type);
 
-        CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RIGHT_TOP);
-        CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.GAME_MENU);
-        CTerritoryWindow TerritoryWindow = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TERRITORY);
+        CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
+        CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
+        CTerritoryWindow TerritoryWindow = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TerritoryWindow);
         if (null != RightTopWindow)
         {
             RightTopWindow.SetNewSprite();
         }
         if (null != HeroMenuWindow)
         {
-            HeroMenuWindow.SetCollectionNewPrite();
+            HeroMenuWindow.SetCollectionNewPrite(true);
         }
         if (null != TerritoryWindow && TerritoryWindow.IsActive())
         {
@@ -1790,12 +1790,12 @@ public class CRecvParser_Item
                     {
                         // A consumed item is set to its new count even when that count is 0. It is
                         // not deleted.
-                        pItem.SetItemCount(ItemInfo.Amount);
+                        pItem.SetItemCount((uint)ItemInfo.Amount);
                     }
                 }
             }
         }
-        CTerritoryWindow Window = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TERRITORY);
+        CTerritoryWindow Window = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TerritoryWindow);
         for (int i = 0; i < Packet.BootyNum; i++)
         {
             PacketDataDef.BOOTY_INFO Info = pr.Read<PacketDataDef.BOOTY_INFO>();
@@ -1860,7 +1860,7 @@ public class CRecvParser_Item
         // window is closed.
         Global.HERO.Money.SetCurrency((EPOINT_TYPE)Packet.PointType, Packet.PointBalance);
 
-        CTerritoryWindow TerritoryWin = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TERRITORY);
+        CTerritoryWindow TerritoryWin = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TerritoryWindow);
         if (TerritoryWin == null)
         {
             UnityEngine.Debug.LogError("TerritoryWin == null");
@@ -1926,19 +1926,19 @@ public class CRecvParser_Item
             Global.NoticeMgr.AddNoticeAlarm(ENoticeAlarmType.MAIL, ENoticeAlarmSubType.MAIL_NOTIC, strText, 0);
 
             Global.PostMgr.NewPost = true;
-            CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.GAME_MENU);
+            CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
             if (null != HeroMenuWindow && HeroMenuWindow.IsActive())
             {
                 HeroMenuWindow.SetNewSprite();
             }
 
-            CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RIGHT_TOP);
+            CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
             if (null != RightTopWindow && RightTopWindow.IsActive())
             {
                 RightTopWindow.SetNewSprite();
             }
 
-            CMailBoxWindow Window = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MAILBOX);
+            CMailBoxWindow Window = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
             if (null != Window && Window.IsActive())
             {
                 // An open mailbox has its post cache and list cleared, then the list is requested
@@ -1946,7 +1946,7 @@ public class CRecvParser_Item
                 Global.PostMgr.Init();
                 Window.ClearPostList();
 
-                Global.NetworkMgr.ReqPostList();
+                Global.NetworkMgr.ReqPostList(0);
             }
         }
         return true;

@@ -46,13 +46,13 @@ public class CRecvParser_Mail
             Global.PostMgr.NewPost = false;
         }
 
-        CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RIGHTTOP);
+        CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
         if (null != RightTopWindow && RightTopWindow.IsActive())
         {
             RightTopWindow.SetNewSprite();
         }
 
-        CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+        CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (null != HeroMenuWindow && HeroMenuWindow.IsActive())
         {
             HeroMenuWindow.SetNewSprite();
@@ -115,7 +115,7 @@ public class CRecvParser_Mail
             return true;
         }
 
-        CMailBoxWindow MailBoxWindow = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MAIL);
+        CMailBoxWindow MailBoxWindow = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
         // If there is no mail window, the attachment entries are never read and RecvAll keeps its
         // value.
         if (MailBoxWindow==null)
@@ -185,7 +185,7 @@ public class CRecvParser_Mail
             return true;
         }
 
-        CMailBoxWindow MailBoxWindow = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MAIL);
+        CMailBoxWindow MailBoxWindow = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
         if (null != MailBoxWindow)
         {
             MailBoxWindow.AnsGetPostItem(Data.PostIdx);
@@ -244,7 +244,7 @@ public class CRecvParser_Mail
             return true;
         }
 
-        CMailBoxWindow MailBoxWindow = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MAIL);
+        CMailBoxWindow MailBoxWindow = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
         // If the mail window is not open, the local post list is left untouched even though the
         // server has cleared it.
         if (MailBoxWindow == null)
@@ -286,13 +286,13 @@ public class CRecvParser_Mail
 
         Global.PostMgr.NewPost = true;
 
-        CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RIGHTTOP);
+        CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
         if (null != RightTopWindow)
         {
             RightTopWindow.SetNewSprite();
         }
 
-        CMailBoxWindow MailBoxWindow = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MAIL);
+        CMailBoxWindow MailBoxWindow = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
         // An open mailbox asks for page 0 again so the new post shows up. A closed mailbox only
         // marks the hero menu.
         if (null != MailBoxWindow)
@@ -306,7 +306,7 @@ public class CRecvParser_Mail
         }
         else
         {
-            CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+            CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
             if (null != HeroMenuWindow)
             {
                 HeroMenuWindow.SetNewSprite();

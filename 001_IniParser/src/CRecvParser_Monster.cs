@@ -72,7 +72,7 @@ public class CRecvParser_Monster
         CPacketReader Reader            = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         SYN_MOVEMONSTER Data            = Reader.Read<SYN_MOVEMONSTER>();
 
-        CMonster pObject = Global.ObjectMgr.GetObject(EOBJECT_TYPE.MONSTER, Data.Id) as CMonster;
+        CMonster pObject = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_MONSTER, Data.Id) as CMonster;
         if (null != pObject && null != pObject.Unit)
         {
             // The server's 2D coordinates map onto the ground plane: PosY becomes world z, and
@@ -110,9 +110,9 @@ public class CRecvParser_Monster
 
         // The unit is removed from the minimap and dropped as the hero's target before the object
         // is deleted, so neither keeps pointing at a removed monster.
-        Global.MiniMap.RemoveUnit(EOBJECT_TYPE.MONSTER, Data.Id);
+        Global.MiniMap.RemoveUnit(EOBJECT_TYPE.OBJECT_MONSTER, Data.Id);
         Global.HERO.CheckTarget(Data.Id);
-        Global.ObjectMgr.DeleteObject(EOBJECT_TYPE.MONSTER, Data.Id);
+        Global.ObjectMgr.DeleteObject(EOBJECT_TYPE.OBJECT_MONSTER, Data.Id);
 
         return true;
     }
@@ -132,7 +132,7 @@ public class CRecvParser_Monster
         CPacketReader Reader        = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         SYN_MONSTERPUSHPULL Data    = Reader.Read<SYN_MONSTERPUSHPULL>();
 
-        CMonster pObject            = Global.ObjectMgr.GetObject(EOBJECT_TYPE.MONSTER, Data.Id) as CMonster;
+        CMonster pObject            = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_MONSTER, Data.Id) as CMonster;
         if (null != pObject && null != pObject.Unit)
         {
             UnityEngine.Vector3 vecDest = new UnityEngine.Vector3(Data.PosX, 0.0f, Data.PosY);
@@ -151,7 +151,7 @@ public class CRecvParser_Monster
         CPacketReader Reader            = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         SYN_MONSTERSPEED Data           = Reader.Read<SYN_MONSTERSPEED>();
 
-        CMonster pObject                = Global.ObjectMgr.GetObject(EOBJECT_TYPE.MONSTER, Data.Id) as CMonster;
+        CMonster pObject                = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_MONSTER, Data.Id) as CMonster;
         if (null != pObject)
         {
             pObject.SetMoveSpeed(Data.Speed);
@@ -166,7 +166,7 @@ public class CRecvParser_Monster
         // The attack speed message uses the same packet layout as the move speed message.
         SYN_MONSTERSPEED Data           = Reader.Read<SYN_MONSTERSPEED>();
 
-        CMonster pObject                = Global.ObjectMgr.GetObject(EOBJECT_TYPE.MONSTER, Data.Id) as CMonster;
+        CMonster pObject                = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_MONSTER, Data.Id) as CMonster;
         if (null != pObject)
         {
             pObject.SetAttackSpeed(Data.Speed);
@@ -180,7 +180,7 @@ public class CRecvParser_Monster
         CPacketReader Reader        = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         SYN_MONSTERSIZE Data        = Reader.Read<SYN_MONSTERSIZE>();
 
-        CMonster pObject            = Global.ObjectMgr.GetObject(EOBJECT_TYPE.MONSTER, Data.Id) as CMonster;
+        CMonster pObject            = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_MONSTER, Data.Id) as CMonster;
         if (null != pObject)
         {
             pObject.SetObjectRadius(Data.Size);
@@ -194,7 +194,7 @@ public class CRecvParser_Monster
         CPacketReader Reader        = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         SYN_MONSTERRESTRIC Data     = Reader.Read<SYN_MONSTERRESTRIC>();
 
-        CMonster pObject            = Global.ObjectMgr.GetObject(EOBJECT_TYPE.MONSTER, Data.Id) as CMonster;
+        CMonster pObject            = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_MONSTER, Data.Id) as CMonster;
         if (null != pObject)
         {
             pObject.SetRestric(Data.Restrict);

@@ -45,9 +45,9 @@ public class CRecvParser_Npc
         CPacketReader Reader    = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         SYN_NPCOUT Data         = Reader.Read<SYN_NPCOUT>();
 
-        Global.MiniMap.RemoveUnit(EOBJECT_TYPE.NPC, Data.Id);
+        Global.MiniMap.RemoveUnit(EOBJECT_TYPE.OBJECT_NPC, Data.Id);
         Global.HERO.CheckTarget(Data.Id);
-        Global.ObjectMgr.DeleteObject(EOBJECT_TYPE.NPC, Data.Id);
+        Global.ObjectMgr.DeleteObject(EOBJECT_TYPE.OBJECT_NPC, Data.Id);
 
         return true;
     }
@@ -65,10 +65,10 @@ public class CRecvParser_Npc
             return true;
         }
 
-        CNpc pObject = Global.ObjectMgr.GetObject(EOBJECT_TYPE.NPC, Data.NpcId) as CNpc;
+        CNpc pObject = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_NPC, Data.NpcId) as CNpc;
         if(null != pObject)
         {
-            CMapWindow pMapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MAP);
+            CMapWindow pMapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
             // The minimap, the hero menu and the guide progress window are closed before the NPC
             // interaction takes over the screen.
             if (null != pMapWindow && pMapWindow.IsActiveMiniMap()) 
@@ -76,7 +76,7 @@ public class CRecvParser_Npc
                 pMapWindow.Close(false);
             }
 
-            CHeroMenuWindow pHeroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+            CHeroMenuWindow pHeroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
             if (null != pHeroMenuWindow && pHeroMenuWindow.IsActive())
             { 
                 pHeroMenuWindow.SetActiveWindow(false);
@@ -84,7 +84,7 @@ public class CRecvParser_Npc
 
             if (Global.GameMgr.m_GuideData != null)
             {
-                Global.WindowMgr.HideWindow(EWINDOW_ID.GUIDEPROGRESS);
+                Global.WindowMgr.HideWindow(EWINDOW_ID.GuideWindow);
             }
 
             List<SNpcFunc> FuncList = Global.DataMgr.GetNpcFuncList(pObject.m_NpcDef.Value.FuncListId);
@@ -142,7 +142,7 @@ public class CRecvParser_Npc
                     return true;
                 }
                                     
-                CNpcWindow pNpcWindow = Global.WindowMgr.GetDynamicWindow<CNpcWindow>(EWINDOW_ID.NPC);
+                CNpcWindow pNpcWindow = Global.WindowMgr.GetDynamicWindow<CNpcWindow>(EWINDOW_ID.NpcWindow);
                 if (null != pNpcWindow)
                 {
                     pNpcWindow.SetNpc(pObject, FuncList);
@@ -154,7 +154,7 @@ public class CRecvParser_Npc
 
                     // The header's return code is passed through as the friendship change value.
                     // The later handlers pass a fixed 1 or -1 instead.
-                    pNpcWindow.SetFriendShip(Data.FriendshipInfo.Friendship, (int)Data.Header.Rtn, Data.NpcId);
+                    pNpcWindow.SetFriendShip(Data.FriendshipInfo.Friendship, Data.Header.Rtn, Data.NpcId);
                     pNpcWindow.SetCashCount(Data.FriendshipInfo.Count);
                 }
             }
@@ -176,7 +176,7 @@ public class CRecvParser_Npc
             return true;
         }
 
-        CNpcWindow pNpcWindow = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NPC);
+        CNpcWindow pNpcWindow = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NpcWindow);
         if (null != pNpcWindow && pNpcWindow.IsActive())
         {
             pNpcWindow.SetFriendShipChange(false, Data.FriendshipInfo.Friendship);
@@ -205,14 +205,14 @@ public class CRecvParser_Npc
         // read nothing more.
         switch ((EPROPERTY_TYPE)Data.GiftType)
         {
-            case EPROPERTY_TYPE.POINT:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_POINT:
                 POINT_INFO pointInfo = Reader.Read<POINT_INFO>();
                 {
                     // The balance replaces the currency value; it is not added to it.
                     Global.HERO.Money.SetCurrency((EPOINT_TYPE)pointInfo.Type, pointInfo.Balance, 0);
                 }
             break;
-            case EPROPERTY_TYPE.BOOTY:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY:
                 BOOTY_INFO bootyInfo = Reader.Read<BOOTY_INFO>();
                 if (0 < bootyInfo.BootyId)
                 {
@@ -220,11 +220,11 @@ public class CRecvParser_Npc
                 }
             break;
 
-            case EPROPERTY_TYPE.ITEM:     break;
-            case EPROPERTY_TYPE.EQUIP:    break;
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:     break;
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:    break;
         }
 
-        CNpcWindow pNpcWindow = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NPC);
+        CNpcWindow pNpcWindow = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NpcWindow);
         if (null != pNpcWindow && pNpcWindow.IsActive())
         {
             pNpcWindow.SetFriendShipChange(false, Data.FriendshipInfo.Friendship);
@@ -330,7 +330,7 @@ public class CRecvParser_Npc
 
             // The NPC window is updated only when at least one booty arrived. A reward made only
             // of points leaves the window unchanged.
-            CNpcWindow pNpcWindow = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NPC);
+            CNpcWindow pNpcWindow = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NpcWindow);
             if (null != pNpcWindow && pNpcWindow.IsActive())
             {
                 pNpcWindow.SetFriendShip(Data.Friendship, 1, Data.NpcId);
@@ -355,9 +355,9 @@ public class CRecvParser_Npc
         }
 
         // The NPC window is hidden and the store opens from the hero menu instead.
-        Global.WindowMgr.HideWindow(EWINDOW_ID.NPC);
+        Global.WindowMgr.HideWindow(EWINDOW_ID.NpcWindow);
 
-        CHeroMenuWindow pHeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+        CHeroMenuWindow pHeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if(null != pHeroMenuWindow)
         {
             if(false == pHeroMenuWindow.IsActive())
@@ -373,7 +373,7 @@ public class CRecvParser_Npc
             {
                 SHOPITEM_INFO info = Reader.Read<SHOPITEM_INFO>();
 
-                CNpcStoreWindow pNpcStore = Global.WindowMgr.GetActiveWindow<CNpcStoreWindow>(EWINDOW_ID.NPCSTORE);
+                CNpcStoreWindow pNpcStore = Global.WindowMgr.GetActiveWindow<CNpcStoreWindow>(EWINDOW_ID.NpcStoreWindow);
                 if (pNpcStore != null && pNpcStore.IsActive())
                 {
                     pNpcStore.AddBuyItem(Data.NpcId, info, Data.FuncId);

@@ -38,7 +38,7 @@ public class CRecvParser_Party
         }
 
         // 채팅창에 상태 변경을 알린다.
-        CChatWindow window2 = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.CHAT);
+        CChatWindow window2 = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
         if (window2 != null)
         {
             window2.CellUpdate();
@@ -70,7 +70,7 @@ public class CRecvParser_Party
         }
 
         // 채팅창에 상태 변경을 알린다.
-        CChatWindow window2 = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.CHAT);
+        CChatWindow window2 = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
         if (window2 != null)
         {
             window2.CellUpdate();
@@ -143,7 +143,7 @@ public class CRecvParser_Party
         }
 
         // 채팅창에 상태 변경을 알린다.
-        CChatWindow window = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.CHAT);
+        CChatWindow window = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
         if (window != null)
         {
             window.CellUpdate();
@@ -215,7 +215,7 @@ public class CRecvParser_Party
         }
 
         // 채팅창에 상태 변경을 알린다.
-        CChatWindow window = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.CHAT);
+        CChatWindow window = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
         if (window != null)
         {
             window.CellUpdate();

@@ -31,9 +31,9 @@ public class CRecvParser_Pet
         CPacketReader Reader = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.SYN_PETOUT info = Reader.Read<PacketDef.SYN_PETOUT>();
 
-        Global.MiniMap.RemoveUnit(EOBJECT_TYPE.PET, info.Id);
+        Global.MiniMap.RemoveUnit(EOBJECT_TYPE.OBJECT_PET, info.Id);
         Global.HERO.CheckTarget(info.Id);
-        Global.ObjectMgr.DeleteObject(EOBJECT_TYPE.PET, info.Id);
+        Global.ObjectMgr.DeleteObject(EOBJECT_TYPE.OBJECT_PET, info.Id);
 
         return true;
     }
@@ -43,7 +43,7 @@ public class CRecvParser_Pet
         CPacketReader Reader = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.ANS_MOVEPET info = Reader.Read<PacketDef.ANS_MOVEPET>();
 
-        CPet Pet = Global.ObjectMgr.GetObject(EOBJECT_TYPE.PET, info.Id) as CPet;
+        CPet Pet = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_PET, info.Id) as CPet;
         if (null != Pet)
         {
             // Server X/Y map to the world X/Z plane, with height fixed at 0.
@@ -61,7 +61,7 @@ public class CRecvParser_Pet
         CPacketReader Reader = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.SYN_MOVEPET info = Reader.Read<PacketDef.SYN_MOVEPET>();
 
-        CPet Pet = Global.ObjectMgr.GetObject(EOBJECT_TYPE.PET, info.Id) as CPet;
+        CPet Pet = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_PET, info.Id) as CPet;
         if (null != Pet && null != Pet.Unit)
         {
             Vector3 vecNowPos;

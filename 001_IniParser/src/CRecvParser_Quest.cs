@@ -43,7 +43,7 @@ public class CRecvParser_Quest
             // The guide window is only touched while guide data exists.
             if(null != Global.GameMgr.m_GuideData)
             {
-                var window = Global.WindowMgr.GetDynamicWindow<CGuideWindow>(EWINDOW_ID.GUIDE);
+                var window = Global.WindowMgr.GetDynamicWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
                 window.CheckEndGuideLevel();
             }
 
@@ -95,7 +95,7 @@ public class CRecvParser_Quest
 
         // The NPC window's quest list is cleared so it is not left showing the quest that was just
         // accepted.
-        CNpcWindow window = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NPC);
+        CNpcWindow window = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NpcWindow);
         if (null != window && window.IsActive())
         {
             window.ClearQuest();
@@ -103,7 +103,7 @@ public class CRecvParser_Quest
 
         if(null != Global.GameMgr.m_GuideData)
         {
-            var guide = Global.WindowMgr.GetDynamicWindow<CGuideWindow>(EWINDOW_ID.GUIDE);
+            var guide = Global.WindowMgr.GetDynamicWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
             guide.UpdateState();
             // The guide check runs after the quest manager has recorded the new quest.
             guide.CheckStartGuide(info.QuestInfo.QuestId);
@@ -129,7 +129,7 @@ public class CRecvParser_Quest
 
         if (info.Header.Rtn < 0)
         {
-            CNpcWindow window = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NPC);
+            CNpcWindow window = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NpcWindow);
             if (null != window)
             {
                 window.SetActiveWindow(false);

@@ -82,7 +82,7 @@ public class CRecvParser_Skill
             PacketDataDef.POINT_INFO point_INFO = cpacketReader.Read<PacketDataDef.POINT_INFO>();
             Global.HERO.Money.SetCurrency((EPOINT_TYPE)point_INFO.Type, point_INFO.Balance, 0f);
         }
-        CSkilllearnWindow activeWindow = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SKILLLEARN);
+        CSkilllearnWindow activeWindow = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow);
         if (activeWindow != null)
         {
             activeWindow.ResetSkillLean();
@@ -123,7 +123,7 @@ public class CRecvParser_Skill
             PacketDataDef.POINT_INFO point_INFO = cpacketReader.Read<PacketDataDef.POINT_INFO>();
             Global.HERO.Money.SetCurrency((EPOINT_TYPE)point_INFO.Type, point_INFO.Balance, 0f);
         }
-        CSkilllearnWindow activeWindow = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SKILLLEARN);
+        CSkilllearnWindow activeWindow = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow);
         if (activeWindow != null)
         {
             activeWindow.UpdateSkillLearnList();
@@ -162,7 +162,7 @@ public class CRecvParser_Skill
         PacketDef.ANS_CHARACTERUSESKILL ans_CHARACTERUSESKILL = cpacketReader.Read<PacketDef.ANS_CHARACTERUSESKILL>();
         // The effect runs only when the caster is found among characters and its movement position
         // lies inside the area from GetPCRect.
-        CBaseObject @object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.CHARACTER, ans_CHARACTERUSESKILL.Id);
+        CBaseObject @object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, ans_CHARACTERUSESKILL.Id);
         if (@object != null)
         {
             if (@object.Unit != null)
@@ -176,19 +176,19 @@ public class CRecvParser_Skill
             }
             // For the hero, the dramatic overlay is skipped and the method returns early while the
             // hero menu or minimap is open; that return also skips the influence effect below.
-            if (@object.GetObjectType() == EOBJECT_TYPE.HERO)
+            if (@object.GetObjectType() == EOBJECT_TYPE.OBJECT_HERO)
             {
-                CHeroMenuWindow activeWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO);
+                CHeroMenuWindow activeWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (activeWindow != null && activeWindow.IsActive())
                 {
                     return true;
                 }
-                CMapWindow activeWindow2 = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MAP);
+                CMapWindow activeWindow2 = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
                 if (activeWindow2 != null && activeWindow2.IsActiveMiniMap())
                 {
                     return true;
                 }
-                CAstraDramaticWindow dynamicWindow = Global.WindowMgr.GetDynamicWindow<CAstraDramaticWindow>(EWINDOW_ID.ASTRA_DRAMATIC);
+                CAstraDramaticWindow dynamicWindow = Global.WindowMgr.GetDynamicWindow<CAstraDramaticWindow>(EWINDOW_ID.AstraDramaticWindow);
                 if (null != dynamicWindow)
                 {
                     if (dynamicWindow.IsActive() != true)
@@ -249,7 +249,7 @@ public class CRecvParser_Skill
     {
         CPacketReader cpacketReader = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.ANS_CHARACTERUSESKILL ans_CHARACTERUSESKILL = cpacketReader.Read<PacketDef.ANS_CHARACTERUSESKILL>();
-        CBaseObject @object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.CHARACTER, ans_CHARACTERUSESKILL.Id);
+        CBaseObject @object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, ans_CHARACTERUSESKILL.Id);
         if (@object != null)
         {
             Global.SkillMgr.ExecuteInvokeSkill(@object, ans_CHARACTERUSESKILL.SkillId);
@@ -278,7 +278,7 @@ public class CRecvParser_Skill
     {
         CPacketReader cpacketReader = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.SYN_INSERTCHARACTERINFLUENCE syn_INSERTCHARACTERINFLUENCE = cpacketReader.Read<PacketDef.SYN_INSERTCHARACTERINFLUENCE>();
-        CBaseObject @object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.CHARACTER, syn_INSERTCHARACTERINFLUENCE.Id);
+        CBaseObject @object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, syn_INSERTCHARACTERINFLUENCE.Id);
         if (@object != null)
         {
             // Influence messages for objects not currently known on the client are dropped without
@@ -292,7 +292,7 @@ public class CRecvParser_Skill
     {
         CPacketReader cpacketReader = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.SYN_UPDATECHARACTERINFLUENCE syn_UPDATECHARACTERINFLUENCE = cpacketReader.Read<PacketDef.SYN_UPDATECHARACTERINFLUENCE>();
-        CBaseObject @object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.CHARACTER, syn_UPDATECHARACTERINFLUENCE.Id);
+        CBaseObject @object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, syn_UPDATECHARACTERINFLUENCE.Id);
         if (@object != null)
         {
             Global.InfluenceMgr.UpdateInfluence(syn_UPDATECHARACTERINFLUENCE.InfluenceInfo, @object);
@@ -304,7 +304,7 @@ public class CRecvParser_Skill
     {
         CPacketReader cpacketReader = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.SYN_DELETECHARACTERINFLUENCE syn_DELETECHARACTERINFLUENCE = cpacketReader.Read<PacketDef.SYN_DELETECHARACTERINFLUENCE>();
-        CBaseObject @object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.CHARACTER, syn_DELETECHARACTERINFLUENCE.Id);
+        CBaseObject @object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, syn_DELETECHARACTERINFLUENCE.Id);
         if (@object != null)
         {
             // Deletion is by slot position within the object's influences, not by influence id.
@@ -317,7 +317,7 @@ public class CRecvParser_Skill
     {
         CPacketReader cpacketReader = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.SYN_INSERTMONSTERINFLUENCE syn_INSERTMONSTERINFLUENCE = cpacketReader.Read<PacketDef.SYN_INSERTMONSTERINFLUENCE>();
-        CBaseObject @object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.MONSTER, syn_INSERTMONSTERINFLUENCE.Id);
+        CBaseObject @object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_MONSTER, syn_INSERTMONSTERINFLUENCE.Id);
         if (@object != null)
         {
             Global.InfluenceMgr.ApplyInfluence(syn_INSERTMONSTERINFLUENCE.InfluenceInfo, @object);
@@ -329,7 +329,7 @@ public class CRecvParser_Skill
     {
         CPacketReader cpacketReader = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.SYN_UPDATEMONSTERINFLUENCE syn_UPDATEMONSTERINFLUENCE = cpacketReader.Read<PacketDef.SYN_UPDATEMONSTERINFLUENCE>();
-        CBaseObject @object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.MONSTER, syn_UPDATEMONSTERINFLUENCE.Id);
+        CBaseObject @object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_MONSTER, syn_UPDATEMONSTERINFLUENCE.Id);
         if (@object != null)
         {
             Global.InfluenceMgr.UpdateInfluence(syn_UPDATEMONSTERINFLUENCE.InfluenceInfo, @object);
@@ -343,7 +343,7 @@ public class CRecvParser_Skill
         PacketDef.SYN_DELETEMONSTERINFLUENCE syn_DELETEMONSTERINFLUENCE = cpacketReader.Read<PacketDef.SYN_DELETEMONSTERINFLUENCE>();
         // Monster influences are looked up under the MONSTER type; a character id sent here would
         // not be found.
-        CBaseObject @object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.MONSTER, syn_DELETEMONSTERINFLUENCE.Id);
+        CBaseObject @object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_MONSTER, syn_DELETEMONSTERINFLUENCE.Id);
         if (@object != null)
         {
             Global.InfluenceMgr.DelInfluence(syn_DELETEMONSTERINFLUENCE.InfluencePos, @object);

@@ -202,7 +202,7 @@ public class CReforgeWindow : CWindow
         SetInfo();
 
         //Setting inventory
-        CInventoryWindow InventoryWindow = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.WID_INVENTORY);
+        CInventoryWindow InventoryWindow = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
         if (InventoryWindow != null && InventoryWindow.IsActive() == true)
         {
             // Equipped items are hidden in the inventory while a target is set; OnCancel shows
@@ -558,13 +558,13 @@ public class CReforgeWindow : CWindow
     {
         // The rate is stored for ShowResult, which runs after the one-second work effect.
         m_ResultRate = Rate;
-        CDirectorWindow dirTemp = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.WID_DIRECTOR);
+        CDirectorWindow dirTemp = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
         dirTemp.ShowWorkEffect(new Action(ShowResult), 1.0f);
     }
 
     private void ShowResult()
     {
-        CDirectorWindow dirTemp = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.WID_DIRECTOR);
+        CDirectorWindow dirTemp = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
         Vector3 pOffset = new Vector3(40.0f, -30.0f, 0.0f);
 
         dirTemp.ShowSlotSuccessEffect(m_ItemIconPos.transform
@@ -590,7 +590,7 @@ public class CReforgeWindow : CWindow
     {
         Clear();
 
-        CInventoryWindow InventoryWindow = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.WID_INVENTORY);
+        CInventoryWindow InventoryWindow = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
         if (InventoryWindow != null && InventoryWindow.IsActive() == true)
         {
             InventoryWindow.SetShowEquip(true);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GAME;
 
 public class CRestExpManager
 {
@@ -41,7 +40,7 @@ public class CRestExpManager
 
 	public bool IsWindowActive()
 	{
-		CRestExpWindow RestExpWin = Global.WindowMgr.GetActiveWindow<CRestExpWindow>(EWINDOW_ID.REST_EXP);
+		CRestExpWindow RestExpWin = Global.WindowMgr.GetActiveWindow<CRestExpWindow>(EWINDOW_ID.RestExpWindow);
 		if(null == RestExpWin)
 			return false;
 
@@ -50,7 +49,7 @@ public class CRestExpManager
 
 	public void ShowRestExpUI( CRestExpWindow.ERESTEXP_UI_STATE eUIType, int iResetExp )
 	{
-		CRestExpWindow RestExpWin = Global.WindowMgr.GetDynamicWindow<CRestExpWindow>(EWINDOW_ID.REST_EXP);
+		CRestExpWindow RestExpWin = Global.WindowMgr.GetDynamicWindow<CRestExpWindow>(EWINDOW_ID.RestExpWindow);
 		if( null != RestExpWin )
 		{
 			// The window's callback resets the data, so closing the popup clears the stored bonus.
@@ -60,7 +59,7 @@ public class CRestExpManager
 
 	public void HideRestExpUI()
 	{
-		CRestExpWindow RestExpWin = Global.WindowMgr.GetActiveWindow<CRestExpWindow>(EWINDOW_ID.REST_EXP);
+		CRestExpWindow RestExpWin = Global.WindowMgr.GetActiveWindow<CRestExpWindow>(EWINDOW_ID.RestExpWindow);
 		if( null != RestExpWin )
 		{
 			// The OK handler runs before InitData, so the window still sees the stored values

@@ -190,7 +190,7 @@ public class CRestExpWindow : CWindow
             m_EndCallBack();
 
         SetActiveWindow(false);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.EWINDOW_CASHSHOPEVENT);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.CashShopEventWindow);
 
         //캐시상점을 오픈해준다.
         Global.CashShopMgr.CashEventOpen();

@@ -78,14 +78,14 @@ public class CRevivalWindow : CWindow
             }
 
             //몇몇 SpawnUI는 가려줘야된다.
-            EWINDOW_ID[] CloseWindow = {EWINDOW_ID.EWINDOW_ZOATESHOP,
-                                           EWINDOW_ID.EWINDOW_ENCHANT
+            EWINDOW_ID[] CloseWindow = {EWINDOW_ID.NpcStoreWindow,
+                                           EWINDOW_ID.ItemWorkshopWindow
                                        };
             // Shop and enchant windows are hidden while dead so they cannot be used.
             Global.WindowMgr.HideSystemWindowbyArray(CloseWindow);
 
             m_Sub.text = Global.DataMgr.GetInterFaceText(133);
-            var UsePointInfo = Global.DataMgr.GetPointUse(EPOINTUSE_TYPE.ROUTE_REBEGIN);
+            var UsePointInfo = Global.DataMgr.GetPointUse(EPOINTUSE_TYPE.EPOINTUSE_TYPE_REVIVE);
             if (UsePointInfo != null)
             {
                 // Shows the cost of a paid revive, for the same point use that OnBtnCash charges.
@@ -102,7 +102,7 @@ public class CRevivalWindow : CWindow
             StopCoroutine("Co_ShowTime");
             // The window is destroyed on hide, so each death creates a fresh window and a fresh
             // countdown.
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.EWINDOW_REVIVAL);
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.RevivalWindow);
         }
     }
 
@@ -111,7 +111,7 @@ public class CRevivalWindow : CWindow
     /// </summary>
     public void OnBtnCash()
     {
-        var UsePointInfo = Global.DataMgr.GetPointUse(EPOINTUSE_TYPE.ROUTE_REBEGIN);
+        var UsePointInfo = Global.DataMgr.GetPointUse(EPOINTUSE_TYPE.EPOINTUSE_TYPE_REVIVE);
         // With no point use entry the cost is 0 and the currency type 0, so the balance check
         // always passes.
         var Balance = (UsePointInfo == null) ? 0 : UsePointInfo.Value.PointBalance;
@@ -129,7 +129,7 @@ public class CRevivalWindow : CWindow
         {
             if (bResult == true)
             {
-                Global.NetworkMgr.ReqRevive((byte)EREVIVE_TYPE.EREVIVE_TYPE_GOLD);
+                Global.NetworkMgr.ReqRevive((byte)EREVIVE_TYPE.EREVIVE_TYPE_USECASH);
             }
         });
         return;
@@ -137,7 +137,7 @@ public class CRevivalWindow : CWindow
 
     public void OnBtnItem()
     {
-        Global.NetworkMgr.ReqRevive((byte)EREVIVE_TYPE.EREVIVE_TYPE_ITEM);
+        Global.NetworkMgr.ReqRevive((byte)EREVIVE_TYPE.EREVIVE_TYPE_USEITEM);
     }
 
     //영지로 이동
@@ -145,13 +145,13 @@ public class CRevivalWindow : CWindow
     {
         if (Global.InDungeonMgr.IsInDun == false)
         {
-            Global.NetworkMgr.ReqRevive((byte)EREVIVE_TYPE.EREVIVE_TYPE_BACKTOWN);
+            Global.NetworkMgr.ReqRevive((byte)EREVIVE_TYPE.EREVIVE_TYPE_NORMAL);
             return;
         }
 
         if (Global.PvpMgr.IsPvp == true)
         {
-            Global.NetworkMgr.ReqRevive((byte)EREVIVE_TYPE.EREVIVE_TYPE_BACKTOWN);
+            Global.NetworkMgr.ReqRevive((byte)EREVIVE_TYPE.EREVIVE_TYPE_NORMAL);
             return;
         }
 
@@ -207,7 +207,7 @@ public class CRevivalWindow : CWindow
         {
             if (Global.PvpMgr.IsPvp == true)
             {
-                Global.NetworkMgr.ReqRevive((byte)EREVIVE_TYPE.EREVIVE_TYPE_BACKTOWN);
+                Global.NetworkMgr.ReqRevive((byte)EREVIVE_TYPE.EREVIVE_TYPE_NORMAL);
             }
             else
             {
@@ -216,7 +216,7 @@ public class CRevivalWindow : CWindow
         }
         else
         {
-            Global.NetworkMgr.ReqRevive((byte)EREVIVE_TYPE.EREVIVE_TYPE_BACKTOWN);
+            Global.NetworkMgr.ReqRevive((byte)EREVIVE_TYPE.EREVIVE_TYPE_NORMAL);
         }
         // Closing the window also stops this coroutine and destroys the window through
         // OnActive(false).

@@ -35,13 +35,13 @@ public class CRightTopWIndow : CWindow
     public void OnHome()
     {
         // While the minimap is shown, the home button does nothing.
-        CMapWindow mapwindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MAP);
+        CMapWindow mapwindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
         if (null != mapwindow && true == mapwindow.IsActiveMiniMap())
         {
             return;
         }
 
-        Global.WindowMgr.ShowWindow(EWINDOW_ID.GAMEMENU);
+        Global.WindowMgr.ShowWindow(EWINDOW_ID.HeroMenuWindow);
     }
     
     public void SetNewSprite()
@@ -55,7 +55,7 @@ public class CRightTopWIndow : CWindow
 
         if (true == Global.TerritoryMgr.NewTerritory || true == Global.TerritoryMgr.IsRecvReward())
         {
-            if(Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.CONTENTS_TERRITORY) == true)
+            if(Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.TERRITORY) == true)
             {
                 if (m_NewSprite.activeSelf == false)
                 {
@@ -73,7 +73,7 @@ public class CRightTopWIndow : CWindow
                 m_NewSprite.SetActive(true);
             }
         }
-        else if (null != Global.HERO && true == Global.HERO.TransformMgr.IsTransfromUpgrade() && true == Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.CONTENTS_TRANSFORM))
+        else if (null != Global.HERO && true == Global.HERO.TransformMgr.IsTransfromUpgrade() && true == Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.TRANSFORM))
         {
             if (false == m_NewSprite.activeSelf)
             {
@@ -90,8 +90,8 @@ public class CRightTopWIndow : CWindow
                 m_NewSprite.SetActive(bSkill);
             }
 
-            if (Global.AchieveMgr.IsRecvStanby() || (Global.GuildMgr.NewWait == true && Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.CONTENTS_GUILD) == true) ||
-                (Global.InDungeonMgr.IsEnterChanallenge() && Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.CONTENTS_INDUN) == true && !m_NewSprite.gameObject.activeSelf))
+            if (Global.AchieveMgr.IsRecvStanby() || (Global.GuildMgr.NewWait == true && Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.GUILD) == true) ||
+                (Global.InDungeonMgr.IsEnterChanallenge() && Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.DUNGEON) == true && !m_NewSprite.gameObject.activeSelf))
             {
                 m_NewSprite.SetActive(true);
             }
@@ -113,7 +113,7 @@ public class CRightTopWIndow : CWindow
     {
         if (Global.InDungeonMgr.IsMatching == true)
         {
-            CHeroMenuWindow menuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.GAMEMENU);
+            CHeroMenuWindow menuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
             if (null != menuWindow)
             {
                 menuWindow.SetActiveWindow(true);
@@ -121,7 +121,7 @@ public class CRightTopWIndow : CWindow
                 SIndunDEF? IndunDef = Global.DataMgr.GetIndunDef(Global.InDungeonMgr.m_MatchingInDunId);
                 if (null != IndunDef)
                 {
-                    if(IndunDef.Value.Type == (int)EINDUN_TYPE.NORMAL ||
+                    if(IndunDef.Value.Type == (int)EINDUN_TYPE.EINDUN_TYPE_NORMAL ||
                         IndunDef.Value.Type == (int)EINDUN_TYPE.REALTIME_MONKILL)
                     {
                         menuWindow.OnShowDungeon();
@@ -192,15 +192,15 @@ public class CRightTopWIndow : CWindow
 
                 EventIndun.Icon.SetCoolTime(LeftTime, true);
 
-                if (IndunDef.Value.Type == (int)EINDUN_TYPE.BOSS_RAID)
+                if (IndunDef.Value.Type == (int)EINDUN_TYPE.EINDUN_TYPE_BOSS)
                 {
                     EventIndun.Icon.SetSprite((uint)EICONAREA_INDEX.EVENTind00);
                 }
-                else if (IndunDef.Value.Type == (int)EINDUN_TYPE.ARENA)
+                else if (IndunDef.Value.Type == (int)EINDUN_TYPE.EINDUN_TYPE_ARENA)
                 {
                     EventIndun.Icon.SetSprite((uint)EICONAREA_INDEX.EVENTind01);
                 }
-                else if (IndunDef.Value.Type == (int)EINDUN_TYPE.EVENT_PVP)
+                else if (IndunDef.Value.Type == (int)EINDUN_TYPE.EINDUN_TYPE_PVP)
                 {
                     EventIndun.Icon.SetSprite((uint)EICONAREA_INDEX.HighEVENTind00);
                 }
@@ -216,8 +216,8 @@ public class CRightTopWIndow : CWindow
                     // only while indun content is active.
                     if (false == Global.InDungeonMgr.IsInDun)
                     {
-                        if (IndunDef.Value.Type == (int)EINDUN_TYPE.EVENT_PVP &&
-                            Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.CONTENTS_INDUN) == true)
+                        if (IndunDef.Value.Type == (int)EINDUN_TYPE.EINDUN_TYPE_PVP &&
+                            Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.DUNGEON) == true)
                         {
                             Global.NetworkMgr.ReqPvpEventMatchingState(IndunDef.Value.Id);
                         }
@@ -335,15 +335,15 @@ public class CRightTopWIndow : CWindow
         SIndunDEF? IndunDef = Global.DataMgr.GetIndunDef((ushort)Icon.Data);
         if(null != IndunDef)
         {
-            if(IndunDef.Value.Type == (int)EINDUN_TYPE.BOSS_RAID)
+            if(IndunDef.Value.Type == (int)EINDUN_TYPE.EINDUN_TYPE_BOSS)
             {
                 BossIndun(Data);
             }
-            else if(IndunDef.Value.Type == (int)EINDUN_TYPE.ARENA)
+            else if(IndunDef.Value.Type == (int)EINDUN_TYPE.EINDUN_TYPE_ARENA)
             {
                 Arena(IndunDef);
             }
-            else if(IndunDef.Value.Type == (int)EINDUN_TYPE.EVENT_PVP)
+            else if(IndunDef.Value.Type == (int)EINDUN_TYPE.EINDUN_TYPE_PVP)
             {
                 // A closed PVP event ignores the click. Boss raid and arena icons still react
                 // while closed.
@@ -369,7 +369,7 @@ public class CRightTopWIndow : CWindow
             SIndunDEF? MatchIndunDef = Global.DataMgr.GetIndunDef(Global.InDungeonMgr.m_MatchingInDunId);
             if (null != MatchIndunDef)
             {
-                if (MatchIndunDef.Value.Type != (int)EINDUN_TYPE.EVENT_PVP)
+                if (MatchIndunDef.Value.Type != (int)EINDUN_TYPE.EINDUN_TYPE_PVP)
                 {
                     Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(418), EMSG_BOX_STYLE.OK, this);
                     return;
@@ -397,19 +397,19 @@ public class CRightTopWIndow : CWindow
 
         // Passing this window lets the content check show its own message when the content is
         // locked.
-        if (false == Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.CONTENTS_INDUN, true, this))
+        if (false == Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.DUNGEON, true, this))
         {
             return;
         }
 
-        CHeroMenuWindow menuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.GAMEMENU);
+        CHeroMenuWindow menuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (null != menuWindow)
         {
             menuWindow.SetActiveWindow(true);
 
             menuWindow.OnShowChallenge();
 
-            CDungeonEnterWindow EnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON_ENTER);
+            CDungeonEnterWindow EnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
             if (null != EnterWindow)
             {
                 EnterWindow.SelectDungeon(Def);
@@ -434,7 +434,7 @@ public class CRightTopWIndow : CWindow
             Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(418), EMSG_BOX_STYLE.OK, this);
             return;
         }
-        else if (true == Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.CONTENTS_ARENA, true, this))
+        else if (true == Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.ARENA, true, this))
         {
         }
         else
@@ -459,7 +459,7 @@ public class CRightTopWIndow : CWindow
             }
         }
         
-        CHeroMenuWindow menuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.GAMEMENU);
+        CHeroMenuWindow menuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (null != menuWindow)
         {
             menuWindow.SetActiveWindow(true);
@@ -469,12 +469,12 @@ public class CRightTopWIndow : CWindow
 
     void BossIndun(CEventIndun Data)
     {
-        CBossRankingWindow RankingWindow = Global.WindowMgr.GetActiveWindow<CBossRankingWindow>(EWINDOW_ID.BOSSRANKING);
+        CBossRankingWindow RankingWindow = Global.WindowMgr.GetActiveWindow<CBossRankingWindow>(EWINDOW_ID.BossRankingWindow);
         // Clicking a boss icon while its ranking window is open closes that window, so the icon
         // toggles the window.
         if (null == RankingWindow)
         {
-            RankingWindow = Global.WindowMgr.GetDynamicWindow<CBossRankingWindow>(EWINDOW_ID.BOSSRANKING);
+            RankingWindow = Global.WindowMgr.GetDynamicWindow<CBossRankingWindow>(EWINDOW_ID.BossRankingWindow);
             if (null != RankingWindow)
             {
                 #region

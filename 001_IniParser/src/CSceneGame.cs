@@ -97,7 +97,7 @@ public class CSceneLogin : CSceneBase
         base.CompleteLoadLevel();
 
         Global.WindowMgr.WaitingWindow.Stop(0.0f);
-        Global.WindowMgr.ShowWindow(EWINDOW_ID.eWND_Login, true);
+        Global.WindowMgr.ShowWindow(EWINDOW_ID.LoginWindow, true);
 
         Global.WindowMgr.OpenLoadingWindow(false);
     }

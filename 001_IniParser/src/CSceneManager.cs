@@ -67,7 +67,7 @@ public class CSceneManager : MonoBehaviour
         Global.SceneMgr = this;
 
         //초기 Field
-        m_CurrentFieldID = (ushort)EMAP.CLOGIN;
+        m_CurrentFieldID = (ushort)EMAP.Login;
 
         //현재 Def
         m_CurrentDef = Global.DataMgr.GetFieldDef(m_CurrentFieldID);
@@ -88,7 +88,7 @@ public class CSceneManager : MonoBehaviour
     {
         // Field IDs above CSELECT count as game fields, so login and select must keep the lowest
         // IDs.
-        if(CurrentFieldID > (ushort)EMAP.CSELECT)
+        if(CurrentFieldID > (ushort)EMAP.Select)
         {
             return true;
         }
@@ -97,13 +97,13 @@ public class CSceneManager : MonoBehaviour
     }
     public bool IsSelectScene()
     {
-        if (CurrentFieldID == (ushort)EMAP.CSELECT)
+        if (CurrentFieldID == (ushort)EMAP.Select)
         {
             return true;
         }
 
         // Also true while select is still loading, before CurrentFieldID is switched.
-        if (LoadingFieldID == (ushort)EMAP.CSELECT)
+        if (LoadingFieldID == (ushort)EMAP.Select)
         {
             return true;
         }
@@ -130,7 +130,7 @@ public class CSceneManager : MonoBehaviour
         Global.SoundAction.ClearBGM();
 
         // Auto quality is paused for every target except the login scene.
-        if (FieldID != (ushort)EMAP.CLOGIN && Global.GameMgr.m_Option.autoQuality)
+        if (FieldID != (ushort)EMAP.Login && Global.GameMgr.m_Option.autoQuality)
         {
             Global.autoQuality.SetPause();
         }
@@ -254,10 +254,10 @@ public class CSceneManager : MonoBehaviour
     {
         switch (FieldID)
         {
-            case (ushort)EMAP.CLOGIN:
+            case (ushort)EMAP.Login:
                 return new CSceneLogin();
 
-            case (ushort)EMAP.CSELECT:
+            case (ushort)EMAP.Select:
                 return new CSceneSelect();
 
             // Every ID other than login and select gets the game scene.
@@ -462,7 +462,7 @@ public class CSceneManager : MonoBehaviour
 
     public void LoadLoginScene()
     {
-        ushort FieldID = (ushort)EMAP.CLOGIN;
+        ushort FieldID = (ushort)EMAP.Login;
 
         SFieldDEF? FieldDef = Global.DataMgr.GetFieldDef(FieldID);
 
@@ -588,6 +588,6 @@ public class CSceneManager : MonoBehaviour
     {
         StopCoroutine("Co_SelectMap");
 
-        LoadLevel_Scene((ushort)EMAP.CSELECT);
+        LoadLevel_Scene((ushort)EMAP.Select);
     }
 }

@@ -53,7 +53,7 @@ public class CSelectManager
             return;
         }
 
-        m_Character.Unit.SetScale(new Vector3(2.0f, 2.0f, 2.0f));
+        m_Character.Unit.SetScale(new Vector3(2.0f, 2.0f, 2.0f), false);
 
         m_Character.Unit.LookAt(Vector3.back);      // 캐릭터의 방향을 셋팅
 
@@ -203,9 +203,9 @@ public class CSelectManager
 
     public void AddWing(ushort Grade, ushort CostumeID, bool Async = false)
     {
-        CViewModel.AddWing(m_Character, EWING_STATE.MOUNTING, Grade, CostumeID, Async);
+        CViewModel.AddWing(m_Character, EWING_STATE.EWING_STATE_VISIBLE_ON, Grade, CostumeID, Async);
         // Mesh renderers are forced visible after the wing is attached, even when Async is true.
-        m_Character.Unit.SetVisibleMeshRenderer(true);
+        m_Character.Unit.SetVisibleMeshRenderer(true, false);
     }
 
     /// <summary>
@@ -227,14 +227,14 @@ public class CSelectManager
         }
 
         // 월드맵 창 닫기
-        CMapWindow MapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MAP);
+        CMapWindow MapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
         if (null != MapWindow)
         {
-            MapWindow.Close();
+            MapWindow.Close(true);
         }
 
         // 시스템 메세지 창 삭제
-        CSystemMsgWindow SystemMsg = Global.WindowMgr.GetActiveWindow<CSystemMsgWindow>(EWINDOW_ID.SYSTEM_MSG);
+        CSystemMsgWindow SystemMsg = Global.WindowMgr.GetActiveWindow<CSystemMsgWindow>(EWINDOW_ID.SystemMsgWindow);
         if (null != SystemMsg)
         {
             SystemMsg.Clear();
@@ -253,7 +253,7 @@ public class CSelectManager
         Global.WindowMgr.HideWindowAll();
 
         // 캐릭터 셀렉으로
-        Global.SceneMgr.LoadLevel_Scene((UInt16)ESCENE_TYPE.SELECT);
+        Global.SceneMgr.LoadLevel_Scene((UInt16)EMAP.Select);
     }
 
     public void ClearDefaultEquipmentAssetBundleData()
@@ -264,81 +264,81 @@ public class CSelectManager
         if (Global.AssetBundleMgr.m_AssetBundleSetMode)
         {
             // 몸통
-            SCharacterDEF? DefData = Global.DataMgr.GetCharacterDef((UInt16)ECHARACTER_RACE.HUMAN, (UInt16)ECHARACTER_CLASS.WARRIOR_S1);           
+            SCharacterDEF? DefData = Global.DataMgr.GetCharacterDef((UInt16)ECHARACTER_RACE.ECHARACTER_RACE_HUMAN, (UInt16)ECHARACTER_CLASS.ECHARACTER_CLASS_FIGHTER);           
             string BundleName;
             string AssetName;
 
             // DefData.Value throws if no human warrior definition exists.
-            Global.DataMgr.GetModelFileAssetSetName(DefData.Value.SelectBodyId, ECHARACTER_GENDER.MALE, out BundleName, out AssetName);
+            Global.DataMgr.GetModelFileAssetSetName(DefData.Value.SelectBodyId, ECHARACTER_GENDER.ECHARACTER_GENDER_MALE, out BundleName, out AssetName);
             Global.AssetBundleMgr.UnloadBundleSet(BundleName, AssetName);
 
-            Global.DataMgr.GetModelFileAssetSetName(DefData.Value.SelectBodyId, ECHARACTER_GENDER.FEMALE, out BundleName, out AssetName);
+            Global.DataMgr.GetModelFileAssetSetName(DefData.Value.SelectBodyId, ECHARACTER_GENDER.ECHARACTER_GENDER_FEMALE, out BundleName, out AssetName);
             Global.AssetBundleMgr.UnloadBundleSet(BundleName, AssetName);
 
             // 왼팔
-            Global.DataMgr.GetModelFileAssetSetName(DefData.Value.SelectHandId, ECHARACTER_GENDER.MALE, out BundleName, out AssetName);
+            Global.DataMgr.GetModelFileAssetSetName(DefData.Value.SelectHandId, ECHARACTER_GENDER.ECHARACTER_GENDER_MALE, out BundleName, out AssetName);
             Global.AssetBundleMgr.UnloadBundleSet(BundleName, AssetName);
 
-            Global.DataMgr.GetModelFileAssetSetName(DefData.Value.SelectHandId, ECHARACTER_GENDER.FEMALE, out BundleName, out AssetName);
+            Global.DataMgr.GetModelFileAssetSetName(DefData.Value.SelectHandId, ECHARACTER_GENDER.ECHARACTER_GENDER_FEMALE, out BundleName, out AssetName);
             Global.AssetBundleMgr.UnloadBundleSet(BundleName, AssetName);
 
             // 발 장비
-            Global.DataMgr.GetModelFileAssetSetName(DefData.Value.SelectFootId, ECHARACTER_GENDER.MALE, out BundleName, out AssetName);
+            Global.DataMgr.GetModelFileAssetSetName(DefData.Value.SelectFootId, ECHARACTER_GENDER.ECHARACTER_GENDER_MALE, out BundleName, out AssetName);
             Global.AssetBundleMgr.UnloadBundleSet(BundleName, AssetName);
 
-            Global.DataMgr.GetModelFileAssetSetName(DefData.Value.SelectFootId, ECHARACTER_GENDER.FEMALE, out BundleName, out AssetName);
+            Global.DataMgr.GetModelFileAssetSetName(DefData.Value.SelectFootId, ECHARACTER_GENDER.ECHARACTER_GENDER_FEMALE, out BundleName, out AssetName);
             Global.AssetBundleMgr.UnloadBundleSet(BundleName, AssetName);
 
             // 무기
-            Global.DataMgr.GetModelFileAssetSetName(DefData.Value.SelectWeaponId, ECHARACTER_GENDER.MALE, out BundleName, out AssetName);
+            Global.DataMgr.GetModelFileAssetSetName(DefData.Value.SelectWeaponId, ECHARACTER_GENDER.ECHARACTER_GENDER_MALE, out BundleName, out AssetName);
             Global.AssetBundleMgr.UnloadBundleSet(BundleName, AssetName);
 
             // 암살자 무기
-            DefData = Global.DataMgr.GetCharacterDef((UInt16)ECHARACTER_RACE.HUMAN, (UInt16)ECHARACTER_CLASS.ASSASSINS_S1);
-            Global.DataMgr.GetModelFileAssetSetName(DefData.Value.SelectWeaponId, ECHARACTER_GENDER.MALE, out BundleName, out AssetName);
+            DefData = Global.DataMgr.GetCharacterDef((UInt16)ECHARACTER_RACE.ECHARACTER_RACE_HUMAN, (UInt16)ECHARACTER_CLASS.ECHARACTER_CLASS_MAGICIAN);
+            Global.DataMgr.GetModelFileAssetSetName(DefData.Value.SelectWeaponId, ECHARACTER_GENDER.ECHARACTER_GENDER_MALE, out BundleName, out AssetName);
             Global.AssetBundleMgr.UnloadBundleSet(BundleName, AssetName);
 
             // 궁수 무기
-            DefData = Global.DataMgr.GetCharacterDef((UInt16)ECHARACTER_RACE.HUMAN, (UInt16)ECHARACTER_CLASS.ARCHER_S1);
-            Global.DataMgr.GetModelFileAssetSetName(DefData.Value.SelectWeaponId, ECHARACTER_GENDER.MALE, out BundleName, out AssetName);
+            DefData = Global.DataMgr.GetCharacterDef((UInt16)ECHARACTER_RACE.ECHARACTER_RACE_HUMAN, (UInt16)ECHARACTER_CLASS.ECHARACTER_CLASS_RANGER);
+            Global.DataMgr.GetModelFileAssetSetName(DefData.Value.SelectWeaponId, ECHARACTER_GENDER.ECHARACTER_GENDER_MALE, out BundleName, out AssetName);
             Global.AssetBundleMgr.UnloadBundleSet(BundleName, AssetName);
         }
         else
         {
             // 몸통
-            SCharacterDEF? DefData = Global.DataMgr.GetCharacterDef((UInt16)ECHARACTER_RACE.HUMAN, (UInt16)ECHARACTER_CLASS.WARRIOR_S1);
-            string BundleName = Global.DataMgr.GetModelFileName(DefData.Value.SelectBodyId, ECHARACTER_GENDER.MALE);
+            SCharacterDEF? DefData = Global.DataMgr.GetCharacterDef((UInt16)ECHARACTER_RACE.ECHARACTER_RACE_HUMAN, (UInt16)ECHARACTER_CLASS.ECHARACTER_CLASS_FIGHTER);
+            string BundleName = Global.DataMgr.GetModelFileName(DefData.Value.SelectBodyId, ECHARACTER_GENDER.ECHARACTER_GENDER_MALE);
             Global.AssetBundleMgr.UnloadBundle(BundleName);
 
-            BundleName = Global.DataMgr.GetModelFileName(DefData.Value.SelectBodyId, ECHARACTER_GENDER.FEMALE);
+            BundleName = Global.DataMgr.GetModelFileName(DefData.Value.SelectBodyId, ECHARACTER_GENDER.ECHARACTER_GENDER_FEMALE);
             Global.AssetBundleMgr.UnloadBundle(BundleName);
 
             // 왼팔
-            BundleName = Global.DataMgr.GetModelFileName(DefData.Value.SelectHandId, ECHARACTER_GENDER.MALE);
+            BundleName = Global.DataMgr.GetModelFileName(DefData.Value.SelectHandId, ECHARACTER_GENDER.ECHARACTER_GENDER_MALE);
             Global.AssetBundleMgr.UnloadBundle(BundleName);
 
-            BundleName = Global.DataMgr.GetModelFileName(DefData.Value.SelectHandId, ECHARACTER_GENDER.FEMALE);
+            BundleName = Global.DataMgr.GetModelFileName(DefData.Value.SelectHandId, ECHARACTER_GENDER.ECHARACTER_GENDER_FEMALE);
             Global.AssetBundleMgr.UnloadBundle(BundleName);
 
             // 발 장비
-            BundleName = Global.DataMgr.GetModelFileName(DefData.Value.SelectFootId, ECHARACTER_GENDER.MALE);
+            BundleName = Global.DataMgr.GetModelFileName(DefData.Value.SelectFootId, ECHARACTER_GENDER.ECHARACTER_GENDER_MALE);
             Global.AssetBundleMgr.UnloadBundle(BundleName);
 
-            BundleName = Global.DataMgr.GetModelFileName(DefData.Value.SelectFootId, ECHARACTER_GENDER.FEMALE);
+            BundleName = Global.DataMgr.GetModelFileName(DefData.Value.SelectFootId, ECHARACTER_GENDER.ECHARACTER_GENDER_FEMALE);
             Global.AssetBundleMgr.UnloadBundle(BundleName);
 
             // 무기
-            BundleName = Global.DataMgr.GetModelFileName(DefData.Value.SelectWeaponId, ECHARACTER_GENDER.MALE);
+            BundleName = Global.DataMgr.GetModelFileName(DefData.Value.SelectWeaponId, ECHARACTER_GENDER.ECHARACTER_GENDER_MALE);
             Global.AssetBundleMgr.UnloadBundle(BundleName);
 
             // 암살자 무기
-            DefData = Global.DataMgr.GetCharacterDef((UInt16)ECHARACTER_RACE.HUMAN, (UInt16)ECHARACTER_CLASS.ASSASSINS_S1);
-            BundleName = Global.DataMgr.GetModelFileName(DefData.Value.SelectWeaponId, ECHARACTER_GENDER.MALE);
+            DefData = Global.DataMgr.GetCharacterDef((UInt16)ECHARACTER_RACE.ECHARACTER_RACE_HUMAN, (UInt16)ECHARACTER_CLASS.ECHARACTER_CLASS_MAGICIAN);
+            BundleName = Global.DataMgr.GetModelFileName(DefData.Value.SelectWeaponId, ECHARACTER_GENDER.ECHARACTER_GENDER_MALE);
             Global.AssetBundleMgr.UnloadBundle(BundleName);
 
             // 궁수 무기
-            DefData = Global.DataMgr.GetCharacterDef((UInt16)ECHARACTER_RACE.HUMAN, (UInt16)ECHARACTER_CLASS.ARCHER_S1);
-            BundleName = Global.DataMgr.GetModelFileName(DefData.Value.SelectWeaponId, ECHARACTER_GENDER.MALE);
+            DefData = Global.DataMgr.GetCharacterDef((UInt16)ECHARACTER_RACE.ECHARACTER_RACE_HUMAN, (UInt16)ECHARACTER_CLASS.ECHARACTER_CLASS_RANGER);
+            BundleName = Global.DataMgr.GetModelFileName(DefData.Value.SelectWeaponId, ECHARACTER_GENDER.ECHARACTER_GENDER_MALE);
             Global.AssetBundleMgr.UnloadBundle(BundleName);
         }
     }

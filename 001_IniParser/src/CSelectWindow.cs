@@ -65,7 +65,7 @@ public class CSelectWindow : CWindow
 		// one.
 		Global.SelectMgr.DeleteModel();
 		Global.SceneMgr.LoadLevel_Scene(m_NextFieldID);
-		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.CHARACTERSELECT);
+		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.SelectWindow);
 	}
 	
 	public void OnStartBtnClick()

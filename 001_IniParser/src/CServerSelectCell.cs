@@ -67,7 +67,7 @@ public class CServerSelectCell : UIReuseScrollViewCell
             return;
         }
 
-        CServerSelectWindow ServerSelectWindow = Global.WindowMgr.GetActiveWindow<CServerSelectWindow>(EWINDOW_ID.SERVERSELECT);
+        CServerSelectWindow ServerSelectWindow = Global.WindowMgr.GetActiveWindow<CServerSelectWindow>(EWINDOW_ID.ServerSelectWindow);
         if(ServerSelectWindow !=null )
             ServerSelectWindow.BtnCheck(m_ServerSelectSprite, m_Data.ServerList);
     }

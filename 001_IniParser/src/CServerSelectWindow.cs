@@ -29,7 +29,7 @@ public class CServerSelectWindow : CWindow
 
         if(true == bActive)
         {
-            CLoginWindow LoginWindow = Global.WindowMgr.GetActiveWindow<CLoginWindow>(EWINDOW_ID.LOGIN);
+            CLoginWindow LoginWindow = Global.WindowMgr.GetActiveWindow<CLoginWindow>(EWINDOW_ID.LoginWindow);
             if (null != LoginWindow)
             {
                 // 버튼 비활성화
@@ -258,9 +258,9 @@ public class CServerSelectWindow : CWindow
 	{
 		Global.NetworkMgr.Delete();
 
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.SERVERSELECT);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.ServerSelectWindow);
 
-        CLoginWindow LoginWindow = Global.WindowMgr.GetActiveWindow<CLoginWindow>(EWINDOW_ID.LOGIN);
+        CLoginWindow LoginWindow = Global.WindowMgr.GetActiveWindow<CLoginWindow>(EWINDOW_ID.LoginWindow);
         if(null != LoginWindow)
         {
             LoginWindow.ResetUI();

@@ -110,32 +110,32 @@ public abstract class CSkillActionNode
         switch (eSkillState)
         {
             case ESKILL_STATE.Start:
-                eAttrib = ESKILLACTION_ATTRIB.ESAA_CASTER_NOT_START_EFFECT;
+                eAttrib = ESKILLACTION_ATTRIB.StartEffect_PosFix;
                 // For Start and Run, the effect plays at the target object's attack speed unless
                 // the matching timing flag is set. TargetStart, TargetRun and TargetHit always use
                 // 1.
-                if (TargetModel.BaseObject != null && !this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_USE_TARGET_START_TIME))
+                if (TargetModel.BaseObject != null && !this.IsAttrib(ESKILLACTION_ATTRIB.StartNoAttackSpeed))
                 {
                     AttackSpeed = TargetModel.BaseObject.AttackSpeed();
                     break;
                 }
                 break;
             case ESKILL_STATE.Run:
-                eAttrib = ESKILLACTION_ATTRIB.ESAA_CASTER_NOT_RUN_EFFECT;
-                if (TargetModel.BaseObject != null && !this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_ONLY_TARGET_RUN_TIME))
+                eAttrib = ESKILLACTION_ATTRIB.RunEffect_PosFix;
+                if (TargetModel.BaseObject != null && !this.IsAttrib(ESKILLACTION_ATTRIB.RunNoAttackSpeed))
                 {
                     AttackSpeed = TargetModel.BaseObject.AttackSpeed();
                     break;
                 }
                 break;
             case ESKILL_STATE.TargetStart:
-                eAttrib = ESKILLACTION_ATTRIB.ESAA_TARGET_NOT_START_EFFECT;
+                eAttrib = ESKILLACTION_ATTRIB.TargetStartEffect_PosFix;
                 break;
             case ESKILL_STATE.TargetRun:
-                eAttrib = ESKILLACTION_ATTRIB.ESAA_TARGET_NOT_RUN_EFFECT;
+                eAttrib = ESKILLACTION_ATTRIB.TargetRunEffect_PosFix;
                 break;
             case ESKILL_STATE.TargetHit:
-                eAttrib = ESKILLACTION_ATTRIB.ESAA_TARGET_NOT_HIT_EFFECT;
+                eAttrib = ESKILLACTION_ATTRIB.TargetHitEffect_PosFix;
                 break;
             default:
                 Debug.LogError((object) "Out of Range");
@@ -150,19 +150,19 @@ public abstract class CSkillActionNode
             switch (eSkillState)
             {
                 case ESKILL_STATE.Start:
-                    position = !this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_START_TO_START_TRANS) ? TargetModel.ModelTransform.position : this.TargetStartActionPos;
+                    position = !this.IsAttrib(ESKILLACTION_ATTRIB.StartEffect_StartPosFix) ? TargetModel.ModelTransform.position : this.TargetStartActionPos;
                     break;
                 case ESKILL_STATE.Run:
-                    position = !this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_RUN_TO_START_TRANS) ? TargetModel.ModelTransform.position : this.TargetStartActionPos;
+                    position = !this.IsAttrib(ESKILLACTION_ATTRIB.RunEffect_StartPosFix) ? TargetModel.ModelTransform.position : this.TargetStartActionPos;
                     break;
                 case ESKILL_STATE.TargetStart:
-                    position = !this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_TARGET_START_TO_START_TRANS) ? TargetModel.ModelTransform.position : this.TargetStartActionPos;
+                    position = !this.IsAttrib(ESKILLACTION_ATTRIB.TargetStartEffect_StartPosFix) ? TargetModel.ModelTransform.position : this.TargetStartActionPos;
                     break;
                 case ESKILL_STATE.TargetRun:
-                    position = !this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_TARGET_RUN_TO_START_TRANS) ? TargetModel.ModelTransform.position : this.TargetStartActionPos;
+                    position = !this.IsAttrib(ESKILLACTION_ATTRIB.TargetRunEffect_StartPosFix) ? TargetModel.ModelTransform.position : this.TargetStartActionPos;
                     break;
                 case ESKILL_STATE.TargetHit:
-                    position = !this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_TARGET_HIT_TO_START_TRANS) ? TargetModel.ModelTransform.position : this.TargetStartActionPos;
+                    position = !this.IsAttrib(ESKILLACTION_ATTRIB.TargetHitEffect_StartPosFix) ? TargetModel.ModelTransform.position : this.TargetStartActionPos;
                     // Only TargetHit reads the current skill definition here. It uses this node's
                     // own index, and a missing definition aborts the effect with false.
                     SSkillDEF? curSkillDef1 = this.m_BaseModel.BaseObject.m_SkillAction.GetCurSkillDef(this.m_NextNodeCnt);
@@ -170,10 +170,10 @@ public abstract class CSkillActionNode
                         return false;
                     // Bits 4 and 2 of the skill definition add height offsets that stack. With
                     // ModelCenter 1.0 and ModelHeight 2.0, both bits raise the effect by 1.0 + 1.0
-                    // = 2.0. ESAA_CASTER_NOT_PARTICLE_POS suppresses both.
-                    if (!this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_CASTER_NOT_PARTICLE_POS) && ((int) curSkillDef1.Value.Attrib & 4) != 0)
+                    // = 2.0. TargetHitEffect_PosGround suppresses both.
+                    if (!this.IsAttrib(ESKILLACTION_ATTRIB.TargetHitEffect_PosGround) && ((int) curSkillDef1.Value.Attrib & 4) != 0)
                         position.y += TargetModel.ModelCenter;
-                    if (!this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_CASTER_NOT_PARTICLE_POS) && ((int) curSkillDef1.Value.Attrib & 2) != 0)
+                    if (!this.IsAttrib(ESKILLACTION_ATTRIB.TargetHitEffect_PosGround) && ((int) curSkillDef1.Value.Attrib & 2) != 0)
                         position.y += TargetModel.ModelHeight * 0.5f;
                     // The hit effect returns early. It gets no attack speed, no radius scaling and
                     // is never stored in m_PlayEffect.
@@ -213,7 +213,7 @@ public abstract class CSkillActionNode
                     switch (eSkillState)
                     {
                         case ESKILL_STATE.TargetStart:
-                            if (this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_USE_RADIUS_TARGET_START))
+                            if (this.IsAttrib(ESKILLACTION_ATTRIB.TargetStartEffect_AutoScale))
                             {
                                 float radius = TargetModel.BaseObject.ObjectRadius();
                                 if (TargetModel.BaseObject.ObjectRadius() > 1.5f)
@@ -227,7 +227,7 @@ public abstract class CSkillActionNode
                             }
                             break;
                         case ESKILL_STATE.TargetRun:
-                            if (this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_USE_RADIUS_TARGET_RUN))
+                            if (this.IsAttrib(ESKILLACTION_ATTRIB.TargetRunEffect_AutoScale))
                             {
                                 float radius = TargetModel.BaseObject.ObjectRadius();
                                 if (TargetModel.BaseObject.ObjectRadius() > 1.5f)
@@ -241,7 +241,7 @@ public abstract class CSkillActionNode
                             }
                             break;
                         case ESKILL_STATE.TargetHit:
-                            if (this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_USE_RADIUS_TARGET_HIT))
+                            if (this.IsAttrib(ESKILLACTION_ATTRIB.TargetHitEffect_AutoScale))
                             {
                                 float radius = TargetModel.BaseObject.ObjectRadius();
                                 if (TargetModel.BaseObject.ObjectRadius() > 1.5f)
@@ -267,7 +267,7 @@ public abstract class CSkillActionNode
                 }
             }));
         }
-        else if (this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_TARGET_TO_PARENT))
+        else if (this.IsAttrib(ESKILLACTION_ATTRIB.StartPosWeapon))
         {
             Vector3 position;
             // Players and player bots start from the right-hand equipment and monsters from a
@@ -277,9 +277,9 @@ public abstract class CSkillActionNode
             // not an offset.
             switch (this.m_BaseModel.BaseObject.ObjectIdentity.m_Type)
             {
-                case EOBJECT_TYPE.EOT_PLAYER:
-                case EOBJECT_TYPE.EOT_PLAYER_BOT:
-                    GameObject gameObject = this.m_BaseModel.BaseObject.GetEquipmentGameObject(EITEM_EQUIP.EQUIP_RIGHT_HAND);
+                case EOBJECT_TYPE.OBJECT_HERO:
+                case EOBJECT_TYPE.OBJECT_CHARACTER:
+                    GameObject gameObject = this.m_BaseModel.BaseObject.GetEquipmentGameObject(EITEM_EQUIP.ITEM_EQUIP_RWEAPON);
                     if ((UnityEngine.Object) gameObject != (UnityEngine.Object) null)
                     {
                         position = gameObject.transform.position;
@@ -291,7 +291,7 @@ public abstract class CSkillActionNode
                     if ((double) position.y == 0.0)
                         position.y = this.m_BaseModel.ModelCenter;
                     break;
-                case EOBJECT_TYPE.EOT_MONSTER:
+                case EOBJECT_TYPE.OBJECT_MONSTER:
                     Transform child = this.m_BaseModel.m_AniContorl.transform.FindChild("weapon");
                     position = !((UnityEngine.Object) child != (UnityEngine.Object) null) ? this.m_BaseModel.m_ModelTransform.position : child.position;
                     if ((double) position.y == 0.0)
@@ -334,7 +334,7 @@ public abstract class CSkillActionNode
             switch (eSkillState)
             {
                 case ESKILL_STATE.Start:
-                    if (this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_START_TO_START_TRANS))
+                    if (this.IsAttrib(ESKILLACTION_ATTRIB.StartEffect_StartPosFix))
                     {
                         startTransform = this.m_BaseModel.BaseObject.SkillAct.m_StartActionPos;
                         useStartTrans = true;
@@ -342,7 +342,7 @@ public abstract class CSkillActionNode
                     }
                     break;
                 case ESKILL_STATE.Run:
-                    if (this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_RUN_TO_START_TRANS))
+                    if (this.IsAttrib(ESKILLACTION_ATTRIB.RunEffect_StartPosFix))
                     {
                         startTransform = this.m_BaseModel.BaseObject.SkillAct.m_StartActionPos;
                         useStartTrans = true;
@@ -350,7 +350,7 @@ public abstract class CSkillActionNode
                     }
                     break;
                 case ESKILL_STATE.TargetStart:
-                    if (this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_TARGET_START_TO_START_TRANS))
+                    if (this.IsAttrib(ESKILLACTION_ATTRIB.TargetStartEffect_StartPosFix))
                     {
                         startTransform = this.m_BaseModel.BaseObject.SkillAct.m_StartActionPos;
                         useStartTrans = true;
@@ -358,7 +358,7 @@ public abstract class CSkillActionNode
                     }
                     break;
                 case ESKILL_STATE.TargetRun:
-                    if (this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_TARGET_RUN_TO_START_TRANS))
+                    if (this.IsAttrib(ESKILLACTION_ATTRIB.TargetRunEffect_StartPosFix))
                     {
                         startTransform = this.m_BaseModel.BaseObject.SkillAct.m_StartActionPos;
                         useStartTrans = true;
@@ -366,7 +366,7 @@ public abstract class CSkillActionNode
                     }
                     break;
                 case ESKILL_STATE.TargetHit:
-                    if (this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_TARGET_HIT_TO_START_TRANS))
+                    if (this.IsAttrib(ESKILLACTION_ATTRIB.TargetHitEffect_StartPosFix))
                     {
                         startTransform = this.m_BaseModel.BaseObject.SkillAct.m_StartActionPos;
                         useStartTrans = true;
@@ -401,7 +401,7 @@ public abstract class CSkillActionNode
                         switch (eSkillState)
                         {
                             case ESKILL_STATE.Start:
-                                if (this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_START_TO_START_TRANS_SCALE))
+                                if (this.IsAttrib(ESKILLACTION_ATTRIB.StartEffect_AutoScale))
                                 {
                                     useRadiusScale = true;
                                     scaleObject = this.m_BaseModel.BaseObject;
@@ -409,7 +409,7 @@ public abstract class CSkillActionNode
                                 }
                                 break;
                             case ESKILL_STATE.Run:
-                                if (this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_RUN_TO_START_TRANS_SCALE))
+                                if (this.IsAttrib(ESKILLACTION_ATTRIB.RunEffect_AutoScale))
                                 {
                                     useRadiusScale = true;
                                     scaleObject = this.m_BaseModel.BaseObject;
@@ -417,7 +417,7 @@ public abstract class CSkillActionNode
                                 }
                                 break;
                             case ESKILL_STATE.TargetStart:
-                                if (this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_USE_RADIUS_TARGET_START))
+                                if (this.IsAttrib(ESKILLACTION_ATTRIB.TargetStartEffect_AutoScale))
                                 {
                                     useRadiusScale = true;
                                     scaleObject = TargetModel.BaseObject;
@@ -425,7 +425,7 @@ public abstract class CSkillActionNode
                                 }
                                 break;
                             case ESKILL_STATE.TargetRun:
-                                if (this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_USE_RADIUS_TARGET_RUN))
+                                if (this.IsAttrib(ESKILLACTION_ATTRIB.TargetRunEffect_AutoScale))
                                 {
                                     useRadiusScale = true;
                                     scaleObject = TargetModel.BaseObject;
@@ -433,7 +433,7 @@ public abstract class CSkillActionNode
                                 }
                                 break;
                             case ESKILL_STATE.TargetHit:
-                                if (this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_USE_RADIUS_TARGET_HIT))
+                                if (this.IsAttrib(ESKILLACTION_ATTRIB.TargetHitEffect_AutoScale))
                                 {
                                     useRadiusScale = true;
                                     scaleObject = TargetModel.BaseObject;
@@ -481,7 +481,7 @@ public abstract class CSkillActionNode
                         switch (eSkillState)
                         {
                             case ESKILL_STATE.Start:
-                                if (this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_START_TO_START_TRANS_SCALE))
+                                if (this.IsAttrib(ESKILLACTION_ATTRIB.StartEffect_AutoScale))
                                 {
                                     useRadiusScale = true;
                                     scaleObject = this.m_BaseModel.BaseObject;
@@ -489,7 +489,7 @@ public abstract class CSkillActionNode
                                 }
                                 break;
                             case ESKILL_STATE.Run:
-                                if (this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_RUN_TO_START_TRANS_SCALE))
+                                if (this.IsAttrib(ESKILLACTION_ATTRIB.RunEffect_AutoScale))
                                 {
                                     useRadiusScale = true;
                                     scaleObject = this.m_BaseModel.BaseObject;
@@ -497,7 +497,7 @@ public abstract class CSkillActionNode
                                 }
                                 break;
                             case ESKILL_STATE.TargetStart:
-                                if (this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_USE_RADIUS_TARGET_START))
+                                if (this.IsAttrib(ESKILLACTION_ATTRIB.TargetStartEffect_AutoScale))
                                 {
                                     useRadiusScale = true;
                                     scaleObject = TargetModel.BaseObject;
@@ -505,7 +505,7 @@ public abstract class CSkillActionNode
                                 }
                                 break;
                             case ESKILL_STATE.TargetRun:
-                                if (this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_USE_RADIUS_TARGET_RUN))
+                                if (this.IsAttrib(ESKILLACTION_ATTRIB.TargetRunEffect_AutoScale))
                                 {
                                     useRadiusScale = true;
                                     scaleObject = TargetModel.BaseObject;
@@ -513,7 +513,7 @@ public abstract class CSkillActionNode
                                 }
                                 break;
                             case ESKILL_STATE.TargetHit:
-                                if (this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_USE_RADIUS_TARGET_HIT))
+                                if (this.IsAttrib(ESKILLACTION_ATTRIB.TargetHitEffect_AutoScale))
                                 {
                                     useRadiusScale = true;
                                     scaleObject = TargetModel.BaseObject;
@@ -581,18 +581,18 @@ public abstract class CSkillActionNode
                     startTransform = endTransform;
                     startTransform.y += curSkillDef.Value.Size;
                 }
-                else if (this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_CASTER_TO_START_TRANS))
+                else if (this.IsAttrib(ESKILLACTION_ATTRIB.BulletStartCharacterCenter))
                 {
                     startTransform = this.m_BaseModel.ModelTransform.position;
                     startTransform.y += this.m_BaseModel.ModelCenter;
                 }
-                else if (this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_CASTER_FOOT_TO_START_TRANS))
+                else if (this.IsAttrib(ESKILLACTION_ATTRIB.BulletStartCharacterBottom))
                 {
                     startTransform = this.m_BaseModel.ModelTransform.position;
                 }
                 else
                 {
-                    GameObject gameObject = this.m_BaseModel.BaseObject.GetEquipmentGameObject(EITEM_EQUIP.EQUIP_RIGHT_HAND);
+                    GameObject gameObject = this.m_BaseModel.BaseObject.GetEquipmentGameObject(EITEM_EQUIP.ITEM_EQUIP_RWEAPON);
                     if ((UnityEngine.Object) gameObject != (UnityEngine.Object) null)
                     {
                         startTransform = gameObject.transform.position;
@@ -655,11 +655,11 @@ public abstract class CSkillActionNode
                                     Check = false;
                                     targetHeight += TargetModel.ModelHeight * 0.5f;
                                 }
-                                // With ESAA_BULLET_NO_HIT_EFFECT, the bullet is handed the
+                                // With Bullet_Unconditional_TargetHit_Play, the bullet is handed the
                                 // action's hit effect id, or uint.MaxValue when that id is 0.
                                 // Without the flag it gets 0.
                                 uint effectFileID = 0;
-                                if (this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_BULLET_NO_HIT_EFFECT))
+                                if (this.IsAttrib(ESKILLACTION_ATTRIB.Bullet_Unconditional_TargetHit_Play))
                                     effectFileID = this.m_SkillAct.Value.TargetHitEffectId == 0U ? uint.MaxValue : this.m_SkillAct.Value.TargetHitEffectId;
                                 bullet.Init(false, aimTarget, endTransform, targetHeight, TargetModel.gameObject, Check, curSkillDef.Value.Speed, effectFileID);
                                 bullet.Fire(this.m_BaseModel.ModelTransform.position, startTransform, new EndCallbackBullet(this.Hit));
@@ -702,18 +702,18 @@ public abstract class CSkillActionNode
                     startTransform = endTransform;
                     startTransform.y += curSkillDef.Value.Size;
                 }
-                else if (this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_CASTER_TO_START_TRANS))
+                else if (this.IsAttrib(ESKILLACTION_ATTRIB.BulletStartCharacterCenter))
                 {
                     startTransform = this.m_BaseModel.ModelTransform.position;
                     startTransform.y += this.m_BaseModel.ModelCenter;
                 }
-                else if (this.IsAttrib(ESKILLACTION_ATTRIB.ESAA_CASTER_FOOT_TO_START_TRANS))
+                else if (this.IsAttrib(ESKILLACTION_ATTRIB.BulletStartCharacterBottom))
                 {
                     startTransform = this.m_BaseModel.ModelTransform.position;
                 }
                 else
                 {
-                    GameObject gameObject = this.m_BaseModel.BaseObject.GetEquipmentGameObject(EITEM_EQUIP.EQUIP_RIGHT_HAND);
+                    GameObject gameObject = this.m_BaseModel.BaseObject.GetEquipmentGameObject(EITEM_EQUIP.ITEM_EQUIP_RWEAPON);
                     if ((UnityEngine.Object) gameObject != (UnityEngine.Object) null)
                     {
                         startTransform = gameObject.transform.position;
@@ -794,11 +794,11 @@ public abstract class CSkillActionNode
             {
                 switch (this.m_BaseModel.BaseObject.GetObjectType())
                 {
-                    case EOBJECT_TYPE.EOT_MONSTER:
+                    case EOBJECT_TYPE.OBJECT_MONSTER:
                         if (this.m_BaseModel.BaseObject.GetTarget() != Global.HERO)
                             return;
                         break;
-                    case EOBJECT_TYPE.EOT_NPC_PC:
+                    case EOBJECT_TYPE.OBJECT_NPC:
                         if (this.m_BaseModel.BaseObject.GetTarget() != Global.HERO)
                             return;
                         break;
@@ -809,7 +809,7 @@ public abstract class CSkillActionNode
                 }
             }
             float speed = 1f;
-            if (this.IsSoundAttrib(ESKILLACTION_SOUND_ATTRIB.ESASOUNDA_CASTER_TIME))
+            if (this.IsSoundAttrib(ESKILLACTION_SOUND_ATTRIB.SoundSyncAttackSpeed))
                 speed = this.m_BaseModel.BaseObject.AttackSpeed();
             Global.SoundAction.PlaySFX(Global.DataMgr.GetFileListPath(SoundPathIdx), speed);
         }
@@ -857,10 +857,10 @@ public abstract class CSkillActionNode
             }
             else
             {
-                CEquipItemInfo.CItemInfo itemInfo = this.m_BaseModel.BaseObject.EquipItemInfo[EITEM_EQUIP.EQUIP_MELEEWEAPON];
+                CEquipItemInfo.CItemInfo itemInfo = this.m_BaseModel.BaseObject.EquipItemInfo[EITEM_EQUIP.ITEM_EQUIP_RWEAPON];
                 if (itemInfo == null)
                 {
-                    itemInfo = this.m_BaseModel.BaseObject.EquipItemInfo[EITEM_EQUIP.EQUIP_RIGHT_HAND];
+                    itemInfo = this.m_BaseModel.BaseObject.EquipItemInfo[EITEM_EQUIP.ITEM_EQUIP_RWEAPON];
                     if (itemInfo == null)
                         return;
                 }

@@ -30,7 +30,7 @@ public class CSkillActionNodeBullet : CSkillActionNode
 		m_SkillAct	= SkillAct;
 
 		// Only monsters add a sound reference during Init.
-		if( m_BaseModel.BaseObject.ObjectIdentity.m_Type == EOBJECT_TYPE.MONSTER )
+		if( m_BaseModel.BaseObject.ObjectIdentity.m_Type == EOBJECT_TYPE.OBJECT_MONSTER )
 		{
 			string Sound	= Global.DataMgr.GetFileListPath( SkillAct.Value.SoundId );
 
@@ -73,12 +73,12 @@ public class CSkillActionNodeBullet : CSkillActionNode
 			m_BaseModel.BaseObject.SkillAct.m_StartActionPos	= m_BaseModel.ModelTransform.position;
 		}
 
-		if( IsAttrib( ESKILLACTION_ATTRIB.SHADOW ) )
+		if( IsAttrib( ESKILLACTION_ATTRIB.StopShadow ) )
 		{
 			m_BaseModel.ChangeAttachShadow( ESHADOW_ATTACH_TYPE.Base );
 		}
 
-		if( IsAttrib( ESKILLACTION_ATTRIB.HIDE_WEAPON ) )
+		if( IsAttrib( ESKILLACTION_ATTRIB.HideWeapon ) )
 		{
 			SetHideWeapon( false );
 		}
@@ -88,11 +88,11 @@ public class CSkillActionNodeBullet : CSkillActionNode
 
 		switch( m_BaseModel.BaseObject.ObjectIdentity.m_Type )
 		{
-		case EOBJECT_TYPE.HERO:		m_ViewEffect	= Global.GameMgr.m_Option.Effect;			break;
+		case EOBJECT_TYPE.OBJECT_HERO:		m_ViewEffect	= Global.GameMgr.m_Option.Effect;			break;
 		// Player characters follow their own effect option for bullets as well as effects; the
 		// hero always shows its bullets.
-		case EOBJECT_TYPE.CHARACTER:m_ViewBullet = m_ViewEffect	= Global.GameMgr.m_Option.EffectOtherUser;	break;
-		case EOBJECT_TYPE.MONSTER:	m_ViewBullet = m_ViewEffect = Global.GameMgr.m_Option.EffectMonster;	break;
+		case EOBJECT_TYPE.OBJECT_CHARACTER:m_ViewBullet = m_ViewEffect	= Global.GameMgr.m_Option.EffectOtherUser;	break;
+		case EOBJECT_TYPE.OBJECT_MONSTER:	m_ViewBullet = m_ViewEffect = Global.GameMgr.m_Option.EffectMonster;	break;
 		default:	Debug.LogError( "Out of Range" );	return;
 		}
 
@@ -159,7 +159,7 @@ public class CSkillActionNodeBullet : CSkillActionNode
 			return;
 		}
 
-		if( IsAttrib( ESKILLACTION_ATTRIB.CASTER_CAMERA_SHAKE ) )
+		if( IsAttrib( ESKILLACTION_ATTRIB.StartEffectShake ) )
 		{
 			if( Global.HERO.Unit == m_BaseModel )
 			{
@@ -168,7 +168,7 @@ public class CSkillActionNodeBullet : CSkillActionNode
 		}
 
 		// Sounds marked RUN play on the return event instead of at start.
-		if( m_SkillAct.Value.SoundId != 0 && IsSoundAttrib( ESKILLACTION_SOUND_ATTRIB.RUN ) == false )
+		if( m_SkillAct.Value.SoundId != 0 && IsSoundAttrib( ESKILLACTION_SOUND_ATTRIB.RunPlay ) == false )
 		{
 			SetSkillSound( m_SkillAct.Value.SoundId );
 		}
@@ -178,7 +178,7 @@ public class CSkillActionNodeBullet : CSkillActionNode
 	{
 		if( AniID == m_SkillAct.Value.AniId && EAniEventType.Return == AniEventType )
 		{
-			if( IsSoundAttrib( ESKILLACTION_SOUND_ATTRIB.RUN )  == true )
+			if( IsSoundAttrib( ESKILLACTION_SOUND_ATTRIB.RunPlay )  == true )
 			{
 				if( m_SkillAct.Value.SoundId != 0 )
 				{
@@ -246,12 +246,12 @@ public class CSkillActionNodeBullet : CSkillActionNode
 			return;
 		}
 
-		if( IsAttrib( ESKILLACTION_ATTRIB.SHADOW ) )
+		if( IsAttrib( ESKILLACTION_ATTRIB.StopShadow ) )
 		{
 			m_BaseModel.ChangeAttachShadow( ESHADOW_ATTACH_TYPE.Footsteps );
 		}
 
-		if( IsAttrib( ESKILLACTION_ATTRIB.HIDE_WEAPON ) )
+		if( IsAttrib( ESKILLACTION_ATTRIB.HideWeapon ) )
 		{
 			SetHideWeapon( true );
 		}

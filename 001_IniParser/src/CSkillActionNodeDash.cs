@@ -26,7 +26,7 @@ public class CSkillActionNodeDash : CSkillActionNode
 
 		m_SkillAct	= SkillAct;
 
-		if( m_BaseModel.BaseObject.ObjectIdentity.m_Type == EOBJECT_TYPE.MONSTER )
+		if( m_BaseModel.BaseObject.ObjectIdentity.m_Type == EOBJECT_TYPE.OBJECT_MONSTER )
 		{
 			string Sound	= Global.DataMgr.GetFileListPath( SkillAct.Value.SoundId );
 
@@ -65,12 +65,12 @@ public class CSkillActionNodeDash : CSkillActionNode
 			m_BaseModel.BaseObject.SkillAct.m_StartActionPos	= m_BaseModel.ModelTransform.position;
 		}
 
-		if( IsAttrib( ESKILLACTION_ATTRIB.SHADOW ) )
+		if( IsAttrib( ESKILLACTION_ATTRIB.StopShadow ) )
 		{
 			m_BaseModel.ChangeAttachShadow( ESHADOW_ATTACH_TYPE.Base );
 		}
 
-		if( IsAttrib( ESKILLACTION_ATTRIB.HIDE_WEAPON ) )
+		if( IsAttrib( ESKILLACTION_ATTRIB.HideWeapon ) )
 		{
 			SetHideWeapon( false );
 		}
@@ -80,9 +80,9 @@ public class CSkillActionNodeDash : CSkillActionNode
 
 		switch( m_BaseModel.BaseObject.ObjectIdentity.m_Type )
 		{
-		case EOBJECT_TYPE.HERO:		m_ViewEffect	= Global.GameMgr.m_Option.Effect;			break;
-		case EOBJECT_TYPE.CHARACTER:m_ViewBullet = m_ViewEffect	= Global.GameMgr.m_Option.EffectOtherUser;	break;
-		case EOBJECT_TYPE.MONSTER:	m_ViewBullet = m_ViewEffect = Global.GameMgr.m_Option.EffectMonster;	break;
+		case EOBJECT_TYPE.OBJECT_HERO:		m_ViewEffect	= Global.GameMgr.m_Option.Effect;			break;
+		case EOBJECT_TYPE.OBJECT_CHARACTER:m_ViewBullet = m_ViewEffect	= Global.GameMgr.m_Option.EffectOtherUser;	break;
+		case EOBJECT_TYPE.OBJECT_MONSTER:	m_ViewBullet = m_ViewEffect = Global.GameMgr.m_Option.EffectMonster;	break;
 		default:	Debug.LogError( "Out of Range" );	return;
 		}
 
@@ -147,7 +147,7 @@ public class CSkillActionNodeDash : CSkillActionNode
 			return;
 		}
 
-		if( IsAttrib( ESKILLACTION_ATTRIB.CASTER_CAMERA_SHAKE ) )
+		if( IsAttrib( ESKILLACTION_ATTRIB.StartEffectShake ) )
 		{
 			if( Global.HERO.Unit == m_BaseModel )
 			{
@@ -155,7 +155,7 @@ public class CSkillActionNodeDash : CSkillActionNode
 			}
 		}
 
-		if( m_SkillAct.Value.SoundId != 0 && IsSoundAttrib( ESKILLACTION_SOUND_ATTRIB.RUN ) == false )
+		if( m_SkillAct.Value.SoundId != 0 && IsSoundAttrib( ESKILLACTION_SOUND_ATTRIB.RunPlay ) == false )
 		{
 			SetSkillSound( m_SkillAct.Value.SoundId );
 		}
@@ -168,7 +168,7 @@ public class CSkillActionNodeDash : CSkillActionNode
 	{
 		if( AniID == m_SkillAct.Value.AniId && EAniEventType.Return == AniEventType  )
 		{
-			if( IsSoundAttrib( ESKILLACTION_SOUND_ATTRIB.RUN )  == true )
+			if( IsSoundAttrib( ESKILLACTION_SOUND_ATTRIB.RunPlay )  == true )
 			{
 				if( m_SkillAct.Value.SoundId != 0 )
 				{
@@ -249,19 +249,19 @@ public class CSkillActionNodeDash : CSkillActionNode
 				return;
 			}
 
-			if( IsAttrib( ESKILLACTION_ATTRIB.SHADOW ) )
+			if( IsAttrib( ESKILLACTION_ATTRIB.StopShadow ) )
 			{
 				m_BaseModel.ChangeAttachShadow( ESHADOW_ATTACH_TYPE.Footsteps );
 			}
 
-			if( IsAttrib( ESKILLACTION_ATTRIB.HIDE_WEAPON ) )
+			if( IsAttrib( ESKILLACTION_ATTRIB.HideWeapon ) )
 			{
 				SetHideWeapon( true );
 			}
 
 			if( m_NextNode != null )
 			{
-				if( IsAttrib( ESKILLACTION_ATTRIB.AUTO_IDLE_WHEN_NEXT ) )
+				if( IsAttrib( ESKILLACTION_ATTRIB.ActionEndUnconditionalPlayIdle ) )
 				{
 					if( m_BaseModel.BaseObject.ObjectState.IsDie == false )
 					{
@@ -273,7 +273,7 @@ public class CSkillActionNodeDash : CSkillActionNode
 			{
 				if( m_BaseModel.BaseObject.ObjectState.IsDie == false )
 				{
-					if( m_SkillAct.Value.AniId != 0 || IsAttrib( ESKILLACTION_ATTRIB.AUTO_IDLE_WHEN_NEXT ) )
+					if( m_SkillAct.Value.AniId != 0 || IsAttrib( ESKILLACTION_ATTRIB.ActionEndUnconditionalPlayIdle ) )
 					{
 						m_BaseModel.m_AniContorl.CrossFade( m_BaseModel.m_AniContorl[EAnimationType.Idle] );
 					}
@@ -290,12 +290,12 @@ public class CSkillActionNodeDash : CSkillActionNode
 			return;
 		}
 
-		if( IsAttrib( ESKILLACTION_ATTRIB.SHADOW ) )
+		if( IsAttrib( ESKILLACTION_ATTRIB.StopShadow ) )
 		{
 			m_BaseModel.ChangeAttachShadow( ESHADOW_ATTACH_TYPE.Footsteps );
 		}
 
-		if( IsAttrib( ESKILLACTION_ATTRIB.HIDE_WEAPON ) )
+		if( IsAttrib( ESKILLACTION_ATTRIB.HideWeapon ) )
 		{
 			SetHideWeapon( true );
 		}
@@ -319,7 +319,7 @@ public class CSkillActionNodeDash : CSkillActionNode
 					m_NextNode.ActionStart( m_SkillActCallback, ++m_NextNodeCnt );
 					m_SkillActCallback	= null;
 
-					if( IsAttrib( ESKILLACTION_ATTRIB.AUTO_IDLE_WHEN_NEXT ) )
+					if( IsAttrib( ESKILLACTION_ATTRIB.ActionEndUnconditionalPlayIdle ) )
 					{
 						m_BaseModel.m_AniContorl.CrossFade( m_BaseModel.m_AniContorl[EAnimationType.Idle] );
 					}
@@ -338,7 +338,7 @@ public class CSkillActionNodeDash : CSkillActionNode
 		{
 			if( m_BaseModel.BaseObject.ObjectState.IsDie == false )
 			{
-				if( m_SkillAct.Value.AniId != 0 || IsAttrib( ESKILLACTION_ATTRIB.AUTO_IDLE_WHEN_NEXT ) )
+				if( m_SkillAct.Value.AniId != 0 || IsAttrib( ESKILLACTION_ATTRIB.ActionEndUnconditionalPlayIdle ) )
 				{
 					m_BaseModel.m_AniContorl.CrossFade( m_BaseModel.m_AniContorl[EAnimationType.Idle] );
 				}

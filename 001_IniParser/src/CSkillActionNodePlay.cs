@@ -24,7 +24,7 @@ public class CSkillActionNodePlay : CSkillActionNode
         
         // Only monsters add a sound reference here, and only when the sound id has a file list
         // path.
-        if(m_BaseModel.BaseObject.ObjectIdentity.m_Type == EOBJECT_TYPE.EOT_MONSTER)
+        if(m_BaseModel.BaseObject.ObjectIdentity.m_Type == EOBJECT_TYPE.OBJECT_MONSTER)
         {
             string fileListpath = Global.DataMgr.GetFileListPath(m_SkillAct.Value.SoundId);
 
@@ -67,12 +67,12 @@ public class CSkillActionNodePlay : CSkillActionNode
 
         // Temporary shadow and weapon hiding are undone in ActionEnd, or in AniEndEvent when the
         // animation ends without completing.
-        if (IsAttrib(ESKILLACTION_ATTRIB.ATTRIB1_SHADOW_TEMPORARY))
+        if (IsAttrib(ESKILLACTION_ATTRIB.StopShadow))
         {
             m_BaseModel.ChangeAttachShadow(ESHADOW_ATTACH_TYPE.Base);
         }
 
-        if (IsAttrib(ESKILLACTION_ATTRIB.ATTRIB1_HIDE_WEAPON))
+        if (IsAttrib(ESKILLACTION_ATTRIB.HideWeapon))
         {
             SetHideWeapon(false) ;
         }
@@ -82,17 +82,17 @@ public class CSkillActionNodePlay : CSkillActionNode
         // effects, sound or animation, so ActionEnd is never reached.
         switch (m_BaseModel.BaseObject.ObjectIdentity.m_Type)
         {
-            case EOBJECT_TYPE.EOT_HERO:
+            case EOBJECT_TYPE.OBJECT_HERO:
                 {
                     m_ViewEffect = Global.GameMgr.m_Option.Effect;
                 }
                 break;
-            case EOBJECT_TYPE.EOT_OTHERUSER:
+            case EOBJECT_TYPE.OBJECT_CHARACTER:
                 {
                     m_ViewEffect = Global.GameMgr.m_Option.EffectOtherUser;
                 }
                 break;
-            case EOBJECT_TYPE.EOT_MONSTER:
+            case EOBJECT_TYPE.OBJECT_MONSTER:
                 {
                     m_ViewEffect = Global.GameMgr.m_Option.EffectMonster;
                 }
@@ -129,7 +129,7 @@ public class CSkillActionNodePlay : CSkillActionNode
         }
 
         // Camera shake plays only when this model is the player's own unit.
-        if (IsAttrib(ESKILLACTION_ATTRIB.EFFECT_ATTRIB1_SHAKE_CAMERA))
+        if (IsAttrib(ESKILLACTION_ATTRIB.StartEffectShake))
         {
             if(Global.HERO.Unit == m_BaseModel) 
             {
@@ -142,7 +142,7 @@ public class CSkillActionNodePlay : CSkillActionNode
         {
             // Sounds flagged as run-time wait for the Return event in AniRunEvent instead of
             // playing here.
-            if (IsSoundAttrib(ESKILLACTION_SOUND_ATTRIB.SOUND_ATTRIB1_SOUND_RUN_TIME) == false)
+            if (IsSoundAttrib(ESKILLACTION_SOUND_ATTRIB.RunPlay) == false)
             {
                 SetSkillSound(m_SkillAct.Value.SoundId);
             }
@@ -174,7 +174,7 @@ public class CSkillActionNodePlay : CSkillActionNode
 
             // Move skills end through the unconditional end callback, since the completion event
             // alone may not fire for them.
-            if(IsAttrib(ESKILLACTION_ATTRIB.ATTRIB1_MOVE_SKILL) == true)
+            if(IsAttrib(ESKILLACTION_ATTRIB.UnconditionalEndAniCallBack) == true)
             {
                 m_BaseModel.m_AniContorl.SetAniEndEvent(m_SkillAct.Value.AniId, null, AniRunEvent);
                 m_BaseModel.m_AniContorl.SetUnconditionalEndAniamtionCallBack(AniEndEvent);
@@ -201,12 +201,12 @@ public class CSkillActionNodePlay : CSkillActionNode
 	    }
 	    else
         {
-            if (IsAttrib(ESKILLACTION_ATTRIB.ATTRIB1_SHADOW_TEMPORARY) && m_BaseModel != null)
+            if (IsAttrib(ESKILLACTION_ATTRIB.StopShadow) && m_BaseModel != null)
             {
                 m_BaseModel.ChangeAttachShadow(ESHADOW_ATTACH_TYPE.Footsteps);
             }
 
-            if (IsAttrib(ESKILLACTION_ATTRIB.ATTRIB1_HIDE_WEAPON))
+            if (IsAttrib(ESKILLACTION_ATTRIB.HideWeapon))
             {
                 SetHideWeapon(true) ;
             }
@@ -233,7 +233,7 @@ public class CSkillActionNodePlay : CSkillActionNode
         // effects play.
         if (AniID == m_SkillAct.Value.AniId && AniEventType == EAniEventType.Return) 
 	    {		
-	        if(IsAttrib(ESKILLACTION_ATTRIB.EFFECT_ATTRIB1_SHAKE_CAMERA_RUNTIME))
+	        if(IsAttrib(ESKILLACTION_ATTRIB.RunEffectShake))
 	        {
                 if (Global.HERO.Unit == m_BaseModel) 
                 {
@@ -244,7 +244,7 @@ public class CSkillActionNodePlay : CSkillActionNode
             // 사운드 재생
             if (m_SkillAct.Value.SoundId != 0)
             {
-                if (IsSoundAttrib(ESKILLACTION_SOUND_ATTRIB.SOUND_ATTRIB1_SOUND_RUN_TIME))
+                if (IsSoundAttrib(ESKILLACTION_SOUND_ATTRIB.RunPlay))
                 {
                     SetSkillSound(m_SkillAct.Value.SoundId);
                 }
@@ -290,12 +290,12 @@ public class CSkillActionNodePlay : CSkillActionNode
             return;
         }
 
-        if (IsAttrib(ESKILLACTION_ATTRIB.ATTRIB1_SHADOW_TEMPORARY))
+        if (IsAttrib(ESKILLACTION_ATTRIB.StopShadow))
         {
             m_BaseModel.ChangeAttachShadow(ESHADOW_ATTACH_TYPE.Footsteps);
         }
 
-        if (IsAttrib(ESKILLACTION_ATTRIB.ATTRIB1_HIDE_WEAPON))
+        if (IsAttrib(ESKILLACTION_ATTRIB.HideWeapon))
         {
             SetHideWeapon(true);
         }
@@ -324,7 +324,7 @@ public class CSkillActionNodePlay : CSkillActionNode
                     // from being invoked twice.
                     m_NextNode.ActionStart(m_SkillActCallback, m_NextNodeCnt);
                     m_SkillActCallback = null;
-                    if (IsAttrib(ESKILLACTION_ATTRIB.ATTRIB1_IDLE_RESET_END_ACTION))
+                    if (IsAttrib(ESKILLACTION_ATTRIB.ActionEndUnconditionalPlayIdle))
                     {
                         m_BaseModel.m_AniContorl.CrossFade(m_BaseModel.m_AniContorl[EAnimationType.Idle]);
                     }
@@ -343,7 +343,7 @@ public class CSkillActionNodePlay : CSkillActionNode
         {
             if (m_BaseModel.BaseObject.ObjectState.IsDie == false)
             {
-                if (m_SkillAct.Value.AniId != 0 || IsAttrib(ESKILLACTION_ATTRIB.ATTRIB1_IDLE_RESET_END_ACTION))
+                if (m_SkillAct.Value.AniId != 0 || IsAttrib(ESKILLACTION_ATTRIB.ActionEndUnconditionalPlayIdle))
                 {
                     m_BaseModel.m_AniContorl.CrossFade(m_BaseModel.m_AniContorl[EAnimationType.Idle]);
                 }

@@ -265,11 +265,11 @@ public abstract class CSkillActionRun
 		{
 			switch( ObjType )
 			{
-			case EOBJECT_TYPE.HERO:			return new CSkillActionRunHero( BaseObject );
-			case EOBJECT_TYPE.CHARACTER:	return new CSkillActionRunCharacter( BaseObject );
-			case EOBJECT_TYPE.MONSTER:		return new CSkillActionRunMonster( BaseObject );
+			case EOBJECT_TYPE.OBJECT_HERO:			return new CSkillActionRunHero( BaseObject );
+			case EOBJECT_TYPE.OBJECT_CHARACTER:	return new CSkillActionRunCharacter( BaseObject );
+			case EOBJECT_TYPE.OBJECT_MONSTER:		return new CSkillActionRunMonster( BaseObject );
 			// Collection objects share the monster runner.
-			case EOBJECT_TYPE.COLLECTION:	return new CSkillActionRunMonster( BaseObject );
+			case EOBJECT_TYPE.OBJECT_PET:	return new CSkillActionRunMonster( BaseObject );
 			default:
 				{
 					Global.DebugLog( "Out of Range... EOBJECT_TYPE:" + ObjType.ToString() );

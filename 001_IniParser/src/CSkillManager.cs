@@ -24,8 +24,8 @@ public class CSkillManager
         m_HeroSkillLearnList.Clear();
         m_HeroLinkSkillList.Clear();
 
-        m_EnemyType[0] = EOBJECT_TYPE.EOT_UNIT;
-        m_EnemyType[1] = EOBJECT_TYPE.EOT_MONSTER;
+        m_EnemyType[0] = EOBJECT_TYPE.OBJECT_CHARACTER;
+        m_EnemyType[1] = EOBJECT_TYPE.OBJECT_MONSTER;
     }
 
     //학습한 스킬을 추가해준다.
@@ -77,7 +77,7 @@ public class CSkillManager
             NewSkill.m_CoolTime = CSyncTimer.g_Instance.SystemTime + SkillCoolTime;
             if (NewSkill.m_Icon != null)
             {
-                NewSkill.m_Icon.SetCoolTime(CoolTimeSecond);
+                NewSkill.m_Icon.SetCoolTime(CoolTimeSecond, true);
             }
             // NewSkill was created above with a null parent, so this branch does not run for the
             // learned skill itself.
@@ -86,7 +86,7 @@ public class CSkillManager
                 NewSkill.m_ParentSkill.m_CoolTime = CSyncTimer.g_Instance.SystemTime + SkillCoolTime;
                 if (NewSkill.m_ParentSkill.m_Icon != null)
                 {
-                    NewSkill.m_ParentSkill.m_Icon.SetCoolTime(CoolTimeSecond);
+                    NewSkill.m_ParentSkill.m_Icon.SetCoolTime(CoolTimeSecond, true);
                 }
             }
         }
@@ -105,7 +105,7 @@ public class CSkillManager
                 Enumerator.Current.Value.m_CoolTime = CSyncTimer.g_Instance.SystemTime + SkillCoolTime;
                 if (Enumerator.Current.Value.m_Icon != null)
                 {
-                    Enumerator.Current.Value.m_Icon.SetCoolTime(CoolTimeSecond);
+                    Enumerator.Current.Value.m_Icon.SetCoolTime(CoolTimeSecond, true);
                 }
             }
         }
@@ -164,7 +164,7 @@ public class CSkillManager
     //---------------------------------------------------------------------------------------------------
     public void UpdateSkillNoticeAlarm()
     {
-        CSkilllearnWindow SkillLearnWindow = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SKILLLEARN);
+        CSkilllearnWindow SkillLearnWindow = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow);
         // No alarm while the learn window is open or while the same alarm is already pending, so
         // it is never queued twice.
         if (SkillLearnWindow != null && SkillLearnWindow.IsActive() == true)
@@ -194,8 +194,8 @@ public class CSkillManager
 
             if (Data != null
                 && Data.Value.m_SkillLean != null
-                && Data.Value.m_SkillLean.Value.SkillPoint <= Global.HERO.Money.GetCurrency(EPOINT_TYPE.SKILL)
-                && Data.Value.m_SkillLean.Value.Money <= Global.HERO.Money.GetCurrency(EPOINT_TYPE.COPPER)
+                && Data.Value.m_SkillLean.Value.SkillPoint <= Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_SKILL)
+                && Data.Value.m_SkillLean.Value.Money <= Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_MONEY)
                 && Data.Value.m_SkillLean.Value.CharLev <= Global.HERO.ObjectInfo.m_Lev)
             {
                 Global.NoticeMgr.AddNoticeAlarm(ENoticeAlarmType.SYSTEM, ENoticeAlarmSubType.SYSTEM_SKILL, Global.DataMgr.GetInterFaceText((uint)1302));
@@ -227,8 +227,8 @@ public class CSkillManager
 
             if (Data != null
                 && Data.Value.m_SkillLean != null
-                && Data.Value.m_SkillLean.Value.SkillPoint <= Global.HERO.Money.GetCurrency(EPOINT_TYPE.SKILL)
-                && Data.Value.m_SkillLean.Value.Money <= Global.HERO.Money.GetCurrency(EPOINT_TYPE.COPPER)
+                && Data.Value.m_SkillLean.Value.SkillPoint <= Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_SKILL)
+                && Data.Value.m_SkillLean.Value.Money <= Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_MONEY)
                 && Data.Value.m_SkillLean.Value.CharLev <= Global.HERO.ObjectInfo.m_Lev)
             {
                 return true;
@@ -380,7 +380,7 @@ public class CSkillManager
         if (SkillDef == null)
             return false;
 
-        if (Caster.GetObjectType() == EOBJECT_TYPE.EOT_HERO)
+        if (Caster.GetObjectType() == EOBJECT_TYPE.OBJECT_HERO)
             return ExecuteSkill_Hero(Caster, SkillDef);
 
         return ExecuteSkill(Caster, SkillDef);
@@ -563,7 +563,7 @@ public class CSkillManager
         //타겟을 지정햐야 하는 스킬과 일반스킬
         if ((SkillDef.Value.Target & (int)ETARGET_BIT.ETARGET_ALLY) != 0) //지정하고 아군 타입
         {
-            if (Target != null && Target.GetObjectType() == EOBJECT_TYPE.EOT_HERO)
+            if (Target != null && Target.GetObjectType() == EOBJECT_TYPE.OBJECT_HERO)
             {
                 return true;
             }
@@ -576,7 +576,7 @@ public class CSkillManager
         }
 		else if ((SkillDef.Value.Target & (int)ETARGET_BIT.ETARGET_ENEMY) != 0)//지정해야 하는 적 스킬
 		{
-            if (Target != null && Target.GetObjectType() == EOBJECT_TYPE.EOT_HERO)
+            if (Target != null && Target.GetObjectType() == EOBJECT_TYPE.OBJECT_HERO)
             {
                 return true;
             }
@@ -591,11 +591,11 @@ public class CSkillManager
         {
             if (Global.SceneMgr.IsPvpMap() == false)
             {
-                if (Target != null && Target.GetObjectType() == EOBJECT_TYPE.EOT_MONSTER) //몬스터
+                if (Target != null && Target.GetObjectType() == EOBJECT_TYPE.OBJECT_MONSTER) //몬스터
                 {
                     return true;
                 }
-                else if (Caster.FixedTarget != null && Caster.FixedTarget.GetObjectType() == EOBJECT_TYPE.EOT_MONSTER && Caster.RecoveryFixedTarget() == false)
+                else if (Caster.FixedTarget != null && Caster.FixedTarget.GetObjectType() == EOBJECT_TYPE.OBJECT_MONSTER && Caster.RecoveryFixedTarget() == false)
                 {
                     return NextTargetSearch(Caster);
                 }
@@ -607,7 +607,7 @@ public class CSkillManager
             {
                 // In PvP maps with no target, or with the hero as target, a saved FixedTarget is
                 // restored first. Only when that fails does an automatic search run.
-                if (Target == null || Target.GetObjectType() == EOBJECT_TYPE.EOT_HERO)
+                if (Target == null || Target.GetObjectType() == EOBJECT_TYPE.OBJECT_HERO)
                 {
                     if (Caster.RecoveryFixedTarget() == false)
                     {
@@ -620,13 +620,13 @@ public class CSkillManager
                 // false.
                 switch (Caster.ObjectState.PVPState)
                 {
-                    case EOBJECT_PVPSTATE.EOP_NONE://평화모드
+                    case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_NONE://평화모드
                         {
-                            if (Target != null && Target.GetObjectType() == EOBJECT_TYPE.EOT_MONSTER) //몬스터
+                            if (Target != null && Target.GetObjectType() == EOBJECT_TYPE.OBJECT_MONSTER) //몬스터
                             {
                                 return true;
                             }
-                            else if (Target != null && Target.GetObjectType() == EOBJECT_TYPE.EOT_UNIT) //PC(STATE)
+                            else if (Target != null && Target.GetObjectType() == EOBJECT_TYPE.OBJECT_CHARACTER) //PC(STATE)
                             {
                                 if (CheckPvpState(Caster.ObjectState.PVPState, Target) == true)
                                 {
@@ -639,13 +639,13 @@ public class CSkillManager
                             }
                         }
                         break;
-                    case EOBJECT_PVPSTATE.EOP_PARTY://파티모드
+                    case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_PARTY://파티모드
                         {
-                            if (Target != null && Target.GetObjectType() == EOBJECT_TYPE.EOT_MONSTER) //몬스터
+                            if (Target != null && Target.GetObjectType() == EOBJECT_TYPE.OBJECT_MONSTER) //몬스터
                             {
                                 return true;
                             }
-                            else if (Target != null && Target.GetObjectType() == EOBJECT_TYPE.EOT_UNIT) //PC(STATE)
+                            else if (Target != null && Target.GetObjectType() == EOBJECT_TYPE.OBJECT_CHARACTER) //PC(STATE)
                             {
                                 if (Global.PartyMgr.IsPartyMember(Target.ObjectIdentity.m_Idx) == false)
                                 {
@@ -658,13 +658,13 @@ public class CSkillManager
                             }
                         }
                         break;
-                    case EOBJECT_PVPSTATE.EOP_GUILD://길드모드
+                    case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_GUILD://길드모드
                         {
-                            if (Target != null && Target.GetObjectType() == EOBJECT_TYPE.EOT_MONSTER) //몬스터
+                            if (Target != null && Target.GetObjectType() == EOBJECT_TYPE.OBJECT_MONSTER) //몬스터
                             {
                                 return true;
                             }
-                            else if (Target != null && Target.GetObjectType() == EOBJECT_TYPE.EOT_UNIT) //PC(STATE)
+                            else if (Target != null && Target.GetObjectType() == EOBJECT_TYPE.OBJECT_CHARACTER) //PC(STATE)
                             {
                                 // A caster with no guild may attack any unit in guild mode. A
                                 // guild member skips units with the same guild id.
@@ -683,13 +683,13 @@ public class CSkillManager
                             }
                         }
                         break;
-                    case EOBJECT_PVPSTATE.EOP_TEAM://팀모드
+                    case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_TEAM://팀모드
                         {
-                            if (Target != null && Target.GetObjectType() == EOBJECT_TYPE.EOT_MONSTER) //몬스터
+                            if (Target != null && Target.GetObjectType() == EOBJECT_TYPE.OBJECT_MONSTER) //몬스터
                             {
                                 return true;
                             }
-                            else if (Target != null && Target.GetObjectType() == EOBJECT_TYPE.EOT_UNIT) //PC(STATE)
+                            else if (Target != null && Target.GetObjectType() == EOBJECT_TYPE.OBJECT_CHARACTER) //PC(STATE)
                             {
                                 if (Global.PvpMgr.IsTeamMember(Target.ObjectIdentity.m_Idx) == false)
                                 {
@@ -702,13 +702,13 @@ public class CSkillManager
                             }
                         }
                         break;
-                    case EOBJECT_PVPSTATE.EOP_FREE: //전체모드
+                    case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_ALL: //전체모드
                         {
-                            if (Target != null && Target.GetObjectType() == EOBJECT_TYPE.EOT_MONSTER) //몬스터
+                            if (Target != null && Target.GetObjectType() == EOBJECT_TYPE.OBJECT_MONSTER) //몬스터
                             {
                                 return true;
                             }
-                            else if (Target != null && Target.GetObjectType() == EOBJECT_TYPE.EOT_UNIT) //PC(STATE)
+                            else if (Target != null && Target.GetObjectType() == EOBJECT_TYPE.OBJECT_CHARACTER) //PC(STATE)
                             {
                                 return true;
                             }
@@ -729,36 +729,36 @@ public class CSkillManager
     {
         switch (Caster.ObjectState.PVPState)
         {
-            case EOBJECT_PVPSTATE.EOP_NONE://평화모드
+            case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_NONE://평화모드
                 {
                     if (Global.SceneMgr.IsPvpMap())
                     {
                         if (Global.SkillMgr.NextTargetUserSearch(Caster, Caster.ObjectState.PVPState, Caster.ObjectIdentity.m_GuildId) == false)
                         {
-                            return Global.SkillMgr.NextTargetSearch(Caster, EOBJECT_TYPE.EOT_MONSTER);
+                            return Global.SkillMgr.NextTargetSearch(Caster, EOBJECT_TYPE.OBJECT_MONSTER);
                         }
                     }
                     else
                     {
-                        return Global.SkillMgr.NextTargetSearch(Caster, EOBJECT_TYPE.EOT_MONSTER);
+                        return Global.SkillMgr.NextTargetSearch(Caster, EOBJECT_TYPE.OBJECT_MONSTER);
                     }
                 }
                 break;
-            case EOBJECT_PVPSTATE.EOP_PARTY://파티모드
-            case EOBJECT_PVPSTATE.EOP_GUILD://길드모드
-            case EOBJECT_PVPSTATE.EOP_TEAM://팀모드
+            case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_PARTY://파티모드
+            case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_GUILD://길드모드
+            case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_TEAM://팀모드
                 {
                     if (Global.SkillMgr.NextTargetUserSearch(Caster, Caster.ObjectState.PVPState, Caster.ObjectIdentity.m_GuildId) == false)
                     {
-                        return Global.SkillMgr.NextTargetSearch(Caster, EOBJECT_TYPE.EOT_MONSTER);
+                        return Global.SkillMgr.NextTargetSearch(Caster, EOBJECT_TYPE.OBJECT_MONSTER);
                     }
                 }
                 break;
-            case EOBJECT_PVPSTATE.EOP_FREE: //전체모드
+            case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_ALL: //전체모드
                 {
-                    if (Global.SkillMgr.NextTargetSearch(Caster, EOBJECT_TYPE.EOT_UNIT) == false)
+                    if (Global.SkillMgr.NextTargetSearch(Caster, EOBJECT_TYPE.OBJECT_CHARACTER) == false)
                     {
-                        return Global.SkillMgr.NextTargetSearch(Caster, EOBJECT_TYPE.EOT_MONSTER);
+                        return Global.SkillMgr.NextTargetSearch(Caster, EOBJECT_TYPE.OBJECT_MONSTER);
                     }
                 }
                 break;
@@ -775,16 +775,16 @@ public class CSkillManager
 
         switch (ObjType)
         {
-            case EOBJECT_TYPE.EOT_HERO:
+            case EOBJECT_TYPE.OBJECT_HERO:
                 nVisibleMask = GlobalValue.MaskHero;
                 break;
-            case EOBJECT_TYPE.EOT_UNIT:
+            case EOBJECT_TYPE.OBJECT_CHARACTER:
                 nVisibleMask = GlobalValue.MaskUnit;
                 break;
-            case EOBJECT_TYPE.EOT_MONSTER:
+            case EOBJECT_TYPE.OBJECT_MONSTER:
                 nVisibleMask = GlobalValue.MaskMonster;
                 break;
-            case EOBJECT_TYPE.EOT_NPC:
+            case EOBJECT_TYPE.OBJECT_NPC:
                 nVisibleMask = GlobalValue.MaskNpc;
                 break;
             default:
@@ -890,7 +890,7 @@ public class CSkillManager
 
             if (MonsterModelControl.BaseObject.ObjectState.IsDie == false) //생존
             {
-                if (MonsterModelControl.BaseObject.GetObjectType() == EOBJECT_TYPE.EOT_UNIT)//로직타입이 우리가 찾는 것과 같다.
+                if (MonsterModelControl.BaseObject.GetObjectType() == EOBJECT_TYPE.OBJECT_CHARACTER)//로직타입이 우리가 찾는 것과 같다.
                 {
                     if (Caster.GetTarget() != MonsterModelControl.BaseObject)//타겟이 아니면
                     {
@@ -918,15 +918,15 @@ public class CSkillManager
     {
         switch (PvpState)
         {
-            case EOBJECT_PVPSTATE.EOP_NONE://평화모드
+            case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_NONE://평화모드
                 {
                     switch (Target.ObjectState.PVPState)
                     {
-                        case EOBJECT_PVPSTATE.EOP_NONE://평화모드
+                        case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_NONE://평화모드
                             {
                                 return false;
                             }
-                        case EOBJECT_PVPSTATE.EOP_PARTY://파티모드
+                        case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_PARTY://파티모드
                             {
                                 if (Global.PartyMgr.IsPartyMember(Target.ObjectIdentity.m_Idx) == true)
                                 {
@@ -934,7 +934,7 @@ public class CSkillManager
                                 }
                             }
                             break;
-                        case EOBJECT_PVPSTATE.EOP_GUILD://길드모드
+                        case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_GUILD://길드모드
                             {
                                 if (GuildID != 0 && GuildID == Target.ObjectIdentity.m_GuildId)
                                 {
@@ -942,7 +942,7 @@ public class CSkillManager
                                 }
                             }
                             break;
-                        case EOBJECT_PVPSTATE.EOP_TEAM://팀모드
+                        case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_TEAM://팀모드
                             {
                                 if (Global.PvpMgr.IsTeamMember(Target.ObjectIdentity.m_Idx) == true)
                                 {
@@ -953,7 +953,7 @@ public class CSkillManager
                     }
                 }
                 break;
-            case EOBJECT_PVPSTATE.EOP_PARTY://파티모드
+            case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_PARTY://파티모드
                 {
                     if (Global.PartyMgr.IsPartyMember(Target.ObjectIdentity.m_Idx) == true)
                     {
@@ -961,7 +961,7 @@ public class CSkillManager
                     }
                 }
                 break;
-            case EOBJECT_PVPSTATE.EOP_GUILD://길드모드
+            case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_GUILD://길드모드
                 {
                     if (GuildID != 0 && GuildID == Target.ObjectIdentity.m_GuildId)
                     {
@@ -969,7 +969,7 @@ public class CSkillManager
                     }
                 }
                 break;
-            case EOBJECT_PVPSTATE.EOP_TEAM://팀모드
+            case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_TEAM://팀모드
                 {
                     if (Global.PvpMgr.IsTeamMember(Target.ObjectIdentity.m_Idx) == true)
                     {
@@ -977,7 +977,7 @@ public class CSkillManager
                     }
                 }
                 break;
-            case EOBJECT_PVPSTATE.EOP_FREE: //전체모드
+            case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_ALL: //전체모드
                 {
                    return true;
                 }
@@ -1020,7 +1020,7 @@ public class CSkillManager
     //패킷
     public bool Net_SynCharacterUseSKill(PacketDef.ANS_CHARACTERUSESKILL Data, PacketDataDef.TARGET_INFO[] TargetInfo)
     {
-        CBaseObject Caster = Global.ObjectMgr.GetObject(EOBJECT_TYPE.EOT_UNIT, Data.Id);
+        CBaseObject Caster = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, Data.Id);
         if (Caster != null)
         {
             // A position of (0,0) means no position was sent. PosY maps to world z.
@@ -1067,7 +1067,7 @@ public class CSkillManager
     //몬스터 스킬 사용
     public bool Net_SynMonsterUseSKill(PacketDef.SYN_MONSTERUSESKILL Data, PacketDataDef.TARGET_INFO[] TargetInfo)
     {
-        CBaseObject Caster = Global.ObjectMgr.GetObject(global::EOBJECT_TYPE.EOT_MONSTER, Data.Id);
+        CBaseObject Caster = Global.ObjectMgr.GetObject(global::EOBJECT_TYPE.OBJECT_MONSTER, Data.Id);
         if (Caster != null)
         {
             if (Data.PosX != 0 || Data.PosY != 0)
@@ -1112,7 +1112,7 @@ public class CSkillManager
     //체력변화
     public bool Net_SynCharacterHp(PacketDef.SYN_CHARACTERHP Data)
     {
-        CBaseObject Obj = Global.ObjectMgr.GetObject(EOBJECT_TYPE.EOT_UNIT, Data.Id);
+        CBaseObject Obj = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, Data.Id);
         if (Obj != null)
         {
             int nTempHp = Obj.ObjectStatus.m_HP;
@@ -1152,7 +1152,7 @@ public class CSkillManager
     //마나변화
     public bool Net_SynCharacterMp(PacketDef.SYN_CHARACTERMP Data)
     {
-        CBaseObject Obj = Global.ObjectMgr.GetObject(EOBJECT_TYPE.EOT_UNIT, Data.Id);
+        CBaseObject Obj = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, Data.Id);
         if (Obj != null)
         {
             int nTempMp = Obj.ObjectStatus.m_MP;
@@ -1193,7 +1193,7 @@ public class CSkillManager
         EATTACK_RESULT AttackResult = (EATTACK_RESULT)(Data.Rtn & 0x7F);
 
         //Target
-        CBaseObject Target = Global.ObjectMgr.GetObject(EOBJECT_TYPE.EOT_UNIT, Data.TargetId);
+        CBaseObject Target = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, Data.TargetId);
         if (Target != null)
         {
             if (Data.Damage != 0)
@@ -1202,7 +1202,7 @@ public class CSkillManager
 
                 // MISS results skip the hit effect, but hiding is removed whenever damage is
                 // non-zero.
-                if (AttackResult != EATTACK_RESULT.EAR_MISS) //피해량이 0이고 회피가 아닐 때만
+                if (AttackResult != EATTACK_RESULT.ATTACK_MISS) //피해량이 0이고 회피가 아닐 때만
                 {
                     // 통타게팅 안되는
                     bool bTargeting = true;
@@ -1239,7 +1239,7 @@ public class CSkillManager
 
                     if (bTargeting && hitting)
                     {
-                        if (AttackResult == EATTACK_RESULT.EAR_CRITICAL)//치명타
+                        if (AttackResult == EATTACK_RESULT.ATTACK_CRITICAL)//치명타
                         {
                             CommonValue.g_DollyCam.SetDollyCameraRotationEffect(CommonValue.g_DollyCam.m_ShakingValue, true);
                             Target.SetHitEffect(true);
@@ -1263,7 +1263,7 @@ public class CSkillManager
             // text.
             if (Global.GameMgr.m_Option.EffectDamage)
             {
-                if (Data.Type == (int)EOBJECT_TYPE.EOT_UNIT)
+                if (Data.Type == (int)EOBJECT_TYPE.OBJECT_CHARACTER)
                 {//내가 공격자일 때 or 내가 타겟일 때
                     if (Data.Id == Global.HERO.GetId())
                     {
@@ -1275,7 +1275,7 @@ public class CSkillManager
                     }
                     else if (Global.PartyMgr.IsParty)//파티맴버에 대해서
                     {
-                        CBaseObject Attacker = Global.ObjectMgr.GetObject(EOBJECT_TYPE.EOT_UNIT, Data.Id);
+                        CBaseObject Attacker = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, Data.Id);
                         if (Attacker != null && Global.PartyMgr.IsPartyMember(Attacker.ObjectIdentity.m_Idx) == true) //파티원이고
                         {
                             ShowAttackResultTargetGradient(Target, Data.Damage, AttackResult, true);
@@ -1305,7 +1305,7 @@ public class CSkillManager
             EOBJECT_STATE TargetState = (EOBJECT_STATE)Data.TargetState;
             // Death is applied after the damage text, so the text is placed while the target still
             // exists.
-            if (TargetState == EOBJECT_STATE.EOS_DIE)
+            if (TargetState == EOBJECT_STATE.EOBJECT_STATE_DIE)
             {
                 Target.Die();
                 Global.InfluenceMgr.DeletebyAttrib(EINFLUENCE_ATTRIB.DRAIN, Target);
@@ -1314,7 +1314,7 @@ public class CSkillManager
 
 
         //Attacker
-        CBaseObject Attacker1 = Global.ObjectMgr.GetObject(EOBJECT_TYPE.EOT_UNIT, Data.Id);
+        CBaseObject Attacker1 = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, Data.Id);
         if (Attacker1 != null)
         {
             if (Attacker1.Unit != null)
@@ -1331,15 +1331,15 @@ public class CSkillManager
         //PVP 
         if (Data.TargetId == Global.HERO.GetId())//널값 체크 안함
         {
-            if (Global.SceneMgr.IsPvpMap() == true && Data.Type == (int)EOBJECT_TYPE.EOT_UNIT)
+            if (Global.SceneMgr.IsPvpMap() == true && Data.Type == (int)EOBJECT_TYPE.OBJECT_CHARACTER)
             {
-                CBaseObject TargetHotList = Global.ObjectMgr.GetObject(EOBJECT_TYPE.EOT_UNIT, Data.Id);
+                CBaseObject TargetHotList = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, Data.Id);
                 if (TargetHotList != null)
                 {
                     if (TargetHotList.ObjectState.IsDie == false)
                     {
                         CBaseObject HeroTarget = Global.HERO.GetTarget();
-                        if (HeroTarget == null || HeroTarget.GetObjectType() == EOBJECT_TYPE.EOT_MONSTER)
+                        if (HeroTarget == null || HeroTarget.GetObjectType() == EOBJECT_TYPE.OBJECT_MONSTER)
                         {
                             //줄수 있는 상태인가
                             if (Global.SkillMgr.CheckPvpState(Global.HERO.ObjectState.PVPState, TargetHotList, Global.HERO.ObjectIdentity.m_GuildId)
@@ -1359,7 +1359,7 @@ public class CSkillManager
     //몬스터 HP 변화
     public bool Net_SynMonsterHp(PacketDef.SYN_MONSTERHP Data)
     {
-        CBaseObject Obj = Global.ObjectMgr.GetObject(EOBJECT_TYPE.EOT_MONSTER, Data.Id);
+        CBaseObject Obj = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_MONSTER, Data.Id);
         if (Obj != null)
         {
             int nTempHp = Obj.ObjectStatus.m_HP;
@@ -1394,14 +1394,14 @@ public class CSkillManager
         bool bSkill = false;
 
         //Target
-        CBaseObject Target = Global.ObjectMgr.GetObject(EOBJECT_TYPE.EOT_MONSTER, Data.TargetId);
+        CBaseObject Target = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_MONSTER, Data.TargetId);
         if (Target != null)
         {
             if (Data.Damage != 0)
             {
                 Target.UpdateHp(Data.Damage, Data.Rtn);
 
-                if (AttackResult != EATTACK_RESULT.EAR_MISS) //피해량이 0이고 회피가 아닐 때만
+                if (AttackResult != EATTACK_RESULT.ATTACK_MISS) //피해량이 0이고 회피가 아닐 때만
                 {
                     // 통타게팅 안되는
                     bool bTargeting = true;
@@ -1428,7 +1428,7 @@ public class CSkillManager
                         PCRect PCRect = Global.ObjectMgr.GetPCRect();
                         if (PCRect.ContainsFromSkill(TargetPos.x, TargetPos.z))// PC타겟
                         {
-                            if (AttackResult == EATTACK_RESULT.EAR_CRITICAL)//치명타
+                            if (AttackResult == EATTACK_RESULT.ATTACK_CRITICAL)//치명타
                             {
                                 CommonValue.g_DollyCam.SetDollyCameraRotationEffect(CommonValue.g_DollyCam.m_ShakingValue, true);
                                 Target.PlayMonsterHitAnimation(true, bTargeting);
@@ -1447,7 +1447,7 @@ public class CSkillManager
                 Global.InfluenceMgr.DeletebyAttrib(EINFLUENCE_ATTRIB.HIDING, Target);
             }
 
-            if (Global.GameMgr.m_Option.EffectDamage && Data.Type == (int)EOBJECT_TYPE.EOT_UNIT) //몬스터에서 온 건 불필요
+            if (Global.GameMgr.m_Option.EffectDamage && Data.Type == (int)EOBJECT_TYPE.OBJECT_CHARACTER) //몬스터에서 온 건 불필요
             {//내가 공격자일 때
                 if (Data.Id == Global.HERO.GetId())
                 {
@@ -1482,7 +1482,7 @@ public class CSkillManager
                 }
                 else if(Global.PartyMgr.IsParty)
                 {//파티맴버에 대해서
-                    CBaseObject Attacker = Global.ObjectMgr.GetObject(EOBJECT_TYPE.EOT_UNIT, Data.Id);
+                    CBaseObject Attacker = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, Data.Id);
                     if (Attacker != null && Global.PartyMgr.IsPartyMember(Attacker.ObjectIdentity.m_Idx)== true) //파티원이고
                     {
                         ShowAttackResultTargetGradient(Target, Data.Damage, AttackResult, true);
@@ -1501,7 +1501,7 @@ public class CSkillManager
             }
 
             EOBJECT_STATE TargetState = (EOBJECT_STATE)Data.TargetState;
-            if (TargetState == EOBJECT_STATE.EOS_DIE)
+            if (TargetState == EOBJECT_STATE.EOBJECT_STATE_DIE)
             {
                 Target.Die();
                 Global.InfluenceMgr.DeletebyAttrib(EINFLUENCE_ATTRIB.DRAIN, Target);
@@ -1510,7 +1510,7 @@ public class CSkillManager
 
 
         //Attacker
-        CBaseObject Attacker1 = Global.ObjectMgr.GetObject(EOBJECT_TYPE.EOT_UNIT, Data.Id);
+        CBaseObject Attacker1 = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, Data.Id);
         if (Attacker1 != null)
         {
             if (Attacker1.Unit != null)
@@ -1532,11 +1532,11 @@ public class CSkillManager
             return;
         switch (Result)
         {
-            case EATTACK_RESULT.EAR_BLOCK:
+            case EATTACK_RESULT.ATTACK_BLOCK:
                 {
                 }
                 break;
-            case EATTACK_RESULT.EAR_SUCCESS: //전부 보여줌
+            case EATTACK_RESULT.ATTACK_SUCCESS: //전부 보여줌
                 {
                 }
                 break;
@@ -1571,7 +1571,7 @@ public class CSkillManager
         // normal success gives 5 + 1 = 6 and a critical gives 11. For others, success gives 1 and
         // absorb gives 2.
         int nValue = 0;
-        if (Result == EATTACK_RESULT.EAR_CRITICAL)//해일월참, 정령의 분노시 
+        if (Result == EATTACK_RESULT.ATTACK_CRITICAL)//해일월참, 정령의 분노시 
         {
             if (bHeroAttack == false)//몬스터 값
             {
@@ -1597,13 +1597,13 @@ public class CSkillManager
         m_StringBuilder.Clear();
         switch (Result)
         {
-            case EATTACK_RESULT.EAR_BLOCK:
+            case EATTACK_RESULT.ATTACK_BLOCK:
                 {
                     m_StringBuilder.Append(Global.DataMgr.GetInterFaceText(unWindowUniqueCode + 1));
                     Target.Unit.NameCard.DamageText(m_StringBuilder.ToString(), nValue);
                 }
                 break;
-            case EATTACK_RESULT.EAR_SUCCESS: //전부 보여줌
+            case EATTACK_RESULT.ATTACK_SUCCESS: //전부 보여줌
                 {
                     m_StringBuilder.Append(Global.DataMgr.GetInterFaceText(unWindowUniqueCode + 2));
                     if (Damage != 0)
@@ -1615,7 +1615,7 @@ public class CSkillManager
                 break;
             // A critical hit shows only the number, with no text prefix, and nothing is shown when
             // damage is 0.
-            case EATTACK_RESULT.EAR_CRITICAL:
+            case EATTACK_RESULT.ATTACK_CRITICAL:
                 {
                     if (Damage != 0)//치명타
                     {
@@ -1646,7 +1646,7 @@ public class CSkillManager
                     }
                 }
                 break;
-            case EATTACK_RESULT.EAR_REFLECT: //반사
+            case EATTACK_RESULT.ATTACK_REFLECT: //반사
                 {
                     if (Damage != 0)
                     {

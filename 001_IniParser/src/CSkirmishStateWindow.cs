@@ -43,12 +43,12 @@ public class CSkirmishStateWindow : CWindow
 			string TeamMsg = null;
 			switch( (EPVP_TEAM)Info.TeamId)
 			{
-				case EPVP_TEAM.Red:
+				case EPVP_TEAM.RED:
 					// The notice shows the gain, e.g. a previous 30 and a new 45 display 15.
 					TeamMsg = string.Format( Global.DataMgr.GetInterFaceText( 436), Info.Score-m_Scores[Info.TeamId-1]);
 					break;
 					
-				case EPVP_TEAM.Blue:
+				case EPVP_TEAM.BLUE:
 					TeamMsg = string.Format( Global.DataMgr.GetInterFaceText( 437), Info.Score-m_Scores[Info.TeamId-1]);
 					break;
 
@@ -85,7 +85,7 @@ public class CSkirmishStateWindow : CWindow
 		}
 		else
 		{
-			CLeftPartyWindow LeftParty = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>( EWINDOW_ID.LeftParty);
+			CLeftPartyWindow LeftParty = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>( EWINDOW_ID.LeftPartyWindow);
 
 			if( LeftParty != null)
 				LeftParty.MoveWindow( false);
@@ -100,7 +100,7 @@ public class CSkirmishStateWindow : CWindow
 	{
 		if( bState)
 		{
-			CLeftPartyWindow LeftParty = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>( EWINDOW_ID.LeftParty);
+			CLeftPartyWindow LeftParty = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>( EWINDOW_ID.LeftPartyWindow);
 			
 			if( LeftParty != null)
 				LeftParty.MoveWindow( false);

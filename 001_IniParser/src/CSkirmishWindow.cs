@@ -61,10 +61,10 @@ public class CSkirmishWindow : CWindow
 				uint AtlasID = (uint)MiniMapDef.SpriteName.Team_Red;
 				switch( (EPVP_TEAM)TeamInfo[i].TeamId)
 				{
-					case EPVP_TEAM.Red:
+					case EPVP_TEAM.RED:
 						AtlasID = (uint)MiniMapDef.SpriteName.Team_Red;
 						break;
-					case EPVP_TEAM.Blue:
+					case EPVP_TEAM.BLUE:
 						AtlasID = (uint)MiniMapDef.SpriteName.Team_Blue;
 						break;
 					case EPVP_TEAM.Yellow:

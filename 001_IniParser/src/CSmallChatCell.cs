@@ -22,22 +22,22 @@ public class CSmallChatCell : UIReuseScrollViewCell
                 m_CellText.color = NGUIText.ParseColor("ffffff");
                 m_CellText.supportEncoding = true;
                 break;
-            case ECHAT_TYPE.CHAT_MSG_TYPE_LOCAL:
+            case ECHAT_TYPE.ECHAT_TYPE_RACE:
                 m_CellText.color = NGUIText.ParseColor("ff8c00");
                 break;
-            case ECHAT_TYPE.CHAT_MSG_TYPE_WORLD:
+            case ECHAT_TYPE.ECHAT_TYPE_WORLD:
                 m_CellText.color = NGUIText.ParseColor("ff8c00");
                 break;
-            case ECHAT_TYPE.CHAT_MSG_TYPE_PARTY:
+            case ECHAT_TYPE.ECHAT_TYPE_PARTY:
                 m_CellText.color = NGUIText.ParseColor("1DDB16");    	
                 break;
-            case ECHAT_TYPE.CHAT_MSG_TYPE_GUILD:
+            case ECHAT_TYPE.ECHAT_TYPE_GUILD:
                 m_CellText.color = NGUIText.ParseColor("12eaff");   
                 break;
-            case ECHAT_TYPE.CHAT_MSG_TYPE_GM:
+            case ECHAT_TYPE.ECHAT_TYPE_NOTICE:
                 m_CellText.color = NGUIText.ParseColor("8041D9");       
                 break;
-            case ECHAT_TYPE.CHAT_MSG_TYPE_NOTIFY:
+            case ECHAT_TYPE.ECHAT_TYPE_NOTICE:
                 m_CellText.color = NGUIText.ParseColor("8a2be2");       
                 break;           
         }
@@ -48,7 +48,7 @@ public class CSmallChatCell : UIReuseScrollViewCell
     //메시지 창 스크롤을 하면서 짤려버림. 다시 셋팅해줌
     void OnDrag(Vector2 delta)
     {
-        CChatWindow chatwindow = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.CHAT);
+        CChatWindow chatwindow = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
 
         if (chatwindow != null)
         {

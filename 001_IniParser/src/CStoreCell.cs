@@ -37,7 +37,7 @@ public class CStoreCell : UIReuseScrollViewCell
             // that kind.
             switch((EPROPERTY_TYPE)m_CellData.m_ShopInfo.Type)
             {
-                case EPROPERTY_TYPE.ITEM :
+                case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM :
                     SItemDEF? PriceItemDef = Global.DataMgr.GetItemDef(m_CellData.m_ShopInfo.ObjectId);
                     if(PriceItemDef != null)
                     {
@@ -45,11 +45,11 @@ public class CStoreCell : UIReuseScrollViewCell
                     }
                     break;
 
-                case EPROPERTY_TYPE.POINT :
+                case EPROPERTY_TYPE.EPROPERTY_TYPE_POINT :
                     Global.DataMgr.SetPointSprite2D((EPOINT_TYPE)m_CellData.m_ShopInfo.ObjectId, m_CellPriceSprite);
                     break;
 
-                case EPROPERTY_TYPE.BOOTY :
+                case EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY :
                     SBootyDEF? PriceBootyDef = Global.DataMgr.GetBootyDef(m_CellData.m_ShopInfo.ObjectId);
                     if (PriceBootyDef != null)
                     {
@@ -74,7 +74,7 @@ public class CStoreCell : UIReuseScrollViewCell
     {
         switch ((EPROPERTY_TYPE)m_CellData.m_ShopInfo.Type)
         {
-            case EPROPERTY_TYPE.ITEM:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
                 SItemDEF? ItemData = Global.DataMgr.GetItemDef(m_CellData.m_ShopInfo.ObjectId);
                 if (ItemData != null)
                 {
@@ -82,10 +82,10 @@ public class CStoreCell : UIReuseScrollViewCell
                 }
                 
                 break;
-            case EPROPERTY_TYPE.POINT:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_POINT:
                 CCurrencyManager.ShowToolTip((EPOINT_TYPE)m_CellData.m_ShopInfo.ObjectId);
                 break;
-            case EPROPERTY_TYPE.BOOTY:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY:
                 SBootyDEF? BootyData = Global.DataMgr.GetBootyDef(m_CellData.m_ShopInfo.ObjectId);
                 if (BootyData != null)
                     Global.BootyMgr.ShowToolTip(BootyData);
@@ -94,7 +94,7 @@ public class CStoreCell : UIReuseScrollViewCell
     }
     public void OnBtnClick()
     {
-        CNpcStoreWindow StoreWindow = Global.WindowMgr.GetActiveWindow<CNpcStoreWindow>(EWINDOW_ID.NPCSTORE);
+        CNpcStoreWindow StoreWindow = Global.WindowMgr.GetActiveWindow<CNpcStoreWindow>(EWINDOW_ID.NpcStoreWindow);
         SItemDEF? Itemdef = Global.DataMgr.GetItemDef(m_CellData.m_ShopInfo.ItemId);
 
         //Error
@@ -117,7 +117,7 @@ public class CStoreCell : UIReuseScrollViewCell
 
         switch ((EPROPERTY_TYPE)m_CellData.m_ShopInfo.Type)
         {
-            case EPROPERTY_TYPE.ITEM:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
                 SItemDEF? ObjectItemDef = Global.DataMgr.GetItemDef(m_CellData.m_ShopInfo.ObjectId);
                 if (ObjectItemDef != null)
                 {
@@ -125,11 +125,11 @@ public class CStoreCell : UIReuseScrollViewCell
                         ENUMBER_BOX_STYLE.BUY, (CWindow)StoreWindow, new NumberBoxEvent(BuyItem));
                 }
                 break;
-            case EPROPERTY_TYPE.POINT:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_POINT:
                 Global.WindowMgr.CreateNumberBox(Itemdef.Value, (EPOINT_TYPE)m_CellData.m_ShopInfo.ObjectId, m_CellData.m_ShopInfo.Amount, max, (object)m_CellData.m_ShopInfo,
                         ENUMBER_BOX_STYLE.BUY, (CWindow)StoreWindow, new NumberBoxEvent(BuyItem));
                 break;
-            case EPROPERTY_TYPE.BOOTY:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY:
                 SBootyDEF? ObjectBootyDef = Global.DataMgr.GetBootyDef(m_CellData.m_ShopInfo.ObjectId);
                 if (ObjectBootyDef != null)
                 {

@@ -13,7 +13,7 @@ public class CSystemLabel : MonoBehaviour
     {
         // The window removes the label from its list when it is open. Without the window, this
         // object destroys itself.
-        CSystemMsgWindow sysWindow = Global.WindowMgr.GetActiveWindow<CSystemMsgWindow>(EWINDOW_ID.SYSTEMMSG);
+        CSystemMsgWindow sysWindow = Global.WindowMgr.GetActiveWindow<CSystemMsgWindow>(EWINDOW_ID.SystemMsgWindow);
         if (sysWindow != null)
         {
             sysWindow.RemoveList(m_SystemLabel);

@@ -124,18 +124,18 @@ public class CSystemMenuWindow : CWindow
 		
 		if( s_bQuickBattleMode)
 		{
-			Global.WindowMgr.HideWindow( EWINDOW_ID.QuickSlot);
-			Global.WindowMgr.HideWindow( EWINDOW_ID.LeftParty);
-			Global.WindowMgr.HideWindow( EWINDOW_ID.MessageBar);
+			Global.WindowMgr.HideWindow( EWINDOW_ID.BottomWindow);
+			Global.WindowMgr.HideWindow( EWINDOW_ID.LeftPartyWindow);
+			Global.WindowMgr.HideWindow( EWINDOW_ID.SystemMsgWindow);
 		}
 		else
 		{
-			Global.WindowMgr.ShowWindow( EWINDOW_ID.QuickSlot, false);
-			Global.WindowMgr.ShowWindow( EWINDOW_ID.LeftParty, false);
-			Global.WindowMgr.ShowWindow( EWINDOW_ID.MessageBar, false);
+			Global.WindowMgr.ShowWindow( EWINDOW_ID.BottomWindow, false);
+			Global.WindowMgr.ShowWindow( EWINDOW_ID.LeftPartyWindow, false);
+			Global.WindowMgr.ShowWindow( EWINDOW_ID.SystemMsgWindow, false);
 		}
 		
-		CHeroStateWindow HeroStateWin = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>( EWINDOW_ID.HeroState);
+		CHeroStateWindow HeroStateWin = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>( EWINDOW_ID.HeroStateWindow);
 		if( HeroStateWin != null)
 		{
 			HeroStateWin.SetQuickBattleMode( s_bQuickBattleMode);
@@ -150,7 +150,7 @@ public class CSystemMenuWindow : CWindow
 	{
 		if( Global.GameMgr.m_GuideData != null)
 		{
-			Global.WindowMgr.ActiveWindow( EWINDOW_ID.Guide,false);
+			Global.WindowMgr.ActiveWindow( EWINDOW_ID.GuideWindow,false);
 		}
 	}
 
@@ -158,7 +158,7 @@ public class CSystemMenuWindow : CWindow
 	{
 		if( Global.GameMgr.m_GuideData != null)
 		{
-			CGuideWindow GuideWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>( EWINDOW_ID.Guide);
+			CGuideWindow GuideWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>( EWINDOW_ID.GuideWindow);
 			if( GuideWindow != null)
 			{
 				GuideWindow.Close();

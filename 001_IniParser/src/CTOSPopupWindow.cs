@@ -13,7 +13,7 @@ public class CTOSPopupWindow : CWindow
 	public void OnOkBtn()
 	{
 		// The popup destroys itself when confirmed.
-		Global.WindowMgr.DestroyDynamicWindow( EWINDOW_ID.TOSPopup);
+		Global.WindowMgr.DestroyDynamicWindow( EWINDOW_ID.TOSPopupWindow);
 
 
 

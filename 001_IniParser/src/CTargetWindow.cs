@@ -74,7 +74,7 @@ public class CTargetWindow : CWindow
         if (m_Target != null)
         {
             SetActiveWindow(true);
-            if (m_Target.ObjectIdentity.m_Type == EOBJECT_TYPE.MONSTER)
+            if (m_Target.ObjectIdentity.m_Type == EOBJECT_TYPE.OBJECT_MONSTER)
             {
                 SetMonster();
             }
@@ -87,7 +87,7 @@ public class CTargetWindow : CWindow
             Reset(m_IsBoss);
             // The player's own character is never polled here, so its bar stays at the full value
             // set by Reset.
-            if(m_Target.GetObjectType() != EOBJECT_TYPE.MYCHARACTER && IsActive())
+            if(m_Target.GetObjectType() != EOBJECT_TYPE.OBJECT_HERO && IsActive())
                 StartCoroutine("Coroutine_HP");            
         }
         else
@@ -162,7 +162,7 @@ public class CTargetWindow : CWindow
                 return;
             }
             SetName(m_Target.ObjectIdentity.m_Name, m_Target.ObjectInfo.m_Lev);
-            if (m_Target.GetObjectType() != EOBJECT_TYPE.MYCHARACTER)
+            if (m_Target.GetObjectType() != EOBJECT_TYPE.OBJECT_HERO)
             {
                 m_FunctionBtn.gameObject.SetActive(true);
                 if (m_Target.ObjectInfo.m_Gender == 0)
@@ -231,7 +231,7 @@ public class CTargetWindow : CWindow
             Name = Name.Replace("\n", " ");
             SB.Clear();
             // Other objects get a "Lv.N" prefix; the player's own name is shown without a level.
-            if (m_Target.GetObjectType() != EOBJECT_TYPE.MYCHARACTER)
+            if (m_Target.GetObjectType() != EOBJECT_TYPE.OBJECT_HERO)
                 SB.AppendFormat("{0}Lv.{1} {2}", NameColor, Level, Name);
             else
                 SB.AppendFormat("{0}{1}", NameColor, Name);
@@ -324,7 +324,7 @@ public class CTargetWindow : CWindow
             }
             else
             {
-                if (m_Target.ObjectIdentity.m_Type == EOBJECT_TYPE.MONSTER)
+                if (m_Target.ObjectIdentity.m_Type == EOBJECT_TYPE.OBJECT_MONSTER)
                 {
                     if (m_TweenHpBar.value <= 0)
                         return false;
@@ -353,7 +353,7 @@ public class CTargetWindow : CWindow
                     {
                         // Arena characters update their own HP widgets. Everything else uses the
                         // normal bar as a 0..1 ratio.
-                        if (m_Target.ObjectIdentity.m_Type == EOBJECT_TYPE.CHARACTER && Global.ArenaMgr.IsArena == true)
+                        if (m_Target.ObjectIdentity.m_Type == EOBJECT_TYPE.OBJECT_CHARACTER && Global.ArenaMgr.IsArena == true)
                             SetArenaHpBar(m_Hp, m_Target.ObjectStatus.m_MaxHP);
                         else
                             SetHpBar((float)m_Hp / (float)m_Target.ObjectStatus.m_MaxHP);
@@ -364,7 +364,7 @@ public class CTargetWindow : CWindow
                 if (m_Mp != m_Target.ObjectStatus.m_MP)
                 {
                     m_Mp = m_Target.ObjectStatus.m_MP;
-                    if (m_Target.ObjectIdentity.m_Type == EOBJECT_TYPE.CHARACTER && Global.ArenaMgr.IsArena == true)
+                    if (m_Target.ObjectIdentity.m_Type == EOBJECT_TYPE.OBJECT_CHARACTER && Global.ArenaMgr.IsArena == true)
                         SetArenaMpBar(m_Mp, m_Target.ObjectStatus.m_MaxMP);
                 }
             }
@@ -453,7 +453,7 @@ public class CTargetWindow : CWindow
         // m_Target may already have changed.
         m_TargetCharacterIdx = m_Target.ObjectIdentity.m_Idx;
         m_TargetUserName = m_Target.ObjectIdentity.m_Name;
-        CPopUpMenuWindow popUpMenuWin = Global.WindowMgr.GetDynamicWindow<CPopUpMenuWindow>(EWINDOW_ID.POPUPMENU);
+        CPopUpMenuWindow popUpMenuWin = Global.WindowMgr.GetDynamicWindow<CPopUpMenuWindow>(EWINDOW_ID.PopUpMenuWindow);
 
         ArrayList PopUpBtnList = new ArrayList();
 
@@ -530,7 +530,7 @@ public class CTargetWindow : CWindow
     }
     public void SetWhisper() // 귓속말하기 
     {
-        CChatWindow chatWindow = Global.WindowMgr.GetDynamicWindow<CChatWindow>(EWINDOW_ID.CHAT);
+        CChatWindow chatWindow = Global.WindowMgr.GetDynamicWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
 
         if (null != chatWindow)
         {
@@ -538,7 +538,7 @@ public class CTargetWindow : CWindow
             {
                 chatWindow.SetActiveWindow(true);
             }
-            CHeroMenuWindow heroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+            CHeroMenuWindow heroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
             if (null != heroMenu && heroMenu.IsActive())
             {
                 heroMenu.OnClose();

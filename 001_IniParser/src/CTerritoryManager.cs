@@ -33,7 +33,7 @@ public class CTerritoryManager
             // Each slot's Type equals its index, which Set and the lookups rely on.
             m_ProgressTerritory[i].Type = i;
             m_ProgressTerritory[i].Grade = 0;
-            m_ProgressTerritory[i].State = (byte)ETERRITORY_STATE.NONE;
+            m_ProgressTerritory[i].State = (byte)ETERRITORY_STATE.ETERRITORY_STATE_NONE;
             m_ProgressTerritory[i].LeftTime = 0;
             m_ProgressTerritory[i].Count = 0;
         }
@@ -83,18 +83,18 @@ public class CTerritoryManager
     public void Start(UInt16 Idx, float Time)
     {
         m_ProgressTerritory[Idx].LeftTime = Time;
-        m_ProgressTerritory[Idx].State = (byte)ETERRITORY_STATE.START;
+        m_ProgressTerritory[Idx].State = (byte)ETERRITORY_STATE.ETERRITORY_STATE_START;
     }
 
     public void End(UInt16 Idx)
     {
         m_ProgressTerritory[Idx].LeftTime = 0;
-        m_ProgressTerritory[Idx].State = (byte)ETERRITORY_STATE.END;
+        m_ProgressTerritory[Idx].State = (byte)ETERRITORY_STATE.ETERRITORY_STATE_END;
     }
 
     public void TerritoryReward(UInt16 idx)
     {
-        m_ProgressTerritory[idx].State = (byte)ETERRITORY_STATE.NONE;
+        m_ProgressTerritory[idx].State = (byte)ETERRITORY_STATE.ETERRITORY_STATE_NONE;
         m_ProgressTerritory[idx].LeftTime = 0;
     }
 
@@ -125,7 +125,7 @@ public class CTerritoryManager
     {
         for (int i = 0; i < m_ProgressTerritory.Length; ++i)
         {
-            if (m_ProgressTerritory[i].State == (byte)ETERRITORY_STATE.END)
+            if (m_ProgressTerritory[i].State == (byte)ETERRITORY_STATE.ETERRITORY_STATE_END)
             {
                 return true;
             }
@@ -154,13 +154,13 @@ public class CTerritoryManager
             m_bFirstUpGradeCheck = true;
         }
 
-        CRightTopWIndow windRightTop = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RIGHT_MOREMENU);
+        CRightTopWIndow windRightTop = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
         if (windRightTop != null && windRightTop.IsActive())
         {
             windRightTop.SetNewSprite();
         }
 
-        CHeroMenuWindow windHeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+        CHeroMenuWindow windHeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (windHeroMenu != null && windHeroMenu.IsActive())
         {
             windHeroMenu.SetNewSprite();
@@ -194,7 +194,7 @@ public class CTerritoryManager
             return false;
         }
 
-        if( m_ProgressTerritory[Type].State != (byte)ETERRITORY_STATE.NONE )
+        if( m_ProgressTerritory[Type].State != (byte)ETERRITORY_STATE.ETERRITORY_STATE_NONE )
         {
             return false;
         }
@@ -239,7 +239,7 @@ public class CTerritoryManager
                 continue;
             }
 
-            if (m_ProgressTerritory[i].State != (byte)ETERRITORY_STATE.NONE)
+            if (m_ProgressTerritory[i].State != (byte)ETERRITORY_STATE.ETERRITORY_STATE_NONE)
             {
                 continue;
             }
@@ -284,7 +284,7 @@ public class CTerritoryManager
         {
             switch ((EPROPERTY_TYPE)MaterialList[i].Type)
             {
-                case EPROPERTY_TYPE.ITEM:
+                case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
                     SItemDEF? ItemDef = Global.DataMgr.GetItemDef(MaterialList[i].Id);
                     if (true == ItemDef.HasValue)
                     {
@@ -294,7 +294,7 @@ public class CTerritoryManager
                         }
                     }
                     break;
-                case EPROPERTY_TYPE.CURRENCY:
+                case EPROPERTY_TYPE.EPROPERTY_TYPE_POINT:
                     SPointDEF? PointDef = Global.DataMgr.GetPointDef((EPOINT_TYPE)MaterialList[i].Id);
                     if (true == PointDef.HasValue)
                     {
@@ -304,7 +304,7 @@ public class CTerritoryManager
                         }
                     }
                     break;
-                case EPROPERTY_TYPE.BOOTY:
+                case EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY:
                     CBooty Booty = Global.BootyMgr.GetBooty(MaterialList[i].Id);
                     // A booty the player has never had only fails when more than zero is required.
                     if (null == Booty)

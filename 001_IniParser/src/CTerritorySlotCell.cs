@@ -87,7 +87,7 @@ public class CTerritorySlotCell : UIReuseScrollViewCell
         if (Global.NetworkMgr.IsNetLock(ENET_LOCK.TERRITORY))
             return;
 
-        CTerritoryWindow Window = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TERRITORY);
+        CTerritoryWindow Window = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TerritoryWindow);
 
         Global.WindowMgr.CreateNumberBox(m_Data.m_Booty.Id, Window, (ushort totalCount, long totalPrice) =>
         {

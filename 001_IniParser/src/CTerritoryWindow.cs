@@ -30,7 +30,7 @@ public class CTerritoryWindow : CWindow
 	/// <summary>
 	/// Indexed by territory type; loops stop at this length, so types past it get no widget.
 	/// </summary>
-	public CCollection[] m_Collections = new CCollection[(int)ETERRITORY_TYPE.MAX_TYPE];
+	public CCollection[] m_Collections = new CCollection[(int)ETERRITORY_TYPE.ETERRITORY_TYPE_MAX];
 	public TweenPosition m_TweenPosInventory = null;
 	private ETERRITORY_INVEN_STATE m_InvenState = ETERRITORY_INVEN_STATE.Close;
 
@@ -53,7 +53,7 @@ public class CTerritoryWindow : CWindow
 		Global.WindowMgr.WaitingWindow.PlayWaitTime(delegate (bool result)
 		{
 			Global.WindowMgr.WaitingWindow.Stop(0.0f);
-			CHeroMenuWindow window = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU_WINDOW);
+			CHeroMenuWindow window = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 			if (window != null)
 				window.OnBack();
 		}, EMSG_BOX_STYLE.OK, 10.0f);
@@ -89,7 +89,7 @@ public class CTerritoryWindow : CWindow
 	public void InitTerritoryLIst()
 	{
 		m_UIMap.gameObject.SetActive(true);
-		for (ushort index = 0; index < (ushort)ETERRITORY_TYPE.MAX_TYPE; ++index)
+		for (ushort index = 0; index < (ushort)ETERRITORY_TYPE.ETERRITORY_TYPE_MAX; ++index)
 		{
 			// Guards against an inspector array shorter than the enum.
 			if (index >= m_Collections.Length)
@@ -128,7 +128,7 @@ public class CTerritoryWindow : CWindow
 		var enumerator = Global.BootyMgr.GetBootyList().GetEnumerator();
 		while( enumerator.MoveNext() == true )
 		{
-			if (enumerator.Current.Value.Def.Value.Type == (ushort)EBOOTY_TYPE.PRODUCT)
+			if (enumerator.Current.Value.Def.Value.Type == (ushort)EBOOTY_TYPE.BOOTY_TYPE_COLLECTION)
 			{
 				var SlotData = new CTerritorySlotData(enumerator.Current.Value);
 				m_ReuseGrid.AddItem(SlotData, false);
@@ -240,7 +240,7 @@ public class CTerritoryWindow : CWindow
 
 			// Grade 0 sites, and sites already producing, cannot start production or open the
 			// reward tooltip.
-			if (Data.Value.State == (ushort)ETERRITORY_STATE.PRODUCING || Data.Value.Grade == 0)
+			if (Data.Value.State == (ushort)ETERRITORY_STATE.ETERRITORY_STATE_START || Data.Value.Grade == 0)
 			{
 				m_Produc.isEnabled = false;
 				m_RewardIcon.m_Button.isEnabled = false;
@@ -254,7 +254,7 @@ public class CTerritoryWindow : CWindow
 			}
 
 			// The chat window is hidden while the info panel is open; OnMapClick shows it again.
-			CChatWindow ChatWindow = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.CHAT_WINDOW);
+			CChatWindow ChatWindow = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
 			if (null != ChatWindow)
 				ChatWindow.SetActiveWindow(false);
 
@@ -309,7 +309,7 @@ public class CTerritoryWindow : CWindow
 			m_MaterialIcon[i].Data = TerritoryMaterial[i];
 			switch ((EPROPERTY_TYPE)TerritoryMaterial[i].Type)
 			{
-				case EPROPERTY_TYPE.BOOTY:
+				case EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY:
 					{
 						var BootyData = Global.DataMgr.GetBootyDef(TerritoryMaterial[i].Id);
 						if (BootyData.HasValue)
@@ -319,7 +319,7 @@ public class CTerritoryWindow : CWindow
 						}
 					}
 					break;
-				case EPROPERTY_TYPE.ITEM:
+				case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
 					{
 						var ItemData = Global.DataMgr.GetItemDef(TerritoryMaterial[i].Id);
 						if (ItemData.HasValue)
@@ -329,7 +329,7 @@ public class CTerritoryWindow : CWindow
 						}
 					}
 					break;
-				case EPROPERTY_TYPE.POINT:
+				case EPROPERTY_TYPE.EPROPERTY_TYPE_POINT:
 					{
 						var PointData = Global.DataMgr.GetPointDef((EPOINT_TYPE)TerritoryMaterial[i].Id);
 						if (PointData.HasValue)
@@ -374,7 +374,7 @@ public class CTerritoryWindow : CWindow
 		m_RewardIcon.Data = Reward;
 		switch ((EPROPERTY_TYPE)Reward.Value.Type)
 		{
-			case EPROPERTY_TYPE.BOOTY:
+			case EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY:
 				{
 					var BootyData = Global.DataMgr.GetBootyDef(Reward.Value.Id);
 					if (BootyData.HasValue)
@@ -392,7 +392,7 @@ public class CTerritoryWindow : CWindow
 					}
 				}
 				break;
-			case EPROPERTY_TYPE.ITEM:
+			case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
 				{
 					var ItemData = Global.DataMgr.GetItemDef(Reward.Value.Id);
 					if (ItemData.HasValue)
@@ -409,7 +409,7 @@ public class CTerritoryWindow : CWindow
 					}
 				}
 				break;
-			case EPROPERTY_TYPE.POINT:
+			case EPROPERTY_TYPE.EPROPERTY_TYPE_POINT:
 				{
 					var PointData = Global.DataMgr.GetPointDef((EPOINT_TYPE)Reward.Value.Id);
 					if (PointData.HasValue)
@@ -527,7 +527,7 @@ public class CTerritoryWindow : CWindow
 				Debug.LogWarning("Critical Error");
 				return;
 			}
-			if (Booty.Def.Value.Type == (ushort)EBOOTY_TYPE.PRODUCT)
+			if (Booty.Def.Value.Type == (ushort)EBOOTY_TYPE.BOOTY_TYPE_COLLECTION)
 			{
 				var SlotData = new CTerritorySlotData(Booty);
 				m_ReuseGrid.AddItem(SlotData, true);
@@ -548,7 +548,7 @@ public class CTerritoryWindow : CWindow
 			{
 				var Territory = Global.TerritoryMgr.Get(i);
 
-				if (Territory.Value.State == (ushort)ETERRITORY_STATE.PRODUCING)
+				if (Territory.Value.State == (ushort)ETERRITORY_STATE.ETERRITORY_STATE_START)
 				{
 					if (m_Collections[i].UpdateUITimer())
 						End = false;
@@ -572,7 +572,7 @@ public class CTerritoryWindow : CWindow
 		{
 			m_EffectPopup = null;
 
-			if (RewardType == (ushort)EPROPERTY_TYPE.BOOTY)
+			if (RewardType == (ushort)EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY)
 			{
 				UpdateUIInventory(RewardId, RewardAmount);
 			}
@@ -652,7 +652,7 @@ public class CTerritoryWindow : CWindow
 		m_MapBtn.isEnabled = false;
 		m_SelectTerritory = ETERRITORY_TYPE.None_Type;
 
-		CChatWindow ChatWindow = Global.WindowMgr.GetDynamicWindow<CChatWindow>(EWINDOW_ID.CHAT_WINDOW);
+		CChatWindow ChatWindow = Global.WindowMgr.GetDynamicWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
 		if (null != ChatWindow)
 			ChatWindow.SetActiveWindow(true);
 	}
@@ -687,19 +687,19 @@ public class CTerritoryWindow : CWindow
 	{
 		switch ((EPROPERTY_TYPE)Type)
 		{
-			case EPROPERTY_TYPE.BOOTY:
+			case EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY:
 				{
 					var BootyData = Global.DataMgr.GetBootyDef(Id);
 					Global.BootyMgr.ShowToolTip(BootyData);
 				}
 				break;
-			case EPROPERTY_TYPE.ITEM:
+			case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
 				{
 					var ItemData = Global.DataMgr.GetItemDef(Id);
 					Global.ItemMgr.ShowSimpleToolTip(ItemData);
 				}
 				break;
-			case EPROPERTY_TYPE.POINT:
+			case EPROPERTY_TYPE.EPROPERTY_TYPE_POINT:
 				{
 					CCurrencyManager.ShowToolTip((EPOINT_TYPE)Id);
 				}

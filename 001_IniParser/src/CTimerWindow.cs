@@ -68,11 +68,11 @@ public class CTimerWindow : CWindow
 
         StopCoroutine("Coroutine_Time");
 
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.TIMER_WINDOW);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.TimerWindow);
     }
 
     // bClose	: 팝업 자동 제거 여부
-	public void SetTime(EType Type, float Timer, string Text, bool bClose, System.Action CallBack)
+	public void SetTime(EType Type, float Timer, string Text = "", bool bClose = false, System.Action CallBack = null)
 	{
         m_StratTime	= Time.time;
         m_EndTime	= m_StratTime + Timer;
@@ -151,7 +151,7 @@ public class CTimerWindow : CWindow
 
         if (m_bClose == true)
         {
-			Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.TIMER_WINDOW);
+			Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.TimerWindow);
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Network;
 using System.Text;
 
 /// <summary>
@@ -264,7 +263,7 @@ public class CTransformCell : UIReuseScrollViewCell
     //재료 구하기
     public void OnUpgradeBtn0()
     {
-        CHeroMenuWindow Window = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+        CHeroMenuWindow Window = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 
         if (null != Window)
             Window.OnShowCashShopbyCategory(1);
@@ -305,10 +304,10 @@ public class CTransformCell : UIReuseScrollViewCell
 
         // The contents check does its own notice handling, so this just returns when the challenge
         // system is locked.
-        if (!Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.CHALLENGE_SYSTEM, true, null))
+        if (!Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.CHALLENGE, true, null))
             return;
 
-        CHeroMenuWindow Window = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+        CHeroMenuWindow Window = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 
         if (null != Window)
         {
@@ -316,7 +315,7 @@ public class CTransformCell : UIReuseScrollViewCell
 
             // The enter window is looked up after OnShowChallenge so it exists, then the dungeon
             // is preselected when its definition is known.
-            CDungeonEnterWindow EnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON_ENTER_WINDOW);
+            CDungeonEnterWindow EnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
 
             if (null != EnterWindow && null != IndunDef)
             {

@@ -59,7 +59,7 @@ public class CTransformManager
         m_BaseObject = BaseObject;
         m_BaseObject.ObjectState.IsTransform = false;
 
-        if (m_BaseObject.GetObjectType() != EOBJECT_TYPE.HERO)
+        if (m_BaseObject.GetObjectType() != EOBJECT_TYPE.OBJECT_HERO)
             return;
     }
 
@@ -304,7 +304,7 @@ public class CTransformManager
         //!<상태 설정
         m_BaseObject.ObjectState.IsTransform = true;
 
-        if (m_BaseObject.GetObjectType() == EOBJECT_TYPE.HERO)
+        if (m_BaseObject.GetObjectType() == EOBJECT_TYPE.OBJECT_HERO)
         {
             // Only the hero gets the transform skills, and only entries with Type 0 are added.
             // UnTransform removes the same set.
@@ -323,7 +323,7 @@ public class CTransformManager
             }
 
 
-            CBottomWindow window = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BOTTOM_RIGHT);
+            CBottomWindow window = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow);
             if (window != null)
             {
 
@@ -356,7 +356,7 @@ public class CTransformManager
         if( m_BaseObject.Unit.m_AniContorl.IsRun(true))
             m_BaseObject.Unit.m_AniContorl.CrossFade(m_BaseObject.Unit.m_AniContorl[EAnimationType.Run], WrapMode.Loop);
         
-        if (m_BaseObject.GetObjectType() != EOBJECT_TYPE.HERO)
+        if (m_BaseObject.GetObjectType() != EOBJECT_TYPE.OBJECT_HERO)
             return;
 
 
@@ -378,7 +378,7 @@ public class CTransformManager
 
 
 
-        CBottomWindow window = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BOTTOM_RIGHT);
+        CBottomWindow window = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow);
         if (window != null)
         {
             window.SetTransform(null, null, 0);
@@ -410,7 +410,7 @@ public class CTransformManager
     public bool IsTransfromUpgrade()
     {
         List<CBooty> BootyList;
-        Global.BootyMgr.GetBootyList(EBOOTY_TYPE.Trans, out BootyList);
+        Global.BootyMgr.GetBootyList(EBOOTY_TYPE.BOOTY_TYPE_TRANSFORM, out BootyList);
 
         if (BootyList == null)
             return false;

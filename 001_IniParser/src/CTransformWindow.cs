@@ -33,12 +33,12 @@ public class CTransformWindow : CWindow
 		m_Grid.ClearItem();
 
 		List<SBootyDEF> BootyList;
-		Global.DataMgr.GetBootyList(EBOOTY_TYPE.TRANSFORMATION, out BootyList);
+		Global.DataMgr.GetBootyList(EBOOTY_TYPE.BOOTY_TYPE_TRANSFORM, out BootyList);
 		if (BootyList == null)
 			return;
 
 		List<CBooty> EntireBooty;
-		Global.BootyMgr.GetBootyList(EBOOTY_TYPE.TRANSFORMATION, out EntireBooty);
+		Global.BootyMgr.GetBootyList(EBOOTY_TYPE.BOOTY_TYPE_TRANSFORM, out EntireBooty);
 
 		for (int i = 0; i < BootyList.Count; ++i)
 		{
@@ -81,13 +81,13 @@ public class CTransformWindow : CWindow
 
 		// The work effect plays first; the success or fail effect follows in its callback with the
 		// stored result.
-		var DirectorWindow = Global.WindowMgr.GetDynamicWindow< CDirectorWindow >(EWINDOW_ID.DIRECTOR_WINDOW);
+		var DirectorWindow = Global.WindowMgr.GetDynamicWindow< CDirectorWindow >(EWINDOW_ID.DirectorWindow);
 		DirectorWindow.ShowWorkEffect(ShowResult);
 	}
 
 	private void ShowResult()
 	{
-		var DirectorWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DIRECTOR_WINDOW);
+		var DirectorWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
 
 		if (m_bResult == true)
 			DirectorWindow.ShowSuccessEffect(null, 1.0f);

@@ -195,8 +195,8 @@ public class CViewCharacter
             ////< Ignore Head Equip
             switch( (EITEM_EQUIP)i )
             {
-                case EITEM_EQUIP.HEAD:
-                case EITEM_EQUIP.S_HEAD:
+                case EITEM_EQUIP.ITEM_EQUIP_HEAD:
+                case EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD:
                     // Head slots are skipped while the local hero hides the helmet, whichever
                     // character this preview shows.
                     if( Global.HERO.ObjectState.IsHideHelmet )
@@ -225,8 +225,8 @@ public class CViewCharacter
             switch( (EITEM_EQUIP)i )
             {
                 // The caller's VisibleHead flag is used here instead of the hero's helmet setting.
-                case EITEM_EQUIP.HEAD:{ if( VisibleHead == false ) continue; }break;
-                case EITEM_EQUIP.S_HEAD:{ if( VisibleHead == false ) continue; }break;
+                case EITEM_EQUIP.ITEM_EQUIP_HEAD:{ if( VisibleHead == false ) continue; }break;
+                case EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD:{ if( VisibleHead == false ) continue; }break;
             }
             if(Info[i] != null)
             {

@@ -21,7 +21,7 @@ public class CViewModel
         }
 
         CreateModelData Data = new CreateModelData();
-        Data.m_ModelType = EMODEL_TYPE.MONSTER;
+        Data.m_ModelType = EMODEL_TYPE.MODEL_MONSTER;
         Data.m_ModelPath = Global.DataMgr.GetModelFileName(MonDef.Value.ModelId, false );
         Data.m_Pos = Pos;
 
@@ -41,13 +41,13 @@ public class CViewModel
         }
         
         CreateModelData Data = new CreateModelData();
-        Data.m_ModelType = EMODEL_TYPE.CHARACTER;
+        Data.m_ModelType = EMODEL_TYPE.MODEL_CHARACTER;
         Data.m_ModelPath = Global.DataMgr.GetModelFileName( Def.Value.ModelId , false );
         Data.m_Name = Name;
         Data.m_Pos = Pos;
 
         // A failed cast also yields null; then no model is built and null is returned.
-        CCharacter Character = Global.ObjectMgr.CreateObject( EOBJECT_TYPE.CHARACTER , ref Data , false ) as CCharacter;
+        CCharacter Character = Global.ObjectMgr.CreateObject( EOBJECT_TYPE.OBJECT_CHARACTER , ref Data , false ) as CCharacter;
         if( Character != null )
         {
             Character.ObjectInfo.m_Race = (ushort)Race;
@@ -113,7 +113,7 @@ public class CViewModel
 		        ////< Toon Observer
 				Model.BaseObject.ModelDestroy();
 				
-				if( Model.BaseObject.ObjectIdentity.m_Type == EOBJECT_TYPE.CHARACTER )
+				if( Model.BaseObject.ObjectIdentity.m_Type == EOBJECT_TYPE.OBJECT_CHARACTER )
 				{
 	        		Model.BaseObject.UnloadEquip(true);
                 	Model.BaseObject.WingRemoveEquip(true);
@@ -156,7 +156,7 @@ public class CViewModel
             ////< Toon Observer
             BaseObject.ModelDestroy ();
 
-            if ( EOBJECT_TYPE.CHARACTER == BaseObject.GetObjectType () )
+            if ( EOBJECT_TYPE.OBJECT_CHARACTER == BaseObject.GetObjectType () )
             {
                 BaseObject.UnloadEquip ( true );
                 BaseObject.WingRemoveEquip ( true );
@@ -198,7 +198,7 @@ public class CViewModel
     public static void SetSelectAni( ref CCharacterModelControl Model , ECHARACTER_CLASS Class )
     {
         // Model is not null-checked here, unlike the other part setters.
-        if( Model.m_Model_TYPE != EMODEL_TYPE.CHARACTER )
+        if( Model.m_Model_TYPE != EMODEL_TYPE.MODEL_CHARACTER )
         {
             return;
         }
@@ -207,15 +207,15 @@ public class CViewModel
         // current animation as it is.
         switch( Class )
         {
-            case ECHARACTER_CLASS.SK:
+            case ECHARACTER_CLASS.ECHARACTER_CLASS_FIGHTER:
               Model.m_AniContorl.Play( ECommonAnimationID.Select11 , WrapMode.Loop );
               break;
 
-            case ECHARACTER_CLASS.EM:
+            case ECHARACTER_CLASS.ECHARACTER_CLASS_MAGICIAN:
               Model.m_AniContorl.Play( ECommonAnimationID.Select12 , WrapMode.Loop );
               break;
 
-            case ECHARACTER_CLASS.FS:
+            case ECHARACTER_CLASS.ECHARACTER_CLASS_RANGER:
               Model.m_AniContorl.Play( ECommonAnimationID.Select13 , WrapMode.Loop );
               break;
         }
@@ -229,7 +229,7 @@ public class CViewModel
             return;
         }
         
-        if( Model.m_Model_TYPE != EMODEL_TYPE.CHARACTER )
+        if( Model.m_Model_TYPE != EMODEL_TYPE.MODEL_CHARACTER )
         {
             return;
         }
@@ -245,7 +245,7 @@ public class CViewModel
             return;
         }
         
-        if( Model.m_Model_TYPE != EMODEL_TYPE.CHARACTER )
+        if( Model.m_Model_TYPE != EMODEL_TYPE.MODEL_CHARACTER )
         {
             return;
         }
@@ -261,7 +261,7 @@ public class CViewModel
             return;
         }
         
-        if( Model.m_Model_TYPE != EMODEL_TYPE.CHARACTER )
+        if( Model.m_Model_TYPE != EMODEL_TYPE.MODEL_CHARACTER )
         {
             return;
         }
@@ -277,7 +277,7 @@ public class CViewModel
             return;
         }
         
-        if( Model.m_Model_TYPE != EMODEL_TYPE.CHARACTER )
+        if( Model.m_Model_TYPE != EMODEL_TYPE.MODEL_CHARACTER )
         {
             return;
         }
@@ -335,14 +335,14 @@ public class CViewModel
             }
             else
             {
-                if( State == EWING_STATE.ACTIVE)
+                if( State == EWING_STATE.EWING_STATE_VISIBLE_ON)
                 {
                     Character.Wing.Equip(State, Async, true);
                 }
                 else
                 {
                     ////< Equipment
-                    Character.Wing.Equip(EWING_STATE.NONE, Async, true);
+                    Character.Wing.Equip(EWING_STATE.EWING_STATE_VISIBLE_OFF, Async, true);
                     
                     ////< Delete
                     Character.Wing.Clear();

@@ -77,14 +77,14 @@ public class CWebNoticeWindow : CWindow {
         {
             case EWEB_TYPE.Start:
 
-                CLoginWindow loginWindow = Global.WindowMgr.GetActiveWindow<CLoginWindow>(EWINDOW_ID.Login);
+                CLoginWindow loginWindow = Global.WindowMgr.GetActiveWindow<CLoginWindow>(EWINDOW_ID.LoginWindow);
                 if (loginWindow != null)
                 {
                     loginWindow.EnableLoginGUI();
                 }
                 break;
             case EWEB_TYPE.Notice:
-                CLoginWindow loginWindow1 = Global.WindowMgr.GetActiveWindow<CLoginWindow>(EWINDOW_ID.Login);
+                CLoginWindow loginWindow1 = Global.WindowMgr.GetActiveWindow<CLoginWindow>(EWINDOW_ID.LoginWindow);
                 if (loginWindow1 != null)
                 {
                     loginWindow1.SetMainCameraDepth(true);
@@ -104,7 +104,7 @@ public class CWebNoticeWindow : CWindow {
             if (m_WebView != null)
                 Destroy(m_WebView.gameObject);
 
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.IFrame_DynamicWindow);
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.WebNoticeWindow);
         }
     }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using bc;
 using System;
 
 /// <summary>
@@ -160,7 +159,7 @@ public class CWeekAttendInfo : MonoBehaviour
         string szAmount = string.Format("{0:n0}", m_AttendReward.Value.Amount);
         switch ((EPROPERTY_TYPE)m_AttendReward.Value.Type)
         {
-            case EPROPERTY_TYPE.ITEM:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
                 {
                     SBootyDEF? defBooty = Global.DataMgr.GetBootyDef(m_AttendReward.Value.ItemId);
                     if (defBooty != null)
@@ -172,7 +171,7 @@ public class CWeekAttendInfo : MonoBehaviour
                     }
                 }
                 break;
-            case EPROPERTY_TYPE.ITEM_VALUABLE:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
                 {
                     SItemDEF? defItem = Global.DataMgr.GetItemDef(m_AttendReward.Value.ItemId);
                     if (defItem != null)
@@ -183,7 +182,7 @@ public class CWeekAttendInfo : MonoBehaviour
                 }
                 break;
 
-            case EPROPERTY_TYPE.POINT:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_POINT:
                 {
                     SPointDEF? defPoint = Global.DataMgr.GetPointDef((EPOINT_TYPE)m_AttendReward.Value.ItemId);
                     if (defPoint != null)
@@ -254,7 +253,7 @@ public class CWeekAttendInfo : MonoBehaviour
         // Unknown types do nothing here.
         switch ((EPROPERTY_TYPE)m_AttendReward.Value.Type)
         {
-            case EPROPERTY_TYPE.ITEM:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
                 {
                     SBootyDEF? defBooty = Global.DataMgr.GetBootyDef(m_AttendReward.Value.ItemId);
                     if (defBooty != null)
@@ -263,7 +262,7 @@ public class CWeekAttendInfo : MonoBehaviour
                     }
                 }
                 break;
-            case EPROPERTY_TYPE.ITEM_VALUABLE:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
                 {
                     SItemDEF? defItem = Global.DataMgr.GetItemDef(m_AttendReward.Value.ItemId);
                     if (defItem != null)
@@ -273,7 +272,7 @@ public class CWeekAttendInfo : MonoBehaviour
                 }
                 break;
 
-            case EPROPERTY_TYPE.POINT:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_POINT:
                 {
                     CCurrencyManager.ShowToolTip((EPOINT_TYPE)m_AttendReward.Value.ItemId, m_AttendReward.Value.Amount);
                 }

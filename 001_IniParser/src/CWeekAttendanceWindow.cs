@@ -17,7 +17,7 @@ public class CWeekAttendanceWindow : CWindow {
         base.OnActive(bActive);
 
         if (bActive) {
-            SAttendDef? WeekDef = Global.DataMgr.GetAttendDef((ushort)EATTEND_TYPE.Week);
+            SAttendDef? WeekDef = Global.DataMgr.GetAttendDef((ushort)EATTEND_TYPE.EATTEND_TYPE_WEEK);
             // No week attendance definition means nothing is requested or shown.
             if (WeekDef != null)
             {
@@ -36,7 +36,7 @@ public class CWeekAttendanceWindow : CWindow {
 
     public void SetAttendInfo()
     {
-        List<SAttendReward> RewardList = Global.DataMgr.GetAttendRewardList((int)EATTEND_TYPE.Week);
+        List<SAttendReward> RewardList = Global.DataMgr.GetAttendRewardList((int)EATTEND_TYPE.EATTEND_TYPE_WEEK);
         // Extra rewards beyond the slot count are dropped; slots without a reward keep their old
         // content.
         for (int i = 0; i < RewardList.Count; ++i)

@@ -44,10 +44,10 @@ public class CWindowEffectConsign : CWindow
         // are set, leaving the popup with stale text and no callback.
         switch ((EPROPERTY_TYPE)RewardType)
         {
-            case EPROPERTY_TYPE.Point:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_POINT:
                 Global.DataMgr.SetPointSprite2D((EPOINT_TYPE)RewardID, m_Icon2D);
                 break;
-            case EPROPERTY_TYPE.Item:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
                 {
                     SItemDEF? itemDef = Global.DataMgr.GetItemDef(RewardID);
                     if (itemDef != null)
@@ -56,7 +56,7 @@ public class CWindowEffectConsign : CWindow
                     }
                     break;
                 }
-            case EPROPERTY_TYPE.Booty:
+            case EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY:
                 CBooty booty = Global.BootyMgr.GetBooty(RewardID);
                 if (booty == null)
                 {

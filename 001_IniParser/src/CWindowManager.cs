@@ -126,11 +126,11 @@ public class CWindowManager : IMark
 		{
 			// The PDS range is tested before the BASE and SYSTEM ranges, so an id beyond PDS takes
 			// this branch even if a later condition would also match it.
-			if(Stack.Win.WinID > EWINDOW_ID.PDS)
+			if(Stack.Win.WinID > EWINDOW_ID.Max)
 			{
 				switch(Stack.Win.WinID)
 				{
-				case EWINDOW_ID.SERVICE_WINDOW:		
+				case EWINDOW_ID.MsgBox:		
 					m_DisplayStack.Pop();
 					if(Stack.Win.Windows != null)
 					{
@@ -150,19 +150,19 @@ public class CWindowManager : IMark
 					break;
 				}
 			}
-			else if((Stack.Win.WinID > EWINDOW_ID.BASE && Stack.Win.WinID < EWINDOW_ID.BASE_END)
-				|| Stack.Win.WinID == EWINDOW_ID.SERVICE_WINDOW)
+			else if((Stack.Win.WinID > EWINDOW_ID.Base_UI_Begin && Stack.Win.WinID < EWINDOW_ID.Base_UI_End)
+				|| Stack.Win.WinID == EWINDOW_ID.MsgBox)
 			{
 				switch(Stack.Win.WinID)
 				{
 				// The map entry is always popped, but its own back handling runs only when the
 				// minimap is in a mode other than EMM_NONE.
-				case	EWINDOW_ID.MAP_WINDOW:
+				case	EWINDOW_ID.MapWindow:
 					{
 						m_DisplayStack.Pop();
 						if(Global.MiniMap.MinimapMode != MINIMAP_MODE.EMM_NONE)
 						{
-							CMapWindow	ActiveWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MAP_WINDOW);
+							CMapWindow	ActiveWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
 							if(ActiveWindow!=null)
 							{
 								ActiveWindow.AndroidBackBtn();
@@ -176,7 +176,7 @@ public class CWindowManager : IMark
 					break;
 				}
 			}
-			else if(Stack.Win.WinID > EWINDOW_ID.SYSTEM && Stack.Win.WinID < EWINDOW_ID.SYSTEM_END)
+			else if(Stack.Win.WinID > EWINDOW_ID.System_UI_Begin && Stack.Win.WinID < EWINDOW_ID.System_UI_End)
 			{
 				CHeroMenuWindow hmw;
 				CDungeonReadyWindow drw;
@@ -186,7 +186,7 @@ public class CWindowManager : IMark
 				// The entry is popped only when this is a back-button press and the hero menu
 				// reports it handled the back itself. Otherwise the entry stays, so the next back
 				// press reaches the same window again.
-				case EWINDOW_ID.HERODETAIL_WINDOW:
+				case EWINDOW_ID.HeroMenuWindow:
 					hmw = GetActiveWindow<CHeroMenuWindow>(Stack.Win.WinID);
 					if(hmw != null)
 					{
@@ -202,7 +202,7 @@ public class CWindowManager : IMark
 					break;
 				// The entry is popped in every case; the window is only told about the back press
 				// when it exists and the press came from the back button.
-				case EWINDOW_ID.DUNGEONREADY_WINDOW:
+				case EWINDOW_ID.DungeonReadyWindow:
 					drw = GetActiveWindow<CDungeonReadyWindow>(Stack.Win.WinID);
 					if(drw != null && isAndroidBackBtn)
 					{
@@ -237,19 +237,19 @@ public class CWindowManager : IMark
 			// stack of popups.
 			SDisplayStackPopup	Popup = Stack.Popups.Pop();
 
-			if (Popup.WinID > EWINDOW_ID.PDS)
+			if (Popup.WinID > EWINDOW_ID.Max)
 			{
 				if(isAndroidBackBtn && Popup.Windows !=null)
 				{
 					Popup.Windows.AndroidBackBtn();
 				}
 			}
-			else if (Popup.WinID > EWINDOW_ID.PU && Popup.WinID < EWINDOW_ID.PU_END)
+			else if (Popup.WinID > EWINDOW_ID.PopUp_System_UI_Begin && Popup.WinID < EWINDOW_ID.PopUp_System_UI_End)
 			{
 				switch (Popup.WinID)
 				{
-				case EWINDOW_ID.HERO_COMPOUNZD_WINDOW:		// 재료 설명창
-				case EWINDOW_ID.PLAYER_INFO_POPUP_WINDOW:
+				case EWINDOW_ID.ItemInfoWindow:		// 재료 설명창
+				case EWINDOW_ID.CharacterInfoWindow:
 					if (isAndroidBackBtn)
 					{
 						DestroyDynamicWindow(Popup.WinID);
@@ -348,23 +348,23 @@ public class CWindowManager : IMark
 
 		GameObject go = null;
 
-		if (ID > EWINDOW_ID.MAIN && ID < EWINDOW_ID.MAIN_END)
+		if (ID > EWINDOW_ID.Main_UI_Begin && ID < EWINDOW_ID.Main_UI_End)
 		{
 			go = Global.ResMgr.LoadWindow(ID, Win_Root.m_MainUIRoot) as GameObject;
 		}
-		else if (ID > EWINDOW_ID.BASE && ID < EWINDOW_ID.BASE_END)
+		else if (ID > EWINDOW_ID.Base_UI_Begin && ID < EWINDOW_ID.Base_UI_End)
 		{
 			go = Global.ResMgr.LoadWindow(ID, Win_Root.m_BaseUIRoot) as GameObject;
 		}
-		else if (ID > EWINDOW_ID.SYSTEM && ID < EWINDOW_ID.SYSTEM_END)
+		else if (ID > EWINDOW_ID.System_UI_Begin && ID < EWINDOW_ID.System_UI_End)
 		{
 			go = Global.ResMgr.LoadWindow(ID, Win_Root.m_SystemUIRoot) as GameObject;
 		}
-		else if (ID > EWINDOW_ID.PO && ID < EWINDOW_ID.PO_END)		//popup는 먼저만들어졋으면 사용	한번만로딩
+		else if (ID > EWINDOW_ID.PopUp_Base_UI_Begin && ID < EWINDOW_ID.PopUp_Base_UI_End)		//popup는 먼저만들어졋으면 사용	한번만로딩
 		{
 			go = Global.ResMgr.LoadWindow(ID, PopUp_Root.m_PopUpUI) as GameObject;
 		}
-		else if(ID > EWINDOW_ID.PU && ID < EWINDOW_ID.PU_END)
+		else if(ID > EWINDOW_ID.PopUp_System_UI_Begin && ID < EWINDOW_ID.PopUp_System_UI_End)
 		{
 			go = Global.ResMgr.LoadWindow(ID, PopUp_Root.m_PopUpUI) as GameObject;
 		}
@@ -479,14 +479,14 @@ public class CWindowManager : IMark
 	/// Hides every id from 0 up to but not including PDS, except PLAYER_INFO_WINDOW and any id
 	/// listed in caller. A null caller hides them all.
 	/// </summary>
-	public void HideWindowAll(EWINDOW_ID[] caller)
+	public void HideWindowAll(EWINDOW_ID[] caller = null)
 	{
 		int 		nWindowStart = 0;
-		int			nWindowEnd = (int)EWINDOW_ID.PDS;
+		int			nWindowEnd = (int)EWINDOW_ID.Max;
 
 		for (int i = nWindowStart; i < nWindowEnd; i++)
 		{
-			if(i == (int)EWINDOW_ID.PLAYER_INFO_WINDOW)
+			if(i == (int)EWINDOW_ID.CharacterInfoWindow)
 			{
 				continue;
 			}
@@ -530,7 +530,7 @@ public class CWindowManager : IMark
 		// it visible through a hide-all.
 		if (Global.GameMgr.m_DebugWindow)
 		{
-			CWindow window = Global.WindowMgr.GetActiveWindow<CDebugWindow>(EWINDOW_ID.DEBUG_WINDOW);
+			CWindow window = Global.WindowMgr.GetActiveWindow<CDebugWindow>(EWINDOW_ID.DebugWindow);
 			if(window!=null)
 			{
 				window.gameObject.SetActive(true);
@@ -543,9 +543,9 @@ public class CWindowManager : IMark
 	/// </summary>
 	public void InitBaseWindow()
 	{
-		CWindow window = GetActiveWindow<CWindow>(EWINDOW_ID.HUD_WINDOW);
+		CWindow window = GetActiveWindow<CWindow>(EWINDOW_ID.HeroStateWindow);
 		if (window == null)
-			window = GetDynamicWindow<CWindow>(EWINDOW_ID.HUD_WINDOW, false);
+			window = GetDynamicWindow<CWindow>(EWINDOW_ID.HeroStateWindow, false);
 
 		Global.ViewCharacter.CreateHeroModel((ECHARACTER_GENDER)Global.HERO.ObjectInfo.m_Gender,
 														(ECHARACTER_RACE)Global.HERO.ObjectInfo.m_Race,
@@ -557,28 +557,28 @@ public class CWindowManager : IMark
 	// 미니맵,캐릭터시트,퀵슬롯,NPC대화,체인지인벤토리,
 	public void ShowBaseWindow()
 	{
-		ShowWindow(EWINDOW_ID.MAP_WINDOW, true);
-		ShowWindow(EWINDOW_ID.HUD_WINDOW, true);
-		ShowWindow(EWINDOW_ID.QUICKSLOT_WINDOW, true);
-		ShowWindow(EWINDOW_ID.CHASYMSG_WINDOW, true);
+		ShowWindow(EWINDOW_ID.MapWindow, true);
+		ShowWindow(EWINDOW_ID.HeroStateWindow, true);
+		ShowWindow(EWINDOW_ID.BottomWindow, true);
+		ShowWindow(EWINDOW_ID.SystemMsgWindow, true);
 
 		if (false == CSystemMenuWindow.s_bQuickBattleMode)
 		{
-			ShowWindow(EWINDOW_ID.SYSTEM_MENU_WINDOW, true);
-			ShowWindow(EWINDOW_ID.INVENTORY_WINDOW, true);
+			ShowWindow(EWINDOW_ID.SystemMenuWindow, true);
+			ShowWindow(EWINDOW_ID.InventoryWindow, true);
 		}
 
-		ShowWindow(EWINDOW_ID.CHAT_WINDOW, true);
+		ShowWindow(EWINDOW_ID.ChatWindow, true);
 
 		// With bCreate false, the NPC talk window is shown only if it already exists. The two
 		// notice windows are loaded hidden so they are registered before they are needed.
-		ShowWindow(EWINDOW_ID.NPCTALK_WINDOW, false);
-		GetDynamicWindow<CWindow>(EWINDOW_ID.NOTICE_WINDOW, false);
-		GetDynamicWindow<CWindow>(EWINDOW_ID.NOTICEALARM_WINDOW, false);
+		ShowWindow(EWINDOW_ID.NpcWindow, false);
+		GetDynamicWindow<CWindow>(EWINDOW_ID.NoticeWindow, false);
+		GetDynamicWindow<CWindow>(EWINDOW_ID.NoticeListWindow, false);
 
 		if( Global.NoticeMgr.IsShowNoticeAlarms() )
 		{
-			ShowWindow(EWINDOW_ID.NOTICEALARM_WINDOW, true);
+			ShowWindow(EWINDOW_ID.NoticeListWindow, true);
 			Global.NoticeMgr.UpdateNoticeAlarm();
 		}
 
@@ -598,7 +598,7 @@ public class CWindowManager : IMark
 
 		if (Global.InDungeonMgr.IsMatching == true)
 		{
-			CDungeonReadyWindow win = GetActiveWindow<CDungeonReadyWindow>(EWINDOW_ID.DUNGEONREADY_WINDOW);
+			CDungeonReadyWindow win = GetActiveWindow<CDungeonReadyWindow>(EWINDOW_ID.DungeonReadyWindow);
 			if(win!=null)
 			{
 				win.SetActiveWindow(true);
@@ -611,17 +611,17 @@ public class CWindowManager : IMark
 	// 미니맵,캐릭터시트,퀵슬롯,NPC대화,체인지인벤토리,
 	public void HideBaseWindow()
 	{
-		HideWindow(EWINDOW_ID.MAP_WINDOW);
-		HideWindow(EWINDOW_ID.HUD_WINDOW);
-		HideWindow(EWINDOW_ID.QUICKSLOT_WINDOW);
-		HideWindow(EWINDOW_ID.CHASYMSG_WINDOW);
-		HideWindow(EWINDOW_ID.SYSTEM_MENU_WINDOW);
-		HideWindow(EWINDOW_ID.INVENTORY_WINDOW);
-		HideWindow(EWINDOW_ID.NPCTALK_WINDOW);
-		HideWindow(EWINDOW_ID.NOTICE_WINDOW);
-		HideWindow(EWINDOW_ID.NOTICEALARM_WINDOW);
-		HideWindow(EWINDOW_ID.CHAT_WINDOW);
-		HideWindow(EWINDOW_ID.TUTORIAL_HIGHLIGHT_WINDOW);
+		HideWindow(EWINDOW_ID.MapWindow);
+		HideWindow(EWINDOW_ID.HeroStateWindow);
+		HideWindow(EWINDOW_ID.BottomWindow);
+		HideWindow(EWINDOW_ID.SystemMsgWindow);
+		HideWindow(EWINDOW_ID.SystemMenuWindow);
+		HideWindow(EWINDOW_ID.InventoryWindow);
+		HideWindow(EWINDOW_ID.NpcWindow);
+		HideWindow(EWINDOW_ID.NoticeWindow);
+		HideWindow(EWINDOW_ID.NoticeListWindow);
+		HideWindow(EWINDOW_ID.ChatWindow);
+		HideWindow(EWINDOW_ID.DirectorWindow);
 
 		if (Global.MiniMap != null)
 		{
@@ -652,7 +652,7 @@ public class CWindowManager : IMark
 		m_bSystemUIHide = true;
 
 		//System
-		for (int i = (int)EWINDOW_ID.SYSTEM + 1; i < (int)EWINDOW_ID.SYSTEM_END; ++i)
+		for (int i = (int)EWINDOW_ID.System_UI_Begin + 1; i < (int)EWINDOW_ID.System_UI_End; ++i)
 		{
 			CWindow	window = GetActiveWindow<CWindow>((EWINDOW_ID)i);
 			if (window != null && window != caller && window.IsActive() == true)
@@ -662,7 +662,7 @@ public class CWindowManager : IMark
 		}
 
 		// 윈도간 SEPERATOR
-		for (int i = (int)EWINDOW_ID.PU + 1; i < (int)EWINDOW_ID.PU_END; ++i)
+		for (int i = (int)EWINDOW_ID.PopUp_System_UI_Begin + 1; i < (int)EWINDOW_ID.PopUp_System_UI_End; ++i)
 		{
 			CWindow	window = GetActiveWindow<CWindow>((EWINDOW_ID)i);
 			if (window != null && window != caller && window.IsActive() == true)
@@ -671,7 +671,7 @@ public class CWindowManager : IMark
 			}
 		}
 
-		CMapWindow map = GetActiveWindow<CMapWindow>(EWINDOW_ID.MAP_WINDOW);
+		CMapWindow map = GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
 		// The map is closed through its own Close rather than hidden, and it is skipped when the
 		// map itself is the caller.
 		if(map !=null && map != caller && map.IsActive()==true)
@@ -679,7 +679,7 @@ public class CWindowManager : IMark
 			map.Close(false);
 		}
 
-		CChatWindow chat = GetActiveWindow<CChatWindow>(EWINDOW_ID.CHAT_WINDOW);
+		CChatWindow chat = GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
 		// The chat window is closed even when it is the caller.
 		if(chat != null)
 		{
@@ -703,7 +703,7 @@ public class CWindowManager : IMark
 		m_bSystemUIHide = true;
 
 		//System
-		for (int i = (int)EWINDOW_ID.SYSTEM + 1; i < (int)EWINDOW_ID.SYSTEM_END; ++i)
+		for (int i = (int)EWINDOW_ID.System_UI_Begin + 1; i < (int)EWINDOW_ID.System_UI_End; ++i)
 		{
 			if(caller != null)
 			{
@@ -732,7 +732,7 @@ public class CWindowManager : IMark
 		}
 
 		// 윈도간 SEPERATOR
-		for (int i = (int)EWINDOW_ID.PU + 1; i < (int)EWINDOW_ID.PU_END; ++i)
+		for (int i = (int)EWINDOW_ID.PopUp_System_UI_Begin + 1; i < (int)EWINDOW_ID.PopUp_System_UI_End; ++i)
 		{
 			if(caller != null)
 			{
@@ -768,21 +768,21 @@ public class CWindowManager : IMark
 
 			for(int j = 0; j < caller.Length; ++j)
 			{
-				if(caller[j] == EWINDOW_ID.MAP_WINDOW )
+				if(caller[j] == EWINDOW_ID.MapWindow )
 				{
 					bContinue = false;
 					break;
 				}
 			}
 
-			CMapWindow map = GetActiveWindow<CMapWindow>(EWINDOW_ID.MAP_WINDOW);
+			CMapWindow map = GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
 			if(map !=null && bContinue && map.IsActive()==true)
 			{
 				map.Close(false);
 			}
 		}
 
-		CChatWindow chat = GetActiveWindow<CChatWindow>(EWINDOW_ID.CHAT_WINDOW);
+		CChatWindow chat = GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
 		if(chat != null)
 		{
 			chat.Close();
@@ -809,7 +809,7 @@ public class CWindowManager : IMark
 		return go;
 	}
 
-	public GameObject CreateIcon2D(GameObject parent, MonoBehaviour Event, string methodName)
+	public GameObject CreateIcon2D(GameObject parent, MonoBehaviour Event = null, string methodName = null)
 	{
 		GameObject go = Win_Root.m_Icon2D_Prefab;
 		go = MakeIcon(go,parent, Event, methodName);
@@ -837,7 +837,7 @@ public class CWindowManager : IMark
 		return go;
 	}
 
-	public GameObject CreateItemIcon2D(GameObject parent, MonoBehaviour Event, string methodName)
+	public GameObject CreateItemIcon2D(GameObject parent, MonoBehaviour Event = null, string methodName = null)
 	{
 		GameObject go = Win_Root.m_ItemIcon2D_Prefab;
 		go = MakeIcon(go,parent, Event, methodName);
@@ -929,7 +929,7 @@ public class CWindowManager : IMark
 		return null;
 	}
 
-	public CMsgBox CreateMsgBox(string BoxText, EMSG_BOX_STYLE BoxStyle, CWindow Parent, MsgBoxEvent BoxEvent)
+	public CMsgBox CreateMsgBox(string BoxText, EMSG_BOX_STYLE BoxStyle, CWindow Parent, MsgBoxEvent BoxEvent = null)
 	{
 		// MSGBOX PopUpUI 는 계속 만들고 지운다.
 		GameObject go = PopUp_Root.m_MsgBox_Prefab;
@@ -1293,7 +1293,7 @@ public class CWindowManager : IMark
 	{
 		ShowBaseWindow();
 
-		CHeroStateWindow	heroStateWnd = GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HUD_WINDOW);
+		CHeroStateWindow	heroStateWnd = GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);
 		if(null != heroStateWnd)
 		{
 			if(Global.SceneMgr.CurrentDef != null)
@@ -1315,7 +1315,7 @@ public class CWindowManager : IMark
 		{
 			if(Win_Root.m_LoadingWindow == null)
 			{
-				Win_Root.m_LoadingWindow = Global.ResMgr.LoadWindow( EWINDOW_ID.LOADING_WINDOW,  Win_Root.m_MainUIRoot ) as GameObject;
+				Win_Root.m_LoadingWindow = Global.ResMgr.LoadWindow( EWINDOW_ID.LoadingWindow,  Win_Root.m_MainUIRoot ) as GameObject;
 			}
 			Win_Root.m_LoadingWindow.SetActive(Active);
 			return Win_Root.m_LoadingWindow.GetComponent<CLoadingWindow>();

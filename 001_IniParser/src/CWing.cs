@@ -1,15 +1,5 @@
 using UnityEngine;
 
-public struct SGrowingUpMaxInfo
-{
-	public long		UsePrice;
-	public long		UsePriceEx;
-	public EPOINT_TYPE	UsePointType;
-	public EPOINT_TYPE	UsePointTypeEx;
-
-	public ushort RecursiveCnt;
-}
-
 public class CWing
 	{
 	private ushort			m_CostumeID;
@@ -113,7 +103,7 @@ public class CWing
 		}
 
 		// In a state other than ES_NORMAL the base wing is not shown; only a costume is equipped.
-		if (m_State == EWING_STATE.ES_NORMAL) {
+		if (m_State == EWING_STATE.EWING_STATE_VISIBLE_ON) {
 			if (m_CostumeID == 0) {
 				Equip (m_State, bAsync, bVisible);
 			} else {
@@ -125,8 +115,8 @@ public class CWing
 			}
 		}
 
-		if (m_ParentBaseObject != null && m_ParentBaseObject.GetObjectType () == EOBJECT_TYPE.EOT_MYHERO) {
-			CHeroMenuWindow pWnd = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>( EWINDOW_ID.HEROMENU );
+		if (m_ParentBaseObject != null && m_ParentBaseObject.GetObjectType () == EOBJECT_TYPE.OBJECT_HERO) {
+			CHeroMenuWindow pWnd = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>( EWINDOW_ID.HeroMenuWindow );
 			if( pWnd != null && pWnd.IsActive() )
 			{
 				pWnd.UpdateEquipment(false);
@@ -172,7 +162,7 @@ public class CWing
 		m_WingDef = Global.DataMgr.GetWing ( WingGrade );
 		m_CurExp = WingExp;
 
-		if (m_State == EWING_STATE.ES_NORMAL && CostumeID == 0)
+		if (m_State == EWING_STATE.EWING_STATE_VISIBLE_ON && CostumeID == 0)
 		{
 			if (m_PartsInfo [0] != null) {
 				// A grade change that keeps the same model does not re-equip the mesh when one is
@@ -192,7 +182,7 @@ public class CWing
 	{
 		m_State = State;
 
-		if (m_State == EWING_STATE.ES_NORMAL)
+		if (m_State == EWING_STATE.EWING_STATE_VISIBLE_ON)
 		{
 			// The lock stops a second equip request while a model is still loading.
 			if( !IsEquipLoadingLock )
@@ -221,7 +211,7 @@ public class CWing
 		}
 
 		// UI reset
-		if( m_ParentBaseObject != null && m_ParentBaseObject.GetObjectType() == EOBJECT_TYPE.EOT_MYHERO )
+		if( m_ParentBaseObject != null && m_ParentBaseObject.GetObjectType() == EOBJECT_TYPE.OBJECT_HERO )
 		{
 			Global.ItemMgr.UIReset( bAsync );
 		}
@@ -251,7 +241,7 @@ public class CWing
 		}
 
 		// UI reset
-		if( m_ParentBaseObject != null && m_ParentBaseObject.GetObjectType() == EOBJECT_TYPE.EOT_MYHERO )
+		if( m_ParentBaseObject != null && m_ParentBaseObject.GetObjectType() == EOBJECT_TYPE.OBJECT_HERO )
 		{
 			Global.ItemMgr.UIReset( false );
 		}
@@ -437,7 +427,7 @@ public class CWing
 			
 			pResult.UsePrice = ( RepeatCnt * m_WingDef.Value.Price );
 			
-			pResult.UsePointTypeEx = EPOINT_TYPE.NONE;
+			pResult.UsePointTypeEx = EPOINT_TYPE.POINT_TYPE_NONE;
 			pResult.UsePriceEx = 0;
 			pResult.RecursiveCnt = RepeatCnt;
 		}

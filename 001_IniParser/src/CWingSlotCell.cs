@@ -54,7 +54,7 @@ public class CWingSlotCell : UIReuseScrollViewCell
     {
         m_Data = CellData;
 
-        CWingWindow wingWindow = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WING_WINDOW);
+        CWingWindow wingWindow = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WingWindow);
         if (null == wingWindow)
         {
             Debug.LogError("wingWindow == null");
@@ -184,7 +184,7 @@ public class CWingSlotCell : UIReuseScrollViewCell
 
 	public void OnClick()
 	{
-        CWingWindow winWindow = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WING_WINDOW);
+        CWingWindow winWindow = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WingWindow);
         if (null == winWindow)
         {
             Debug.LogError("wingWindow == null");

@@ -142,7 +142,7 @@ public class CWingWindow : CWindow
         // refreshed.
         if (m_bChangeData == true)
         {
-            var header = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.WINDOW_ID_HERO);
+            var header = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
             if (header != null)
             {
                 header.UpdateModelViewEquipmentREF();
@@ -426,7 +426,7 @@ public class CWingWindow : CWindow
     {
         SGrowingUpMaxInfo Info = Global.HERO.Wing.GetGrowingUpMaxInformation();
 
-        if (Info.UsePointTypeEx == EPOINT_TYPE.ePOINT_Ticket)
+        if (Info.UsePointTypeEx == EPOINT_TYPE.POINT_TYPE_TICKET)
         {
             if (Info.UsePrice == 0)
             {
@@ -537,7 +537,7 @@ public class CWingWindow : CWindow
             case EWING_TAB_KIND.Wing:
                 
                 // Toggles the wing: 0 takes it off, 1 puts it on.
-                if (Global.HERO.Wing.State == EWING_STATE.Equip)
+                if (Global.HERO.Wing.State == EWING_STATE.EWING_STATE_VISIBLE_ON)
                 {
                     Global.NetworkMgr.ReqEquipWing(0);
                 }
@@ -562,7 +562,7 @@ public class CWingWindow : CWindow
         // equipment. This assumes the hero window is active, as UI is not null-checked.
         if (Global.HERO.Wing.m_PreviewCostumeID != 0)
         {
-            CHeroMenuWindow UI = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.WINDOW_ID_HERO);
+            CHeroMenuWindow UI = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
             UI.UpdateEquipment(false);
         }
 
@@ -602,7 +602,7 @@ public class CWingWindow : CWindow
         {
             if (Global.HERO.Wing.CostumeID != 0)
             {
-                Global.ViewCharacter.AddWing(EWING_STATE.Equip, 0, Global.HERO.Wing.CostumeID, false);
+                Global.ViewCharacter.AddWing(EWING_STATE.EWING_STATE_VISIBLE_ON, 0, Global.HERO.Wing.CostumeID, false);
             }
         }
     }
@@ -847,7 +847,7 @@ public class CWingWindow : CWindow
                 m_BtnEquip.gameObject.SetActive(true);
             }
 
-            if (Global.HERO.Wing.State == EWING_STATE.Equip)
+            if (Global.HERO.Wing.State == EWING_STATE.EWING_STATE_VISIBLE_ON)
             {
                 m_LabelBtnEquip.text = Global.DataMgr.GetInterFaceText(7004);
                 m_BtnEquip.normalSprite = m_BtnUnEquipSpriteName;
@@ -957,7 +957,7 @@ public class CWingWindow : CWindow
         // or the effect is null, the callback is never set and the block stays until OnDestroy.
         Global.EffectMgr.CreateEffect(56u, delegate(CEffect eff)
         {
-            var header = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.WINDOW_ID_HERO);
+            var header = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
             if (header != null)
             {
                 header.UpdateEquipment(false);
@@ -978,7 +978,7 @@ public class CWingWindow : CWindow
                         m_UIPause = false;
                         Global.WindowMgr.UIEventBlockAll(false);
                         Global.GameMgr.LockESC = false;
-                    }
+                    }, null
                     );
 
                     Global.SoundAction.PlaySFX(9022, true);
@@ -1099,7 +1099,7 @@ public class CWingWindow : CWindow
                 m_bChangeData = true;
             }
 
-            var header = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.WINDOW_ID_HERO);
+            var header = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
             if (header != null)
             {
                 header.UpdateEquipmentPreviewWing(true);

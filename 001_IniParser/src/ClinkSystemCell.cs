@@ -1,5 +1,4 @@
 using UnityEngine;
-using Network;
 
 /// <summary>
 /// Guide cell listing contents links; growth links show grade stars and one link, take links show
@@ -35,13 +34,13 @@ public class ClinkSystemCell : UIReuseScrollViewCell
 
 		switch (m_Data.m_LinkDef.Value.Type)
 		{
-			case (byte)ELINK_TYPE.GROWTH:
+			case (byte)ELINK_TYPE.ELINK_TYPE_GROWTH:
 				{
 					SetLinkTypeGrowth();
 				}
 			break;
 
-			case (byte)ELINK_TYPE.TAKE:
+			case (byte)ELINK_TYPE.ELINK_TYPE_TAKE:
 				{
 					SetLinkTypeTake();
 				}

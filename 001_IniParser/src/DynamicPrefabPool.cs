@@ -153,7 +153,7 @@ public class DynamicPrefabPool
 	/// </summary>
 	void CheckDynamicModel()
 	{
-		if (FileID != (int)EObjectType.TYPE_PC) return;
+		if (FileID != (int)EOBJECT_TYPE.OBJECT_CHARACTER) return;
 		if (PoolType != (int)EPoolObjectType.INSTANTIATE) return;
 		
 		int loadPCCnt = Global.ObjectMgr.GetLoadPCCnt();

@@ -428,12 +428,6 @@ public enum ESELECTBTN_ID
     SELECT_BTN3 = 2,
 }
 
-public enum ESHADOW_ATTACH_TYPE
-{
-    Base = 0,
-    Footsteps = 1,
-}
-
 public enum ESHAKE_ID
 {
     Damaged = 0,

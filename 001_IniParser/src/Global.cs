@@ -1,4 +1,3 @@
-using SelectMove;
 using UnityEngine;
 
 /// <summary>

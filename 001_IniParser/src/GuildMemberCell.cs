@@ -109,9 +109,9 @@ public class GuildMemberCell : UIReuseScrollViewCell
         // cells are reused.
         switch (m_Data.MemberInfo.Value.Class)
         {
-            case (int)ECHARACTER_CLASS.CC_FIGHTER   : Global.DataMgr.SetAtlasSprite( 100, m_MemberClassType );   break;
-            case (int)ECHARACTER_CLASS.CC_ASSASSIN  : Global.DataMgr.SetAtlasSprite( 101, m_MemberClassType );   break;
-            case (int)ECHARACTER_CLASS.CC_ARCHER    : Global.DataMgr.SetAtlasSprite( 102, m_MemberClassType );   break;
+            case (int)ECHARACTER_CLASS.ECHARACTER_CLASS_FIGHTER   : Global.DataMgr.SetAtlasSprite( 100, m_MemberClassType );   break;
+            case (int)ECHARACTER_CLASS.ECHARACTER_CLASS_MAGICIAN  : Global.DataMgr.SetAtlasSprite( 101, m_MemberClassType );   break;
+            case (int)ECHARACTER_CLASS.ECHARACTER_CLASS_RANGER    : Global.DataMgr.SetAtlasSprite( 102, m_MemberClassType );   break;
         }
 
         // Reactivated on every bind. An unlisted position keeps the sprite from the previous
@@ -120,9 +120,9 @@ public class GuildMemberCell : UIReuseScrollViewCell
 
         switch( (EGUILDMEMBER_POSITION)m_Data.MemberInfo.Value.Position )
         {
-            case EGUILDMEMBER_POSITION.EMEMBERPOSITION_LEADER  :   Global.DataMgr.SetAtlasSprite( 601,  m_MemberGrade );  break;
-            case EGUILDMEMBER_POSITION.EMEMBERPOSITION_SUBMASTER:   Global.DataMgr.SetAtlasSprite( 600,  m_MemberGrade );  break;
-            case EGUILDMEMBER_POSITION.EMEMBERPOSITION_MEMBER   :   Global.DataMgr.SetAtlasSprite( 602,  m_MemberGrade );  break;
+            case EGUILDMEMBER_POSITION.EGUILDMEMBER_MASTER  :   Global.DataMgr.SetAtlasSprite( 601,  m_MemberGrade );  break;
+            case EGUILDMEMBER_POSITION.EGUILDMEMBER_SUBMASTER:   Global.DataMgr.SetAtlasSprite( 600,  m_MemberGrade );  break;
+            case EGUILDMEMBER_POSITION.EGUILDMEMBER_NORMAL   :   Global.DataMgr.SetAtlasSprite( 602,  m_MemberGrade );  break;
         }
 
         // Race sprite IDs are 300 plus race for gender 0 and 400 plus race otherwise.
@@ -152,7 +152,7 @@ public class GuildMemberCell : UIReuseScrollViewCell
                 m_PopupList.Add( EPOPUP_TYPE.EPOPUP_TYPE_CHANGEPOSITION );
 
             // 길드장만 마스터 권한 위임이 가능하다.
-            if( Global.GuildMgr.MyPosition == (int)EGUILDMEMBER_POSITION.EMEMBERPOSITION_LEADER )
+            if( Global.GuildMgr.MyPosition == (int)EGUILDMEMBER_POSITION.EGUILDMEMBER_MASTER )
                 m_PopupList.Add( EPOPUP_TYPE.EPOPUP_TYPE_ENTRUST );
 
             // 추방 권한이 있는 경우는 추방
@@ -188,7 +188,7 @@ public class GuildMemberCell : UIReuseScrollViewCell
                     {
                         // The label follows the toggle done in CallbackChangePostion: a sub-master
                         // is offered demotion (4149), anyone else promotion (4150).
-                        m_MenuBtn[i].InterfaceMsgID     = (m_Data.MemberInfo.Value.Position == (int)EGUILDMEMBER_POSITION.EMEMBERPOSITION_SUBMASTER) ? 4149u : 4150u;
+                        m_MenuBtn[i].InterfaceMsgID     = (m_Data.MemberInfo.Value.Position == (int)EGUILDMEMBER_POSITION.EGUILDMEMBER_SUBMASTER) ? 4149u : 4150u;
                         m_MenuBtn[i].ClickCallBack      = () => { CallbackChangePostion(); };
                         break;
                     }
@@ -223,7 +223,7 @@ public class GuildMemberCell : UIReuseScrollViewCell
                 if( m_MenuBtn != null )
                 {
                     // 길드 팝업 메뉴 창을 연다.
-                    CPopUpMenuWindow csWindow = Global.WindowMgr.GetDynamicWindow<CPopUpMenuWindow>(EWINDOW_ID.POPUP_MENU);
+                    CPopUpMenuWindow csWindow = Global.WindowMgr.GetDynamicWindow<CPopUpMenuWindow>(EWINDOW_ID.PopUpMenuWindow);
 
                     // Buttons are passed in list order. Examine is always first.
                     csWindow.SetPopUpMenu( m_MenuBtn, new Vector2( 140.0f, 60.0f ), null, null );
@@ -255,7 +255,7 @@ public class GuildMemberCell : UIReuseScrollViewCell
     void Callbackwhisper()
     {
         // GetDynamicWindow may return null, which is why it is checked before use.
-        CChatWindow csChatWindow = Global.WindowMgr.GetDynamicWindow<CChatWindow>( EWINDOW_ID.CHATTING );
+        CChatWindow csChatWindow = Global.WindowMgr.GetDynamicWindow<CChatWindow>( EWINDOW_ID.ChatWindow );
 
         if( null != csChatWindow )
         {
@@ -263,7 +263,7 @@ public class GuildMemberCell : UIReuseScrollViewCell
                     csChatWindow.SetActiveWindow(true);
 
             // The hero menu is closed before switching chat to big whisper mode.
-            CHeroMenuWindow csMenu    = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+            CHeroMenuWindow csMenu    = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
             if(null != csMenu && csMenu.IsActive() == true)
                 csMenu.OnClose();
 
@@ -290,10 +290,10 @@ public class GuildMemberCell : UIReuseScrollViewCell
                 {
                     // Position toggles between sub-master and member. Any non-sub-master,
                     // including the leader, is sent as a promotion to sub-master.
-                    if( m_Data.MemberInfo.Value.Position == (int)EGUILDMEMBER_POSITION.EMEMBERPOSITION_SUBMASTER )
-                        Global.NetworkMgr.ReqChangeGuildPosition( m_Data.MemberInfo.Value.Idx, (ushort)EGUILDMEMBER_POSITION.EMEMBERPOSITION_MEMBER );
+                    if( m_Data.MemberInfo.Value.Position == (int)EGUILDMEMBER_POSITION.EGUILDMEMBER_SUBMASTER )
+                        Global.NetworkMgr.ReqChangeGuildPosition( m_Data.MemberInfo.Value.Idx, (ushort)EGUILDMEMBER_POSITION.EGUILDMEMBER_NORMAL );
                     else
-                        Global.NetworkMgr.ReqChangeGuildPosition( m_Data.MemberInfo.Value.Idx, (ushort)EGUILDMEMBER_POSITION.EMEMBERPOSITION_SUBMASTER );
+                        Global.NetworkMgr.ReqChangeGuildPosition( m_Data.MemberInfo.Value.Idx, (ushort)EGUILDMEMBER_POSITION.EGUILDMEMBER_SUBMASTER );
                 }
             }
         );            

@@ -424,7 +424,7 @@ public class CGuildManagementWindow : CWindow
 
             m_ScrollInterfaceLabel.gameObject.SetActive(true);
 
-            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.GUILD_MANAGE, this);
+            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.GuildManagementWindow, this);
             Global.WindowMgr.WaitingWindow.Play(true, true);
             Global.NetworkMgr.ReqGuildWaitList(0);
         }    
@@ -481,7 +481,7 @@ public class CGuildManagementWindow : CWindow
             case EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_ACCEPT :   m_JoinTypeLabel.text    = Global.DataMgr.GetInterFaceText(4098u);   // Accept
                                                                 break;
 
-            case EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_REFUSE :   m_JoinTypeLabel.text    = Global.DataMgr.GetInterFaceText(4097u);   // Refuse
+            case EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_BLOCK :   m_JoinTypeLabel.text    = Global.DataMgr.GetInterFaceText(4097u);   // Refuse
                                                                 m_LimitLevLabel.text    = string.Format("-");
                                                                 break;
 
@@ -507,7 +507,7 @@ public class CGuildManagementWindow : CWindow
             case EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_ACCEPT :   m_JoinTypeLabel.text    = Global.DataMgr.GetInterFaceText(4098u);   // Accept
                                                                 break;
 
-            case EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_REFUSE :   m_JoinTypeLabel.text    = Global.DataMgr.GetInterFaceText(4097u);   // Refuse
+            case EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_BLOCK :   m_JoinTypeLabel.text    = Global.DataMgr.GetInterFaceText(4097u);   // Refuse
                                                                 m_LimitLevLabel.text    = string.Format("-");
                                                                 break;
 

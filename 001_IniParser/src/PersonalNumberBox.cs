@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 
-public delegate void NumberBoxEvent( bool bOK , ushort wNumber , object ReturnObject ); /// << 아이템 갯수 UI 박스 버튼 이벤트
-public delegate void NumberBoxBootyEvent( ushort wNumber , long nMoney );				   /// << 부티 판매 버튼 누를 때 이벤트 처리
 
 public class CNumberBox : CWindow
 {
@@ -60,7 +58,7 @@ public class CNumberBox : CWindow
 			// Raising depth by the popup count stacks this box above earlier popups; the matching
 			// DecPopupCount runs on deactivate.
 			m_WindowPanel.depth += Global.WindowMgr.IncPopupCount();
-			Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.NUMBER_BOX, this);
+			Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.MsgBox, this);
 		}
 		
 	}
@@ -111,7 +109,7 @@ public class CNumberBox : CWindow
 	{
 		switch(eType)
 		{
-		case EPROPERTY_TYPE.BOOTY:
+		case EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY:
 			m_BootyDef = Global.DataMgr.GetBootyDef(Id);
 			if( m_BootyDef != null )
 			{
@@ -121,7 +119,7 @@ public class CNumberBox : CWindow
 				m_TotalPrice.text = String.Format("{0:n0}", m_Price);
 			}
 			break;
-		case EPROPERTY_TYPE.ITEM :
+		case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM :
 			m_ItemDef = Global.DataMgr.GetItemDef(Id);
 			if( m_ItemDef != null )
 			{
@@ -131,7 +129,7 @@ public class CNumberBox : CWindow
 				m_TotalPrice.text = String.Format("{0:n0}", m_Price);
 			}
 			break;
-		case EPROPERTY_TYPE.POINT :
+		case EPROPERTY_TYPE.EPROPERTY_TYPE_POINT :
 			m_PointDef = Global.DataMgr.GetPointDef((EPOINT_TYPE)Id);
 			if( m_PointDef != null )
 			{
@@ -148,21 +146,21 @@ public class CNumberBox : CWindow
 	{
 		switch(eType)
 		{
-		case EPROPERTY_TYPE.BOOTY:
+		case EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY:
 			m_BootyDef = Global.DataMgr.GetBootyDef(Id);
 			if( m_BootyDef != null )
 			{
 				Global.DataMgr.SetAtlasSprite2D(m_BootyDef.Value.IconId,m_PriceSprite, true);
 			}
 			break;
-		case EPROPERTY_TYPE.ITEM :
+		case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM :
 			m_ItemDef = Global.DataMgr.GetItemDef(Id);
 			if( m_ItemDef != null )
 			{
 				Global.DataMgr.SetAtlasSprite2D(m_ItemDef.Value.IconId,m_PriceSprite, true);
 			}
 			break;
-		case EPROPERTY_TYPE.POINT :
+		case EPROPERTY_TYPE.EPROPERTY_TYPE_POINT :
 			m_PointDef = Global.DataMgr.GetPointDef((EPOINT_TYPE)Id);
 			if( m_PointDef != null )
 			{
@@ -428,12 +426,12 @@ public class CNumberBox : CWindow
 			// is 7,000,000,000.
 			ulong Price = (ulong)m_Price * (ulong)m_MaxCount;
 
-			if(Price > (ulong)Global.HERO.Money.GetCurrency(EPOINT_TYPE.MONEY))
+			if(Price > (ulong)Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_MONEY))
 			{
 				// Lowers the cap to what the hero can afford in MONEY, e.g. 950 money at price 100
 				// gives 9; a price of 0 would divide by zero here but is never reached because the
 				// product is then 0.
-				m_MaxCount = (ushort)(Global.HERO.Money.GetCurrency(EPOINT_TYPE.MONEY) / m_Price);
+				m_MaxCount = (ushort)(Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_MONEY) / m_Price);
 			}
 		}
 		

@@ -229,10 +229,10 @@ public class CSkillActionRunHero : CSkillActionRun
         }
 
         // If the computed point cannot be reached, move straight to the target.
-        if (m_Caster.MoveToPosition(target_position) == false)
+        if (m_Caster.MoveToPosition(target_position, null) == false)
         {
             target_position = m_Target.Unit.ModelTransform.position;
-            m_Caster.MoveToPosition(target_position);
+            m_Caster.MoveToPosition(target_position, null);
         }
         return false;
     }
@@ -246,16 +246,16 @@ public class CSkillActionRunHero : CSkillActionRun
             return;
         }
 
-        if (m_Caster.GetObjectType() != EOBJECT_TYPE.EOT_HERO)
+        if (m_Caster.GetObjectType() != EOBJECT_TYPE.OBJECT_HERO)
             return;
 
         ushort skill_id = m_CurrentSkillDef.Value.Id;
         uint target_id = m_Target.GetId();
         byte target_TYPE = (byte)m_Target.GetObjectType();
         // Another hero is sent to the server as an other-user type.
-        if (target_TYPE == (byte)EOBJECT_TYPE.EOT_HERO)
+        if (target_TYPE == (byte)EOBJECT_TYPE.OBJECT_HERO)
         {
-            target_TYPE = (byte)EOBJECT_TYPE.EOT_OTHERUSER;
+            target_TYPE = (byte)EOBJECT_TYPE.OBJECT_CHARACTER;
         }
         Global.NetworkMgr.ReqUseSkill(skill_id, target_id, target_TYPE);
     }
@@ -269,7 +269,7 @@ public class CSkillActionRunHero : CSkillActionRun
             return;
         }
 
-        if (m_Caster.GetObjectType() != EOBJECT_TYPE.EOT_HERO)
+        if (m_Caster.GetObjectType() != EOBJECT_TYPE.OBJECT_HERO)
             return;
 
         CSkill skill = Global.SkillMgr.GetHeroSkillLearnList(m_CurrentSkillDef.Value.Id);
@@ -277,7 +277,7 @@ public class CSkillActionRunHero : CSkillActionRun
         {
             if (skill.m_SkillDef.Value.CoolTime != 0.0f)
             {
-                float ft_cool = Global.HERO.ObjectStatusEx.GetStatus(ESTATUS_TYPE.EST_SKILL_CT);
+                float ft_cool = Global.HERO.ObjectStatusEx.GetStatus(ESTATUS_TYPE.ESTATUS_TYPE_SKILL_COOLTIME);
                 uint ift_cooltime = skill.m_SkillDef.Value.CoolTime;
                 if (ft_cool > 0.0f)
                 {
@@ -324,7 +324,7 @@ public class CSkillActionRunHero : CSkillActionRun
             return;
         }
 
-        if (m_Caster.GetObjectType() != EOBJECT_TYPE.EOT_HERO)
+        if (m_Caster.GetObjectType() != EOBJECT_TYPE.OBJECT_HERO)
             return;
 
         // A link id of 0 means no linked skill.

@@ -8,6 +8,8 @@ public enum EACCOUNT_TYPE
     Naver = 1,
     Google = 2,
     Facebook = 3,
+    GameCenter = 4,
+    All = 5,
 };
 
 

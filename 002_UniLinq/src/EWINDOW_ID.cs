@@ -262,4 +262,12 @@ public enum EWINDOW_ID
 	GuildContribWindow,
 
 	GuildManagementWindow,
+
+	// Named by callers that only hide, test or destroy them; no prefab is loaded for these.
+	SelectMenu,
+	EquipmentLock,
+	Splendor,
+	PhilosoPhy,
+	REWARD_POPUP,
+	ENDLESSAUTOREPAIR,
 }

@@ -251,6 +251,8 @@ public enum EMAP
     None = 0,
     Login = 1,
     Select = 2,
+    VILLAGE = 3,    // scene names, not field ids
+    CREATE = 4,
     Map_Begin = 1000,
     Map_End = 1999,
     InDun_Begin = 2000,
@@ -359,6 +361,8 @@ public enum EOBJECT_TYPE
     OBJECT_MONSTER = 3,
     OBJECT_NPC = 4,
     OBJECT_PET = 5,
+    OBJECT_EMOTION = 6,
+    OBJECT_AUCTIONEER = 7,
 };
 
 public enum EPAYMENT_STATE
@@ -373,6 +377,8 @@ public enum EPAYMENT_STORE
     EPAYMENT_STORE_GOOGLE = 0,
     EPAYMENT_STORE_ONESTORE = 1,
     EPAYMENT_STORE_APPLE = 2,
+    EPAYMENT_STORE_AMAZON = 3,
+    EPAYMENT_STORE_DAUM = 4,
 };
 
 public enum EPOINTUSE_TYPE
@@ -438,6 +444,19 @@ public enum EPOINT_TYPE
     /// MAX is the count of point kinds (0 to 8), so it is usable as an array length.
     /// </summary>
     POINT_TYPE_MAX = 9,
+    // Kinds the callers name that no point array holds.
+    POINT_TYPE_SILVER = 10,
+    POINT_TYPE_COPPER = 11,
+    POINT_TYPE_TERRITORY = 12,
+    POINT_TYPE_ROYALTY = 13,
+    POINT_TYPE_HONOR = 14,
+    POINT_TYPE_BONUSSTAT = 15,
+    POINT_TYPE_MILEAGE = 16,
+    POINT_TYPE_NIGHTMARE_FRAGMENT = 17,
+    POINT_TYPE_TARO_PIECE = 18,
+    POINT_TYPE_EXP_TICKET = 19,
+    POINT_TYPE_TICKET = 20,
+    POINT_TYPE_NONE = 255,
 };
 
 public enum EPOSTITEM_TYPE

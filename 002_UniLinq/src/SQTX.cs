@@ -3,6 +3,10 @@ public enum ELOCALE
     Korea_Test = 0,
     Korea = 1,
     Korea_ELVELIA = 2,
+    ENG = 3,
+    JPN = 4,
+    TH = 5,
+    VI = 6,
 };
 
 

@@ -229,7 +229,7 @@ namespace NetWork.Tcp
 	                        m_Recv.Offset -= PacketHeaderSize;//减掉包头 
 	                        Buffer.BlockCopy(m_Recv.Buff, PacketHeaderSize, m_Recv.Buff, 0, m_Recv.Offset); 
 
-	                        // Size counts the header, e.g. Size 120 with a 20-byte header leaves
+	                        // Size counts the header, e.g. Size 112 with the 12-byte header leaves
 	                        // 100 payload bytes.
 	                        int DataSize = (int)TmpPacket.Size - PacketHeaderSize; 
 

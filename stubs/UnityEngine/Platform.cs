@@ -1,0 +1,142 @@
+// Stand-in for the Unity engine: Application, Screen, SystemInfo, the render and quality settings, Input, Physics,
+// LayerMask and the Android bridge. Settings keep their values; there is no input device, no physics world and no Java.
+// Application.dataPath is <root>/Assets, where <root> is $GAME_ROOT, else the nearest directory at or above the current
+// one that holds an Assets folder (so tests run from their bin folder find the project), else the current directory.
+// persistentDataPath is $GAME_PERSISTENT, else <local application data>/GameClient.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+
+	public static class Application
+	{
+		static string s_DataPath, s_PersistentPath;
+		public static int targetFrameRate = -1;
+		public static bool runInBackground;
+		public static string dataPath
+		{
+			get
+			{
+				if (s_DataPath != null) return s_DataPath;
+				string root = Environment.GetEnvironmentVariable("GAME_ROOT");
+				if (string.IsNullOrEmpty(root))
+				{
+					for (DirectoryInfo d = new DirectoryInfo(Directory.GetCurrentDirectory()); d != null && root == null; d = d.Parent)
+						if (Directory.Exists(Path.Combine(d.FullName, "Assets"))) root = d.FullName;
+					if (root == null) root = Directory.GetCurrentDirectory();
+				}
+				return s_DataPath = Path.Combine(Path.GetFullPath(root), "Assets").Replace('\\', '/');
+			}
+		}
+		public static string streamingAssetsPath { get { return dataPath + "/StreamingAssets"; } }
+		public static string persistentDataPath
+		{
+			get
+			{
+				if (s_PersistentPath != null) return s_PersistentPath;
+				string p = Environment.GetEnvironmentVariable("GAME_PERSISTENT");
+				if (string.IsNullOrEmpty(p)) p = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "GameClient");
+				Directory.CreateDirectory(p);
+				return s_PersistentPath = p.Replace('\\', '/');
+			}
+		}
+		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsEditor; } }
+		public static bool isEditor { get { return true; } }
+		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+		public static string loadedLevelName { get { return SceneManagement.SceneManager.s_Loaded; } }
+		public static AsyncOperation LoadLevelAsync(string name) { return SceneManagement.SceneManager.LoadSceneAsync(name); }
+		public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
+		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
+		// Tells every behaviour, saves the preferences and asks the host to stop (Engine.QuitRequested).
+		public static void Quit()
+		{
+			foreach (MonoBehaviour b in Engine.s_Behaviours.ToArray()) Engine.Call(b, "OnApplicationQuit", null);
+			PlayerPrefs.Save();
+			Engine.QuitRequested = true;
+		}
+	}
+
+	public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
+
+	public static class Screen
+	{
+		public static int width = 1280, height = 720;
+		public static int sleepTimeout = SleepTimeout.SystemSetting;
+	}
+
+	public static class SystemInfo { public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes >> 20); } } }
+
+	public static class QualitySettings
+	{
+		static int s_Level;
+		public static void SetQualityLevel(int index) { s_Level = index; }
+		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { s_Level = index; }
+		public static int GetQualityLevel() { return s_Level; }
+	}
+
+	public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
+	public static class RenderSettings
+	{
+		public static bool fog;
+		public static Color fogColor;
+		public static float fogDensity, fogStartDistance, fogEndDistance;
+		public static FogMode fogMode = FogMode.ExponentialSquared;
+	}
+
+	public enum KeyCode { None = 0, Escape = 27 }
+	public static class Input
+	{
+		public static Vector3 mousePosition { get { return Vector3.zero; } }
+		public static int touchCount { get { return 0; } }
+		public static bool GetKey(KeyCode key) { return false; }
+		public static bool GetKeyDown(KeyCode key) { return false; }
+		public static bool GetMouseButtonDown(int button) { return false; }
+		public static bool GetMouseButtonUp(int button) { return false; }
+	}
+
+	public struct RaycastHit
+	{
+		public Vector3 point, normal;
+		public float distance;
+		public Collider collider;
+		public Transform transform { get { return collider?.transform; } }
+	}
+
+	// No physics world: casts hit nothing.
+	public static class Physics
+	{
+		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask) { hit = default(RaycastHit); return false; }
+		public static bool SphereCast(Ray ray, float radius, out RaycastHit hit, float maxDistance, int layerMask) { hit = default(RaycastHit); return false; }
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) { return new Collider[0]; }
+	}
+
+	public struct LayerMask
+	{
+		public int value;
+		// The project's layer table: the engine's built-in layers, then the project's own from 8.
+		static readonly string[] s_Names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "",
+			"Terrain", "Monster", "Npc", "Bullet", "Minimap", "Hero", "Unit", "DropBox", "QuestPlace", "QuestNpcState" };
+		public static int NameToLayer(string name) { return Array.IndexOf(s_Names, name); }
+		public static string LayerToName(int layer) { return layer >= 0 && layer < s_Names.Length ? s_Names[layer] : ""; }
+		public static implicit operator int(LayerMask m) { return m.value; }
+		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
+	}
+
+	// No Java runtime: calls do nothing and answer their type's default.
+	public class AndroidJavaObject : IDisposable
+	{
+		public AndroidJavaObject(string className, params object[] args) { }
+		public void Call(string methodName, params object[] args) { }
+		public T Call<T>(string methodName, params object[] args) { return default(T); }
+		public void CallStatic(string methodName, params object[] args) { }
+		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
+		public T Get<T>(string fieldName) { return default(T); }
+		public T GetStatic<T>(string fieldName) { return default(T); }
+		public void Dispose() { }
+	}
+	public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }
+}

@@ -1,0 +1,25 @@
+// Stand-in for the Unity engine: scene loading (UnityEngine.SceneManagement), and the UnityEngine.UI and
+// UnityEngine.EventSystems namespaces that the scripts import. Scenes are not written: loading one destroys
+// what DontDestroyOnLoad did not keep and leaves an empty scene holding one blank flat Terrain.
+namespace UnityEngine.SceneManagement
+{
+	public static class SceneManager
+	{
+		internal static string s_Loaded = "";
+
+		public static void LoadScene(string name)
+		{
+			foreach (GameObject go in Engine.s_Objects.ToArray())
+				if (go.transform.parent == null && !go.m_KeepOnLoad) Engine.DestroyNow(go);
+			s_Loaded = name;
+			new GameObject("Terrain", typeof(Terrain));
+			Time.LevelLoaded();
+			foreach (MonoBehaviour b in Engine.s_Behaviours.ToArray()) if (!b.m_Destroyed) Engine.Call(b, "OnLevelWasLoaded", 0);
+		}
+		// Loads in the next frame.
+		public static AsyncOperation LoadSceneAsync(string name) { return new AsyncOperation(() => LoadScene(name)); }
+	}
+}
+
+namespace UnityEngine.UI { static class Namespace { } }
+namespace UnityEngine.EventSystems { static class Namespace { } }
