@@ -19,6 +19,7 @@ public enum ERESOURCE_PATH
     ERESOURCE_PATH_SOUNDS_BGM,
     ERESOURCE_PATH_SOUNDS_SFX,
     ERESOURCE_PATH_ALTAS = 70,
+    ERESOURCE_PATH_PREFAB_MAPS = 71,
 }
 
 public enum ERESOURCE_LOAD_TYPE
@@ -1161,6 +1162,23 @@ public partial class CAssetBundleManager : MonoBehaviour {
 		}
 
 		m_DicView.Clear();
+	}
+
+	// Gathers the materials of every T renderer under Trans into m_DicView, one per material name.
+	void Find<T>(Transform Trans) where T : Renderer
+	{
+		T Comp = Trans.GetComponent<T>();
+		if( Comp != null )
+		{
+			foreach( Material Mat in Comp.sharedMaterials )
+			{
+				if( Mat != null )
+					m_DicView[Mat.name] = Mat;
+			}
+		}
+
+		for( int i = 0; i < Trans.childCount; ++i )
+			Find<T>(Trans.GetChild(i));
 	}
 
 	public void ReleaseCallbackAsync( string assetName )

@@ -80,32 +80,32 @@ public class CAchieveCashListCell : UIReuseScrollViewCell
 
             switch (m_Data.m_AchieveReward[i].Type)
             {
-                case (Byte)PktDT_ACHIEVE_REWARD_INFO.REWARD_TYPE.POINT:
+                case (Byte)EPROPERTY_TYPE.EPROPERTY_TYPE_POINT:
                     {
                         Global.DataMgr.SetPointSpriteIcon2D((EPOINT_TYPE)m_Data.m_AchieveReward[i].ItemId, m_AchieveRwdIcons[i]);
                         m_RewardLabel[i].text = string.Format("{0:n0}", m_Data.m_AchieveReward[i].Amount);
                     }
                     break;
 
-                case (byte)PktDT_ACHIEVE_REWARD_INFO.REWARD_TYPE.ITEM:
+                case (byte)EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
                     {
                         SItemDEF? itemDef = Global.DataMgr.GetItemDef(m_Data.m_AchieveReward[i].ItemId);
                         // An unknown item or booty id leaves the slot visible but without a sprite
                         // or amount.
                         if(itemDef != null)
                         {
-                            m_AchieveRwdIcons[i].SetSprite(itemDef.Value.IconId.ToString());
+                            m_AchieveRwdIcons[i].SetSprite(itemDef.Value.IconId);
                             m_RewardLabel[i].text = string.Format("{0:n0}", m_Data.m_AchieveReward[i].Amount);
                         }
                     }
                     break;
 
-                case (byte)PktDT_ACHIEVE_REWARD_INFO.REWARD_TYPE.BOOTY:
+                case (byte)EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY:
                     {
                         SBootyDEF? bootyDef = Global.DataMgr.GetBootyDef(m_Data.m_AchieveReward[i].ItemId);
                         if(bootyDef != null)
                         {
-                            m_AchieveRwdIcons[i].SetSprite(bootyDef.Value.IconId.ToString());
+                            m_AchieveRwdIcons[i].SetSprite(bootyDef.Value.IconId);
                             m_RewardLabel[i].text = string.Format("{0:n0}", m_Data.m_AchieveReward[i].Amount);
                         }
                     }

@@ -96,7 +96,7 @@ public class CAchieveManager
                     default:
                         Global.NoticeMgr.AddNoticeAlarm(ENoticeAlarmType.MAIL, ENoticeAlarmSubType.MAIL_ACHIEVE, msg, (object)AchieveDef.Value.Group, 0f, true);
                         break;
-                    case EACHIEVE_ATTRIB.GROWTH:
+                    case EACHIEVE_ATTRIB.EACHIEVE_ATTRIB_CASH:
                         Global.NoticeMgr.AddNoticeAlarm(ENoticeAlarmType.MAIL, ENoticeAlarmSubType.MAIL_CASHACHIEVE, msg, (object)0, 0f, true);
                         break;
                 }
@@ -349,7 +349,7 @@ public class CAchieveManager
                     AchieveWin.SetNewSprite();
                 }
                 break;
-            case EACHIEVE_ATTRIB.GROWTH:
+            case EACHIEVE_ATTRIB.EACHIEVE_ATTRIB_CASH:
                 CEventWindow ActEventWin = Global.WindowMgr.GetActiveWindow<CEventWindow>(EWINDOW_ID.EventWindow);
                 if (null != ActEventWin && ActEventWin.IsActive())
                 {

@@ -129,7 +129,7 @@ public class CAlchemyWindow : CWindow
                         break;
                     case ETab.TAB_1:
                         {
-                            if (ItemDef.Value.SubType == (int)ITEM_SUBTYPE.SUBTYPE_ALUMENT_ALCHEMY)
+                            if (ItemDef.Value.SubType == (int)EITEM_SUBTYPE.ITEM_SUBTYPE_ALUMENT_ALCHEMY)
                             {
                                 SkipOk = true;
                             }
@@ -139,7 +139,7 @@ public class CAlchemyWindow : CWindow
                         {
                             if (ItemDef.Value.Type != (int)EITEM_TYPE.ITEM_TYPE_WEAPON )
                             {
-                                if (ItemDef.Value.SubType != (int)ITEM_SUBTYPE.SUBTYPE_ALUMENT_ALCHEMY)
+                                if (ItemDef.Value.SubType != (int)EITEM_SUBTYPE.ITEM_SUBTYPE_ALUMENT_ALCHEMY)
                                 {
                                     SkipOk = true;
                                 }
@@ -351,7 +351,7 @@ public class CAlchemyWindow : CWindow
                 SetTab(ETab.TAB_0);
             }
         }
-        else  if (ItemDef.Value.SubType == (int)ITEM_SUBTYPE.SUBTYPE_ALUMENT_ALCHEMY)
+        else  if (ItemDef.Value.SubType == (int)EITEM_SUBTYPE.ITEM_SUBTYPE_ALUMENT_ALCHEMY)
         {
             if (m_Tab != ETab.TAB_1)
             {
@@ -360,7 +360,7 @@ public class CAlchemyWindow : CWindow
         }
         else if (ItemDef.Value.Type != (int)EITEM_TYPE.ITEM_TYPE_WEAPON)
         {
-            if (ItemDef.Value.SubType != (int)ITEM_SUBTYPE.SUBTYPE_ALUMENT_ALCHEMY)
+            if (ItemDef.Value.SubType != (int)EITEM_SUBTYPE.ITEM_SUBTYPE_ALUMENT_ALCHEMY)
             {
                 if (m_Tab != ETab.TAB_2)
                 {
@@ -452,7 +452,7 @@ public class CAlchemyWindow : CWindow
     {
         if (m_Item == null)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText(Math.Abs((short)EERROR.ALCHEMY_EMPTY_ITEM_FAIL)));
+            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText(Math.Abs((short)EERROR_CODE.DONTEXIST_ITEM)));
             return false;
         }
 
@@ -474,7 +474,7 @@ public class CAlchemyWindow : CWindow
         {
             if (Def.Value.AmountEx > Global.ItemMgr.EmptySlotCount())
             {
-                Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText(Math.Abs((short)EERROR.ALCHEMY_FULL_SPACE_FAIL)));
+                Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText(Math.Abs((short)EERROR_CODE.NOTENOUGH_ITEMSLOT)));
                 return false;
             }
         }
@@ -483,7 +483,7 @@ public class CAlchemyWindow : CWindow
             ushort SlotPos = Global.ItemMgr.FindEmptySlotPos(ResultItemDef.Value.Id, (uint)Def.Value.Amount);
             if (SlotPos == (ushort)ITEM_DEFINE.INVEN_MAX)
             {
-                Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText(Math.Abs((short)EERROR.ALCHEMY_FULL_SPACE_FAIL)));
+                Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText(Math.Abs((short)EERROR_CODE.NOTENOUGH_ITEMSLOT)));
                 return false;
             }
         }
@@ -492,7 +492,7 @@ public class CAlchemyWindow : CWindow
         // price multiplied by the count.
         if (Def.Value.Price > Global.HERO.Money.GetCurrency((EPOINT_TYPE)Def.Value.PriceType))
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText(Math.Abs((short)EERROR.NOT_SUFFICIENT_CURRENCY)));
+            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText(Math.Abs((short)EERROR_CODE.NOTENOUGH_POINT)));
             return false;
         }
 

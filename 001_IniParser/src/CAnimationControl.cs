@@ -279,7 +279,7 @@ public class CAniControl : MonoBehaviour
                 {
                     return GetAnimation_Npc(Type);
                 }
-            case EMODEL_TYPE.MODEL_MONSTER:
+            case EMODEL_TYPE.BOSS_MONSTER:
                 {
                     return GetAnimation_Monster(Type);
                 }

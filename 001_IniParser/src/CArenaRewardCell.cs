@@ -96,7 +96,7 @@ public class CArenaRewardCell : UIReuseScrollViewCell
             // For point rewards ItemId holds a point type, and the icon is set even when the point
             // definition is missing.
             case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT:
-            case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT:
+            case EINDUN_REWARDTYPE.INDUN_REWARDTYPE_INFINITEROCA_POINT:
                 {
                     // 아이템 이미지, 이름
                     Global.DataMgr.SetPointSpriteIcon2D((EPOINT_TYPE)m_Data.m_IndunReward.ItemId, m_Icon);

@@ -795,7 +795,7 @@ public partial class CAutoManager : MonoBehaviour
 				CEffect Effect = colliders[i].gameObject.GetComponent<CEffect>();
 				if(Effect != null)
 				{
-					SDropInstanceDEF? def = Global.ItemMgr.GetDropItem((uint)Effect.GetCallBackRtn());
+					SDropItem? def = Global.ItemMgr.GetDropItem((uint)Effect.GetCallBackRtn());
 					if(def != null)
 					{
 						Vector3 ItemPos;
@@ -1035,7 +1035,7 @@ public partial class CAutoManager : MonoBehaviour
 			Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(609));		//이 퀘스트는 완료시킬 수 없다
 			return ;
 		}
-		if(QProcess.Value.SubjectType == (int)EQUEST_SUBJECT.EQUEST_SUBJECT_NPC_TALK)
+		if(QProcess.Value.SubjectType == (int)EQUEST_SUBJECTTYPE.EQUEST_SUBJECTTYPE_NPCTALK)
 		{
 			Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(610));		//이 퀘스트는 NPC에게 완료시킬 수 있다
 			return ;
@@ -1071,7 +1071,7 @@ public partial class CAutoManager : MonoBehaviour
 		if(NFieldDef == null)
 			return ;
 		
-		if(NFieldDef.Value.Type == (int)EFIELD_MODE.EFIELD_MODE_INDUN)
+		if(NFieldDef.Value.Type == (int)EFIELD_TYPE.EFIELD_TYPE_INDUN)
 		{
 			SIndunDEF? NIndunDef = Global.DataMgr.GetIndunDef(NFieldDef.Value.Id);
 			if(NIndunDef == null)
@@ -1081,7 +1081,7 @@ public partial class CAutoManager : MonoBehaviour
 			bool MatchingFlag = true;
 			// The guild attribute bit turns off automatic matching. The player then has to enter
 			// through the window.
-			if((NIndunDef.Value.Attrib & (int)EIndunAttrib.GUILD) != 0)
+			if((NIndunDef.Value.Attrib & (int)EINDUN_ATTRIB.EINDUN_ATTRIB_GUILD) != 0)
 			{
 				MatchingFlag = false;
 			}
@@ -1106,11 +1106,11 @@ public partial class CAutoManager : MonoBehaviour
 					Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
 				if(EnterWindow != null)
 				{
-					if(NIndunDef.Value.Type == (int)EIndunMode.INDUN_MODE_NORMAL)
+					if(NIndunDef.Value.Type == (int)EINDUN_TYPE.EINDUN_TYPE_NORMAL)
 						EnterWindow.SetNormalTab();
-					else if(NIndunDef.Value.Type == (int)EIndunMode.INDUN_MODE_HARD)
+					else if(NIndunDef.Value.Type == (int)EINDUN_TYPE.EINDUN_TYPE_ELITE)
 						EnterWindow.SetHardTab();
-					else if(NIndunDef.Value.Type == (int)EIndunMode.INDUN_MODE_EXPERT)
+					else if(NIndunDef.Value.Type == (int)EINDUN_TYPE.EINDUN_TYPE_CHAOS)
 						EnterWindow.SetChaosTab();				
 					else
 						EnterWindow.SetChallengeMode();
@@ -1151,7 +1151,7 @@ public partial class CAutoManager : MonoBehaviour
 		// PosY from the data is used as the world Z coordinate. Y is 0 here and is corrected to
 		// the hero's height in MovePosCalculation.
 		Vector3 Pos = new Vector3(QProcess.Value.PosX, 0, (float)QProcess.Value.PosY);
-		if(QProcess.Value.SubjectType == (int)EQUEST_SUBJECT.EQUEST_SUBJECT_MONSTER)
+		if(QProcess.Value.SubjectType == (int)EQUEST_SUBJECTTYPE.EQUEST_SUBJECTTYPE_KILLMONSTER)
 		{
 			float Radius = m_BaseObject.ObjectRadius();
 			Pos.x += UnityEngine.Random.Range(-Radius, Radius);
@@ -1174,7 +1174,7 @@ public partial class CAutoManager : MonoBehaviour
 				StartCoroutine("Co_AutoHunting", 0.0f);
 			}
 		}
-		else if(QProcess.Value.SubjectType == (int)EQUEST_SUBJECT.EQUEST_SUBJECT_REGION)
+		else if(QProcess.Value.SubjectType == (int)EQUEST_SUBJECTTYPE.MOB_GROUP)
 		{
 			float Radius = m_BaseObject.ObjectRadius();
 			Pos.x += UnityEngine.Random.Range(-Radius, Radius);
@@ -1197,7 +1197,7 @@ public partial class CAutoManager : MonoBehaviour
 				StartCoroutine("Co_AutoHunting", 0.0f);
 			}
 		}
-		else if(QProcess.Value.SubjectType == (int)EQUEST_SUBJECT.EQUEST_SUBJECT_NPC)
+		else if(QProcess.Value.SubjectType == (int)EQUEST_SUBJECTTYPE.EQUEST_SUBJECTTYPE_NPCTALK)
 		{
 			this.MoveToPosition(Pos, (bool bMove) =>
 			{
@@ -1206,7 +1206,7 @@ public partial class CAutoManager : MonoBehaviour
 
 			m_BaseObject.ObjectState.IsAutoMove = true;
 		}
-		else if(QProcess.Value.SubjectType == (int)EQUEST_SUBJECT.EQUEST_SUBJECT_ENCLOSURE)
+		else if(QProcess.Value.SubjectType == (int)EQUEST_SUBJECTTYPE.EQUEST_SUBJECTTYPE_FIND)
 		{
 			// Both coordinates must be zero to skip the move.
 			if(QProcess.Value.PosX == 0)
@@ -1376,6 +1376,23 @@ public partial class CAutoManager : MonoBehaviour
 			this.m_BaseObject.ObjectState.IsAutoMove = true;
 		}
 		return true;
+	}
+
+	private bool GetObjectRegenPos(EOBJECT_TYPE Type, uint DefID, out Vector3 Pos)
+	{
+		foreach(List<SRegenDataDEF> List in Global.DataMgr.GetRegenDataDef().dic.Values)
+		{
+			foreach(SRegenDataDEF Data in List)
+			{
+				if(Data.RegenFieldId == Global.SceneMgr.CurrentFieldID && Data.ObjectType == (ushort)Type && Data.ObjectId == DefID)
+				{
+					Pos = new Vector3(Data.PosX, 0, Data.PosZ);
+					return true;
+				}
+			}
+		}
+		Pos = Vector3.zero;
+		return false;
 	}
 	#endregion MoveToMonster
 

@@ -401,7 +401,7 @@ public abstract class CBaseObject
     public virtual void SetRestric(uint Restric)
     {
         //이동 불가.
-        if ((Restric & (uint)eRESTRICTION.MOVE) != 0)
+        if ((Restric & (uint)EINFLUENCE_DISORDER.INFLUENCE_DISORDER_RESTRICTMOVE) != 0)
         {
             ObjectState.IsMoveStop = true;
         }
@@ -411,7 +411,7 @@ public abstract class CBaseObject
         }
 
         //공격불가
-        if ((Restric & (uint)eRESTRICTION.ATTACK) != 0)
+        if ((Restric & (uint)EINFLUENCE_DISORDER.INFLUENCE_DISORDER_RESTRICTSKILL) != 0)
         {
             ObjectState.IsAttackStop = true;
         }
@@ -421,7 +421,7 @@ public abstract class CBaseObject
         }
 
         //물약 사용 불가
-        if ((Restric & (uint)eRESTRICTION.LIFE) != 0)
+        if ((Restric & (uint)EINFLUENCE_DISORDER.INFLUENCE_DISORDER_RESTRICTITEM) != 0)
         {
             ObjectState.IsItemStop = true;
         }

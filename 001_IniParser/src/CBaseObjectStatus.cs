@@ -16,4 +16,6 @@ public class CBaseObjectStatus
     public uint TaroScore;                      //타로 스코어
     public uint ItemScore;                      //아이템 스코어
     public uint WingScore;                      //날개 스코어
+    public ushort LightCubeType;                //라이트큐브 타입 (no packet sets it yet)
+    public byte Grade;                          //라이트큐브 등급
 }

@@ -176,7 +176,7 @@ public class CCashShopCell : UIReuseScrollViewCell
         switch( (EPROPERTY_TYPE)m_Data.m_Product[m_iProductIdx].ShopItem.PriceType )
         {
             case EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY:
-                SBootyDEF? kBootyDef = Global.DataMgr.GetBootyDef( (uint)m_Data.m_Product[m_iProductIdx].ShopItem.PriceId );
+                SBootyDEF? kBootyDef = Global.DataMgr.GetBootyDef( (ushort)m_Data.m_Product[m_iProductIdx].ShopItem.PriceId );
 
                 if( kBootyDef != null )
                 {
@@ -238,7 +238,7 @@ public class CCashShopCell : UIReuseScrollViewCell
             switch( (EPROPERTY_TYPE)m_Data.m_Product[m_iProductIdx].ProductItemData[0].Type )
             {
                 case EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY:
-                    SBootyDEF? kBootyDef = Global.DataMgr.GetBootyDef( (uint)m_Data.m_Product[m_iProductIdx].ProductItemData[0].Id );
+                    SBootyDEF? kBootyDef = Global.DataMgr.GetBootyDef( (ushort)m_Data.m_Product[m_iProductIdx].ProductItemData[0].Id );
 
                     if( kBootyDef != null )
                     {

@@ -150,7 +150,7 @@ public class CCashShopManager
         switch (m_CashShopType)
         {
             case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_SHOP:
-            case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_SHOP:
+            case ECASHSHOP_TYPE.CASHSHOP_INNER:
                 {
                     CCashShopWindow win = Global.WindowMgr.GetActiveWindow<CCashShopWindow>(EWINDOW_ID.CashShopWindow);
                     if (null != win)
@@ -188,7 +188,7 @@ public class CCashShopManager
         switch (m_CashShopType)
         {
             case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_SHOP:
-            case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_SHOP:
+            case ECASHSHOP_TYPE.CASHSHOP_INNER:
                 {
                     CCashShopWindow win = Global.WindowMgr.GetActiveWindow<CCashShopWindow>(EWINDOW_ID.CashShopWindow);
                     if (null != win && win.IsActive())
@@ -213,7 +213,7 @@ public class CCashShopManager
         switch (m_CashShopType)
         {
             case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_SHOP:
-            case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_SHOP:
+            case ECASHSHOP_TYPE.CASHSHOP_INNER:
                 {
                     CCashShopWindow win = Global.WindowMgr.GetActiveWindow<CCashShopWindow>(EWINDOW_ID.CashShopWindow);
                     if (null != win && win.IsActive())
@@ -236,7 +236,7 @@ public class CCashShopManager
         switch (m_CashShopType)
         {
             case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_SHOP:
-            case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_SHOP:
+            case ECASHSHOP_TYPE.CASHSHOP_INNER:
                 {
                     CCashShopWindow win = Global.WindowMgr.GetActiveWindow<CCashShopWindow>(EWINDOW_ID.CashShopWindow);
                     if (null != win && win.IsActive())

@@ -425,7 +425,7 @@ public class CCharacter : CBaseObject
             break;
         }
 
-        if(ECHAR_PARTS.none == Parts)
+        if(ECHAR_PARTS.NONE == Parts)
             return;
         
         if(null != m_UnitControl && false == m_UnitControl.LoadModelComplete)

@@ -430,7 +430,7 @@ public class CCollection : MonoBehaviour
                 break;
             case (int)ETERRITORY_STATE.ETERRITORY_STATE_END:
                 // A finished territory is collected straight away with no confirmation.
-                Global.NetworkMgr.ReqTerritoryReward(m_Territory.Value.Type, (int)STerritoryFinishType.ITEM);
+                Global.NetworkMgr.ReqTerritoryReward(m_Territory.Value.Type, (int)EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM);
                 break;
             default:
                 break;
@@ -493,11 +493,11 @@ public class CCollection : MonoBehaviour
 
     void OnPointMsgBoxResult( bool b )
     {
-        if( b ) Global.NetworkMgr.ReqTerritoryReward( m_Territory.Value.Type, (int)STerritoryFinishType.POINT );
+        if( b ) Global.NetworkMgr.ReqTerritoryReward( m_Territory.Value.Type, (int)EPROPERTY_TYPE.EPROPERTY_TYPE_POINT );
     }
 
     void OnMsgBoxResult( bool bResult )
     {
-        if( bResult ) Global.NetworkMgr.ReqTerritoryReward( m_Territory.Value.Type, (int)STerritoryFinishType.POINT );
+        if( bResult ) Global.NetworkMgr.ReqTerritoryReward( m_Territory.Value.Type, (int)EPROPERTY_TYPE.EPROPERTY_TYPE_POINT );
     }
 }

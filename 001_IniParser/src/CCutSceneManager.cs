@@ -195,7 +195,7 @@ public class CCutSceneManager
 				iDynamicPoolCount = 1;
 				iDynamicPerCount = 1;
 			}break;
-			case EMONSTER_CLASS.EMONSTER_CLASS_BOSS:
+			case EMONSTER_CLASS.Master:
 			{
 				iDynamicPoolCount = 4;
 				iDynamicPerCount = 4;

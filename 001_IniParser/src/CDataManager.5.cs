@@ -1073,7 +1073,7 @@ public partial class CDataManager
 
             for(int i = 0; i < tFuncList.Count; ++i)
             {
-                if(tFuncList[i].Attrib == (uint)NPC_FUNC_ATTRIB.VIP)
+                if(tFuncList[i].Attrib == (uint)ENPC_FUNCTION_ATTRIB.ENPC_FUNCTION_ATTRIB_OPENDIRECT)
                 {
                     if(tFuncList[i].FuncId == FuncType)
                     {

@@ -281,6 +281,12 @@ public partial class CDataManager
         return GetErrorText((uint)Math.Abs((int)ErrorCode));
     }
 
+    // The client ships no formula table, so no formula adds to a score.
+    public float GetFormulaValue(int FormulaId, int Type, int Grade)
+    {
+        return 0f;
+    }
+
     /// <summary>
     /// Returns null when no loading info is loaded. Otherwise Range with int bounds excludes the
     /// upper bound, so a count of 3 yields index 0, 1 or 2.

@@ -474,7 +474,7 @@ public class CDecomposeWindow : CWindow
 
         if (invencount > Global.ItemMgr.EmptySlotCount())
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText(Math.Abs((int)E_RESULT_CODE.EXT_NOT_ENOUGH_ITEM_SLOT)));
+            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText(Math.Abs((short)EERROR_CODE.NOTENOUGH_ITEMSLOT)));
             return false;
         }
 
@@ -487,7 +487,7 @@ public class CDecomposeWindow : CWindow
         // when no slot holds an item.
         if (m_Item == null)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText(Math.Abs((int)E_RESULT_CODE.EXT_NOT_EXIST_ITEM)));
+            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText(Math.Abs((short)EERROR_CODE.DONTEXIST_ITEM)));
             return;
         }
 
@@ -510,7 +510,7 @@ public class CDecomposeWindow : CWindow
 
             if (list == null)
             {
-                Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText(Math.Abs((int)E_RESULT_CODE.EXT_NOT_EXIST_ITEM)));
+                Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText(Math.Abs((short)EERROR_CODE.DONTEXIST_ITEM)));
                 return;
             }
 

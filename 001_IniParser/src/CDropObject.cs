@@ -44,7 +44,7 @@ public class CDropObject : MonoBehaviour
 		{
 			Object Res;
 
-			Res = Global.ResMgr.Resources_Load(Global.ResMgr[(ushort)EGAMERESOURCE_INDEX.GEN_EFFECT] + "Shadow");
+			Res = Global.ResMgr.Resources_Load(Global.ResMgr[(ushort)ERESOURCE_PATH.ERESOURCE_PATH_PREFABS] + "Shadow");
 			if (Res == null)
 			{
 				Debug.LogError("Load...Shadow");

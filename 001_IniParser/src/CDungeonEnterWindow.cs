@@ -326,7 +326,7 @@ public class CDungeonEnterWindow : CWindow
 		// In help mode a dungeon click shows that button's tip instead of selecting it.
 		if (m_IsHelp)
 		{
-			CGameToolTip.Show(Global.DataMgr.GetInterFaceText(Btn.m_TipId), true);
+			CGameToolTip.Show(Global.DataMgr.GetInterFaceText((uint)Btn.m_TipId), true);
 			return;
 		}
 
@@ -1088,7 +1088,7 @@ public class CDungeonEnterWindow : CWindow
 		{
 			// Same request as solo entry but with the second argument 1. Recruiting differs only
 			// in a third argument of 1.
-			Global.NetworkMgr.ReqMatchingIndun((uint)m_Def.Value.Id, 1, 0);
+			Global.NetworkMgr.ReqMatchingIndun((ushort)m_Def.Value.Id, 1, 0);
 			m_BlockBack.SetActive(false);
 		}
 	}
@@ -1098,7 +1098,7 @@ public class CDungeonEnterWindow : CWindow
 	{
 		m_BlockBack.SetActive(false);
 		m_OtherEnter.SetActive(false);
-		Global.NetworkMgr.ReqMatchingIndun((uint)m_Def.Value.Id, 1, 1);
+		Global.NetworkMgr.ReqMatchingIndun((ushort)m_Def.Value.Id, 1, 1);
 	}
 
 	// 파티 입장 창 닫기

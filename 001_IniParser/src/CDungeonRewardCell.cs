@@ -35,7 +35,7 @@ public class CDungeonRewardCell : UIReuseScrollViewCell
 
 		switch ( (EINDUN_REWARDTYPE)m_Data.m_IndunReward.Value.Type )
 		{
-		case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEM:
+		case EINDUN_REWARDTYPE.ITEM_ONLY:
 		case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEM:
 		{
 			SItemDEF? itemData = Global.DataMgr.GetItemDef( m_Data.m_IndunReward.Value.ItemId );
@@ -46,7 +46,7 @@ public class CDungeonRewardCell : UIReuseScrollViewCell
 			}
 		}
 			break;
-		case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_BOOTY:
+		case EINDUN_REWARDTYPE.BOOTY_ONLY:
 		case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_BOOTY:
 		{
 			SBootyDEF? bootyData = Global.DataMgr.GetBootyDef( m_Data.m_IndunReward.Value.ItemId );
@@ -57,7 +57,7 @@ public class CDungeonRewardCell : UIReuseScrollViewCell
 			}
 		}
 			break;
-		case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT:
+		case EINDUN_REWARDTYPE.POINT_ONLY:
 		case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT:
 			// For points, the icon is set even when no point definition is found; only the label
 			// depends on the lookup.
@@ -88,7 +88,7 @@ public class CDungeonRewardCell : UIReuseScrollViewCell
 	{
 		switch ( (EINDUN_REWARDTYPE)m_Data.m_IndunReward.Value.Type )
 		{
-		case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEM:
+		case EINDUN_REWARDTYPE.ITEM_ONLY:
 		case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEM:
 		{
 			SItemDEF? itemData = Global.DataMgr.GetItemDef( m_Data.m_IndunReward.Value.ItemId );
@@ -98,7 +98,7 @@ public class CDungeonRewardCell : UIReuseScrollViewCell
 			}
 		}
 			break;
-		case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_BOOTY:
+		case EINDUN_REWARDTYPE.BOOTY_ONLY:
 		case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_BOOTY:
 		{
 			SBootyDEF? bootyData = Global.DataMgr.GetBootyDef( m_Data.m_IndunReward.Value.ItemId );
@@ -108,7 +108,7 @@ public class CDungeonRewardCell : UIReuseScrollViewCell
 			}
 		}
 			break;
-		case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT:
+		case EINDUN_REWARDTYPE.POINT_ONLY:
 		case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT:
 			CCurrencyManager.ShowToolTip( (EPOINT_TYPE)m_Data.m_IndunReward.Value.ItemId );
 			break;

@@ -580,7 +580,7 @@ public class CDungeonWindow : CWindow
                         }
                     }
                 }
-                if(ItemDef.Value.Grade == (byte)EGOODS_GRADE.HIGH )
+                if(ItemDef.Value.Grade == (byte)EITEM_GRADE.ITEM_GRADE_RARE )
                 {
                     m_Hit[m_SelectRewardNum].SetActive(true);
                     Global.SoundAction.PlaySFX(9026,true );

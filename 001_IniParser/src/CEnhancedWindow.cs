@@ -208,7 +208,7 @@ public class CEnhancedWindow : CWindow
 
         if (m_RateItem != null)
         {
-            nPorb += m_RateItem.ItemDef.Value.Rate;
+            nPorb += (int)m_RateItem.ItemDef.Value.Rate;
         }
 
         m_EnhancedRate.text = string.Format(Global.DataMgr.GetInterFaceText(204), nPorb);

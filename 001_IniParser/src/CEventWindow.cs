@@ -213,7 +213,7 @@ public class CEventWindow : CWindow
 		// The growth plan mark shows only while its page is closed and an achievement reward is
 		// waiting.
 		if(!m_GrowthPlanWin.IsActive ()
-			&& Global.AchieveMgr.IsRecvStanbyProcess((uint)ACHIEVE_PROC_TYPE.ACHIEVE_PROC_TYPE_CWALLET_LEVEL))
+			&& Global.AchieveMgr.IsRecvStanbyProcess((uint)EACHIEVE_ATTRIB.EACHIEVE_ATTRIB_CASH))
 		{
 			m_BtnNewSprite[(int)EEVENT_TYPE.EEVENT_TYPE_GROWTH_PLAN].gameObject.SetActive(true);
 			m_BtnNewSprite [(int)EEVENT_TYPE.EEVENT_TYPE_GROWTH_PLAN].ResetToBeginning ();
@@ -224,9 +224,9 @@ public class CEventWindow : CWindow
 		{
 			// Marks a closed attendance tab when there is no attendance info, or either recv check
 			// is true.
-			if (!Global.AttendanceMgr.IsAttendInfo ((ushort)ATTENDANCE_TYPE.ATTENDANCE_TYPE_DAY) ||
-					Global.AttendanceMgr.IsRecv ((ushort)ATTENDANCE_TYPE.ATTENDANCE_TYPE_DAY) ||
-					Global.AttendanceMgr.IsNewAttendRecvforDirect ((ushort)ATTENDANCE_TYPE.ATTENDANCE_TYPE_DAY))
+			if (!Global.AttendanceMgr.IsAttendInfo ((ushort)EATTEND_TYPE.EATTEND_TYPE_MOUNTH) ||
+					Global.AttendanceMgr.IsRecv ((ushort)EATTEND_TYPE.EATTEND_TYPE_MOUNTH) ||
+					Global.AttendanceMgr.IsNewAttendRecvforDirect ((ushort)EATTEND_TYPE.EATTEND_TYPE_MOUNTH))
 			{
 				m_BtnNewSprite[(int)EEVENT_TYPE.EEVENT_TYPE_ATTENDANCE_REWARD].gameObject.SetActive(true);
 				m_BtnNewSprite [(int)EEVENT_TYPE.EEVENT_TYPE_ATTENDANCE_REWARD].ResetToBeginning ();
@@ -236,9 +236,9 @@ public class CEventWindow : CWindow
 
 		if (!m_WeekAttendWin.IsActive ())
 		{
-			if (!Global.AttendanceMgr.IsAttendInfo ((ushort)ATTENDANCE_TYPE.ATTENDANCE_TYPE_WEEK) ||
-					Global.AttendanceMgr.IsRecv ((ushort)ATTENDANCE_TYPE.ATTENDANCE_TYPE_WEEK) ||
-					Global.AttendanceMgr.IsNewAttendRecvforDirect ((ushort)ATTENDANCE_TYPE.ATTENDANCE_TYPE_WEEK))
+			if (!Global.AttendanceMgr.IsAttendInfo ((ushort)EATTEND_TYPE.EATTEND_TYPE_WEEK) ||
+					Global.AttendanceMgr.IsRecv ((ushort)EATTEND_TYPE.EATTEND_TYPE_WEEK) ||
+					Global.AttendanceMgr.IsNewAttendRecvforDirect ((ushort)EATTEND_TYPE.EATTEND_TYPE_WEEK))
 			{
 				m_BtnNewSprite[(int)EEVENT_TYPE.EEVENT_TYPE__ATTENDANCE_WEEK_REWARD].gameObject.SetActive(true);
 				m_BtnNewSprite [(int)EEVENT_TYPE.EEVENT_TYPE__ATTENDANCE_WEEK_REWARD].ResetToBeginning ();

@@ -124,7 +124,7 @@ public class CGrowthPlanWindow : CWindow
     {
         m_Grid.ClearItem();
 
-        List<SAchieveDEF> AchieveDefList = Global.DataMgr.GetAchieveDataByAttrib((uint)ECRYSTALACHIEVE.CRYSTALACHRIVEMENT);
+        List<SAchieveDEF> AchieveDefList = Global.DataMgr.GetAchieveDataByAttrib((uint)EACHIEVE_ATTRIB.EACHIEVE_ATTRIB_CASH);
         List<SCashProductitemList> ItemList = Global.DataMgr.GetCashProductItemList(m_ShopItem.ProductId);
 
         if (null == AchieveDefList) return;
@@ -138,7 +138,7 @@ public class CGrowthPlanWindow : CWindow
             {
                 // An achievement is listed only if the product's item list names it with the
                 // ACHIEVE type.
-                if ((int)ESHOPITEM.ACHIEVE == ItemList[j].Type)
+                if ((int)EPROPERTY_TYPE.EPROPERTY_TYPE_ACHIEVE == ItemList[j].Type)
                 {
                     if (AchieveDefList[i].Id == ItemList[j].Id)
                         bViewItem = true;
@@ -212,8 +212,8 @@ public class CGrowthPlanWindow : CWindow
         SetPriceInfo();
 
         //상품마감 / 구매횟수0이면...
-        if (m_ShopItem.Count >= m_ProductData.Value.LimitCount && 0 != (m_ProductData.Value.Attrib & ((uint)ECASHITEM_ATTRIB.LIMITCOUNT)) ||
-            (0 != (m_ProductData.Value.Attrib & ((uint)ECASHITEM_ATTRIB.LIMITCOUNT))) && m_ShopItem.Count >= m_ProductData.Value.LimitCount)
+        if (m_ShopItem.Count >= m_ProductData.Value.LimitCount && 0 != (m_ProductData.Value.Attrib & ((uint)ECASHPRODUCT_ATTRIB.ECASHPRODUCT_ATTRIB_LIMITED)) ||
+            (0 != (m_ProductData.Value.Attrib & ((uint)ECASHPRODUCT_ATTRIB.ECASHPRODUCT_ATTRIB_LIMITED))) && m_ShopItem.Count >= m_ProductData.Value.LimitCount)
         {
             m_BuyBtn.isEnabled = false;
             m_LifeTimeLabel.gameObject.SetActive(true);
@@ -354,9 +354,9 @@ public class CGrowthPlanWindow : CWindow
             // price is rebuilt. This stops the coroutine and may turn buying back on.
             if (0 == LTime)
             {
-                (m_ShopItem as PacketDataDef.CASHSHOPITEM).LeftTime = 0;
+                m_ShopItem.LeftTime = 0;
 
-                --(m_ShopItem as PacketDataDef.CASHSHOPITEM).Count;
+                --m_ShopItem.Count;
 
                 SetPrice();
 
@@ -377,7 +377,7 @@ public class CGrowthPlanWindow : CWindow
         string msg = Global.CashShopMgr.GetBuyMsg(m_ShopItem.PriceType, m_ShopItem.Price, m_szPriceName, szPoacuctName,0);
         // Products marked SKIP that are paid with real cash get an extra line added to the
         // confirmation text.
-        if(0 != (m_ProductData.Value.Attrib & (uint)ECASHITEM_ATTRIB.SKIP) && (int)EPROPERTY_TYPE.EPROPERTY_TYPE_CASH == m_ShopItem.PriceType)
+        if(0 != (m_ProductData.Value.Attrib & (uint)ECASHPRODUCT_ATTRIB.ECASHPRODUCT_ATTRIB_NOWITHDRAW) && (int)EPROPERTY_TYPE.EPROPERTY_TYPE_CASH == m_ShopItem.PriceType)
         {
             msg = string.Format("{0}\n{1}", msg, Global.DataMgr.GetInterFaceText(12130));
         }
@@ -407,7 +407,7 @@ public class CGrowthPlanWindow : CWindow
     public void CompleteBuy()
     {
         string szPoacuctName = Global.DataMgr.GetNameText(m_ProductData.Value.NameId);
-        string szTitle = Global.CashShopMgr.GetCompleteBuy(m_ShopItem.Price, 0, szPoacuctName, m_szPriceName, (short)m_ShopItem.PriceType, this);
+        Global.CashShopMgr.GetCompleteBuy(m_ShopItem.Price, 0, szPoacuctName, m_szPriceName, (short)m_ShopItem.PriceType, this);
         //실시간 데이터..
         SetChatItemList();
     }

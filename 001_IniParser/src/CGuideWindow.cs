@@ -926,7 +926,7 @@ public class CGuideWindow : CWindow
 					
 					switch(State)
 					{
-					case EQUEST_STATE.EQUEST_STATE_RECVSTANDBY:
+					case EQUEST_STATE.ACCEPT:
 					case EQUEST_STATE.EQUEST_STATE_COMPLETE:
 					case EQUEST_STATE.EQUEST_STATE_RECVSTANDBY:
 						switch( m_CurQuestStep )
@@ -3240,7 +3240,7 @@ public class CGuideWindow : CWindow
 			for( int i = 0; i < ListItemEnhanceMaterial.Count; i++ )
 			{
 				//재료가 돈재료인 
-				if( EITEM_MATERIAL_TYPE.CURRENCY == (EITEM_MATERIAL_TYPE)ListItemEnhanceMaterial[i].Type )
+				if( EITEM_ENHANCE_MATERIALTYPE.POINT == (EITEM_ENHANCE_MATERIALTYPE)ListItemEnhanceMaterial[i].Type )
 				{
 					return ListItemEnhanceMaterial[i].Amount;
 				}

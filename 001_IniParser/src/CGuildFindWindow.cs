@@ -90,7 +90,7 @@ public class CGuildFindWindow : CWindow {
 		// Names shorter than 2 or longer than 16 characters are rejected before any request.
 		if(string.Empty == GuildName || 2 > GuildName.Length ||  16 < GuildName.Length)
 		{
-			Global.NoticeMgr.AddPopUpNotice( Global.DataMgr.GetErrorText ( (ushort)System.Math.Abs((short)ENET_RESULT.NET_RESULT_NOT_SPACE_GUILDNAME )));
+			Global.NoticeMgr.AddPopUpNotice( Global.DataMgr.GetErrorText ( (ushort)System.Math.Abs((short)EERROR_CODE.INVALID_GUILD_NAME_SIZE )));
 			return;
 		}
 		m_GuildNameLabel.text = string.Empty;

@@ -34,9 +34,6 @@ public class CGuildInfoCell : UIReuseScrollViewCell
                 break;
             case CGuildInfoCelldata.ECELLTYPE.ECELLTYPE_NORMAL:
             case CGuildInfoCelldata.ECELLTYPE.ECELLTYPE_SUBSCRIPT:
-                // Level lookup here passes 1 as the guild type while SetGuildInfo passes
-                // GUILD_TYPE_NEW, so the member cap and the shown level can come from different
-                // calculations.
                 m_GuildLevDef = Global.DataMgr.GetGuildLev(Global.GuildMgr.CalcGuildLev(1, m_Data.m_GuildExp));
                 m_TextLabel.gameObject.SetActive(false);
                 m_RankLabel.gameObject.SetActive(true);

@@ -9,6 +9,9 @@ using System;
 /// </summary>
 public class CGuildManager
 {
+    // A guild's level is counted up from 1.
+    public const ushort GUILD_TYPE_NEW = 1;
+
     ulong m_iGuildId;
     string m_GuildName;
     ushort m_Position;
@@ -242,8 +245,8 @@ public class CGuildManager
 
     public bool IsGuildMater()
     {
-        // True only when the player's own position equals CLASS_CHIEF.
-        if(m_Position == (short)EGUILD_CLASS.CLASS_CHIEF)
+        // True only when the player's own position is EGUILDMEMBER_MASTER.
+        if(m_Position == (short)EGUILDMEMBER_POSITION.EGUILDMEMBER_MASTER)
         {
             return true;
         }
@@ -664,19 +667,19 @@ public class CGuildManager
         // lists.
         if( iOldGuildMatserId == Global.HERO.ObjectIdentity.m_Idx )
         {
-            m_Position = (ushort)EGUILD_CLASS.CLASS_RETIRED;
+            m_Position = (ushort)EGUILDMEMBER_POSITION.EGUILDMEMBER_NORMAL;
         }
 
         if( iNewGuildMatserId == Global.HERO.ObjectIdentity.m_Idx )
         {
-            m_Position = (ushort)EGUILD_CLASS.CLASS_CHIEF;
+            m_Position = (ushort)EGUILDMEMBER_POSITION.EGUILDMEMBER_MASTER;
         }
 
         // The lists are updated only when both the old and the new master are found.
         if( ( null != OldGuildMember ) && ( null != NewGuildMember ) )
         {
-            ChangeGuildMemberPosition( iOldGuildMatserId, (ushort)EGUILD_CLASS.CLASS_RETIRED );
-            ChangeGuildMemberPosition( iNewGuildMatserId, (ushort)EGUILD_CLASS.CLASS_CHIEF );
+            ChangeGuildMemberPosition( iOldGuildMatserId, (ushort)EGUILDMEMBER_POSITION.EGUILDMEMBER_NORMAL );
+            ChangeGuildMemberPosition( iNewGuildMatserId, (ushort)EGUILDMEMBER_POSITION.EGUILDMEMBER_MASTER );
         }
     }
     #endregion

@@ -274,7 +274,7 @@ public class CHero : CCharacter
                 break;
         }
 
-        if (ItemPartsType == ECHAR_PARTS.none)
+        if (ItemPartsType == ECHAR_PARTS.NONE)
         {
             return;
         }
@@ -874,7 +874,7 @@ public class CHero : CCharacter
             {
                 // The ring effect loads asynchronously, so the callback checks again that the
                 // target and its unit still exist.
-                Global.EffectMgr.CreateEffect(EObjectTypeID.EFFECT_TARGET, delegate(CEffect eff)
+                Global.EffectMgr.CreateEffect((uint)EFFECT_FILEID.TARGET_SELECT, delegate(CEffect eff)
                 {
                     if(eff == null)
                     {
@@ -1628,7 +1628,7 @@ public class CHero : CCharacter
             return;
         }
 
-        Global.EffectMgr.CreateEffect(EObjectTypeID.EFFECT_MOUSEMOVEPOS, delegate(CEffect eff)
+        Global.EffectMgr.CreateEffect((uint)EFFECT_FILEID.MOUSE_POS, delegate(CEffect eff)
         {
             if (eff != null)
             {
@@ -1641,7 +1641,7 @@ public class CHero : CCharacter
                     m_MouseTarget.transform.parent = null;
                 }
 
-                Global.AssetBundleMgr.RemoveBundle(Global.DataMgr.GetFileListPath(EObjectTypeID.EFFECT_MOUSEMOVEPOS));
+                Global.AssetBundleMgr.RemoveBundle(Global.DataMgr.GetFileListPath((uint)EFFECT_FILEID.MOUSE_POS));
             }  
         }
         );

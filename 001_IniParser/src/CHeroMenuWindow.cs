@@ -1344,8 +1344,8 @@ public class CHeroMenuWindow : CWindow
             SIndunDEF? indundef = Global.DataMgr.GetIndunDef( Global.InDungeonMgr.m_MatchingInDunId );
             if ( indundef.HasValue )
             {
-                if ( indundef.Value.Type != (int)EDUNGEONTYPE.DungeonSolo &&
-                     indundef.Value.Type != (int)EDUNGEONTYPE.DungeonRaid )
+                if ( indundef.Value.Type != (int)EINDUN_TYPE.EINDUN_TYPE_NORMAL &&
+                     indundef.Value.Type != (int)EINDUN_TYPE.RAID )
                 {
                     Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(ETEXT_INTERFACE.it_00417), EMSG_BOX_STYLE.OK, this);
                     return;
@@ -1463,8 +1463,8 @@ public class CHeroMenuWindow : CWindow
             SIndunDEF? indundef = Global.DataMgr.GetIndunDef( Global.InDungeonMgr.m_MatchingInDunId );
             if ( indundef.HasValue )
             {
-                if ( indundef.Value.Type == (int)EDUNGEONTYPE.DungeonSolo ||
-                     indundef.Value.Type == (int)EDUNGEONTYPE.DungeonRaid )
+                if ( indundef.Value.Type == (int)EINDUN_TYPE.EINDUN_TYPE_NORMAL ||
+                     indundef.Value.Type == (int)EINDUN_TYPE.RAID )
                 {
                     Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(ETEXT_INTERFACE.it_00418), EMSG_BOX_STYLE.OK, this);
                     return;
@@ -1943,7 +1943,7 @@ public class CHeroMenuWindow : CWindow
     {
         // The loop counter is a byte, so eLIMIT_MAX must stay at 255 or below. Adding a limit type
         // past that range would make the loop wrap and never end.
-        for(byte i = (byte)ECONTENTS_LIMIT_TYPE.ENHANCED; i < (byte)ECONTENTS_LIMIT_TYPE.eLIMIT_MAX; ++i)
+        for(byte i = (byte)ECONTENTS_LIMIT_TYPE.ENHANCED; i < (byte)ECONTENTS_LIMIT_TYPE.END; ++i)
         {
             bool bIncludeNewContents;
             // bIncludeNewContents comes back true when the content has just unlocked. In that case

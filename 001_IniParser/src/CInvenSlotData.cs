@@ -6,7 +6,9 @@ public class CInvenSlotData : IReuseCellData
   {
     Enable,
     Lock,
-    Disable
+    Disable,
+    Free = 3,
+    Default = 4,
   }
 
   int             m_Idx;

@@ -598,5 +598,12 @@ public class CItem : IDisposable
         public ushort OptionItemAbilityId;
         public Dictionary<EITEMABILITY_TYPE, float> OptionItemAbility;
     }
+
+    public enum OPTIONITEM_CNT { DEFAULT = 4 }
+
+    public static class DEFINE
+    {
+        public const ushort INVALID_SLOTPOS = ushort.MaxValue;
+    }
     #endregion
 }

@@ -386,7 +386,7 @@ public class CItemInfoWindow : CWindow
 
             #region [ TIP TYPE : DECOMPOSE ]
             // Decompose shows nothing, and left and center stay hidden.
-            case EITEM_TOOL_TIP_TYPE.DESCENT:
+            case EITEM_TOOL_TIP_TYPE.DECOMPOSE:
                 break;
             #endregion
         }

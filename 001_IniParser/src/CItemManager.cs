@@ -1400,7 +1400,7 @@ public class CItemManager
         {
             case EITEM_GRADE.ITEM_GRADE_NORMAL: GradeText = (uint)EINTERFACE.NAME_NORMAL; break;
             case EITEM_GRADE.ITEM_GRADE_RARE: GradeText = (uint)EINTERFACE.NAME_RARE; break;
-            case EITEM_GRADE.HERO: GradeText = (uint)EINTERFACE.NAME_EPIC; break;
+            case EITEM_GRADE.ITEM_GRADE_LEGEND: GradeText = (uint)EINTERFACE.NAME_EPIC; break;
             case EITEM_GRADE.ITEM_GRADE_UNIQUE: GradeText = (uint)EINTERFACE.NAME_UNIQUE; break;
             default: return string.Empty;
         }

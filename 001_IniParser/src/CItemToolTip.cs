@@ -412,9 +412,9 @@ public class CItemToolTip : CWindow
         switch (Grade)
         {
             case EITEM_GRADE.ITEM_GRADE_NORMAL:        TextID = 480; break;
-            case EITEM_GRADE.HIGH:          TextID = 481; break;
-            case EITEM_GRADE.EXCELLENT:     TextID = 482; break;
-            case EITEM_GRADE.EPIC:          TextID = 483; break;
+            case EITEM_GRADE.ITEM_GRADE_RARE:   TextID = 481; break;
+            case EITEM_GRADE.ITEM_GRADE_UNIQUE: TextID = 482; break;
+            case EITEM_GRADE.ITEM_GRADE_LEGEND: TextID = 483; break;
             default:                        return string.Empty;
         }
 
@@ -620,7 +620,7 @@ public class CItemToolTip : CWindow
         SB.AppendFormat("{0} : {1:n0}", Global.DataMgr.GetInterFaceText(117), Item.ItemDef.Value.Price);
         m_PriceLabel.text = SB.ToString();
 
-        if (Item.ItemDef.Value.SpanType != (byte)ESPAN_TYPE.NONE_SPAN)
+        if (Item.ItemDef.Value.SpanType != (byte)EITEM_SPAN_TYPE.ITEMSPAN_TYPE_NONE)
         {
             m_LifeTimeLabel.gameObject.SetActive(true);
             // The coroutine is restarted by name so that opening another item never leaves two
@@ -783,7 +783,7 @@ public class CItemToolTip : CWindow
                         m_Delete.m_TempData = EBUTTON_FUNC.REMOVE;
                         // For alchemy, the button appears only when the player holds at least the
                         // recipe's Amount of this item.
-                        if (m_Item.ItemDef.Value.SubType == (int)ESHOP_ITEM_ITEM_TYPE.ALCHEMY)
+                        if (m_Item.ItemDef.Value.SubType == (int)EITEM_SUBTYPE.ITEM_SUBTYPE_ALUMENT_ALCHEMY)
                         {
                             SItemAlchemy? AlchemyDef = Global.DataMgr.GetItemAlchemy(Item.ItemDef.Value.Id);
                             if (AlchemyDef != null)

@@ -422,7 +422,7 @@ public class CLeftQuestWindow : CWindow
 
             ushort tempUseItem = 0;
             // The item button id is passed only for NPC quest-item subjects; otherwise 0.
-            if (QData.m_QuestProcess.Value.SubjectType == (byte)EQUEST_SUBJECT_TYPE.NPC_QUEST_ITEM)
+            if (QData.m_QuestProcess.Value.SubjectType == (byte)EQUEST_SUBJECTTYPE.EQUEST_SUBJECTTYPE_USEITEM)
             {
                 tempUseItem = QData.m_QuestProcess.Value.ItemId;
             }

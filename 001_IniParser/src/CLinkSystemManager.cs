@@ -227,8 +227,8 @@ public class CLinkSystemManager
                     continue;
 
                 //보석 아이템 타입과 서브타입
-                if ( itemDefOption.Value.Type != (ushort)EITEM_MAIN_TYPE.OTHER ||
-                    itemDefOption.Value.SubType != (ushort)EITEM_OTHER_SUB_TYPE.JEWEL )
+                if ( itemDefOption.Value.Type != (ushort)EITEM_TYPE.ITEM_TYPE_JEWEL ||
+                    itemDefOption.Value.SubType != (ushort)EITEM_SUBTYPE.ITEM_SUBTYPE_JEWEL_CRAFT )
                     continue;
 
                 for ( int k = 0; k < listScoreDef.Count; k++ )

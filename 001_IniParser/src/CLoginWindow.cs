@@ -432,7 +432,7 @@ public class CLoginWindow : CWindow
 
         // The LOGIN net lock stops repeated taps from opening a second connection while one is in
         // progress.
-        if(Global.NetworkMgr.IsNetLock(SBNetwork.ENET_LOCK.LOGIN) == true)
+        if(Global.NetworkMgr.IsNetLock(ENET_LOCK.LOGIN) == true)
         {
             return;
         }
@@ -445,7 +445,7 @@ public class CLoginWindow : CWindow
             Global.WindowMgr.WaitingWindow.Play();
 
             SConnectServerInfo serverIPAndport = Global.GameMgr.GetIPAndPort();
-            Global.NetworkMgr.NetLock(SBNetwork.ENET_LOCK.LOGIN);
+            Global.NetworkMgr.NetLock(ENET_LOCK.LOGIN);
             // The lock is taken before Connect, so a tap arriving during the connect attempt is
             // ignored.
             Global.NetworkMgr.Connect((ushort)serverIPAndport.Port, serverIPAndport.Ip);
@@ -475,7 +475,7 @@ public class CLoginWindow : CWindow
             return;
         }
 
-        if (Global.NetworkMgr.IsNetLock(SBNetwork.ENET_LOCK.LOGIN) == true)
+        if (Global.NetworkMgr.IsNetLock(ENET_LOCK.LOGIN) == true)
         {
             return;
         }
@@ -487,7 +487,7 @@ public class CLoginWindow : CWindow
             {
                 Global.WindowMgr.WaitingWindow.Play();
                 SConnectServerInfo serverIPAndport = Global.GameMgr.GetIPAndPort();
-                Global.NetworkMgr.NetLock(SBNetwork.ENET_LOCK.LOGIN);
+                Global.NetworkMgr.NetLock(ENET_LOCK.LOGIN);
                 Global.NetworkMgr.Connect((ushort)serverIPAndport.Port, serverIPAndport.Ip);
 
                 // google 계정 타입으로 셋팅

@@ -332,7 +332,7 @@ public class CMailBoxWindow : CWindow
 			{
 				m_PostItem[i] = item[i];
 				m_RwdIcon[i].gameObject.SetActive(true);
-				if (item[i].Type == (byte)RewardType.ITEM)
+				if (item[i].Type == (byte)EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM)
 				{
 					SItemDEF? itemData = Global.DataMgr.GetItemDef(item[i].ItemId);
 					if (itemData != null)
@@ -345,12 +345,12 @@ public class CMailBoxWindow : CWindow
 						m_RwdIcon[i].SetDefaultSprite();
 					}
 				}
-				else if (item[i].Type == (byte)RewardType.POINT)
+				else if (item[i].Type == (byte)EPROPERTY_TYPE.EPROPERTY_TYPE_POINT)
 				{
 					Global.DataMgr.SetPointSpriteIcon2D((EPOINT_TYPE)item[i].ItemId, m_RwdIcon[i]);
 					m_RwdIcon[i].SetCount(string.Format("{0:n0}", item[i].Amount));
 				}
-				else if (item[i].Type == (byte)RewardType.BOOTY)
+				else if (item[i].Type == (byte)EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY)
 				{
 					SBootyDEF? bootyData = Global.DataMgr.GetBootyDef(item[i].ItemId);
 
@@ -389,7 +389,7 @@ public class CMailBoxWindow : CWindow
 		if (m_PostItem[iSelectBtn] == null)
 			return;
 
-		if (m_PostItem[iSelectBtn].Value.Type == (byte)RewardType.ITEM)
+		if (m_PostItem[iSelectBtn].Value.Type == (byte)EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM)
 		{
 			SItemDEF ? def = Global.DataMgr.GetItemDef(m_PostItem[iSelectBtn].Value.ItemId);
 			if (def == null)
@@ -397,7 +397,7 @@ public class CMailBoxWindow : CWindow
 
 			Global.ItemMgr.ShowSimpleToolTip(def, false, 0f);
 		}
-		else if (m_PostItem[iSelectBtn].Value.Type == (byte)RewardType.BOOTY)
+		else if (m_PostItem[iSelectBtn].Value.Type == (byte)EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY)
 		{
 			SBootyDEF? bootyData = Global.DataMgr.GetBootyDef(m_PostItem[iSelectBtn].Value.ItemId);
 			if (bootyData == null)
@@ -405,7 +405,7 @@ public class CMailBoxWindow : CWindow
 
 			Global.BootyMgr.ShowToolTip(bootyData);
 		}
-		else if (m_PostItem[iSelectBtn].Value.Type == (byte)RewardType.POINT)
+		else if (m_PostItem[iSelectBtn].Value.Type == (byte)EPROPERTY_TYPE.EPROPERTY_TYPE_POINT)
 		{
 			CCurrencyManager.ShowToolTip((EPOINT_TYPE)m_PostItem[iSelectBtn].Value.ItemId, (long)m_PostItem[iSelectBtn].Value.Amount);
 		}

@@ -367,7 +367,7 @@ public class CMakingWindow : CWindow
         int index = (int)Icon.Data;
         switch ((EPROPERTY_TYPE)m_RecipeList[index].Type)
         {
-            case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
+            case EPROPERTY_TYPE.POTION:
                 {
                     SBootyDEF? booty = Global.DataMgr.GetBootyDef(m_RecipeList[index].ItemId);
                     Global.BootyMgr.ShowToolTip(booty);
@@ -481,7 +481,7 @@ public class CMakingWindow : CWindow
             {
                 switch ((EPROPERTY_TYPE)m_RecipeList[cnt].Type)
                 {
-                    case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
+                    case EPROPERTY_TYPE.POTION:
                         {
                             SBootyDEF? Def1 = Global.DataMgr.GetBootyDef(m_RecipeList[cnt].ItemId);
 
@@ -546,7 +546,7 @@ public class CMakingWindow : CWindow
 
             switch ((EPROPERTY_TYPE)m_RecipeList[cnt].Type)
             {
-                case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
+                case EPROPERTY_TYPE.POTION:
                     {
                         SBootyDEF? Booty = Global.DataMgr.GetBootyDef(m_RecipeList[cnt].ItemId);
 

@@ -452,7 +452,7 @@ public class CMapWindow : CWindow
                         // before the confirm box appears.
                         if (Money > Global.HERO.Money.GetCurrency(PointType))
                         {
-                            string ErrorMsg = Global.DataMgr.GetErrorText(PacketDataDef.SResultActionFieldMoveDEF._MONEY_SHORT);
+                            string ErrorMsg = Global.DataMgr.GetErrorText((short)EERROR_CODE.NOTENOUGH_POINT);
                             Global.NoticeMgr.AddPopUpNotice(ErrorMsg);
                             return;
                         }
@@ -591,7 +591,7 @@ public class CMapWindow : CWindow
             CMapInfoData tmp_MapInfoData = new CMapInfoData();
             // Index records the entry's position in the list at the moment it is added.
             tmp_MapInfoData.Index = m_ListMapInfoDataMonster.Count;
-            tmp_MapInfoData.m_ObjectType = (ushort)EKEYOBJ_TYPE.REGENDATA_MONSTER;
+            tmp_MapInfoData.m_ObjectType = (ushort)EOBJECT_TYPE.OBJECT_MONSTER;
             tmp_MapInfoData.m_ObjectId = iter_mob.Current;
             m_ListMapInfoDataMonster.Add(tmp_MapInfoData);
 
@@ -605,7 +605,7 @@ public class CMapWindow : CWindow
         {
             CMapInfoData tmp_MapInfoData = new CMapInfoData();
             tmp_MapInfoData.Index = m_ListMapInfoDataNPC.Count;
-            tmp_MapInfoData.m_ObjectType = (ushort)EKEYOBJ_TYPE.REGENDATA_NPC;
+            tmp_MapInfoData.m_ObjectType = (ushort)EOBJECT_TYPE.OBJECT_NPC;
             tmp_MapInfoData.m_ObjectId = iter_npc.Current;
             m_ListMapInfoDataNPC.Add(tmp_MapInfoData);
 

@@ -37,7 +37,7 @@ public class CMonster : CBaseObject
     {
         // m_MonsterDef.Value is read here before the null check below, so a monster with no
         // definition throws at this line.
-        SetName(m_ObjectIdentity.m_Name, (m_MonsterDef.Value.Attrib & (uint)EAttrib.ATTRIB_NONAMECARD) != 0 ? true : false);
+        SetName(m_ObjectIdentity.m_Name, (m_MonsterDef.Value.Attrib & (uint)EMONSTER_ATTRIB.EMONSTER_ATTRIB_SETNAME) != 0 ? true : false);
 
         uint temp = 0;
         if (m_MonsterDef != null)

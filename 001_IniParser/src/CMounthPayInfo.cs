@@ -94,7 +94,7 @@ public class CMounthPayInfo : MonoBehaviour
         // && binds tighter than ||. The cell is sold out when the VIP-combined limit flag is set
         // and Count reaches LimitCount, or when the product never refills (InitTime 0), has a
         // limit, and Count reaches it.
-        if ((m_ProductDef.Value.Attrib & (uint)EPRODUCT_ATTRIBUTE.BUY_LIMIT_COUNT_COMBINE_VIP) != 0 &&
+        if ((m_ProductDef.Value.Attrib & (uint)ECASHPRODUCT_ATTRIB.ECASHPRODUCT_ATTRIB_LIMITED) != 0 &&
             m_ShopItemInfo.Count >= m_ProductDef.Value.LimitCount ||
             m_ProductDef.Value.InitTime == 0 && 0 < m_ProductDef.Value.LimitCount && m_ShopItemInfo.Count >= m_ProductDef.Value.LimitCount)
         {
@@ -262,7 +262,7 @@ public class CMounthPayInfo : MonoBehaviour
         string szComment = Global.CashShopMgr.GetBuyMsg(m_ShopItemInfo.PriceType, m_ShopItemInfo.Price, m_szPriceName, szName, 0);
         // The extra warning line is added only when the whole BUYCHECKWORD flag is set and the
         // product is paid by in-app purchase.
-        if (((uint)m_ProductDef.Value.Attrib & ( uint )EPRODUCT_ATTRIBUTE.BUYCHECKWORD ) == ( uint )EPRODUCT_ATTRIBUTE.BUYCHECKWORD
+        if (((uint)m_ProductDef.Value.Attrib & ( uint )ECASHPRODUCT_ATTRIB.ECASHPRODUCT_ATTRIB_NOWITHDRAW ) == ( uint )ECASHPRODUCT_ATTRIB.ECASHPRODUCT_ATTRIB_NOWITHDRAW
             && m_ShopItemInfo.PriceType == (int)EPROPERTY_TYPE.EPROPERTY_TYPE_CASH )
         {
             szComment = string.Format( "{0}\n{1}", szComment, Global.DataMgr.GetInterFaceText( 12130 ) );

@@ -639,7 +639,7 @@ public class CNoticeManager {
             return false;
         }
         CHeroMenuWindow HeroWnd = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
-        if (HeroWnd != null && HeroWnd.IsActive() && HeroWnd.WinType != CHeroMenuWindow.eWindowType.None) {
+        if (HeroWnd != null && HeroWnd.IsActive() && HeroWnd.WinType != CHeroMenuWindow.EWIN_TYPE.Main) {
             return false;
         }        
         return true;

@@ -292,7 +292,7 @@ public class CNpcWindow : CWindow
         if (bootyDef != null)
         {
             //* 아스트라 아이템이 아니라면 
-            if (bootyDef.Value.Type != (int)EBOOTY_OBJECT_TYPE.ASTRAITEM)
+            if (bootyDef.Value.Type != (int)EBOOTY_TYPE.BOOTY_TYPE_ASTRA)
                 return;
 
             m_AstraEff.gameObject.SetActive(true);
@@ -1006,7 +1006,7 @@ public class CNpcWindow : CWindow
         for (int i = 0; i < GiftsList.Count; ++i)
         {
             //* 아이템인데 아이템 아이디가 없으면 버튼을 만들지마라.
-            if (EFRIENDSHIP_GIFT_TYPE.ITEM == (EFRIENDSHIP_GIFT_TYPE)GiftsList[i].Type)
+            if (EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM == (EPROPERTY_TYPE)GiftsList[i].Type)
             {
                 // An item gift with item id 0 has nothing to give, so it gets no button.
                 if (0 == GiftsList[i].ItemId)

@@ -1046,9 +1046,9 @@ public class CObjectManager : MonoBehaviour
 				Obj.ObjectInfo.m_Face = Info.Face;
 				Obj.ObjectInfo.m_Hair = Info.Hair;
 				Obj.ObjectInfo.m_Lev = Info.Lev;
-				Obj.ObjectInfo.m_Exp = Info.Exp;
-				Obj.ObjectInfo.m_MaxExp = Info.MaxExp;
-                Obj.ObjectInfo.m_TotalExp = Info.TotalExp;
+				Obj.ObjectInfo.m_Exp = (uint)Info.Exp;
+				Obj.ObjectInfo.m_MaxExp = (uint)Info.MaxExp;
+                Obj.ObjectInfo.m_TotalExp = (ulong)Info.TotalExp;
 				Obj.ObjectInfo.m_TransformId = Info.TransformId;
 				Obj.ObjectInfo.m_TransformLev = Info.TransformLev;
 				Obj.ObjectInfo.m_FieldId = Info.FieldId;
@@ -1212,9 +1212,9 @@ public class CObjectManager : MonoBehaviour
 				Obj.ObjectInfo.m_Face = Info.Face;
 				Obj.ObjectInfo.m_Hair = Info.Hair;
 				Obj.ObjectInfo.m_Lev = Info.Lev;
-				Obj.ObjectInfo.m_Exp = Info.Exp;
-				Obj.ObjectInfo.m_MaxExp = Info.MaxExp;
-                Obj.ObjectInfo.m_TotalExp = Info.TotalExp;
+				Obj.ObjectInfo.m_Exp = (uint)Info.Exp;
+				Obj.ObjectInfo.m_MaxExp = (uint)Info.MaxExp;
+                Obj.ObjectInfo.m_TotalExp = (ulong)Info.TotalExp;
 				Obj.ObjectInfo.m_TransformId = Info.TransformId;
 				Obj.ObjectInfo.m_TransformLev = Info.TransformLev;
 				Obj.ObjectInfo.m_FieldId = Info.FieldId;

@@ -418,7 +418,7 @@ public class CPackageCell : UIReuseScrollViewCell
         List<SCashProductitemList> kCashProductList = Global.DataMgr.GetCashProductItemList(m_Data.ProductData.Value.Id);
         for (int i = 0; i < kCashProductList.Count; ++i)
         {
-            if (kCashProductList[i].Type == (int)EISLOT_TYPE.INVEN)
+            if (kCashProductList[i].Type == (int)EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM)
             {
                 ushort nSlot = Global.ItemMgr.FindEmptySlotPos(kCashProductList[i].Id, kCashProductList[i].Amount);
                 // This slot value is treated as no slot found for the item.
@@ -431,7 +431,7 @@ public class CPackageCell : UIReuseScrollViewCell
 
         if (DefferItemCount > Global.ItemMgr.EmptySlotCount())
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText(Math.Abs((short)ERROR_CODE.NOT_ENOUGH_INVENTORY_SPACE_COUNT)));
+            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText(Math.Abs((short)EERROR_CODE.NOTENOUGH_ITEMSLOT)));
             return false;
         }
         return true;

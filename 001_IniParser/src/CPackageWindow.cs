@@ -65,7 +65,7 @@ public class CPackageWindow : CWindow
             CPackageCellData Cell = new CPackageCellData();
             Cell.ProductData = Product;
             Cell.ShopItem = CashItem[i];
-            Cell.m_Win = (CWindow)this;
+            Cell.m_Win = this;
             Cell.m_bText = false;
 
             m_Grid.AddItem(Cell, false);

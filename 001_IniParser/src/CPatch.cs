@@ -190,7 +190,7 @@ public class CPatch : MonoBehaviour
     [ObfuscationAttribute(Exclude = true)]
     void Start()
     {
-        if (Global.GameMgr != null && Global.GameMgr.m_Option.LoginSceneType != SCENE_TYPE.LOGIN  && Global.DataMgr.m_bIsLoad)
+        if (Global.GameMgr != null && Global.GameMgr.m_Option.LoginSceneType != ELOGIN_SCENE_TYPE.None  && Global.DataMgr.m_bIsLoad)
         {
             Destroy(gameObject);
             return;

@@ -90,7 +90,7 @@ public class CPaymentLogCell : UIReuseScrollViewCell
     void SetProductEventBonus()
     {
         // A product flagged DELETE gets only the fixed notice. Its item lines are never built.
-        if ((m_CashProductData.Value.Attrib & (int)ECASH_PRODUCT_ATTRIBUTE.DELETE) != 0)
+        if ((m_CashProductData.Value.Attrib & (int)ECASHPRODUCT_ATTRIB.ECASHPRODUCT_ATTRIB_DELETE) != 0)
         {
             m_szDeleteItemIntfo = Global.DataMgr.GetInterFaceText((int)EINTERFACE_TEXT_DEF.ITF_ETC_WITHDRAW_DELETE_STATE_TEXT);
             return;
@@ -180,7 +180,7 @@ public class CPaymentLogCell : UIReuseScrollViewCell
     {
         // DELETE products can never be claimed. The claim button is hidden and a fixed state text
         // is shown instead.
-        if ((m_CashProductData.Value.Attrib & (int)ECASH_PRODUCT_ATTRIBUTE.DELETE) != 0)
+        if ((m_CashProductData.Value.Attrib & (int)ECASHPRODUCT_ATTRIB.ECASHPRODUCT_ATTRIB_DELETE) != 0)
         {
             m_WithdrawBtn.gameObject.SetActive(false);
             m_CashProductwithdrawState.gameObject.SetActive(true);
@@ -241,7 +241,7 @@ public class CPaymentLogCell : UIReuseScrollViewCell
         if (m_Data.m_PaymentLog.State != (byte)EPAYMENT_STATE.EPAYMENT_STATE_NORMAL)
             return;
 
-        if ((m_CashProductData.Value.Attrib & (int)ECASH_PRODUCT_ATTRIBUTE.DELETE) != 0)
+        if ((m_CashProductData.Value.Attrib & (int)ECASHPRODUCT_ATTRIB.ECASHPRODUCT_ATTRIB_DELETE) != 0)
             return;
 
         CMsgBox msgbox = Global.WindowMgr.CreateMsgBox(string.Format(Global.DataMgr.GetInterFaceText((int)EINTERFACE_TEXT_DEF.ITF_ETC_ITEM_WITHDRAW_CONFIRM_TEXT), m_szDeleteItemIntfo), EMSG_BOX_STYLE.YES_NO, m_Data.m_Win, (bool bResult) =>
@@ -274,7 +274,7 @@ public class CPaymentLogCell : UIReuseScrollViewCell
 
         // For DELETE products, a "yes" opens a support web page, prefilled with the hero's name
         // and, if known, the account e-mail.
-        if ((m_CashProductData.Value.Attrib & (int)ECASH_PRODUCT_ATTRIBUTE.DELETE) != 0)
+        if ((m_CashProductData.Value.Attrib & (int)ECASHPRODUCT_ATTRIB.ECASHPRODUCT_ATTRIB_DELETE) != 0)
         {
             szInfo = m_szDeleteItemIntfo;
 

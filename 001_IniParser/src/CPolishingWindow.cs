@@ -218,14 +218,14 @@ public class CPolishingWindow : CWindow
     {
         if (m_Item == null)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText(Math.Abs((short)ERROR_TEXT.UI_ERROR_ITEM_OBJECT)));
+            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText(Math.Abs((short)EERROR_CODE.INVALID_ITEM)));
             return false;
         }
 
         List<SItemPolishingPrice> ItemPolishingPriceList = Global.DataMgr.GetItemPolishingPriceList(m_Item.ItemDef.Value.PolishingId);
         if (ItemPolishingPriceList == null)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText(Math.Abs((short)ERROR_TEXT.ERROR_NOT_POLISHABLE)));
+            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText(Math.Abs((short)EERROR_CODE.DONTPOLISHING_ITEM)));
             return false;
         }
         // Must pick the price the same way as SetPrice so the check matches the cost shown.
@@ -240,7 +240,7 @@ public class CPolishingWindow : CWindow
 		{
 			if ( Global.HERO.Money.GetCurrency( (EPOINT_TYPE)ItemPolishingPriceData.ItemId ) < ItemPolishingPriceData.Amount ) 
 			{
-				Global.NoticeMgr.AddPopUpNotice (Global.DataMgr.GetErrorText (Math.Abs ((short)ERROR_TEXT.UI_ERROR_CURRENCY)));
+				Global.NoticeMgr.AddPopUpNotice (Global.DataMgr.GetErrorText (Math.Abs ((short)EERROR_CODE.NOTENOUGH_POINT)));
 				return false;
 			}
 		}
@@ -249,7 +249,7 @@ public class CPolishingWindow : CWindow
 			// Other price types pass the check and are left to the server.
 			if ( (long)Global.ItemMgr.GetItemCount( ItemPolishingPriceData.ItemId ) < ItemPolishingPriceData.Amount )
 			{
-				Global.NoticeMgr.AddPopUpNotice( Global.DataMgr.GetErrorText(Math.Abs((short)ERROR_TEXT.UI_ERROR_NOTENOUGH)) );
+				Global.NoticeMgr.AddPopUpNotice( Global.DataMgr.GetErrorText(Math.Abs((short)EERROR_CODE.NOPOLISHING_ITEM)) );
 				return false;
 			}
 		}

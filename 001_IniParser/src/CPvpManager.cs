@@ -302,17 +302,17 @@ public class CPvpManager
 
 			// Team B is the default icon, so a TeamID not matched by the switch shows B.
 			uint ResID = CDefineResourceUI.ID_PVPTEAM_B;
-			switch((PacketDataDef.EPVP_TEAM)m_TeamID)
+			switch((EPVP_TEAM)m_TeamID)
 			{
-			case PacketDataDef.EPVP_TEAM.EPVPTEAM_B:
+			case EPVP_TEAM.BLUE:
 				ResID = CDefineResourceUI.ID_PVPTEAM_B;
 				break;
 
-			case PacketDataDef.EPVP_TEAM.EPVPTEAM_R:
+			case EPVP_TEAM.RED:
 				ResID = CDefineResourceUI.ID_PVPTEAM_R;
 				break;
 
-			case PacketDataDef.EPVP_TEAM.EPVPTEAM_G:
+			case EPVP_TEAM.GREEN:
 				ResID = CDefineResourceUI.ID_PVPTEAM_G;
 				break;
 			}

@@ -396,7 +396,7 @@ public class CQuestWindow : CWindow
             var Item = Global.DataMgr.GetItemDef(m_RwdList[(int)RwdSprite.Data].ObjectId);
             if (Item != null)
             {
-                Global.ItemMgr.ShowToolTipInfo(Global.ItemMgr.GetTempItemInfo(Item));
+                Global.ItemMgr.ShowToolTipDef(Item);
             }
         }
 

@@ -888,7 +888,7 @@ public class CRecvParser_Character
 			CNaviCell DestCell = Character.Unit.GetCell(RePacket.CellIdx);
 
 			if(DestCell != null)
-                Character.Unit.MoveToPosition(Position, DestPosition, DestCell);
+                Character.Unit.MoveToPosition(Position, DestPosition, DestCell, null);
         }	
 		
 		return true;
@@ -1225,7 +1225,7 @@ public class CRecvParser_Character
 
 			// A dash influence uses SetDash, and every other influence type is treated as a
 			// knockback or pull.
-			if(RePacket.InfluenceType == (Byte)EDEF_SKILL_TYPE.SKILL_INFLUENCE_DASH)
+			if(RePacket.InfluenceType == (Byte)EINFLUENCE_TYPE.INFLUENCE_TYPE_DASH)
 				Object.Unit.SetDash(Pos);
 			else
 				Object.Unit.PushPull(Pos);

@@ -445,7 +445,7 @@ public class CRecvParser_Guild
         }
         // Guild daily quests are cleared on joining, so any held from before start fresh under the
         // new guild.
-        Global.QuestMgr.ClearDailyQuest((int)EDAILY_QUEST_KIND.GUILD);
+        Global.QuestMgr.ClearDailyQuest((int)EQUEST_TYPE.EQUEST_TYPE_GUILDDAILY);
 
         Global.NoticeMgr.AddPopUpNotice(string.Format(Global.DataMgr.GetInterFaceText(4160), packet.GuildName));
 

@@ -139,7 +139,7 @@ public class CRecvParser_Monster
 
                  // A DASH influence dashes the monster to the point. Every other influence type
                  // pushes or pulls it there.
-                 if (Data.InfluenceType == (byte)eINFLUENCE_TYPE.DASH)      pObject.Unit.SetDash(vecDest);
+                 if (Data.InfluenceType == (byte)EINFLUENCE_TYPE.INFLUENCE_TYPE_DASH)      pObject.Unit.SetDash(vecDest);
             else pObject.Unit.PushPull(vecDest);
         }
 

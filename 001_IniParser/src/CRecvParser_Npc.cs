@@ -221,7 +221,7 @@ public class CRecvParser_Npc
             break;
 
             case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:     break;
-            case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:    break;
+            case EPROPERTY_TYPE.EQUIP:    break;
         }
 
         CNpcWindow pNpcWindow = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NpcWindow);

@@ -51,7 +51,7 @@ public class CRevivalWindow : CWindow
             if (IndunDef != null)
             {
                 // Dungeons of the GURKHA type do not use this revival screen.
-                if (IndunDef.Value.Type == (byte)SKILLCHEKFIELDINFO.INDUNTYPE1.GURKHA)
+                if (IndunDef.Value.Type == (byte)EINDUN_TYPE.GURKHA)
                 {
                     return false;
                 }

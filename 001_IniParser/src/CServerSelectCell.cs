@@ -15,7 +15,7 @@ public class CServerSelectCell : UIReuseScrollViewCell
     {
         m_Data = CellData as CServerSelectData;
 
-        if ((m_Data.ServerList.Value.Attrib & (int)PacketDataDef.S_SERVER_LIST._SERVER_ATTRIB._NEW) != 0)
+        if ((m_Data.ServerList.Value.Attrib & (int)PacketDataDef.ESERVER_ATTRIB.SERVER_ATTRIB_NEW) != 0)
         {
             // "[FF0000]" is an NGUI color tag, so the NEW tag shows in red.
             m_szServerName.text = string.Format("{0} [FF0000][NEW]", m_Data.ServerList.Value.szName);

@@ -229,8 +229,8 @@ public class CServerSelectWindow : CWindow
 
 		Global.WindowMgr.WaitingWindow.Play(true, true);
 		
-		// Entering is only possible on the auth server. Otherwise the app quits after the message.
-		if(Global.NetworkMgr.ServerType == ESERVER_TYPE.ST_AUTH)
+		// Entering is only possible on the entry server. Otherwise the app quits after the message.
+		if(Global.NetworkMgr.ServerType == PacketDataDef.ESERVER_TYPE.SERVER_TYPE_ENTRY)
 		{
 			Global.NetworkMgr.ReqEnterServer(m_SelectServerIdx);
 		}

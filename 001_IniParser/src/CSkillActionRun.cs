@@ -60,7 +60,7 @@ public abstract class CSkillActionRun
 
 		while(true)
 		{
-			SkillDef = Global.DataMgr.GetSkillDef( (int) SkillDef.Value.ChildSkillId );
+			SkillDef = Global.DataMgr.GetSkillDef( (ushort) SkillDef.Value.ChildSkillId );
 
 			if( SkillDef.HasValue == false )
 			{

@@ -531,7 +531,7 @@ public class CSkillManager
         {
             if (SkillDef.Value.Mp > Global.HERO.ObjectStatus.m_MP)
             {
-                Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((short)eERROR.NOT_ENOUGH_MP));
+                Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((short)EERROR_CODE.NOTENOUGH_CHARACTERMP));
                 return false;
             }
         }

@@ -212,7 +212,7 @@ public class CSkilllearnWindow : CWindow
             for (int i = 0; i < m_HeroLearnList.Count; ++i)
             {
                 //패시브
-                if(ESKILL_TYPE.SKILL_TYPE_PASSIVE == m_HeroLearnList[i].m_SkillDef.Value.Type)
+                if((ushort)ESKILL_TYPE.SKILL_TYPE_PASSIVE == m_HeroLearnList[i].m_SkillDef.Value.Type)
                 {
                     if (nPassiveindex >= m_PassiveIcon.Length)
                         continue;
@@ -285,7 +285,7 @@ public class CSkilllearnWindow : CWindow
         for (iter = m_LearnSkillUI.GetEnumerator(); iter.MoveNext(); )
         {
             //패시브 스킬이면 아래 행동 하지 마라
-            if (ESKILL_TYPE.SKILL_TYPE_PASSIVE == iter.Current.Value.m_SkillLearnList.m_SkillDef.Value.Type)
+            if ((ushort)ESKILL_TYPE.SKILL_TYPE_PASSIVE == iter.Current.Value.m_SkillLearnList.m_SkillDef.Value.Type)
             {
                 iter.Current.Value.m_Icon.SetEquip(false);
                 continue;
@@ -731,7 +731,7 @@ public class CSkilllearnWindow : CWindow
         for (iter = m_LearnSkillUI.GetEnumerator(); iter.MoveNext(); )
         {
             //패시브 스킬은 잠근다
-            if (iter.Current.Value.m_SkillLearnList.m_SkillDef.Value.Type == ESKILL_TYPE.SKILL_TYPE_PASSIVE)
+            if (iter.Current.Value.m_SkillLearnList.m_SkillDef.Value.Type == (ushort)ESKILL_TYPE.SKILL_TYPE_PASSIVE)
             {
                 iter.Current.Value.m_Icon.SetLock(false, true);
                 iter.Current.Value.m_Icon.m_Button.isEnabled = false;

@@ -34,7 +34,7 @@ public class CSmallChatCell : UIReuseScrollViewCell
             case ECHAT_TYPE.ECHAT_TYPE_GUILD:
                 m_CellText.color = NGUIText.ParseColor("12eaff");   
                 break;
-            case ECHAT_TYPE.ECHAT_TYPE_NOTICE:
+            case ECHAT_TYPE.CHAT_MSG_TYPE_GM:
                 m_CellText.color = NGUIText.ParseColor("8041D9");       
                 break;
             case ECHAT_TYPE.ECHAT_TYPE_NOTICE:

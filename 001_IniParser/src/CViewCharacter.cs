@@ -261,7 +261,7 @@ public class CViewCharacter
         }
     }
 
-    public void AddWing( EWING_STATE State , UInt16 Grade , UInt16 CostumeID, bool Async = false )
+    public void AddWing( EWING_STATE State , UInt16 Grade = 0, UInt16 CostumeID = 0, bool Async = false )
     {
         CViewModel.AddWing( m_ModelCharacter , State , Grade , CostumeID , Async );
     }

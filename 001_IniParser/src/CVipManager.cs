@@ -26,16 +26,16 @@ public class CVipManager
         switch( VipItem.GetItemGrade() )
         {
             case EITEM_GRADE.ITEM_GRADE_NORMAL:
-                m_VipType = EVIP_TYPE.SILVER;
+                m_VipType = EVIP_TYPE.NORMAL;
                 break;
             case EITEM_GRADE.ITEM_GRADE_MAGIC:
-                m_VipType = EVIP_TYPE.GOLD;
+                m_VipType = EVIP_TYPE.RARE;
                 break;
             case EITEM_GRADE.ITEM_GRADE_RARE:
-                m_VipType = EVIP_TYPE.PRIVATE;
+                m_VipType = EVIP_TYPE.UNIQUE;
                 break;
             case EITEM_GRADE.ITEM_GRADE_UNIQUE:
-                m_VipType = EVIP_TYPE.MASTER;
+                m_VipType = EVIP_TYPE.LEGEND;
                 break;
             default:
                 m_VipType = EVIP_TYPE.NONE;

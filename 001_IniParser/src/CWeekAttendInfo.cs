@@ -171,7 +171,7 @@ public class CWeekAttendInfo : MonoBehaviour
                     }
                 }
                 break;
-            case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
+            case EPROPERTY_TYPE.ITEM_VALUABLE:
                 {
                     SItemDEF? defItem = Global.DataMgr.GetItemDef(m_AttendReward.Value.ItemId);
                     if (defItem != null)
@@ -262,7 +262,7 @@ public class CWeekAttendInfo : MonoBehaviour
                     }
                 }
                 break;
-            case EPROPERTY_TYPE.EPROPERTY_TYPE_ITEM:
+            case EPROPERTY_TYPE.ITEM_VALUABLE:
                 {
                     SItemDEF? defItem = Global.DataMgr.GetItemDef(m_AttendReward.Value.ItemId);
                     if (defItem != null)

@@ -160,7 +160,7 @@ public class CWindowManager : IMark
 				case	EWINDOW_ID.MapWindow:
 					{
 						m_DisplayStack.Pop();
-						if(Global.MiniMap.MinimapMode != MINIMAP_MODE.EMM_NONE)
+						if(Global.MiniMap.MinimapMode != EMinimpMode.Short)
 						{
 							CMapWindow	ActiveWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
 							if(ActiveWindow!=null)
@@ -550,8 +550,8 @@ public class CWindowManager : IMark
 		Global.ViewCharacter.CreateHeroModel((ECHARACTER_GENDER)Global.HERO.ObjectInfo.m_Gender,
 														(ECHARACTER_RACE)Global.HERO.ObjectInfo.m_Race,
 														(ECHARACTER_CLASS)Global.HERO.ObjectInfo.m_Class,
-														(int)Global.HERO.ObjectInfo.m_Face,
-														(int)Global.HERO.ObjectInfo.m_Hair);
+														(UInt16)Global.HERO.ObjectInfo.m_Face,
+														(UInt16)Global.HERO.ObjectInfo.m_Hair);
 	}
 
 	// 미니맵,캐릭터시트,퀵슬롯,NPC대화,체인지인벤토리,
@@ -1009,12 +1009,12 @@ public class CWindowManager : IMark
 	}
 
 	/// <summary>
-	/// Loaded by path from the popup UI folder on every call, not taken from a prefab on the root.
+	/// Loaded by path from the windows folder on every call, not taken from a prefab on the root.
 	/// </summary>
 	public CNumberBox CreateNumberBox(SItemDEF? ItemDef, EPOINT_TYPE Type, long Price, ushort MaxCount, object ReturnObject, ENUMBER_BOX_STYLE BoxStyle, CWindow Parent, NumberBoxEvent BoxEvent)
 	{
 		// NumberBox PopUpUI 는 계속 만들고 지운다.
-		UnityEngine.Object Obj = Global.ResMgr.Resources_Load(Global.ResMgr[(ushort)EANIM_UIID.POPUPUI] +  "NumberBox");
+		UnityEngine.Object Obj = Global.ResMgr.Resources_Load(Global.ResMgr[(ushort)ERESOURCE_PATH.ERESOURCE_PATH_WINDOWS] +  "NumberBox");
 		if (Obj != null)
 		{
 			GameObject go = NGUITools.AddChild(PopUp_Root.m_PopUpUI, Obj as GameObject);
@@ -1033,7 +1033,7 @@ public class CWindowManager : IMark
 	public CNumberBox CreateNumberBox(SItemDEF? ItemDef, SItemDEF? PriceItem, long Price, ushort MaxCount, object ReturnObject, ENUMBER_BOX_STYLE BoxStyle, CWindow Parent, NumberBoxEvent BoxEvent)
 	{
 		// NumberBox PopUpUI 는 계속 만들고 지운다.
-		UnityEngine.Object Obj = Global.ResMgr.Resources_Load(Global.ResMgr[(ushort)EANIM_UIID.POPUPUI] +  "NumberBox");
+		UnityEngine.Object Obj = Global.ResMgr.Resources_Load(Global.ResMgr[(ushort)ERESOURCE_PATH.ERESOURCE_PATH_WINDOWS] +  "NumberBox");
 		if (Obj != null)
 		{
 			GameObject go = NGUITools.AddChild(PopUp_Root.m_PopUpUI, Obj as GameObject);
@@ -1052,7 +1052,7 @@ public class CWindowManager : IMark
 	public CNumberBox CreateNumberBox(SItemDEF? ItemDef, SBootyDEF? PriceItem, long Price, ushort MaxCount, object ReturnObject, ENUMBER_BOX_STYLE BoxStyle, CWindow Parent, NumberBoxEvent BoxEvent)
 	{
 		// NumberBox PopUpUI 는 계속 만들고 지운다.
-		UnityEngine.Object Obj = Global.ResMgr.Resources_Load(Global.ResMgr[(ushort)EANIM_UIID.POPUPUI] +  "NumberBox");
+		UnityEngine.Object Obj = Global.ResMgr.Resources_Load(Global.ResMgr[(ushort)ERESOURCE_PATH.ERESOURCE_PATH_WINDOWS] +  "NumberBox");
 		if (Obj != null)
 		{
 			GameObject go = NGUITools.AddChild(PopUp_Root.m_PopUpUI, Obj as GameObject);
@@ -1071,7 +1071,7 @@ public class CWindowManager : IMark
 	public CNumberBox CreateNumberBox(ushort BootyID, CWindow Parent, NumberBoxBootyEvent BoxEvent)
 	{
 		// NumberBox PopUpUI 는 계속 만들고 지운다.
-		UnityEngine.Object Obj = Global.ResMgr.Resources_Load(Global.ResMgr[(ushort)EANIM_UIID.POPUPUI] +  "NumberBox");
+		UnityEngine.Object Obj = Global.ResMgr.Resources_Load(Global.ResMgr[(ushort)ERESOURCE_PATH.ERESOURCE_PATH_WINDOWS] +  "NumberBox");
 		if (Obj != null)
 		{
 			GameObject go = NGUITools.AddChild(PopUp_Root.m_PopUpUI, Obj as GameObject);
@@ -1094,7 +1094,7 @@ public class CWindowManager : IMark
 		ENUMBER_BOX_STYLE BoxStyle, CWindow Parent, NumberBoxEvent BoxEvent)
 	{
 		// NumberBox PopUpUI 는 계속 만들고 지운다.
-		UnityEngine.Object Obj = Global.ResMgr.Resources_Load(Global.ResMgr[(ushort)EANIM_UIID.POPUPUI] +  "NumberBox");
+		UnityEngine.Object Obj = Global.ResMgr.Resources_Load(Global.ResMgr[(ushort)ERESOURCE_PATH.ERESOURCE_PATH_WINDOWS] +  "NumberBox");
 		if (Obj != null)
 		{
 			GameObject go = NGUITools.AddChild(PopUp_Root.m_PopUpUI, Obj as GameObject);
@@ -1209,7 +1209,7 @@ public class CWindowManager : IMark
 	public CMsgBoxEditCheck CreateMsgBoxEditCheck(string title, string desc, string compare, CWindow Parent, Action<bool> BoxEvent)
 	{
 		// MsgBoxEditCheck PopUpUI 는 계속 만들고 지운다.
-		UnityEngine.Object Obj = Global.ResMgr.Resources_Load(Global.ResMgr[(ushort)EANIM_UIID.POPUPUI] + "MsgBoxEditCheck");
+		UnityEngine.Object Obj = Global.ResMgr.Resources_Load(Global.ResMgr[(ushort)ERESOURCE_PATH.ERESOURCE_PATH_WINDOWS] + "MsgBoxEditCheck");
 		if (Obj != null)
 		{
 			GameObject go = NGUITools.AddChild(PopUp_Root.m_PopUpUI, Obj as GameObject);
@@ -1231,7 +1231,7 @@ public class CWindowManager : IMark
 														   uint GetAmount ,
 														   Action EndCallBack )
 	{
-		UnityEngine.Object Obj = Global.ResMgr.Resources_Load(Global.ResMgr[(ushort)EANIM_UIID.POPUPUI] +  "WindowEffectConsign");
+		UnityEngine.Object Obj = Global.ResMgr.Resources_Load(Global.ResMgr[(ushort)ERESOURCE_PATH.ERESOURCE_PATH_WINDOWS] +  "WindowEffectConsign");
 		if (Obj != null)
 		{
 			GameObject	go = NGUITools.AddChild( PopUp_Root.m_PopUpUI , Obj as GameObject );
@@ -1245,7 +1245,7 @@ public class CWindowManager : IMark
 
 	public	CMsgItemBox		CreateMsgItemBox( string BoxText , CWindow Parent , SMsgItemBoxData[] Data )
 	{
-		UnityEngine.Object 	kObj = Global.ResMgr.Resources_Load(Global.ResMgr[(ushort)EANIM_UIID.POPUPUI] +  "MsgItemBox");
+		UnityEngine.Object 	kObj = Global.ResMgr.Resources_Load(Global.ResMgr[(ushort)ERESOURCE_PATH.ERESOURCE_PATH_WINDOWS] +  "MsgItemBox");
 		if(null != kObj)
 		{
 			GameObject			kGO = NGUITools.AddChild(PopUp_Root.m_PopUpUI, kObj as GameObject );

@@ -154,7 +154,7 @@ public class DynamicPrefabPool
 	void CheckDynamicModel()
 	{
 		if (FileID != (int)EOBJECT_TYPE.OBJECT_CHARACTER) return;
-		if (PoolType != (int)EPoolObjectType.INSTANTIATE) return;
+		if (PoolType != (int)EDYNAMIC_POOL_TYPE.ModelFile) return;
 		
 		int loadPCCnt = Global.ObjectMgr.GetLoadPCCnt();
 		if (loadPCCnt > Global.GameMgr.m_Option.ScreenUserCNT)

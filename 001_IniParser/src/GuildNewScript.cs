@@ -240,7 +240,7 @@ public class CGuildRankWindow : CWindow
         {
             // The error code is stored as a negative short, so its absolute value is the key for
             // the error text lookup.
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText(Math.Abs((short)ErrorCode.InputContentsIsDifferent)));
+            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText(Math.Abs((short)EERROR_CODE.INVALID_GUILD_NAME_SIZE)));
             return;
         }
 
@@ -890,7 +890,7 @@ public class CGuildWindow : CWindow
         MyInfoWin.SetActiveWindow(true);
 
         // Normal Member
-        if (Global.GuildMgr.MyPosition == (int)EGUILD_POSITION.MEMBER )
+        if (Global.GuildMgr.MyPosition == (int)EGUILDMEMBER_POSITION.EGUILDMEMBER_NORMAL )
         {
             m_BtnFunc[0]                    = EGUILDBTN_FUNC.EGUILDBTN_FUNC_MY_GUILDINFO;
             m_BtnFunc[1]                    = EGUILDBTN_FUNC.EGUILDBTN_FUNC_EVENT;
@@ -922,7 +922,7 @@ public class CGuildWindow : CWindow
 
         // The master's button is labelled to disband the guild; everyone else's is labelled to
         // leave it.
-        if (Global.GuildMgr.MyPosition == (int)EGUILD_POSITION.MASTER)
+        if (Global.GuildMgr.MyPosition == (int)EGUILDMEMBER_POSITION.EGUILDMEMBER_MASTER)
         {
             m_LeaveBtns.SetText(4019u);
         }
@@ -1011,7 +1011,7 @@ public class CGuildWindow : CWindow
     {
         // A master deletes the whole guild; other positions only quit it. Both need a yes in the
         // confirmation box.
-        if (Global.GuildMgr.MyPosition == (int)EGUILD_POSITION.MASTER)
+        if (Global.GuildMgr.MyPosition == (int)EGUILDMEMBER_POSITION.EGUILDMEMBER_MASTER)
         {
             Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(4102u), EMSG_BOX_STYLE.YES_NO, this,
                 (bool bResult) =>

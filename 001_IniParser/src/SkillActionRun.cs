@@ -221,8 +221,8 @@ public class CSkillActionRunHero : CSkillActionRun
         }
 
         // 타겟과 가까운 원주 위치로 갯신
-        Vector2 position;
-        if (attack_circle.Intersection(tolerance_position, Navigation.CPathFinder._MOVEMENT_THRESHOLD, out position) == true)
+        Vector2 position = Vector2.zero;
+        if (attack_circle.Intersection(tolerance_position, Navigation.CPathFinder._MOVEMENT_THRESHOLD, ref position) == true)
         {
             target_position[0] = position[0];
             target_position[2] = position[1];

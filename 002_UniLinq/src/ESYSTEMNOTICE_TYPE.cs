@@ -20,4 +20,19 @@ public enum ESYSTEMNOTICE_TYPE
     ESYSTEMNOTICE_MONSTER_REGEN,                //10: Monster Regen
     ESYSTEMNOTICE_CHARACTER_PVP,                //11: character & pvp
     ESYSTEMNOTICE_CHARACTER_PVPEX,                //12: character & pvp
+    MAP_MONSTER = 13,
+    MAP_FIELD = 14,
+    EQUIP_ITEM = 15,
+    CONSUMABLE_ITEM = 16,
+    CLOTH_ITEM = 17,
+    TERRITORY = 18,
+    LEVELUP = 19,
+    GET_BOOTY = 20,
+    BOSS = 21,
+    TIEFLUIDFIGHTBATTLE = 22,
+    GUILD_CREATE = 23,
+    GUILD_JOIN = 24,
+    TRADE_PROPOSAL_ITEM = 25,
+    ITEM_ENCHANT_SUC = 26,
+    ITEM_ENCHANT_FAIL = 27,
 }

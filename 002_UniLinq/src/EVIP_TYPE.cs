@@ -8,4 +8,8 @@ public enum EVIP_TYPE
     UNIQUE,
     LEGEND,
     NONE,
+    RED = 5,
+    YELLOW = 6,
+    VIP = 7,
+    VIP_SLIVER = 8,
 }

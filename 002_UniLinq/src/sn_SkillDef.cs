@@ -30,6 +30,7 @@ public enum ESKILL_SCOPE
     SKILL_SCOPE_RANGEANGLE, //반원형 부채꼴모양으로 판정.
     SKILL_SCOPE_RANGELINE,
     SKILL_SCOPE_TARGETRANGE,
+    NON_COMBAT = 5,
 };
 
 /// <summary>
@@ -44,4 +45,6 @@ public enum ESKILL_ATTRIB
     FixPosTargetPosY		        = (1 << 3),	//타겟 지점 높이값 내 탄두의 높이로 고정.
     HideTargetEffect		        = (1 << 4),	//상대가 캐릭터나 펫인 경우 이펙트 잠시 끄기.
     Combination			        = (1 << 5),	//단순 합성용 스킬 구조체 Action 타격처리는 필요하지 않다.//
+    ATTRIB1_SKILL_CONTEXT = 64,
+    NON_TARGETING = 128,
 }

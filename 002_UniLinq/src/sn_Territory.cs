@@ -26,4 +26,7 @@ public enum ETERRITORY_TYPE
     /// one.
     /// </summary>
     ETERRITORY_TYPE_MAX = 10,
+    ALL = 11,
+    None_Type = 12,
+    ANCIENT_RIVER_OF_FIRE = 13,
 }

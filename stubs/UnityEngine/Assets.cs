@@ -14,25 +14,25 @@ namespace UnityEngine
 	{
 		public Shader shader;
 		public Color color = Color.white;
-		public Texture mainTexture;
-		public Vector2 mainTextureOffset, mainTextureScale = Vector2.one;
+		public Vector2 mainTextureOffset, mainTextureScale = new Vector2(1f, 1f);
 		Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
 		public Material(Shader shader) { this.shader = shader; }
 		internal Material() { }
 		public void SetColor(string propertyName, Color c) { m_Colors[propertyName] = c; }
-		public Color GetColor(string propertyName) { Color c; return m_Colors.TryGetValue(propertyName, out c) ? c : color; }
 	}
 
-	public class Texture : Object { public int width, height; }
+	public class Texture : Object { }
 	public class Sprite : Object { }
-	public class Font : Object { }
+	// No glyph data: no character is known.
+	public class Font : Object
+	{
+		public void RequestCharactersInTexture(string characters, int size) { }
+		public bool GetCharacterInfo(char ch, out CharacterInfo info, int size) { info = default(CharacterInfo); return false; }
+	}
+	public struct CharacterInfo { public int advance; }
 	public class Mesh : Object { }
 	public class AudioClip : Object { public float length; }
-	public class ScriptableObject : Object
-	{
-		public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-	}
+	public class ScriptableObject : Object { }
 
 	// A text or binary file of the project's assets.
 	public class TextAsset : Object
@@ -46,17 +46,14 @@ namespace UnityEngine
 
 	public class AnimationEvent
 	{
-		public string functionName, stringParameter;
-		public float time, floatParameter;
-		public int intParameter;
-		public Object objectReferenceParameter;
+		public string functionName;
+		public float time;
 	}
 
 	public class AnimationClip : Object
 	{
-		public float length, frameRate = 60f;
-		public WrapMode wrapMode;
-		public List<AnimationEvent> m_Events = new List<AnimationEvent>();
+		public float length;
+		List<AnimationEvent> m_Events = new List<AnimationEvent>();
 		public void AddEvent(AnimationEvent e) { m_Events.Add(e); }
 	}
 
@@ -64,7 +61,6 @@ namespace UnityEngine
 	{
 		public float time, value, inTangent, outTangent;
 		public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0f; }
-		public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
 	}
 
 	[Serializable]

@@ -11,10 +11,7 @@ namespace UnityEngine
 		public Material sharedMaterial;
 		public Material[] sharedMaterials = new Material[0];
 		public Material material { get { if (sharedMaterial == null) sharedMaterial = new Material(null); return sharedMaterial; } set { sharedMaterial = value; } }
-		public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
-		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
-	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer
 	{
 		public Transform[] bones = new Transform[0];
@@ -23,21 +20,17 @@ namespace UnityEngine
 	}
 	public class ParticleSystemRenderer : Renderer { public float lengthScale, velocityScale; }
 
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-
 	public class Camera : Behaviour
 	{
 		public float depth, fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, orthographicSize = 5f;
 		public bool orthographic;
 		public int cullingMask = -1;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
-		public Color backgroundColor;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 
 		// The enabled camera tagged "MainCamera".
 		public static Camera main
 		{
-			get { foreach (Object o in Engine.FindObjects(typeof(Camera))) { Camera c = (Camera)o; if (c.enabled && c.CompareTag("MainCamera")) return c; } return null; }
+			get { foreach (Object o in Engine.FindObjects(typeof(Camera))) { Camera c = (Camera)o; if (c.enabled && c.gameObject.tag == "MainCamera") return c; } return null; }
 		}
 		float Aspect { get { return rect.width * Screen.width / Mathf.Max(1f, rect.height * Screen.height); } }
 		Vector2 HalfSize(float dist) { float h = orthographic ? orthographicSize : dist * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); return new Vector2(h * Aspect, h); }
@@ -46,6 +39,7 @@ namespace UnityEngine
 			Vector2 h = HalfSize(v.z);
 			return transform.TransformPoint(new Vector3((v.x * 2f - 1f) * h.x, (v.y * 2f - 1f) * h.y, v.z));
 		}
+		public Vector3 WorldToScreenPoint(Vector3 p) { Vector3 v = WorldToViewportPoint(p); return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
 		public Vector3 WorldToViewportPoint(Vector3 p)
 		{
 			Vector3 l = transform.InverseTransformPoint(p);
@@ -66,31 +60,28 @@ namespace UnityEngine
 		public bool enabled = true, isTrigger;
 	}
 	public class BoxCollider : Collider { public Vector3 center, size = Vector3.one; }
-	public class SphereCollider : Collider { public Vector3 center; public float radius = 0.5f; }
+	public class SphereCollider : Collider { }
 	public class CapsuleCollider : Collider { public Vector3 center; public float radius = 0.5f, height = 2f; public int direction = 1; }
 
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public bool useGravity = true, isKinematic;
+		public bool useGravity = true;
 		public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
-		public void MovePosition(Vector3 pos) { transform.position = pos; }
 	}
 
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
 
 	public class AnimationState
 	{
 		public string name;
-		public float speed = 1f, time, weight, length;
-		public bool enabled;
+		public float speed = 1f, time, length;
 		public WrapMode wrapMode;
 		public AnimationClip clip;
 	}
 
 	// Keeps which clip plays; a clip ends at once (there is no animation data) unless it loops.
-	public class Animation : Behaviour, System.Collections.IEnumerable
+	public class Animation : Behaviour
 	{
 		public AnimationClip clip;
 		public bool playAutomatically = true;
@@ -107,35 +98,20 @@ namespace UnityEngine
 				return s;
 			}
 		}
-		public bool isPlaying { get { return m_Playing != null && IsPlaying(m_Playing); } }
 		public bool IsPlaying(string name) { return m_Playing == name && this[name].wrapMode == WrapMode.Loop; }
 		public bool Play() { return clip != null && Play(clip.name); }
 		public bool Play(string name) { m_Playing = name; this[name].time = 0f; return true; }
-		public bool Play(string name, PlayMode mode) { return Play(name); }
 		public void CrossFade(string name) { Play(name); }
-		public void CrossFade(string name, float fadeLength) { Play(name); }
-		public void CrossFade(string name, float fadeLength, PlayMode mode) { Play(name); }
 		public void Stop() { m_Playing = null; }
-		public void Stop(string name) { if (m_Playing == name) m_Playing = null; }
-		public void AddClip(AnimationClip c, string name) { this[name].clip = c; }
-		public AnimationClip GetClip(string name) { return this[name].clip; }
-		public System.Collections.IEnumerator GetEnumerator() { return m_States.Values.GetEnumerator(); }
 	}
 
 	public class ParticleSystem : Component
 	{
 		public float duration, playbackSpeed = 1f, startSize = 1f;
 		public bool loop;
-		bool m_Playing;
-		public bool isPlaying { get { return m_Playing; } }
-		public void Play() { m_Playing = true; }
-		public void Play(bool withChildren) { m_Playing = true; }
-		public void Stop() { m_Playing = false; }
-		public void Stop(bool withChildren) { m_Playing = false; }
+		public void Play() { }
+		public void Stop() { }
 		public void Clear() { }
-		public void Clear(bool withChildren) { }
-		public void Simulate(float t) { }
-		public void Simulate(float t, bool withChildren) { }
 		public void Simulate(float t, bool withChildren, bool restart) { }
 	}
 
@@ -143,16 +119,15 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f, pitch = 1f;
-		public bool loop, mute, playOnAwake = true;
+		public bool loop;
 		bool m_Playing;
+		// Clips hold no sound, so only a looping source goes on playing.
 		public bool isPlaying { get { return m_Playing && loop; } }
 		public void Play() { m_Playing = true; }
 		public void Stop() { m_Playing = false; }
-		public void PlayOneShot(AudioClip c) { }
-		public void PlayOneShot(AudioClip c, float volumeScale) { }
 	}
 
-	public class TerrainData : Object { public Vector3 size; }
+	public class TerrainData : Object { public Vector3 size = new Vector3(2000f, 600f, 2000f); public float wavingGrassSpeed, wavingGrassStrength, wavingGrassAmount; }
 
 	// Scene loads leave one blank flat terrain (see SceneManager).
 	public class Terrain : Behaviour
@@ -161,6 +136,5 @@ namespace UnityEngine
 		public float basemapDistance, detailObjectDensity, detailObjectDistance, heightmapPixelError;
 		public bool collectDetailPatches;
 		public static Terrain activeTerrain { get { return (Terrain)Object.FindObjectOfType(typeof(Terrain)); } }
-		public float SampleHeight(Vector3 worldPosition) { return transform.position.y; }
 	}
 }

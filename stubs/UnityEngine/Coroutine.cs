@@ -33,7 +33,6 @@ namespace UnityEngine
 	}
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
@@ -50,8 +49,6 @@ namespace UnityEngine
 		bool m_Done;
 		public bool isDone { get { return m_Done; } }
 		public float progress { get { return m_Done ? 1f : 0f; } }
-		public int priority;
-		public bool allowSceneActivation = true;
 		internal AsyncOperation(System.Action work) { m_Work = work; Engine.s_Pending.Add(this); }
 		internal void Finish() { if (m_Work != null) m_Work(); m_Done = true; }
 	}

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's player loop (not an engine type: the stand-in's own driver).
 // Engine.RunFrame() runs one frame: Time advances one fixed step (Engine.FrameStep, 1/30 s), pending async
-// operations finish, Start runs for new behaviours, then Update, Invoke, coroutines, LateUpdate, and what
+// operations finish, Start runs for new behaviours, then Update, coroutines, LateUpdate, and what
 // Destroy marked is destroyed. Engine.Reset() clears the scene and the clock (for tests).
 // Life-cycle messages (Awake, OnEnable, Start, Update, ...) are found by reflection on the behaviours' methods.
 using System;
@@ -17,14 +17,11 @@ namespace UnityEngine
 		internal static List<GameObject> s_Objects = new List<GameObject>();
 		internal static List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
 		internal static List<Coroutine> s_Coroutines = new List<Coroutine>();
-		internal static List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
 		internal static List<AsyncOperation> s_Pending = new List<AsyncOperation>();
 		static List<KeyValuePair<Object, float>> s_ToDestroy = new List<KeyValuePair<Object, float>>();
 		internal static bool s_LoadingAsset;
-		static Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
+		static Dictionary<(Type, string, bool), MethodInfo> s_Methods = new Dictionary<(Type, string, bool), MethodInfo>();
 		static Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
-
-		internal class InvokeEntry { public MonoBehaviour m_Owner; public string m_Method; public float m_At, m_Repeat; }
 
 		public static void RunFrame()
 		{
@@ -39,12 +36,6 @@ namespace UnityEngine
 					if (e != null) StartCoroutine(b, e, null);
 				}
 			foreach (MonoBehaviour b in all) if (b.m_Started && b.isActiveAndEnabled && !b.m_Destroyed) Invoke(b, "Update", null, false);
-			foreach (InvokeEntry i in s_Invokes.ToArray())
-			{
-				if (i.m_At > Time.time || !s_Invokes.Contains(i)) continue;
-				if (i.m_Repeat > 0f) i.m_At += i.m_Repeat; else s_Invokes.Remove(i);
-				if (i.m_Owner.m_Destroyed) s_Invokes.Remove(i); else Invoke(i.m_Owner, i.m_Method, null, false);
-			}
 			foreach (Coroutine c in s_Coroutines.ToArray()) if (!c.m_Done && c.Ready()) Step(c);
 			s_Coroutines.RemoveAll(c => c.m_Done);
 			foreach (MonoBehaviour b in all) if (b.m_Started && b.isActiveAndEnabled && !b.m_Destroyed) Invoke(b, "LateUpdate", null, false);
@@ -56,20 +47,19 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject go in s_Objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
-			s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_Pending.Clear(); s_ToDestroy.Clear();
-			Time.Reset(); QuitRequested = false;
+			s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Pending.Clear(); s_ToDestroy.Clear();
+			Time.Reset(); QuitRequested = false; SceneManagement.SceneManager.s_Loaded = "";
 		}
 
 		// ---- reflection
 		static MethodInfo Find(Type t, string name, bool withArg)
 		{
-			string key = t.FullName + ":" + name + withArg;
 			MethodInfo m;
-			if (s_Methods.TryGetValue(key, out m)) return m;
+			if (s_Methods.TryGetValue((t, name, withArg), out m)) return m;
 			for (Type s = t; s != null && m == null; s = s.BaseType)
 				foreach (MethodInfo mi in s.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (mi.Name == name && mi.GetParameters().Length <= 1 && !mi.ContainsGenericParameters && (m == null || (mi.GetParameters().Length == 1) == withArg)) m = mi;
-			s_Methods[key] = m;
+			s_Methods[(t, name, withArg)] = m;
 			return m;
 		}
 		// Calls a message method by name; answers whether the component has one.
@@ -166,7 +156,6 @@ namespace UnityEngine
 				if (b.m_OnEnabled) { b.m_OnEnabled = false; Invoke(b, "OnDisable", null, false); }
 				if (b.m_Awoken) Invoke(b, "OnDestroy", null, false);
 				StopCoroutines(b, x => true);
-				s_Invokes.RemoveAll(i => i.m_Owner == b);
 				s_Behaviours.Remove(b);
 			}
 			c.m_Destroyed = true;
@@ -185,7 +174,7 @@ namespace UnityEngine
 			return l;
 		}
 
-		// ---- coroutines and Invoke
+		// ---- coroutines
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)
 		{
 			if (owner.gameObject == null || !owner.gameObject.activeInHierarchy)
@@ -221,13 +210,9 @@ namespace UnityEngine
 			if (owner == null) return;
 			foreach (Coroutine c in s_Coroutines) if (c.m_Owner == owner && match(c)) c.m_Done = true;
 		}
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
-		{
-			s_Invokes.Add(new InvokeEntry { m_Owner = owner, m_Method = method, m_At = Time.time + time, m_Repeat = repeat });
-		}
 
 		// ---- Instantiate: copies the object tree, then points references into the original at the copy's parts.
-		internal static Object Clone(Object original, Transform parent)
+		internal static Object Clone(Object original)
 		{
 			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
 			if (src == null) { Object o = original.CloneShallow(); o.name = original.name + "(Clone)"; return o; }
@@ -239,8 +224,7 @@ namespace UnityEngine
 				if (p.Key is Component && !(p.Key is Transform)) CopyFields(p.Key, p.Value, map, 0);
 			s_LoadingAsset = loading;
 			copy.name = src.name + "(Clone)";
-			copy.transform.SetParent(parent, false);
-			if (copy.m_IsAsset && !loading && parent == null) { SetAsset(copy, false); OnActiveChanged(copy, copy.activeInHierarchy); }
+			if (!loading) { SetAsset(copy, false); OnActiveChanged(copy, copy.activeInHierarchy); }
 			Object r;
 			map.TryGetValue(original, out r);
 			return r;
@@ -248,7 +232,7 @@ namespace UnityEngine
 		static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)
 		{
 			GameObject go = new GameObject(src.name);
-			go.layer = src.layer; go.tag = src.tag; go.m_Active = src.m_Active; go.isStatic = src.isStatic;
+			go.layer = src.layer; go.tag = src.tag; go.m_Active = src.m_Active;
 			Transform st = src.transform, t = go.transform;
 			t.localPosition = st.localPosition; t.localRotation = st.localRotation; t.localScale = st.localScale;
 			map[src] = go; map[st] = t;
@@ -303,17 +287,11 @@ namespace UnityEngine
 	public static class Time
 	{
 		static System.Diagnostics.Stopwatch s_Clock = System.Diagnostics.Stopwatch.StartNew();
-		public static float time, deltaTime, unscaledTime;
-		public static float timeScale = 1f;
-		public static float fixedDeltaTime = 0.02f;
+		public static float time, deltaTime;
 		public static int frameCount;
-		public static float unscaledDeltaTime { get { return deltaTime / (timeScale == 0f ? 1f : timeScale); } }
 		public static float smoothDeltaTime { get { return deltaTime; } }
-		public static float timeSinceLevelLoad { get { return time - s_LevelLoad; } }
 		public static float realtimeSinceStartup { get { return (float)s_Clock.Elapsed.TotalSeconds; } }
-		static float s_LevelLoad;
-		internal static void Advance(float step) { frameCount++; deltaTime = step * timeScale; time += deltaTime; unscaledTime += step; }
-		internal static void LevelLoaded() { s_LevelLoad = time; }
-		internal static void Reset() { time = deltaTime = unscaledTime = s_LevelLoad = 0f; frameCount = 0; timeScale = 1f; }
+		internal static void Advance(float step) { frameCount++; deltaTime = step; time += step; }
+		internal static void Reset() { time = deltaTime = 0f; frameCount = 0; }
 	}
 }

@@ -31,8 +31,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return m_Active; } }
 		public bool activeInHierarchy { get { return m_Active && (m_Transform.parent == null || m_Transform.parent.gameObject.activeInHierarchy); } }
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-		public bool isStatic;
 		public Collider collider { get { return GetComponent<Collider>(); } }
 
 		public void SetActive(bool value)
@@ -42,8 +40,6 @@ namespace UnityEngine
 			m_Active = value;
 			if (!m_IsAsset && was != activeInHierarchy) Engine.OnActiveChanged(this, !was);
 		}
-		public void SetActiveRecursively(bool value) { foreach (Transform t in GetComponentsInChildren<Transform>(true)) t.gameObject.SetActive(value); }
-		public bool CompareTag(string t) { return tag == t; }
 
 		public Component AddComponent(Type type)
 		{
@@ -55,7 +51,6 @@ namespace UnityEngine
 			return c;
 		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		public Component AddComponent(string className) { return AddComponent(Engine.FindType(className)); }
 
 		public Component GetComponent(Type type)
 		{
@@ -63,58 +58,31 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(string type) { Type t = Engine.FindType(type); return t == null ? null : GetComponent(t); }
-		public Component[] GetComponents(Type type) { List<Component> l = new List<Component>(); Collect(type, false, true, l); return l.ToArray(); }
-		public T[] GetComponents<T>() { return Cast<T>(GetComponents(typeof(T))); }
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-		public Component GetComponentInChildren(Type type, bool includeInactive)
+		public T[] GetComponents<T>() { return Collect<T>(false, true); }
+		public T GetComponentInChildren<T>() { T[] a = Collect<T>(true, false); return a.Length > 0 ? a[0] : default(T); }
+		public T[] GetComponentsInChildren<T>() { return Collect<T>(true, false); }
+		internal T[] GetComponentsInChildren<T>(bool includeInactive) { return Collect<T>(true, includeInactive); }
+		public T GetComponentInParent<T>()
 		{
-			List<Component> l = new List<Component>(); Collect(type, true, includeInactive, l); return l.Count > 0 ? l[0] : null;
-		}
-		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T), false); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { List<Component> l = new List<Component>(); Collect(type, true, includeInactive, l); return l.ToArray(); }
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Cast<T>(GetComponentsInChildren(typeof(T), includeInactive)); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { result.Clear(); result.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-		public void GetComponentsInChildren<T>(List<T> result) { GetComponentsInChildren<T>(false, result); }
-		public Component GetComponentInParent(Type type)
-		{
-			for (Transform t = m_Transform; t != null; t = t.parent) { Component c = t.gameObject.GetComponent(type); if (c != null) return c; }
-			return null;
-		}
-		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			List<T> l = new List<T>();
-			for (Transform t = m_Transform; t != null; t = t.parent) if (includeInactive || t.gameObject.activeInHierarchy) l.AddRange(t.gameObject.GetComponents<T>());
-			return l.ToArray();
+			for (Transform t = m_Transform; t != null; t = t.parent) { Component c = t.gameObject.GetComponent(typeof(T)); if (c != null) return (T)(object)c; }
+			return default(T);
 		}
 
-		void Collect(Type type, bool deep, bool includeInactive, List<Component> l)
+		T[] Collect<T>(bool deep, bool includeInactive) { List<T> l = new List<T>(); Collect(deep, includeInactive, l); return l.ToArray(); }
+		void Collect<T>(bool deep, bool includeInactive, List<T> l)
 		{
 			if (!includeInactive && deep && !activeInHierarchy) return;
-			foreach (Component c in m_Components) if (type.IsInstanceOfType(c) && !c.m_Destroyed) l.Add(c);
-			if (deep) foreach (Transform t in m_Transform.m_Children.ToArray()) t.gameObject.Collect(type, true, includeInactive, l);
+			foreach (Component c in m_Components) if (c is T && !c.m_Destroyed) l.Add((T)(object)c);
+			if (deep) foreach (Transform t in m_Transform.m_Children.ToArray()) t.gameObject.Collect(true, includeInactive, l);
 		}
-		static T[] Cast<T>(Component[] a) { T[] r = new T[a.Length]; for (int i = 0; i < a.Length; i++) r[i] = (T)(object)a[i]; return r; }
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool found = false;
 			foreach (Component c in m_Components.ToArray()) if (c is MonoBehaviour && Engine.Call(c, methodName, value)) found = true;
 			if (!found && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (MonoBehaviour c in GetComponentsInChildren<MonoBehaviour>()) Engine.Call(c, methodName, value);
-		}
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			for (Transform t = m_Transform; t != null; t = t.parent) t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
 		}
 
 		// Finds an active object by name, or by path "a/b/c" from a root.
@@ -134,13 +102,6 @@ namespace UnityEngine
 			foreach (GameObject go in Engine.s_Objects.ToArray()) if (go.name == name && go.activeInHierarchy && !go.m_Destroyed) return go;
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (GameObject go in Engine.s_Objects.ToArray()) if (go.tag == tag && go.activeInHierarchy && !go.m_Destroyed) return go;
-			return null;
-		}
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.s_Objects.FindAll(go => go.tag == tag && go.activeInHierarchy && !go.m_Destroyed).ToArray(); }
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }

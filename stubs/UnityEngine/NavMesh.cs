@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the navigation mesh. Scenes hold no baked mesh, so the triangulation is empty.
+// Stand-in for the Unity engine: the navigation mesh. Scenes hold no baked mesh; the blank scene's mesh is its flat terrain.
 namespace UnityEngine
 {
 	public struct NavMeshTriangulation
@@ -10,6 +10,13 @@ namespace UnityEngine
 
 	public static class NavMesh
 	{
-		public static NavMeshTriangulation CalculateTriangulation() { return new NavMeshTriangulation { vertices = new Vector3[0], indices = new int[0], layers = new int[0] }; }
+		// The blank scene's navigation mesh is its flat terrain, two triangles; with no terrain it is empty.
+		public static NavMeshTriangulation CalculateTriangulation()
+		{
+			Terrain t = Terrain.activeTerrain;
+			if (t == null) return new NavMeshTriangulation { vertices = new Vector3[0], indices = new int[0], layers = new int[0] };
+			Vector3 p = t.transform.position, s = t.terrainData.size;
+			return new NavMeshTriangulation { vertices = new[] { p, p + new Vector3(s.x, 0f, 0f), p + new Vector3(s.x, 0f, s.z), p + new Vector3(0f, 0f, s.z) }, indices = new[] { 0, 3, 2, 0, 2, 1 }, layers = new int[2] };
+		}
 	}
 }

@@ -10,36 +10,28 @@ namespace UnityEngine
 		internal bool m_Destroyed;
 
 		public virtual string name { get { return m_Name; } set { m_Name = value; } }
-		public HideFlags hideFlags;
 		internal Object CloneShallow() { Object o = (Object)MemberwiseClone(); o.m_Destroyed = false; return o; }
-		public int GetInstanceID() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_Destroyed; }
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 		public static bool operator ==(Object a, Object b) { bool na = IsNull(a), nb = IsNull(b); return na || nb ? na && nb : ReferenceEquals(a, b); }
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public override bool Equals(object o) { return o is Object ? this == (Object)o : (o == null && IsNull(this)); }
-		public override int GetHashCode() { return GetInstanceID(); }
+		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-		public static Object Instantiate(Object original) { return Engine.Clone(original, null); }
+		public static Object Instantiate(Object original) { return Engine.Clone(original); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			Object o = Engine.Clone(original, null);
+			Object o = Engine.Clone(original);
 			Transform t = o is GameObject ? ((GameObject)o).transform : (o as Component)?.transform;
 			if (t != null) { t.position = position; t.rotation = rotation; }
 			return o;
 		}
-		public static Object Instantiate(Object original, Transform parent) { return Engine.Clone(original, parent); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, parent); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
 
 		public static void Destroy(Object obj) { Engine.Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
 		public static void DestroyObject(Object obj) { Engine.Destroy(obj, 0f); }
-		public static void DestroyObject(Object obj, float t) { Engine.Destroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -47,12 +39,16 @@ namespace UnityEngine
 			if (go != null) go.transform.root.gameObject.m_KeepOnLoad = true;
 		}
 
-		public static Object[] FindObjectsOfType(Type type) { return Engine.FindObjects(type).ToArray(); }
+		// An array of the type asked for, as the engine gives.
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			List<Object> l = Engine.FindObjects(type);
+			Object[] a = (Object[])Array.CreateInstance(type, l.Count);
+			l.CopyTo(a);
+			return a;
+		}
 		public static T[] FindObjectsOfType<T>() where T : Object { return Engine.FindObjects(typeof(T)).ConvertAll(o => (T)o).ToArray(); }
 		public static Object FindObjectOfType(Type type) { List<Object> l = Engine.FindObjects(type); return l.Count > 0 ? l[0] : null; }
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 	}
 
-	[Flags]
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
 }

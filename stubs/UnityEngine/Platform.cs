@@ -15,7 +15,6 @@ namespace UnityEngine
 	{
 		static string s_DataPath, s_PersistentPath;
 		public static int targetFrameRate = -1;
-		public static bool runInBackground;
 		public static string dataPath
 		{
 			get
@@ -48,7 +47,6 @@ namespace UnityEngine
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 		public static string loadedLevelName { get { return SceneManagement.SceneManager.s_Loaded; } }
 		public static AsyncOperation LoadLevelAsync(string name) { return SceneManagement.SceneManager.LoadSceneAsync(name); }
-		public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
 		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 		// Tells every behaviour, saves the preferences and asks the host to stop (Engine.QuitRequested).
 		public static void Quit()
@@ -59,12 +57,12 @@ namespace UnityEngine
 		}
 	}
 
-	public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
+	public static class SleepTimeout { public const int NeverSleep = -1; }
 
 	public static class Screen
 	{
 		public static int width = 1280, height = 720;
-		public static int sleepTimeout = SleepTimeout.SystemSetting;
+		public static int sleepTimeout = -2;
 	}
 
 	public static class SystemInfo { public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes >> 20); } } }
@@ -72,12 +70,10 @@ namespace UnityEngine
 	public static class QualitySettings
 	{
 		static int s_Level;
-		public static void SetQualityLevel(int index) { s_Level = index; }
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { s_Level = index; }
-		public static int GetQualityLevel() { return s_Level; }
 	}
 
-	public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
+	public enum FogMode { Linear = 1, ExponentialSquared = 3 }
 	public static class RenderSettings
 	{
 		public static bool fog;
@@ -86,7 +82,7 @@ namespace UnityEngine
 		public static FogMode fogMode = FogMode.ExponentialSquared;
 	}
 
-	public enum KeyCode { None = 0, Escape = 27 }
+	public enum KeyCode { Escape = 27 }
 	public static class Input
 	{
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
@@ -121,7 +117,6 @@ namespace UnityEngine
 		static readonly string[] s_Names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "",
 			"Terrain", "Monster", "Npc", "Bullet", "Minimap", "Hero", "Unit", "DropBox", "QuestPlace", "QuestNpcState" };
 		public static int NameToLayer(string name) { return Array.IndexOf(s_Names, name); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < s_Names.Length ? s_Names[layer] : ""; }
 		public static implicit operator int(LayerMask m) { return m.value; }
 		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
 	}
@@ -132,9 +127,6 @@ namespace UnityEngine
 		public AndroidJavaObject(string className, params object[] args) { }
 		public void Call(string methodName, params object[] args) { }
 		public T Call<T>(string methodName, params object[] args) { return default(T); }
-		public void CallStatic(string methodName, params object[] args) { }
-		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
-		public T Get<T>(string fieldName) { return default(T); }
 		public T GetStatic<T>(string fieldName) { return default(T); }
 		public void Dispose() { }
 	}

@@ -3,14 +3,16 @@
 //   child <path>             the following lines apply to the object at <path> below the root, made if missing ("." = root)
 //   inactive                 the current object starts inactive
 //   component <Type>         adds the component of that class name to the current object
-//   <field> = <value>        sets a field (or property) of the last component; <value> is "prefab:<Resources path>" (that prefab, or
-//                            its component of the field's type), "child:<path>" (that object, or its component of the
-//                            field's type), or text for a string, number, bool or enum field
-// Then every serialized field (public or [SerializeField]) still empty gets what the engine would give it: "" for a
+//   <field> = <value>        sets a field (or property) of the last component once the file is read; <value> is
+//                            "prefab:<Resources path>" (that prefab, or its component of the field's type),
+//                            "child:<path>" (that object, or its component of the field's type), or text for a
+//                            string, number, bool or enum field
+//   <field> = call:<path>:<method>  adds to that EventDelegate list (onClick, onChange, onFinished ...) a delegate to the
+//                            method of the behaviour at <path> that has it
+// Then every serialized field (public or [SerializeField]) of the game's components still empty gets what the engine would give it: "" for a
 // string, an empty array or list, a new [Serializable] object, and, for an engine or NGUI object type, a blank
 // placeholder: a child object named as the field (holding a blank component of the field's type) or a blank asset.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -21,9 +23,10 @@ namespace UnityEngine
 	static class Prefab
 	{
 		// The NGUI types, whose fields get blank placeholders like the engine's.
-		static readonly HashSet<string> s_Ngui = new HashSet<string> { "UILabel", "UISprite", "UIToggle", "UIButton", "UIWidget", "UI2DSprite",
-			"UIPanel", "TweenAlpha", "TweenPosition", "TweenScale", "UISlider", "UIInput", "TweenColor", "UIScrollBar", "HUDText", "UIAtlas",
-			"UICamera", "UIPlayTween", "TweenRotation", "UISpriteAnimation", "UITweener", "TweenHeight", "UIRoot" };
+		static readonly HashSet<string> s_Ngui = new HashSet<string> { "UIRect", "UIWidget", "UILabel", "UIBasicSprite", "UISprite", "UI2DSprite",
+			"UIPanel", "UIRoot", "UIAtlas", "UICamera", "UIButtonColor", "UIButton", "UIToggle", "UIInput", "UIProgressBar", "UISlider", "UIScrollBar",
+			"UITweener", "TweenAlpha", "TweenPosition", "TweenScale", "TweenColor", "TweenRotation", "TweenHeight", "UIPlayTween", "UISpriteAnimation",
+			"HUDText", "NGUIDebug" };
 
 		internal static GameObject Load(string file)
 		{
@@ -33,6 +36,7 @@ namespace UnityEngine
 			{
 				GameObject root = new GameObject(Path.GetFileNameWithoutExtension(file)), cur = root;
 				Component comp = null;
+				List<KeyValuePair<Component, string>> sets = new List<KeyValuePair<Component, string>>();
 				int n = 0;
 				foreach (string raw in File.ReadAllLines(file))
 				{
@@ -41,7 +45,7 @@ namespace UnityEngine
 					if (line.Length == 0 || line.StartsWith("#")) continue;
 					int eq = line.IndexOf('=');
 					string word = line.Split(' ')[0], rest = line.Substring(word.Length).Trim();
-					if (eq > 0 && comp != null) Set(comp, line.Substring(0, eq).Trim(), line.Substring(eq + 1).Trim(), root);
+					if (eq > 0 && comp != null) sets.Add(new KeyValuePair<Component, string>(comp, line));
 					else if (word == "child") { cur = Child(root, rest, true); comp = null; }
 					else if (word == "inactive") cur.m_Active = false;
 					else if (word == "component")
@@ -51,6 +55,11 @@ namespace UnityEngine
 						else comp = cur.GetComponent(t) ?? cur.AddComponent(t);
 					}
 					else Debug.LogError(file + "(" + n + "): can't read " + line);
+				}
+				foreach (KeyValuePair<Component, string> p in sets)
+				{
+					int eq = p.Value.IndexOf('=');
+					Set(p.Key, p.Value.Substring(0, eq).Trim(), p.Value.Substring(eq + 1).Trim(), root);
 				}
 				foreach (Component c in root.GetComponentsInChildren<Component>(true)) Fill(c, 0);
 				return root;
@@ -93,6 +102,16 @@ namespace UnityEngine
 			if (f == null && (p == null || !p.CanWrite)) { Debug.LogError("prefab " + root.name + ": no field " + name + " on " + c.GetType().Name); return; }
 			Type ft = f != null ? f.FieldType : p.PropertyType;
 			object v;
+			if (value.StartsWith("call:"))
+			{
+				int k = value.LastIndexOf(':');
+				string m = value.Substring(k + 1);
+				GameObject go = Child(root, value.Substring(5, k - 5), false);
+				MonoBehaviour b = go == null ? null : Array.Find(go.GetComponents<MonoBehaviour>(), x => x.GetType().GetMethod(m, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null);
+				if (b == null) Debug.LogError("prefab " + root.name + ": no method " + value);
+				else ((List<EventDelegate>)(f != null ? f.GetValue(c) : p.GetValue(c))).Add(new EventDelegate(b, m));
+				return;
+			}
 			if (value.StartsWith("prefab:")) v = Resources.As(Resources.Load(value.Substring(7), typeof(GameObject)), ft);
 			else if (value.StartsWith("child:")) v = Resources.As(Child(root, value.Substring(6), false), ft);
 			else if (ft.IsEnum) v = Enum.Parse(ft, value, true);
@@ -110,6 +129,7 @@ namespace UnityEngine
 		{
 			Component owner = o as Component;
 			for (Type t = o.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
+				if (!s_Ngui.Contains(t.Name)) // the NGUI stand-ins treat their own empty fields as NGUI does
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (!Engine.IsSerialized(f) || !ReferenceEquals(f.GetValue(o), null)) continue;

@@ -13,7 +13,6 @@ namespace UnityEngine.SceneManagement
 				if (go.transform.parent == null && !go.m_KeepOnLoad) Engine.DestroyNow(go);
 			s_Loaded = name;
 			new GameObject("Terrain", typeof(Terrain));
-			Time.LevelLoaded();
 			foreach (MonoBehaviour b in Engine.s_Behaviours.ToArray()) if (!b.m_Destroyed) Engine.Call(b, "OnLevelWasLoaded", 0);
 		}
 		// Loads in the next frame.

@@ -96,6 +96,7 @@ namespace NetWork.Tcp
 	        { 
 	        	UnityEngine.Debug.Log(err.Message);
 	        }             
+	        catch (ObjectDisposedException) { return; }
 	        
 	        // Locked because Send and SendComplete change m_Send under the same lock.
 	        lock(m_Send)
@@ -175,7 +176,7 @@ namespace NetWork.Tcp
 	                                   m_Recv.Offset,
 	                                   CTcp.SOCKET_BUFF_SIZE, 
 	                                   SocketFlags.None,
-	                                   new AsyncCallback(RecvComplete), this); 
+	                                   new AsyncCallback(RecvComplete), m_Sock); 
 	        }
 	        catch (SocketException err) 
 	        { 
@@ -185,6 +186,7 @@ namespace NetWork.Tcp
 
 	    private void RecvComplete(IAsyncResult ar) 
 	    { 
+	        if (ar.AsyncState != m_Sock) return; // a receive of the socket that Delete replaced
 	        int RecvBytes = 0; 
 
 	        try 
@@ -195,6 +197,7 @@ namespace NetWork.Tcp
 	        { 
 	        	UnityEngine.Debug.Log(err.Message);
 	        } 
+	        catch (ObjectDisposedException) { }
 
 	        // Zero bytes, or a failed EndReceive, means the peer closed the connection.
 	        if (RecvBytes > 0) 

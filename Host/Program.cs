@@ -1,0 +1,125 @@
+// The start: does what Unity and the first scene would do, and no more. Boot.Start creates the objects
+// that the first scene holds and sets their inspector fields; the loop runs frames. Standard input stands
+// in for touch and the screen, one command a line:
+//   click <path>          clicks the active object whose path ends with <path> (e.g. LoginWindow/Login)
+//   type <path> <text>    types <text> into the UIInput at <path>; submit <path> submits it
+//   frames <n>            runs n frames (every command runs one frame after it)
+//   screen                prints the active windows with their widgets' text and values
+//   quit
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+public static class Boot
+{
+	static T Add<T>(string name, Action<T> set = null, Transform parent = null) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		if (parent != null) go.transform.parent = parent;
+		T c = go.AddComponent<T>();
+		if (set != null) set(c);
+		go.SetActive(true);
+		return c;
+	}
+
+	static GameObject Child(Component c, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = c.transform;
+		return go;
+	}
+
+	public static void Start()
+	{
+		Add<Camera>("Main Camera", c => c.gameObject.tag = "MainCamera");
+		Add<CGameManager>("GameManager", g => { g.m_Locale = ELOCALE.Korea; g.m_StoreType = EPAYMENT_STORE.EPAYMENT_STORE_GOOGLE; });
+		Add<CAssetBundleManager>("AssetBundleManager", a => a.m_ResourceLoadType = ERESOURCE_LOAD_TYPE.AssetBundleStreaming);
+		Add<CSoundAction>("SoundManager");
+		Add<CSceneManager>("SceneManager");
+		Add<CObjectManager>("ObjectManager");
+		Add<PoolManager>("PoolManager");
+		Add<DynamicPoolManager>("DynamicPoolManager");
+		Add<AutoQuality>("AutoQuality");
+		CWindowRoot root = Add<CWindowRoot>("Game UI Root", r =>
+		{
+			r.m_MainUIRoot = Child(r, "Main");
+			r.m_BaseUIRoot = Child(r, "Base");
+			r.m_SystemUIRoot = Child(r, "System");
+		});
+		Add<CPopUpRoot>("PopUp Root", p =>
+		{
+			p.m_PopUpUI = Child(p, "PopUp");
+			p.m_InputStop = Child(p, "InputStop");
+			p.m_MsgBox_Prefab = Resources.Load("Windows/MsgBox") as GameObject;
+			p.m_MsgBoxCustom_Prefab = Resources.Load("Windows/MsgBoxCustom") as GameObject;
+		});
+		Add<CNameCardRoot>("NameCard Root");
+		GameObject waiting = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Windows/WaitingWindow"));
+		waiting.transform.parent = root.m_SystemUIRoot.transform;
+		Add<CPatch>("PatchSystem", p => { p.m_ConnectPatchServerType = ECONNECT_PATCH_SERVER_TYPE.Dev; p.m_AppVersion = 1.0f; });
+		GameObject login = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Windows/LoginWindow"));
+		login.transform.parent = root.m_MainUIRoot.transform;
+	}
+
+	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
+
+	public static GameObject Find(string path)
+	{
+		string p = path.Replace("(Clone)", "");
+		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+			if (t.gameObject.activeInHierarchy && ("/" + PathOf(t).Replace("(Clone)", "")).EndsWith("/" + p)) return t.gameObject;
+		return null;
+	}
+
+	public static string ScreenText()
+	{
+		StringBuilder sb = new StringBuilder();
+		foreach (CWindow w in UnityEngine.Object.FindObjectsOfType<CWindow>().Where(w => w.gameObject.activeInHierarchy).OrderBy(w => PathOf(w.transform)))
+		{
+			sb.AppendLine("[" + w.name.Replace("(Clone)", "") + "]");
+			foreach (Component c in w.GetComponentsInChildren<Component>())
+			{
+				string v = null;
+				if (c is UILabel) v = "label \"" + ((UILabel)c).text + "\"";
+				else if (c is UIInput) v = "input \"" + ((UIInput)c).value + "\"";
+				else if (c is UIToggle) v = "toggle " + (((UIToggle)c).value ? "on" : "off");
+				else if (c is UISlider) v = "slider " + ((UISlider)c).value.ToString("0.00");
+				else if (c is UIButton) v = "button" + (((UIButton)c).isEnabled ? "" : " (disabled)");
+				if (v != null) sb.AppendLine("  " + PathOf(c.transform).Replace("(Clone)", "") + ": " + v);
+			}
+		}
+		return sb.ToString();
+	}
+
+	public static void Frames(int n) { for (int i = 0; i < n && !Engine.QuitRequested; i++) Engine.RunFrame(); }
+}
+
+public static class Program
+{
+	public static void Main()
+	{
+		Boot.Start();
+		Boot.Frames(1);
+		string line;
+		while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+		{
+			string[] w = line.Trim().Split(new[] { ' ' }, 3);
+			GameObject go = w.Length > 1 ? Boot.Find(w[1]) : null;
+			switch (w[0])
+			{
+				case "": continue;
+				case "quit": return;
+				case "frames": Boot.Frames(w.Length > 1 ? int.Parse(w[1]) : 1); break;
+				case "screen": Console.Write(Boot.ScreenText()); break;
+				case "click": if (go == null) Console.WriteLine("no " + w[1]); else UICamera.Click(go); break;
+				case "type": if (go == null) Console.WriteLine("no " + w[1]); else go.GetComponent<UIInput>().value = w.Length > 2 ? w[2] : ""; break;
+				case "submit": if (go == null) Console.WriteLine("no " + w[1]); else go.GetComponent<UIInput>().Submit(); break;
+				default: Console.WriteLine("commands: click <path>, type <path> <text>, submit <path>, frames <n>, screen, quit"); continue;
+			}
+			Boot.Frames(1);
+		}
+	}
+}
