@@ -40,8 +40,8 @@ public static class Boot
 		Add<CSoundAction>("SoundManager");
 		Add<CSceneManager>("SceneManager");
 		Add<CObjectManager>("ObjectManager");
-		Add<PoolManager>("PoolManager");
-		Add<DynamicPoolManager>("DynamicPoolManager");
+		Add<PoolManager>("PoolManager", p => p.PrefabPoolCollection = new List<PrefabPool>());
+		Add<DynamicPoolManager>("DynamicPoolManager", d => { d.PrefabPoolCollection = new List<DynamicPrefabPool>(); d.DynamicPrefabNames = new List<string>(); });
 		Add<AutoQuality>("AutoQuality");
 		CWindowRoot root = Add<CWindowRoot>("Game UI Root", r =>
 		{
@@ -94,7 +94,8 @@ public static class Boot
 		return sb.ToString();
 	}
 
-	public static void Frames(int n) { for (int i = 0; i < n && !Engine.QuitRequested; i++) Engine.RunFrame(); }
+	// Frames are paced a little in real time, so that the network's answers arrive between them as on a device.
+	public static void Frames(int n) { for (int i = 0; i < n && !Engine.QuitRequested; i++) { Engine.RunFrame(); System.Threading.Thread.Sleep(5); } }
 }
 
 public static class Program
