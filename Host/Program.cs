@@ -40,7 +40,7 @@ public static class Boot
 		Add<CSoundAction>("SoundManager");
 		Add<CSceneManager>("SceneManager");
 		Add<CObjectManager>("ObjectManager");
-		Add<PoolManager>("PoolManager", p => p.PrefabPoolCollection = new List<PrefabPool>());
+		Add<PoolManager>("PoolManager", p => p.PrefabPoolCollection = new List<PrefabPool> { new PrefabPool { Prefab = Resources.Load<PoolObject>("Prefabs/NameCard") } });
 		Add<DynamicPoolManager>("DynamicPoolManager", d => { d.PrefabPoolCollection = new List<DynamicPrefabPool>(); d.DynamicPrefabNames = new List<string>(); });
 		Add<AutoQuality>("AutoQuality");
 		CWindowRoot root = Add<CWindowRoot>("Game UI Root", r =>
@@ -48,6 +48,9 @@ public static class Boot
 			r.m_MainUIRoot = Child(r, "Main");
 			r.m_BaseUIRoot = Child(r, "Base");
 			r.m_SystemUIRoot = Child(r, "System");
+			r.m_ModelViewCamera = Resources.Load("Prefabs/ModelViewCamera") as GameObject;
+			r.m_Icon2D_Prefab = Resources.Load("Prefabs/Icon2D") as GameObject;
+			r.m_ItemIcon2D_Prefab = Resources.Load("Prefabs/ItemIcon2D") as GameObject;
 		});
 		Add<CPopUpRoot>("PopUp Root", p =>
 		{
@@ -55,8 +58,9 @@ public static class Boot
 			p.m_InputStop = Child(p, "InputStop");
 			p.m_MsgBox_Prefab = Resources.Load("Windows/MsgBox") as GameObject;
 			p.m_MsgBoxCustom_Prefab = Resources.Load("Windows/MsgBoxCustom") as GameObject;
+			p.m_MsgBoxEdit_Prefab = Resources.Load("Windows/MsgBoxEdit") as GameObject;
 		});
-		Add<CNameCardRoot>("NameCard Root");
+		Add<CNameCardRoot>("NameCard Root", null, root.transform);
 		GameObject waiting = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Windows/WaitingWindow"));
 		waiting.transform.parent = root.m_SystemUIRoot.transform;
 		Add<CPatch>("PatchSystem", p => { p.m_ConnectPatchServerType = ECONNECT_PATCH_SERVER_TYPE.Dev; p.m_AppVersion = 1.0f; });

@@ -443,6 +443,8 @@ public class CLoginWindow : CWindow
         if (serverSelectWindow == null)
         {
             Global.WindowMgr.WaitingWindow.Play();
+            // A new user id resets the saved account type, so it is made before the guest type is saved.
+            Global.GameMgr.GetUserId();
 
             SConnectServerInfo serverIPAndport = Global.GameMgr.GetIPAndPort();
             Global.NetworkMgr.NetLock(ENET_LOCK.LOGIN);

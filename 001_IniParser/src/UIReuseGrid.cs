@@ -201,7 +201,7 @@ public class UIReuseGrid : MonoBehaviour
 	void Reposition()
 	{
 		if (m_CellList == null)
-			return;
+			InitData();		// a list shown before its window made the cells
 
 		m_Offset = Mathf.Clamp(m_Offset, 0f, MaxOffset);
 		int First = (int)(m_Offset / m_CellSize.y) * m_LineCount;

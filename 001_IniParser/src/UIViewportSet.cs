@@ -12,6 +12,7 @@ public class UIViewportSet : MonoBehaviour
 
 	public void SetViewPort()
 	{
+		if (sourceCamera == null || topLeft == null || bottomRight == null) return;	// not placed yet (the caller sets them later)
 		Vector3 TL = sourceCamera.WorldToViewportPoint(topLeft.position);
 		Vector3 BR = sourceCamera.WorldToViewportPoint(bottomRight.position);
 		GetComponent<Camera>().rect = new Rect(TL.x, BR.y, BR.x - TL.x, TL.y - BR.y);

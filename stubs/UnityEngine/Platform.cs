@@ -13,7 +13,7 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		static string s_DataPath, s_PersistentPath;
+		internal static string s_DataPath, s_PersistentPath;
 		public static int targetFrameRate = -1;
 		public static string dataPath
 		{

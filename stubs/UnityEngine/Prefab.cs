@@ -2,11 +2,12 @@
 //   # comment
 //   child <path>             the following lines apply to the object at <path> below the root, made if missing ("." = root)
 //   inactive                 the current object starts inactive
+//   tag <name>               the current object's tag (e.g. MainCamera)
 //   component <Type>         adds the component of that class name to the current object
 //   <field> = <value>        sets a field (or property) of the last component once the file is read; <value> is
 //                            "prefab:<Resources path>" (that prefab, or its component of the field's type),
 //                            "child:<path>" (that object, or its component of the field's type), or text for a
-//                            string, number, bool or enum field
+//                            string, number, bool or enum field; for an array field, such values separated by commas
 //   <field> = call:<path>:<method>  adds to that EventDelegate list (onClick, onChange, onFinished ...) a delegate to the
 //                            method of the behaviour at <path> that has it
 // Then every serialized field (public or [SerializeField]) of the game's components still empty gets what the engine would give it: "" for a
@@ -48,6 +49,7 @@ namespace UnityEngine
 					if (eq > 0 && comp != null) sets.Add(new KeyValuePair<Component, string>(comp, line));
 					else if (word == "child") { cur = Child(root, rest, true); comp = null; }
 					else if (word == "inactive") cur.m_Active = false;
+					else if (word == "tag") cur.tag = rest;
 					else if (word == "component")
 					{
 						Type t = Engine.FindType(rest);
@@ -112,11 +114,23 @@ namespace UnityEngine
 				else ((List<EventDelegate>)(f != null ? f.GetValue(c) : p.GetValue(c))).Add(new EventDelegate(b, m));
 				return;
 			}
-			if (value.StartsWith("prefab:")) v = Resources.As(Resources.Load(value.Substring(7), typeof(GameObject)), ft);
-			else if (value.StartsWith("child:")) v = Resources.As(Child(root, value.Substring(6), false), ft);
-			else if (ft.IsEnum) v = Enum.Parse(ft, value, true);
-			else v = Convert.ChangeType(value, ft, CultureInfo.InvariantCulture);
+			if (ft.IsArray)
+			{
+				string[] items = value.Split(',');
+				Array a = Array.CreateInstance(ft.GetElementType(), items.Length);
+				for (int i = 0; i < items.Length; i++) a.SetValue(Value(items[i].Trim(), ft.GetElementType(), root), i);
+				v = a;
+			}
+			else v = Value(value, ft, root);
 			if (f != null) f.SetValue(c, v); else p.SetValue(c, v);
+		}
+
+		static object Value(string value, Type ft, GameObject root)
+		{
+			if (value.StartsWith("prefab:")) return Resources.As(Resources.Load(value.Substring(7), typeof(GameObject)), ft);
+			if (value.StartsWith("child:")) return Resources.As(Child(root, value.Substring(6), false), ft);
+			if (ft.IsEnum) return Enum.Parse(ft, value, true);
+			return Convert.ChangeType(value, ft, CultureInfo.InvariantCulture);
 		}
 
 		static bool IsEngineOrNgui(Type t)

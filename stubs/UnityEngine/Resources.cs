@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: Resources, AssetBundle, AssetBundleRequest, WWW and Caching, over the project's files.
 // Resources.Load(path) reads Assets/Resources/<path>.<ext>; an asset bundle is a folder named as the bundle whose files
-// are its assets (its main asset is the one named as the bundle, else the first by name); WWW reads file:// URLs and
+// are its assets (its main asset is the one named as the bundle, else the first by name; a scene bundle's <name>.unity
+// is the scene that LoadScene then loads); WWW reads file:// URLs and
 // finishes in the next frame. A file is loaded by its extension: .prefab is a prefab (format in Prefab.cs), .mat a blank
 // Material, anything else a TextAsset of its bytes. Loaded assets are shared, one object per file.
 using System;
@@ -61,7 +62,11 @@ namespace UnityEngine
 	public class AssetBundle : Object
 	{
 		string m_Dir;
-		internal AssetBundle(string dir) { m_Dir = dir; name = Path.GetFileName(dir.TrimEnd('/')); }
+		internal AssetBundle(string dir)
+		{
+			m_Dir = dir; name = Path.GetFileName(dir.TrimEnd('/'));
+			foreach (string f in Directory.GetFiles(dir, "*.unity")) SceneManagement.SceneManager.s_Files[Path.GetFileNameWithoutExtension(f)] = f;
+		}
 		public Object mainAsset
 		{
 			get

@@ -186,18 +186,20 @@ namespace NetWork.Tcp
 
 	    private void RecvComplete(IAsyncResult ar) 
 	    { 
-	        if (ar.AsyncState != m_Sock) return; // a receive of the socket that Delete replaced
+	        Socket Sock = (Socket)ar.AsyncState;
+	        if (Sock != m_Sock) return; // a receive of the socket that Delete replaced
 	        int RecvBytes = 0; 
 
 	        try 
 	        { 
-	            RecvBytes = m_Sock.EndReceive(ar); 
+	            RecvBytes = Sock.EndReceive(ar); 
 	        } 
 	        catch (SocketException err) 
 	        { 
 	        	UnityEngine.Debug.Log(err.Message);
+	        	if (err.SocketErrorCode == SocketError.OperationAborted) return; // closed here: Close already ran
 	        } 
-	        catch (ObjectDisposedException) { }
+	        catch (ObjectDisposedException) { return; }
 
 	        // Zero bytes, or a failed EndReceive, means the peer closed the connection.
 	        if (RecvBytes > 0) 

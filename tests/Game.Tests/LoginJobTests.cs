@@ -1,0 +1,133 @@
+extern alias GameServer;
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+
+/// <summary>
+/// The first jobs from the start, through the client's own windows and the game-server stand-in, as the Host's
+/// typed commands run them. Each step starts from the end of the one before.
+/// </summary>
+public static class LoginJobs
+{
+	static bool s_Server;
+
+	// The stand-in in this process on the patch list's port (GAME_SERVER_PORT, else 27100), unless one listens there.
+	public static void StartServer()
+	{
+		if (s_Server) return;
+		s_Server = true;
+		int Port = int.Parse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT") ?? "27100");
+		try
+		{
+			foreach (int p in new[] { Port, Port + 1 }) { TcpListener l = new TcpListener(IPAddress.Loopback, p); l.Start(); l.Stop(); }
+		}
+		catch (SocketException) { return; }
+		Thread Server = new Thread(() => GameServer::Program.Main(new[] { Port.ToString() }));
+		Server.IsBackground = true;
+		Server.Start();
+		for (int i = 0; i < 100 && !IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners().Any(e => e.Port == Port); i++) Thread.Sleep(20);
+	}
+
+	// Closes the connection and forgets the client: engine, Global's managers and the saved settings.
+	public static void StopClient()
+	{
+		if (typeof(Global).GetField("g_NetworkManager", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null) != null) Global.NetworkMgr.Delete();
+		foreach (FieldInfo f in typeof(Global).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+			f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+		Environment.SetEnvironmentVariable("GAME_PERSISTENT", Directory.CreateTempSubdirectory().FullName);
+		Engine.Reset();
+	}
+
+	public static void Click(string Path) { GameObject go = Boot.Find(Path); Assert.True(go != null, "no " + Path); UICamera.Click(go); Boot.Frames(1); }
+	public static void Type(string Path, string Text) { Boot.Find(Path).GetComponent<UIInput>().value = Text; Boot.Frames(1); }
+	public static string Label(string Path) { return Boot.Find(Path).GetComponent<UILabel>().text; }
+
+	// Runs frames until the object at Path is shown.
+	public static void WaitFor(string Path)
+	{
+		for (int i = 0; i < 400 && Boot.Find(Path) == null; i++) Boot.Frames(1);
+		Assert.True(Boot.Find(Path) != null, "no " + Path);
+	}
+
+	// Job 1: a new player accepts the terms and logs in as a guest; the server list shows.
+	public static void ToServerList()
+	{
+		StartServer();
+		StopClient();
+		Boot.Start();
+		Boot.Frames(60);
+		Click("WebNoticeWindow/Back");
+		Click("TOSWindow/LeftToggle");
+		Click("TOSWindow/RightToggle");
+		Boot.Frames(60);
+		Click("LoginWindow/Login");
+		WaitFor("ServerSelectWindow/List/Grid/ServerSelectCell");
+	}
+
+	// Job 2: the server picked, the client moves to the session server and the select scene.
+	public static void ToSelectScene()
+	{
+		ToServerList();
+		Click("ServerSelectWindow/List/Grid/ServerSelectCell");
+		Click("ServerSelectWindow/Select");
+		for (int i = 0; i < 400 && (Global.SceneMgr.CurrentFieldID != (ushort)EMAP.Select || Global.IsLoading); i++) Boot.Frames(1);
+	}
+}
+
+public class LoginJobTests : IDisposable
+{
+	public void Dispose() { LoginJobs.StopClient(); }
+
+	[Fact]
+	public void GuestLoginShowsTheServerList()
+	{
+		LoginJobs.ToServerList();
+
+		Assert.Equal("Local", LoginJobs.Label("ServerSelectWindow/List/Grid/ServerSelectCell/Name"));
+		Assert.Equal(PacketDataDef.ESERVER_TYPE.SERVER_TYPE_ENTRY, Global.NetworkMgr.ServerType);
+	}
+
+	[Fact]
+	public void ServerSelectMovesToTheSessionServerAndTheSelectScene()
+	{
+		LoginJobs.ToSelectScene();
+
+		Assert.Equal(PacketDataDef.ESERVER_TYPE.SERVER_TYPE_SESSION, Global.NetworkMgr.ServerType);
+		Assert.Equal((ushort)EMAP.Select, Global.SceneMgr.CurrentFieldID);
+		Assert.Equal("Select", Application.loadedLevelName);
+		Assert.Null(Boot.Find("ServerSelectWindow/Select"));
+	}
+
+	[Fact]
+	public void CharacterCreateRefusesOneLetterAndListsTheNewCharacter()
+	{
+		LoginJobs.ToSelectScene();
+		LoginJobs.WaitFor("CreateWindow/Create");
+		LoginJobs.Click("CreateWindow/Race1");
+		LoginJobs.Click("CreateWindow/Class1");
+
+		LoginJobs.Click("CreateWindow/Create");
+		LoginJobs.Type("MsgBoxEdit/Input", "A");
+		LoginJobs.Click("MsgBoxEdit/OK");
+		Assert.Equal(Global.DataMgr.GetInterFaceText(263), LoginJobs.Label("MsgBox/Text"));
+		LoginJobs.Click("MsgBox/OK");
+
+		LoginJobs.Click("CreateWindow/Create");
+		LoginJobs.Type("MsgBoxEdit/Input", "Hero");
+		LoginJobs.Click("MsgBoxEdit/OK");
+		LoginJobs.WaitFor("SelectWindow/Name");
+
+		Assert.Null(Boot.Find("CreateWindow/Create"));
+		Assert.Equal("Hero", LoginJobs.Label("SelectWindow/Name"));
+		Assert.Equal("Elf", LoginJobs.Label("SelectWindow/Race"));
+		Assert.Equal("Ranger", LoginJobs.Label("SelectWindow/Class"));
+	}
+}
