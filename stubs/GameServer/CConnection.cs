@@ -142,6 +142,7 @@ public class CConnection
 			case ESEND_CMD.SEND_CMD_SELECTCHARACTERLIST: AnsCharacterList(); break;
 			case ESEND_CMD.SEND_CMD_CHARACTERINFO: AnsCharacterInfo(Reader.Read<REQ_CHARACTERINFO>()); break;
 			case ESEND_CMD.SEND_CMD_ENTERMAP: AnsEnterMap(); break;
+			case ESEND_CMD.SEND_CMD_INDUNLIST: AnsIndunList(); break;
 			default: AnsOther(Cmd, Packet); break;
 		}
 	}
@@ -302,6 +303,15 @@ public class CConnection
 		int Index = (m_Account != null) ? m_Account.Find(m_CharacterIdx) : -1;
 		ANS_ENTERMAP Ans = (Index >= 0) ? Copy(m_Account.m_Characters[Index], new ANS_ENTERMAP()) : new ANS_ENTERMAP();
 		Ans.Header = Answer(EPAKCETCMD.ANS_ENTERMAP, (short)(Index >= 0 ? 0 : -1));
+		Send(Ans);
+	}
+
+	// No dungeons; the list holds until the daily reset at midnight (an answer of 0 left would ask again at once).
+	void AnsIndunList()
+	{
+		ANS_INDUNLIST Ans = new ANS_INDUNLIST();
+		Ans.Header = Answer(EPAKCETCMD.ANS_INDUNLIST, 0);
+		Ans.LeftInitTime = (uint)(DateTime.Today.AddDays(1) - DateTime.Now).TotalSeconds;
 		Send(Ans);
 	}
 

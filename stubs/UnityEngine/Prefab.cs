@@ -7,7 +7,8 @@
 //   <field> = <value>        sets a field (or property) of the last component once the file is read; <value> is
 //                            "prefab:<Resources path>" (that prefab, or its component of the field's type),
 //                            "child:<path>" (that object, or its component of the field's type), or text for a
-//                            string, number, bool or enum field; for an array field, such values separated by commas
+//                            string, number, bool or enum field, or "new" (a blank object of the field's type); for an
+//                            array field, such values separated by commas
 //   <field> = call:<path>:<method>  adds to that EventDelegate list (onClick, onChange, onFinished ...) a delegate to the
 //                            method of the behaviour at <path> that has it
 // Then every serialized field (public or [SerializeField]) of the game's components still empty gets what the engine would give it: "" for a
@@ -129,6 +130,7 @@ namespace UnityEngine
 		{
 			if (value.StartsWith("prefab:")) return Resources.As(Resources.Load(value.Substring(7), typeof(GameObject)), ft);
 			if (value.StartsWith("child:")) return Resources.As(Child(root, value.Substring(6), false), ft);
+			if (value == "new") return Activator.CreateInstance(ft);
 			if (ft.IsEnum) return Enum.Parse(ft, value, true);
 			return Convert.ChangeType(value, ft, CultureInfo.InvariantCulture);
 		}

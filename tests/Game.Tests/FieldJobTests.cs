@@ -1,0 +1,68 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs 4 and 5 from the start, through the client's own windows and the game-server stand-in, as the Host's typed
+/// commands run them (LoginJobs has the steps before).
+/// </summary>
+public class FieldJobTests : IDisposable
+{
+	public void Dispose() { LoginJobs.StopClient(); }
+
+	static void WaitForField(ushort FieldId)
+	{
+		for (int i = 0; i < 400 && (Global.SceneMgr.CurrentFieldID != FieldId || Global.IsLoading); i++) Boot.Frames(1);
+	}
+
+	// Job 3's end, then Start: the character's info, the town and the map entry.
+	static void ToTown()
+	{
+		LoginJobs.ToSelectScene();
+		LoginJobs.WaitFor("CreateWindow/Create");
+		LoginJobs.Click("CreateWindow/Create");
+		LoginJobs.Type("MsgBoxEdit/Input", "Hero");
+		LoginJobs.Click("MsgBoxEdit/OK");
+		LoginJobs.WaitFor("SelectWindow/Start");
+		LoginJobs.Click("SelectWindow/Start");
+		LoginJobs.WaitFor("SystemMenuWindow/Select");
+	}
+
+	[Fact]
+	public void StartLoadsTheCharacterAndEntersTheTownWithTheBaseWindows()
+	{
+		ToTown();
+
+		Assert.Equal(1000, Global.SceneMgr.CurrentFieldID);
+		Assert.Equal("VILLAGE", Application.loadedLevelName);
+		Assert.Equal("Hero", Global.HERO.ObjectIdentity.m_Name);
+		Assert.False(Global.HERO.ObjectState.IsMapchange);
+		Assert.Same(Global.HERO.Unit.ModelTransform, Camera.main.GetComponent<CCameraFollow>().Target);
+		Assert.Null(Boot.Find("SelectWindow/Start"));
+		Assert.Equal("Town", LoginJobs.Label("MapWindow/m_MiniMapName"));
+		Assert.Equal("1", LoginJobs.Label("HeroStateWindow/m_LevelLabel"));
+		foreach (string w in new[] { "[MapWindow]", "[HeroStateWindow]", "[BottomWindow]", "[ChatWindow]", "[SystemMenuWindow]" })
+			Assert.Contains(w, Boot.ScreenText());
+	}
+
+	[Fact]
+	public void SystemMenuGoesBackToSelectAndDeleteLeavesTheCreateWindow()
+	{
+		ToTown();
+
+		LoginJobs.Click("SystemMenuWindow/Select");
+		Assert.Equal(Global.DataMgr.GetInterFaceText(104), LoginJobs.Label("MsgBox/Text"));
+		LoginJobs.Click("MsgBox/Yes");
+		WaitForField((ushort)EMAP.Select);
+		LoginJobs.WaitFor("SelectWindow/Name");
+		Assert.Null(Global.HERO);
+		Assert.Null(Boot.Find("SystemMenuWindow/Select"));
+		Assert.Equal("Hero", LoginJobs.Label("SelectWindow/Name"));
+
+		LoginJobs.Click("SelectWindow/Delete");
+		LoginJobs.Type("MsgBoxEdit/Input", Global.DataMgr.GetInterFaceText(39));
+		LoginJobs.Click("MsgBoxEdit/OK");
+		LoginJobs.WaitFor("CreateWindow/Create");
+		Assert.Null(Boot.Find("SelectWindow/Name"));
+	}
+}
