@@ -33,4 +33,18 @@ public class DataTests
 		Assert.Equal(("town_mini", "town.regen", 0.5f, (byte)0, (byte)1), (town.MinMapName, town.RegenFileName, town.LightColorB, town.Fog, town.Preload));
 		Assert.Null(dm.GetFieldDef(2));
 	}
+
+	[Fact]
+	public void AchievementTableLoadsThroughItsLoaderAndAnswersByIdAndAttrib()
+	{
+		CDataManager dm = new CDataManager();
+		dm.LoadAchieveDef(Table(
+			new SAchieveDEF { Id = 1, Type = 3, ProcessId = 10, Value = 5, NameId = 501 },
+			new SAchieveDEF { Id = 2, Type = 3, ProcessId = 11, Value = 20, NameId = 502, Attrib = 1 }));
+
+		SAchieveDEF second = dm.GetAchieveDef(2).Value;
+		Assert.Equal(((ushort)11, 20, 502u, 1u), (second.ProcessId, second.Value, second.NameId, second.Attrib));
+		Assert.Equal(new ushort[] { 1 }, dm.GetAchieveData(3).ConvertAll(a => a.Id));
+		Assert.Null(dm.GetAchieveDef(3));
+	}
 }
