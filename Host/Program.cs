@@ -14,7 +14,8 @@ using UnityEngine;
 
 public static class Boot
 {
-	static T Add<T>(string name, Action<T> set = null, Transform parent = null) where T : Component
+	// A scene object made inactive, set up (its inspector fields), then activated, as a scene holds it.
+	public static T Add<T>(string name, Action<T> set = null, Transform parent = null) where T : Component
 	{
 		GameObject go = new GameObject(name);
 		go.SetActive(false);
@@ -25,7 +26,7 @@ public static class Boot
 		return c;
 	}
 
-	static GameObject Child(Component c, string name)
+	public static GameObject Child(Component c, string name)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.parent = c.transform;

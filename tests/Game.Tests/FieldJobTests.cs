@@ -10,11 +10,6 @@ public class FieldJobTests : IDisposable
 {
 	public void Dispose() { LoginJobs.StopClient(); }
 
-	static void WaitForField(ushort FieldId)
-	{
-		for (int i = 0; i < 400 && (Global.SceneMgr.CurrentFieldID != FieldId || Global.IsLoading); i++) Boot.Frames(1);
-	}
-
 	// Job 3's end, then Start: the character's info, the town and the map entry.
 	static void ToTown()
 	{
@@ -53,7 +48,7 @@ public class FieldJobTests : IDisposable
 		LoginJobs.Click("SystemMenuWindow/Select");
 		Assert.Equal(Global.DataMgr.GetInterFaceText(104), LoginJobs.Label("MsgBox/Text"));
 		LoginJobs.Click("MsgBox/Yes");
-		WaitForField((ushort)EMAP.Select);
+		LoginJobs.WaitForField((ushort)EMAP.Select);
 		LoginJobs.WaitFor("SelectWindow/Name");
 		Assert.Null(Global.HERO);
 		Assert.Null(Boot.Find("SystemMenuWindow/Select"));

@@ -78,7 +78,12 @@ public static class LoginJobs
 		ToServerList();
 		Click("ServerSelectWindow/List/Grid/ServerSelectCell");
 		Click("ServerSelectWindow/Select");
-		for (int i = 0; i < 400 && (Global.SceneMgr.CurrentFieldID != (ushort)EMAP.Select || Global.IsLoading); i++) Boot.Frames(1);
+		WaitForField((ushort)EMAP.Select);
+	}
+
+	public static void WaitForField(ushort FieldId)
+	{
+		for (int i = 0; i < 400 && (Global.SceneMgr.CurrentFieldID != FieldId || Global.IsLoading); i++) Boot.Frames(1);
 	}
 }
 

@@ -4,31 +4,13 @@ using Xunit;
 
 public class WindowTests
 {
-	// A scene object made inactive, set up, then activated, as the first scene holds it.
-	static T Make<T>(string name, System.Action<T> set) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		T c = go.AddComponent<T>();
-		set(c);
-		go.SetActive(true);
-		return c;
-	}
-
-	static GameObject Child(Component c, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = c.transform;
-		return go;
-	}
-
 	[Fact]
 	public void TermsTogglesPlayTheAlarmAndCloseTheWindowOnceBothAreOn()
 	{
 		Engine.Reset();
 		Global.DataMgr.LoadPatchTextList();
 		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.TOSWindow);
-		Make<CWindowRoot>("Game UI Root", r => r.m_SystemUIRoot = Child(r, "System"));
+		Boot.Add<CWindowRoot>("Game UI Root", r => r.m_SystemUIRoot = Boot.Child(r, "System"));
 		CTOSWindow tos = Global.WindowMgr.GetDynamicWindow<CTOSWindow>(EWINDOW_ID.TOSWindow);
 		Assert.EndsWith("(" + System.DateTime.Now.ToString("yyyy-MM-dd") + ")", tos.m_Label.text);
 		Engine.RunFrame();
@@ -52,7 +34,7 @@ public class WindowTests
 	public void MessageBoxButtonAnswersTheCallerAndClosesTheBox()
 	{
 		Engine.Reset();
-		Make<CPopUpRoot>("PopUp Root", p => { p.m_PopUpUI = Child(p, "PopUp"); p.m_MsgBox_Prefab = Resources.Load("Windows/MsgBox") as GameObject; });
+		Boot.Add<CPopUpRoot>("PopUp Root", p => { p.m_PopUpUI = Boot.Child(p, "PopUp"); p.m_MsgBox_Prefab = Resources.Load("Windows/MsgBox") as GameObject; });
 		List<bool> answers = new List<bool>();
 		CMsgBox box = Global.WindowMgr.CreateMsgBox("Leave?", EMSG_BOX_STYLE.YES_NO, null, r => answers.Add(r));
 
@@ -68,12 +50,12 @@ public class WindowTests
 	public void EditBoxHandsTheTypedTextToTheCallerOnOk()
 	{
 		Engine.Reset();
-		CMsgBoxEdit box = Make<CMsgBoxEdit>("MsgBoxEdit", b =>
+		CMsgBoxEdit box = Boot.Add<CMsgBoxEdit>("MsgBoxEdit", b =>
 		{
 			b.gameObject.AddComponent<UIPanel>();
-			b.m_TextLable = Child(b, "Text").AddComponent<UILabel>();
-			b.m_Input = Child(b, "Input").AddComponent<UIInput>();
-			b.m_OkButton = Child(b, "OK").AddComponent<UIButton>();
+			b.m_TextLable = Boot.Child(b, "Text").AddComponent<UILabel>();
+			b.m_Input = Boot.Child(b, "Input").AddComponent<UIInput>();
+			b.m_OkButton = Boot.Child(b, "OK").AddComponent<UIButton>();
 			b.m_OkButton.onClick.Add(new EventDelegate(b, "OnBtnOk"));
 		});
 		string got = null;
