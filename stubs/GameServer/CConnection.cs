@@ -1,6 +1,9 @@
 // The game-server stand-in: one client connection. It frames packets as NetWork.Tcp.CSocket does
 // (TCP_HEADER, CLHA payload, CRC16, sequence from 1 per direction) and answers each request with
-// the game's own packet structs.
+// the game's own packet structs. Each in-game job's answers stand in a partial file of their own
+// (CConnection.<Job>.cs): a method marked [Answers(cmd)] answers that request, one marked
+// [AfterEnterMap] sends what the client waits for after ANS_ENTERMAP, one marked [NewCharacter]
+// gives a new character its starting records.
 using System;
 using System.Collections.Generic;
 using System.Net.Sockets;
@@ -13,7 +16,7 @@ using NetWork.Tcp;
 using PacketDataDef;
 using PacketDef;
 
-public class CConnection
+public partial class CConnection
 {
 	// The server's list: one server, which is this stand-in's session server.
 	const string SERVER_NAME = "Local";
@@ -26,6 +29,11 @@ public class CConnection
 	const int HEARTBEAT_MS = 30000;
 	static readonly int HEADER_SIZE = Marshal.SizeOf(typeof(TCP_HEADER));
 	static readonly Dictionary<string, Type> g_Structs = new Dictionary<string, Type>();
+	static readonly Dictionary<ushort, MethodInfo> g_Answers = new Dictionary<ushort, MethodInfo>();
+	static readonly List<MethodInfo> g_AfterEnterMap = new List<MethodInfo>();
+	static readonly List<MethodInfo> g_NewCharacter = new List<MethodInfo>();
+	// The session connections whose character has entered the game, for relays between players.
+	protected static readonly List<CConnection> g_Sessions = new List<CConnection>();
 
 	protected Socket m_Sock;
 	protected ESERVER_TYPE m_Type;
@@ -38,6 +46,19 @@ public class CConnection
 	{
 		foreach (Type T in typeof(PACKET_HEADER).Assembly.GetTypes())
 			if (T.Namespace == "PacketDef" && T.IsValueType && !T.IsEnum) g_Structs[T.Name.Replace("_", "")] = T;
+		foreach (MethodInfo Method in typeof(CConnection).GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public))
+		{
+			AnswersAttribute Answers = Method.GetCustomAttribute<AnswersAttribute>();
+			if (Answers != null) foreach (ESEND_CMD Cmd in Answers.m_Cmds) g_Answers.Add((ushort)Cmd, Method);
+			if (Method.GetCustomAttribute<AfterEnterMapAttribute>() != null) g_AfterEnterMap.Add(Method);
+			if (Method.GetCustomAttribute<NewCharacterAttribute>() != null) g_NewCharacter.Add(Method);
+		}
+	}
+
+	// The character this connection plays, once it has asked for its info.
+	protected CCharacter m_Character
+	{
+		get { int Index = (m_Account != null) ? m_Account.Find(m_CharacterIdx) : -1; return (Index >= 0) ? m_Account.m_Characters[Index] : null; }
 	}
 
 	public CConnection(Socket Sock, ESERVER_TYPE Type)
@@ -61,6 +82,7 @@ public class CConnection
 		{
 			Console.WriteLine("{0}: {1}", m_Type, e.Message);
 		}
+		lock (CAccount.g_Lock) g_Sessions.Remove(this);
 		m_Sock.Close();
 	}
 
@@ -70,7 +92,7 @@ public class CConnection
 		{
 			SYN_HEARTBEAT Beat = new SYN_HEARTBEAT();
 			Beat.Header.Cmd = (ushort)EPAKCETCMD.SYN_HEARTBEAT;
-			Send(Beat);
+			lock (CAccount.g_Lock) Send(Beat);
 			return true;
 		}
 		m_Recv.Expand(CTcp.SOCKET_BUFF_SIZE);
@@ -131,6 +153,12 @@ public class CConnection
 		// SEND_CMD_ANS*) take no answer.
 		if (Cmd >= 0x4000) return;
 		Console.WriteLine("{0}: {1} ({2})", m_Type, (ESEND_CMD)Cmd, Cmd);
+		MethodInfo Answer;
+		if (g_Answers.TryGetValue(Cmd, out Answer))
+		{
+			Answer.Invoke(this, new object[] { Reader });
+			return;
+		}
 
 		switch ((ESEND_CMD)Cmd)
 		{
@@ -147,7 +175,7 @@ public class CConnection
 		}
 	}
 
-	static PACKET_HEADER Answer(EPAKCETCMD Cmd, short Rtn)
+	protected static PACKET_HEADER Answer(EPAKCETCMD Cmd, short Rtn)
 	{
 		PACKET_HEADER Header = new PACKET_HEADER();
 		Header.Cmd = (ushort)Cmd;
@@ -175,7 +203,7 @@ public class CConnection
 		return Field.GetCustomAttribute<MarshalAsAttribute>().SizeConst * CharSize;
 	}
 
-	static T Copy<TSrc, T>(TSrc Src, T Dest)
+	protected static T Copy<TSrc, T>(TSrc Src, T Dest)
 	{
 		byte[] Bytes = CPacket.PacketToBytes(Dest);
 		CopyFields(typeof(TSrc), CPacket.PacketToBytes(Src), typeof(T), Bytes);
@@ -204,9 +232,9 @@ public class CConnection
 		Server.GrpId = SERVER_GRPID;
 		Server.Idx = SERVER_IDX;
 		Writer.Write(Server);
-		foreach (CHARACTER_INFO Info in m_Account.m_Characters)
+		foreach (CCharacter Info in m_Account.m_Characters)
 		{
-			USER_CHARACTERINFO Character = Copy(Info, new USER_CHARACTERINFO());
+			USER_CHARACTERINFO Character = Copy(Info.m_Info, new USER_CHARACTERINFO());
 			Character.GrpId = SERVER_GRPID;
 			Writer.Write(Character);
 		}
@@ -253,7 +281,11 @@ public class CConnection
 		Info.MoveSpeed = 5f;
 		Info.AttackSpeed = Info.Size = 1f;
 		Info.DirY = 1f;
-		m_Account.m_Characters.Add(Info);
+		CCharacter Character = new CCharacter();
+		Character.m_Info = Info;
+		Character.m_InvenMaxSize = INVEN_MAX_SIZE;
+		foreach (MethodInfo Method in g_NewCharacter) Method.Invoke(this, new object[] { Character });
+		m_Account.m_Characters.Add(Character);
 
 		ANS_INSERTCHARACTER Ans = new ANS_INSERTCHARACTER();
 		Ans.Header = Answer(EPAKCETCMD.ANS_CREATECHARACTER, 0);
@@ -278,32 +310,60 @@ public class CConnection
 		Ans.CharacterNum = (ushort)m_Account.m_Characters.Count;
 		CPacketWriter Writer = new CPacketWriter();
 		Writer.Write(Ans);
-		foreach (CHARACTER_INFO Info in m_Account.m_Characters)
-			Writer.Write(Copy(Info, new CHARACTERLIST_INFO()));
+		foreach (CCharacter Info in m_Account.m_Characters)
+			Writer.Write(Copy(Info.m_Info, new CHARACTERLIST_INFO()));
 		Send(Writer.Buff, Writer.Size);
 	}
 
+	// The character's info with the records the stand-in holds for it, in the order the client reads them.
 	void AnsCharacterInfo(REQ_CHARACTERINFO Req)
 	{
 		int Index = m_Account.Find(Req.CharacterIdx);
 		ANS_CHARACTERINFO Ans = new ANS_CHARACTERINFO();
 		Ans.Header = Answer(EPAKCETCMD.ANS_CHARACTERINFO, (short)(Index >= 0 ? 0 : -1));
-		if (Index >= 0)
+		if (Index < 0)
 		{
-			m_CharacterIdx = Req.CharacterIdx;
-			Ans.CharacterInfo = m_Account.m_Characters[Index];
-			Ans.InvenMaxSize = INVEN_MAX_SIZE;
+			Send(Ans);
+			return;
 		}
-		Send(Ans);
+		m_CharacterIdx = Req.CharacterIdx;
+		if (g_Sessions.Contains(this) == false) g_Sessions.Add(this);
+		CCharacter Character = m_Account.m_Characters[Index];
+		Ans.CharacterInfo = Character.m_Info;
+		Ans.InvenMaxSize = Character.m_InvenMaxSize;
+		Ans.RestExp = Character.m_RestExp;
+		Ans.SkillNum = (ushort)Character.m_Skills.Count;
+		Ans.ItemNum = (ushort)Character.m_Items.Count;
+		Ans.PointNum = (ushort)Character.m_Points.Count;
+		Ans.PointChargeNum = (ushort)Character.m_PointCharges.Count;
+		Ans.BootyNum = (ushort)Character.m_Booties.Count;
+		Ans.QuickSlotNum = (ushort)Character.m_QuickSlots.Count;
+		Ans.bWingInfo = (byte)Character.m_Wings.Count;
+		Ans.bGuildInfo = (byte)Character.m_GuildInfo.Count;
+		Ans.PetNum = (ushort)Character.m_Pets.Count;
+		CPacketWriter Writer = new CPacketWriter();
+		Writer.Write(Ans);
+		Character.m_Skills.ForEach(Writer.Write);
+		Character.m_Items.ForEach(Writer.Write);
+		Character.m_Points.ForEach(Writer.Write);
+		Character.m_PointCharges.ForEach(Writer.Write);
+		Character.m_Booties.ForEach(Writer.Write);
+		Character.m_QuickSlots.ForEach(Writer.Write);
+		Character.m_Wings.ForEach(Writer.Write);
+		Character.m_GuildInfo.ForEach(Writer.Write);
+		Character.m_Pets.ForEach(Writer.Write);
+		Send(Writer.Buff, Writer.Size);
 	}
 
 	// The character enters its own field at its own place.
 	void AnsEnterMap()
 	{
-		int Index = (m_Account != null) ? m_Account.Find(m_CharacterIdx) : -1;
-		ANS_ENTERMAP Ans = (Index >= 0) ? Copy(m_Account.m_Characters[Index], new ANS_ENTERMAP()) : new ANS_ENTERMAP();
-		Ans.Header = Answer(EPAKCETCMD.ANS_ENTERMAP, (short)(Index >= 0 ? 0 : -1));
+		CCharacter Character = m_Character;
+		ANS_ENTERMAP Ans = (Character != null) ? Copy(Character.m_Info, new ANS_ENTERMAP()) : new ANS_ENTERMAP();
+		Ans.Header = Answer(EPAKCETCMD.ANS_ENTERMAP, (short)(Character != null ? 0 : -1));
 		Send(Ans);
+		if (Character != null)
+			foreach (MethodInfo Method in g_AfterEnterMap) Method.Invoke(this, new object[0]);
 	}
 
 	// No dungeons; the list holds until the daily reset at midnight (an answer of 0 left would ask again at once).
@@ -318,7 +378,7 @@ public class CConnection
 	// Any other request: its answer (request | 0x8000) with Rtn 0 and the request's matching fields.
 	// The structs are found by the names in PacketCmd.cs: REQ_ by the ESEND_CMD name or else by the
 	// answer's name, ANS_ by the EPAKCETCMD name or else by the request struct's name.
-	void AnsOther(ushort Cmd, byte[] Packet)
+	protected void AnsOther(ushort Cmd, byte[] Packet)
 	{
 		string SendName = ((ESEND_CMD)Cmd).ToString().Replace("SEND_CMD_", "");
 		string AnsName = ((EPAKCETCMD)(Cmd | 0x8000)).ToString().Replace("ANS_", "");

@@ -52,7 +52,7 @@ public class CAccount
 	static ulong g_LastCharacterIdx;
 
 	public ulong m_Idx;
-	public List<CHARACTER_INFO> m_Characters = new List<CHARACTER_INFO>();
+	public List<CCharacter> m_Characters = new List<CCharacter>();
 
 	public static CAccount Get(ushort SId, string UId, out bool bInsert)
 	{
@@ -74,6 +74,6 @@ public class CAccount
 
 	public int Find(ulong CharacterIdx)
 	{
-		return m_Characters.FindIndex(Info => Info.Idx == CharacterIdx);
+		return m_Characters.FindIndex(Character => Character.m_Info.Idx == CharacterIdx);
 	}
 }
