@@ -10,23 +10,10 @@ public class FieldJobTests : IDisposable
 {
 	public void Dispose() { LoginJobs.StopClient(); }
 
-	// Job 3's end, then Start: the character's info, the town and the map entry.
-	static void ToTown()
-	{
-		LoginJobs.ToSelectScene();
-		LoginJobs.WaitFor("CreateWindow/Create");
-		LoginJobs.Click("CreateWindow/Create");
-		LoginJobs.Type("MsgBoxEdit/Input", "Hero");
-		LoginJobs.Click("MsgBoxEdit/OK");
-		LoginJobs.WaitFor("SelectWindow/Start");
-		LoginJobs.Click("SelectWindow/Start");
-		LoginJobs.WaitFor("SystemMenuWindow/Select");
-	}
-
 	[Fact]
 	public void StartLoadsTheCharacterAndEntersTheTownWithTheBaseWindows()
 	{
-		ToTown();
+		LoginJobs.ToTown();
 
 		Assert.Equal(1000, Global.SceneMgr.CurrentFieldID);
 		Assert.Equal("VILLAGE", Application.loadedLevelName);
@@ -43,7 +30,7 @@ public class FieldJobTests : IDisposable
 	[Fact]
 	public void SystemMenuGoesBackToSelectAndDeleteLeavesTheCreateWindow()
 	{
-		ToTown();
+		LoginJobs.ToTown();
 
 		LoginJobs.Click("SystemMenuWindow/Select");
 		Assert.Equal(Global.DataMgr.GetInterFaceText(104), LoginJobs.Label("MsgBox/Text"));

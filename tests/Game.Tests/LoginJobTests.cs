@@ -81,6 +81,19 @@ public static class LoginJobs
 		WaitForField((ushort)EMAP.Select);
 	}
 
+	// Job 3's end, then Start: the character's info, the town and the map entry.
+	public static void ToTown()
+	{
+		ToSelectScene();
+		WaitFor("CreateWindow/Create");
+		Click("CreateWindow/Create");
+		Type("MsgBoxEdit/Input", "Hero");
+		Click("MsgBoxEdit/OK");
+		WaitFor("SelectWindow/Start");
+		Click("SelectWindow/Start");
+		WaitFor("SystemMenuWindow/Select");
+	}
+
 	public static void WaitForField(ushort FieldId)
 	{
 		for (int i = 0; i < 400 && (Global.SceneMgr.CurrentFieldID != FieldId || Global.IsLoading); i++) Boot.Frames(1);
