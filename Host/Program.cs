@@ -3,6 +3,9 @@
 // in for touch and the screen, one command a line:
 //   click <path>          clicks the active object whose path ends with <path> (e.g. LoginWindow/Login)
 //   type <path> <text>    types <text> into the UIInput at <path>; submit <path> submits it
+//   tap <path>            touches the world object at <path>: the touch ray hits its collider (monster, NPC, ...)
+//   drag <path> <dx> <dy> presses the widget at <path> (OnPress) and drags it by dx, dy pixels (OnDrag); release lets go
+//   key <KeyCode>         presses a key for one frame (e.g. key Escape)
 //   frames <n>            runs n frames (every command runs one frame after it)
 //   screen                prints the active windows with their widgets' text and values
 //   quit
@@ -123,7 +126,16 @@ public static class Program
 				case "click": if (go == null) Console.WriteLine("no " + w[1]); else UICamera.Click(go); break;
 				case "type": if (go == null) Console.WriteLine("no " + w[1]); else go.GetComponent<UIInput>().value = w.Length > 2 ? w[2] : ""; break;
 				case "submit": if (go == null) Console.WriteLine("no " + w[1]); else go.GetComponent<UIInput>().Submit(); break;
-				default: Console.WriteLine("commands: click <path>, type <path> <text>, submit <path>, frames <n>, screen, quit"); continue;
+				case "tap": if (go == null || go.GetComponentInChildren<Collider>() == null) Console.WriteLine("no collider at " + w[1]); else Input.Tap(go.GetComponentInChildren<Collider>()); break;
+				case "drag":
+					if (go == null) { Console.WriteLine("no " + w[1]); break; }
+					string[] d = (w.Length > 2 ? w[2] : "0 0").Split(' ');
+					UICamera.Press(go);
+					UICamera.Drag(new Vector2(float.Parse(d[0]), float.Parse(d[1])));
+					break;
+				case "release": UICamera.Release(); break;
+				case "key": Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), w[1])); break;
+				default: Console.WriteLine("commands: click <path>, type <path> <text>, submit <path>, tap <path>, drag <path> <dx> <dy>, release, key <KeyCode>, frames <n>, screen, quit"); continue;
 			}
 			Boot.Frames(1);
 		}

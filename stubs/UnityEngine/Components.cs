@@ -55,13 +55,33 @@ namespace UnityEngine
 		}
 	}
 
+	// Physics takes each collider as a sphere round its centre (Center, Radius: the stand-in's own).
 	public class Collider : Component
 	{
 		public bool enabled = true, isTrigger;
+		internal virtual Vector3 Center { get { return transform.position; } }
+		internal virtual float Radius { get { return 0.5f; } }
+		static float Scale(Transform t) { Vector3 s = t.lossyScale; return Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z))); }
+		internal float Scaled(float r) { return r * Scale(transform); }
 	}
-	public class BoxCollider : Collider { public Vector3 center, size = Vector3.one; }
-	public class SphereCollider : Collider { }
-	public class CapsuleCollider : Collider { public Vector3 center; public float radius = 0.5f, height = 2f; public int direction = 1; }
+	public class BoxCollider : Collider
+	{
+		public Vector3 center, size = Vector3.one;
+		internal override Vector3 Center { get { return transform.TransformPoint(center); } }
+		internal override float Radius { get { return Scaled(size.magnitude * 0.5f); } }
+	}
+	public class SphereCollider : Collider
+	{
+		public Vector3 center; public float radius = 0.5f;
+		internal override Vector3 Center { get { return transform.TransformPoint(center); } }
+		internal override float Radius { get { return Scaled(radius); } }
+	}
+	public class CapsuleCollider : Collider
+	{
+		public Vector3 center; public float radius = 0.5f, height = 2f; public int direction = 1;
+		internal override Vector3 Center { get { return transform.TransformPoint(center); } }
+		internal override float Radius { get { return Scaled(Mathf.Max(radius, height * 0.5f)); } }
+	}
 
 	public class Rigidbody : Component
 	{

@@ -1,9 +1,11 @@
 // Stand-in for the Unity engine: Application, Screen, SystemInfo, the render and quality settings, Input, Physics,
-// LayerMask and the Android bridge. Settings keep their values; there is no input device, no physics world and no Java.
+// LayerMask and the Android bridge. Settings keep their values; Input is the Host's taps and keys, Physics casts against
+// the colliders' spheres (no bodies, no forces); there is no Java.
 // Application.dataPath is <root>/Assets, where <root> is $GAME_ROOT, else the nearest directory at or above the current
 // one that holds an Assets folder (so tests run from their bin folder find the project), else the current directory.
 // persistentDataPath is $GAME_PERSISTENT, else <local application data>/GameClient.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -83,14 +85,28 @@ namespace UnityEngine
 	}
 
 	public enum KeyCode { Escape = 27 }
+	// One touch at a time, driven by the Host: Tap(collider) puts the touch on the collider's screen point, down in the
+	// next frame and up in the frame after; Press(key) holds a key down for the next frame.
 	public static class Input
 	{
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
-		public static int touchCount { get { return 0; } }
-		public static bool GetKey(KeyCode key) { return false; }
-		public static bool GetKeyDown(KeyCode key) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
+		static Vector3 s_Position;
+		static int s_TapFrame = -10, s_KeyFrame = -10;
+		static KeyCode s_Key;
+		internal static Collider s_Tapped;
+		public static Vector3 mousePosition { get { return s_Position; } }
+		public static int touchCount { get { return Time.frameCount == s_TapFrame ? 1 : 0; } }
+		public static bool GetKey(KeyCode key) { return Time.frameCount == s_KeyFrame && key == s_Key; }
+		public static bool GetKeyDown(KeyCode key) { return GetKey(key); }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && Time.frameCount == s_TapFrame; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && Time.frameCount == s_TapFrame + 1; }
+
+		public static void Tap(Collider c)
+		{
+			s_Tapped = c;
+			s_Position = Camera.main != null ? Camera.main.WorldToScreenPoint(c.Center) : Vector3.zero;
+			s_TapFrame = Time.frameCount + 1;
+		}
+		public static void Press(KeyCode key) { s_Key = key; s_KeyFrame = Time.frameCount + 1; }
 	}
 
 	public struct RaycastHit
@@ -101,13 +117,35 @@ namespace UnityEngine
 		public Transform transform { get { return collider?.transform; } }
 	}
 
-	// No physics world: casts hit nothing.
+	// Casts and overlaps against the active colliders of the masked layers, each taken as a sphere round its centre
+	// (a box by its half diagonal). The collider tapped in this frame lies on every cast ray.
 	public static class Physics
 	{
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
-		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask) { hit = default(RaycastHit); return false; }
-		public static bool SphereCast(Ray ray, float radius, out RaycastHit hit, float maxDistance, int layerMask) { hit = default(RaycastHit); return false; }
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) { return new Collider[0]; }
+		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask) { return SphereCast(ray, 0f, out hit, maxDistance, layerMask); }
+		public static bool SphereCast(Ray ray, float radius, out RaycastHit hit, float maxDistance, int layerMask)
+		{
+			hit = default(RaycastHit);
+			foreach (Collider c in Colliders(layerMask))
+			{
+				Vector3 to = c.Center - ray.origin;
+				float along = Vector3.Dot(to, ray.direction);
+				bool tapped = c == Input.s_Tapped && Input.GetMouseButtonDown(0);
+				if (!tapped && (along < 0f || (to - ray.direction * along).magnitude > radius + c.Radius)) continue;
+				float d = tapped ? to.magnitude : Mathf.Max(0f, along - radius - c.Radius);
+				if (d > maxDistance || (hit.collider != null && d >= hit.distance)) continue;
+				hit = new RaycastHit { collider = c, distance = d, point = ray.origin + ray.direction * d, normal = -ray.direction };
+			}
+			return hit.collider != null;
+		}
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
+		{
+			return Colliders(layerMask).FindAll(c => (c.Center - position).magnitude <= radius + c.Radius).ToArray();
+		}
+		static List<Collider> Colliders(int layerMask)
+		{
+			return Engine.FindObjects(typeof(Collider)).ConvertAll(o => (Collider)o).FindAll(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0);
+		}
 	}
 
 	public struct LayerMask
