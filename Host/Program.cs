@@ -1,7 +1,8 @@
 // The start: does what Unity and the first scene would do, and no more. Boot.Start creates the objects
 // that the first scene holds and sets their inspector fields; the loop runs frames. Standard input stands
 // in for touch and the screen, one command a line:
-//   click <path>          clicks the active object whose path ends with <path> (e.g. LoginWindow/Login)
+//   click <path>          clicks the active object whose path ends with <path> (e.g. LoginWindow/Login; click, tap and
+//                         submit take the rest of the line as the path)
 //   type <path> <text>    types <text> into the UIInput at <path>; submit <path> submits it
 //   tap <path>            touches the world object at <path>: the touch ray hits its collider (monster, NPC, ...)
 //   drag <path> <dx> <dy> presses the widget at <path> (OnPress) and drags it by dx, dy pixels (OnDrag); release lets go
@@ -116,17 +117,18 @@ public static class Program
 		while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
 		{
 			string[] w = line.Trim().Split(new[] { ' ' }, 3);
-			GameObject go = w.Length > 1 ? Boot.Find(w[1]) : null;
+			string arg = line.Trim().Substring(w[0].Length).Trim();
+			GameObject go = w.Length < 2 ? null : Boot.Find(w[0] == "type" || w[0] == "drag" ? w[1] : arg);
 			switch (w[0])
 			{
 				case "": continue;
 				case "quit": return;
 				case "frames": Boot.Frames(w.Length > 1 ? int.Parse(w[1]) : 1); break;
 				case "screen": Console.Write(Boot.ScreenText()); break;
-				case "click": if (go == null) Console.WriteLine("no " + w[1]); else UICamera.Click(go); break;
+				case "click": if (go == null) Console.WriteLine("no " + arg); else UICamera.Click(go); break;
 				case "type": if (go == null) Console.WriteLine("no " + w[1]); else go.GetComponent<UIInput>().value = w.Length > 2 ? w[2] : ""; break;
 				case "submit": if (go == null) Console.WriteLine("no " + w[1]); else go.GetComponent<UIInput>().Submit(); break;
-				case "tap": if (go == null || go.GetComponentInChildren<Collider>() == null) Console.WriteLine("no collider at " + w[1]); else Input.Tap(go.GetComponentInChildren<Collider>()); break;
+				case "tap": if (go == null || go.GetComponentInChildren<Collider>() == null) Console.WriteLine("no collider at " + arg); else Input.Tap(go.GetComponentInChildren<Collider>()); break;
 				case "drag":
 					if (go == null) { Console.WriteLine("no " + w[1]); break; }
 					string[] d = (w.Length > 2 ? w[2] : "0 0").Split(' ');

@@ -561,6 +561,8 @@ public class CWindowManager : IMark
 		ShowWindow(EWINDOW_ID.HeroStateWindow, true);
 		ShowWindow(EWINDOW_ID.BottomWindow, true);
 		ShowWindow(EWINDOW_ID.SystemMsgWindow, true);
+		ShowWindow(EWINDOW_ID.RightTopWindow, true);
+		ShowWindow(EWINDOW_ID.LeftQuestWindow, true);
 
 		if (false == CSystemMenuWindow.s_bQuickBattleMode)
 		{
@@ -615,6 +617,8 @@ public class CWindowManager : IMark
 		HideWindow(EWINDOW_ID.HeroStateWindow);
 		HideWindow(EWINDOW_ID.BottomWindow);
 		HideWindow(EWINDOW_ID.SystemMsgWindow);
+		HideWindow(EWINDOW_ID.RightTopWindow);
+		HideWindow(EWINDOW_ID.LeftQuestWindow);
 		HideWindow(EWINDOW_ID.SystemMenuWindow);
 		HideWindow(EWINDOW_ID.InventoryWindow);
 		HideWindow(EWINDOW_ID.NpcWindow);
