@@ -45,7 +45,7 @@ public static class Boot
 		Add<CSoundAction>("SoundManager");
 		Add<CSceneManager>("SceneManager");
 		Add<CObjectManager>("ObjectManager");
-		Add<PoolManager>("PoolManager", p => p.PrefabPoolCollection = new List<PrefabPool> { new PrefabPool { Prefab = Resources.Load<PoolObject>("Prefabs/NameCard") } });
+		Add<PoolManager>("PoolManager", p => p.PrefabPoolCollection = new[] { "NameCard", "MinimapIcon", "RegenGroupCol" }.Select(n => new PrefabPool { Prefab = Resources.Load<PoolObject>("Prefabs/" + n) }).ToList());
 		Add<DynamicPoolManager>("DynamicPoolManager", d => { d.PrefabPoolCollection = new List<DynamicPrefabPool>(); d.DynamicPrefabNames = new List<string>(); });
 		Add<AutoQuality>("AutoQuality");
 		CWindowRoot root = Add<CWindowRoot>("Game UI Root", r =>
@@ -56,6 +56,12 @@ public static class Boot
 			r.m_ModelViewCamera = Resources.Load("Prefabs/ModelViewCamera") as GameObject;
 			r.m_Icon2D_Prefab = Resources.Load("Prefabs/Icon2D") as GameObject;
 			r.m_ItemIcon2D_Prefab = Resources.Load("Prefabs/ItemIcon2D") as GameObject;
+			r.m_Icon_Prefab = Resources.Load("Prefabs/Icon") as GameObject;
+			r.m_IconEx_Prefab = Resources.Load("Prefabs/IconEx") as GameObject;
+			r.m_IconEx2D_Prefab = Resources.Load("Prefabs/IconEx2D") as GameObject;
+			r.m_ItemIcon_Prefab = Resources.Load("Prefabs/ItemIcon") as GameObject;
+			r.m_BuffIcon_Prefab = Resources.Load("Prefabs/BuffIcon") as GameObject;
+			r.m_BuffIcon2D_Prefab = Resources.Load("Prefabs/BuffIcon2D") as GameObject;
 		});
 		Add<CPopUpRoot>("PopUp Root", p =>
 		{
@@ -64,8 +70,23 @@ public static class Boot
 			p.m_MsgBox_Prefab = Resources.Load("Windows/MsgBox") as GameObject;
 			p.m_MsgBoxCustom_Prefab = Resources.Load("Windows/MsgBoxCustom") as GameObject;
 			p.m_MsgBoxEdit_Prefab = Resources.Load("Windows/MsgBoxEdit") as GameObject;
+			p.m_MsgBoxTime_Prefab = Resources.Load("Windows/MsgBoxTime") as GameObject;
+			p.m_MsgBox3Btn_Prefab = Resources.Load("Windows/MsgBox3Btn") as GameObject;
+			p.m_MsgBoxPoint_Prefab = Resources.Load("Windows/MsgBoxPoint") as GameObject;
 		});
-		Add<CNameCardRoot>("NameCard Root", null, root.transform);
+		// The floating texts: one style for each ENAME_CARD_COLOR_TYPE, rising and fading out over a second.
+		Add<CNameCardRoot>("NameCard Root", n =>
+		{
+			int k = (int)ENAME_CARD_COLOR_TYPE.Max;
+			n.m_GradientTop = n.m_GradientBottom = Enumerable.Repeat(Color.white, k).ToArray();
+			n.m_Effect = Enumerable.Repeat(UILabel.Effect.Outline, k).ToArray();
+			n.m_EffectColor = Enumerable.Repeat(new Color(0f, 0f, 0f), k).ToArray();
+			n.m_EffectDistance = Enumerable.Repeat(new Vector2(1f, 1f), k).ToArray();
+			n.m_Spacing = new Vector2[k];
+			n.m_DamageY = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 50f));
+			n.m_DamageA = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 0f));
+			n.m_UnusedEntry = Child(n, "Unused");
+		}, root.transform);
 		GameObject waiting = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Windows/WaitingWindow"));
 		waiting.transform.parent = root.m_SystemUIRoot.transform;
 		Add<CPatch>("PatchSystem", p => { p.m_ConnectPatchServerType = ECONNECT_PATCH_SERVER_TYPE.Dev; p.m_AppVersion = 1.0f; });
