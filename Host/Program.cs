@@ -37,6 +37,15 @@ public static class Boot
 		return go;
 	}
 
+	// The orthographic camera that draws a UI root.
+	static Camera UICameraOf(Component c)
+	{
+		Camera cam = Child(c, "Camera").AddComponent<Camera>();
+		cam.orthographic = true;
+		cam.orthographicSize = 1f;
+		return cam;
+	}
+
 	public static void Start()
 	{
 		Add<Camera>("Main Camera", c => c.gameObject.tag = "MainCamera");
@@ -53,6 +62,10 @@ public static class Boot
 			r.m_MainUIRoot = Child(r, "Main");
 			r.m_BaseUIRoot = Child(r, "Base");
 			r.m_SystemUIRoot = Child(r, "System");
+			r.m_UiRoot = r.gameObject.AddComponent<UIRoot>();
+			r.m_UICamera2D = UICameraOf(r);
+			r.m_UICamera = r.m_UICamera2D.gameObject.AddComponent<UICamera>();
+			r.m_CutSceneCamera = Resources.Load("Prefabs/CutSceneCamera") as GameObject;
 			r.m_ModelViewCamera = Resources.Load("Prefabs/ModelViewCamera") as GameObject;
 			r.m_Icon2D_Prefab = Resources.Load("Prefabs/Icon2D") as GameObject;
 			r.m_ItemIcon2D_Prefab = Resources.Load("Prefabs/ItemIcon2D") as GameObject;
@@ -67,6 +80,7 @@ public static class Boot
 		{
 			p.m_PopUpUI = Child(p, "PopUp");
 			p.m_InputStop = Child(p, "InputStop");
+			p.m_PopupCamera = UICameraOf(p);
 			p.m_MsgBox_Prefab = Resources.Load("Windows/MsgBox") as GameObject;
 			p.m_MsgBoxCustom_Prefab = Resources.Load("Windows/MsgBoxCustom") as GameObject;
 			p.m_MsgBoxEdit_Prefab = Resources.Load("Windows/MsgBoxEdit") as GameObject;
