@@ -24,8 +24,8 @@ public partial class CConnection
 	const ulong SERVER_IDX = 1;
 	// The town field where new characters stand; the field table holds it (CSceneGame plays 1000 up).
 	const ushort TOWN_FIELD_ID = 1000;
-	// The inventory size that the character info names (CInventoryWindow: 40 bag slots from place 20).
-	const ushort INVEN_MAX_SIZE = 60;
+	// The inventory size that the character info names: a place past the bag, which starts at place 32 (40 bag slots, characterdef InvenMaxCnt).
+	const ushort INVEN_MAX_SIZE = 72;
 	const int HEARTBEAT_MS = 30000;
 	static readonly int HEADER_SIZE = Marshal.SizeOf(typeof(TCP_HEADER));
 	static readonly Dictionary<string, Type> g_Structs = new Dictionary<string, Type>();
