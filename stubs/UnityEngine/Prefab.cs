@@ -10,7 +10,8 @@
 //                            string, number, bool or enum field, or "new" (a blank object of the field's type); for an
 //                            array field, such values separated by commas
 //   <field> = call:<path>:<method>  adds to that EventDelegate list (onClick, onChange, onFinished ...) a delegate to the
-//                            method of the behaviour at <path> that has it
+//                            method of the behaviour at <path> that has it; a parameter of a component type gets the
+//                            current object's component of that type
 // Then every serialized field (public or [SerializeField]) of the game's components still empty gets what the engine would give it: "" for a
 // string, an empty array or list, a new [Serializable] object, and, for an engine or NGUI object type, a blank
 // placeholder: a child object named as the field (holding a blank component of the field's type) or a blank asset.
@@ -112,7 +113,11 @@ namespace UnityEngine
 				GameObject go = Child(root, value.Substring(5, k - 5), false);
 				MonoBehaviour b = go == null ? null : Array.Find(go.GetComponents<MonoBehaviour>(), x => x.GetType().GetMethod(m, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null);
 				if (b == null) Debug.LogError("prefab " + root.name + ": no method " + value);
-				else ((List<EventDelegate>)(f != null ? f.GetValue(c) : p.GetValue(c))).Add(new EventDelegate(b, m));
+				if (b == null) return;
+				// A handler that takes a control (OnBtnTip(CButtonControl)) gets the caller's own, as NGUI's inspector wires it.
+				EventDelegate d = new EventDelegate(b, m);
+				foreach (EventDelegate.Parameter a in d.parameters) if (typeof(Component).IsAssignableFrom(a.expectedType)) a.obj = c.gameObject.GetComponent(a.expectedType);
+				((List<EventDelegate>)(f != null ? f.GetValue(c) : p.GetValue(c))).Add(d);
 				return;
 			}
 			if (ft.IsArray)

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -10,10 +11,23 @@ public class InventoryJobTests : IDisposable
 {
 	public void Dispose() { LoginJobs.StopClient(); }
 
+	static void ClickSlot(ushort Pos)
+	{
+		CInvenSlotCell Cell = UnityEngine.Object.FindObjectsOfType<CInvenSlotCell>().First(c => c.gameObject.activeInHierarchy && c.m_Data.m_ItemSlotPos == Pos);
+		UICamera.Click(Cell.m_Icon.gameObject);
+		Boot.Frames(1);
+	}
+
 	[Fact]
 	public void Explore()
 	{
 		LoginJobs.ToTown();
+		Boot.Frames(30);
+		Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow).SetActiveWindow(true, EINVENTORY_MODE.Use);
+		Boot.Frames(3);
+		ClickSlot(34);
+		Console.WriteLine(Boot.ScreenText());
+		LoginJobs.Click("Buttons/Button3");
 		Boot.Frames(30);
 		Console.WriteLine(Boot.ScreenText());
 	}
