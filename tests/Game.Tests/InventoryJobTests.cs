@@ -29,6 +29,24 @@ public class InventoryJobTests : IDisposable
 		Console.WriteLine(Boot.ScreenText());
 		LoginJobs.Click("Buttons/Button3");
 		Boot.Frames(30);
+		LoginJobs.Click("Buttons/Button1");
+		Boot.Frames(30);
+		Console.WriteLine(Boot.ScreenText());
+		LoginJobs.Click("BottomWindow/Item1");
+		Boot.Frames(30);
+		Console.WriteLine("--- after quick use");
+		Console.WriteLine(Boot.ScreenText());
+		ClickSlot(32);
+		LoginJobs.Click("Buttons/Button3");
+		Boot.Frames(30);
+		Console.WriteLine("--- after equip");
+		Console.WriteLine(Boot.ScreenText());
+		ClickSlot(36);
+		LoginJobs.Click("Buttons/Delete");
+		Console.WriteLine(Boot.ScreenText());
+		LoginJobs.Click("MsgBox/Yes");
+		Boot.Frames(30);
+		Console.WriteLine("--- after delete");
 		Console.WriteLine(Boot.ScreenText());
 	}
 }
