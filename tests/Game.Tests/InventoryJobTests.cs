@@ -19,6 +19,41 @@ public class InventoryJobTests : IDisposable
 	}
 
 	[Fact]
+	public void ExploreSkill()
+	{
+		LoginJobs.ToTown();
+		Boot.Frames(30);
+		CSkilllearnWindow W = Global.WindowMgr.GetDynamicWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow);
+		W.SetActiveWindow(true);
+		Boot.Frames(3);
+		Console.WriteLine(Boot.ScreenText());
+		LoginJobs.Click("SkilllearnWindow/LvUp");
+		Console.WriteLine(Boot.ScreenText());
+		LoginJobs.Click("MsgBox/Yes");
+		Boot.Frames(30);
+		Console.WriteLine("--- learnt");
+		Console.WriteLine(Boot.ScreenText());
+		LoginJobs.Click("SkilllearnWindow/LvUp");
+		LoginJobs.Click("MsgBox/Yes");
+		Boot.Frames(30);
+		Console.WriteLine("--- step 2");
+		Console.WriteLine(Boot.ScreenText());
+		LoginJobs.Click("SkilllearnWindow/BuiltIn");
+		LoginJobs.Click("SkilllearnWindow/Active1");
+		LoginJobs.Click("SkilllearnWindow/SkillBuiltIn/Slot3");
+		LoginJobs.Click("SkilllearnWindow/SkillBuiltIn/OK");
+		Boot.Frames(30);
+		Console.WriteLine("--- builtin");
+		Console.WriteLine(Boot.ScreenText());
+		LoginJobs.Click("SkilllearnWindow/Active1");
+		LoginJobs.Click("SkilllearnWindow/Reset");
+		LoginJobs.Click("MsgBox/Yes");
+		Boot.Frames(30);
+		Console.WriteLine("--- reset");
+		Console.WriteLine(Boot.ScreenText());
+	}
+
+	[Fact]
 	public void Explore()
 	{
 		LoginJobs.ToTown();
