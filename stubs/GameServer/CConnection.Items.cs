@@ -10,6 +10,12 @@ using NetWork.Tcp;
 using PacketDataDef;
 using PacketDef;
 
+public partial class CCharacter
+{
+	// The skill points spent on each held skill (learning a step moves them to the new step), given back on a reset.
+	public Dictionary<ushort, int> m_SkillPointsSpent = new Dictionary<ushort, int>();
+}
+
 public partial class CConnection
 {
 	// The starting items (itemdef rows): ids kept simple for the jobs that build on them.
@@ -218,6 +224,10 @@ public partial class CConnection
 			Send(Ans);
 			return;
 		}
+		int Spent;
+		Character.m_SkillPointsSpent.TryGetValue(Req.CurSkillId, out Spent);
+		Character.m_SkillPointsSpent.Remove(Req.CurSkillId);
+		Character.m_SkillPointsSpent[Req.NextSkillId] = Spent + 1;
 		Ans.QuickSlotId = ReplaceSkill(Character, Req.CurSkillId, Req.NextSkillId);
 		Ans.PointNum = 1;
 		CPacketWriter Writer = new CPacketWriter();
@@ -226,7 +236,7 @@ public partial class CConnection
 		Send(Writer.Buff, Writer.Size);
 	}
 
-	// A reset takes the skill back and returns its point; no skill follows it.
+	// A reset takes the skill back and gives back the points spent on it; no skill follows it.
 	[Answers(ESEND_CMD.SEND_CMD_INITSKILL)]
 	void AnsInitSkill(CPacketReader Reader)
 	{
@@ -242,11 +252,14 @@ public partial class CConnection
 			Send(Ans);
 			return;
 		}
+		int Spent;
+		Character.m_SkillPointsSpent.TryGetValue(Req.SkillId, out Spent);
+		Character.m_SkillPointsSpent.Remove(Req.SkillId);
 		Ans.QuickSlotId = ReplaceSkill(Character, Req.SkillId, 0);
 		Ans.PointNum = 1;
 		CPacketWriter Writer = new CPacketWriter();
 		Writer.Write(Ans);
-		Writer.Write(SetPoint(Character, POINT_SKILL, GetPoint(Character, POINT_SKILL) + 1));
+		Writer.Write(SetPoint(Character, POINT_SKILL, GetPoint(Character, POINT_SKILL) + Spent));
 		Send(Writer.Buff, Writer.Size);
 	}
 

@@ -83,5 +83,11 @@ public class InventoryJobTests : IDisposable
 		Boot.Frames(30);
 		Console.WriteLine("--- after delete");
 		Console.WriteLine(Boot.ScreenText());
+		Global.NetworkMgr.ReqViewCharacterInfo(Global.HERO.ObjectIdentity.m_Idx);
+		Boot.Frames(30);
+		Console.WriteLine("--- view");
+		Console.WriteLine(Boot.ScreenText());
+		LoginJobs.Click("CharacterInfoWindow/Close");
+		Console.WriteLine("--- closed");
 	}
 }
