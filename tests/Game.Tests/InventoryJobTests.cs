@@ -60,7 +60,8 @@ public class InventoryJobTests : IDisposable
 		Boot.Frames(30);
 		Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow).SetActiveWindow(true, EINVENTORY_MODE.Use);
 		Boot.Frames(3);
-		ClickSlot(34);
+		LoginJobs.Click("InventoryWindow/WindowBack/Tab/Tab7");
+		LoginJobs.Click("InventoryWindow/List/Grid/InvenSlotCell/m_Back/ItemIcon2D");
 		Console.WriteLine(Boot.ScreenText());
 		LoginJobs.Click("Buttons/Button3");
 		Boot.Frames(30);
@@ -71,12 +72,14 @@ public class InventoryJobTests : IDisposable
 		Boot.Frames(30);
 		Console.WriteLine("--- after quick use");
 		Console.WriteLine(Boot.ScreenText());
-		ClickSlot(32);
+		LoginJobs.Click("InventoryWindow/WindowBack/Tab/Tab2");
+		LoginJobs.Click("InventoryWindow/List/Grid/InvenSlotCell/m_Back/ItemIcon2D");
 		LoginJobs.Click("Buttons/Button3");
 		Boot.Frames(30);
 		Console.WriteLine("--- after equip");
 		Console.WriteLine(Boot.ScreenText());
-		ClickSlot(36);
+		LoginJobs.Click("InventoryWindow/WindowBack/Tab/Tab1");
+		LoginJobs.Click("InventoryWindow/List/Grid/InvenSlotCell/m_Back/ItemIcon2D");
 		LoginJobs.Click("Buttons/Delete");
 		Console.WriteLine(Boot.ScreenText());
 		LoginJobs.Click("MsgBox/Yes");
