@@ -5,92 +5,123 @@ using Xunit;
 
 /// <summary>
 /// The hero's own jobs (inventory, item info, bag expansion, equipment, status, inspect, skills, quick slots) from
-/// the start, through the client's own windows and the game-server stand-in (LoginJobs has the steps before).
+/// the start, through the client's own windows and the game-server stand-in (LoginJobs has the steps before). The
+/// new character starts with a sword, armour, 10 potions, 3 craft jewels and 20 ore in a bag of 40.
 /// </summary>
 public class InventoryJobTests : IDisposable
 {
+	const string CELL = "InventoryWindow/List/Grid/InvenSlotCell/m_Back/ItemIcon2D";
+
 	public void Dispose() { LoginJobs.StopClient(); }
 
-	static void ClickSlot(ushort Pos)
+	// The hero menu's bag: the inventory in Use mode.
+	static void OpenBag()
 	{
-		CInvenSlotCell Cell = UnityEngine.Object.FindObjectsOfType<CInvenSlotCell>().First(c => c.gameObject.activeInHierarchy && c.m_Data.m_ItemSlotPos == Pos);
-		UICamera.Click(Cell.m_Icon.gameObject);
+		LoginJobs.ToTown();
+		Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow).SetActiveWindow(true, EINVENTORY_MODE.Use);
 		Boot.Frames(1);
 	}
 
+	static void OpenSkillLearn()
+	{
+		Global.WindowMgr.GetDynamicWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow).SetActiveWindow(true);
+		Boot.Frames(1);
+	}
+
+	// The first item of a tab, with its item info.
+	static void ClickFirst(string Tab)
+	{
+		LoginJobs.Click("InventoryWindow/WindowBack/Tab/" + Tab);
+		LoginJobs.Click(CELL);
+		LoginJobs.WaitFor("ItemToolTip/m_ItemName");
+	}
+
+	static void WaitUntil(Func<bool> Done)
+	{
+		for (int i = 0; i < 400 && !Done(); i++) Boot.Frames(1);
+		Assert.True(Done());
+	}
+
 	[Fact]
-	public void ExploreSkill()
+	public void InventoryListsTheStartingItemsTabsFilterAndSortOrders()
+	{
+		OpenBag();
+
+		Assert.Equal("5 / 40", LoginJobs.Label("InventoryWindow/m_PageText"));
+		ClickFirst("Tab7");
+		Assert.Equal("Healing Potion", LoginJobs.Label("ItemToolTip/m_ItemName"));
+		Assert.Equal("10", LoginJobs.Label(CELL + "/m_CountLabel"));
+		ClickFirst("Tab1");
+		Assert.Equal("Iron Ore", LoginJobs.Label("ItemToolTip/m_ItemName"));
+		ClickFirst("Tab2");
+		Assert.Equal("Short Sword", LoginJobs.Label("ItemToolTip/m_ItemName"));
+		// Tab 0 lists the bag as it lies (the sword first); the sort puts materials first.
+		ClickFirst("Tab0");
+		Assert.Equal("Short Sword", LoginJobs.Label("ItemToolTip/m_ItemName"));
+		LoginJobs.Click("InventoryWindow/SortBtn");
+		LoginJobs.Click(CELL);
+		Assert.Equal("Iron Ore", LoginJobs.Label("ItemToolTip/m_ItemName"));
+	}
+
+	[Fact]
+	public void ItemInfoUsesDeletesAndPutsAPotionOnTheQuickSlot()
+	{
+		OpenBag();
+
+		ClickFirst("Tab7");
+		LoginJobs.Click("ItemToolTip/Buttons/Button3");
+		WaitUntil(() => LoginJobs.Label(CELL + "/m_CountLabel") == "9");
+
+		LoginJobs.Click("ItemToolTip/Buttons/Button1");
+		Assert.Null(Boot.Find("ItemToolTip/m_ItemName"));
+		Assert.Equal("9", LoginJobs.Label("BottomWindow/Item1/m_CountLabel"));
+		LoginJobs.Click("BottomWindow/Item1");
+		WaitUntil(() => LoginJobs.Label(CELL + "/m_CountLabel") == "8");
+
+		ClickFirst("Tab1");
+		LoginJobs.Click("ItemToolTip/Buttons/Delete");
+		Assert.Equal(Global.DataMgr.GetInterFaceText(127), LoginJobs.Label("MsgBox/Text"));
+		LoginJobs.Click("MsgBox/Yes");
+		WaitUntil(() => LoginJobs.Label("InventoryWindow/m_PageText") == "4 / 40");
+		Assert.Null(Global.ItemMgr.FindItem(36));
+	}
+
+	[Fact]
+	public void SkillLearnLevelsUpSetsAQuickSlotKeptForTheNextEntryAndResets()
 	{
 		LoginJobs.ToTown();
-		Boot.Frames(30);
-		CSkilllearnWindow W = Global.WindowMgr.GetDynamicWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow);
-		W.SetActiveWindow(true);
-		Boot.Frames(3);
-		Console.WriteLine(Boot.ScreenText());
-		LoginJobs.Click("SkilllearnWindow/LvUp");
-		Console.WriteLine(Boot.ScreenText());
-		LoginJobs.Click("MsgBox/Yes");
-		Boot.Frames(30);
-		Console.WriteLine("--- learnt");
-		Console.WriteLine(Boot.ScreenText());
+		OpenSkillLearn();
+
+		Assert.Equal("Cleave Lv.1", LoginJobs.Label("SkilllearnWindow/m_SkillName"));
 		LoginJobs.Click("SkilllearnWindow/LvUp");
 		LoginJobs.Click("MsgBox/Yes");
-		Boot.Frames(30);
-		Console.WriteLine("--- step 2");
-		Console.WriteLine(Boot.ScreenText());
+		WaitUntil(() => LoginJobs.Label("SkilllearnWindow/Active1/m_CountLabel") == "1/3");
+		LoginJobs.Click("SkilllearnWindow/LvUp");
+		LoginJobs.Click("MsgBox/Yes");
+		WaitUntil(() => LoginJobs.Label("SkilllearnWindow/Active1/m_CountLabel") == "2/3");
+		Assert.Equal("Cleave Lv.2", LoginJobs.Label("SkilllearnWindow/m_SkillName"));
+		Assert.Equal(8, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_SKILL));
+
 		LoginJobs.Click("SkilllearnWindow/BuiltIn");
 		LoginJobs.Click("SkilllearnWindow/Active1");
 		LoginJobs.Click("SkilllearnWindow/SkillBuiltIn/Slot3");
 		LoginJobs.Click("SkilllearnWindow/SkillBuiltIn/OK");
-		Boot.Frames(30);
-		Console.WriteLine("--- builtin");
-		Console.WriteLine(Boot.ScreenText());
+		Assert.Equal(212, Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow).m_SkillIcon[2].m_SkillDef.Value.Id);
+
+		// Back to select and in again: the stand-in kept the skill and its slot.
+		LoginJobs.Click("SystemMenuWindow/Select");
+		LoginJobs.Click("MsgBox/Yes");
+		LoginJobs.WaitFor("SelectWindow/Start");
+		LoginJobs.Click("SelectWindow/Start");
+		LoginJobs.WaitFor("SystemMenuWindow/Select");
+		Assert.Equal(212, Global.SlotMgr.GetSKill(EQUICK_SLOT.EQUICK_SLOT_SKILL3).m_SkillId);
+
+		OpenSkillLearn();
 		LoginJobs.Click("SkilllearnWindow/Active1");
 		LoginJobs.Click("SkilllearnWindow/Reset");
 		LoginJobs.Click("MsgBox/Yes");
-		Boot.Frames(30);
-		Console.WriteLine("--- reset");
-		Console.WriteLine(Boot.ScreenText());
-	}
-
-	[Fact]
-	public void Explore()
-	{
-		LoginJobs.ToTown();
-		Boot.Frames(30);
-		Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow).SetActiveWindow(true, EINVENTORY_MODE.Use);
-		Boot.Frames(3);
-		LoginJobs.Click("InventoryWindow/WindowBack/Tab/Tab7");
-		LoginJobs.Click("InventoryWindow/List/Grid/InvenSlotCell/m_Back/ItemIcon2D");
-		Console.WriteLine(Boot.ScreenText());
-		LoginJobs.Click("Buttons/Button3");
-		Boot.Frames(30);
-		LoginJobs.Click("Buttons/Button1");
-		Boot.Frames(30);
-		Console.WriteLine(Boot.ScreenText());
-		LoginJobs.Click("BottomWindow/Item1");
-		Boot.Frames(30);
-		Console.WriteLine("--- after quick use");
-		Console.WriteLine(Boot.ScreenText());
-		LoginJobs.Click("InventoryWindow/WindowBack/Tab/Tab2");
-		LoginJobs.Click("InventoryWindow/List/Grid/InvenSlotCell/m_Back/ItemIcon2D");
-		LoginJobs.Click("Buttons/Button3");
-		Boot.Frames(30);
-		Console.WriteLine("--- after equip");
-		Console.WriteLine(Boot.ScreenText());
-		LoginJobs.Click("InventoryWindow/WindowBack/Tab/Tab1");
-		LoginJobs.Click("InventoryWindow/List/Grid/InvenSlotCell/m_Back/ItemIcon2D");
-		LoginJobs.Click("Buttons/Delete");
-		Console.WriteLine(Boot.ScreenText());
-		LoginJobs.Click("MsgBox/Yes");
-		Boot.Frames(30);
-		Console.WriteLine("--- after delete");
-		Console.WriteLine(Boot.ScreenText());
-		Global.NetworkMgr.ReqViewCharacterInfo(Global.HERO.ObjectIdentity.m_Idx);
-		Boot.Frames(30);
-		Console.WriteLine("--- view");
-		Console.WriteLine(Boot.ScreenText());
-		LoginJobs.Click("CharacterInfoWindow/Close");
-		Console.WriteLine("--- closed");
+		WaitUntil(() => LoginJobs.Label("SkilllearnWindow/Active1/m_CountLabel") == "0/3");
+		Assert.Equal(10, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_SKILL));
+		Assert.Null(Global.SlotMgr.GetSKill(EQUICK_SLOT.EQUICK_SLOT_SKILL3));
 	}
 }
