@@ -87,6 +87,23 @@ public class InventoryJobTests : IDisposable
 	}
 
 	[Fact]
+	public void EquipPutsTheSwordOnTheHeroAndRaisesStatsAndGearScore()
+	{
+		OpenBag();
+		WaitUntil(() => LoginJobs.Label("HeroStateWindow/GearScore") == "10");
+		Assert.Equal(10f, Global.HERO.ObjectStatusEx.m_Status[(int)ESTATUS_TYPE.ESTATUS_TYPE_PHY_ATT]);
+
+		ClickFirst("Tab2");
+		Assert.Equal(Global.DataMgr.GetInterFaceText(114), LoginJobs.Label("ItemToolTip/Buttons/Button3/m_Label"));
+		LoginJobs.Click("ItemToolTip/Buttons/Button3");
+		WaitUntil(() => Global.ItemMgr.FindItem((ushort)EITEM_EQUIP.ITEM_EQUIP_RWEAPON) != null);
+		Assert.Null(Global.ItemMgr.FindItem(32));
+		Assert.Equal(1001, Global.HERO.EquipItemInfo[EITEM_EQUIP.ITEM_EQUIP_RWEAPON].Def.Value.Id);
+		WaitUntil(() => LoginJobs.Label("HeroStateWindow/GearScore") == "110");
+		Assert.Equal(20f, Global.HERO.ObjectStatusEx.m_Status[(int)ESTATUS_TYPE.ESTATUS_TYPE_PHY_ATT]);
+	}
+
+	[Fact]
 	public void SkillLearnLevelsUpSetsAQuickSlotKeptForTheNextEntryAndResets()
 	{
 		LoginJobs.ToTown();
