@@ -41,7 +41,7 @@ public static class Boot
 		Add<CSoundAction>("SoundManager");
 		Add<CSceneManager>("SceneManager");
 		Add<CObjectManager>("ObjectManager");
-		Add<PoolManager>("PoolManager", p => p.PrefabPoolCollection = new List<PrefabPool> { new PrefabPool { Prefab = Resources.Load<PoolObject>("Prefabs/NameCard") } });
+		Add<PoolManager>("PoolManager", p => p.PrefabPoolCollection = new List<PrefabPool> { new PrefabPool { Prefab = Resources.Load<PoolObject>("Prefabs/NameCard") }, new PrefabPool { Prefab = Resources.Load<PoolObject>("Prefabs/MinimapIcon") } });
 		Add<DynamicPoolManager>("DynamicPoolManager", d => { d.PrefabPoolCollection = new List<DynamicPrefabPool>(); d.DynamicPrefabNames = new List<string>(); });
 		Add<AutoQuality>("AutoQuality");
 		CWindowRoot root = Add<CWindowRoot>("Game UI Root", r =>
@@ -50,6 +50,7 @@ public static class Boot
 			r.m_BaseUIRoot = Child(r, "Base");
 			r.m_SystemUIRoot = Child(r, "System");
 			r.m_ModelViewCamera = Resources.Load("Prefabs/ModelViewCamera") as GameObject;
+			r.m_CutSceneCamera = Resources.Load("Prefabs/CutSceneCamera") as GameObject;
 			r.m_Icon2D_Prefab = Resources.Load("Prefabs/Icon2D") as GameObject;
 			r.m_ItemIcon2D_Prefab = Resources.Load("Prefabs/ItemIcon2D") as GameObject;
 		});

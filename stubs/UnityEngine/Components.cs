@@ -80,7 +80,7 @@ namespace UnityEngine
 		public AnimationClip clip;
 	}
 
-	// Keeps which clip plays; a clip ends at once (there is no animation data) unless it loops.
+	// Keeps which clip plays; a clip ends at once (there is no animation data) unless it loops. Each state has a blank clip.
 	public class Animation : Behaviour
 	{
 		public AnimationClip clip;
@@ -94,7 +94,7 @@ namespace UnityEngine
 			get
 			{
 				AnimationState s;
-				if (!m_States.TryGetValue(name, out s)) m_States[name] = s = new AnimationState { name = name, wrapMode = wrapMode };
+				if (!m_States.TryGetValue(name, out s)) m_States[name] = s = new AnimationState { name = name, wrapMode = wrapMode, clip = new AnimationClip { name = name } };
 				return s;
 			}
 		}

@@ -9,8 +9,8 @@
 //                            "child:<path>" (that object, or its component of the field's type), or text for a
 //                            string, number, bool or enum field, or "new" (a blank object of the field's type); for an
 //                            array field, such values separated by commas
-//   <field> = call:<path>:<method>  adds to that EventDelegate list (onClick, onChange, onFinished ...) a delegate to the
-//                            method of the behaviour at <path> that has it
+//   <field> = call:<path>:<method> [<value>]  adds to that EventDelegate list (onClick, onChange, onFinished ...) a delegate to the
+//                            method of the behaviour at <path> that has it, with <value> (as above) for its one parameter
 // Then every serialized field (public or [SerializeField]) of the game's components still empty gets what the engine would give it: "" for a
 // string, an empty array or list, a new [Serializable] object, and, for an engine or NGUI object type, a blank
 // placeholder: a child object named as the field (holding a blank component of the field's type) or a blank asset.
@@ -107,12 +107,19 @@ namespace UnityEngine
 			object v;
 			if (value.StartsWith("call:"))
 			{
+				string arg = value.Contains(' ') ? value.Substring(value.IndexOf(' ') + 1).Trim() : null;
+				if (arg != null) value = value.Substring(0, value.IndexOf(' '));
 				int k = value.LastIndexOf(':');
 				string m = value.Substring(k + 1);
 				GameObject go = Child(root, value.Substring(5, k - 5), false);
 				MonoBehaviour b = go == null ? null : Array.Find(go.GetComponents<MonoBehaviour>(), x => x.GetType().GetMethod(m, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null);
 				if (b == null) Debug.LogError("prefab " + root.name + ": no method " + value);
-				else ((List<EventDelegate>)(f != null ? f.GetValue(c) : p.GetValue(c))).Add(new EventDelegate(b, m));
+				else
+				{
+					EventDelegate d = new EventDelegate(b, m);
+					if (arg != null) d.parameters[0].obj = (Object)Value(arg, d.parameters[0].expectedType, root);
+					((List<EventDelegate>)(f != null ? f.GetValue(c) : p.GetValue(c))).Add(d);
+				}
 				return;
 			}
 			if (ft.IsArray)
