@@ -67,6 +67,8 @@ public class CAccount
 		return Account;
 	}
 
+	public static IEnumerable<CAccount> All() { return g_Accounts.Values; }
+
 	public static ulong NewCharacterIdx()
 	{
 		return ++g_LastCharacterIdx;
