@@ -41,7 +41,7 @@ public partial class CConnection
 	const int ACHIEVE_REWARD_POINT = 10;
 	static long g_NpcItemIdx = 3000000;
 	// The game's values (EPROPERTY_TYPE, EPOINT_TYPE, EATTEND_TYPE, EQUEST_STATE) that the stand-in's packets carry.
-	const ushort PROPERTY_POINT = 1, POINT_MONEY = 1, POINT_ACHIEVE = 5, ATTEND_MONTH = 1, ATTEND_WEEK = 2;
+	const ushort PROPERTY_POINT = 1, POINT_ACHIEVE = 5, ATTEND_MONTH = 1, ATTEND_WEEK = 2;
 	const byte QUEST_ACTIVE = 2, QUEST_COMPLETE = 4;
 
 	// A new character has one achievement done (achievedef 1, its process 1 reached) and a monthly and a weekly attendance to claim.
