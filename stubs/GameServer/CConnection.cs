@@ -150,8 +150,8 @@ public partial class CConnection
 		CPacketReader Reader = new CPacketReader(Packet, Packet.Length);
 		ushort Cmd = CPacket.BytesToStruct<PACKET_HEADER>(Packet).Cmd;
 		// The client's replies to the server's own packets (the echoed SYN_HEARTBEAT, ANS_SYNCTIME,
-		// SEND_CMD_ANS*) take no answer.
-		if (Cmd >= 0x4000) return;
+		// SEND_CMD_ANS*) take no answer, but for those a job's part takes ([Answers]).
+		if (Cmd >= 0x4000 && g_Answers.ContainsKey(Cmd) == false) return;
 		Console.WriteLine("{0}: {1} ({2})", m_Type, (ESEND_CMD)Cmd, Cmd);
 		MethodInfo Answer;
 		if (g_Answers.TryGetValue(Cmd, out Answer))

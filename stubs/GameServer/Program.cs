@@ -48,7 +48,7 @@ public class Program
 public class CAccount
 {
 	public static readonly object g_Lock = new object();
-	static Dictionary<string, CAccount> g_Accounts = new Dictionary<string, CAccount>();
+	public static Dictionary<string, CAccount> g_Accounts = new Dictionary<string, CAccount>();
 	static ulong g_LastCharacterIdx;
 
 	public ulong m_Idx;
