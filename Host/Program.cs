@@ -49,6 +49,7 @@ public static class Boot
 			r.m_MainUIRoot = Child(r, "Main");
 			r.m_BaseUIRoot = Child(r, "Base");
 			r.m_SystemUIRoot = Child(r, "System");
+			r.m_UICamera = (r.m_UICamera2D = Child(r, "Camera").AddComponent<Camera>()).gameObject.AddComponent<UICamera>();
 			r.m_ModelViewCamera = Resources.Load("Prefabs/ModelViewCamera") as GameObject;
 			r.m_Icon2D_Prefab = Resources.Load("Prefabs/Icon2D") as GameObject;
 			r.m_ItemIcon2D_Prefab = Resources.Load("Prefabs/ItemIcon2D") as GameObject;
