@@ -94,11 +94,14 @@ public partial class CConnection
 		return Info;
 	}
 
+	// A talk counts a step of each quest in progress (before the answer, so that the window opens on a quest done).
 	// Rtn is the communion state the window opens on: 0 (talk) until the hero has talked to this NPC, then 1 (gift).
 	[Answers(ESEND_CMD.SEND_CMD_NPCTALK)]
 	void AnsNpcTalk(CPacketReader Reader)
 	{
 		REQ_NPCTALK Req = Reader.Read<REQ_NPCTALK>();
+		for (int i = 0; i < m_Character.m_Quests.Count; i++)
+			if (m_Character.m_Quests[i].State == QUEST_ACTIVE) QuestStep(i);
 		ANS_NPCTALK Ans = new ANS_NPCTALK();
 		Ans.Header = Answer(EPAKCETCMD.ANS_NPCTALK, (short)(m_Character.m_NpcTalked.Contains(Req.NpcId) ? 1 : 0));
 		Ans.NpcId = Req.NpcId;
@@ -276,7 +279,11 @@ public partial class CConnection
 		Ans.Header = Answer(EPAKCETCMD.ANS_QUESTPROCESS, (short)(Index >= 0 ? 0 : -1));
 		Ans.QuestId = Req.QuestId;
 		Send(Ans);
-		if (Index < 0) return;
+		if (Index >= 0) QuestStep(Index);
+	}
+
+	void QuestStep(int Index)
+	{
 		SYN_QUEST_INFO Quest = m_Character.m_Quests[Index];
 		Quest.Progress++;
 		m_Character.m_Quests[Index] = Quest;

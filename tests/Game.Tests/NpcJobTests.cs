@@ -27,8 +27,18 @@ public class NpcJobTests : IDisposable
 	{
 		LoginJobs.ToTown();
 		CNpc Npc = WaitForNpc();
+		Boot.Frames(20);
 		Global.NetworkMgr.ReqNpcTalk(NPC_ID);
 		LoginJobs.WaitFor("NpcWindow/Name");
+		Console.WriteLine(Boot.ScreenText());
+		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
+		Boot.Frames(20);
+		Console.WriteLine(Boot.ScreenText());
+		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
+		Boot.Frames(20);
+		Console.WriteLine(Boot.ScreenText());
+		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
+		Boot.Frames(20);
 		Console.WriteLine(Boot.ScreenText());
 	}
 }
