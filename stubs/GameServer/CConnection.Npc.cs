@@ -20,10 +20,11 @@ public partial class CCharacter
 
 public partial class CConnection
 {
-	// The town's NPCs (Race is the npcdef row) where a new character stands.
+	// The town's NPCs (Race is the npcdef row) where a new character stands: the merchant (shop, friendship) and the elder (quests).
 	static readonly NPC_INFO[] g_Npcs =
 	{
 		new NPC_INFO { Id = 50001, Race = 1, FieldId = TOWN_FIELD_ID, PosX = 4f, PosY = 4f, DestPosX = 4f, DestPosY = 4f, DirY = -1f, MoveSpeed = 1f },
+		new NPC_INFO { Id = 50002, Race = 2, FieldId = TOWN_FIELD_ID, PosX = -4f, PosY = 4f, DestPosX = -4f, DestPosY = 4f, DirY = -1f, MoveSpeed = 1f },
 	};
 	// The shop's goods (price in money, SHOPITEM_INFO.Amount) and what the stand-in pays for an item sold.
 	static readonly SHOPITEM_INFO[] g_ShopItems =
@@ -38,6 +39,7 @@ public partial class CConnection
 	const int FRIENDSHIP_MAX = 100;
 	const int FRIENDSHIP_GIFT_PRICE = 10;
 	const int FRIENDSHIP_REWARD_MONEY = 500;
+	const ushort FRIENDSHIP_REWARD_BOOTY = 2101;
 	const int ACHIEVE_REWARD_POINT = 10;
 	static long g_NpcItemIdx = 3000000;
 	// The game's values (EPROPERTY_TYPE, EPOINT_TYPE, EATTEND_TYPE, EQUEST_STATE) that the stand-in's packets carry.
@@ -149,7 +151,7 @@ public partial class CConnection
 		Send(Writer.Buff, Writer.Size);
 	}
 
-	// At full friendship the reward: a sum of money and one of the NPC's booty (its Id is the NPC's race); the gauge starts again.
+	// At full friendship the reward: a sum of money and one of the NPC's token (booty); the gauge starts again.
 	[Answers(ESEND_CMD.SEND_CMD_NPCFRIENDSHIPREWARD)]
 	void AnsNpcFriendshipReward(CPacketReader Reader)
 	{
@@ -164,9 +166,8 @@ public partial class CConnection
 		{
 			Info.Friendship -= FRIENDSHIP_MAX;
 			m_Character.m_Friendships[Req.NpcId] = Info;
-			ushort BootyId = Array.Find(g_Npcs, n => n.Id == Req.NpcId).Race;
-			int Index = m_Character.m_Booties.FindIndex(b => b.BootyId == BootyId);
-			BOOTY_INFO Booty = (Index >= 0) ? m_Character.m_Booties[Index] : new BOOTY_INFO { BootyId = BootyId };
+			int Index = m_Character.m_Booties.FindIndex(b => b.BootyId == FRIENDSHIP_REWARD_BOOTY);
+			BOOTY_INFO Booty = (Index >= 0) ? m_Character.m_Booties[Index] : new BOOTY_INFO { BootyId = FRIENDSHIP_REWARD_BOOTY };
 			Booty.Amount++;
 			if (Index >= 0) m_Character.m_Booties[Index] = Booty; else m_Character.m_Booties.Add(Booty);
 			Ans.PointNum = 1;

@@ -31,13 +31,10 @@ public class NpcJobTests : IDisposable
 		Global.NetworkMgr.ReqNpcTalk(NPC_ID);
 		LoginJobs.WaitFor("NpcWindow/Name");
 		Console.WriteLine(Boot.ScreenText());
-		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
+		LoginJobs.Click("NpcWindow/MainBtns/Btn1");
 		Boot.Frames(20);
 		Console.WriteLine(Boot.ScreenText());
-		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
-		Boot.Frames(20);
-		Console.WriteLine(Boot.ScreenText());
-		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
+		LoginJobs.Click("NpcWindow/CommScroll/List/Grid/NpcCommCell");
 		Boot.Frames(20);
 		Console.WriteLine(Boot.ScreenText());
 	}
