@@ -81,7 +81,8 @@ public static class LoginJobs
 		WaitForField((ushort)EMAP.Select);
 	}
 
-	// Job 3's end, then Start: the character's info, the town and the map entry.
+	// Job 3's end, then Start: the character's info, the town and the map entry, and the requests the entry makes
+	// (the quests given by themselves) answered.
 	public static void ToTown()
 	{
 		ToSelectScene();
@@ -92,6 +93,7 @@ public static class LoginJobs
 		WaitFor("SelectWindow/Start");
 		Click("SelectWindow/Start");
 		WaitFor("SystemMenuWindow/Select");
+		for (int i = 0; i < 400 && Global.QuestMgr.GetQuestList(EQUEST_TYPE.EQUEST_TYPE_MAIN).Count == 0; i++) Boot.Frames(1);
 	}
 
 	public static void WaitForField(ushort FieldId)
