@@ -1,25 +1,267 @@
 using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Net.Sockets;
+using System.Runtime.InteropServices;
+using Compression;
+using Encryption;
+using NetWork.Tcp;
+using PacketDataDef;
+using PacketDef;
 using UnityEngine;
 using Xunit;
 
+/// <summary>
+/// A second player: a bare connection to the stand-in's session server on the game's own packet classes, with a
+/// character in game.
+/// </summary>
+public class Peer : IDisposable
+{
+	static readonly int HEADER = Marshal.SizeOf<TCP_HEADER>();
+	static int s_Count;
+	Socket m_Sock = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+	uint m_SendSeq, m_RecvSeq;
+	public ulong m_Idx;
+	public string m_Name;
+
+	public Peer(string Name)
+	{
+		m_Name = Name;
+		m_Sock.Connect("127.0.0.1", int.Parse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT") ?? "27100") + 1);
+		m_Sock.ReceiveTimeout = 5000;
+		Wait(EPAKCETCMD.SYN_CONNECT);
+		Send(new REQ_LOGIN { Header = Cmd(ESEND_CMD.SEND_CMD_LOGIN), SId = 9, szUId = "peer" + ++s_Count + Name });
+		Send(new REQ_INSERTCHARACTER { Header = Cmd(ESEND_CMD.SEND_CMD_INSERTCHARACTER), szName = Name, Race = 1, Class = 1 });
+		Wait(EPAKCETCMD.ANS_CREATECHARACTER);
+		Send(new REQ_SELECTCHARACTERLIST { Header = Cmd(ESEND_CMD.SEND_CMD_SELECTCHARACTERLIST) });
+		CPacketReader List = Wait(EPAKCETCMD.ANS_CHARACTERLIST);
+		List.Read<ANS_SELECTCHARACTERLIST>();
+		m_Idx = List.Read<CHARACTERLIST_INFO>().Idx;
+		Send(new REQ_CHARACTERINFO { Header = Cmd(ESEND_CMD.SEND_CMD_CHARACTERINFO), CharacterIdx = m_Idx });
+		Wait(EPAKCETCMD.ANS_CHARACTERINFO);
+	}
+
+	public void Dispose() { m_Sock.Close(); }
+
+	public static PACKET_HEADER Cmd(ESEND_CMD Cmd) { return new PACKET_HEADER { Cmd = (ushort)Cmd }; }
+
+	public void Send<T>(T Packet)
+	{
+		byte[] Data = CPacket.PacketToBytes(Packet);
+		byte[] Frame = new byte[HEADER + Data.Length + 4];
+		int Size = Data.Length + 4;
+		CLHA.Compress(Data, Data.Length, Frame, HEADER, ref Size);
+		TCP_HEADER Header = new TCP_HEADER { Crc = CCRC.CRC16(Frame, HEADER, Size), Seq = ++m_SendSeq, Ver = CPacket.TCP_PACKET_HEADER_VER, Size = (uint)(HEADER + Size) };
+		Buffer.BlockCopy(CPacket.PacketToBytes(Header), 0, Frame, 0, HEADER);
+		m_Sock.Send(Frame, 0, HEADER + Size, SocketFlags.None);
+	}
+
+	byte[] Read(int n)
+	{
+		byte[] b = new byte[n];
+		for (int got = 0; got < n; ) { int r = m_Sock.Receive(b, got, n - got, SocketFlags.None); Assert.True(r > 0); got += r; }
+		return b;
+	}
+
+	// Reads the server's packets, passing others by, until one of Cmd comes; its reader.
+	public CPacketReader Wait(EPAKCETCMD Cmd)
+	{
+		for (Stopwatch w = Stopwatch.StartNew(); w.ElapsedMilliseconds < 5000; )
+		{
+			TCP_HEADER h = CPacket.BytesToStruct<TCP_HEADER>(Read(HEADER));
+			byte[] Payload = Read((int)h.Size - HEADER);
+			int Size = 0;
+			CLHA.Uncompress(Payload, Payload.Length, new byte[0], ref Size);
+			byte[] Packet = new byte[Size];
+			CLHA.Uncompress(Payload, Payload.Length, Packet, ref Size);
+			if (CPacket.BytesToStruct<PACKET_HEADER>(Packet).Cmd == (ushort)Cmd) return new CPacketReader(Packet, Packet.Length);
+		}
+		throw new TimeoutException(Cmd.ToString());
+	}
+
+	public void CreateGuild(string Name, EGUILD_JOIN_STATE JoinState)
+	{
+		Send(new REQ_CREATEGUILD { Header = Cmd(ESEND_CMD.SEND_CMD_CREATEGUILD), GuildName = Name, RecruitMsg = "Welcome" });
+		Assert.Equal(0, Wait(EPAKCETCMD.ANS_CREATEGUILD).Read<ANS_CREATEGUILD>().Header.Rtn);
+		Send(new REQ_SETGUILDRECRUIT { Header = Cmd(ESEND_CMD.SEND_CMD_SETGUILDRECRUIT), JoinState = (byte)JoinState, NeedCharLev = 1 });
+		Wait(EPAKCETCMD.SYN_SETGUILDRECRUIT);
+	}
+}
+
+/// <summary>
+/// Issue 23's jobs from the start, through the client's own windows and the game-server stand-in, as the Host's
+/// typed commands run them (LoginJobs has the steps before): guild, mail, coupon, rankings. A second player is a
+/// Peer.
+/// </summary>
 public class GuildMailJobTests : IDisposable
 {
 	public void Dispose() { LoginJobs.StopClient(); }
 
+	static void Until(Func<bool> Done)
+	{
+		for (int i = 0; i < 400 && !Done(); i++) Boot.Frames(1);
+		Assert.True(Done());
+	}
+
+	static void ShowGuild()
+	{
+		Global.WindowMgr.GetDynamicWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
+		Boot.Frames(1);
+		Until(() => !Global.WindowMgr.WaitingWindow.IsActive());
+	}
+
+	// A guild window tab, once its list has come.
+	static void Tab(int Index)
+	{
+		LoginJobs.Click("GuildWindow/Tab" + Index);
+		Until(() => !Global.WindowMgr.WaitingWindow.IsActive());
+	}
+
 	[Fact]
-	public void Mail()
+	public void CreateGuildRefusesATakenNameAndShowsTheNewGuild()
+	{
+		LoginJobs.StartServer();
+		using (Peer Other = new Peer("Rival"))
+		{
+			Other.CreateGuild("Rivals", EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_AUTO);
+			LoginJobs.ToTown();
+			ShowGuild();
+			Assert.Equal(Global.DataMgr.GetInterFaceText(4007), LoginJobs.Label("GuildWindow/Tab0/Label"));
+
+			LoginJobs.Type("GuildWindow/Create/Name", "Rivals");
+			LoginJobs.Click("GuildWindow/Create/Submit");
+			Boot.Frames(20);
+			Assert.Equal(0ul, Global.GuildMgr.GuildId);
+			Assert.NotNull(Boot.Find("GuildWindow/Create/Submit"));
+
+			LoginJobs.Type("GuildWindow/Create/Name", "Knights");
+			LoginJobs.Click("GuildWindow/Create/Submit");
+			LoginJobs.WaitFor("GuildWindow/MyInfo/List/Grid/GuildMemberCell");
+			Assert.Equal("Knights", LoginJobs.Label("GuildWindow/MyInfo/m_GuildName"));
+			Assert.Equal("Hero", LoginJobs.Label("GuildWindow/MyInfo/List/Grid/GuildMemberCell/m_MemberName"));
+			Assert.Equal("Lv.1", LoginJobs.Label("GuildWindow/MyInfo/m_GuildLev"));
+			Assert.Equal((ushort)EGUILDMEMBER_POSITION.EGUILDMEMBER_MASTER, Global.GuildMgr.MyPosition);
+			Assert.Equal(Global.DataMgr.GetInterFaceText(4019), LoginJobs.Label("GuildWindow/Leave/Label"));
+		}
+	}
+
+	[Fact]
+	public void GuildsAreRankedFoundAppliedToCancelledAndJoined()
+	{
+		LoginJobs.StartServer();
+		using (Peer Closed = new Peer("Asker"))
+		using (Peer Open = new Peer("Opener"))
+		{
+			Closed.CreateGuild("Askers", EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_ACCEPT);
+			Open.CreateGuild("Openers", EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_AUTO);
+			LoginJobs.ToTown();
+			ShowGuild();
+			Tab(1);
+			CGuildWindow Guild = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
+			Until(() => Guild.RankWin.m_Grid.DataList.Count >= 2);
+			Assert.Contains(Guild.RankWin.m_Grid.DataList, Data => ((CGuildInfoCelldata)Data).m_GuildName == "Openers");
+
+			Tab(2);
+			LoginJobs.Type("GuildWindow/Find/Name", "Askers");
+			LoginJobs.Click("GuildWindow/Find/Find");
+			Until(() => Guild.FindWin.m_Grid.DataList.Count == 1);
+			LoginJobs.Click("GuildWindow/Find/List/Grid/GuildInfoCell/Join");
+			LoginJobs.Click("MsgBox/Yes");
+			Until(() => Guild.FindWin.m_Grid.DataList.Count == 0);
+			Assert.Equal("Askers", LoginJobs.Label("GuildWindow/Find/SubScript/Grid/GuildInfoCell/m_GuildNameLabel"));
+			Assert.Equal(0ul, Global.GuildMgr.GuildId);
+
+			LoginJobs.Click("GuildWindow/Find/SubScript/Grid/GuildInfoCell/Join");
+			Until(() => Guild.FindWin.m_Grid.DataList.Count == 1);
+
+			LoginJobs.Type("GuildWindow/Find/Name", "Openers");
+			LoginJobs.Click("GuildWindow/Find/Find");
+			Until(() => Guild.FindWin.m_Grid.DataList.Count == 1 && ((CGuildInfoCelldata)Guild.FindWin.m_Grid.DataList[0]).m_GuildName == "Openers");
+			LoginJobs.Click("GuildWindow/Find/List/Grid/GuildInfoCell/Join");
+			LoginJobs.Click("MsgBox/Yes");
+			LoginJobs.WaitFor("GuildWindow/MyInfo/m_GuildName");
+			Until(() => LoginJobs.Label("GuildWindow/MyInfo/m_GuildName") == "Openers");
+			Assert.Equal((ushort)EGUILDMEMBER_POSITION.EGUILDMEMBER_NORMAL, Global.GuildMgr.MyPosition);
+			Open.Wait(EPAKCETCMD.SYN_JOINGUILD);
+		}
+	}
+
+	[Fact]
+	public void HistoryListsWhatHappenedAndTheMasterDisbandsAMemberLeaves()
+	{
+		LoginJobs.StartServer();
+		using (Peer Master = new Peer("Founder"))
+		{
+			Master.CreateGuild("Founders", EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_AUTO);
+			LoginJobs.ToTown();
+			ShowGuild();
+			CGuildWindow Guild = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
+			Tab(2);
+			LoginJobs.Type("GuildWindow/Find/Name", "Founders");
+			LoginJobs.Click("GuildWindow/Find/Find");
+			Until(() => Guild.FindWin.m_Grid.DataList.Count == 1);
+			LoginJobs.Click("GuildWindow/Find/List/Grid/GuildInfoCell/Join");
+			LoginJobs.Click("MsgBox/Yes");
+			Until(() => Global.GuildMgr.GuildInfo.HasValue);
+
+			Tab(3);
+			Until(() => Guild.HistoryWin.m_Grid.DataList.Count == 2);
+			Assert.Equal((ushort)EGUILD_HISTORY.EGUILD_HISTORY_JOIN, ((CGuildHistoryCellData)Guild.HistoryWin.m_Grid.DataList[0]).m_Type);
+			Assert.Equal("Hero", ((CGuildHistoryCellData)Guild.HistoryWin.m_Grid.DataList[0]).m_CharName);
+			Assert.Equal((ushort)EGUILD_HISTORY.EGUILD_HISTORY_CREATEGUILD, ((CGuildHistoryCellData)Guild.HistoryWin.m_Grid.DataList[1]).m_Type);
+
+			Assert.Equal(Global.DataMgr.GetInterFaceText(4020), LoginJobs.Label("GuildWindow/Leave/Label"));
+			LoginJobs.Click("GuildWindow/Leave");
+			LoginJobs.Click("MsgBox/Yes");
+			Until(() => Global.GuildMgr.GuildId == 0);
+			Assert.Equal(Global.HERO.ObjectIdentity.m_Idx, Master.Wait(EPAKCETCMD.SYN_QUITGUILD).Read<SYN_QUITGUILD>().CharacterIdx);
+			LoginJobs.WaitFor("GuildWindow/Create/Submit");
+
+			LoginJobs.Type("GuildWindow/Create/Name", "Leavers");
+			LoginJobs.Click("GuildWindow/Create/Submit");
+			Until(() => Global.GuildMgr.MyPosition == (ushort)EGUILDMEMBER_POSITION.EGUILDMEMBER_MASTER && Global.GuildMgr.GuildId != 0);
+			LoginJobs.Click("GuildWindow/Leave");
+			Assert.Equal(Global.DataMgr.GetInterFaceText(4102), LoginJobs.Label("MsgBox/Text"));
+			LoginJobs.Click("MsgBox/Yes");
+			Until(() => Global.GuildMgr.GuildId == 0);
+			LoginJobs.WaitFor("GuildWindow/Create/Submit");
+		}
+	}
+
+	[Fact]
+	public void MailIsReadItsItemReachesTheBagAndANewMailArrives()
 	{
 		LoginJobs.ToTown();
 		Global.WindowMgr.GetDynamicWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
-		Boot.Frames(30);
-		Console.WriteLine(Boot.ScreenText());
+		LoginJobs.WaitFor("MailBoxWIndow/Reward/Item0/Icon2D");
+		Assert.Equal("Welcome", LoginJobs.Label("MailBoxWIndow/m_MailSubject"));
+		Assert.Equal("1", LoginJobs.Label("MailBoxWIndow/Reward/Item0/Icon2D/m_CountLabel"));
+
 		LoginJobs.Click("MailBoxWIndow/Recv");
 		LoginJobs.Click("MsgBox/Yes");
-		Boot.Frames(30);
-		Console.WriteLine(Boot.ScreenText());
-		Console.WriteLine(Global.ItemMgr.FindItem(20));
-		Global.WindowMgr.GetDynamicWindow<CRankWindow>(EWINDOW_ID.RankWindow);
-		Boot.Frames(30);
-		Console.WriteLine(Boot.ScreenText());
+		Until(() => Global.ItemMgr.FindItem(20) != null);
+		Assert.Equal(3100, Global.ItemMgr.FindItem(20).m_ItemDefID);
+		Until(() => Boot.Find("MailBoxWIndow/List/Grid/MailCell") == null);
+	}
+
+	[Fact]
+	public void RankingsListTheCharactersTheStandInHolds()
+	{
+		LoginJobs.StartServer();
+		using (Peer Other = new Peer("Ranker"))
+		{
+			LoginJobs.ToTown();
+			Global.WindowMgr.GetDynamicWindow<CRankWindow>(EWINDOW_ID.RankWindow);
+			LoginJobs.WaitFor("RankWindow/List/Grid/RankCell/m_NameLabel");
+			CRankWindow Rank = Global.WindowMgr.GetActiveWindow<CRankWindow>(EWINDOW_ID.RankWindow);
+			Assert.True(Rank.PageSize > 0);
+			Assert.Contains(Rank.m_Grid.DataList, Data => ((CRankCellData)Data).szName == "Ranker");
+			Assert.Contains(Rank.m_Grid.DataList, Data => ((CRankCellData)Data).szName == "Hero");
+			Assert.StartsWith("My rank: ", LoginJobs.Label("RankWindow/m_MyRankLabel"));
+
+			LoginJobs.Click("RankWindow/Tab2");
+			Until(() => Rank.m_Grid.DataList.Count == 0 && Rank.IsEndPage);
+			Assert.Equal("Dungeon", LoginJobs.Label("RankWindow/m_TitleLabel"));
+		}
 	}
 }
