@@ -39,8 +39,6 @@ public partial class CConnection
 	const uint CONTRIB_POINT = 10;
 	const int GUILD_PAGE_SIZE = 10;
 	const ushort RANK_PAGE_SIZE = 20;
-	// The item of a new character's mail (itemdef row).
-	const ushort MAIL_ITEM_ID = 3100;
 	static readonly List<CGuild> g_Guilds = new List<CGuild>();
 	static ulong g_LastGuildIdx;
 	static long g_LastPostIdx;
@@ -100,15 +98,10 @@ public partial class CConnection
 		Character.m_GuildInfo.Add(Info);
 	}
 
-	// Takes Cost of the held money (none held: nothing) and gives the balance.
+	// Takes Cost of the held money and gives the balance.
 	int Pay(int Cost)
 	{
-		int Index = m_Character.m_Points.FindIndex(Point => Point.Type == (ushort)EPOINT_TYPE.POINT_TYPE_MONEY);
-		if (Index < 0) return 0;
-		POINT_INFO Point = m_Character.m_Points[Index];
-		Point.Balance = Math.Max(0, Point.Balance - Cost);
-		m_Character.m_Points[Index] = Point;
-		return Point.Balance;
+		return SetPoint(m_Character, POINT_MONEY, Math.Max(0, GetPoint(m_Character, POINT_MONEY) - Cost)).Balance;
 	}
 
 	static void Join(CGuild Guild, CCharacter Character)
@@ -198,7 +191,7 @@ public partial class CConnection
 			Log(Guild, EGUILD_HISTORY.EGUILD_HISTORY_CREATEGUILD, m_Character.m_Info.szName);
 			g_Guilds.Add(Guild);
 			SetGuildInfo(m_Character, Guild);
-			Ans.PointType = (ushort)EPOINT_TYPE.POINT_TYPE_MONEY;
+			Ans.PointType = POINT_MONEY;
 			Ans.PointBalance = Pay(CREATE_GUILD_COST);
 			Ans.GuildIdx = Guild.m_Info.Idx;
 			Ans.GuildName = Guild.m_Info.GuildName;
@@ -506,7 +499,7 @@ public partial class CConnection
 		if (Ans.Header.Rtn == 0)
 		{
 			m_Character.m_ContribState |= Req.ContribType;
-			Ans.PointType = (ushort)EPOINT_TYPE.POINT_TYPE_MONEY;
+			Ans.PointType = POINT_MONEY;
 			Ans.PointBalance = Pay(CONTRIB_COST);
 			Guild.m_Info.Exp += CONTRIB_POINT;
 			int Index = Guild.m_Members.FindIndex(Member => Member.Idx == m_CharacterIdx);
@@ -603,7 +596,7 @@ public partial class CConnection
 	[NewCharacter]
 	void GiveWelcomeMail(CCharacter Character)
 	{
-		Character.m_Mails.Add(NewMail("", "Welcome", "A gift for the road.", MAIL_ITEM_ID, 1));
+		Character.m_Mails.Add(NewMail("", "Welcome", "A gift for the road.", ITEM_POTION, 1));
 	}
 
 	// Sends a mail to a character; one in game hears it by ANS_ADDPOST.
@@ -678,14 +671,14 @@ public partial class CConnection
 		Send(Writer.Buff, Writer.Size);
 	}
 
-	// The mail's items go to free bag places (from 20) and reach the client by SYN_ADDITEM.
+	// The mail's items join a stack of their kind in the bag, else a free place, and reach the client by SYN_ADDITEM.
 	[Answers(ESEND_CMD.SEND_CMD_GET_POSTITEM)]
 	void AnsGetPostItem(CPacketReader Reader)
 	{
 		REQ_GET_POSTITEM Req = Reader.Read<REQ_GET_POSTITEM>();
 		CMail Mail = FindMail(Req.PostIdx);
 		ANS_GETPOSTITEM Ans = Copy(Req, new ANS_GETPOSTITEM());
-		Ans.Header = Answer(EPAKCETCMD.ANS_GETPOSTITEM, (short)(Mail != null && Mail.m_Items.Count > 0 ? 0 : EERROR_CODE.INVALID_POST));
+		Ans.Header = Answer(EPAKCETCMD.ANS_GETPOSTITEM, (short)(Mail != null && Mail.m_Items.Count > 0 ? 0 : EERROR_CODE.NOTFOUND_POSTITEM));
 		if (Ans.Header.Rtn == 0)
 		{
 			SYN_ADDITEM Syn = new SYN_ADDITEM();
@@ -695,11 +688,20 @@ public partial class CConnection
 			Writer.Write(Syn);
 			foreach (ITEM_INFO Mailed in Mail.m_Items)
 			{
+				int Index = m_Character.m_Items.FindIndex(i => i.ItemId == Mailed.ItemId && i.Pos >= INVEN_POS_MIN);
 				ITEM_INFO Item = Mailed;
-				Item.Idx = m_Character.m_Items.Select(i => i.Idx).DefaultIfEmpty(0).Max() + 1;
-				Item.Pos = 20;
-				while (m_Character.m_Items.Any(i => i.Pos == Item.Pos)) Item.Pos++;
-				m_Character.m_Items.Add(Item);
+				if (Index >= 0)
+				{
+					Item = m_Character.m_Items[Index];
+					Item.Amount += Mailed.Amount;
+					m_Character.m_Items[Index] = Item;
+				}
+				else
+				{
+					Item.Idx = ++g_LastItemIdx;
+					for (Item.Pos = INVEN_POS_MIN; FindItem(Item.Pos) >= 0; Item.Pos++) { }
+					m_Character.m_Items.Add(Item);
+				}
 				Writer.Write(Item);
 			}
 			Mail.m_Items.Clear();
@@ -729,7 +731,7 @@ public partial class CConnection
 		ANS_RECVCOUPON Ans = new ANS_RECVCOUPON();
 		Ans.Header = Answer(EPAKCETCMD.ANS_RECVCOUPON, (short)(g_UsedCoupons.Add(m_Account.m_Idx + "/" + Req.szSerial) ? 0 : EERROR_CODE.ALREADYUSED_COUPON));
 		Send(Ans);
-		if (Ans.Header.Rtn == 0) AddMail(m_Character, NewMail("", "Coupon", Req.szSerial, MAIL_ITEM_ID, 1));
+		if (Ans.Header.Rtn == 0) AddMail(m_Character, NewMail("", "Coupon", Req.szSerial, ITEM_POTION, 1));
 	}
 
 	// ---- Rankings ----

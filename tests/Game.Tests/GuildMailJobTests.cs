@@ -237,10 +237,10 @@ public class GuildMailJobTests : IDisposable
 		Assert.Equal("Welcome", LoginJobs.Label("MailBoxWIndow/m_MailSubject"));
 		Assert.Equal("1", LoginJobs.Label("MailBoxWIndow/Reward/Item0/Icon2D/m_CountLabel"));
 
+		uint Potions = Global.ItemMgr.GetItemCount(2001);
 		LoginJobs.Click("MailBoxWIndow/Recv");
 		LoginJobs.Click("MsgBox/Yes");
-		Until(() => Global.ItemMgr.FindItem(20) != null);
-		Assert.Equal(3100, Global.ItemMgr.FindItem(20).m_ItemDefID);
+		Until(() => Global.ItemMgr.GetItemCount(2001) == Potions + 1);
 		Until(() => Boot.Find("MailBoxWIndow/List/Grid/MailCell") == null);
 	}
 
