@@ -63,8 +63,8 @@ public class Peer : IDisposable
 		return b;
 	}
 
-	// Reads the server's packets, passing others by, until one of Cmd comes; its reader.
-	public CPacketReader Wait(EPAKCETCMD Cmd)
+	// Reads the server's packets, passing others by, until one of Cmds comes; its reader.
+	public CPacketReader Wait(params EPAKCETCMD[] Cmds)
 	{
 		for (Stopwatch w = Stopwatch.StartNew(); w.ElapsedMilliseconds < 5000; )
 		{
@@ -74,9 +74,9 @@ public class Peer : IDisposable
 			CLHA.Uncompress(Payload, Payload.Length, new byte[0], ref Size);
 			byte[] Packet = new byte[Size];
 			CLHA.Uncompress(Payload, Payload.Length, Packet, ref Size);
-			if (CPacket.BytesToStruct<PACKET_HEADER>(Packet).Cmd == (ushort)Cmd) return new CPacketReader(Packet, Packet.Length);
+			if (Cmds.Contains((EPAKCETCMD)CPacket.BytesToStruct<PACKET_HEADER>(Packet).Cmd)) return new CPacketReader(Packet, Packet.Length);
 		}
-		throw new TimeoutException(Cmd.ToString());
+		throw new TimeoutException(Cmds[0].ToString());
 	}
 
 	public void CreateGuild(string Name, EGUILD_JOIN_STATE JoinState)
@@ -85,6 +85,16 @@ public class Peer : IDisposable
 		Assert.Equal(0, Wait(EPAKCETCMD.ANS_CREATEGUILD).Read<ANS_CREATEGUILD>().Header.Rtn);
 		Send(new REQ_SETGUILDRECRUIT { Header = Cmd(ESEND_CMD.SEND_CMD_SETGUILDRECRUIT), JoinState = (byte)JoinState, NeedCharLev = 1 });
 		Wait(EPAKCETCMD.SYN_SETGUILDRECRUIT);
+	}
+
+	// Finds the guild by its name and asks to join it; the answer.
+	public PACKET_HEADER Join(string Guild)
+	{
+		Send(new REQ_GUILDLIST { Header = Cmd(ESEND_CMD.SEND_CMD_GUILDLIST), SearchType = (byte)EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_KEYWORD, SearchKeyword = Guild });
+		CPacketReader List = Wait(EPAKCETCMD.ANS_GUILDLIST);
+		List.Read<ANS_GUILDLIST>();
+		Send(new REQ_JOINGUILD { Header = Cmd(ESEND_CMD.SEND_CMD_JOINGUILD), GuildIdx = List.Read<GUILDLIST>().Idx });
+		return Wait(EPAKCETCMD.ANS_JOINWAITGUILD, EPAKCETCMD.ANS_JOINGUILD).Read<PACKET_HEADER>();
 	}
 }
 
@@ -225,6 +235,53 @@ public class GuildMailJobTests : IDisposable
 			LoginJobs.Click("MsgBox/Yes");
 			Until(() => Global.GuildMgr.GuildId == 0);
 			LoginJobs.WaitFor("GuildWindow/Create/Submit");
+		}
+	}
+
+	[Fact]
+	public void ManagementSetsTheRecruitAndTakesOrRefusesAnApplicant()
+	{
+		LoginJobs.StartServer();
+		using (Peer Other = new Peer("Applicant"))
+		{
+			LoginJobs.ToTown();
+			ShowGuild();
+			CGuildWindow Guild = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
+			LoginJobs.Type("GuildWindow/Create/Name", "Managers");
+			LoginJobs.Click("GuildWindow/Create/Submit");
+			Until(() => Global.GuildMgr.GuildInfo.HasValue);
+			Tab(4);
+			Until(() => LoginJobs.Label("GuildWindow/Manage/m_JoinTypeLabel") == Global.DataMgr.GetInterFaceText(4099));
+
+			LoginJobs.Click("GuildWindow/Manage/Edit");
+			LoginJobs.Click("GuildWindow/Manage/EditBox/Accept2");
+			LoginJobs.Click("GuildWindow/Manage/EditBox/LevUp");
+			LoginJobs.Click("GuildWindow/Manage/EditBox/OK");
+			Until(() => Boot.Find("GuildWindow/Manage/EditBox") == null);
+			Assert.Equal(Global.DataMgr.GetInterFaceText(4098), LoginJobs.Label("GuildWindow/Manage/m_JoinTypeLabel"));
+			Assert.Equal("Lv.2", LoginJobs.Label("GuildWindow/Manage/m_LimitLevLabel"));
+			LoginJobs.Type("GuildWindow/Manage/Recruit", "Come along");
+			LoginJobs.Click("GuildWindow/Manage/RecruitOK");
+			Until(() => LoginJobs.Label("GuildWindow/Manage/m_RecruitLabel") == "Come along");
+
+			Assert.Equal((short)EERROR_CODE.NOTENOUGH_JOIN_CONDITION, Other.Join("Managers").Rtn);
+			LoginJobs.Click("GuildWindow/Manage/Edit");
+			LoginJobs.Click("GuildWindow/Manage/EditBox/LevDown");
+			LoginJobs.Click("GuildWindow/Manage/EditBox/OK");
+			Until(() => LoginJobs.Label("GuildWindow/Manage/m_LimitLevLabel") == "Lv.1");
+
+			Assert.Equal(0, Other.Join("Managers").Rtn);
+			LoginJobs.WaitFor("GuildWindow/Manage/List/Grid/GuildJounRequestCell/m_NameLabel");
+			Assert.Equal("Applicant", LoginJobs.Label("GuildWindow/Manage/List/Grid/GuildJounRequestCell/m_NameLabel"));
+			LoginJobs.Click("GuildWindow/Manage/List/Grid/GuildJounRequestCell/Cancel");
+			Until(() => Guild.MangeWin.m_Grid.DataList.Count == 0);
+
+			Assert.Equal(0, Other.Join("Managers").Rtn);
+			LoginJobs.WaitFor("GuildWindow/Manage/List/Grid/GuildJounRequestCell/OK");
+			LoginJobs.Click("GuildWindow/Manage/List/Grid/GuildJounRequestCell/OK");
+			Assert.Equal("Managers", Other.Wait(EPAKCETCMD.ANS_JOINGUILD).Read<ANS_JOINGUILD>().GuildName);
+			Until(() => Global.GuildMgr.OffLineMembList.Concat(Global.GuildMgr.OnLineMembList).Any(Member => Member.szName == "Applicant"));
+			Until(() => Guild.MangeWin.m_Grid.DataList.Count == 0);
 		}
 	}
 
