@@ -33,7 +33,7 @@ public partial class CCharacter
 
 public partial class CConnection
 {
-	// The createguild row 1 and the guildcontrib rows name the same sums.
+	// The createguild row 1 and the guildcontrib rows name the same sums (contribution 1 is free).
 	const int CREATE_GUILD_COST = 1000;
 	const int CONTRIB_COST = 100;
 	const uint CONTRIB_POINT = 10;
@@ -500,7 +500,7 @@ public partial class CConnection
 		{
 			m_Character.m_ContribState |= Req.ContribType;
 			Ans.PointType = POINT_MONEY;
-			Ans.PointBalance = Pay(CONTRIB_COST);
+			Ans.PointBalance = Pay(Req.ContribType == 1 ? 0 : CONTRIB_COST);
 			Guild.m_Info.Exp += CONTRIB_POINT;
 			int Index = Guild.m_Members.FindIndex(Member => Member.Idx == m_CharacterIdx);
 			GUILDMEMBER_INFO Me = Guild.m_Members[Index];

@@ -286,6 +286,30 @@ public class GuildMailJobTests : IDisposable
 	}
 
 	[Fact]
+	public void GuildEventContributionRaisesTheGuildOnceADay()
+	{
+		LoginJobs.ToTown();
+		ShowGuild();
+		CGuildWindow Guild = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
+		LoginJobs.Type("GuildWindow/Create/Name", "Givers");
+		LoginJobs.Click("GuildWindow/Create/Submit");
+		Until(() => Global.GuildMgr.GuildInfo.HasValue);
+		Tab(1);
+		Assert.Equal("Contribution", LoginJobs.Label("GuildWindow/Event/List/Grid/GuildEventCell/m_TitleLabel"));
+		LoginJobs.Click("GuildWindow/Event/List/Grid/GuildEventCell/OK");
+		LoginJobs.WaitFor("GuildWindow/Event/Contrib/List/Grid/GuildContribCell/Contrib");
+		Assert.NotNull(Boot.Find("GuildWindow/Event/Contrib/m_flagPos/Flag1(Clone)"));
+		Assert.Equal(2, Guild.EventWin.m_ContribWin.m_Grid.DataList.Count);
+		Assert.Equal("Free once a day.", LoginJobs.Label("GuildWindow/Event/Contrib/List/Grid/GuildContribCell/m_RewardExplain"));
+
+		LoginJobs.Click("GuildWindow/Event/Contrib/List/Grid/GuildContribCell/Contrib");
+		Until(() => Global.GuildMgr.GuildInfo.Value.Exp == 10);
+		Assert.Equal(1, Global.GuildMgr.ContribInfo.ContribState);
+		Until(() => !Boot.Find("GuildWindow/Event/Contrib/List/Grid/GuildContribCell/Contrib").GetComponent<UIButton>().isEnabled);
+		Assert.True(Global.GuildMgr.OnLineMembList.Concat(Global.GuildMgr.OffLineMembList).Single().Contrib == 10);
+	}
+
+	[Fact]
 	public void MailIsReadItsItemReachesTheBagAndANewMailArrives()
 	{
 		LoginJobs.ToTown();
