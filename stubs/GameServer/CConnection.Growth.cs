@@ -13,6 +13,8 @@ public partial class CConnection
 	// The wing's growth material (itemdef) and the costume booties (bootydef 500-599, type 30).
 	const ushort WING_MATERIAL_ITEM_ID = 2501;
 	const ushort WING_MATERIAL_POS = INVEN_MAX_SIZE - 1;
+	// The owned transform (bootydef 540-549, type 40).
+	const ushort TRANSFORM_ID = 540;
 	// The client's EPOINT_TYPE crystals and EWING_STATE shown.
 	const ushort POINT_CRISTAL = 0;
 	const byte WING_VISIBLE_ON = 1;
@@ -33,6 +35,16 @@ public partial class CConnection
 		Material.Amount = 5;
 		Character.m_Items.Add(Material);
 		AddBalance(Character, POINT_CRISTAL, START_CRISTAL);
+		Character.m_Booties.Add(OwnedBooty(TRANSFORM_ID));
+	}
+
+	static BOOTY_INFO OwnedBooty(ushort Id)
+	{
+		BOOTY_INFO Booty = new BOOTY_INFO();
+		Booty.BootyId = Id;
+		Booty.Amount = 1;
+		Booty.Lev = 1;
+		return Booty;
 	}
 
 	[Answers(ESEND_CMD.SEND_CMD_EQUIPWING)]
@@ -137,5 +149,22 @@ public partial class CConnection
 		if (Index >= 0) Character.m_Points[Index] = Point;
 		else Character.m_Points.Add(Point);
 		return Point;
+	}
+
+	// The transform the bottom bar's button takes: one the character owns, at the level it owns.
+	[Answers(ESEND_CMD.SEND_CMD_REGISTERTRANSFORM)]
+	void AnsRegisterTransform(CPacketReader Reader)
+	{
+		REQ_REGISTERTRANSFORM Req = Reader.Read<REQ_REGISTERTRANSFORM>();
+		int Index = m_Character.m_Booties.FindIndex(b => b.BootyId == Req.TransformId && b.Lev > 0);
+		if (Index >= 0)
+		{
+			m_Character.m_Info.TransformId = Req.TransformId;
+			m_Character.m_Info.TransformLev = m_Character.m_Booties[Index].Lev;
+		}
+		ANS_REGISTERTRANSFORM Ans = new ANS_REGISTERTRANSFORM();
+		Ans.Header = Answer(EPAKCETCMD.ANS_REGISTERTRANSFORM, (short)(Index >= 0 ? 0 : -1));
+		Ans.TransformId = Req.TransformId;
+		Send(Ans);
 	}
 }

@@ -47,4 +47,21 @@ public class GrowthJobTests : IDisposable
 		WaitUntil(() => Global.HERO.Wing.CostumeID == 501);
 		Assert.Equal("Take off", LoginJobs.Label("WingWindow/WindowBack/BtnEquip/Label"));
 	}
+
+	[Fact]
+	public void TransformWindowListsTheTransformsAndRegistersAnOwnedOne()
+	{
+		LoginJobs.ToTown();
+		Global.WindowMgr.GetDynamicWindow<CTransformWindow>(EWINDOW_ID.TransformWindow);
+		Boot.Frames(2);
+		Assert.Equal("Lv.1", LoginJobs.Label("TransformWindow/List/Grid/TransformCell/Level"));
+
+		LoginJobs.Click("TransformWindow/List/Grid/TransformCell/SelectBtn");
+		Assert.Equal("Take Stone Golem for the transform button?", LoginJobs.Label("MsgBox/Text"));
+		LoginJobs.Click("MsgBox/Yes");
+		WaitUntil(() => Global.HERO.ObjectInfo.m_TransformId == 540);
+		Assert.Equal(540, Global.HERO.TransformMgr.TransformDef.Value.Id);
+		Assert.NotNull(Boot.Find("TransformWindow/List/Grid/TransformCell/Selected"));
+		Assert.Null(Boot.Find("TransformWindow/List/Grid/TransformCell/SelectBtn"));
+	}
 }
