@@ -1,6 +1,6 @@
 // Part of the game-server stand-in: the hero's growth contents (wings, transformations, astra,
 // territory, pets, rest EXP, point charges). A new character gets a wing, owned transforms and
-// astra, a pet, a wing material and some rest EXP; the answers change the records it holds,
+// astra, a pet, crystals and some rest EXP; the answers change the records it holds,
 // plainly: a growth step adds one wing EXP, a produce finishes at once, an upgrade adds one level.
 using System;
 using System.Collections.Generic;
@@ -10,9 +10,7 @@ using PacketDef;
 
 public partial class CConnection
 {
-	// The wing's growth material (itemdef) and the costume booties (bootydef 500-599, type 30).
-	const ushort WING_MATERIAL_ITEM_ID = 2501;
-	const ushort WING_MATERIAL_POS = INVEN_MAX_SIZE - 1;
+	// The wing grows with the starting material (wingdef); the costume booties are bootydef 500-599, type 30.
 	// The owned transform (bootydef 540-549, type 40).
 	const ushort TRANSFORM_ID = 540;
 	// The client's EPOINT_TYPE crystals and EWING_STATE shown.
@@ -27,14 +25,7 @@ public partial class CConnection
 		Wing.State = WING_VISIBLE_ON;
 		Wing.Grade = 1;
 		Character.m_Wings.Add(Wing);
-
-		ITEM_INFO Material = new ITEM_INFO();
-		Material.Idx = (long)CAccount.NewCharacterIdx();
-		Material.Pos = WING_MATERIAL_POS;
-		Material.ItemId = WING_MATERIAL_ITEM_ID;
-		Material.Amount = 5;
-		Character.m_Items.Add(Material);
-		AddBalance(Character, POINT_CRISTAL, START_CRISTAL);
+		SetPoint(Character, POINT_CRISTAL, START_CRISTAL);
 		Character.m_Booties.Add(OwnedBooty(TRANSFORM_ID));
 	}
 
@@ -85,17 +76,17 @@ public partial class CConnection
 		BOOTY_INFO Booty = new BOOTY_INFO();
 		Booty.BootyId = Req.CostumeId;
 		Booty.Amount = 1;
-		bool bBuy = m_Character.m_Booties.Exists(b => b.BootyId == Req.CostumeId) == false && Balance(m_Character, POINT_CRISTAL) >= WING_COSTUME_PRICE;
+		bool bBuy = m_Character.m_Booties.Exists(b => b.BootyId == Req.CostumeId) == false && GetPoint(m_Character, POINT_CRISTAL) >= WING_COSTUME_PRICE;
 		if (bBuy)
 		{
 			m_Character.m_Booties.Add(Booty);
-			AddBalance(m_Character, POINT_CRISTAL, -WING_COSTUME_PRICE);
+			SetPoint(m_Character, POINT_CRISTAL, GetPoint(m_Character, POINT_CRISTAL) - WING_COSTUME_PRICE);
 		}
 
 		ANS_BUY_WING_COSTUME Ans = new ANS_BUY_WING_COSTUME();
 		Ans.Header = Answer(EPAKCETCMD.ANS_BUYWINGCOSTUME, (short)(bBuy ? 0 : -1));
 		Ans.PointType = POINT_CRISTAL;
-		Ans.PointBalance = Balance(m_Character, POINT_CRISTAL);
+		Ans.PointBalance = GetPoint(m_Character, POINT_CRISTAL);
 		Ans.BootyNum = 1;
 		CPacketWriter Writer = new CPacketWriter();
 		Writer.Write(Ans);
@@ -108,7 +99,7 @@ public partial class CConnection
 	void AnsGrowingUpWing(CPacketReader Reader)
 	{
 		REQ_GROWINGUP_WING Req = Reader.Read<REQ_GROWINGUP_WING>();
-		int Index = m_Character.m_Items.FindIndex(i => i.ItemId == WING_MATERIAL_ITEM_ID);
+		int Index = m_Character.m_Items.FindIndex(i => i.ItemId == ITEM_MATERIAL);
 		ANS_GROWINGUP_WING Ans = new ANS_GROWINGUP_WING();
 		WING_INFO Wing = m_Character.m_Wings[0];
 		int Steps = (Index >= 0) ? Math.Min(Req.RecursiveCnt, m_Character.m_Items[Index].Amount) : 0;
@@ -132,23 +123,6 @@ public partial class CConnection
 		}
 		else Writer.Write(Ans);
 		Send(Writer.Buff, Writer.Size);
-	}
-
-	static int Balance(CCharacter Character, ushort Type)
-	{
-		return Character.m_Points.Find(p => p.Type == Type).Balance;
-	}
-
-	// Adds to a balance (a new one if the character has none of that type); returns it.
-	static POINT_INFO AddBalance(CCharacter Character, ushort Type, int Amount)
-	{
-		int Index = Character.m_Points.FindIndex(p => p.Type == Type);
-		POINT_INFO Point = (Index >= 0) ? Character.m_Points[Index] : new POINT_INFO();
-		Point.Type = Type;
-		Point.Balance += Amount;
-		if (Index >= 0) Character.m_Points[Index] = Point;
-		else Character.m_Points.Add(Point);
-		return Point;
 	}
 
 	// The transform the bottom bar's button takes: one the character owns, at the level it owns.

@@ -30,11 +30,11 @@ public class GrowthJobTests : IDisposable
 		LoginJobs.Click("WingWindow/WindowBack/BtnEquip");
 		WaitUntil(() => Global.HERO.Wing.State == EWING_STATE.EWING_STATE_VISIBLE_OFF);
 
-		Assert.Equal("5/1", LoginJobs.Label("WingWindow/WindowBack/GrowingUpUI/GrowingUpOnOffUI/MaterialCount"));
+		Assert.Equal("20/1", LoginJobs.Label("WingWindow/WindowBack/GrowingUpUI/GrowingUpOnOffUI/MaterialCount"));
 		LoginJobs.Click("WingWindow/WindowBack/GrowingUpUI/GrowingUpOnOffUI/BtnGrowingUp");
 		WaitUntil(() => Global.HERO.Wing.CurExp == 1);
 		Assert.Equal("Grade 1", LoginJobs.Label("WingWindow/WindowBack/Grade"));
-		Assert.Equal("4/1", LoginJobs.Label("WingWindow/WindowBack/GrowingUpUI/GrowingUpOnOffUI/MaterialCount"));
+		Assert.Equal("19/1", LoginJobs.Label("WingWindow/WindowBack/GrowingUpUI/GrowingUpOnOffUI/MaterialCount"));
 
 		LoginJobs.Click("WingWindow/WindowBack/TabCostume");
 		LoginJobs.Click("WingWindow/WindowBack/SelectCostumeUI/List/Grid/WingSlotCell");
