@@ -13,6 +13,8 @@ public partial class CConnection
 	// The wing grows with the starting material (wingdef); the costume booties are bootydef 500-599, type 30.
 	// The owned transform (bootydef 540-549, type 40).
 	const ushort TRANSFORM_ID = 540;
+	// The owned astra (bootydef 520-529, type 20), the skill its level links (linkskilllist) and the client's EQUICK_SLOT astra slots.
+	const ushort ASTRA_ID = 520, ASTRA_SKILL_ID = 2520, QUICKSLOT_ASTRA1 = 12, QUICKSLOT_ASTRA3 = 14;
 	// The client's EPOINT_TYPE crystals and EWING_STATE shown.
 	const ushort POINT_CRISTAL = 0;
 	const byte WING_VISIBLE_ON = 1;
@@ -27,6 +29,7 @@ public partial class CConnection
 		Character.m_Wings.Add(Wing);
 		SetPoint(Character, POINT_CRISTAL, START_CRISTAL);
 		Character.m_Booties.Add(OwnedBooty(TRANSFORM_ID));
+		Character.m_Booties.Add(OwnedBooty(ASTRA_ID));
 	}
 
 	static BOOTY_INFO OwnedBooty(ushort Id)
@@ -140,5 +143,17 @@ public partial class CConnection
 		Ans.Header = Answer(EPAKCETCMD.ANS_REGISTERTRANSFORM, (short)(Index >= 0 ? 0 : -1));
 		Ans.TransformId = Req.TransformId;
 		Send(Ans);
+	}
+
+	// An astra on a slot shows its skill once as the character enters a field.
+	[AfterEnterMap]
+	void UseAstraSkill()
+	{
+		if (m_Character.m_QuickSlots.Exists(q => q.SlotId >= QUICKSLOT_ASTRA1 && q.SlotId <= QUICKSLOT_ASTRA3 && q.ObjectId != 0) == false) return;
+		ANS_CHARACTERUSESKILL Syn = Copy(m_Character.m_Info, new ANS_CHARACTERUSESKILL());
+		Syn.Header = Answer(EPAKCETCMD.SYN_CHARACTERUSESKILLASTRA, 0);
+		Syn.SkillId = ASTRA_SKILL_ID;
+		Syn.Id = m_Character.m_Info.Id;
+		Send(Syn);
 	}
 }

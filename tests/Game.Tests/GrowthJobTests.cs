@@ -64,4 +64,27 @@ public class GrowthJobTests : IDisposable
 		Assert.NotNull(Boot.Find("TransformWindow/List/Grid/TransformCell/Selected"));
 		Assert.Null(Boot.Find("TransformWindow/List/Grid/TransformCell/SelectBtn"));
 	}
+
+	[Fact]
+	public void AstraGoesOnASlotComesBackWithTheCharacterAndPlaysItsSkill()
+	{
+		LoginJobs.ToTown();
+		CAstraWindow Astra = Global.WindowMgr.GetDynamicWindow<CAstraWindow>(EWINDOW_ID.AstraWindow);
+		Boot.Frames(2);
+		LoginJobs.Click("AstraWindow/List/Grid/AstraCell");
+		Assert.Equal("Astra of Dawn", LoginJobs.Label("AstraWindow/ToolTip/Name"));
+		LoginJobs.Click("AstraWindow/ToolTip/EquipBtn");
+		LoginJobs.Click("AstraWindow/Slot1/Equip");
+		Assert.Equal("1", LoginJobs.Label("AstraWindow/Slot1/Level"));
+		Assert.NotNull(Boot.Find("AstraWindow/Slot1/Removal"));
+		Astra.SetActiveWindow(false);
+		WaitUntil(() => Global.SlotMgr.GetAstra(EQUICK_SLOT.EQUICK_SLOT_ASTRA2) == 520);
+
+		LoginJobs.Click("SystemMenuWindow/Select");
+		LoginJobs.Click("MsgBox/Yes");
+		LoginJobs.WaitFor("SelectWindow/Start");
+		LoginJobs.Click("SelectWindow/Start");
+		LoginJobs.WaitFor("AstraDramaticWindow/StartPos/AstraDramatic");
+		Assert.Equal(520, Global.SlotMgr.GetAstra(EQUICK_SLOT.EQUICK_SLOT_ASTRA2));
+	}
 }
