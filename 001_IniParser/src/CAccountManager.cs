@@ -35,14 +35,13 @@ public class CAccountManager
     {
         //--------------------------------------------------------------
         EACCOUNT_TYPE AccountType = Global.GameMgr.m_Option.AccountType;
-        // NONE creates nothing, so Google stays null until Create(GOOGLE) is called.
+        // A new player (None) gets the Google account object, the Login button's default.
         switch (AccountType)
         {
             case EACCOUNT_TYPE.All:
                 CreateAll();
                 break;
             case EACCOUNT_TYPE.None:
-                break;
             case EACCOUNT_TYPE.Google:
                 CreateGoogle();
                 break;

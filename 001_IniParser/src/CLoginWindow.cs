@@ -376,7 +376,7 @@ public class CLoginWindow : CWindow
 
     /// <summary>
     /// The saved account type chooses the sign-in path. With no saved account only the Korean
-    /// locale has a default (a guest account, which can be linked to Google later from the options); other locales log an error and do nothing.
+    /// locale has a default (Google); other locales log an error and do nothing.
     /// </summary>
     public void OnLoginBtnClick()
     {
@@ -388,7 +388,7 @@ public class CLoginWindow : CWindow
                 switch (Global.GameMgr.m_Locale)
                 {
                     case ELOCALE.Korea:
-                        OnGuestLoginBtn();
+                        OnGoogleLoginBtn();
                         break;
                     default:
                         Debug.LogError("Out of Range");

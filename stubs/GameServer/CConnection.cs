@@ -221,6 +221,7 @@ public partial class CConnection
 		Ans.szToken = Guid.NewGuid().ToString();
 		Ans.ServerNum = 1;
 		Ans.CharacterNum = (ushort)m_Account.m_Characters.Count;
+		Ans.szKey = "no-key"; // the billing set-up's key field: a placeholder that is no key
 		CPacketWriter Writer = new CPacketWriter();
 		Writer.Write(Ans);
 

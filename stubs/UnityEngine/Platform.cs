@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: Application, Screen, SystemInfo, the render and quality settings, Input, Physics,
-// LayerMask and the Android bridge. Settings keep their values; there is no input device, no physics world and no Java.
+// LayerMask and the Android bridge. Settings keep their values; there is no input device, no physics world and no Java:
+// the game runs as the Android player (not the editor), and its activity is the stand-in in stubs/GooglePlay.
 // Application.dataPath is <root>/Assets, where <root> is $GAME_ROOT, else the nearest directory at or above the current
 // one that holds an Assets folder (so tests run from their bin folder find the project), else the current directory.
 // persistentDataPath is $GAME_PERSISTENT, else <local application data>/GameClient.
@@ -43,7 +44,7 @@ namespace UnityEngine
 			}
 		}
 		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsEditor; } }
-		public static bool isEditor { get { return true; } }
+		public static bool isEditor { get { return false; } }
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 		public static string loadedLevelName { get { return SceneManagement.SceneManager.s_Loaded; } }
 		public static AsyncOperation LoadLevelAsync(string name) { return SceneManagement.SceneManager.LoadSceneAsync(name); }
@@ -121,13 +122,14 @@ namespace UnityEngine
 		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
 	}
 
-	// No Java runtime: calls do nothing and answer their type's default.
+	// No Java runtime: calls do nothing and answer their type's default; UnityPlayer's currentActivity is the
+	// activity stand-in (stubs/GooglePlay), which answers its plug-ins' calls.
 	public class AndroidJavaObject : IDisposable
 	{
 		public AndroidJavaObject(string className, params object[] args) { }
-		public void Call(string methodName, params object[] args) { }
+		public virtual void Call(string methodName, params object[] args) { }
 		public T Call<T>(string methodName, params object[] args) { return default(T); }
-		public T GetStatic<T>(string fieldName) { return default(T); }
+		public T GetStatic<T>(string fieldName) { return (fieldName == "currentActivity") ? (T)(object)new UnityPlayerActivity() : default(T); }
 		public void Dispose() { }
 	}
 	public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }
