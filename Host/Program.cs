@@ -36,7 +36,7 @@ public static class Boot
 	public static void Start()
 	{
 		Add<Camera>("Main Camera", c => c.gameObject.tag = "MainCamera");
-		Add<CGameManager>("GameManager", g => { g.m_Locale = ELOCALE.Korea; g.m_StoreType = EPAYMENT_STORE.EPAYMENT_STORE_GOOGLE; });
+		Add<CGameManager>("GameManager", g => { g.m_Locale = (ELOCALE)Enum.Parse(typeof(ELOCALE), Environment.GetEnvironmentVariable("GAME_LOCALE") ?? "Korea"); g.m_StoreType = EPAYMENT_STORE.EPAYMENT_STORE_GOOGLE; });
 		Add<CAssetBundleManager>("AssetBundleManager", a => a.m_ResourceLoadType = ERESOURCE_LOAD_TYPE.AssetBundleStreaming);
 		Add<CSoundAction>("SoundManager");
 		Add<CSceneManager>("SceneManager");

@@ -239,6 +239,8 @@ public class CPatch : MonoBehaviour
                 case ELOCALE.Korea_Test:
                 case ELOCALE.Korea:
                 case ELOCALE.Korea_ELVELIA:
+                case ELOCALE.TH:
+                case ELOCALE.VI:
                 {
                     switch (GlobalValue.ResurceLoadType)
                     {

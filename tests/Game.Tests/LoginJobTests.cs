@@ -57,8 +57,9 @@ public static class LoginJobs
 		Assert.True(Boot.Find(Path) != null, "no " + Path);
 	}
 
-	// Job 1: a new player accepts the terms and logs in as a guest; the server list shows.
-	public static void ToServerList()
+	// Job 1: a new player accepts the terms and signs in with the Login button (Google, through the activity
+	// stand-in), or with another locale's button; the server list shows.
+	public static void ToServerList(string LoginButton = "LoginWindow/Login")
 	{
 		StartServer();
 		StopClient();
@@ -68,7 +69,7 @@ public static class LoginJobs
 		Click("TOSWindow/LeftToggle");
 		Click("TOSWindow/RightToggle");
 		Boot.Frames(60);
-		Click("LoginWindow/Login");
+		Click(LoginButton);
 		WaitFor("ServerSelectWindow/List/Grid/ServerSelectCell");
 	}
 
@@ -105,12 +106,32 @@ public class LoginJobTests : IDisposable
 	public void Dispose() { LoginJobs.StopClient(); }
 
 	[Fact]
-	public void GuestLoginShowsTheServerList()
+	public void GoogleSignInShowsTheServerList()
 	{
 		LoginJobs.ToServerList();
 
 		Assert.Equal("Local", LoginJobs.Label("ServerSelectWindow/List/Grid/ServerSelectCell/Name"));
 		Assert.Equal(PacketDataDef.ESERVER_TYPE.SERVER_TYPE_ENTRY, Global.NetworkMgr.ServerType);
+		Assert.Equal(EACCOUNT_TYPE.Google, Global.GameMgr.m_Option.AccountType);
+		Assert.Equal(File.ReadAllText(Application.persistentDataPath + "/GoogleAccount.txt"), GlobalValue.AccountID);
+		Assert.Equal("player" + GlobalValue.AccountID + "@example.com", GlobalValue.EMail);
+	}
+
+	// The Thai locale (the Host's GAME_LOCALE) offers the guest button instead: it signs in as a guest.
+	[Fact]
+	public void ThaiGuestButtonSignsInAsAGuest()
+	{
+		Environment.SetEnvironmentVariable("GAME_LOCALE", "TH");
+		try
+		{
+			LoginJobs.ToServerList("LoginWindow/OtherLogin/Guest");
+		}
+		finally { Environment.SetEnvironmentVariable("GAME_LOCALE", null); }
+
+		Assert.Null(Boot.Find("LoginWindow/Login"));
+		Assert.Equal(EACCOUNT_TYPE.Guest, Global.GameMgr.m_Option.AccountType);
+		Assert.Equal("Local", LoginJobs.Label("ServerSelectWindow/List/Grid/ServerSelectCell/Name"));
+		Assert.False(File.Exists(Application.persistentDataPath + "/GoogleAccount.txt"));
 	}
 
 	[Fact]
