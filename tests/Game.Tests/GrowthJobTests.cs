@@ -1,0 +1,90 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Issue 25's jobs (the hero's growth contents) from the start, through the client's own windows and the game-server
+/// stand-in, as the Host's typed commands run them (LoginJobs has the steps before).
+/// </summary>
+public class GrowthJobTests : IDisposable
+{
+	public void Dispose() { LoginJobs.StopClient(); }
+
+	static void WaitUntil(Func<bool> Done)
+	{
+		for (int i = 0; i < 400 && !Done(); i++) Boot.Frames(1);
+		Assert.True(Done());
+	}
+
+	[Fact]
+	public void WingWindowEquipsGrowsAndBuysAndWearsACostume()
+	{
+		LoginJobs.ToTown();
+		Assert.Equal(1, Global.HERO.Wing.m_WingDef.Value.Grade);
+		Global.ViewCharacter.AddWing(Global.HERO.Wing.State, Global.HERO.Wing.m_WingDef.Value.Grade, Global.HERO.Wing.CostumeID);
+		Global.WindowMgr.GetDynamicWindow<CWingWindow>(EWINDOW_ID.WingWindow);
+		Boot.Frames(2);
+		Assert.Equal("Grade 1", LoginJobs.Label("WingWindow/WindowBack/Grade"));
+		Assert.Equal("Take off", LoginJobs.Label("WingWindow/WindowBack/BtnEquip/Label"));
+
+		LoginJobs.Click("WingWindow/WindowBack/BtnEquip");
+		WaitUntil(() => Global.HERO.Wing.State == EWING_STATE.EWING_STATE_VISIBLE_OFF);
+
+		Assert.Equal("20/1", LoginJobs.Label("WingWindow/WindowBack/GrowingUpUI/GrowingUpOnOffUI/MaterialCount"));
+		LoginJobs.Click("WingWindow/WindowBack/GrowingUpUI/GrowingUpOnOffUI/BtnGrowingUp");
+		WaitUntil(() => Global.HERO.Wing.CurExp == 1);
+		Assert.Equal("Grade 1", LoginJobs.Label("WingWindow/WindowBack/Grade"));
+		Assert.Equal("19/1", LoginJobs.Label("WingWindow/WindowBack/GrowingUpUI/GrowingUpOnOffUI/MaterialCount"));
+
+		LoginJobs.Click("WingWindow/WindowBack/TabCostume");
+		LoginJobs.Click("WingWindow/WindowBack/SelectCostumeUI/List/Grid/WingSlotCell");
+		Assert.Equal("100", LoginJobs.Label("WingWindow/WindowBack/CashUI/CashPriceUI/Cost"));
+		LoginJobs.Click("WingWindow/WindowBack/CashUI/BtnBuyCash");
+		LoginJobs.Click("MsgBox/Yes");
+		WaitUntil(() => Global.BootyMgr.GetBooty(501) != null);
+		Assert.Equal(900, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL));
+		LoginJobs.Click("WingWindow/WindowBack/BtnEquip");
+		WaitUntil(() => Global.HERO.Wing.CostumeID == 501);
+		Assert.Equal("Take off", LoginJobs.Label("WingWindow/WindowBack/BtnEquip/Label"));
+	}
+
+	[Fact]
+	public void TransformWindowListsTheTransformsAndRegistersAnOwnedOne()
+	{
+		LoginJobs.ToTown();
+		Global.WindowMgr.GetDynamicWindow<CTransformWindow>(EWINDOW_ID.TransformWindow);
+		Boot.Frames(2);
+		Assert.Equal("Lv.1", LoginJobs.Label("TransformWindow/List/Grid/TransformCell/Level"));
+
+		LoginJobs.Click("TransformWindow/List/Grid/TransformCell/SelectBtn");
+		Assert.Equal("Take Stone Golem for the transform button?", LoginJobs.Label("MsgBox/Text"));
+		LoginJobs.Click("MsgBox/Yes");
+		WaitUntil(() => Global.HERO.ObjectInfo.m_TransformId == 540);
+		Assert.Equal(540, Global.HERO.TransformMgr.TransformDef.Value.Id);
+		Assert.NotNull(Boot.Find("TransformWindow/List/Grid/TransformCell/Selected"));
+		Assert.Null(Boot.Find("TransformWindow/List/Grid/TransformCell/SelectBtn"));
+	}
+
+	[Fact]
+	public void AstraGoesOnASlotComesBackWithTheCharacterAndPlaysItsSkill()
+	{
+		LoginJobs.ToTown();
+		CAstraWindow Astra = Global.WindowMgr.GetDynamicWindow<CAstraWindow>(EWINDOW_ID.AstraWindow);
+		Boot.Frames(2);
+		LoginJobs.Click("AstraWindow/List/Grid/AstraCell");
+		Assert.Equal("Astra of Dawn", LoginJobs.Label("AstraWindow/ToolTip/Name"));
+		LoginJobs.Click("AstraWindow/ToolTip/EquipBtn");
+		LoginJobs.Click("AstraWindow/Slot1/Equip");
+		Assert.Equal("1", LoginJobs.Label("AstraWindow/Slot1/Level"));
+		Assert.NotNull(Boot.Find("AstraWindow/Slot1/Removal"));
+		Astra.SetActiveWindow(false);
+		WaitUntil(() => Global.SlotMgr.GetAstra(EQUICK_SLOT.EQUICK_SLOT_ASTRA2) == 520);
+
+		LoginJobs.Click("SystemMenuWindow/Select");
+		LoginJobs.Click("MsgBox/Yes");
+		LoginJobs.WaitFor("SelectWindow/Start");
+		LoginJobs.Click("SelectWindow/Start");
+		LoginJobs.WaitFor("AstraDramaticWindow/StartPos/AstraDramatic");
+		Assert.Equal(520, Global.SlotMgr.GetAstra(EQUICK_SLOT.EQUICK_SLOT_ASTRA2));
+	}
+}
