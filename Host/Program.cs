@@ -171,7 +171,7 @@ public static class Program
 					UICamera.Drag(new Vector2(float.Parse(d[0]), float.Parse(d[1])));
 					break;
 				case "release": UICamera.Release(); break;
-				case "key": Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), w[1])); break;
+				case "key": KeyCode k; if (w.Length > 1 && Enum.TryParse(w[1], out k)) Input.Press(k); else Console.WriteLine("keys: " + string.Join(", ", Enum.GetNames(typeof(KeyCode)))); break;
 				default: Console.WriteLine("commands: click <path>, type <path> <text>, submit <path>, tap <path>, drag <path> <dx> <dy>, release, key <KeyCode>, frames <n>, screen, quit"); continue;
 			}
 			Boot.Frames(1);
