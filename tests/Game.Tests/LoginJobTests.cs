@@ -36,9 +36,19 @@ public static class LoginJobs
 		for (int i = 0; i < 100 && !IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners().Any(e => e.Port == Port); i++) Thread.Sleep(20);
 	}
 
-	// Closes the connection and forgets the client: engine, Global's managers and the saved settings.
-	public static void StopClient()
+	// Closes the connection and forgets the client: engine, Global's managers and the saved settings; after a test
+	// the stand-in forgets its accounts, guilds and parties too, so that each test starts on a new server.
+	public static void StopClient(bool bServer = true)
 	{
+		if (bServer)
+			lock (GameServer::CAccount.g_Lock)
+			foreach (System.Type t in typeof(GameServer::Program).Assembly.GetTypes())
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+					{
+						MethodInfo Clear = f.FieldType.IsArray ? null : f.FieldType.GetMethod("Clear", System.Type.EmptyTypes);
+						if (Clear != null && !f.FieldType.GetGenericArguments().Any(a => a == typeof(System.Type) || typeof(MemberInfo).IsAssignableFrom(a)))
+							Clear.Invoke(f.GetValue(null), null);
+					}
 		if (typeof(Global).GetField("g_NetworkManager", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null) != null) Global.NetworkMgr.Delete();
 		foreach (FieldInfo f in typeof(Global).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
 			f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
@@ -62,7 +72,7 @@ public static class LoginJobs
 	public static void ToServerList(string LoginButton = "LoginWindow/Login")
 	{
 		StartServer();
-		StopClient();
+		StopClient(false);
 		Boot.Start();
 		Boot.Frames(60);
 		Click("WebNoticeWindow/Back");
