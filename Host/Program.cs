@@ -1,7 +1,8 @@
 // The start: does what Unity and the first scene would do, and no more. Boot.Start creates the objects
 // that the first scene holds and sets their inspector fields; the loop runs frames. Standard input stands
 // in for touch and the screen, one command a line:
-//   click <path>          clicks the active object whose path ends with <path> (e.g. LoginWindow/Login)
+//   click <path>          clicks the active object whose path ends with <path> (e.g. LoginWindow/Login; click, tap and
+//                         submit take the rest of the line as the path)
 //   type <path> <text>    types <text> into the UIInput at <path>; submit <path> submits it
 //   tap <path>            touches the world object at <path>: the touch ray hits its collider (monster, NPC, ...)
 //   drag <path> <dx> <dy> presses the widget at <path> (OnPress) and drags it by dx, dy pixels (OnDrag); release lets go
@@ -36,6 +37,15 @@ public static class Boot
 		return go;
 	}
 
+	// The orthographic camera that draws a UI root.
+	static Camera UICameraOf(Component c)
+	{
+		Camera cam = Child(c, "Camera").AddComponent<Camera>();
+		cam.orthographic = true;
+		cam.orthographicSize = 1f;
+		return cam;
+	}
+
 	public static void Start()
 	{
 		Add<Camera>("Main Camera", c => c.gameObject.tag = "MainCamera");
@@ -44,7 +54,7 @@ public static class Boot
 		Add<CSoundAction>("SoundManager");
 		Add<CSceneManager>("SceneManager");
 		Add<CObjectManager>("ObjectManager");
-		Add<PoolManager>("PoolManager", p => p.PrefabPoolCollection = new List<PrefabPool> { new PrefabPool { Prefab = Resources.Load<PoolObject>("Prefabs/NameCard") }, new PrefabPool { Prefab = Resources.Load<PoolObject>("Prefabs/MinimapIcon") } });
+		Add<PoolManager>("PoolManager", p => p.PrefabPoolCollection = new[] { "NameCard", "MinimapIcon", "RegenGroupCol" }.Select(n => new PrefabPool { Prefab = Resources.Load<PoolObject>("Prefabs/" + n) }).ToList());
 		Add<DynamicPoolManager>("DynamicPoolManager", d => { d.PrefabPoolCollection = new List<DynamicPrefabPool>(); d.DynamicPrefabNames = new List<string>(); });
 		Add<AutoQuality>("AutoQuality");
 		CWindowRoot root = Add<CWindowRoot>("Game UI Root", r =>
@@ -52,21 +62,45 @@ public static class Boot
 			r.m_MainUIRoot = Child(r, "Main");
 			r.m_BaseUIRoot = Child(r, "Base");
 			r.m_SystemUIRoot = Child(r, "System");
-			r.m_UICamera = (r.m_UICamera2D = Child(r, "Camera").AddComponent<Camera>()).gameObject.AddComponent<UICamera>();
-			r.m_ModelViewCamera = Resources.Load("Prefabs/ModelViewCamera") as GameObject;
+			r.m_UiRoot = r.gameObject.AddComponent<UIRoot>();
+			r.m_UICamera2D = UICameraOf(r);
+			r.m_UICamera = r.m_UICamera2D.gameObject.AddComponent<UICamera>();
 			r.m_CutSceneCamera = Resources.Load("Prefabs/CutSceneCamera") as GameObject;
+			r.m_ModelViewCamera = Resources.Load("Prefabs/ModelViewCamera") as GameObject;
 			r.m_Icon2D_Prefab = Resources.Load("Prefabs/Icon2D") as GameObject;
 			r.m_ItemIcon2D_Prefab = Resources.Load("Prefabs/ItemIcon2D") as GameObject;
+			r.m_Icon_Prefab = Resources.Load("Prefabs/Icon") as GameObject;
+			r.m_IconEx_Prefab = Resources.Load("Prefabs/IconEx") as GameObject;
+			r.m_IconEx2D_Prefab = Resources.Load("Prefabs/IconEx2D") as GameObject;
+			r.m_ItemIcon_Prefab = Resources.Load("Prefabs/ItemIcon") as GameObject;
+			r.m_BuffIcon_Prefab = Resources.Load("Prefabs/BuffIcon") as GameObject;
+			r.m_BuffIcon2D_Prefab = Resources.Load("Prefabs/BuffIcon2D") as GameObject;
 		});
 		Add<CPopUpRoot>("PopUp Root", p =>
 		{
 			p.m_PopUpUI = Child(p, "PopUp");
 			p.m_InputStop = Child(p, "InputStop");
+			p.m_PopupCamera = UICameraOf(p);
 			p.m_MsgBox_Prefab = Resources.Load("Windows/MsgBox") as GameObject;
 			p.m_MsgBoxCustom_Prefab = Resources.Load("Windows/MsgBoxCustom") as GameObject;
 			p.m_MsgBoxEdit_Prefab = Resources.Load("Windows/MsgBoxEdit") as GameObject;
+			p.m_MsgBoxTime_Prefab = Resources.Load("Windows/MsgBoxTime") as GameObject;
+			p.m_MsgBox3Btn_Prefab = Resources.Load("Windows/MsgBox3Btn") as GameObject;
+			p.m_MsgBoxPoint_Prefab = Resources.Load("Windows/MsgBoxPoint") as GameObject;
 		});
-		Add<CNameCardRoot>("NameCard Root", null, root.transform);
+		// The floating texts: one style for each ENAME_CARD_COLOR_TYPE, rising and fading out over a second.
+		Add<CNameCardRoot>("NameCard Root", n =>
+		{
+			int k = (int)ENAME_CARD_COLOR_TYPE.Max;
+			n.m_GradientTop = n.m_GradientBottom = Enumerable.Repeat(Color.white, k).ToArray();
+			n.m_Effect = Enumerable.Repeat(UILabel.Effect.Outline, k).ToArray();
+			n.m_EffectColor = Enumerable.Repeat(new Color(0f, 0f, 0f), k).ToArray();
+			n.m_EffectDistance = Enumerable.Repeat(new Vector2(1f, 1f), k).ToArray();
+			n.m_Spacing = new Vector2[k];
+			n.m_DamageY = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 50f));
+			n.m_DamageA = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 0f));
+			n.m_UnusedEntry = Child(n, "Unused");
+		}, root.transform);
 		GameObject waiting = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Windows/WaitingWindow"));
 		waiting.transform.parent = root.m_SystemUIRoot.transform;
 		Add<CPatch>("PatchSystem", p => { p.m_ConnectPatchServerType = ECONNECT_PATCH_SERVER_TYPE.Dev; p.m_AppVersion = 1.0f; });
@@ -118,17 +152,18 @@ public static class Program
 		while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
 		{
 			string[] w = line.Trim().Split(new[] { ' ' }, 3);
-			GameObject go = w.Length > 1 ? Boot.Find(w[1]) : null;
+			string arg = line.Trim().Substring(w[0].Length).Trim();
+			GameObject go = w.Length < 2 ? null : Boot.Find(w[0] == "type" || w[0] == "drag" ? w[1] : arg);
 			switch (w[0])
 			{
 				case "": continue;
 				case "quit": return;
 				case "frames": Boot.Frames(w.Length > 1 ? int.Parse(w[1]) : 1); break;
 				case "screen": Console.Write(Boot.ScreenText()); break;
-				case "click": if (go == null) Console.WriteLine("no " + w[1]); else UICamera.Click(go); break;
+				case "click": if (go == null) Console.WriteLine("no " + arg); else UICamera.Click(go); break;
 				case "type": if (go == null) Console.WriteLine("no " + w[1]); else go.GetComponent<UIInput>().value = w.Length > 2 ? w[2] : ""; break;
 				case "submit": if (go == null) Console.WriteLine("no " + w[1]); else go.GetComponent<UIInput>().Submit(); break;
-				case "tap": if (go == null || go.GetComponentInChildren<Collider>() == null) Console.WriteLine("no collider at " + w[1]); else Input.Tap(go.GetComponentInChildren<Collider>()); break;
+				case "tap": if (go == null || go.GetComponentInChildren<Collider>() == null) Console.WriteLine("no collider at " + arg); else Input.Tap(go.GetComponentInChildren<Collider>()); break;
 				case "drag":
 					if (go == null) { Console.WriteLine("no " + w[1]); break; }
 					string[] d = (w.Length > 2 ? w[2] : "0 0").Split(' ');
