@@ -672,8 +672,8 @@ public enum EDEVICE_MEMORY_LEVEL
 
 public enum EDYNAMIC_POOL_TYPE
 {
-    File = 0,
-    ModelFile = 1,
+    ModelFile = 0,
+    File = 1,
 }
 
 public enum EDYNAMIC_POOL_STATE
