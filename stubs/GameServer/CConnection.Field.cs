@@ -17,7 +17,7 @@ public partial class CConnection
 	const ushort MONSTER_RACE = 1, MONSTER_CLASS = 1;
 	const int MONSTER_HP = 100;
 	const int MONSTER_EXP = 60;
-	const ushort START_SKILL_ID = 1;
+	const ushort START_SKILL_ID = 101;
 	// The place in the middle of a field (the terrain is 2000 wide), and the monsters' places round it.
 	const float FIELD_CENTER = 100f;
 	static readonly float[,] MONSTER_OFFSETS = { { 4f, 4f }, { -5f, 3f }, { 3f, -6f } };
@@ -26,8 +26,9 @@ public partial class CConnection
 	const ushort DROP_ITEM_ID = 1;
 	const uint DROP_LIFETIME = 30000;
 	// The game's enum values sent here (SQEnums.cs, SQItem.cs and EHEnumProtocol.cs are not in the stand-in's build).
+	// (PROPERTY_POINT, POINT_MONEY, INVEN_POS_MIN: the other parts.)
 	const byte OBJECT_CHARACTER = 2, OBJECT_MONSTER = 3, ATTACK_SUCCESS = 3, STATE_DIE = 1;
-	const ushort PROPERTY_ITEM = 0, PROPERTY_POINT = 1, POINT_MONEY = 1, QUICK_SLOT_SKILL1 = 0, INVEN_POS_MIN = 32;
+	const ushort PROPERTY_ITEM = 0, QUICK_SLOT_SKILL1 = 0;
 
 	static readonly Dictionary<ushort, List<MONSTER_INFO>> g_Monsters = new Dictionary<ushort, List<MONSTER_INFO>>();
 	static readonly Dictionary<uint, DROPITEM_INFO> g_Drops = new Dictionary<uint, DROPITEM_INFO>();
@@ -163,14 +164,9 @@ public partial class CConnection
 		CPacketWriter Writer = new CPacketWriter();
 		if (bFound && Drop.Type == PROPERTY_POINT)
 		{
-			int Index = m_Character.m_Points.FindIndex(p => p.Type == Drop.ItemId);
-			POINT_INFO Point = (Index >= 0) ? m_Character.m_Points[Index] : new POINT_INFO();
-			Point.Type = Drop.ItemId;
-			Point.Balance += Drop.Amount;
-			if (Index >= 0) m_Character.m_Points[Index] = Point; else m_Character.m_Points.Add(Point);
 			Ans.PointNum = 1;
 			Writer.Write(Ans);
-			Writer.Write(Point);
+			Writer.Write(SetPoint(m_Character, Drop.ItemId, GetPoint(m_Character, Drop.ItemId) + Drop.Amount));
 		}
 		else if (bFound)
 		{
