@@ -23,7 +23,7 @@ public partial class CConnection
 	static readonly float[,] MONSTER_OFFSETS = { { 4f, 4f }, { -5f, 3f }, { 3f, -6f } };
 	// What a kill drops: money (pointdef) and an item (itemdef), and how long the drop lies.
 	const short DROP_MONEY = 10;
-	const ushort DROP_ITEM_ID = 1;
+	const ushort DROP_ITEM_ID = 2001;
 	const uint DROP_LIFETIME = 30000;
 	// The game's enum values sent here (SQEnums.cs, SQItem.cs and EHEnumProtocol.cs are not in the stand-in's build).
 	// (PROPERTY_POINT, POINT_MONEY, INVEN_POS_MIN: the other parts.)

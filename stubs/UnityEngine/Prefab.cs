@@ -3,6 +3,7 @@
 //   child <path>             the following lines apply to the object at <path> below the root, made if missing ("." = root)
 //   inactive                 the current object starts inactive
 //   tag <name>               the current object's tag (e.g. MainCamera)
+//   layer <name>             the current object's layer (e.g. Monster, which taps and target searches look for)
 //   component <Type>         adds the component of that class name to the current object
 //   <field> = <value>        sets a field (or property) of the last component once the file is read; <value> is
 //                            "prefab:<Resources path>" (that prefab, or its component of the field's type),
@@ -52,6 +53,7 @@ namespace UnityEngine
 					else if (word == "child") { cur = Child(root, rest, true); comp = null; }
 					else if (word == "inactive") cur.m_Active = false;
 					else if (word == "tag") cur.tag = rest;
+					else if (word == "layer") cur.layer = LayerMask.NameToLayer(rest);
 					else if (word == "component")
 					{
 						Type t = Engine.FindType(rest);

@@ -27,5 +27,21 @@ public class FieldPlayJobTests : IDisposable
 		Boot.Frames(100);
 		Console.WriteLine(Boot.ScreenText());
 		Console.WriteLine("monsters: " + Global.ObjectMgr.Monsters.Count);
+		Console.WriteLine("hero at " + Global.HERO.Unit.ModelTransform.position);
+		foreach (var kv in Global.ObjectMgr.Monsters) Console.WriteLine("monster " + kv.Key + " " + kv.Value);
+		foreach (CMonsterModelControl c in UnityEngine.Object.FindObjectsOfType<CMonsterModelControl>()) Console.WriteLine("model " + c.name + " " + c.transform.position + " parent " + c.transform.parent + " active " + c.gameObject.activeInHierarchy);
+		GameObject mon = Boot.Find("Monster01.unity3d");
+		Console.WriteLine("found " + mon);
+		Input.Tap(mon.GetComponentInChildren<Collider>());
+		Boot.Frames(5);
+		Console.WriteLine("target " + Global.HERO.GetTarget());
+		Console.WriteLine(Boot.ScreenText());
+		LoginJobs.Click("BottomWindow/Skill1");
+		Boot.Frames(200);
+		Console.WriteLine("target " + Global.HERO.GetTarget() + " monsters " + Global.ObjectMgr.Monsters.Count + " exp " + Global.HERO.ObjectInfo.m_Exp);
+		LoginJobs.Click("BottomWindow/Skill1");
+		Boot.Frames(200);
+		Console.WriteLine("target " + Global.HERO.GetTarget() + " monsters " + Global.ObjectMgr.Monsters.Count + " exp " + Global.HERO.ObjectInfo.m_Exp+ " money " + Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_MONEY));
+		Console.WriteLine(Boot.ScreenText());
 	}
 }
