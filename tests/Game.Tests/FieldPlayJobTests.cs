@@ -35,7 +35,7 @@ public class FieldPlayJobTests : IDisposable
 		Input.Tap(mon.GetComponentInChildren<Collider>());
 		Boot.Frames(5);
 		Console.WriteLine("target " + Global.HERO.GetTarget());
-		Console.WriteLine(Boot.ScreenText());
+		Console.WriteLine(Boot.ScreenText().Split('\n').Where(l => l.Contains("Target")).Aggregate("", (a, b) => a + b + "\n"));
 		LoginJobs.Click("BottomWindow/Skill1");
 		Boot.Frames(200);
 		Console.WriteLine("target " + Global.HERO.GetTarget() + " monsters " + Global.ObjectMgr.Monsters.Count + " exp " + Global.HERO.ObjectInfo.m_Exp);
