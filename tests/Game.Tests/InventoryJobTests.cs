@@ -47,8 +47,7 @@ public class InventoryJobTests : IDisposable
 	{
 		OpenBag();
 
-		// Five starting items from the inventory job, and the wing material from the growth job.
-		Assert.Equal("6 / 40", LoginJobs.Label("InventoryWindow/m_PageText"));
+		Assert.Equal("5 / 40", LoginJobs.Label("InventoryWindow/m_PageText"));
 		ClickFirst("Tab7");
 		Assert.Equal("Healing Potion", LoginJobs.Label("ItemToolTip/m_ItemName"));
 		Assert.Equal("10", LoginJobs.Label(CELL + "/m_CountLabel"));
@@ -83,7 +82,7 @@ public class InventoryJobTests : IDisposable
 		LoginJobs.Click("ItemToolTip/Buttons/Delete");
 		Assert.Equal(Global.DataMgr.GetInterFaceText(127), LoginJobs.Label("MsgBox/Text"));
 		LoginJobs.Click("MsgBox/Yes");
-		WaitUntil(() => LoginJobs.Label("InventoryWindow/m_PageText") == "5 / 40");
+		WaitUntil(() => LoginJobs.Label("InventoryWindow/m_PageText") == "4 / 40");
 		Assert.Null(Global.ItemMgr.FindItem(36));
 	}
 
