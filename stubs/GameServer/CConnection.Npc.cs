@@ -46,11 +46,12 @@ public partial class CConnection
 	const ushort PROPERTY_POINT = 1, POINT_ACHIEVE = 5, ATTEND_MONTH = 1, ATTEND_WEEK = 2;
 	const byte QUEST_ACTIVE = 2, QUEST_COMPLETE = 4;
 
-	// A new character has one achievement done (achievedef 1, its process 1 reached) and a monthly and a weekly attendance to claim.
+	// A new character has one achievement done and not claimed (achievedef 1 with progress 1, no process claimed yet)
+	// and a monthly and a weekly attendance to claim.
 	[NewCharacter]
 	void NpcNewCharacter(CCharacter Character)
 	{
-		Character.m_Achieves.Add(new SYN_ACHIEVE_INFO { AchieveId = 1, ProcessId = 1, Progress = 1 });
+		Character.m_Achieves.Add(new SYN_ACHIEVE_INFO { AchieveId = 1, ProcessId = 0, Progress = 1 });
 		Character.m_Attends.Add(new ATTEND_INFO { Id = ATTEND_MONTH, bReward = 1 });
 		Character.m_Attends.Add(new ATTEND_INFO { Id = ATTEND_WEEK, bReward = 1 });
 	}
@@ -323,12 +324,12 @@ public partial class CConnection
 		Send(Syn);
 	}
 
-	// A done achievement's process claimed: achievement points; the achievement stays on the claimed process.
+	// A done achievement's process claimed (once): achievement points; the achievement holds the process claimed.
 	[Answers(ESEND_CMD.SEND_CMD_REWARDACHIEVE)]
 	void AnsRewardAchieve(CPacketReader Reader)
 	{
 		REQ_REWARDACHIEVE Req = Reader.Read<REQ_REWARDACHIEVE>();
-		int Index = m_Character.m_Achieves.FindIndex(a => a.AchieveId == Req.AchieveId && a.ProcessId == Req.ProcessId);
+		int Index = m_Character.m_Achieves.FindIndex(a => a.AchieveId == Req.AchieveId && a.ProcessId < Req.ProcessId);
 		ANS_REWARDACHIEVE Ans = new ANS_REWARDACHIEVE();
 		Ans.Header = Answer(EPAKCETCMD.ANS_REWARDACHIEVE, (short)(Index >= 0 ? 0 : -1));
 		Ans.AchieveId = Req.AchieveId;
@@ -336,7 +337,9 @@ public partial class CConnection
 		CPacketWriter Writer = new CPacketWriter();
 		if (Index >= 0)
 		{
-			m_Character.m_Achieves.RemoveAt(Index);
+			SYN_ACHIEVE_INFO Achieve = m_Character.m_Achieves[Index];
+			Achieve.ProcessId = Req.ProcessId;
+			m_Character.m_Achieves[Index] = Achieve;
 			Ans.PointNum = 1;
 			Writer.Write(Ans);
 			Writer.Write(NpcAddPoint(POINT_ACHIEVE, ACHIEVE_REWARD_POINT));

@@ -26,16 +26,19 @@ public class NpcJobTests : IDisposable
 	public void TalkToTheNpc()
 	{
 		LoginJobs.ToTown();
-		CNpc Npc = WaitForNpc();
-		Boot.Frames(20);
-		Global.NetworkMgr.ReqNpcTalk(NPC_ID);
-		LoginJobs.WaitFor("NpcWindow/Name");
+		Global.WindowMgr.GetDynamicWindow<CAchieveWindow>(EWINDOW_ID.AchieveWindow).SetActiveWindow(true);
+		Boot.Frames(5);
 		Console.WriteLine(Boot.ScreenText());
-		LoginJobs.Click("NpcWindow/MainBtns/Btn1");
+		LoginJobs.Click("AchieveWindow/Daily/List/Grid/AchieveDailyListCell/Move");
 		Boot.Frames(20);
 		Console.WriteLine(Boot.ScreenText());
-		LoginJobs.Click("NpcWindow/CommScroll/List/Grid/NpcCommCell");
+		LoginJobs.Click("AchieveWindow/Daily/Exchange");
 		Boot.Frames(20);
+		Console.WriteLine(Boot.ScreenText());
+		Global.WindowMgr.GetDynamicWindow<CAchieveWindow>(EWINDOW_ID.AchieveWindow).SetActiveWindow(false);
+		Global.WindowMgr.GetDynamicWindow<CQuestWindow>(EWINDOW_ID.QuestWindow).SetActiveWindow(true);
+		Boot.Frames(5);
+		LoginJobs.Click("QuestWindow/List/Grid/QuestCell");
 		Console.WriteLine(Boot.ScreenText());
 	}
 }
