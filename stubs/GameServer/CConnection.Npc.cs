@@ -29,8 +29,8 @@ public partial class CConnection
 	// The shop's goods (price in money, SHOPITEM_INFO.Amount) and what the stand-in pays for an item sold.
 	static readonly SHOPITEM_INFO[] g_ShopItems =
 	{
-		new SHOPITEM_INFO { Pos = 0, ItemId = 3001, Type = PROPERTY_POINT, ObjectId = POINT_MONEY, Amount = 50 },
-		new SHOPITEM_INFO { Pos = 1, ItemId = 3002, Type = PROPERTY_POINT, ObjectId = POINT_MONEY, Amount = 200 },
+		new SHOPITEM_INFO { Pos = 0, ItemId = 3050, Type = PROPERTY_POINT, ObjectId = POINT_MONEY, Amount = 50 },
+		new SHOPITEM_INFO { Pos = 1, ItemId = 3051, Type = PROPERTY_POINT, ObjectId = POINT_MONEY, Amount = 200 },
 	};
 	const int SELL_PRICE_DIVISOR = 2;
 	// Friendship: a talk and a gift raise it by a step; at the npcfriendship row's Friendship the client asks for the reward.

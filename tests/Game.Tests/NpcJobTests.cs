@@ -26,19 +26,17 @@ public class NpcJobTests : IDisposable
 	public void TalkToTheNpc()
 	{
 		LoginJobs.ToTown();
-		Global.WindowMgr.GetDynamicWindow<CAchieveWindow>(EWINDOW_ID.AchieveWindow).SetActiveWindow(true);
-		Boot.Frames(5);
-		Console.WriteLine(Boot.ScreenText());
-		LoginJobs.Click("AchieveWindow/Daily/List/Grid/AchieveDailyListCell/Move");
+		CEventWindow w = Global.WindowMgr.GetDynamicWindow<CEventWindow>(EWINDOW_ID.EventWindow);
+		w.SetActiveWindow(true);
+		w.LoadEventData(CEventWindow.EEVENT_TYPE.EEVENT_TYPE_ATTENDANCE_REWARD);
 		Boot.Frames(20);
 		Console.WriteLine(Boot.ScreenText());
-		LoginJobs.Click("AchieveWindow/Daily/Exchange");
+		w.LoadEventData(CEventWindow.EEVENT_TYPE.EEVENT_TYPE__ATTENDANCE_WEEK_REWARD);
 		Boot.Frames(20);
 		Console.WriteLine(Boot.ScreenText());
-		Global.WindowMgr.GetDynamicWindow<CAchieveWindow>(EWINDOW_ID.AchieveWindow).SetActiveWindow(false);
-		Global.WindowMgr.GetDynamicWindow<CQuestWindow>(EWINDOW_ID.QuestWindow).SetActiveWindow(true);
-		Boot.Frames(5);
-		LoginJobs.Click("QuestWindow/List/Grid/QuestCell");
+		Global.WindowMgr.GetDynamicWindow<CNpcStoreWindow>(EWINDOW_ID.NpcStoreWindow).SetActiveWindow(true);
+		Global.NetworkMgr.ReqNpcShopItemList(NPC_ID, 0);
+		Boot.Frames(20);
 		Console.WriteLine(Boot.ScreenText());
 	}
 }
