@@ -26,17 +26,7 @@ public class NpcJobTests : IDisposable
 	public void TalkToTheNpc()
 	{
 		LoginJobs.ToTown();
-		CEventWindow w = Global.WindowMgr.GetDynamicWindow<CEventWindow>(EWINDOW_ID.EventWindow);
-		w.SetActiveWindow(true);
-		w.LoadEventData(CEventWindow.EEVENT_TYPE.EEVENT_TYPE_ATTENDANCE_REWARD);
-		Boot.Frames(20);
-		Console.WriteLine(Boot.ScreenText());
-		w.LoadEventData(CEventWindow.EEVENT_TYPE.EEVENT_TYPE__ATTENDANCE_WEEK_REWARD);
-		Boot.Frames(20);
-		Console.WriteLine(Boot.ScreenText());
-		Global.WindowMgr.GetDynamicWindow<CNpcStoreWindow>(EWINDOW_ID.NpcStoreWindow).SetActiveWindow(true);
-		Global.NetworkMgr.ReqNpcShopItemList(NPC_ID, 0);
-		Boot.Frames(20);
-		Console.WriteLine(Boot.ScreenText());
+		WaitForNpc();
+		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) if (t.name.Contains("Npc0")) { string p = t.name; for (Transform q = t.parent; q != null; q = q.parent) p = q.name + "/" + p; Console.WriteLine("PATH " + p + " " + (t.GetComponent<Collider>() != null)); }
 	}
 }
