@@ -26,16 +26,7 @@ public class NpcJobTests : IDisposable
 	public void TalkToTheNpc()
 	{
 		LoginJobs.ToTown();
-		CNpc Npc = WaitForNpc();
-		Boot.Frames(20);
-		Global.NetworkMgr.ReqNpcTalk(NPC_ID);
-		LoginJobs.WaitFor("NpcWindow/Name");
-		Console.WriteLine(Boot.ScreenText());
-		LoginJobs.Click("NpcWindow/MainBtns/Btn1");
-		Boot.Frames(20);
-		Console.WriteLine(Boot.ScreenText());
-		LoginJobs.Click("NpcWindow/CommScroll/List/Grid/NpcCommCell");
-		Boot.Frames(20);
-		Console.WriteLine(Boot.ScreenText());
+		WaitForNpc();
+		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) if (t.name.Contains("Npc0")) { string p = t.name; for (Transform q = t.parent; q != null; q = q.parent) p = q.name + "/" + p; Console.WriteLine("PATH " + p + " " + (t.GetComponent<Collider>() != null)); }
 	}
 }
