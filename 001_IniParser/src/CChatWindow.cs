@@ -278,7 +278,7 @@ public class CChatWindow : CWindow
             case ECHAT_TYPE.ECHAT_TYPE_GUILD:
                 MsgID = 3002;
                 break;
-            case ECHAT_TYPE.CHAT_GUILD_RECRUIT:
+            case ECHAT_TYPE.ECHAT_TYPE_PARTY:
                 MsgID = 3003;
                 break;
             case ECHAT_TYPE.ECHAT_TYPE_TEAM:
@@ -410,7 +410,7 @@ public class CChatWindow : CWindow
                 }
                 return false;
             case ETab.PARTY:
-                if (Type == ECHAT_TYPE.CHAT_GUILD_RECRUIT)
+                if (Type == ECHAT_TYPE.ECHAT_TYPE_PARTY)
                 {
                     return true;
                 }
@@ -878,7 +878,8 @@ public class CChatWindow : CWindow
         }
         SetUpdateDragAmount(m_BigChatGrid, m_BigReuseScrollView, m_BigScrollCount);
         SetBigMode(m_BigTab);
-        Global.WindowMgr.HideWindow(EWINDOW_ID.ChatWindow);
+        if (Global.GameMgr.m_GuideData != null)
+            Global.WindowMgr.HideWindow(EWINDOW_ID.ChatWindow);
     }
 
     //귓속말 상대 입력
@@ -1021,7 +1022,7 @@ public class CChatWindow : CWindow
             Global.ChatMgr.AnsChattingMsg(null, Global.DataMgr.GetInterFaceText(3052), ChatType);
             return;
         }
-        if(ChatType == ECHAT_TYPE.CHAT_GUILD_RECRUIT && Global.PartyMgr.IsParty == false)
+        if(ChatType == ECHAT_TYPE.ECHAT_TYPE_PARTY && Global.PartyMgr.IsParty == false)
         {
             Global.ChatMgr.AnsChattingMsg(null, Global.DataMgr.GetInterFaceText(3051), ChatType);
             return;
@@ -1097,7 +1098,7 @@ public class CChatWindow : CWindow
                 ChatType = ECHAT_TYPE.ECHAT_TYPE_GUILD;
                 break;
             case EINPUT.PARTY:
-                ChatType = ECHAT_TYPE.CHAT_GUILD_RECRUIT;
+                ChatType = ECHAT_TYPE.ECHAT_TYPE_PARTY;
                 break;
             case EINPUT.TEAM:
                 ChatType = ECHAT_TYPE.ECHAT_TYPE_TEAM;

@@ -13,7 +13,7 @@ public class CRecvParser_Party
     }
 
     /// <summary>
-    /// Invite from another player. Invites from blocked users are answered at once with 0, and the
+    /// Invite from another player. Invites from blocked users are refused at once (1), and the
     /// player sees nothing.
     /// </summary>
     public bool ReqJoinParty( CBuffer PacketBuff )
@@ -26,7 +26,7 @@ public class CRecvParser_Party
         // 유저가 차단한 유저여부 판단
         if (Global.FriendMgr.IsBlockUser(info.MemberInfo.szName))
         {
-            Global.NetworkMgr.AnsJoinParty(partyInfo, 0);
+            Global.NetworkMgr.AnsJoinParty(partyInfo, 1);
         }
         else
         {

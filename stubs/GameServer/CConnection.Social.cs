@@ -5,6 +5,7 @@
 // friends are held per character by index, found by name, and hear of each other on entering a field.
 // The block list is the client's own file.
 using System.Collections.Generic;
+using System.Linq;
 using NetWork.Tcp;
 using PacketDataDef;
 using PacketDef;
@@ -20,31 +21,14 @@ public partial class CConnection
 	// Each party member's index to the members' indices, the leader first.
 	static readonly Dictionary<ulong, List<ulong>> g_Parties = new Dictionary<ulong, List<ulong>>();
 
-	static CConnection Session(ulong CharacterIdx)
+	static CConnection FindSession(string Name)
 	{
-		return g_Sessions.Find(Other => Other.m_CharacterIdx == CharacterIdx && Other.m_Character != null);
+		return g_Sessions.FirstOrDefault(Session => Session.m_Character != null && Session.m_Character.m_Info.szName == Name);
 	}
 
-	static CConnection Session(string Name)
+	static CCharacter FindCharacter(string Name)
 	{
-		return g_Sessions.Find(Other => Other.m_Character != null && Other.m_Character.m_Info.szName == Name);
-	}
-
-	static CCharacter FindCharacter(string Name, out ulong UserIdx)
-	{
-		foreach (CAccount Account in CAccount.g_Accounts.Values)
-			foreach (CCharacter Character in Account.m_Characters)
-				if (Character.m_Info.szName == Name) { UserIdx = Account.m_Idx; return Character; }
-		UserIdx = 0;
-		return null;
-	}
-
-	static CCharacter FindCharacter(ulong CharacterIdx, out ulong UserIdx)
-	{
-		foreach (CAccount Account in CAccount.g_Accounts.Values)
-			if (Account.Find(CharacterIdx) >= 0) { UserIdx = Account.m_Idx; return Account.m_Characters[Account.Find(CharacterIdx)]; }
-		UserIdx = 0;
-		return null;
+		return CAccount.All().SelectMany(Account => Account.m_Characters).FirstOrDefault(Character => Character.m_Info.szName == Name);
 	}
 
 	PARTYMEMBER_INFO MemberInfo()
@@ -55,11 +39,11 @@ public partial class CConnection
 		return Info;
 	}
 
-	static FRIEND_INFO FriendInfo(CCharacter Character, ulong UserIdx)
+	static FRIEND_INFO FriendInfo(CCharacter Character)
 	{
 		FRIEND_INFO Info = Copy(Character.m_Info, new FRIEND_INFO());
-		Info.UserIdx = UserIdx;
-		Info.bConnect = (byte)(Session(Character.m_Info.Idx) != null ? 1 : 0);
+		Info.UserIdx = CAccount.All().First(Account => Account.m_Characters.Contains(Character)).m_Idx;
+		Info.bConnect = (byte)(FindSession(Character.m_Info.Idx) != null ? 1 : 0);
 		return Info;
 	}
 
@@ -89,7 +73,7 @@ public partial class CConnection
 		{
 			case ECHAT_TYPE.ECHAT_TYPE_WHISPER:
 				int Space = Text.IndexOf(' ');
-				CConnection Whispered = (Space > 0) ? Session(Text.Substring(0, Space)) : null;
+				CConnection Whispered = (Space > 0) ? FindSession(Text.Substring(0, Space)) : null;
 				SendChat(To, Req.Type, (Whispered != null) ? Text : "", (short)(Whispered != null ? 0 : EERROR_CODE.NOTFOUND_TARGETCHARACTER));
 				if (Whispered == null) return;
 				To[0] = Whispered;
@@ -100,8 +84,8 @@ public partial class CConnection
 				if (g_Parties.TryGetValue(m_CharacterIdx, out Party)) To = g_Sessions.FindAll(Other => Party.Contains(Other.m_CharacterIdx));
 				break;
 			case ECHAT_TYPE.ECHAT_TYPE_GUILD:
-				ulong GuildIdx = (m_Character.m_GuildInfo.Count > 0) ? m_Character.m_GuildInfo[0].GuildIdx : 0;
-				if (GuildIdx != 0) To = g_Sessions.FindAll(Other => Other.m_Character != null && Other.m_Character.m_GuildInfo.Exists(Guild => Guild.GuildIdx == GuildIdx));
+				CGuild Guild = MyGuild;
+				if (Guild != null) To = g_Sessions.FindAll(Other => Guild.m_Members.Any(Member => Member.Idx == Other.m_CharacterIdx));
 				break;
 			default:
 				To = g_Sessions.FindAll(Other => Other.m_Character != null);
@@ -136,7 +120,7 @@ public partial class CConnection
 	void ReqJoinParty(CPacketReader Reader)
 	{
 		REQ_JOINPARTY Req = Reader.Read<REQ_JOINPARTY>();
-		CConnection Other = Session(Req.MemberInfo.Idx);
+		CConnection Other = FindSession(Req.MemberInfo.Idx);
 		List<ulong> Party;
 		g_Parties.TryGetValue(m_CharacterIdx, out Party);
 		EERROR_CODE Error = EERROR_CODE.SUCCESS_NOERROR;
@@ -162,7 +146,7 @@ public partial class CConnection
 	void AnsJoinParty(CPacketReader Reader)
 	{
 		ANS_JOINPARTY Req = Reader.Read<ANS_JOINPARTY>();
-		CConnection Inviter = Session(Req.MemberInfo.Idx);
+		CConnection Inviter = FindSession(Req.MemberInfo.Idx);
 		if (Inviter == null || g_Parties.ContainsKey(m_CharacterIdx)) return;
 		if (Req.Header.Rtn != 0)
 		{
@@ -194,13 +178,11 @@ public partial class CConnection
 		Writer.Write(Syn);
 		foreach (ulong Idx in Party)
 		{
-			CConnection Member = Session(Idx);
-			ulong UserIdx;
-			PARTYMEMBER_INFO Info = (Member != null) ? Member.MemberInfo() : Copy(FindCharacter(Idx, out UserIdx).m_Info, new PARTYMEMBER_INFO());
-			Writer.Write(Info);
+			CConnection Member = FindSession(Idx);
+			Writer.Write((Member != null) ? Member.MemberInfo() : Copy(FindCharacter(Idx).m_Info, new PARTYMEMBER_INFO()));
 		}
 		foreach (ulong Idx in Party)
-			if (Session(Idx) != null) Session(Idx).Send(Writer.Buff, Writer.Size);
+			if (FindSession(Idx) != null) FindSession(Idx).Send(Writer.Buff, Writer.Size);
 	}
 
 	// Leaving (one's own index) or, for the leader, putting a member out: all members hear of it; the
@@ -222,7 +204,7 @@ public partial class CConnection
 		Ans.Header = Answer(EPAKCETCMD.ANS_QUITPARTY, 0);
 		if (Party[0] == Req.CharacterIdx && Party.Count > 1) Ans.PartyCharacterIdx = Party[1];
 		foreach (ulong Idx in Party)
-			if (Session(Idx) != null) Session(Idx).Send(Ans);
+			if (FindSession(Idx) != null) FindSession(Idx).Send(Ans);
 		Party.Remove(Req.CharacterIdx);
 		g_Parties.Remove(Req.CharacterIdx);
 		if (Party.Count == 1) g_Parties.Remove(Party[0]);
@@ -233,8 +215,7 @@ public partial class CConnection
 	void ReqInsertFriend(CPacketReader Reader)
 	{
 		REQ_INSERTFRIEND Req = Reader.Read<REQ_INSERTFRIEND>();
-		ulong UserIdx;
-		CCharacter Friend = FindCharacter(Req.FriendInfo.szName, out UserIdx);
+		CCharacter Friend = FindCharacter(Req.FriendInfo.szName);
 		ANS_INSERTFRIEND Ans = new ANS_INSERTFRIEND();
 		if (Friend == null || Friend == m_Character) Ans.Header = Answer(EPAKCETCMD.ANS_INSERTFRIEND, (short)EERROR_CODE.DONTEXISTS_FRIEND);
 		else if (m_Character.m_Friends.Contains(Friend.m_Info.Idx)) Ans.Header = Answer(EPAKCETCMD.ANS_INSERTFRIEND, (short)EERROR_CODE.ALREADYEXISTS_FRIEND);
@@ -242,7 +223,7 @@ public partial class CConnection
 		{
 			m_Character.m_Friends.Add(Friend.m_Info.Idx);
 			Ans.Header = Answer(EPAKCETCMD.ANS_INSERTFRIEND, 0);
-			Ans.FriendInfo = FriendInfo(Friend, UserIdx);
+			Ans.FriendInfo = FriendInfo(Friend);
 		}
 		Send(Ans);
 	}
@@ -251,8 +232,7 @@ public partial class CConnection
 	void ReqDeleteFriend(CPacketReader Reader)
 	{
 		REQ_DELETEFRIEND Req = Reader.Read<REQ_DELETEFRIEND>();
-		ulong UserIdx;
-		CCharacter Friend = FindCharacter(Req.szFriendName, out UserIdx);
+		CCharacter Friend = FindCharacter(Req.szFriendName);
 		ANS_DELETEFRIEND Ans = new ANS_DELETEFRIEND();
 		bool bFriend = Friend != null && m_Character.m_Friends.Remove(Friend.m_Info.Idx);
 		Ans.Header = Answer(EPAKCETCMD.ANS_DELETEFRIEND, (short)(bFriend ? EERROR_CODE.SUCCESS_NOERROR : EERROR_CODE.DONTEXISTS_FRIEND));
@@ -266,13 +246,7 @@ public partial class CConnection
 	{
 		ANS_FRIENDLIST Ans = new ANS_FRIENDLIST();
 		Ans.Header = Answer(EPAKCETCMD.ANS_FRIENDLIST, 0);
-		List<FRIEND_INFO> Friends = new List<FRIEND_INFO>();
-		foreach (ulong Idx in m_Character.m_Friends)
-		{
-			ulong UserIdx;
-			CCharacter Friend = FindCharacter(Idx, out UserIdx);
-			if (Friend != null) Friends.Add(FriendInfo(Friend, UserIdx));
-		}
+		List<FRIEND_INFO> Friends = m_Character.m_Friends.Select(FindCharacter).Where(Friend => Friend != null).Select(FriendInfo).ToList();
 		Ans.FriendInfoNum = (ushort)Friends.Count;
 		CPacketWriter Writer = new CPacketWriter();
 		Writer.Write(Ans);

@@ -1,0 +1,197 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Runtime.InteropServices;
+using Compression;
+using Encryption;
+using NetWork.Tcp;
+using PacketDataDef;
+using PacketDef;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// A second player: a bare connection to the stand-in's session role on the game's own packet classes
+/// (framed as NetWork.Tcp.CSocket does), with a character of its own that enters the town. While it waits
+/// for a packet, the client runs its frames.
+/// </summary>
+public class Peer : IDisposable
+{
+	static readonly int HEADER = Marshal.SizeOf<TCP_HEADER>();
+	Socket m_Sock = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+	CBuffer m_Recv = new CBuffer(CTcp.SOCKET_BUFF_SIZE << 1);
+	uint m_SendSeq, m_RecvSeq;
+	public ulong m_Idx;
+
+	public Peer(string Name)
+	{
+		m_Sock.Connect("127.0.0.1", int.Parse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT") ?? "27100") + 1);
+		Receive<SYN_CONNECT>(EPAKCETCMD.SYN_CONNECT);
+		REQ_LOGIN Login = new REQ_LOGIN { SId = 0, szUId = "peer-" + Name };
+		Login.Header.Cmd = (ushort)ESEND_CMD.SEND_CMD_LOGIN;
+		Send(Login);
+		REQ_INSERTCHARACTER Insert = new REQ_INSERTCHARACTER { szName = Name, Race = 1, Class = 1 };
+		Insert.Header.Cmd = (ushort)ESEND_CMD.SEND_CMD_INSERTCHARACTER;
+		Send(Insert);
+		PACKET_HEADER List = new PACKET_HEADER { Cmd = (ushort)ESEND_CMD.SEND_CMD_SELECTCHARACTERLIST };
+		Send(List);
+		CPacketReader Reader = Receive<ANS_SELECTCHARACTERLIST>(EPAKCETCMD.ANS_CHARACTERLIST).Item2;
+		m_Idx = Reader.Read<CHARACTERLIST_INFO>().Idx;
+		REQ_CHARACTERINFO Info = new REQ_CHARACTERINFO { CharacterIdx = m_Idx };
+		Info.Header.Cmd = (ushort)ESEND_CMD.SEND_CMD_CHARACTERINFO;
+		Send(Info);
+		REQ_ENTERMAP Enter = new REQ_ENTERMAP { FieldId = 1000 };
+		Enter.Header.Cmd = (ushort)ESEND_CMD.SEND_CMD_ENTERMAP;
+		Send(Enter);
+		Receive<ANS_ENTERMAP>(EPAKCETCMD.ANS_ENTERMAP);
+	}
+
+	public void Dispose() { m_Sock.Close(); }
+
+	public void Send<T>(T Packet) { byte[] Bytes = CPacket.PacketToBytes(Packet); Send(Bytes, Bytes.Length); }
+
+	public void Send(byte[] Packet, int Size)
+	{
+		byte[] Frame = new byte[HEADER + Size + 4];
+		int Packed = Size + 4;
+		Assert.True(CLHA.Compress(Packet, Size, Frame, HEADER, ref Packed));
+		TCP_HEADER Header = new TCP_HEADER { Crc = CCRC.CRC16(Frame, HEADER, Packed), Seq = ++m_SendSeq, Ver = CPacket.TCP_PACKET_HEADER_VER, Size = (uint)(HEADER + Packed) };
+		Buffer.BlockCopy(CPacket.PacketToBytes(Header), 0, Frame, 0, HEADER);
+		m_Sock.Send(Frame, 0, HEADER + Packed, SocketFlags.None);
+	}
+
+	public void Chat(ECHAT_TYPE Type, string Text)
+	{
+		REQ_CHATTINGMSG Req = new REQ_CHATTINGMSG { Type = (ushort)Type, MsgLen = (ushort)Text.Length };
+		Req.Header.Cmd = (ushort)ESEND_CMD.SEND_CMD_CHATTINGMSG;
+		CPacketWriter Writer = new CPacketWriter();
+		Writer.Write(Req);
+		foreach (char Letter in Text) Writer.Write(Letter);
+		Send(Writer.Buff, Writer.Size);
+	}
+
+	// The next packet of that command (others are passed over), and a reader at the records after it.
+	public Tuple<T, CPacketReader> Receive<T>(EPAKCETCMD Cmd)
+	{
+		for (int i = 0; i < 400; i++)
+		{
+			byte[] Packet = Next();
+			if (Packet == null) { Boot.Frames(1); continue; }
+			if (CPacket.BytesToStruct<PACKET_HEADER>(Packet).Cmd != (ushort)Cmd) continue;
+			CPacketReader Reader = new CPacketReader(Packet, Packet.Length);
+			return Tuple.Create(Reader.Read<T>(), Reader);
+		}
+		throw new TimeoutException(Cmd.ToString());
+	}
+
+	public string ReceiveChat(out ANS_CHATTINGMSG Ans)
+	{
+		Tuple<ANS_CHATTINGMSG, CPacketReader> Got = Receive<ANS_CHATTINGMSG>(EPAKCETCMD.ANS_CHATTINGMSG);
+		Ans = Got.Item1;
+		return new string(Enumerable.Range(0, Ans.MsgLen).Select(i => Got.Item2.Read<char>()).ToArray());
+	}
+
+	byte[] Next()
+	{
+		while (m_Sock.Available > 0 || m_Recv.Offset >= HEADER)
+		{
+			if (m_Recv.Offset >= HEADER)
+			{
+				TCP_HEADER Header = CPacket.BytesToStruct<TCP_HEADER>(m_Recv.Buff);
+				if (m_Recv.Offset >= Header.Size)
+				{
+					int Packed = (int)Header.Size - HEADER;
+					Assert.Equal(++m_RecvSeq, Header.Seq);
+					Assert.Equal(Header.Crc, CCRC.CRC16(m_Recv.Buff, HEADER, Packed));
+					byte[] Data = m_Recv.Buff.Skip(HEADER).Take(Packed).ToArray();
+					m_Recv.Offset -= (int)Header.Size;
+					Buffer.BlockCopy(m_Recv.Buff, (int)Header.Size, m_Recv.Buff, 0, m_Recv.Offset);
+					int Size = 0;
+					CLHA.Uncompress(Data, Packed, new byte[0], ref Size);
+					byte[] Packet = new byte[Size];
+					Assert.True(CLHA.Uncompress(Data, Packed, Packet, ref Size));
+					return Packet;
+				}
+			}
+			if (m_Sock.Available == 0) return null;
+			m_Recv.Expand(CTcp.SOCKET_BUFF_SIZE);
+			m_Recv.Offset += m_Sock.Receive(m_Recv.Buff, m_Recv.Offset, CTcp.SOCKET_BUFF_SIZE, SocketFlags.None);
+		}
+		return null;
+	}
+}
+
+/// <summary>
+/// The social jobs from the start (LoginJobs has the steps to the town), with a second player on a bare connection.
+/// </summary>
+public class SocialJobTests : IDisposable
+{
+	List<Peer> m_Peers = new List<Peer>();
+
+	public void Dispose()
+	{
+		m_Peers.ForEach(p => p.Dispose());
+		LoginJobs.StopClient();
+	}
+
+	Peer Join(string Name) { Peer p = new Peer(Name); m_Peers.Add(p); return p; }
+
+	static void Submit(string Path, string Text) { LoginJobs.Type(Path, Text); Boot.Find(Path).GetComponent<UIInput>().Submit(); Boot.Frames(1); }
+
+	// The chat lines a grid holds, each message's cells joined.
+	static string[] Lines(string Grid)
+	{
+		List<string> Lines = new List<string>();
+		foreach (CChatMsgData Cell in Boot.Find(Grid).GetComponent<UIReuseGrid>().DataList.Cast<CChatMsgData>())
+			if (Cell.m_bCellStart) Lines.Add(Cell.m_CellText); else Lines[Lines.Count - 1] += Cell.m_CellText;
+		return Lines.ToArray();
+	}
+
+	static void Until(Func<bool> Done) { for (int i = 0; i < 400 && !Done(); i++) Boot.Frames(1); Assert.True(Done()); }
+
+	static void ClickEntry(uint TextId)
+	{
+		string Text = Global.DataMgr.GetInterFaceText(TextId);
+		CButtonControl Entry = Boot.Find("PopUpMenuWindow/Back").GetComponentsInChildren<CButtonControl>().First(b => b.m_Label.text == Text);
+		UICamera.Click(Entry.gameObject);
+		Boot.Frames(1);
+	}
+
+	[Fact]
+	public void ChatReachesThePlayersOfItsChannelAndShowsInTheSmallAndBigChat()
+	{
+		LoginJobs.ToTown();
+		Peer Friend = Join("Friend");
+		ANS_CHATTINGMSG Ans;
+
+		LoginJobs.Click("ChatWindow/Small/ChatBtn");
+		Submit("ChatWindow/Small/InputObject/Input", "");
+		Submit("ChatWindow/Small/InputObject/Input", "hello all");
+		Assert.Equal("hello all", Friend.ReceiveChat(out Ans));
+		Assert.Equal(("Hero", (ushort)ECHAT_TYPE.ECHAT_TYPE_WORLD), (Ans.CharacterInfo.szName, Ans.Type));
+		Until(() => Global.ChatMgr.GetWorldChatList().Count == 1);
+		Assert.Contains("[All] [Hero] hello all", Lines("ChatWindow/Small/Scroll/List/Grid"));
+
+		Friend.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "hi Hero");
+		Friend.ReceiveChat(out Ans);
+		LoginJobs.Click("ChatWindow/Small/InputObject/InputMode");
+		ClickEntry(3004);
+		Assert.Equal("Whisper", LoginJobs.Label("ChatWindow/Small/InputObject/InputMode"));
+		LoginJobs.Type("ChatWindow/Small/InputObject/Whisper", "Friend");
+		Submit("ChatWindow/Small/InputObject/Input", "psst");
+		Assert.Equal("psst", Friend.ReceiveChat(out Ans));
+		Assert.Equal((ushort)ECHAT_TYPE.ECHAT_TYPE_WHISPER, Ans.Type);
+		Until(() => Lines("ChatWindow/Small/Scroll/List/Grid").Contains("[All] [Friend] hi Hero"));
+		LoginJobs.Type("ChatWindow/Small/InputObject/Whisper", "Nobody");
+		Submit("ChatWindow/Small/InputObject/Input", "lost");
+		Until(() => Global.ChatMgr.GetWhisperChatList().Count == 2);
+
+		LoginJobs.Click("ChatWindow/Small/ChatBtn");
+		LoginJobs.Click("ChatWindow/Big/TabWhisper");
+		Assert.Equal(new[] { "[To] [Friend]  psst", "[Whisper] " + Global.DataMgr.GetErrorText(-1213) }, Lines("ChatWindow/Big/List/Grid"));
+		LoginJobs.Click("ChatWindow/Big/TabAll");
+		Assert.Contains("[All] [Friend] hi Hero", Lines("ChatWindow/Big/List/Grid"));
+	}
+}
