@@ -140,11 +140,13 @@ public class SocialJobTests : IDisposable
 
 	static void Submit(string Path, string Text) { LoginJobs.Type(Path, Text); Boot.Find(Path).GetComponent<UIInput>().Submit(); Boot.Frames(1); }
 
+	static CChatWindow Chat { get { return Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow); } }
+
 	// The chat lines a grid holds, each message's cells joined.
-	static string[] Lines(string Grid)
+	static string[] Lines(UIReuseGrid Grid)
 	{
 		List<string> Lines = new List<string>();
-		foreach (CChatMsgData Cell in Boot.Find(Grid).GetComponent<UIReuseGrid>().DataList.Cast<CChatMsgData>())
+		foreach (CChatMsgData Cell in Grid.DataList.Cast<CChatMsgData>())
 			if (Cell.m_bCellStart) Lines.Add(Cell.m_CellText); else Lines[Lines.Count - 1] += Cell.m_CellText;
 		return Lines.ToArray();
 	}
@@ -172,7 +174,7 @@ public class SocialJobTests : IDisposable
 		Assert.Equal("hello all", Friend.ReceiveChat(out Ans));
 		Assert.Equal(("Hero", (ushort)ECHAT_TYPE.ECHAT_TYPE_WORLD), (Ans.CharacterInfo.szName, Ans.Type));
 		Until(() => Global.ChatMgr.GetWorldChatList().Count == 1);
-		Assert.Contains("[All] [Hero] hello all", Lines("ChatWindow/Small/Scroll/List/Grid"));
+		Assert.Contains("[All] [Hero] hello all", Lines(Chat.m_SmallChatGrid));
 
 		Friend.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "hi Hero");
 		Friend.ReceiveChat(out Ans);
@@ -183,15 +185,15 @@ public class SocialJobTests : IDisposable
 		Submit("ChatWindow/Small/InputObject/Input", "psst");
 		Assert.Equal("psst", Friend.ReceiveChat(out Ans));
 		Assert.Equal((ushort)ECHAT_TYPE.ECHAT_TYPE_WHISPER, Ans.Type);
-		Until(() => Lines("ChatWindow/Small/Scroll/List/Grid").Contains("[All] [Friend] hi Hero"));
+		Until(() => Lines(Chat.m_SmallChatGrid).Contains("[All] [Friend] hi Hero"));
 		LoginJobs.Type("ChatWindow/Small/InputObject/Whisper", "Nobody");
 		Submit("ChatWindow/Small/InputObject/Input", "lost");
 		Until(() => Global.ChatMgr.GetWhisperChatList().Count == 2);
 
 		LoginJobs.Click("ChatWindow/Small/ChatBtn");
 		LoginJobs.Click("ChatWindow/Big/TabWhisper");
-		Assert.Equal(new[] { "[To] [Friend]  psst", "[Whisper] " + Global.DataMgr.GetErrorText(-1213) }, Lines("ChatWindow/Big/List/Grid"));
+		Assert.Equal(new[] { "[To] [Friend]  psst", "[Whisper] " + Global.DataMgr.GetErrorText(-1213) }, Lines(Chat.m_BigChatGrid));
 		LoginJobs.Click("ChatWindow/Big/TabAll");
-		Assert.Contains("[All] [Friend] hi Hero", Lines("ChatWindow/Big/List/Grid"));
+		Assert.Contains("[All] [Friend] hi Hero", Lines(Chat.m_BigChatGrid));
 	}
 }
