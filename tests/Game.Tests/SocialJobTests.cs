@@ -196,4 +196,53 @@ public class SocialJobTests : IDisposable
 		LoginJobs.Click("ChatWindow/Big/TabAll");
 		Assert.Contains("[All] [Friend] hi Hero", Lines(Chat.m_BigChatGrid));
 	}
+
+	[Fact]
+	public void PartyInviteFromAChatLineAcceptLeaveAndTheInviteAlarm()
+	{
+		LoginJobs.ToTown();
+		Peer Friend = Join("Friend");
+		ANS_CHATTINGMSG Ans;
+		Friend.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "party?");
+		Until(() => Global.ChatMgr.GetWorldChatList().Count == 1);
+		LoginJobs.Click("ChatWindow/Small/ChatBtn");
+		LoginJobs.Click("ChatWindow/Small/ChatBtn");
+		LoginJobs.Click("ChatWindow/Big/TabWorld");
+		CChatMsgCell Line = Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_CellText.text.Contains("[Friend]"));
+		LoginJobs.Click("ChatWindow/Big/List/Grid/" + Line.name);
+		CChatMsgCell Buttons = Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_BtnCell.activeSelf);
+		UICamera.Click(Buttons.m_Buttons[3].gameObject);
+		Assert.Equal("Invite Friend to a party?", LoginJobs.Label("MsgBox/Text"));
+		LoginJobs.Click("MsgBox/Yes");
+		REQ_JOINPARTY Invite = Friend.Receive<REQ_JOINPARTY>(EPAKCETCMD.REQ_JOINPARTY).Item1;
+		Assert.Equal(("Hero", Global.HERO.ObjectIdentity.m_Idx), (Invite.MemberInfo.szName, Invite.MemberInfo.Idx));
+		ANS_JOINPARTY Accept = new ANS_JOINPARTY { MemberInfo = Invite.MemberInfo };
+		Accept.Header.Cmd = (ushort)ESEND_CMD.SEND_CMD_ANSJOINPARTY;
+		Friend.Send(Accept);
+		Tuple<SYN_PARTYMEMBER, CPacketReader> Members = Friend.Receive<SYN_PARTYMEMBER>(EPAKCETCMD.SYN_PARTYMEMBER);
+		Assert.Equal((2, Global.HERO.ObjectIdentity.m_Idx), (Members.Item1.MemberInfoNum, Members.Item1.PartyCharacterIdx));
+		LoginJobs.WaitFor("LeftPartyWindow/Back/List/Grid/LeftPartyCell");
+		Assert.Equal("Friend", LoginJobs.Label("LeftPartyWindow/Back/List/Grid/LeftPartyCell/Name"));
+		Assert.True(Global.PartyMgr.IsPartyOwner);
+
+		LoginJobs.Click("ChatWindow/Big/TabParty");
+		Submit("ChatWindow/Big/Input", "follow me");
+		Assert.Equal("follow me", Friend.ReceiveChat(out Ans));
+		Assert.Equal((ushort)ECHAT_TYPE.ECHAT_TYPE_PARTY, Ans.Type);
+		Until(() => Lines(Chat.m_BigChatGrid).SequenceEqual(new[] { "[Party] [Hero] follow me" }));
+
+		LoginJobs.Click("LeftPartyWindow/Back/Quit");
+		LoginJobs.Click("MsgBox/Yes");
+		Assert.Equal(Global.HERO.ObjectIdentity.m_Idx, Friend.Receive<ANS_QUITPARTY>(EPAKCETCMD.ANS_QUITPARTY).Item1.CharacterIdx);
+		Until(() => Global.PartyMgr.IsParty == false && Boot.Find("LeftPartyWindow/Back") == null);
+
+		REQ_JOINPARTY Back = new REQ_JOINPARTY();
+		Back.Header.Cmd = (ushort)ESEND_CMD.SEND_CMD_JOINPARTY;
+		Back.MemberInfo.Idx = Global.HERO.ObjectIdentity.m_Idx;
+		Friend.Send(Back);
+		LoginJobs.WaitFor("NoticeListWindow/List/Grid/NoticeListCell");
+		Assert.Equal("1", LoginJobs.Label("NoticeListWindow/Party/Count"));
+		Assert.Equal("Friend invites you to a party.", Global.NoticeMgr.GetNoticeAlarm(ENoticeAlarmType.PARTY).Single().m_NoticeMsg);
+		Assert.StartsWith("Friend invit", LoginJobs.Label("NoticeListWindow/List/Grid/NoticeListCell/Label"));
+	}
 }
