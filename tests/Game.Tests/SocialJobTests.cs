@@ -32,13 +32,18 @@ public class Peer : IDisposable
 		REQ_LOGIN Login = new REQ_LOGIN { SId = 0, szUId = "peer-" + Name };
 		Login.Header.Cmd = (ushort)ESEND_CMD.SEND_CMD_LOGIN;
 		Send(Login);
-		REQ_INSERTCHARACTER Insert = new REQ_INSERTCHARACTER { szName = Name, Race = 1, Class = 1 };
-		Insert.Header.Cmd = (ushort)ESEND_CMD.SEND_CMD_INSERTCHARACTER;
-		Send(Insert);
 		PACKET_HEADER List = new PACKET_HEADER { Cmd = (ushort)ESEND_CMD.SEND_CMD_SELECTCHARACTERLIST };
 		Send(List);
-		CPacketReader Reader = Receive<ANS_SELECTCHARACTERLIST>(EPAKCETCMD.ANS_CHARACTERLIST).Item2;
-		m_Idx = Reader.Read<CHARACTERLIST_INFO>().Idx;
+		Tuple<ANS_SELECTCHARACTERLIST, CPacketReader> Got = Receive<ANS_SELECTCHARACTERLIST>(EPAKCETCMD.ANS_CHARACTERLIST);
+		if (Got.Item1.CharacterNum == 0)
+		{
+			REQ_INSERTCHARACTER Insert = new REQ_INSERTCHARACTER { szName = Name, Race = 1, Class = 1 };
+			Insert.Header.Cmd = (ushort)ESEND_CMD.SEND_CMD_INSERTCHARACTER;
+			Send(Insert);
+			Send(List);
+			Got = Receive<ANS_SELECTCHARACTERLIST>(EPAKCETCMD.ANS_CHARACTERLIST);
+		}
+		m_Idx = Got.Item2.Read<CHARACTERLIST_INFO>().Idx;
 		REQ_CHARACTERINFO Info = new REQ_CHARACTERINFO { CharacterIdx = m_Idx };
 		Info.Header.Cmd = (ushort)ESEND_CMD.SEND_CMD_CHARACTERINFO;
 		Send(Info);
@@ -244,5 +249,48 @@ public class SocialJobTests : IDisposable
 		Assert.Equal("1", LoginJobs.Label("NoticeListWindow/Party/Count"));
 		Assert.Equal("Friend invites you to a party.", Global.NoticeMgr.GetNoticeAlarm(ENoticeAlarmType.PARTY).Single().m_NoticeMsg);
 		Assert.StartsWith("Friend invit", LoginJobs.Label("NoticeListWindow/List/Grid/NoticeListCell/Label"));
+	}
+
+	static void AddFriend(string Name)
+	{
+		LoginJobs.Click("MessengerWindow/Use");
+		LoginJobs.Type("MsgBoxEdit/Input", Name);
+		LoginJobs.Click("MsgBoxEdit/OK");
+	}
+
+	static CFriendListCell FriendCell(string Name)
+	{
+		return Boot.Find("MessengerWindow/List/Grid").GetComponentsInChildren<CFriendListCell>().FirstOrDefault(c => c.m_CharNameLabel.text == Name);
+	}
+
+	[Fact]
+	public void FriendsAddedByNameWithTheirOnlineStatePushedOnEnteringAndDeleted()
+	{
+		LoginJobs.ToTown();
+		Join("Pal").Dispose();
+		Join("Friend");
+		Global.WindowMgr.GetDynamicWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
+		AddFriend("Nobody");
+		AddFriend("Friend");
+		Until(() => FriendCell("Friend") != null);
+		AddFriend("Pal");
+		Until(() => FriendCell("Pal") != null);
+		Assert.Equal(new[] { "Friend", "Pal" }, Global.FriendMgr.FriendList.Select(f => f.szName));
+		Assert.Equal(("Online", "Offline", "2/50"), (FriendCell("Friend").m_LoginStateLabel.text, FriendCell("Pal").m_LoginStateLabel.text, LoginJobs.Label("MessengerWindow/Count")));
+
+		Join("Pal");
+		Until(() => FriendCell("Pal").m_LoginStateLabel.text == "Online");
+
+		UICamera.Click(FriendCell("Friend").transform.Find("Menu").gameObject);
+		ClickEntry(3030);
+		Until(() => FriendCell("Friend") == null);
+
+		LoginJobs.Click("SystemMenuWindow/Select");
+		LoginJobs.Click("MsgBox/Yes");
+		LoginJobs.WaitFor("SelectWindow/Start");
+		LoginJobs.Click("SelectWindow/Start");
+		LoginJobs.WaitFor("SystemMenuWindow/Select");
+		Until(() => Global.FriendMgr.FriendList.Count == 1);	// the hero's info cleared the list; entering the town brought it
+		Assert.Equal(("Pal", 1), (Global.FriendMgr.FriendList[0].szName, (int)Global.FriendMgr.FriendList[0].bConnect));
 	}
 }
