@@ -256,6 +256,7 @@ public class CChatManager
 
         switch (Data.ChatType)
         {
+            case ECHAT_TYPE.ECHAT_TYPE_SYSTEM:
             case ECHAT_TYPE.ECHAT_TYPE_NOTICE:
                 AddList(ref m_SystemList, Data);
                 break;

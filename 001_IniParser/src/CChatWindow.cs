@@ -422,7 +422,7 @@ public class CChatWindow : CWindow
                 }
                 return false;
             case ETab.SYSTEM:
-                if (Type == ECHAT_TYPE.ECHAT_TYPE_SYSTEM)
+                if (Type == ECHAT_TYPE.ECHAT_TYPE_SYSTEM || Type == ECHAT_TYPE.ECHAT_TYPE_NOTICE)
                 {
                     return true;
                 }

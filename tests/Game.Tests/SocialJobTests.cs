@@ -293,4 +293,61 @@ public class SocialJobTests : IDisposable
 		Until(() => Global.FriendMgr.FriendList.Count == 1);	// the hero's info cleared the list; entering the town brought it
 		Assert.Equal(("Pal", 1), (Global.FriendMgr.FriendList[0].szName, (int)Global.FriendMgr.FriendList[0].bConnect));
 	}
+
+	[Fact]
+	public void SystemNoticesShowAsSystemLinesAndHeadline()
+	{
+		LoginJobs.ToTown();
+		Until(() => Lines(Chat.m_SmallChatGrid).Contains("[Notice] Hero entered Town."));
+		Assert.Equal(new[] { "[System] Welcome to Local.", "[Notice] Hero entered Town." }, Lines(Chat.m_SmallChatGrid));
+		Assert.Equal("Welcome to Local.", LoginJobs.Label("SystemMsgWindow/HeadLineStartPos/HeadLine"));
+		Join("Friend");
+		Until(() => Lines(Chat.m_SmallChatGrid).Contains("[Notice] Friend entered Town."));
+
+		LoginJobs.Click("ChatWindow/Small/ChatBtn");
+		LoginJobs.Click("ChatWindow/Small/ChatBtn");
+		LoginJobs.Click("ChatWindow/Big/TabSystem");
+		Assert.Equal(Lines(Chat.m_SmallChatGrid), Lines(Chat.m_BigChatGrid));
+	}
+
+	[Fact]
+	public void BlockFromAChatLineDropsTheLinesAndInvitesAndIsKeptInTheFile()
+	{
+		LoginJobs.ToTown();
+		Peer Friend = Join("Friend");
+		Friend.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "hi");
+		Until(() => Global.ChatMgr.GetWorldChatList().Count == 1);
+		LoginJobs.Click("ChatWindow/Small/ChatBtn");
+		LoginJobs.Click("ChatWindow/Small/ChatBtn");
+		LoginJobs.Click("ChatWindow/Big/TabWorld");
+		UICamera.Click(Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_CellText.text.Contains("[Friend]")).gameObject);
+		UICamera.Click(Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_BtnCell.activeSelf).m_Buttons[5].gameObject);
+		Assert.Equal("Block Friend?", LoginJobs.Label("MsgBox/Text"));
+		LoginJobs.Click("MsgBox/Yes");
+		Assert.True(Global.FriendMgr.IsBlockUser("Friend"));
+
+		Friend.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "hi again");
+		REQ_JOINPARTY Invite = new REQ_JOINPARTY();
+		Invite.Header.Cmd = (ushort)ESEND_CMD.SEND_CMD_JOINPARTY;
+		Invite.MemberInfo.Idx = Global.HERO.ObjectIdentity.m_Idx;
+		Friend.Send(Invite);
+		Assert.Equal(-3203, Friend.Receive<ANS_JOINPARTY>(EPAKCETCMD.ANS_JOINPARTY).Item1.Header.Rtn);
+		Assert.Single(Global.ChatMgr.GetWorldChatList());
+		Assert.Null(Global.NoticeMgr.GetNoticeAlarm(ENoticeAlarmType.PARTY));
+
+		LoginJobs.Click("SystemMenuWindow/Select");
+		LoginJobs.Click("MsgBox/Yes");
+		LoginJobs.WaitFor("SelectWindow/Start");
+		Assert.Equal(new[] { "1,1,Friend" }, File.ReadAllLines(Util.CFilePath.GetApplicationPathForFile("BlockList.txt")));
+		LoginJobs.Click("SelectWindow/Start");
+		LoginJobs.WaitFor("SystemMenuWindow/Select");
+		Global.WindowMgr.GetDynamicWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
+		Boot.Frames(1);
+		LoginJobs.Click("MessengerWindow/TabBlock");
+		Assert.Equal("-", FriendCell("Friend").m_LoginStateLabel.text);
+		UICamera.Click(FriendCell("Friend").transform.Find("Menu").gameObject);
+		ClickEntry(3031);
+		Assert.False(Global.FriendMgr.IsBlockUser("Friend"));
+		Assert.Null(FriendCell("Friend"));
+	}
 }
