@@ -102,6 +102,7 @@ public partial class CConnection
 			case ECHAT_TYPE.ECHAT_TYPE_GUILD:
 				ulong GuildIdx = (m_Character.m_GuildInfo.Count > 0) ? m_Character.m_GuildInfo[0].GuildIdx : 0;
 				if (GuildIdx != 0) To = g_Sessions.FindAll(Other => Other.m_Character != null && Other.m_Character.m_GuildInfo.Exists(Guild => Guild.GuildIdx == GuildIdx));
+				AddGuildChat(m_Character, Text);
 				break;
 			default:
 				To = g_Sessions.FindAll(Other => Other.m_Character != null);

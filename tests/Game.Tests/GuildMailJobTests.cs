@@ -45,9 +45,10 @@ public class Peer : IDisposable
 
 	public static PACKET_HEADER Cmd(ESEND_CMD Cmd) { return new PACKET_HEADER { Cmd = (ushort)Cmd }; }
 
-	public void Send<T>(T Packet)
+	public void Send<T>(T Packet) { SendBytes(CPacket.PacketToBytes(Packet)); }
+
+	void SendBytes(byte[] Data)
 	{
-		byte[] Data = CPacket.PacketToBytes(Packet);
 		byte[] Frame = new byte[HEADER + Data.Length + 4];
 		int Size = Data.Length + 4;
 		CLHA.Compress(Data, Data.Length, Frame, HEADER, ref Size);
@@ -85,6 +86,16 @@ public class Peer : IDisposable
 		Assert.Equal(0, Wait(EPAKCETCMD.ANS_CREATEGUILD).Read<ANS_CREATEGUILD>().Header.Rtn);
 		Send(new REQ_SETGUILDRECRUIT { Header = Cmd(ESEND_CMD.SEND_CMD_SETGUILDRECRUIT), JoinState = (byte)JoinState, NeedCharLev = 1 });
 		Wait(EPAKCETCMD.SYN_SETGUILDRECRUIT);
+	}
+
+	public void Say(ECHAT_TYPE Type, string Text)
+	{
+		CPacketWriter Writer = new CPacketWriter();
+		Writer.Write(new REQ_CHATTINGMSG { Header = Cmd(ESEND_CMD.SEND_CMD_CHATTINGMSG), Type = (ushort)Type, MsgLen = (ushort)Text.Length });
+		foreach (char Letter in Text) Writer.Write(Letter);
+		byte[] Packet = new byte[Writer.Size];
+		Buffer.BlockCopy(Writer.Buff, 0, Packet, 0, Writer.Size);
+		SendBytes(Packet);
 	}
 
 	// Finds the guild by its name and asks to join it; the answer.
@@ -307,6 +318,39 @@ public class GuildMailJobTests : IDisposable
 		Assert.Equal(1, Global.GuildMgr.ContribInfo.ContribState);
 		Until(() => !Boot.Find("GuildWindow/Event/Contrib/List/Grid/GuildContribCell/Contrib").GetComponent<UIButton>().isEnabled);
 		Assert.True(Global.GuildMgr.OnLineMembList.Concat(Global.GuildMgr.OffLineMembList).Single().Contrib == 10);
+	}
+
+	[Fact]
+	public void AnInviteAcceptedJoinsTheGuildAndItsChatComesBackOnEntering()
+	{
+		LoginJobs.StartServer();
+		using (Peer Other = new Peer("Inviter"))
+		{
+			Other.CreateGuild("Inviters", EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_BLOCK);
+			LoginJobs.ToTown();
+			Global.WindowMgr.ShowWindow(EWINDOW_ID.NoticeListWindow, true);
+			Other.Send(new REQ_INVITEGUILD { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_INVITEGUILD), CharacterIdx = Global.HERO.ObjectIdentity.m_Idx });
+			LoginJobs.WaitFor("NoticeListWindow/AlarmGuild");
+			LoginJobs.Click("NoticeListWindow/AlarmGuild");
+			LoginJobs.Click("NoticeListWindow/List/Grid/NoticeListCell");
+			Assert.Equal(string.Format(Global.DataMgr.GetInterFaceText(4124), "Inviters"), LoginJobs.Label("MsgBox/Text"));
+			LoginJobs.Click("MsgBox/Yes");
+			ANS_INVITEGUILD Reply = Other.Wait(EPAKCETCMD.ANS_INVITEGUILD).Read<ANS_INVITEGUILD>();
+			Assert.Equal(1, Reply.bAccept);
+			Assert.Equal("Hero", Reply.CharName);
+			Other.Send(new REQ_ACCEPTJOINGUILD { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_ACCEPTJOINGUILD), CharacterIdx = Reply.CharacterIdx, bAccept = 1 });
+			Until(() => Global.GuildMgr.GuildName == "Inviters");
+
+			Other.Say(ECHAT_TYPE.ECHAT_TYPE_GUILD, "Hello guild");
+			Until(() => Global.ChatMgr.GetGuildChatList().Any(Chat => Chat.ChatMsg == "Hello guild"));
+			LoginJobs.Click("SystemMenuWindow/Select");
+			LoginJobs.Click("MsgBox/Yes");
+			LoginJobs.WaitFor("SelectWindow/Start");
+			Assert.Empty(Global.ChatMgr.GetGuildChatList());
+			LoginJobs.Click("SelectWindow/Start");
+			Until(() => Global.ChatMgr.GetGuildChatList().Any(Chat => Chat.ChatMsg == "Hello guild" && Chat.SendInfo.szName == "Inviter"));
+			Assert.Equal("Inviters", Global.HERO.ObjectIdentity.m_GuildName);
+		}
 	}
 
 	[Fact]
