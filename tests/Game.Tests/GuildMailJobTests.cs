@@ -183,6 +183,7 @@ public class GuildMailJobTests : IDisposable
 			Assert.Contains(Guild.RankWin.m_Grid.DataList, Data => ((CGuildInfoCelldata)Data).m_GuildName == "Openers");
 
 			Tab(2);
+			Until(() => Guild.FindWin.m_Grid.DataList.Count > 0);
 			LoginJobs.Type("GuildWindow/Find/Name", "Askers");
 			LoginJobs.Click("GuildWindow/Find/Find");
 			Until(() => Guild.FindWin.m_Grid.DataList.Count == 1);
@@ -218,6 +219,7 @@ public class GuildMailJobTests : IDisposable
 			ShowGuild();
 			CGuildWindow Guild = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 			Tab(2);
+			Until(() => Guild.FindWin.m_Grid.DataList.Count > 0);
 			LoginJobs.Type("GuildWindow/Find/Name", "Founders");
 			LoginJobs.Click("GuildWindow/Find/Find");
 			Until(() => Guild.FindWin.m_Grid.DataList.Count == 1);
@@ -380,9 +382,16 @@ public class GuildMailJobTests : IDisposable
 			LoginJobs.WaitFor("RankWindow/List/Grid/RankCell/m_NameLabel");
 			CRankWindow Rank = Global.WindowMgr.GetActiveWindow<CRankWindow>(EWINDOW_ID.RankWindow);
 			Assert.True(Rank.PageSize > 0);
+			for (int Count = 0; Count != Rank.m_Grid.DataList.Count; )
+			{
+				Count = Rank.m_Grid.DataList.Count;
+				Rank.m_Grid.SetDragAmount(1f);
+				Boot.Frames(1);
+				Until(() => !Global.WindowMgr.WaitingWindow.IsActive());
+			}
 			Assert.Contains(Rank.m_Grid.DataList, Data => ((CRankCellData)Data).szName == "Ranker");
-			Assert.Contains(Rank.m_Grid.DataList, Data => ((CRankCellData)Data).szName == "Hero");
-			Assert.StartsWith("My rank: ", LoginJobs.Label("RankWindow/m_MyRankLabel"));
+			int Mine = Rank.m_Grid.DataList.FindIndex(Data => ((CRankCellData)Data).Idx == Global.HERO.ObjectIdentity.m_Idx);
+			Assert.Equal(string.Format(Global.DataMgr.GetInterFaceText(348), Mine + 1), LoginJobs.Label("RankWindow/m_MyRankLabel"));
 
 			LoginJobs.Click("RankWindow/Tab2");
 			Until(() => Rank.m_Grid.DataList.Count == 0 && Rank.IsEndPage);
