@@ -1,6 +1,6 @@
 // Part of the game-server stand-in: the hero's growth contents (wings, transformations, astra,
 // territory, pets, rest EXP, point charges). A new character gets a wing, owned transforms and
-// astra, a pet, a wing material and some rest EXP; the answers change the records it holds,
+// astra, a pet, crystals and some rest EXP; the answers change the records it holds,
 // plainly: a growth step adds one wing EXP, a produce finishes at once, an upgrade adds one level.
 using System;
 using System.Collections.Generic;
@@ -10,9 +10,11 @@ using PacketDef;
 
 public partial class CConnection
 {
-	// The wing's growth material (itemdef) and the costume booties (bootydef 500-599, type 30).
-	const ushort WING_MATERIAL_ITEM_ID = 2501;
-	const ushort WING_MATERIAL_POS = INVEN_MAX_SIZE - 1;
+	// The wing grows with the starting material (wingdef); the costume booties are bootydef 500-599, type 30.
+	// The owned transform (bootydef 540-549, type 40).
+	const ushort TRANSFORM_ID = 540;
+	// The owned astra (bootydef 520-529, type 20), the skill its level links (linkskilllist) and the client's EQUICK_SLOT astra slots.
+	const ushort ASTRA_ID = 520, ASTRA_SKILL_ID = 2520, QUICKSLOT_ASTRA1 = 12, QUICKSLOT_ASTRA3 = 14;
 	// The client's EPOINT_TYPE crystals and EWING_STATE shown.
 	const ushort POINT_CRISTAL = 0;
 	const byte WING_VISIBLE_ON = 1;
@@ -25,14 +27,18 @@ public partial class CConnection
 		Wing.State = WING_VISIBLE_ON;
 		Wing.Grade = 1;
 		Character.m_Wings.Add(Wing);
+		SetPoint(Character, POINT_CRISTAL, START_CRISTAL);
+		Character.m_Booties.Add(OwnedBooty(TRANSFORM_ID));
+		Character.m_Booties.Add(OwnedBooty(ASTRA_ID));
+	}
 
-		ITEM_INFO Material = new ITEM_INFO();
-		Material.Idx = (long)CAccount.NewCharacterIdx();
-		Material.Pos = WING_MATERIAL_POS;
-		Material.ItemId = WING_MATERIAL_ITEM_ID;
-		Material.Amount = 5;
-		Character.m_Items.Add(Material);
-		AddBalance(Character, POINT_CRISTAL, START_CRISTAL);
+	static BOOTY_INFO OwnedBooty(ushort Id)
+	{
+		BOOTY_INFO Booty = new BOOTY_INFO();
+		Booty.BootyId = Id;
+		Booty.Amount = 1;
+		Booty.Lev = 1;
+		return Booty;
 	}
 
 	[Answers(ESEND_CMD.SEND_CMD_EQUIPWING)]
@@ -73,17 +79,17 @@ public partial class CConnection
 		BOOTY_INFO Booty = new BOOTY_INFO();
 		Booty.BootyId = Req.CostumeId;
 		Booty.Amount = 1;
-		bool bBuy = m_Character.m_Booties.Exists(b => b.BootyId == Req.CostumeId) == false && Balance(m_Character, POINT_CRISTAL) >= WING_COSTUME_PRICE;
+		bool bBuy = m_Character.m_Booties.Exists(b => b.BootyId == Req.CostumeId) == false && GetPoint(m_Character, POINT_CRISTAL) >= WING_COSTUME_PRICE;
 		if (bBuy)
 		{
 			m_Character.m_Booties.Add(Booty);
-			AddBalance(m_Character, POINT_CRISTAL, -WING_COSTUME_PRICE);
+			SetPoint(m_Character, POINT_CRISTAL, GetPoint(m_Character, POINT_CRISTAL) - WING_COSTUME_PRICE);
 		}
 
 		ANS_BUY_WING_COSTUME Ans = new ANS_BUY_WING_COSTUME();
 		Ans.Header = Answer(EPAKCETCMD.ANS_BUYWINGCOSTUME, (short)(bBuy ? 0 : -1));
 		Ans.PointType = POINT_CRISTAL;
-		Ans.PointBalance = Balance(m_Character, POINT_CRISTAL);
+		Ans.PointBalance = GetPoint(m_Character, POINT_CRISTAL);
 		Ans.BootyNum = 1;
 		CPacketWriter Writer = new CPacketWriter();
 		Writer.Write(Ans);
@@ -96,7 +102,7 @@ public partial class CConnection
 	void AnsGrowingUpWing(CPacketReader Reader)
 	{
 		REQ_GROWINGUP_WING Req = Reader.Read<REQ_GROWINGUP_WING>();
-		int Index = m_Character.m_Items.FindIndex(i => i.ItemId == WING_MATERIAL_ITEM_ID);
+		int Index = m_Character.m_Items.FindIndex(i => i.ItemId == ITEM_MATERIAL);
 		ANS_GROWINGUP_WING Ans = new ANS_GROWINGUP_WING();
 		WING_INFO Wing = m_Character.m_Wings[0];
 		int Steps = (Index >= 0) ? Math.Min(Req.RecursiveCnt, m_Character.m_Items[Index].Amount) : 0;
@@ -122,20 +128,32 @@ public partial class CConnection
 		Send(Writer.Buff, Writer.Size);
 	}
 
-	static int Balance(CCharacter Character, ushort Type)
+	// The transform the bottom bar's button takes: one the character owns, at the level it owns.
+	[Answers(ESEND_CMD.SEND_CMD_REGISTERTRANSFORM)]
+	void AnsRegisterTransform(CPacketReader Reader)
 	{
-		return Character.m_Points.Find(p => p.Type == Type).Balance;
+		REQ_REGISTERTRANSFORM Req = Reader.Read<REQ_REGISTERTRANSFORM>();
+		int Index = m_Character.m_Booties.FindIndex(b => b.BootyId == Req.TransformId && b.Lev > 0);
+		if (Index >= 0)
+		{
+			m_Character.m_Info.TransformId = Req.TransformId;
+			m_Character.m_Info.TransformLev = m_Character.m_Booties[Index].Lev;
+		}
+		ANS_REGISTERTRANSFORM Ans = new ANS_REGISTERTRANSFORM();
+		Ans.Header = Answer(EPAKCETCMD.ANS_REGISTERTRANSFORM, (short)(Index >= 0 ? 0 : -1));
+		Ans.TransformId = Req.TransformId;
+		Send(Ans);
 	}
 
-	// Adds to a balance (a new one if the character has none of that type); returns it.
-	static POINT_INFO AddBalance(CCharacter Character, ushort Type, int Amount)
+	// An astra on a slot shows its skill once as the character enters a field.
+	[AfterEnterMap]
+	void UseAstraSkill()
 	{
-		int Index = Character.m_Points.FindIndex(p => p.Type == Type);
-		POINT_INFO Point = (Index >= 0) ? Character.m_Points[Index] : new POINT_INFO();
-		Point.Type = Type;
-		Point.Balance += Amount;
-		if (Index >= 0) Character.m_Points[Index] = Point;
-		else Character.m_Points.Add(Point);
-		return Point;
+		if (m_Character.m_QuickSlots.Exists(q => q.SlotId >= QUICKSLOT_ASTRA1 && q.SlotId <= QUICKSLOT_ASTRA3 && q.ObjectId != 0) == false) return;
+		ANS_CHARACTERUSESKILL Syn = Copy(m_Character.m_Info, new ANS_CHARACTERUSESKILL());
+		Syn.Header = Answer(EPAKCETCMD.SYN_CHARACTERUSESKILLASTRA, 0);
+		Syn.SkillId = ASTRA_SKILL_ID;
+		Syn.Id = m_Character.m_Info.Id;
+		Send(Syn);
 	}
 }
