@@ -356,6 +356,30 @@ public class GuildMailJobTests : IDisposable
 	}
 
 	[Fact]
+	public void NoticeReachesTheMembersAndANewMemberIsListed()
+	{
+		LoginJobs.StartServer();
+		using (Peer Other = new Peer("Member"))
+		{
+			LoginJobs.ToTown();
+			ShowGuild();
+			CGuildWindow Guild = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
+			LoginJobs.Type("GuildWindow/Create/Name", "Noticers");
+			LoginJobs.Click("GuildWindow/Create/Submit");
+			Until(() => Global.GuildMgr.GuildInfo.HasValue);
+			Assert.Equal(0, Other.Join("Noticers").Rtn);
+			Until(() => Guild.MyInfoWin.m_Grid.DataList.Count == 2);
+			Assert.Equal("Members 2/20", LoginJobs.Label("GuildWindow/MyInfo/m_GUildMember"));
+
+			LoginJobs.Type("GuildWindow/MyInfo/Notice", "Meet at noon");
+			LoginJobs.Click("GuildWindow/MyInfo/NoticeOK");
+			Until(() => Guild.MyInfoWin.m_GuildNoticeInput.value == "Meet at noon");
+			Assert.Equal("Meet at noon", Other.Wait(EPAKCETCMD.SYN_SETGUILDNOTICE).Read<SYN_SETGUILDNOTICE>().szNotice);
+			Assert.Equal("Meet at noon", Global.GuildMgr.GuildInfo.Value.Notice);
+		}
+	}
+
+	[Fact]
 	public void MailIsReadItsItemReachesTheBagAndANewMailArrives()
 	{
 		LoginJobs.ToTown();
