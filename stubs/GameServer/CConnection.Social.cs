@@ -86,6 +86,7 @@ public partial class CConnection
 			case ECHAT_TYPE.ECHAT_TYPE_GUILD:
 				CGuild Guild = MyGuild;
 				if (Guild != null) To = g_Sessions.FindAll(Other => Guild.m_Members.Any(Member => Member.Idx == Other.m_CharacterIdx));
+				AddGuildChat(m_Character, Text);
 				break;
 			default:
 				To = g_Sessions.FindAll(Other => Other.m_Character != null);
