@@ -8,6 +8,12 @@ using NetWork.Tcp;
 using PacketDataDef;
 using PacketDef;
 
+public partial class CCharacter
+{
+	// The territories the character runs (the client's ETERRITORY_TYPE by Type).
+	public List<CHARACTER_TERRITORY> m_Territories = new List<CHARACTER_TERRITORY>();
+}
+
 public partial class CConnection
 {
 	// The wing grows with the starting material (wingdef); the costume booties are bootydef 500-599, type 30.
@@ -15,6 +21,13 @@ public partial class CConnection
 	const ushort TRANSFORM_ID = 540;
 	// The owned astra (bootydef 520-529, type 20), the skill its level links (linkskilllist) and the client's EQUICK_SLOT astra slots.
 	const ushort ASTRA_ID = 520, ASTRA_SKILL_ID = 2520, QUICKSLOT_ASTRA1 = 12, QUICKSLOT_ASTRA3 = 14;
+	// The farm (territorydef type 0) yields wheat (bootydef 510, type 10: collection): TERRITORY_YIELD a produce; an upgrade takes
+	// TERRITORY_UPGRADE_WHEAT (territorymateriallist), the market pays WHEAT_PRICE money each (its bootydef price).
+	const ushort TERRITORY_FARM = 0, WHEAT_ID = 510;
+	const short TERRITORY_YIELD = 3, TERRITORY_UPGRADE_WHEAT = 1;
+	const int WHEAT_PRICE = 10;
+	// The client's ETERRITORY_STATE.
+	const int TERRITORY_NONE = 0, TERRITORY_END = 2;
 	// The client's EPOINT_TYPE crystals and EWING_STATE shown.
 	const ushort POINT_CRISTAL = 0;
 	const byte WING_VISIBLE_ON = 1;
@@ -30,6 +43,10 @@ public partial class CConnection
 		SetPoint(Character, POINT_CRISTAL, START_CRISTAL);
 		Character.m_Booties.Add(OwnedBooty(TRANSFORM_ID));
 		Character.m_Booties.Add(OwnedBooty(ASTRA_ID));
+		CHARACTER_TERRITORY Farm = new CHARACTER_TERRITORY();
+		Farm.Type = TERRITORY_FARM;
+		Farm.Grade = 1;
+		Character.m_Territories.Add(Farm);
 	}
 
 	static BOOTY_INFO OwnedBooty(ushort Id)
@@ -155,5 +172,121 @@ public partial class CConnection
 		Syn.SkillId = ASTRA_SKILL_ID;
 		Syn.Id = m_Character.m_Info.Id;
 		Send(Syn);
+	}
+
+	[Answers(ESEND_CMD.SEND_CMD_TERRITORYLIST)]
+	void AnsTerritoryList(CPacketReader Reader)
+	{
+		ANS_TERRITORYLIST Ans = new ANS_TERRITORYLIST();
+		Ans.Header = Answer(EPAKCETCMD.ANS_TERRITORYLIST, 0);
+		Ans.TerritoryInfoNum = (ushort)m_Character.m_Territories.Count;
+		CPacketWriter Writer = new CPacketWriter();
+		Writer.Write(Ans);
+		m_Character.m_Territories.ForEach(Writer.Write);
+		Send(Writer.Buff, Writer.Size);
+	}
+
+	// A produce on a territory that runs and rests finishes at once: the answer, then the notice that it is done.
+	[Answers(ESEND_CMD.SEND_CMD_TERRITORY)]
+	void AnsTerritory(CPacketReader Reader)
+	{
+		REQ_TERRITORY Req = Reader.Read<REQ_TERRITORY>();
+		int Index = m_Character.m_Territories.FindIndex(t => t.Type == Req.Type && t.Grade > 0 && t.State == TERRITORY_NONE);
+		if (Index >= 0)
+		{
+			CHARACTER_TERRITORY Territory = m_Character.m_Territories[Index];
+			Territory.State = TERRITORY_END;
+			m_Character.m_Territories[Index] = Territory;
+		}
+		ANS_TERRITORY Ans = new ANS_TERRITORY();
+		Ans.Header = Answer(EPAKCETCMD.ANS_TERRITORY, (short)(Index >= 0 ? 0 : -1));
+		Ans.Type = Req.Type;
+		Send(Ans);
+		if (Index < 0) return;
+		SYN_NOTICETERRITORY Syn = new SYN_NOTICETERRITORY();
+		Syn.Header = Answer(EPAKCETCMD.SYN_NOTICETERRITORY, 0);
+		Syn.Type = Req.Type;
+		Send(Syn);
+	}
+
+	// A finished produce gives its wheat; the territory rests again and counts the produce.
+	[Answers(ESEND_CMD.SEND_CMD_TERRITORYREWARD)]
+	void AnsTerritoryReward(CPacketReader Reader)
+	{
+		REQ_TERRITORYREWARD Req = Reader.Read<REQ_TERRITORYREWARD>();
+		int Index = m_Character.m_Territories.FindIndex(t => t.Type == Req.Type && t.State == TERRITORY_END);
+		ANS_TERRITORYREWARD Ans = new ANS_TERRITORYREWARD();
+		Ans.Header = Answer(EPAKCETCMD.ANS_TERRITORYREWARD, (short)(Index >= 0 ? 0 : -1));
+		Ans.Type = Req.Type;
+		CPacketWriter Writer = new CPacketWriter();
+		if (Index >= 0)
+		{
+			CHARACTER_TERRITORY Territory = m_Character.m_Territories[Index];
+			Territory.State = TERRITORY_NONE;
+			Territory.Count++;
+			m_Character.m_Territories[Index] = Territory;
+			Ans.BootyNum = 1;
+			Writer.Write(Ans);
+			Writer.Write(AddBooty(WHEAT_ID, TERRITORY_YIELD));
+		}
+		else Writer.Write(Ans);
+		Send(Writer.Buff, Writer.Size);
+	}
+
+	// An upgrade takes the wheat it needs and raises the territory one grade.
+	[Answers(ESEND_CMD.SEND_CMD_UPGRADETERRITORY)]
+	void AnsUpGradeTerritory(CPacketReader Reader)
+	{
+		REQ_UPGRADETERRITORY Req = Reader.Read<REQ_UPGRADETERRITORY>();
+		int Index = m_Character.m_Territories.FindIndex(t => t.Type == Req.Type && t.State == TERRITORY_NONE);
+		BOOTY_INFO Wheat = m_Character.m_Booties.Find(b => b.BootyId == WHEAT_ID);
+		bool bUp = Index >= 0 && Wheat.Amount >= TERRITORY_UPGRADE_WHEAT;
+		ANS_UPGRADETERRITORY Ans = new ANS_UPGRADETERRITORY();
+		Ans.Header = Answer(EPAKCETCMD.ANS_UPGRADETERRITORY, (short)(bUp ? 0 : -1));
+		Ans.Type = Req.Type;
+		CPacketWriter Writer = new CPacketWriter();
+		if (bUp)
+		{
+			CHARACTER_TERRITORY Territory = m_Character.m_Territories[Index];
+			Territory.Grade++;
+			m_Character.m_Territories[Index] = Territory;
+			Ans.Grade = Territory.Grade;
+			Ans.BootyNum = 1;
+			Writer.Write(Ans);
+			Writer.Write(AddBooty(WHEAT_ID, (short)-TERRITORY_UPGRADE_WHEAT));
+		}
+		else Writer.Write(Ans);
+		Send(Writer.Buff, Writer.Size);
+	}
+
+	// The market buys wheat for money.
+	[Answers(ESEND_CMD.SEND_CMD_SELLBOOTY)]
+	void AnsSellBooty(CPacketReader Reader)
+	{
+		REQ_SELL_BOOTY Req = Reader.Read<REQ_SELL_BOOTY>();
+		bool bSell = Req.BootyId == WHEAT_ID && m_Character.m_Booties.Find(b => b.BootyId == WHEAT_ID).Amount >= Req.Amount;
+		ANS_SELL_BOOTY Ans = new ANS_SELL_BOOTY();
+		Ans.Header = Answer(EPAKCETCMD.ANS_SELLBOOTY, (short)(bSell ? 0 : -1));
+		if (bSell)
+		{
+			Ans.Amount = (uint)AddBooty(Req.BootyId, (short)-Req.Amount).Amount;
+			SetPoint(m_Character, POINT_MONEY, GetPoint(m_Character, POINT_MONEY) + Req.Amount * WHEAT_PRICE);
+		}
+		Ans.BootyId = Req.BootyId;
+		Ans.PointType = POINT_MONEY;
+		Ans.PointBalance = GetPoint(m_Character, POINT_MONEY);
+		Send(Ans);
+	}
+
+	// Adds to a booty the character holds (none held: a new one); at 0 it is gone. Returns it as the client gets it.
+	BOOTY_INFO AddBooty(ushort Id, short Amount)
+	{
+		int Index = m_Character.m_Booties.FindIndex(b => b.BootyId == Id);
+		BOOTY_INFO Booty = (Index >= 0) ? m_Character.m_Booties[Index] : new BOOTY_INFO();
+		Booty.BootyId = Id;
+		Booty.Amount += Amount;
+		if (Index >= 0) m_Character.m_Booties.RemoveAt(Index);
+		if (Booty.Amount > 0) m_Character.m_Booties.Add(Booty);
+		return Booty;
 	}
 }

@@ -87,4 +87,24 @@ public class GrowthJobTests : IDisposable
 		LoginJobs.WaitFor("AstraDramaticWindow/StartPos/AstraDramatic");
 		Assert.Equal(520, Global.SlotMgr.GetAstra(EQUICK_SLOT.EQUICK_SLOT_ASTRA2));
 	}
+
+	[Fact]
+	public void TerritoryProducesCollectsUpgradesAndSells()
+	{
+		LoginJobs.ToTown();
+		Global.WindowMgr.GetDynamicWindow<CTerritoryWindow>(EWINDOW_ID.TerritoryWindow);
+		LoginJobs.WaitFor("TerritoryWindow/Map/Collection0");
+		LoginJobs.Click("TerritoryWindow/Map/Collection0");
+		LoginJobs.Click("TerritoryWindow/Info/Produce");
+		WaitUntil(() => Global.TerritoryMgr.Get(0).Value.State == (int)ETERRITORY_STATE.ETERRITORY_STATE_END);
+		LoginJobs.Click("TerritoryWindow/Map/Collection0");
+		WaitUntil(() => Global.BootyMgr.GetBooty(510) != null);
+		Assert.Equal(3, Global.BootyMgr.GetBooty(510).GetAmount());
+		Assert.Equal("Wheat", LoginJobs.Label("TerritoryWindow/Inventory/List/Grid/TerritorySlotCell/Name"));
+
+		LoginJobs.Click("TerritoryWindow/Map/Collection0");
+		LoginJobs.Click("TerritoryWindow/Info/Upgrade");
+		WaitUntil(() => Global.TerritoryMgr.Get(0).Value.Grade == 2);
+		Assert.Equal(2, Global.BootyMgr.GetBooty(510).GetAmount());
+	}
 }
