@@ -28,6 +28,10 @@ public partial class CConnection
 	const int WHEAT_PRICE = 10;
 	// The client's ETERRITORY_STATE.
 	const int TERRITORY_NONE = 0, TERRITORY_END = 2;
+	// The rest EXP a character has on its next login after entering a field; characterexpprice 1 gives it as it is for nothing,
+	// 2 gives twice as much for REST_EXP_PRICE crystals.
+	const int REST_EXP = 50, REST_EXP_PRICE = 100;
+	const ushort REST_EXP_FREE = 1, REST_EXP_DOUBLE = 2;
 	// The client's EPOINT_TYPE crystals and EWING_STATE shown.
 	const ushort POINT_CRISTAL = 0;
 	const byte WING_VISIBLE_ON = 1;
@@ -288,5 +292,41 @@ public partial class CConnection
 		if (Index >= 0) m_Character.m_Booties.RemoveAt(Index);
 		if (Booty.Amount > 0) m_Character.m_Booties.Add(Booty);
 		return Booty;
+	}
+
+	// A character in a field rests up its rest EXP for the next login.
+	[AfterEnterMap]
+	void RestUp()
+	{
+		m_Character.m_RestExp = REST_EXP;
+	}
+
+	[Answers(ESEND_CMD.SEND_CMD_CHARACTERRESTEXP)]
+	void AnsCharacterRestExp(CPacketReader Reader)
+	{
+		REQ_CHARACTERRESTEXP Req = Reader.Read<REQ_CHARACTERRESTEXP>();
+		CCharacter Character = m_Character;
+		bool bDouble = Req.PriceId == REST_EXP_DOUBLE;
+		bool bTake = Character.m_RestExp > 0 && (Req.PriceId == REST_EXP_FREE || (bDouble && GetPoint(Character, POINT_CRISTAL) >= REST_EXP_PRICE));
+		ANS_CHARACTERRESTEXP Ans = new ANS_CHARACTERRESTEXP();
+		Ans.Header = Answer(EPAKCETCMD.ANS_CHARACTERRESTEXP, (short)(bTake ? 0 : -1));
+		if (bTake)
+		{
+			Ans.Exp = bDouble ? Character.m_RestExp * 2 : Character.m_RestExp;
+			if (bDouble) SetPoint(Character, POINT_CRISTAL, GetPoint(Character, POINT_CRISTAL) - REST_EXP_PRICE);
+			Character.m_RestExp = 0;
+			Character.m_Info.Exp += Ans.Exp;
+		}
+		Ans.PointType = bDouble ? POINT_CRISTAL : POINT_MONEY;
+		Ans.PointBalance = GetPoint(Character, Ans.PointType);
+		Send(Ans);
+		if (bTake == false) return;
+
+		SYN_CHARACTEREXP Syn = new SYN_CHARACTEREXP();
+		Syn.Header = Answer(EPAKCETCMD.SYN_CHARACTEREXP, 0);
+		Syn.Id = Character.m_Info.Id;
+		Syn.Exp = Ans.Exp;
+		Syn.CurExp = Character.m_Info.Exp;
+		Send(Syn);
 	}
 }

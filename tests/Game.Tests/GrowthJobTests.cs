@@ -107,4 +107,27 @@ public class GrowthJobTests : IDisposable
 		WaitUntil(() => Global.TerritoryMgr.Get(0).Value.Grade == 2);
 		Assert.Equal(2, Global.BootyMgr.GetBooty(510).GetAmount());
 	}
+
+	[Fact]
+	public void RestedCharacterTakesItsRestExpOnEnteringAField()
+	{
+		LoginJobs.ToTown();
+		Assert.Null(Boot.Find("RestExpWindow/Req/Exp"));
+		LoginJobs.Click("SystemMenuWindow/Select");
+		LoginJobs.Click("MsgBox/Yes");
+		LoginJobs.WaitFor("SelectWindow/Start");
+		LoginJobs.Click("SelectWindow/Start");
+		LoginJobs.WaitFor("RestExpWindow/Req/Exp");
+		Assert.Equal("50", LoginJobs.Label("RestExpWindow/Req/Exp"));
+		Assert.Equal("Free", LoginJobs.Label("RestExpWindow/Req/Price0"));
+		Assert.Equal("100", LoginJobs.Label("RestExpWindow/Req/Exp1"));
+
+		LoginJobs.Click("RestExpWindow/Req/Btn1");
+		LoginJobs.WaitFor("RestExpWindow/Ans/Exp");
+		Assert.Equal("100", LoginJobs.Label("RestExpWindow/Ans/Exp"));
+		WaitUntil(() => Global.HERO.ObjectInfo.m_Exp == 100);
+		Assert.Equal(900, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL));
+		LoginJobs.Click("RestExpWindow/Ans/OK");
+		Assert.Null(Boot.Find("RestExpWindow/Ans/Exp"));
+	}
 }
