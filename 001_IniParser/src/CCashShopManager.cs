@@ -149,6 +149,8 @@ public class CCashShopManager
 
         switch (m_CashShopType)
         {
+            case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_CHARGE:
+            case ECASHSHOP_TYPE.NONE:
             case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_SHOP:
             case ECASHSHOP_TYPE.CASHSHOP_INNER:
                 {
@@ -170,6 +172,9 @@ public class CCashShopManager
                     }
                 }
                 break;
+            case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_MOUNTH:
+            case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_PACKAGE:
+            case ECASHSHOP_TYPE.ECASHSHOP_TYPE_PLAIN_FRAME:
             case ECASHSHOP_TYPE.CASHSHOP_EVENT:
             case ECASHSHOP_TYPE.GACHA_EXTRACT:
             case ECASHSHOP_TYPE.GACHA_SUMMON:
@@ -187,6 +192,8 @@ public class CCashShopManager
     { 
         switch (m_CashShopType)
         {
+            case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_CHARGE:
+            case ECASHSHOP_TYPE.NONE:
             case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_SHOP:
             case ECASHSHOP_TYPE.CASHSHOP_INNER:
                 {
@@ -195,6 +202,9 @@ public class CCashShopManager
                         win.LoadCategory();
                 }
                 break;
+            case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_MOUNTH:
+            case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_PACKAGE:
+            case ECASHSHOP_TYPE.ECASHSHOP_TYPE_PLAIN_FRAME:
             case ECASHSHOP_TYPE.CASHSHOP_EVENT:
             case ECASHSHOP_TYPE.GACHA_EXTRACT:
             case ECASHSHOP_TYPE.GACHA_SUMMON:
@@ -212,6 +222,8 @@ public class CCashShopManager
     {
         switch (m_CashShopType)
         {
+            case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_CHARGE:
+            case ECASHSHOP_TYPE.NONE:
             case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_SHOP:
             case ECASHSHOP_TYPE.CASHSHOP_INNER:
                 {
@@ -235,6 +247,8 @@ public class CCashShopManager
     {
         switch (m_CashShopType)
         {
+            case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_CHARGE:
+            case ECASHSHOP_TYPE.NONE:
             case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_SHOP:
             case ECASHSHOP_TYPE.CASHSHOP_INNER:
                 {
@@ -248,6 +262,9 @@ public class CCashShopManager
                     }
                 }
                 break;
+            case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_MOUNTH:
+            case ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_PACKAGE:
+            case ECASHSHOP_TYPE.ECASHSHOP_TYPE_PLAIN_FRAME:
             case ECASHSHOP_TYPE.CASHSHOP_EVENT:
             case ECASHSHOP_TYPE.GACHA_EXTRACT:
             case ECASHSHOP_TYPE.GACHA_SUMMON:

@@ -54,9 +54,9 @@ public class CGrowthPlanWindow : CWindow
         Global.WindowMgr.WaitingWindow.Play();
 
         m_Grid.ClearItem();
-        Global.CashShopMgr.SetCashShopType(ECASHSHOP_TYPE.GROWTHPLAN);
+        Global.CashShopMgr.SetCashShopType(ECASHSHOP_TYPE.ECASHSHOP_TYPE_PLAIN_FRAME);
         Global.NetworkMgr.ReqCashItemList(
-            (ushort)ECASHSHOP_TYPE.GROWTHPLAN, 
+            (ushort)ECASHSHOP_TYPE.ECASHSHOP_TYPE_PLAIN_FRAME, 
             6);
     }
 

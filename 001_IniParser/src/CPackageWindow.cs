@@ -22,7 +22,7 @@ public class CPackageWindow : CWindow
 		else
 		{
 			// Resets the special shop type on close so other shop screens do not inherit it.
-			Global.CashShopMgr.ResetCashSHopType(ECASHSHOP_TYPE.SPECIAL);
+			Global.CashShopMgr.ResetCashSHopType(ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_PACKAGE);
 		}
 	}
 
@@ -32,10 +32,10 @@ public class CPackageWindow : CWindow
         Global.WindowMgr.WaitingWindow.Play(true, true);
         m_Grid.ClearItem(true);
 
-        Global.CashShopMgr.SetCashShopType(ECASHSHOP_TYPE.SPECIAL);
+        Global.CashShopMgr.SetCashShopType(ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_PACKAGE);
         // Same request as LoadCategory(); the list arrives later through the LoadCategory overload
         // that takes the items.
-        Global.NetworkMgr.ReqCashItemList((ushort)ECASHSHOP_TYPE.SPECIAL, 0x5);
+        Global.NetworkMgr.ReqCashItemList((ushort)ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_PACKAGE, 0x5);
     }
 
     public void LoadCategory()
@@ -43,8 +43,8 @@ public class CPackageWindow : CWindow
         Global.WindowMgr.WaitingWindow.Play(true, true);
         m_Grid.ClearItem(true);
 
-        Global.CashShopMgr.SetCashShopType(ECASHSHOP_TYPE.SPECIAL);
-        Global.NetworkMgr.ReqCashItemList((ushort)ECASHSHOP_TYPE.SPECIAL, 0x5);
+        Global.CashShopMgr.SetCashShopType(ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_PACKAGE);
+        Global.NetworkMgr.ReqCashItemList((ushort)ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_PACKAGE, 0x5);
     }
 
     public void LoadCategory(ushort Category, PacketDataDef.CASHSHOPITEM[] CashItem)
