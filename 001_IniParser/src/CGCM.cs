@@ -8,7 +8,7 @@ public class CGCM : MonoBehaviour
 {
     public string GCMToken { get { return m_GCMToken; } }
     
-    private string m_GCMToken = null;
+    private string m_GCMToken = string.Empty;
     private GCMReceiver m_GCMReceiver = null;
     
     void Start( ) 
@@ -29,7 +29,7 @@ public class CGCM : MonoBehaviour
     }
 
     /// <summary>
-    /// Stays null until the receiver delivers a token, so callers of GCMToken must handle null.
+    /// Stays empty until the receiver delivers a token.
     /// </summary>
     public void CallBackGCMToken(string token)
     {

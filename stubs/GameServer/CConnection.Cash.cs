@@ -74,7 +74,7 @@ public partial class CConnection
 		REQ_BUYCASHITEM Req = Reader.Read<REQ_BUYCASHITEM>();
 		CASHSHOPITEM Goods = Array.Find(g_CashGoods, g => g.ProductId == Req.Id);
 		int Index = m_Character.m_Items.FindIndex(i => i.ItemId == Goods.PriceId);
-		bool bPaid = (Goods.PriceType == CASH_PRICE_POINT) ? Balance(m_Character, Goods.PriceId) >= Goods.Price
+		bool bPaid = (Goods.PriceType == CASH_PRICE_POINT) ? GetPoint(m_Character, Goods.PriceId) >= Goods.Price
 			: (Goods.PriceType == CASH_PRICE_ITEM && Index >= 0 && m_Character.m_Items[Index].Amount >= Goods.Price);
 		if (Goods.ProductId == 0 || bPaid == false)
 		{
@@ -85,7 +85,7 @@ public partial class CConnection
 		}
 		List<ITEM_INFO> Items = new List<ITEM_INFO>();
 		List<POINT_INFO> Points = new List<POINT_INFO>();
-		if (Goods.PriceType == CASH_PRICE_POINT) Points.Add(AddBalance(m_Character, Goods.PriceId, -Goods.Price));
+		if (Goods.PriceType == CASH_PRICE_POINT) Points.Add(SetPoint(m_Character, Goods.PriceId, GetPoint(m_Character, Goods.PriceId) - Goods.Price));
 		else Items.Add(CashAddItem(Goods.PriceId, -Goods.Price));
 		CashGive(Goods.ProductId, 1, Items, Points);
 		ANS_BUYCASHITEM Ans = new ANS_BUYCASHITEM();
@@ -198,7 +198,7 @@ public partial class CConnection
 	void CashGive(ushort ProductId, int Sign, List<ITEM_INFO> Items, List<POINT_INFO> Points)
 	{
 		(ushort Type, ushort Id, int Amount) Give = g_CashGive[ProductId];
-		if (Give.Type == CASH_PRICE_POINT) Points.Add(AddBalance(m_Character, Give.Id, Sign * Give.Amount));
+		if (Give.Type == CASH_PRICE_POINT) Points.Add(SetPoint(m_Character, Give.Id, GetPoint(m_Character, Give.Id) + Sign * Give.Amount));
 		else Items.Add(CashAddItem(Give.Id, Sign * Give.Amount));
 	}
 

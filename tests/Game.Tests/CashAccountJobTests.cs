@@ -11,6 +11,40 @@ public class CashAccountJobTests : IDisposable
 	public void Dispose() { LoginJobs.StopClient(); }
 
 	[Fact]
+	public void Options()
+	{
+		LoginJobs.ToTown();
+		Global.WindowMgr.GetDynamicWindow<CGameOptionWindow>(EWINDOW_ID.GameOptionWindow);
+		Boot.Frames(3);
+		Console.WriteLine(Boot.ScreenText());
+		LoginJobs.Click("GameOptionWindow/TabGameOption/SE");
+		LoginJobs.Click("GameOptionWindow/TabGameOption/Detail");
+		LoginJobs.Click("GameOptionWindow/TabGameOption/GroupDetail/EffectOff");
+		LoginJobs.Click("GameOptionWindow/TabGameOption/GroupDetail/TerrainLow");
+		LoginJobs.Click("GameOptionWindow/BtnAccount");
+		LoginJobs.Click("GameOptionWindow/TabAccount/Push/Off");
+		Console.WriteLine(Boot.ScreenText());
+		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GameOptionWindow);
+		Boot.Frames(3);
+		Console.WriteLine(System.IO.File.ReadAllText(Application.persistentDataPath + "/PlayerPrefs.txt"));
+	}
+
+	[Fact]
+	public void Logout()
+	{
+		LoginJobs.ToTown();
+		Global.WindowMgr.GetDynamicWindow<CGameOptionWindow>(EWINDOW_ID.GameOptionWindow);
+		Boot.Frames(3);
+		LoginJobs.Click("GameOptionWindow/BtnAccount");
+		LoginJobs.Click("GameOptionWindow/TabAccount/Account/Logout");
+		Console.WriteLine(Boot.ScreenText());
+		LoginJobs.Click("MsgBox/Yes");
+		Boot.Frames(200);
+		Console.WriteLine(Boot.ScreenText());
+		Console.WriteLine(System.IO.File.ReadAllText(Application.persistentDataPath + "/PlayerPrefs.txt"));
+	}
+
+	[Fact]
 	public void CashShopListsTheTabsGoodsAndBuysWithPoints()
 	{
 		LoginJobs.ToTown();
