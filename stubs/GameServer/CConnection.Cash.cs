@@ -1,7 +1,8 @@
 // Part of the game-server stand-in: the cash shop and the account. The shop's goods (g_CashGoods) and what each
 // product gives (g_CashGive) are plain starting rows beside the client's cashproduct rows: crystals for money
 // (category 1, bought through the store), potions for crystals and a crystal pack for materials (category 2),
-// a package for money (category 5). A buy with points or items takes the price from the held balance or items
+// a package for money (category 5), monthly pay for money (category 4: a plain and a VIP one) and a growth plan
+// for money (category 6). A buy with points or items takes the price from the held balance or items
 // and gives the goods; a store purchase gets a payload and, once the store has been paid, gives the goods and
 // is kept in the payment log, from which a withdraw takes them back. One charge event (category 1). Delete
 // account drops the account's characters; log out and the push setting are answered as asked.
@@ -27,6 +28,9 @@ public partial class CConnection
 		new CASHSHOPITEM { ProductId = 2, Category = 2, PriceType = CASH_PRICE_POINT, PriceId = CASH_POINT_CRISTAL, Price = 50 },
 		new CASHSHOPITEM { ProductId = 3, Category = 2, PriceType = CASH_PRICE_ITEM, PriceId = ITEM_MATERIAL, Price = 5 },
 		new CASHSHOPITEM { ProductId = 4, Category = 5, PriceType = CASH_PRICE_STORE, Price = 5500, szCode = "package_1" },
+		new CASHSHOPITEM { ProductId = 5, Category = 4, PriceType = CASH_PRICE_STORE, Price = 3300, szCode = "monthly_1" },
+		new CASHSHOPITEM { ProductId = 6, Category = 4, PriceType = CASH_PRICE_STORE, Price = 11000, szCode = "monthly_vip" },
+		new CASHSHOPITEM { ProductId = 7, Category = 6, PriceType = CASH_PRICE_STORE, Price = 9900, szCode = "growth_plan" },
 	};
 	// Product id → what it gives: property type, id, amount.
 	static readonly Dictionary<ushort, (ushort Type, ushort Id, int Amount)> g_CashGive = new Dictionary<ushort, (ushort, ushort, int)>
@@ -35,6 +39,9 @@ public partial class CConnection
 		{ 2, (CASH_PRICE_ITEM, ITEM_POTION, 5) },
 		{ 3, (CASH_PRICE_POINT, CASH_POINT_CRISTAL, 10) },
 		{ 4, (CASH_PRICE_ITEM, ITEM_POTION, 20) },
+		{ 5, (CASH_PRICE_POINT, CASH_POINT_CRISTAL, 300) },
+		{ 6, (CASH_PRICE_POINT, CASH_POINT_CRISTAL, 1000) },
+		{ 7, (CASH_PRICE_POINT, CASH_POINT_CRISTAL, 500) },
 	};
 	static long g_LastCashItemIdx = 1000000;
 	static ulong g_LastPaymentIdx;

@@ -45,6 +45,22 @@ public class CashAccountJobTests : IDisposable
 	}
 
 	[Fact]
+	public void Events()
+	{
+		LoginJobs.ToTown();
+		Boot.Frames(30);
+		Console.WriteLine(Boot.ScreenText());
+		Global.WindowMgr.GetDynamicWindow<CEventWindow>(EWINDOW_ID.EventWindow).LoadEventData(CEventWindow.EEVENT_TYPE.EEVENT_TYPE_MOUNTHPAY);
+		Boot.Frames(30);
+		Console.WriteLine(Boot.ScreenText());
+		LoginJobs.Click("EventWindow/Tab2");
+		Boot.Frames(30);
+		LoginJobs.Click("EventWindow/Tab1");
+		Boot.Frames(30);
+		Console.WriteLine(Boot.ScreenText());
+	}
+
+	[Fact]
 	public void CashShopListsTheTabsGoodsAndBuysWithPoints()
 	{
 		LoginJobs.ToTown();
