@@ -52,13 +52,19 @@ public class HeroMenuJobTests : IDisposable
 		Assert.Contains(Global.DataMgr.GetInterFaceText(692), Notices());
 		Boot.Frames(100);
 		Assert.DoesNotContain(Global.DataMgr.GetInterFaceText(692), Notices());
+	}
 
-		// Escape in the town asks whether to quit; No stays.
+	[Fact]
+	public void EscapeTogglesTheSystemMenu()
+	{
+		LoginJobs.ToSelectScene();
+		LoginJobs.WaitFor("CreateWindow/Create");
+
 		Input.Press(KeyCode.Escape);
 		Boot.Frames(2);
-		Assert.Equal(Global.DataMgr.GetInterFaceText(103), LoginJobs.Label("MsgBox/Text"));
-		LoginJobs.Click("MsgBox/No");
-		Assert.Null(Boot.Find("MsgBox/Text"));
-		Assert.False(Engine.QuitRequested);
+		Assert.NotNull(Boot.Find("SystemMenuWindow/Close"));
+		Input.Press(KeyCode.Escape);
+		Boot.Frames(2);
+		Assert.Null(Boot.Find("SystemMenuWindow/Close"));
 	}
 }
