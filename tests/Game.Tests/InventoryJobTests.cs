@@ -14,18 +14,18 @@ public class InventoryJobTests : IDisposable
 
 	public void Dispose() { LoginJobs.StopClient(); }
 
-	// The hero menu's bag: the inventory in Use mode.
+	// The hero's face opens the hero menu's bag view: equipment, status and the inventory in Use mode.
 	static void OpenBag()
 	{
 		LoginJobs.ToTown();
-		Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow).SetActiveWindow(true, EINVENTORY_MODE.Use);
-		Boot.Frames(1);
+		LoginJobs.Click("HeroStateWindow/m_HeroFaceBtn");
 	}
 
+	// The home button opens the hero menu's main menu.
 	static void OpenSkillLearn()
 	{
-		Global.WindowMgr.GetDynamicWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow).SetActiveWindow(true);
-		Boot.Frames(1);
+		LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
+		LoginJobs.Click("HeroMenuWindow/WindowBack/MainMenuBtns/Btns/SkillButton");
 	}
 
 	// The first item of a tab, with its item info.
@@ -40,6 +40,12 @@ public class InventoryJobTests : IDisposable
 	{
 		for (int i = 0; i < 400 && !Done(); i++) Boot.Frames(1);
 		Assert.True(Done());
+	}
+
+	static string GearScore()
+	{
+		CBaseObjectStatus S = Global.HERO.ObjectStatus;
+		return (S.LevScore + S.SkillScore + S.ItemScore + S.AstraScore + S.TaroScore + S.WingScore).ToString();
 	}
 
 	[Fact]
@@ -90,7 +96,8 @@ public class InventoryJobTests : IDisposable
 	public void EquipPutsTheSwordOnTheHeroAndRaisesStatsAndGearScore()
 	{
 		OpenBag();
-		WaitUntil(() => LoginJobs.Label("HeroStateWindow/GearScore") == "10");
+		WaitUntil(() => Global.HERO.ObjectStatus.LevScore == 10 && LoginJobs.Label("HeroStateWindow/GearScore") == GearScore());
+		Assert.Equal(0u, Global.HERO.ObjectStatus.ItemScore);
 		Assert.Equal(10f, Global.HERO.ObjectStatusEx.m_Status[(int)ESTATUS_TYPE.ESTATUS_TYPE_PHY_ATT]);
 
 		ClickFirst("Tab2");
@@ -99,7 +106,7 @@ public class InventoryJobTests : IDisposable
 		WaitUntil(() => Global.ItemMgr.FindItem((ushort)EITEM_EQUIP.ITEM_EQUIP_RWEAPON) != null);
 		Assert.Null(Global.ItemMgr.FindItem(32));
 		Assert.Equal(1001, Global.HERO.EquipItemInfo[EITEM_EQUIP.ITEM_EQUIP_RWEAPON].Def.Value.Id);
-		WaitUntil(() => LoginJobs.Label("HeroStateWindow/GearScore") == "110");
+		WaitUntil(() => Global.HERO.ObjectStatus.ItemScore == 100 && LoginJobs.Label("HeroStateWindow/GearScore") == GearScore());
 		Assert.Equal(20f, Global.HERO.ObjectStatusEx.m_Status[(int)ESTATUS_TYPE.ESTATUS_TYPE_PHY_ATT]);
 	}
 
@@ -125,9 +132,18 @@ public class InventoryJobTests : IDisposable
 		LoginJobs.Click("SkilllearnWindow/SkillBuiltIn/OK");
 		Assert.Equal(212, Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow).m_SkillIcon[2].m_SkillDef.Value.Id);
 
-		// Back to select and in again: the stand-in kept the skill and its slot.
-		LoginJobs.Click("SystemMenuWindow/Select");
-		LoginJobs.Click("MsgBox/Yes");
+		// The player starts the game again and signs in: the stand-in kept the skill and its slot.
+		string Saved = Environment.GetEnvironmentVariable("GAME_PERSISTENT");
+		LoginJobs.StopClient(false);
+		Environment.SetEnvironmentVariable("GAME_PERSISTENT", Saved);
+		Boot.Start();
+		Boot.Frames(60);
+		LoginJobs.Click("WebNoticeWindow/Back");
+		LoginJobs.WaitFor("LoginWindow/Login");
+		LoginJobs.Click("LoginWindow/Login");
+		LoginJobs.WaitFor("ServerSelectWindow/List/Grid/ServerSelectCell");
+		LoginJobs.Click("ServerSelectWindow/List/Grid/ServerSelectCell");
+		LoginJobs.Click("ServerSelectWindow/Select");
 		LoginJobs.WaitFor("SelectWindow/Start");
 		LoginJobs.Click("SelectWindow/Start");
 		LoginJobs.WaitFor("SystemMenuWindow/Select");
