@@ -45,9 +45,10 @@ public class Peer : IDisposable
 
 	public static PACKET_HEADER Cmd(ESEND_CMD Cmd) { return new PACKET_HEADER { Cmd = (ushort)Cmd }; }
 
-	public void Send<T>(T Packet)
+	public void Send<T>(T Packet) { SendBytes(CPacket.PacketToBytes(Packet)); }
+
+	void SendBytes(byte[] Data)
 	{
-		byte[] Data = CPacket.PacketToBytes(Packet);
 		byte[] Frame = new byte[HEADER + Data.Length + 4];
 		int Size = Data.Length + 4;
 		CLHA.Compress(Data, Data.Length, Frame, HEADER, ref Size);
@@ -85,6 +86,16 @@ public class Peer : IDisposable
 		Assert.Equal(0, Wait(EPAKCETCMD.ANS_CREATEGUILD).Read<ANS_CREATEGUILD>().Header.Rtn);
 		Send(new REQ_SETGUILDRECRUIT { Header = Cmd(ESEND_CMD.SEND_CMD_SETGUILDRECRUIT), JoinState = (byte)JoinState, NeedCharLev = 1 });
 		Wait(EPAKCETCMD.SYN_SETGUILDRECRUIT);
+	}
+
+	public void Say(ECHAT_TYPE Type, string Text)
+	{
+		CPacketWriter Writer = new CPacketWriter();
+		Writer.Write(new REQ_CHATTINGMSG { Header = Cmd(ESEND_CMD.SEND_CMD_CHATTINGMSG), Type = (ushort)Type, MsgLen = (ushort)Text.Length });
+		foreach (char Letter in Text) Writer.Write(Letter);
+		byte[] Packet = new byte[Writer.Size];
+		Buffer.BlockCopy(Writer.Buff, 0, Packet, 0, Writer.Size);
+		SendBytes(Packet);
 	}
 
 	// Finds the guild by its name and asks to join it; the answer.
@@ -172,6 +183,7 @@ public class GuildMailJobTests : IDisposable
 			Assert.Contains(Guild.RankWin.m_Grid.DataList, Data => ((CGuildInfoCelldata)Data).m_GuildName == "Openers");
 
 			Tab(2);
+			Until(() => Guild.FindWin.m_Grid.DataList.Count > 0);
 			LoginJobs.Type("GuildWindow/Find/Name", "Askers");
 			LoginJobs.Click("GuildWindow/Find/Find");
 			Until(() => Guild.FindWin.m_Grid.DataList.Count == 1);
@@ -207,6 +219,7 @@ public class GuildMailJobTests : IDisposable
 			ShowGuild();
 			CGuildWindow Guild = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 			Tab(2);
+			Until(() => Guild.FindWin.m_Grid.DataList.Count > 0);
 			LoginJobs.Type("GuildWindow/Find/Name", "Founders");
 			LoginJobs.Click("GuildWindow/Find/Find");
 			Until(() => Guild.FindWin.m_Grid.DataList.Count == 1);
@@ -310,6 +323,63 @@ public class GuildMailJobTests : IDisposable
 	}
 
 	[Fact]
+	public void AnInviteAcceptedJoinsTheGuildAndItsChatComesBackOnEntering()
+	{
+		LoginJobs.StartServer();
+		using (Peer Other = new Peer("Inviter"))
+		{
+			Other.CreateGuild("Inviters", EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_BLOCK);
+			LoginJobs.ToTown();
+			Global.WindowMgr.ShowWindow(EWINDOW_ID.NoticeListWindow, true);
+			Other.Send(new REQ_INVITEGUILD { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_INVITEGUILD), CharacterIdx = Global.HERO.ObjectIdentity.m_Idx });
+			LoginJobs.WaitFor("NoticeListWindow/Guild");
+			LoginJobs.Click("NoticeListWindow/Guild");
+			LoginJobs.Click("NoticeListWindow/List/Grid/NoticeListCell");
+			Assert.Equal(string.Format(Global.DataMgr.GetInterFaceText(4124), "Inviters"), LoginJobs.Label("MsgBox/Text"));
+			LoginJobs.Click("MsgBox/Yes");
+			ANS_INVITEGUILD Reply = Other.Wait(EPAKCETCMD.ANS_INVITEGUILD).Read<ANS_INVITEGUILD>();
+			Assert.Equal(1, Reply.bAccept);
+			Assert.Equal("Hero", Reply.CharName);
+			Other.Send(new REQ_ACCEPTJOINGUILD { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_ACCEPTJOINGUILD), CharacterIdx = Reply.CharacterIdx, bAccept = 1 });
+			Until(() => Global.GuildMgr.GuildName == "Inviters");
+
+			Other.Say(ECHAT_TYPE.ECHAT_TYPE_GUILD, "Hello guild");
+			Until(() => Global.ChatMgr.GetGuildChatList().Any(Chat => Chat.ChatMsg == "Hello guild"));
+			LoginJobs.Click("SystemMenuWindow/Select");
+			LoginJobs.Click("MsgBox/Yes");
+			LoginJobs.WaitFor("SelectWindow/Start");
+			Assert.Empty(Global.ChatMgr.GetGuildChatList());
+			LoginJobs.Click("SelectWindow/Start");
+			Until(() => Global.ChatMgr.GetGuildChatList().Any(Chat => Chat.ChatMsg == "Hello guild" && Chat.SendInfo.szName == "Inviter"));
+			Assert.Equal("Inviters", Global.HERO.ObjectIdentity.m_GuildName);
+		}
+	}
+
+	[Fact]
+	public void NoticeReachesTheMembersAndANewMemberIsListed()
+	{
+		LoginJobs.StartServer();
+		using (Peer Other = new Peer("Member"))
+		{
+			LoginJobs.ToTown();
+			ShowGuild();
+			CGuildWindow Guild = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
+			LoginJobs.Type("GuildWindow/Create/Name", "Noticers");
+			LoginJobs.Click("GuildWindow/Create/Submit");
+			Until(() => Global.GuildMgr.GuildInfo.HasValue);
+			Assert.Equal(0, Other.Join("Noticers").Rtn);
+			Until(() => Guild.MyInfoWin.m_Grid.DataList.Count == 2);
+			Assert.Equal("Members 2/20", LoginJobs.Label("GuildWindow/MyInfo/m_GUildMember"));
+
+			LoginJobs.Type("GuildWindow/MyInfo/Notice", "Meet at noon");
+			LoginJobs.Click("GuildWindow/MyInfo/NoticeOK");
+			Until(() => Guild.MyInfoWin.m_GuildNoticeInput.value == "Meet at noon");
+			Assert.Equal("Meet at noon", Other.Wait(EPAKCETCMD.SYN_SETGUILDNOTICE).Read<SYN_SETGUILDNOTICE>().szNotice);
+			Assert.Equal("Meet at noon", Global.GuildMgr.GuildInfo.Value.Notice);
+		}
+	}
+
+	[Fact]
 	public void MailIsReadItsItemReachesTheBagAndANewMailArrives()
 	{
 		LoginJobs.ToTown();
@@ -336,9 +406,16 @@ public class GuildMailJobTests : IDisposable
 			LoginJobs.WaitFor("RankWindow/List/Grid/RankCell/m_NameLabel");
 			CRankWindow Rank = Global.WindowMgr.GetActiveWindow<CRankWindow>(EWINDOW_ID.RankWindow);
 			Assert.True(Rank.PageSize > 0);
+			for (int Count = 0; Count != Rank.m_Grid.DataList.Count; )
+			{
+				Count = Rank.m_Grid.DataList.Count;
+				Rank.m_Grid.SetDragAmount(1f);
+				Boot.Frames(1);
+				Until(() => !Global.WindowMgr.WaitingWindow.IsActive());
+			}
 			Assert.Contains(Rank.m_Grid.DataList, Data => ((CRankCellData)Data).szName == "Ranker");
-			Assert.Contains(Rank.m_Grid.DataList, Data => ((CRankCellData)Data).szName == "Hero");
-			Assert.StartsWith("My rank: ", LoginJobs.Label("RankWindow/m_MyRankLabel"));
+			int Mine = Rank.m_Grid.DataList.FindIndex(Data => ((CRankCellData)Data).Idx == Global.HERO.ObjectIdentity.m_Idx);
+			Assert.Equal(string.Format(Global.DataMgr.GetInterFaceText(348), Mine + 1), LoginJobs.Label("RankWindow/m_MyRankLabel"));
 
 			LoginJobs.Click("RankWindow/Tab2");
 			Until(() => Rank.m_Grid.DataList.Count == 0 && Rank.IsEndPage);
