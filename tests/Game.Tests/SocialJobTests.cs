@@ -141,6 +141,14 @@ public class SocialJobTests : IDisposable
 		LoginJobs.StopClient();
 	}
 
+	// In the town as a player past the guide (while the guide runs, the chat window hides its big layout).
+	static void ToTown()
+	{
+		LoginJobs.ToTown();
+		Global.GameMgr.m_GuideData = null;
+		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GuideWindow);
+	}
+
 	SecondPlayer Join(string Name) { SecondPlayer p = new SecondPlayer(Name); m_Peers.Add(p); return p; }
 
 	static void Submit(string Path, string Text) { LoginJobs.Type(Path, Text); Boot.Find(Path).GetComponent<UIInput>().Submit(); Boot.Frames(1); }
@@ -169,7 +177,7 @@ public class SocialJobTests : IDisposable
 	[Fact]
 	public void ChatReachesThePlayersOfItsChannelAndShowsInTheSmallAndBigChat()
 	{
-		LoginJobs.ToTown();
+		ToTown();
 		SecondPlayer Friend = Join("Friend");
 		ANS_CHATTINGMSG Ans;
 
@@ -205,7 +213,7 @@ public class SocialJobTests : IDisposable
 	[Fact]
 	public void PartyInviteFromAChatLineAcceptLeaveAndTheInviteAlarm()
 	{
-		LoginJobs.ToTown();
+		ToTown();
 		SecondPlayer Friend = Join("Friend");
 		ANS_CHATTINGMSG Ans;
 		Friend.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "party?");
@@ -249,6 +257,13 @@ public class SocialJobTests : IDisposable
 		Assert.Equal("1", LoginJobs.Label("NoticeListWindow/Party/Count"));
 		Assert.Equal("Friend invites you to a party.", Global.NoticeMgr.GetNoticeAlarm(ENoticeAlarmType.PARTY).Single().m_NoticeMsg);
 		Assert.StartsWith("Friend invit", LoginJobs.Label("NoticeListWindow/List/Grid/NoticeListCell/Label"));
+		LoginJobs.Click("NoticeListWindow/List/Grid/NoticeListCell");
+		Assert.Equal(Global.DataMgr.GetInterFaceText(106), LoginJobs.Label("MsgBox3Btn/Left/Label"));
+		LoginJobs.Click("MsgBox3Btn/Left");
+		Assert.Equal(2, Friend.Receive<SYN_PARTYMEMBER>(EPAKCETCMD.SYN_PARTYMEMBER).Item1.MemberInfoNum);
+		LoginJobs.WaitFor("LeftPartyWindow/Back/List/Grid/LeftPartyCell");
+		Assert.Equal("[Leader] Friend", LoginJobs.Label("LeftPartyWindow/Back/List/Grid/LeftPartyCell/Name"));
+		Assert.False(Global.PartyMgr.IsPartyOwner);
 	}
 
 	static void AddFriend(string Name)
@@ -266,7 +281,7 @@ public class SocialJobTests : IDisposable
 	[Fact]
 	public void FriendsAddedByNameWithTheirOnlineStatePushedOnEnteringAndDeleted()
 	{
-		LoginJobs.ToTown();
+		ToTown();
 		Join("Pal").Dispose();
 		Join("Friend");
 		Global.WindowMgr.GetDynamicWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
@@ -297,7 +312,7 @@ public class SocialJobTests : IDisposable
 	[Fact]
 	public void SystemNoticesShowAsSystemLinesAndHeadline()
 	{
-		LoginJobs.ToTown();
+		ToTown();
 		Until(() => Lines(Chat.m_SmallChatGrid).Contains("[Notice] Hero entered Town."));
 		Assert.Equal(new[] { "[System] Welcome to Local.", "[Notice] Hero entered Town." }, Lines(Chat.m_SmallChatGrid));
 		Assert.Equal("Welcome to Local.", LoginJobs.Label("SystemMsgWindow/HeadLineStartPos/HeadLine"));
@@ -313,7 +328,7 @@ public class SocialJobTests : IDisposable
 	[Fact]
 	public void BlockFromAChatLineDropsTheLinesAndInvitesAndIsKeptInTheFile()
 	{
-		LoginJobs.ToTown();
+		ToTown();
 		SecondPlayer Friend = Join("Friend");
 		Friend.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "hi");
 		Until(() => Global.ChatMgr.GetWorldChatList().Count == 1);
