@@ -332,8 +332,8 @@ public class GuildMailJobTests : IDisposable
 			LoginJobs.ToTown();
 			Global.WindowMgr.ShowWindow(EWINDOW_ID.NoticeListWindow, true);
 			Other.Send(new REQ_INVITEGUILD { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_INVITEGUILD), CharacterIdx = Global.HERO.ObjectIdentity.m_Idx });
-			LoginJobs.WaitFor("NoticeListWindow/AlarmGuild");
-			LoginJobs.Click("NoticeListWindow/AlarmGuild");
+			LoginJobs.WaitFor("NoticeListWindow/Guild");
+			LoginJobs.Click("NoticeListWindow/Guild");
 			LoginJobs.Click("NoticeListWindow/List/Grid/NoticeListCell");
 			Assert.Equal(string.Format(Global.DataMgr.GetInterFaceText(4124), "Inviters"), LoginJobs.Label("MsgBox/Text"));
 			LoginJobs.Click("MsgBox/Yes");
