@@ -82,7 +82,7 @@ public class CLinkSystemWindow : CWindow
         }
 
         m_Toggle[1].value = true;
-        m_eUIType = ELINK_TYPE.ELINK_TYPE_FRIEND;
+        m_eUIType = ELINK_TYPE.ELINK_TYPE_TAKE;
 
         UpdateLinkList();
     }

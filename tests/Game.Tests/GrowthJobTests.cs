@@ -130,4 +130,21 @@ public class GrowthJobTests : IDisposable
 		LoginJobs.Click("RestExpWindow/Ans/OK");
 		Assert.Null(Boot.Find("RestExpWindow/Ans/Exp"));
 	}
+
+	[Fact]
+	public void LinkButtonListsTheLinksOfEachTab()
+	{
+		LoginJobs.ToTown();
+		LoginJobs.Click("HeroStateWindow/m_LinkBtn");
+		LoginJobs.WaitFor("LinkSystemWindow/List/Grid/LinkSystemCell/Growth/Label");
+		Assert.Equal("Wing growth", LoginJobs.Label("LinkSystemWindow/List/Grid/LinkSystemCell/Growth/Label"));
+		Assert.Equal("Wings", LoginJobs.Label("LinkSystemWindow/List/Grid/LinkSystemCell/Content2/Label"));
+		Assert.NotNull(Boot.Find("LinkSystemWindow/List/Grid/LinkSystemCell/Grades/Grade0"));
+		Assert.Null(Boot.Find("LinkSystemWindow/List/Grid/LinkSystemCell/Grades/Grade1"));
+
+		LoginJobs.Click("LinkSystemWindow/Tab1");
+		Assert.Equal("Star and land", LoginJobs.Label("LinkSystemWindow/List/Grid/LinkSystemCell/Take/Label"));
+		Assert.Equal("Astra", LoginJobs.Label("LinkSystemWindow/List/Grid/LinkSystemCell/Content0/Label"));
+		Assert.Equal("Territory", LoginJobs.Label("LinkSystemWindow/List/Grid/LinkSystemCell/Content1/Label"));
+	}
 }
