@@ -28,6 +28,7 @@ public class CObjectManager : MonoBehaviour
         m_Objects.Add(EOBJECT_TYPE.OBJECT_CHARACTER, new Dictionary<uint, CBaseObject>());
         m_Objects.Add(EOBJECT_TYPE.OBJECT_MONSTER, new Dictionary<uint, CBaseObject>());
         m_Objects.Add(EOBJECT_TYPE.OBJECT_NPC, new Dictionary<uint, CBaseObject>());
+        m_Objects.Add(EOBJECT_TYPE.OBJECT_PET, new Dictionary<uint, CBaseObject>());
 
         // NameToLayer returns -1 if the layer name is not defined in the project settings.
         LayerHero = LayerMask.NameToLayer(ELayerName.Hero.ToString());
@@ -273,8 +274,7 @@ public class CObjectManager : MonoBehaviour
         if (ObjType == EOBJECT_TYPE.OBJECT_HERO)
             ObjType = EOBJECT_TYPE.OBJECT_CHARACTER;
 
-        // The PET dictionary is created lazily here; Awake only makes the CHARACTER, MONSTER and
-        // NPC ones.
+        // A type whose dictionary Awake does not make gets it here.
         if (!m_Objects.ContainsKey(ObjType))
         {
             m_Objects.Add(ObjType, new Dictionary<uint, CBaseObject>());
@@ -295,8 +295,7 @@ public class CObjectManager : MonoBehaviour
     /// <summary>
     /// Reserves the id with a null value before the async pool load finishes, so IsObject and
     /// SetAsyncObjectData can tell the object is still wanted. Returns false if the id is already
-    /// present. There is no branch for PET, and Awake never creates a PET dictionary, so the
-    /// indexer throws unless AddObject has already added one.
+    /// present.
     /// </summary>
     private bool AddAsyncObject(EOBJECT_TYPE ObjType, uint Id, uint ModelID = 0)
     {
@@ -1531,7 +1530,7 @@ public class CObjectManager : MonoBehaviour
                 m_StringBuilder.AppendFormat("{0}\n{1}", Info.szName, Global.DataMgr.GetNameText(Def.Value.NameId));
                 ModelData.m_Name = m_StringBuilder.ToString();
                 ModelData.m_Dir.Set(Info.DirX, 0, Info.DirY);
-                CPet Obj = CreateObject(EOBJECT_TYPE.OBJECT_PET, ref ModelData) as CPet;
+                CPet Obj = CreateAsyncObject(EOBJECT_TYPE.OBJECT_PET, ref ModelData) as CPet;
                 if (Obj != null)
                 {
                     Obj.ObjectInfo.m_Class = Info.Class;

@@ -73,7 +73,7 @@ public class CPet : CBaseObject
 
         // This repeats the check in SetOwner, so the auto manager is attached whichever runs
         // first, the owner being set or the model finishing.
-        if (Unit != null && m_Owner!= null && m_Owner.GetObjectType() == EOBJECT_TYPE.OBJECT_CHARACTER)
+        if (Unit != null && m_Owner!= null && m_Owner.GetObjectType() == EOBJECT_TYPE.OBJECT_HERO)
         {
             // The pet model persists across scene loads.
             GameObject.DontDestroyOnLoad(Unit);
@@ -95,7 +95,7 @@ public class CPet : CBaseObject
         // The owner is looked up as a human, then must report the other-player type before the
         // auto manager is attached.
         m_Owner = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, OwnerId);
-        if (Unit != null && m_Owner != null && m_Owner.GetObjectType() == EOBJECT_TYPE.OBJECT_CHARACTER)
+        if (Unit != null && m_Owner != null && m_Owner.GetObjectType() == EOBJECT_TYPE.OBJECT_HERO)
         {
             m_PetAutoManager = Unit.gameObject.GetComponent<CPetAutoManager>();
             if (m_PetAutoManager == null)

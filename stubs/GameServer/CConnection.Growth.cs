@@ -32,6 +32,9 @@ public partial class CConnection
 	// 2 gives twice as much for REST_EXP_PRICE crystals.
 	const int REST_EXP = 50, REST_EXP_PRICE = 100;
 	const ushort REST_EXP_FREE = 1, REST_EXP_DOUBLE = 2;
+	// The pet a new character has (petdef race); pets' ids stand apart from the characters'.
+	const ushort PET_RACE = 1;
+	const uint PET_ID_BASE = 0x70000000;
 	// The client's EPOINT_TYPE crystals and EWING_STATE shown.
 	const ushort POINT_CRISTAL = 0;
 	const byte WING_VISIBLE_ON = 1;
@@ -51,6 +54,19 @@ public partial class CConnection
 		Farm.Type = TERRITORY_FARM;
 		Farm.Grade = 1;
 		Character.m_Territories.Add(Farm);
+		PET_INFO Pet = new PET_INFO();
+		Pet.Id = PET_ID_BASE + Character.m_Info.Id;
+		Pet.szName = "Pup";
+		Pet.Race = PET_RACE;
+		Pet.Lev = 1;
+		Pet.FieldId = Character.m_Info.FieldId;
+		Pet.MoveSpeed = Character.m_Info.MoveSpeed;
+		Pet.PosX = Pet.DestPosX = Character.m_Info.PosX + 1f;
+		Pet.PosY = Pet.DestPosY = Character.m_Info.PosY;
+		Pet.DirY = 1f;
+		Pet.CellIdx = -1;
+		Pet.OwnerId = Character.m_Info.Id;
+		Character.m_Pets.Add(Pet);
 	}
 
 	static BOOTY_INFO OwnedBooty(ushort Id)
@@ -328,5 +344,17 @@ public partial class CConnection
 		Syn.Exp = Ans.Exp;
 		Syn.CurExp = Character.m_Info.Exp;
 		Send(Syn);
+	}
+
+	// The pet's place is held; the client moves it itself (an answer would set it back to where it was).
+	[Answers(ESEND_CMD.SEND_CMD_MOVEPET)]
+	void AnsMovePet(CPacketReader Reader)
+	{
+		REQ_MOVEPET Req = Reader.Read<REQ_MOVEPET>();
+		int Index = m_Character.m_Pets.FindIndex(p => p.Id == Req.Id);
+		if (Index < 0) return;
+		PET_INFO Pet = Copy(Req, m_Character.m_Pets[Index]);
+		Pet.FieldId = m_Character.m_Info.FieldId;
+		m_Character.m_Pets[Index] = Pet;
 	}
 }

@@ -147,4 +147,18 @@ public class GrowthJobTests : IDisposable
 		Assert.Equal("Astra", LoginJobs.Label("LinkSystemWindow/List/Grid/LinkSystemCell/Content0/Label"));
 		Assert.Equal("Territory", LoginJobs.Label("LinkSystemWindow/List/Grid/LinkSystemCell/Content1/Label"));
 	}
+
+	[Fact]
+	public void PetComesOutAndFollowsTheHero()
+	{
+		LoginJobs.ToTown();
+		CPet Pet = null;
+		WaitUntil(() => (Pet = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_PET, 0x70000000 + Global.HERO.GetId()) as CPet) != null && Pet.Unit != null && Pet.PetAutoManager != null);
+		Assert.Same(Pet, Global.HERO.m_PetList[Pet.GetId()]);
+		Assert.Equal(1f, Pet.Unit.GetPathFinderPos().x);
+
+		// The hero walks off; the pet comes after it.
+		Assert.True(Global.HERO.MoveToPosition(new Vector3(10f, 0f, 0f), null));
+		WaitUntil(() => Pet.Unit.GetPathFinderPos().x > 5f);
+	}
 }
