@@ -1,0 +1,353 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Runtime.InteropServices;
+using Compression;
+using Encryption;
+using NetWork.Tcp;
+using PacketDataDef;
+using PacketDef;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// A second player: a bare connection to the stand-in's session role on the game's own packet classes
+/// (framed as NetWork.Tcp.CSocket does), with a character of its own that enters the town. While it waits
+/// for a packet, the client runs its frames.
+/// </summary>
+public class Peer : IDisposable
+{
+	static readonly int HEADER = Marshal.SizeOf<TCP_HEADER>();
+	Socket m_Sock = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+	CBuffer m_Recv = new CBuffer(CTcp.SOCKET_BUFF_SIZE << 1);
+	uint m_SendSeq, m_RecvSeq;
+	public ulong m_Idx;
+
+	public Peer(string Name)
+	{
+		m_Sock.Connect("127.0.0.1", int.Parse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT") ?? "27100") + 1);
+		Receive<SYN_CONNECT>(EPAKCETCMD.SYN_CONNECT);
+		REQ_LOGIN Login = new REQ_LOGIN { SId = 0, szUId = "peer-" + Name };
+		Login.Header.Cmd = (ushort)ESEND_CMD.SEND_CMD_LOGIN;
+		Send(Login);
+		PACKET_HEADER List = new PACKET_HEADER { Cmd = (ushort)ESEND_CMD.SEND_CMD_SELECTCHARACTERLIST };
+		Send(List);
+		Tuple<ANS_SELECTCHARACTERLIST, CPacketReader> Got = Receive<ANS_SELECTCHARACTERLIST>(EPAKCETCMD.ANS_CHARACTERLIST);
+		if (Got.Item1.CharacterNum == 0)
+		{
+			REQ_INSERTCHARACTER Insert = new REQ_INSERTCHARACTER { szName = Name, Race = 1, Class = 1 };
+			Insert.Header.Cmd = (ushort)ESEND_CMD.SEND_CMD_INSERTCHARACTER;
+			Send(Insert);
+			Send(List);
+			Got = Receive<ANS_SELECTCHARACTERLIST>(EPAKCETCMD.ANS_CHARACTERLIST);
+		}
+		m_Idx = Got.Item2.Read<CHARACTERLIST_INFO>().Idx;
+		REQ_CHARACTERINFO Info = new REQ_CHARACTERINFO { CharacterIdx = m_Idx };
+		Info.Header.Cmd = (ushort)ESEND_CMD.SEND_CMD_CHARACTERINFO;
+		Send(Info);
+		REQ_ENTERMAP Enter = new REQ_ENTERMAP { FieldId = 1000 };
+		Enter.Header.Cmd = (ushort)ESEND_CMD.SEND_CMD_ENTERMAP;
+		Send(Enter);
+		Receive<ANS_ENTERMAP>(EPAKCETCMD.ANS_ENTERMAP);
+	}
+
+	public void Dispose() { m_Sock.Close(); }
+
+	public void Send<T>(T Packet) { byte[] Bytes = CPacket.PacketToBytes(Packet); Send(Bytes, Bytes.Length); }
+
+	public void Send(byte[] Packet, int Size)
+	{
+		byte[] Frame = new byte[HEADER + Size + 4];
+		int Packed = Size + 4;
+		Assert.True(CLHA.Compress(Packet, Size, Frame, HEADER, ref Packed));
+		TCP_HEADER Header = new TCP_HEADER { Crc = CCRC.CRC16(Frame, HEADER, Packed), Seq = ++m_SendSeq, Ver = CPacket.TCP_PACKET_HEADER_VER, Size = (uint)(HEADER + Packed) };
+		Buffer.BlockCopy(CPacket.PacketToBytes(Header), 0, Frame, 0, HEADER);
+		m_Sock.Send(Frame, 0, HEADER + Packed, SocketFlags.None);
+	}
+
+	public void Chat(ECHAT_TYPE Type, string Text)
+	{
+		REQ_CHATTINGMSG Req = new REQ_CHATTINGMSG { Type = (ushort)Type, MsgLen = (ushort)Text.Length };
+		Req.Header.Cmd = (ushort)ESEND_CMD.SEND_CMD_CHATTINGMSG;
+		CPacketWriter Writer = new CPacketWriter();
+		Writer.Write(Req);
+		foreach (char Letter in Text) Writer.Write(Letter);
+		Send(Writer.Buff, Writer.Size);
+	}
+
+	// The next packet of that command (others are passed over), and a reader at the records after it.
+	public Tuple<T, CPacketReader> Receive<T>(EPAKCETCMD Cmd)
+	{
+		for (int i = 0; i < 400; i++)
+		{
+			byte[] Packet = Next();
+			if (Packet == null) { Boot.Frames(1); continue; }
+			if (CPacket.BytesToStruct<PACKET_HEADER>(Packet).Cmd != (ushort)Cmd) continue;
+			CPacketReader Reader = new CPacketReader(Packet, Packet.Length);
+			return Tuple.Create(Reader.Read<T>(), Reader);
+		}
+		throw new TimeoutException(Cmd.ToString());
+	}
+
+	public string ReceiveChat(out ANS_CHATTINGMSG Ans)
+	{
+		Tuple<ANS_CHATTINGMSG, CPacketReader> Got = Receive<ANS_CHATTINGMSG>(EPAKCETCMD.ANS_CHATTINGMSG);
+		Ans = Got.Item1;
+		return new string(Enumerable.Range(0, Ans.MsgLen).Select(i => Got.Item2.Read<char>()).ToArray());
+	}
+
+	byte[] Next()
+	{
+		while (m_Sock.Available > 0 || m_Recv.Offset >= HEADER)
+		{
+			if (m_Recv.Offset >= HEADER)
+			{
+				TCP_HEADER Header = CPacket.BytesToStruct<TCP_HEADER>(m_Recv.Buff);
+				if (m_Recv.Offset >= Header.Size)
+				{
+					int Packed = (int)Header.Size - HEADER;
+					Assert.Equal(++m_RecvSeq, Header.Seq);
+					Assert.Equal(Header.Crc, CCRC.CRC16(m_Recv.Buff, HEADER, Packed));
+					byte[] Data = m_Recv.Buff.Skip(HEADER).Take(Packed).ToArray();
+					m_Recv.Offset -= (int)Header.Size;
+					Buffer.BlockCopy(m_Recv.Buff, (int)Header.Size, m_Recv.Buff, 0, m_Recv.Offset);
+					int Size = 0;
+					CLHA.Uncompress(Data, Packed, new byte[0], ref Size);
+					byte[] Packet = new byte[Size];
+					Assert.True(CLHA.Uncompress(Data, Packed, Packet, ref Size));
+					return Packet;
+				}
+			}
+			if (m_Sock.Available == 0) return null;
+			m_Recv.Expand(CTcp.SOCKET_BUFF_SIZE);
+			m_Recv.Offset += m_Sock.Receive(m_Recv.Buff, m_Recv.Offset, CTcp.SOCKET_BUFF_SIZE, SocketFlags.None);
+		}
+		return null;
+	}
+}
+
+/// <summary>
+/// The social jobs from the start (LoginJobs has the steps to the town), with a second player on a bare connection.
+/// </summary>
+public class SocialJobTests : IDisposable
+{
+	List<Peer> m_Peers = new List<Peer>();
+
+	public void Dispose()
+	{
+		m_Peers.ForEach(p => p.Dispose());
+		LoginJobs.StopClient();
+	}
+
+	Peer Join(string Name) { Peer p = new Peer(Name); m_Peers.Add(p); return p; }
+
+	static void Submit(string Path, string Text) { LoginJobs.Type(Path, Text); Boot.Find(Path).GetComponent<UIInput>().Submit(); Boot.Frames(1); }
+
+	static CChatWindow Chat { get { return Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow); } }
+
+	// The chat lines a grid holds, each message's cells joined.
+	static string[] Lines(UIReuseGrid Grid)
+	{
+		List<string> Lines = new List<string>();
+		foreach (CChatMsgData Cell in Grid.DataList.Cast<CChatMsgData>())
+			if (Cell.m_bCellStart) Lines.Add(Cell.m_CellText); else Lines[Lines.Count - 1] += Cell.m_CellText;
+		return Lines.ToArray();
+	}
+
+	static void Until(Func<bool> Done) { for (int i = 0; i < 400 && !Done(); i++) Boot.Frames(1); Assert.True(Done()); }
+
+	static void ClickEntry(uint TextId)
+	{
+		string Text = Global.DataMgr.GetInterFaceText(TextId);
+		CButtonControl Entry = Boot.Find("PopUpMenuWindow/Back").GetComponentsInChildren<CButtonControl>().First(b => b.m_Label.text == Text);
+		UICamera.Click(Entry.gameObject);
+		Boot.Frames(1);
+	}
+
+	[Fact]
+	public void ChatReachesThePlayersOfItsChannelAndShowsInTheSmallAndBigChat()
+	{
+		LoginJobs.ToTown();
+		Peer Friend = Join("Friend");
+		ANS_CHATTINGMSG Ans;
+
+		LoginJobs.Click("ChatWindow/Small/ChatBtn");
+		Submit("ChatWindow/Small/InputObject/Input", "");
+		Submit("ChatWindow/Small/InputObject/Input", "hello all");
+		Assert.Equal("hello all", Friend.ReceiveChat(out Ans));
+		Assert.Equal(("Hero", (ushort)ECHAT_TYPE.ECHAT_TYPE_WORLD), (Ans.CharacterInfo.szName, Ans.Type));
+		Until(() => Global.ChatMgr.GetWorldChatList().Count == 1);
+		Assert.Contains("[All] [Hero] hello all", Lines(Chat.m_SmallChatGrid));
+
+		Friend.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "hi Hero");
+		Friend.ReceiveChat(out Ans);
+		LoginJobs.Click("ChatWindow/Small/InputObject/InputMode");
+		ClickEntry(3004);
+		Assert.Equal("Whisper", LoginJobs.Label("ChatWindow/Small/InputObject/InputMode"));
+		LoginJobs.Type("ChatWindow/Small/InputObject/Whisper", "Friend");
+		Submit("ChatWindow/Small/InputObject/Input", "psst");
+		Assert.Equal("psst", Friend.ReceiveChat(out Ans));
+		Assert.Equal((ushort)ECHAT_TYPE.ECHAT_TYPE_WHISPER, Ans.Type);
+		Until(() => Lines(Chat.m_SmallChatGrid).Contains("[All] [Friend] hi Hero"));
+		LoginJobs.Type("ChatWindow/Small/InputObject/Whisper", "Nobody");
+		Submit("ChatWindow/Small/InputObject/Input", "lost");
+		Until(() => Global.ChatMgr.GetWhisperChatList().Count == 2);
+
+		LoginJobs.Click("ChatWindow/Small/ChatBtn");
+		LoginJobs.Click("ChatWindow/Big/TabWhisper");
+		Assert.Equal(new[] { "[To] [Friend]  psst", "[Whisper] " + Global.DataMgr.GetErrorText(-1213) }, Lines(Chat.m_BigChatGrid));
+		LoginJobs.Click("ChatWindow/Big/TabAll");
+		Assert.Contains("[All] [Friend] hi Hero", Lines(Chat.m_BigChatGrid));
+	}
+
+	[Fact]
+	public void PartyInviteFromAChatLineAcceptLeaveAndTheInviteAlarm()
+	{
+		LoginJobs.ToTown();
+		Peer Friend = Join("Friend");
+		ANS_CHATTINGMSG Ans;
+		Friend.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "party?");
+		Until(() => Global.ChatMgr.GetWorldChatList().Count == 1);
+		LoginJobs.Click("ChatWindow/Small/ChatBtn");
+		LoginJobs.Click("ChatWindow/Small/ChatBtn");
+		LoginJobs.Click("ChatWindow/Big/TabWorld");
+		CChatMsgCell Line = Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_CellText.text.Contains("[Friend]"));
+		LoginJobs.Click("ChatWindow/Big/List/Grid/" + Line.name);
+		CChatMsgCell Buttons = Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_BtnCell.activeSelf);
+		UICamera.Click(Buttons.m_Buttons[3].gameObject);
+		Assert.Equal("Invite Friend to a party?", LoginJobs.Label("MsgBox/Text"));
+		LoginJobs.Click("MsgBox/Yes");
+		REQ_JOINPARTY Invite = Friend.Receive<REQ_JOINPARTY>(EPAKCETCMD.REQ_JOINPARTY).Item1;
+		Assert.Equal(("Hero", Global.HERO.ObjectIdentity.m_Idx), (Invite.MemberInfo.szName, Invite.MemberInfo.Idx));
+		ANS_JOINPARTY Accept = new ANS_JOINPARTY { MemberInfo = Invite.MemberInfo };
+		Accept.Header.Cmd = (ushort)ESEND_CMD.SEND_CMD_ANSJOINPARTY;
+		Friend.Send(Accept);
+		Tuple<SYN_PARTYMEMBER, CPacketReader> Members = Friend.Receive<SYN_PARTYMEMBER>(EPAKCETCMD.SYN_PARTYMEMBER);
+		Assert.Equal((2, Global.HERO.ObjectIdentity.m_Idx), (Members.Item1.MemberInfoNum, Members.Item1.PartyCharacterIdx));
+		LoginJobs.WaitFor("LeftPartyWindow/Back/List/Grid/LeftPartyCell");
+		Assert.Equal("Friend", LoginJobs.Label("LeftPartyWindow/Back/List/Grid/LeftPartyCell/Name"));
+		Assert.True(Global.PartyMgr.IsPartyOwner);
+
+		LoginJobs.Click("ChatWindow/Big/TabParty");
+		Submit("ChatWindow/Big/Input", "follow me");
+		Assert.Equal("follow me", Friend.ReceiveChat(out Ans));
+		Assert.Equal((ushort)ECHAT_TYPE.ECHAT_TYPE_PARTY, Ans.Type);
+		Until(() => Lines(Chat.m_BigChatGrid).SequenceEqual(new[] { "[Party] [Hero] follow me" }));
+
+		LoginJobs.Click("LeftPartyWindow/Back/Quit");
+		LoginJobs.Click("MsgBox/Yes");
+		Assert.Equal(Global.HERO.ObjectIdentity.m_Idx, Friend.Receive<ANS_QUITPARTY>(EPAKCETCMD.ANS_QUITPARTY).Item1.CharacterIdx);
+		Until(() => Global.PartyMgr.IsParty == false && Boot.Find("LeftPartyWindow/Back") == null);
+
+		REQ_JOINPARTY Back = new REQ_JOINPARTY();
+		Back.Header.Cmd = (ushort)ESEND_CMD.SEND_CMD_JOINPARTY;
+		Back.MemberInfo.Idx = Global.HERO.ObjectIdentity.m_Idx;
+		Friend.Send(Back);
+		LoginJobs.WaitFor("NoticeListWindow/List/Grid/NoticeListCell");
+		Assert.Equal("1", LoginJobs.Label("NoticeListWindow/Party/Count"));
+		Assert.Equal("Friend invites you to a party.", Global.NoticeMgr.GetNoticeAlarm(ENoticeAlarmType.PARTY).Single().m_NoticeMsg);
+		Assert.StartsWith("Friend invit", LoginJobs.Label("NoticeListWindow/List/Grid/NoticeListCell/Label"));
+	}
+
+	static void AddFriend(string Name)
+	{
+		LoginJobs.Click("MessengerWindow/Use");
+		LoginJobs.Type("MsgBoxEdit/Input", Name);
+		LoginJobs.Click("MsgBoxEdit/OK");
+	}
+
+	static CFriendListCell FriendCell(string Name)
+	{
+		return Boot.Find("MessengerWindow/List/Grid").GetComponentsInChildren<CFriendListCell>().FirstOrDefault(c => c.m_CharNameLabel.text == Name);
+	}
+
+	[Fact]
+	public void FriendsAddedByNameWithTheirOnlineStatePushedOnEnteringAndDeleted()
+	{
+		LoginJobs.ToTown();
+		Join("Pal").Dispose();
+		Join("Friend");
+		Global.WindowMgr.GetDynamicWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
+		AddFriend("Nobody");
+		AddFriend("Friend");
+		Until(() => FriendCell("Friend") != null);
+		AddFriend("Pal");
+		Until(() => FriendCell("Pal") != null);
+		Assert.Equal(new[] { "Friend", "Pal" }, Global.FriendMgr.FriendList.Select(f => f.szName));
+		Assert.Equal(("Online", "Offline", "2/50"), (FriendCell("Friend").m_LoginStateLabel.text, FriendCell("Pal").m_LoginStateLabel.text, LoginJobs.Label("MessengerWindow/Count")));
+
+		Join("Pal");
+		Until(() => FriendCell("Pal").m_LoginStateLabel.text == "Online");
+
+		UICamera.Click(FriendCell("Friend").transform.Find("Menu").gameObject);
+		ClickEntry(3030);
+		Until(() => FriendCell("Friend") == null);
+
+		LoginJobs.Click("SystemMenuWindow/Select");
+		LoginJobs.Click("MsgBox/Yes");
+		LoginJobs.WaitFor("SelectWindow/Start");
+		LoginJobs.Click("SelectWindow/Start");
+		LoginJobs.WaitFor("SystemMenuWindow/Select");
+		Until(() => Global.FriendMgr.FriendList.Count == 1);	// the hero's info cleared the list; entering the town brought it
+		Assert.Equal(("Pal", 1), (Global.FriendMgr.FriendList[0].szName, (int)Global.FriendMgr.FriendList[0].bConnect));
+	}
+
+	[Fact]
+	public void SystemNoticesShowAsSystemLinesAndHeadline()
+	{
+		LoginJobs.ToTown();
+		Until(() => Lines(Chat.m_SmallChatGrid).Contains("[Notice] Hero entered Town."));
+		Assert.Equal(new[] { "[System] Welcome to Local.", "[Notice] Hero entered Town." }, Lines(Chat.m_SmallChatGrid));
+		Assert.Equal("Welcome to Local.", LoginJobs.Label("SystemMsgWindow/HeadLineStartPos/HeadLine"));
+		Join("Friend");
+		Until(() => Lines(Chat.m_SmallChatGrid).Contains("[Notice] Friend entered Town."));
+
+		LoginJobs.Click("ChatWindow/Small/ChatBtn");
+		LoginJobs.Click("ChatWindow/Small/ChatBtn");
+		LoginJobs.Click("ChatWindow/Big/TabSystem");
+		Assert.Equal(Lines(Chat.m_SmallChatGrid), Lines(Chat.m_BigChatGrid));
+	}
+
+	[Fact]
+	public void BlockFromAChatLineDropsTheLinesAndInvitesAndIsKeptInTheFile()
+	{
+		LoginJobs.ToTown();
+		Peer Friend = Join("Friend");
+		Friend.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "hi");
+		Until(() => Global.ChatMgr.GetWorldChatList().Count == 1);
+		LoginJobs.Click("ChatWindow/Small/ChatBtn");
+		LoginJobs.Click("ChatWindow/Small/ChatBtn");
+		LoginJobs.Click("ChatWindow/Big/TabWorld");
+		UICamera.Click(Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_CellText.text.Contains("[Friend]")).gameObject);
+		UICamera.Click(Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_BtnCell.activeSelf).m_Buttons[5].gameObject);
+		Assert.Equal("Block Friend?", LoginJobs.Label("MsgBox/Text"));
+		LoginJobs.Click("MsgBox/Yes");
+		Assert.True(Global.FriendMgr.IsBlockUser("Friend"));
+
+		Friend.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "hi again");
+		REQ_JOINPARTY Invite = new REQ_JOINPARTY();
+		Invite.Header.Cmd = (ushort)ESEND_CMD.SEND_CMD_JOINPARTY;
+		Invite.MemberInfo.Idx = Global.HERO.ObjectIdentity.m_Idx;
+		Friend.Send(Invite);
+		Assert.Equal(-3203, Friend.Receive<ANS_JOINPARTY>(EPAKCETCMD.ANS_JOINPARTY).Item1.Header.Rtn);
+		Assert.Single(Global.ChatMgr.GetWorldChatList());
+		Assert.Null(Global.NoticeMgr.GetNoticeAlarm(ENoticeAlarmType.PARTY));
+
+		LoginJobs.Click("SystemMenuWindow/Select");
+		LoginJobs.Click("MsgBox/Yes");
+		LoginJobs.WaitFor("SelectWindow/Start");
+		Assert.Equal(new[] { "1,1,Friend" }, File.ReadAllLines(Util.CFilePath.GetApplicationPathForFile("BlockList.txt")));
+		LoginJobs.Click("SelectWindow/Start");
+		LoginJobs.WaitFor("SystemMenuWindow/Select");
+		Global.WindowMgr.GetDynamicWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
+		Boot.Frames(1);
+		LoginJobs.Click("MessengerWindow/TabBlock");
+		Assert.Equal("-", FriendCell("Friend").m_LoginStateLabel.text);
+		UICamera.Click(FriendCell("Friend").transform.Find("Menu").gameObject);
+		ClickEntry(3031);
+		Assert.False(Global.FriendMgr.IsBlockUser("Friend"));
+		Assert.Null(FriendCell("Friend"));
+	}
+}
