@@ -174,7 +174,7 @@ public static class Program
 				case "release": UICamera.Release(); break;
 				case "key": KeyCode k; if (w.Length > 1 && Enum.TryParse(w[1], out k)) Input.Press(k); else Console.WriteLine("keys: " + string.Join(", ", Enum.GetNames(typeof(KeyCode)))); break;
 				case "field": Global.NetworkMgr.ReqMoveWorldMap(ushort.Parse(w[1])); break;
-				default: Console.WriteLine("commands: click <path>, type <path> <text>, submit <path>, tap <path>, drag <path> <dx> <dy>, release, key <KeyCode>, frames <n>, screen, quit"); continue;
+				default: Console.WriteLine("commands: click <path>, type <path> <text>, submit <path>, tap <path>, drag <path> <dx> <dy>, release, key <KeyCode>, field <id>, frames <n>, screen, quit"); continue;
 			}
 			Boot.Frames(1);
 		}
