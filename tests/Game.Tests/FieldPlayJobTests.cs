@@ -53,11 +53,11 @@ public class FieldPlayJobTests : IDisposable
 		Assert.StartsWith("1", LoginJobs.Label("MapWindow/m_PosText"));
 		Assert.NotEqual("100, 100", LoginJobs.Label("MapWindow/m_PosText"));
 
-		using (GuildPeer Other = new GuildPeer("Other"))
+		using (Peer Other = new Peer("Other"))
 		{
-			Other.Send(new REQ_MOVEWORLDMAP { Header = GuildPeer.Cmd(ESEND_CMD.SEND_CMD_MOVEWORLDMAP), FieldId = 1001 });
+			Other.Send(new REQ_MOVEWORLDMAP { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_MOVEWORLDMAP), FieldId = 1001 });
 			Other.Wait(EPAKCETCMD.ANS_MOVEMAP);
-			Other.Send(new REQ_ENTERMAP { Header = GuildPeer.Cmd(ESEND_CMD.SEND_CMD_ENTERMAP), FieldId = 1001 });
+			Other.Send(new REQ_ENTERMAP { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_ENTERMAP), FieldId = 1001 });
 			// The other player sees the hero, the hero sees the other player come.
 			Assert.Equal("Hero", Other.Wait(EPAKCETCMD.SYN_CHARACTERIN).Read<SYN_CHARACTERIN>().CharacterInfo.szName);
 			Until(() => Global.ObjectMgr.PCs.Values.Any(c => c.ObjectIdentity.m_Name == "Other"));

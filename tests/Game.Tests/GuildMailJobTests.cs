@@ -15,7 +15,7 @@ using Xunit;
 /// A second player: a bare connection to the stand-in's session server on the game's own packet classes, with a
 /// character in game.
 /// </summary>
-public class GuildPeer : IDisposable
+public class Peer : IDisposable
 {
 	static readonly int HEADER = Marshal.SizeOf<TCP_HEADER>();
 	static int s_Count;
@@ -24,7 +24,7 @@ public class GuildPeer : IDisposable
 	public ulong m_Idx;
 	public string m_Name;
 
-	public GuildPeer(string Name)
+	public Peer(string Name)
 	{
 		m_Name = Name;
 		m_Sock.Connect("127.0.0.1", int.Parse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT") ?? "27100") + 1);
@@ -112,7 +112,7 @@ public class GuildPeer : IDisposable
 /// <summary>
 /// Issue 23's jobs from the start, through the client's own windows and the game-server stand-in, as the Host's
 /// typed commands run them (LoginJobs has the steps before): guild, mail, coupon, rankings. A second player is a
-/// GuildPeer.
+/// Peer.
 /// </summary>
 public class GuildMailJobTests : IDisposable
 {
@@ -142,7 +142,7 @@ public class GuildMailJobTests : IDisposable
 	public void CreateGuildRefusesATakenNameAndShowsTheNewGuild()
 	{
 		LoginJobs.StartServer();
-		using (GuildPeer Other = new GuildPeer("Rival"))
+		using (Peer Other = new Peer("Rival"))
 		{
 			Other.CreateGuild("Rivals", EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_AUTO);
 			LoginJobs.ToTown();
@@ -170,8 +170,8 @@ public class GuildMailJobTests : IDisposable
 	public void GuildsAreRankedFoundAppliedToCancelledAndJoined()
 	{
 		LoginJobs.StartServer();
-		using (GuildPeer Closed = new GuildPeer("Asker"))
-		using (GuildPeer Open = new GuildPeer("Opener"))
+		using (Peer Closed = new Peer("Asker"))
+		using (Peer Open = new Peer("Opener"))
 		{
 			Closed.CreateGuild("Askers", EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_ACCEPT);
 			Open.CreateGuild("Openers", EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_AUTO);
@@ -212,7 +212,7 @@ public class GuildMailJobTests : IDisposable
 	public void HistoryListsWhatHappenedAndTheMasterDisbandsAMemberLeaves()
 	{
 		LoginJobs.StartServer();
-		using (GuildPeer Master = new GuildPeer("Founder"))
+		using (Peer Master = new Peer("Founder"))
 		{
 			Master.CreateGuild("Founders", EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_AUTO);
 			LoginJobs.ToTown();
@@ -255,7 +255,7 @@ public class GuildMailJobTests : IDisposable
 	public void ManagementSetsTheRecruitAndTakesOrRefusesAnApplicant()
 	{
 		LoginJobs.StartServer();
-		using (GuildPeer Other = new GuildPeer("Applicant"))
+		using (Peer Other = new Peer("Applicant"))
 		{
 			LoginJobs.ToTown();
 			ShowGuild();
@@ -326,12 +326,12 @@ public class GuildMailJobTests : IDisposable
 	public void AnInviteAcceptedJoinsTheGuildAndItsChatComesBackOnEntering()
 	{
 		LoginJobs.StartServer();
-		using (GuildPeer Other = new GuildPeer("Inviter"))
+		using (Peer Other = new Peer("Inviter"))
 		{
 			Other.CreateGuild("Inviters", EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_BLOCK);
 			LoginJobs.ToTown();
 			Global.WindowMgr.ShowWindow(EWINDOW_ID.NoticeListWindow, true);
-			Other.Send(new REQ_INVITEGUILD { Header = GuildPeer.Cmd(ESEND_CMD.SEND_CMD_INVITEGUILD), CharacterIdx = Global.HERO.ObjectIdentity.m_Idx });
+			Other.Send(new REQ_INVITEGUILD { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_INVITEGUILD), CharacterIdx = Global.HERO.ObjectIdentity.m_Idx });
 			LoginJobs.WaitFor("NoticeListWindow/Guild");
 			LoginJobs.Click("NoticeListWindow/Guild");
 			LoginJobs.Click("NoticeListWindow/List/Grid/NoticeListCell");
@@ -340,7 +340,7 @@ public class GuildMailJobTests : IDisposable
 			ANS_INVITEGUILD Reply = Other.Wait(EPAKCETCMD.ANS_INVITEGUILD).Read<ANS_INVITEGUILD>();
 			Assert.Equal(1, Reply.bAccept);
 			Assert.Equal("Hero", Reply.CharName);
-			Other.Send(new REQ_ACCEPTJOINGUILD { Header = GuildPeer.Cmd(ESEND_CMD.SEND_CMD_ACCEPTJOINGUILD), CharacterIdx = Reply.CharacterIdx, bAccept = 1 });
+			Other.Send(new REQ_ACCEPTJOINGUILD { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_ACCEPTJOINGUILD), CharacterIdx = Reply.CharacterIdx, bAccept = 1 });
 			Until(() => Global.GuildMgr.GuildName == "Inviters");
 
 			Other.Say(ECHAT_TYPE.ECHAT_TYPE_GUILD, "Hello guild");
@@ -359,7 +359,7 @@ public class GuildMailJobTests : IDisposable
 	public void NoticeReachesTheMembersAndANewMemberIsListed()
 	{
 		LoginJobs.StartServer();
-		using (GuildPeer Other = new GuildPeer("Member"))
+		using (Peer Other = new Peer("Member"))
 		{
 			LoginJobs.ToTown();
 			ShowGuild();
@@ -399,7 +399,7 @@ public class GuildMailJobTests : IDisposable
 	public void RankingsListTheCharactersTheStandInHolds()
 	{
 		LoginJobs.StartServer();
-		using (GuildPeer Other = new GuildPeer("Ranker"))
+		using (Peer Other = new Peer("Ranker"))
 		{
 			LoginJobs.ToTown();
 			Global.WindowMgr.GetDynamicWindow<CRankWindow>(EWINDOW_ID.RankWindow);
