@@ -1,3 +1,4 @@
+extern alias GameServer;
 using System;
 using System.Linq;
 using UnityEngine;
@@ -41,6 +42,8 @@ public class InventoryJobTests : IDisposable
 		for (int i = 0; i < 400 && !Done(); i++) Boot.Frames(1);
 		Assert.True(Done());
 	}
+
+	static long StartMoney() { return GameServer::CConnection.START_MONEY; }
 
 	static string GearScore()
 	{
@@ -93,12 +96,31 @@ public class InventoryJobTests : IDisposable
 	}
 
 	[Fact]
-	public void EquipPutsTheSwordOnTheHeroAndRaisesStatsAndGearScore()
+	public void ALockedSlotOpensOneMoreSlotForItsPrice()
+	{
+		OpenBag();
+		Assert.Equal(StartMoney(), Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_MONEY));
+
+		// Dragged to the end, the list shows locked slots only.
+		UICamera.Press(Boot.Find("InventoryWindow/List"));
+		UICamera.Drag(new Vector2(0f, 5000f));
+		UICamera.Release();
+		Boot.Frames(2);
+		LoginJobs.Click("InventoryWindow/List/Grid/InvenSlotCell");
+		Assert.Equal(Global.DataMgr.GetInterFaceText(149), LoginJobs.Label("MsgBoxPoint/Text"));
+		Assert.Equal("1,000", LoginJobs.Label("MsgBoxPoint/Value"));
+		LoginJobs.Click("MsgBoxPoint/OK");
+		WaitUntil(() => LoginJobs.Label("InventoryWindow/m_PageText") == "5 / 41");
+		Assert.Equal(StartMoney() - 1000, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_MONEY));
+	}
+
+	[Fact]
+	public void EquipAndUnequipChangeTheHeroStatusAndGearScoreAndTheHelmetToggle()
 	{
 		OpenBag();
 		WaitUntil(() => Global.HERO.ObjectStatus.LevScore == 10 && LoginJobs.Label("HeroStateWindow/GearScore") == GearScore());
 		Assert.Equal(0u, Global.HERO.ObjectStatus.ItemScore);
-		Assert.Equal(10f, Global.HERO.ObjectStatusEx.m_Status[(int)ESTATUS_TYPE.ESTATUS_TYPE_PHY_ATT]);
+		Assert.Equal("Physical Attack 10", LoginJobs.Label("HeroStatusWindow/List/Grid/StatusCell/m_CellText"));
 
 		ClickFirst("Tab2");
 		Assert.Equal(Global.DataMgr.GetInterFaceText(114), LoginJobs.Label("ItemToolTip/Buttons/Button3/m_Label"));
@@ -107,7 +129,21 @@ public class InventoryJobTests : IDisposable
 		Assert.Null(Global.ItemMgr.FindItem(32));
 		Assert.Equal(1001, Global.HERO.EquipItemInfo[EITEM_EQUIP.ITEM_EQUIP_RWEAPON].Def.Value.Id);
 		WaitUntil(() => Global.HERO.ObjectStatus.ItemScore == 100 && LoginJobs.Label("HeroStateWindow/GearScore") == GearScore());
-		Assert.Equal(20f, Global.HERO.ObjectStatusEx.m_Status[(int)ESTATUS_TYPE.ESTATUS_TYPE_PHY_ATT]);
+		Assert.Equal("Physical Attack 20", LoginJobs.Label("HeroStatusWindow/List/Grid/StatusCell/m_CellText"));
+
+		// The sword's place in the equipment window (the right hand is its fifth icon): its info takes it off.
+		LoginJobs.Click("EquipmentWindow/IconPos/4/ItemIcon2D");
+		Assert.Equal(Global.DataMgr.GetInterFaceText(115), LoginJobs.Label("ItemToolTip/Buttons/Button3/m_Label"));
+		LoginJobs.Click("ItemToolTip/Buttons/Button3");
+		WaitUntil(() => Global.ItemMgr.FindItem(32) != null);
+		Assert.Null(Global.ItemMgr.FindItem((ushort)EITEM_EQUIP.ITEM_EQUIP_RWEAPON));
+		Assert.False(Global.HERO.EquipItemInfo.IsEquipment(EITEM_EQUIP.ITEM_EQUIP_RWEAPON));
+		WaitUntil(() => Global.HERO.ObjectStatus.ItemScore == 0);
+
+		Assert.True(Boot.Find("EquipmentWindow/VisibleHead").GetComponent<UIToggle>().value);
+		LoginJobs.Click("EquipmentWindow/VisibleHead");
+		WaitUntil(() => Global.HERO.ObjectState.IsHideHelmet);
+		Assert.False(Boot.Find("EquipmentWindow/VisibleHead").GetComponent<UIToggle>().value);
 	}
 
 	[Fact]
