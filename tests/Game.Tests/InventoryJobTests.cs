@@ -1,6 +1,7 @@
 extern alias GameServer;
 using System;
 using System.Linq;
+using PacketDef;
 using UnityEngine;
 using Xunit;
 
@@ -144,6 +145,39 @@ public class InventoryJobTests : IDisposable
 		LoginJobs.Click("EquipmentWindow/VisibleHead");
 		WaitUntil(() => Global.HERO.ObjectState.IsHideHelmet);
 		Assert.False(Boot.Find("EquipmentWindow/VisibleHead").GetComponent<UIToggle>().value);
+	}
+
+	[Fact]
+	public void InfoFromAChatLineShowsTheOtherPlayerAndWhatItWears()
+	{
+		LoginJobs.ToTown();
+		Global.GameMgr.m_GuideData = null;
+		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GuideWindow);
+		using (SecondPlayer Friend = new SecondPlayer("Friend"))
+		{
+			REQ_EQUIPITEM Equip = new REQ_EQUIPITEM { EquipPos = (ushort)EITEM_EQUIP.ITEM_EQUIP_RWEAPON, InvenPos = 32 };
+			Equip.Header.Cmd = (ushort)ESEND_CMD.SEND_CMD_EQUIPITEM;
+			Friend.Send(Equip);
+			Friend.Receive<ANS_EQUIPITEM>(EPAKCETCMD.ANS_EQUIPITEM);
+			Friend.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "look at my sword");
+			WaitUntil(() => Global.ChatMgr.GetWorldChatList().Count == 1);
+
+			LoginJobs.Click("ChatWindow/Small/ChatBtn");
+			LoginJobs.Click("ChatWindow/Small/ChatBtn");
+			LoginJobs.Click("ChatWindow/Big/TabWorld");
+			CChatWindow Chat = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
+			CChatMsgCell Line = Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_CellText.text.Contains("[Friend]"));
+			LoginJobs.Click("ChatWindow/Big/List/Grid/" + Line.name);
+			CChatMsgCell Buttons = Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_BtnCell.activeSelf);
+			UICamera.Click(Buttons.m_Buttons[0].gameObject);
+			LoginJobs.WaitFor("CharacterInfoWindow/m_InfoLabel");
+		}
+		Assert.Equal("Friend\nLv.1\n\n[FFBB00]Gear Score 110", LoginJobs.Label("CharacterInfoWindow/m_InfoLabel").Replace("\r", ""));
+		// The sword in its place (the window's slot 2), with its info.
+		LoginJobs.Click("CharacterInfoWindow/Icon2/ItemIcon2D");
+		Assert.Equal("Short Sword", LoginJobs.Label("ItemInfoWindow/m_RightPos/ItemToolTip/m_ItemName"));
+		LoginJobs.Click("CharacterInfoWindow/Close");
+		Assert.Null(Boot.Find("CharacterInfoWindow/m_InfoLabel"));
 	}
 
 	[Fact]
