@@ -20,11 +20,12 @@ public partial class CCharacter
 
 public partial class CConnection
 {
-	// The town's NPCs (Race is the npcdef row) where a new character stands: the merchant (shop, friendship) and the elder (quests).
+	// The town's NPCs (Race is the npcdef row) near where a new character stands: the merchant (shop, friendship) and
+	// the elder (quests).
 	static readonly NPC_INFO[] g_Npcs =
 	{
-		new NPC_INFO { Id = 50001, Race = 1, FieldId = TOWN_FIELD_ID, PosX = 4f, PosY = 4f, DestPosX = 4f, DestPosY = 4f, DirY = -1f, MoveSpeed = 1f },
-		new NPC_INFO { Id = 50002, Race = 2, FieldId = TOWN_FIELD_ID, PosX = -4f, PosY = 4f, DestPosX = -4f, DestPosY = 4f, DirY = -1f, MoveSpeed = 1f },
+		new NPC_INFO { Id = 50001, Race = 1, FieldId = TOWN_FIELD_ID, PosX = FIELD_CENTER + 4f, PosY = FIELD_CENTER + 4f, DestPosX = FIELD_CENTER + 4f, DestPosY = FIELD_CENTER + 4f, DirY = -1f, MoveSpeed = 1f },
+		new NPC_INFO { Id = 50002, Race = 2, FieldId = TOWN_FIELD_ID, PosX = FIELD_CENTER - 4f, PosY = FIELD_CENTER + 4f, DestPosX = FIELD_CENTER - 4f, DestPosY = FIELD_CENTER + 4f, DirY = -1f, MoveSpeed = 1f },
 	};
 	// The shop's goods (price in money, SHOPITEM_INFO.Amount) and what the stand-in pays for an item sold.
 	static readonly SHOPITEM_INFO[] g_ShopItems =

@@ -4,29 +4,77 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 21's jobs from the start: the town's NPC, its talk, friendship and shop, quests, achievements, attendance and
-/// the guide, through the client's own windows and the game-server stand-in.
+/// Issue 21's jobs from the start: the town's NPCs (the merchant's talk, friendship and shop, the elder's quests),
+/// achievements, attendance and the guide, as the Host's typed commands run them.
 /// </summary>
 public class NpcJobTests : IDisposable
 {
 	public void Dispose() { LoginJobs.StopClient(); }
 
-	const uint NPC_ID = 50001;
+	const string MERCHANT = "Objects/Npc01.unity3d", ELDER = "Objects/Npc02.unity3d";
+	const string MENU = "HeroMenuWindow/WindowBack/";
 
-	static CNpc WaitForNpc()
+	// A tap on the NPC's model: the hero walks to it and asks to talk; its window opens.
+	static void TalkTo(string Model)
 	{
-		for (int i = 0; i < 400 && (Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_NPC, NPC_ID) as CNpc)?.Unit == null; i++) Boot.Frames(1);
-		CNpc Npc = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_NPC, NPC_ID) as CNpc;
-		Console.WriteLine("npc " + (Npc == null) + " " + (Npc?.Unit == null) + " " + string.Join(",", Global.DynamicPoolMgr.PrefabPoolCollection.Select(x => x.PrefabName + "/" + x.PoolType + "/" + (x.Prefab == null ? "null" : x.Prefab.PrefabName))));
-		Assert.NotNull(Npc?.Unit);
-		return Npc;
+		LoginJobs.WaitFor(Model);
+		Input.Tap(Boot.Find(Model).GetComponentInChildren<Collider>());
+		LoginJobs.WaitFor("NpcWindow/Name");
+	}
+
+	static void WaitUntil(Func<bool> Done)
+	{
+		for (int i = 0; i < 400 && !Done(); i++) Boot.Frames(1);
+		Assert.True(Done());
+	}
+
+	static long Money { get { return Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_MONEY); } }
+
+	[Fact]
+	public void TalkToTheMerchantShowsHerWordsAndFunctions()
+	{
+		LoginJobs.ToTown();
+		TalkTo(MERCHANT);
+
+		Assert.Equal("Merchant Mira", LoginJobs.Label("NpcWindow/Name"));
+		Assert.Equal("Welcome to town, traveller. What can I do for you?", LoginJobs.Label("NpcWindow/Text"));
+		Assert.Equal("Shop", LoginJobs.Label("NpcWindow/MainBtns/Btn0/Label"));
+		Assert.Equal("Friendship", LoginJobs.Label("NpcWindow/MainBtns/Btn1/Label"));
+		Assert.Null(Boot.Find("NpcWindow/MainBtns/Btn2"));
+
+		LoginJobs.Click("NpcWindow/Close");
+		Assert.Null(Boot.Find("NpcWindow/Name"));
+		Assert.Contains("[BottomWindow]", Boot.ScreenText());
 	}
 
 	[Fact]
-	public void TalkToTheNpc()
+	public void FriendshipTalkAndGiftsFillTheGaugeAndItsRewardBringsMoneyAndAToken()
 	{
 		LoginJobs.ToTown();
-		WaitForNpc();
-		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) if (t.name.Contains("Npc0")) { string p = t.name; for (Transform q = t.parent; q != null; q = q.parent) p = q.name + "/" + p; Console.WriteLine("PATH " + p + " " + (t.GetComponent<Collider>() != null)); }
+		TalkTo(MERCHANT);
+		long Start = Money;
+		LoginJobs.Click("NpcWindow/MainBtns/Btn1");
+		Assert.Equal("Talk", LoginJobs.Label("NpcWindow/CommScroll/TypeName"));
+		Assert.Equal("The town is quiet today.", LoginJobs.Label("NpcWindow/AstraText"));
+
+		// A talk: +20, and the window turns to the gifts.
+		LoginJobs.Click("NpcWindow/CommScroll/List/Grid/NpcCommCell");
+		LoginJobs.WaitFor("NpcWindow/CommScroll/List/Grid/NpcCommCell/Explain01");
+		Assert.Equal("+20", LoginJobs.Label("NpcWindow/CommProgress/Change"));
+		Assert.Equal("Gift", LoginJobs.Label("NpcWindow/CommScroll/TypeName"));
+		Boot.Frames(60);
+		Assert.Equal("20", LoginJobs.Label("NpcWindow/CommProgress/Percent"));
+
+		// A gift of 10 money: +50.
+		LoginJobs.Click("NpcWindow/CommScroll/List/Grid/NpcCommCell");
+		WaitUntil(() => Money == Start - 10);
+		Boot.Frames(60);
+		Assert.Equal("70", LoginJobs.Label("NpcWindow/CommProgress/Percent"));
+
+		// A second gift fills the gauge: the reward comes at once, 500 money and the merchant's token; the gauge starts again.
+		LoginJobs.Click("NpcWindow/CommScroll/List/Grid/NpcCommCell");
+		WaitUntil(() => Global.BootyMgr.GetBooty(2101) != null);
+		Assert.Equal(Start - 20 + 500, Money);
+		Assert.Equal(1, Global.BootyMgr.GetBooty(2101).GetAmount());
 	}
 }
