@@ -205,7 +205,7 @@ public partial class CConnection
 		REQ_BUYITEM Req = Reader.Read<REQ_BUYITEM>();
 		SHOPITEM_INFO Goods = Array.Find(g_ShopItems, g => g.Pos == Req.Pos && g.ItemId == Req.ItemId);
 		int Price = Goods.Amount * Req.Amount;
-		int Index = m_Character.m_Items.FindIndex(i => i.ItemId == Req.ItemId && i.Pos >= BAG_FIRST_PLACE);
+		int Index = m_Character.m_Items.FindIndex(i => i.ItemId == Req.ItemId && i.Pos >= INVEN_POS_MIN);
 		ushort Place = (Index >= 0) ? m_Character.m_Items[Index].Pos : NpcFreePlace();
 		ANS_BUYITEM Ans = new ANS_BUYITEM();
 		if (Goods.ItemId == 0 || Req.Amount == 0 || NpcPoint(Goods.ObjectId) < Price || Place == 0)
@@ -400,11 +400,10 @@ public partial class CConnection
 		Send(Ans);
 	}
 
-	const ushort BAG_FIRST_PLACE = 20;
 
 	ushort NpcFreePlace()
 	{
-		for (ushort Place = BAG_FIRST_PLACE; Place < m_Character.m_InvenMaxSize; Place++)
+		for (ushort Place = INVEN_POS_MIN; Place < m_Character.m_InvenMaxSize; Place++)
 			if (m_Character.m_Items.Exists(i => i.Pos == Place) == false) return Place;
 		return 0;
 	}

@@ -77,4 +77,36 @@ public class NpcJobTests : IDisposable
 		Assert.Equal(Start - 20 + 500, Money);
 		Assert.Equal(1, Global.BootyMgr.GetBooty(2101).GetAmount());
 	}
+
+	// The number box asks how many (one by default); the goods go into the bag and their price from the money. The sell tab
+	// takes a bag item up (a click on it in the inventory), and the sale gives half the shop's price back.
+	[Fact]
+	public void ShopSellsGoodsForMoneyAndBuysBagItems()
+	{
+		LoginJobs.ToTown();
+		TalkTo(MERCHANT);
+		long Start = Money;
+		LoginJobs.Click("NpcWindow/MainBtns/Btn0");
+		LoginJobs.WaitFor("NpcStoreWindow/Scroll/List/Grid/StoreCell/Name");
+		Assert.Null(Boot.Find("NpcWindow/Name"));
+		Assert.Equal(new[] { "Red Potion", "Iron Ring" }, Boot.ScreenText().Split('\n').Where(l => l.Contains("StoreCell/Name")).Select(l => l.Split('"')[1]));
+		Assert.Equal("50", LoginJobs.Label("NpcStoreWindow/Scroll/List/Grid/StoreCell/Price"));
+
+		LoginJobs.Click("NpcStoreWindow/Scroll/List/Grid/StoreCell");
+		Assert.Equal("Red Potion", LoginJobs.Label("NumberBox/Name"));
+		LoginJobs.Click("NumberBox/Right");
+		LoginJobs.Click("NumberBox/OK");
+		WaitUntil(() => Global.ItemMgr.GetItemCount(3050) == 2);
+		Assert.Equal(Start - 100, Money);
+
+		LoginJobs.Click("NpcStoreWindow/Tab/Sell");
+		Assert.Equal("Sell", LoginJobs.Label("NpcStoreWindow/Back"));
+		UICamera.Click(UnityEngine.Object.FindObjectsOfType<CItemIcon2D>().First(i => i.m_Item != null && i.m_Item.m_ItemDefID == 3050).gameObject);
+		Boot.Frames(1);
+		Assert.Equal("50", LoginJobs.Label("NpcStoreWindow/Icons/Gold"));
+		LoginJobs.Click("NpcStoreWindow/SellBtn");
+		LoginJobs.Click("MsgBox/Yes");
+		WaitUntil(() => Global.ItemMgr.GetItemCount(3050) == 0);
+		Assert.Equal(Start - 100 + 50, Money);
+	}
 }
