@@ -365,4 +365,41 @@ public class SocialJobTests : IDisposable
 		Assert.False(Global.FriendMgr.IsBlockUser("Friend"));
 		Assert.Null(FriendCell("Friend"));
 	}
+
+	// Targets the other player's character in the field, as a tap on it does (CHero.SetTarget; the other player's
+	// model, which a tap hits, does not load in the town yet), and opens its menu from the target window's button.
+	static void OpenMenuOn(string Name)
+	{
+		Until(() => Global.ObjectMgr.PCs.Values.Any(c => c.ObjectIdentity.m_Name == Name));
+		Global.HERO.SetTarget(Global.ObjectMgr.PCs.Values.First(c => c.ObjectIdentity.m_Name == Name));
+		LoginJobs.WaitFor("TargetWindow/m_FunctionBtn");
+		LoginJobs.Click("TargetWindow/m_FunctionBtn");
+	}
+
+	static string[] Entries() { return Boot.Find("PopUpMenuWindow/Back").GetComponentsInChildren<CButtonControl>().Select(b => b.m_Label.text).ToArray(); }
+
+	[Fact]
+	public void PopUpMenuOnAnotherPlayerWhispersInvitesAndAddsAFriend()
+	{
+		ToTown();
+		SecondPlayer Friend = Join("Friend");
+		OpenMenuOn("Friend");
+		Assert.Equal(new[] { "Info", "Whisper", "Add friend", "Block", "Invite to party" }, Entries());
+		ClickEntry(3004);
+		Assert.Equal("Friend", Chat.m_BigWhisperInput.value);
+		Assert.Equal("Whisper", Chat.m_BigInputModeLabel.text);
+
+		OpenMenuOn("Friend");
+		ClickEntry(670);
+		LoginJobs.Click("MsgBox/Yes");
+		Assert.Equal("Hero", Friend.Receive<REQ_JOINPARTY>(EPAKCETCMD.REQ_JOINPARTY).Item1.MemberInfo.szName);
+
+		OpenMenuOn("Friend");
+		ClickEntry(3022);
+		Until(() => Global.FriendMgr.IsFriend(Friend.m_Idx));
+		OpenMenuOn("Friend");
+		Assert.Equal(new[] { "Info", "Whisper", "Invite to party" }, Entries());
+		LoginJobs.Click("PopUpMenuWindow/Close");
+		Assert.Null(Boot.Find("PopUpMenuWindow/Back"));
+	}
 }
