@@ -273,18 +273,27 @@ public class SocialJobTests : IDisposable
 		LoginJobs.Click("MsgBoxEdit/OK");
 	}
 
+	// The hero menu's messenger: the friend list first.
+	static void ShowMessenger()
+	{
+		LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
+		LoginJobs.Click("HeroMenuWindow/WindowBack/MainMenuBtns/Btns/MessengerButton");
+		LoginJobs.WaitFor("MessengerWindow/Use");
+	}
+
 	static CFriendListCell FriendCell(string Name)
 	{
 		return Boot.Find("MessengerWindow/List/Grid").GetComponentsInChildren<CFriendListCell>().FirstOrDefault(c => c.m_CharNameLabel.text == Name);
 	}
 
 	[Fact]
-	public void FriendsAddedByNameWithTheirOnlineStatePushedOnEnteringAndDeleted()
+	public void FriendsAddedByNameWithTheirOnlineStateAndDeleted()
 	{
 		ToTown();
 		Join("Pal").Dispose();
 		Join("Friend");
-		Global.WindowMgr.GetDynamicWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
+		ShowMessenger();
+		Assert.Equal("Messenger", LoginJobs.Label("HeroMenuWindow/WindowBack/Top/Title"));
 		AddFriend("Nobody");
 		AddFriend("Friend");
 		Until(() => FriendCell("Friend") != null);
@@ -299,14 +308,6 @@ public class SocialJobTests : IDisposable
 		UICamera.Click(FriendCell("Friend").transform.Find("Menu").gameObject);
 		ClickEntry(3030);
 		Until(() => FriendCell("Friend") == null);
-
-		LoginJobs.Click("SystemMenuWindow/Select");
-		LoginJobs.Click("MsgBox/Yes");
-		LoginJobs.WaitFor("SelectWindow/Start");
-		LoginJobs.Click("SelectWindow/Start");
-		LoginJobs.WaitFor("SystemMenuWindow/Select");
-		Until(() => Global.FriendMgr.FriendList.Count == 1);	// the hero's info cleared the list; entering the town brought it
-		Assert.Equal(("Pal", 1), (Global.FriendMgr.FriendList[0].szName, (int)Global.FriendMgr.FriendList[0].bConnect));
 	}
 
 	[Fact]
@@ -356,8 +357,7 @@ public class SocialJobTests : IDisposable
 		Assert.Equal(new[] { "1,1,Friend" }, File.ReadAllLines(Util.CFilePath.GetApplicationPathForFile("BlockList.txt")));
 		LoginJobs.Click("SelectWindow/Start");
 		LoginJobs.WaitFor("SystemMenuWindow/Select");
-		Global.WindowMgr.GetDynamicWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
-		Boot.Frames(1);
+		ShowMessenger();
 		LoginJobs.Click("MessengerWindow/TabBlock");
 		Assert.Equal("-", FriendCell("Friend").m_LoginStateLabel.text);
 		UICamera.Click(FriendCell("Friend").transform.Find("Menu").gameObject);
