@@ -12,100 +12,27 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// A second player: a bare connection to the stand-in's session server on the game's own packet classes, with a
-/// character in game.
+/// What a second player (SocialJobTests' Peer) does in the guild jobs.
 /// </summary>
-public class Peer : IDisposable
+public static class GuildPeer
 {
-	static readonly int HEADER = Marshal.SizeOf<TCP_HEADER>();
-	static int s_Count;
-	Socket m_Sock = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-	uint m_SendSeq, m_RecvSeq;
-	public ulong m_Idx;
-	public string m_Name;
-
-	public Peer(string Name)
-	{
-		m_Name = Name;
-		m_Sock.Connect("127.0.0.1", int.Parse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT") ?? "27100") + 1);
-		m_Sock.ReceiveTimeout = 5000;
-		Wait(EPAKCETCMD.SYN_CONNECT);
-		Send(new REQ_LOGIN { Header = Cmd(ESEND_CMD.SEND_CMD_LOGIN), SId = 9, szUId = "peer" + ++s_Count + Name });
-		Send(new REQ_INSERTCHARACTER { Header = Cmd(ESEND_CMD.SEND_CMD_INSERTCHARACTER), szName = Name, Race = 1, Class = 1 });
-		Wait(EPAKCETCMD.ANS_CREATECHARACTER);
-		Send(new REQ_SELECTCHARACTERLIST { Header = Cmd(ESEND_CMD.SEND_CMD_SELECTCHARACTERLIST) });
-		CPacketReader List = Wait(EPAKCETCMD.ANS_CHARACTERLIST);
-		List.Read<ANS_SELECTCHARACTERLIST>();
-		m_Idx = List.Read<CHARACTERLIST_INFO>().Idx;
-		Send(new REQ_CHARACTERINFO { Header = Cmd(ESEND_CMD.SEND_CMD_CHARACTERINFO), CharacterIdx = m_Idx });
-		Wait(EPAKCETCMD.ANS_CHARACTERINFO);
-	}
-
-	public void Dispose() { m_Sock.Close(); }
-
 	public static PACKET_HEADER Cmd(ESEND_CMD Cmd) { return new PACKET_HEADER { Cmd = (ushort)Cmd }; }
 
-	public void Send<T>(T Packet) { SendBytes(CPacket.PacketToBytes(Packet)); }
-
-	void SendBytes(byte[] Data)
+	public static void CreateGuild(this Peer Other, string Name, EGUILD_JOIN_STATE JoinState)
 	{
-		byte[] Frame = new byte[HEADER + Data.Length + 4];
-		int Size = Data.Length + 4;
-		CLHA.Compress(Data, Data.Length, Frame, HEADER, ref Size);
-		TCP_HEADER Header = new TCP_HEADER { Crc = CCRC.CRC16(Frame, HEADER, Size), Seq = ++m_SendSeq, Ver = CPacket.TCP_PACKET_HEADER_VER, Size = (uint)(HEADER + Size) };
-		Buffer.BlockCopy(CPacket.PacketToBytes(Header), 0, Frame, 0, HEADER);
-		m_Sock.Send(Frame, 0, HEADER + Size, SocketFlags.None);
+		Other.Send(new REQ_CREATEGUILD { Header = Cmd(ESEND_CMD.SEND_CMD_CREATEGUILD), GuildName = Name, RecruitMsg = "Welcome" });
+		Assert.Equal(0, Other.Receive<ANS_CREATEGUILD>(EPAKCETCMD.ANS_CREATEGUILD).Item1.Header.Rtn);
+		Other.Send(new REQ_SETGUILDRECRUIT { Header = Cmd(ESEND_CMD.SEND_CMD_SETGUILDRECRUIT), JoinState = (byte)JoinState, NeedCharLev = 1 });
+		Other.Receive<SYN_SETGUILDRECRUIT>(EPAKCETCMD.SYN_SETGUILDRECRUIT);
 	}
 
-	byte[] Read(int n)
+	// Finds the guild by its name and asks to join it; the answer (ANS_JOINGUILD, or ANS_JOINWAITGUILD for an application).
+	public static PACKET_HEADER Join(this Peer Other, string Guild, EPAKCETCMD Answer)
 	{
-		byte[] b = new byte[n];
-		for (int got = 0; got < n; ) { int r = m_Sock.Receive(b, got, n - got, SocketFlags.None); Assert.True(r > 0); got += r; }
-		return b;
-	}
-
-	// Reads the server's packets, passing others by, until one of Cmds comes; its reader.
-	public CPacketReader Wait(params EPAKCETCMD[] Cmds)
-	{
-		for (Stopwatch w = Stopwatch.StartNew(); w.ElapsedMilliseconds < 5000; )
-		{
-			TCP_HEADER h = CPacket.BytesToStruct<TCP_HEADER>(Read(HEADER));
-			byte[] Payload = Read((int)h.Size - HEADER);
-			int Size = 0;
-			CLHA.Uncompress(Payload, Payload.Length, new byte[0], ref Size);
-			byte[] Packet = new byte[Size];
-			CLHA.Uncompress(Payload, Payload.Length, Packet, ref Size);
-			if (Cmds.Contains((EPAKCETCMD)CPacket.BytesToStruct<PACKET_HEADER>(Packet).Cmd)) return new CPacketReader(Packet, Packet.Length);
-		}
-		throw new TimeoutException(Cmds[0].ToString());
-	}
-
-	public void CreateGuild(string Name, EGUILD_JOIN_STATE JoinState)
-	{
-		Send(new REQ_CREATEGUILD { Header = Cmd(ESEND_CMD.SEND_CMD_CREATEGUILD), GuildName = Name, RecruitMsg = "Welcome" });
-		Assert.Equal(0, Wait(EPAKCETCMD.ANS_CREATEGUILD).Read<ANS_CREATEGUILD>().Header.Rtn);
-		Send(new REQ_SETGUILDRECRUIT { Header = Cmd(ESEND_CMD.SEND_CMD_SETGUILDRECRUIT), JoinState = (byte)JoinState, NeedCharLev = 1 });
-		Wait(EPAKCETCMD.SYN_SETGUILDRECRUIT);
-	}
-
-	public void Say(ECHAT_TYPE Type, string Text)
-	{
-		CPacketWriter Writer = new CPacketWriter();
-		Writer.Write(new REQ_CHATTINGMSG { Header = Cmd(ESEND_CMD.SEND_CMD_CHATTINGMSG), Type = (ushort)Type, MsgLen = (ushort)Text.Length });
-		foreach (char Letter in Text) Writer.Write(Letter);
-		byte[] Packet = new byte[Writer.Size];
-		Buffer.BlockCopy(Writer.Buff, 0, Packet, 0, Writer.Size);
-		SendBytes(Packet);
-	}
-
-	// Finds the guild by its name and asks to join it; the answer.
-	public PACKET_HEADER Join(string Guild)
-	{
-		Send(new REQ_GUILDLIST { Header = Cmd(ESEND_CMD.SEND_CMD_GUILDLIST), SearchType = (byte)EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_KEYWORD, SearchKeyword = Guild });
-		CPacketReader List = Wait(EPAKCETCMD.ANS_GUILDLIST);
-		List.Read<ANS_GUILDLIST>();
-		Send(new REQ_JOINGUILD { Header = Cmd(ESEND_CMD.SEND_CMD_JOINGUILD), GuildIdx = List.Read<GUILDLIST>().Idx });
-		return Wait(EPAKCETCMD.ANS_JOINWAITGUILD, EPAKCETCMD.ANS_JOINGUILD).Read<PACKET_HEADER>();
+		Other.Send(new REQ_GUILDLIST { Header = Cmd(ESEND_CMD.SEND_CMD_GUILDLIST), SearchType = (byte)EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_KEYWORD, SearchKeyword = Guild });
+		ulong Idx = Other.Receive<ANS_GUILDLIST>(EPAKCETCMD.ANS_GUILDLIST).Item2.Read<GUILDLIST>().Idx;
+		Other.Send(new REQ_JOINGUILD { Header = Cmd(ESEND_CMD.SEND_CMD_JOINGUILD), GuildIdx = Idx });
+		return Other.Receive<PACKET_HEADER>(Answer).Item1;
 	}
 }
 
@@ -204,7 +131,7 @@ public class GuildMailJobTests : IDisposable
 			LoginJobs.WaitFor("GuildWindow/MyInfo/m_GuildName");
 			Until(() => LoginJobs.Label("GuildWindow/MyInfo/m_GuildName") == "Openers");
 			Assert.Equal((ushort)EGUILDMEMBER_POSITION.EGUILDMEMBER_NORMAL, Global.GuildMgr.MyPosition);
-			Open.Wait(EPAKCETCMD.SYN_JOINGUILD);
+			Open.Receive<SYN_JOINGUILD>(EPAKCETCMD.SYN_JOINGUILD);
 		}
 	}
 
@@ -237,7 +164,7 @@ public class GuildMailJobTests : IDisposable
 			LoginJobs.Click("GuildWindow/Leave");
 			LoginJobs.Click("MsgBox/Yes");
 			Until(() => Global.GuildMgr.GuildId == 0);
-			Assert.Equal(Global.HERO.ObjectIdentity.m_Idx, Master.Wait(EPAKCETCMD.SYN_QUITGUILD).Read<SYN_QUITGUILD>().CharacterIdx);
+			Assert.Equal(Global.HERO.ObjectIdentity.m_Idx, Master.Receive<SYN_QUITGUILD>(EPAKCETCMD.SYN_QUITGUILD).Item1.CharacterIdx);
 			LoginJobs.WaitFor("GuildWindow/Create/Submit");
 
 			LoginJobs.Type("GuildWindow/Create/Name", "Leavers");
@@ -277,22 +204,22 @@ public class GuildMailJobTests : IDisposable
 			LoginJobs.Click("GuildWindow/Manage/RecruitOK");
 			Until(() => LoginJobs.Label("GuildWindow/Manage/m_RecruitLabel") == "Come along");
 
-			Assert.Equal((short)EERROR_CODE.NOTENOUGH_JOIN_CONDITION, Other.Join("Managers").Rtn);
+			Assert.Equal((short)EERROR_CODE.NOTENOUGH_JOIN_CONDITION, Other.Join("Managers", EPAKCETCMD.ANS_JOINGUILD).Rtn);
 			LoginJobs.Click("GuildWindow/Manage/Edit");
 			LoginJobs.Click("GuildWindow/Manage/EditBox/LevDown");
 			LoginJobs.Click("GuildWindow/Manage/EditBox/OK");
 			Until(() => LoginJobs.Label("GuildWindow/Manage/m_LimitLevLabel") == "Lv.1");
 
-			Assert.Equal(0, Other.Join("Managers").Rtn);
+			Assert.Equal(0, Other.Join("Managers", EPAKCETCMD.ANS_JOINWAITGUILD).Rtn);
 			LoginJobs.WaitFor("GuildWindow/Manage/List/Grid/GuildJounRequestCell/m_NameLabel");
 			Assert.Equal("Applicant", LoginJobs.Label("GuildWindow/Manage/List/Grid/GuildJounRequestCell/m_NameLabel"));
 			LoginJobs.Click("GuildWindow/Manage/List/Grid/GuildJounRequestCell/Cancel");
 			Until(() => Guild.MangeWin.m_Grid.DataList.Count == 0);
 
-			Assert.Equal(0, Other.Join("Managers").Rtn);
+			Assert.Equal(0, Other.Join("Managers", EPAKCETCMD.ANS_JOINWAITGUILD).Rtn);
 			LoginJobs.WaitFor("GuildWindow/Manage/List/Grid/GuildJounRequestCell/OK");
 			LoginJobs.Click("GuildWindow/Manage/List/Grid/GuildJounRequestCell/OK");
-			Assert.Equal("Managers", Other.Wait(EPAKCETCMD.ANS_JOINGUILD).Read<ANS_JOINGUILD>().GuildName);
+			Assert.Equal("Managers", Other.Receive<ANS_JOINGUILD>(EPAKCETCMD.ANS_JOINGUILD).Item1.GuildName);
 			Until(() => Global.GuildMgr.OffLineMembList.Concat(Global.GuildMgr.OnLineMembList).Any(Member => Member.szName == "Applicant"));
 			Until(() => Guild.MangeWin.m_Grid.DataList.Count == 0);
 		}
@@ -323,34 +250,43 @@ public class GuildMailJobTests : IDisposable
 	}
 
 	[Fact]
-	public void AnInviteAcceptedJoinsTheGuildAndItsChatComesBackOnEntering()
+	public void AnInviteFromAChatLineIsAcceptedAndTheGuildChatComesBackOnEntering()
 	{
 		LoginJobs.StartServer();
-		using (Peer Other = new Peer("Inviter"))
+		using (Peer Other = new Peer("Invitee"))
 		{
-			Other.CreateGuild("Inviters", EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_BLOCK);
 			LoginJobs.ToTown();
-			Global.WindowMgr.ShowWindow(EWINDOW_ID.NoticeListWindow, true);
-			Other.Send(new REQ_INVITEGUILD { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_INVITEGUILD), CharacterIdx = Global.HERO.ObjectIdentity.m_Idx });
-			LoginJobs.WaitFor("NoticeListWindow/Guild");
-			LoginJobs.Click("NoticeListWindow/Guild");
-			LoginJobs.Click("NoticeListWindow/List/Grid/NoticeListCell");
-			Assert.Equal(string.Format(Global.DataMgr.GetInterFaceText(4124), "Inviters"), LoginJobs.Label("MsgBox/Text"));
-			LoginJobs.Click("MsgBox/Yes");
-			ANS_INVITEGUILD Reply = Other.Wait(EPAKCETCMD.ANS_INVITEGUILD).Read<ANS_INVITEGUILD>();
-			Assert.Equal(1, Reply.bAccept);
-			Assert.Equal("Hero", Reply.CharName);
-			Other.Send(new REQ_ACCEPTJOINGUILD { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_ACCEPTJOINGUILD), CharacterIdx = Reply.CharacterIdx, bAccept = 1 });
-			Until(() => Global.GuildMgr.GuildName == "Inviters");
+			ShowGuild();
+			LoginJobs.Type("GuildWindow/Create/Name", "Inviters");
+			LoginJobs.Click("GuildWindow/Create/Submit");
+			Until(() => Global.GuildMgr.GuildInfo.HasValue);
 
-			Other.Say(ECHAT_TYPE.ECHAT_TYPE_GUILD, "Hello guild");
+			Other.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "any guild?");
+			CChatWindow Chat = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
+			Until(() => Global.ChatMgr.GetWorldChatList().Count == 1);
+			LoginJobs.Click("ChatWindow/Small/ChatBtn");
+			LoginJobs.Click("ChatWindow/Small/ChatBtn");
+			LoginJobs.Click("ChatWindow/Big/TabWorld");
+			CChatMsgCell Line = Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_CellText.text.Contains("[Invitee]"));
+			LoginJobs.Click("ChatWindow/Big/List/Grid/" + Line.name);
+			CChatMsgCell Buttons = Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_BtnCell.activeSelf);
+			UICamera.Click(Buttons.m_Buttons[4].gameObject);
+			Assert.Equal("Invite Invitee to the guild?", LoginJobs.Label("MsgBox/Text"));
+			LoginJobs.Click("MsgBox/Yes");
+			REQ_INVITEGUILD Invite = Other.Receive<REQ_INVITEGUILD>(EPAKCETCMD.REQ_INVITEGUILD).Item1;
+			Assert.Equal(("Inviters", Global.HERO.ObjectIdentity.m_Idx), (Invite.GuildName, Invite.CharacterIdx));
+			Other.Send(new ANS_INVITEGUILD { Header = GuildPeer.Cmd(ESEND_CMD.SEND_CMD_ANSINVITEGUILD), CharacterIdx = Invite.CharacterIdx, bAccept = 1, GuildIdx = Invite.GuildIdx });
+			Assert.Equal("Inviters", Other.Receive<ANS_JOINGUILD>(EPAKCETCMD.ANS_JOINGUILD).Item1.GuildName);
+			Until(() => Global.GuildMgr.OnLineMembList.Concat(Global.GuildMgr.OffLineMembList).Any(Member => Member.szName == "Invitee"));
+
+			Other.Chat(ECHAT_TYPE.ECHAT_TYPE_GUILD, "Hello guild");
 			Until(() => Global.ChatMgr.GetGuildChatList().Any(Chat => Chat.ChatMsg == "Hello guild"));
 			LoginJobs.Click("SystemMenuWindow/Select");
 			LoginJobs.Click("MsgBox/Yes");
 			LoginJobs.WaitFor("SelectWindow/Start");
 			Assert.Empty(Global.ChatMgr.GetGuildChatList());
 			LoginJobs.Click("SelectWindow/Start");
-			Until(() => Global.ChatMgr.GetGuildChatList().Any(Chat => Chat.ChatMsg == "Hello guild" && Chat.SendInfo.szName == "Inviter"));
+			Until(() => Global.ChatMgr.GetGuildChatList().Any(Chat => Chat.ChatMsg == "Hello guild" && Chat.SendInfo.szName == "Invitee"));
 			Assert.Equal("Inviters", Global.HERO.ObjectIdentity.m_GuildName);
 		}
 	}
@@ -367,14 +303,14 @@ public class GuildMailJobTests : IDisposable
 			LoginJobs.Type("GuildWindow/Create/Name", "Noticers");
 			LoginJobs.Click("GuildWindow/Create/Submit");
 			Until(() => Global.GuildMgr.GuildInfo.HasValue);
-			Assert.Equal(0, Other.Join("Noticers").Rtn);
+			Assert.Equal(0, Other.Join("Noticers", EPAKCETCMD.ANS_JOINGUILD).Rtn);
 			Until(() => Guild.MyInfoWin.m_Grid.DataList.Count == 2);
 			Assert.Equal("Members 2/20", LoginJobs.Label("GuildWindow/MyInfo/m_GUildMember"));
 
 			LoginJobs.Type("GuildWindow/MyInfo/Notice", "Meet at noon");
 			LoginJobs.Click("GuildWindow/MyInfo/NoticeOK");
 			Until(() => Guild.MyInfoWin.m_GuildNoticeInput.value == "Meet at noon");
-			Assert.Equal("Meet at noon", Other.Wait(EPAKCETCMD.SYN_SETGUILDNOTICE).Read<SYN_SETGUILDNOTICE>().szNotice);
+			Assert.Equal("Meet at noon", Other.Receive<SYN_SETGUILDNOTICE>(EPAKCETCMD.SYN_SETGUILDNOTICE).Item1.szNotice);
 			Assert.Equal("Meet at noon", Global.GuildMgr.GuildInfo.Value.Notice);
 		}
 	}
