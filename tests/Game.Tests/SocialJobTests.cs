@@ -13,11 +13,11 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// A second player: a bare connection to the stand-in's session role on the game's own packet classes
+/// A second player for the social jobs (GuildMailJobTests.Peer does not enter a field or come back): a bare connection to the stand-in's session role on the game's own packet classes
 /// (framed as NetWork.Tcp.CSocket does), with a character of its own that enters the town. While it waits
 /// for a packet, the client runs its frames.
 /// </summary>
-public class Peer : IDisposable
+public class SecondPlayer : IDisposable
 {
 	static readonly int HEADER = Marshal.SizeOf<TCP_HEADER>();
 	Socket m_Sock = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
@@ -25,7 +25,7 @@ public class Peer : IDisposable
 	uint m_SendSeq, m_RecvSeq;
 	public ulong m_Idx;
 
-	public Peer(string Name)
+	public SecondPlayer(string Name)
 	{
 		m_Sock.Connect("127.0.0.1", int.Parse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT") ?? "27100") + 1);
 		Receive<SYN_CONNECT>(EPAKCETCMD.SYN_CONNECT);
@@ -133,7 +133,7 @@ public class Peer : IDisposable
 /// </summary>
 public class SocialJobTests : IDisposable
 {
-	List<Peer> m_Peers = new List<Peer>();
+	List<SecondPlayer> m_Peers = new List<SecondPlayer>();
 
 	public void Dispose()
 	{
@@ -141,7 +141,15 @@ public class SocialJobTests : IDisposable
 		LoginJobs.StopClient();
 	}
 
-	Peer Join(string Name) { Peer p = new Peer(Name); m_Peers.Add(p); return p; }
+	// In the town as a player past the guide (while the guide runs, the chat window hides its big layout).
+	static void ToTown()
+	{
+		LoginJobs.ToTown();
+		Global.GameMgr.m_GuideData = null;
+		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GuideWindow);
+	}
+
+	SecondPlayer Join(string Name) { SecondPlayer p = new SecondPlayer(Name); m_Peers.Add(p); return p; }
 
 	static void Submit(string Path, string Text) { LoginJobs.Type(Path, Text); Boot.Find(Path).GetComponent<UIInput>().Submit(); Boot.Frames(1); }
 
@@ -169,8 +177,8 @@ public class SocialJobTests : IDisposable
 	[Fact]
 	public void ChatReachesThePlayersOfItsChannelAndShowsInTheSmallAndBigChat()
 	{
-		LoginJobs.ToTown();
-		Peer Friend = Join("Friend");
+		ToTown();
+		SecondPlayer Friend = Join("Friend");
 		ANS_CHATTINGMSG Ans;
 
 		LoginJobs.Click("ChatWindow/Small/ChatBtn");
@@ -205,8 +213,8 @@ public class SocialJobTests : IDisposable
 	[Fact]
 	public void PartyInviteFromAChatLineAcceptLeaveAndTheInviteAlarm()
 	{
-		LoginJobs.ToTown();
-		Peer Friend = Join("Friend");
+		ToTown();
+		SecondPlayer Friend = Join("Friend");
 		ANS_CHATTINGMSG Ans;
 		Friend.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "party?");
 		Until(() => Global.ChatMgr.GetWorldChatList().Count == 1);
@@ -249,6 +257,13 @@ public class SocialJobTests : IDisposable
 		Assert.Equal("1", LoginJobs.Label("NoticeListWindow/Party/Count"));
 		Assert.Equal("Friend invites you to a party.", Global.NoticeMgr.GetNoticeAlarm(ENoticeAlarmType.PARTY).Single().m_NoticeMsg);
 		Assert.StartsWith("Friend invit", LoginJobs.Label("NoticeListWindow/List/Grid/NoticeListCell/Label"));
+		LoginJobs.Click("NoticeListWindow/List/Grid/NoticeListCell");
+		Assert.Equal(Global.DataMgr.GetInterFaceText(106), LoginJobs.Label("MsgBox3Btn/Left/Label"));
+		LoginJobs.Click("MsgBox3Btn/Left");
+		Assert.Equal(2, Friend.Receive<SYN_PARTYMEMBER>(EPAKCETCMD.SYN_PARTYMEMBER).Item1.MemberInfoNum);
+		LoginJobs.WaitFor("LeftPartyWindow/Back/List/Grid/LeftPartyCell");
+		Assert.Equal("[Leader] Friend", LoginJobs.Label("LeftPartyWindow/Back/List/Grid/LeftPartyCell/Name"));
+		Assert.False(Global.PartyMgr.IsPartyOwner);
 	}
 
 	static void AddFriend(string Name)
@@ -266,7 +281,7 @@ public class SocialJobTests : IDisposable
 	[Fact]
 	public void FriendsAddedByNameWithTheirOnlineStatePushedOnEnteringAndDeleted()
 	{
-		LoginJobs.ToTown();
+		ToTown();
 		Join("Pal").Dispose();
 		Join("Friend");
 		Global.WindowMgr.GetDynamicWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
@@ -297,7 +312,7 @@ public class SocialJobTests : IDisposable
 	[Fact]
 	public void SystemNoticesShowAsSystemLinesAndHeadline()
 	{
-		LoginJobs.ToTown();
+		ToTown();
 		Until(() => Lines(Chat.m_SmallChatGrid).Contains("[Notice] Hero entered Town."));
 		Assert.Equal(new[] { "[System] Welcome to Local.", "[Notice] Hero entered Town." }, Lines(Chat.m_SmallChatGrid));
 		Assert.Equal("Welcome to Local.", LoginJobs.Label("SystemMsgWindow/HeadLineStartPos/HeadLine"));
@@ -313,8 +328,8 @@ public class SocialJobTests : IDisposable
 	[Fact]
 	public void BlockFromAChatLineDropsTheLinesAndInvitesAndIsKeptInTheFile()
 	{
-		LoginJobs.ToTown();
-		Peer Friend = Join("Friend");
+		ToTown();
+		SecondPlayer Friend = Join("Friend");
 		Friend.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "hi");
 		Until(() => Global.ChatMgr.GetWorldChatList().Count == 1);
 		LoginJobs.Click("ChatWindow/Small/ChatBtn");
