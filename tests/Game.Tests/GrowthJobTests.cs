@@ -30,11 +30,11 @@ public class GrowthJobTests : IDisposable
 		LoginJobs.Click("WingWindow/WindowBack/BtnEquip");
 		WaitUntil(() => Global.HERO.Wing.State == EWING_STATE.EWING_STATE_VISIBLE_OFF);
 
-		Assert.Equal("5/1", LoginJobs.Label("WingWindow/WindowBack/GrowingUpUI/GrowingUpOnOffUI/MaterialCount"));
+		Assert.Equal("20/1", LoginJobs.Label("WingWindow/WindowBack/GrowingUpUI/GrowingUpOnOffUI/MaterialCount"));
 		LoginJobs.Click("WingWindow/WindowBack/GrowingUpUI/GrowingUpOnOffUI/BtnGrowingUp");
 		WaitUntil(() => Global.HERO.Wing.CurExp == 1);
 		Assert.Equal("Grade 1", LoginJobs.Label("WingWindow/WindowBack/Grade"));
-		Assert.Equal("4/1", LoginJobs.Label("WingWindow/WindowBack/GrowingUpUI/GrowingUpOnOffUI/MaterialCount"));
+		Assert.Equal("19/1", LoginJobs.Label("WingWindow/WindowBack/GrowingUpUI/GrowingUpOnOffUI/MaterialCount"));
 
 		LoginJobs.Click("WingWindow/WindowBack/TabCostume");
 		LoginJobs.Click("WingWindow/WindowBack/SelectCostumeUI/List/Grid/WingSlotCell");
@@ -46,5 +46,45 @@ public class GrowthJobTests : IDisposable
 		LoginJobs.Click("WingWindow/WindowBack/BtnEquip");
 		WaitUntil(() => Global.HERO.Wing.CostumeID == 501);
 		Assert.Equal("Take off", LoginJobs.Label("WingWindow/WindowBack/BtnEquip/Label"));
+	}
+
+	[Fact]
+	public void TransformWindowListsTheTransformsAndRegistersAnOwnedOne()
+	{
+		LoginJobs.ToTown();
+		Global.WindowMgr.GetDynamicWindow<CTransformWindow>(EWINDOW_ID.TransformWindow);
+		Boot.Frames(2);
+		Assert.Equal("Lv.1", LoginJobs.Label("TransformWindow/List/Grid/TransformCell/Level"));
+
+		LoginJobs.Click("TransformWindow/List/Grid/TransformCell/SelectBtn");
+		Assert.Equal("Take Stone Golem for the transform button?", LoginJobs.Label("MsgBox/Text"));
+		LoginJobs.Click("MsgBox/Yes");
+		WaitUntil(() => Global.HERO.ObjectInfo.m_TransformId == 540);
+		Assert.Equal(540, Global.HERO.TransformMgr.TransformDef.Value.Id);
+		Assert.NotNull(Boot.Find("TransformWindow/List/Grid/TransformCell/Selected"));
+		Assert.Null(Boot.Find("TransformWindow/List/Grid/TransformCell/SelectBtn"));
+	}
+
+	[Fact]
+	public void AstraGoesOnASlotComesBackWithTheCharacterAndPlaysItsSkill()
+	{
+		LoginJobs.ToTown();
+		CAstraWindow Astra = Global.WindowMgr.GetDynamicWindow<CAstraWindow>(EWINDOW_ID.AstraWindow);
+		Boot.Frames(2);
+		LoginJobs.Click("AstraWindow/List/Grid/AstraCell");
+		Assert.Equal("Astra of Dawn", LoginJobs.Label("AstraWindow/ToolTip/Name"));
+		LoginJobs.Click("AstraWindow/ToolTip/EquipBtn");
+		LoginJobs.Click("AstraWindow/Slot1/Equip");
+		Assert.Equal("1", LoginJobs.Label("AstraWindow/Slot1/Level"));
+		Assert.NotNull(Boot.Find("AstraWindow/Slot1/Removal"));
+		Astra.SetActiveWindow(false);
+		WaitUntil(() => Global.SlotMgr.GetAstra(EQUICK_SLOT.EQUICK_SLOT_ASTRA2) == 520);
+
+		LoginJobs.Click("SystemMenuWindow/Select");
+		LoginJobs.Click("MsgBox/Yes");
+		LoginJobs.WaitFor("SelectWindow/Start");
+		LoginJobs.Click("SelectWindow/Start");
+		LoginJobs.WaitFor("AstraDramaticWindow/StartPos/AstraDramatic");
+		Assert.Equal(520, Global.SlotMgr.GetAstra(EQUICK_SLOT.EQUICK_SLOT_ASTRA2));
 	}
 }

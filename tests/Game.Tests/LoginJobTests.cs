@@ -36,9 +36,19 @@ public static class LoginJobs
 		for (int i = 0; i < 100 && !IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners().Any(e => e.Port == Port); i++) Thread.Sleep(20);
 	}
 
-	// Closes the connection and forgets the client: engine, Global's managers and the saved settings.
-	public static void StopClient()
+	// Closes the connection and forgets the client: engine, Global's managers and the saved settings; after a test
+	// the stand-in forgets its accounts, guilds and parties too, so that each test starts on a new server.
+	public static void StopClient(bool bServer = true)
 	{
+		if (bServer)
+			lock (GameServer::CAccount.g_Lock)
+			foreach (System.Type t in typeof(GameServer::Program).Assembly.GetTypes())
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+					{
+						MethodInfo Clear = f.FieldType.IsArray ? null : f.FieldType.GetMethod("Clear", System.Type.EmptyTypes);
+						if (Clear != null && !f.FieldType.GetGenericArguments().Any(a => a == typeof(System.Type) || typeof(MemberInfo).IsAssignableFrom(a)))
+							Clear.Invoke(f.GetValue(null), null);
+					}
 		if (typeof(Global).GetField("g_NetworkManager", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null) != null) Global.NetworkMgr.Delete();
 		foreach (FieldInfo f in typeof(Global).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
 			f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
@@ -57,18 +67,19 @@ public static class LoginJobs
 		Assert.True(Boot.Find(Path) != null, "no " + Path);
 	}
 
-	// Job 1: a new player accepts the terms and logs in as a guest; the server list shows.
-	public static void ToServerList()
+	// Job 1: a new player accepts the terms and signs in with the Login button (Google, through the activity
+	// stand-in), or with another locale's button; the server list shows.
+	public static void ToServerList(string LoginButton = "LoginWindow/Login")
 	{
 		StartServer();
-		StopClient();
+		StopClient(false);
 		Boot.Start();
 		Boot.Frames(60);
 		Click("WebNoticeWindow/Back");
 		Click("TOSWindow/LeftToggle");
 		Click("TOSWindow/RightToggle");
 		Boot.Frames(60);
-		Click("LoginWindow/Login");
+		Click(LoginButton);
 		WaitFor("ServerSelectWindow/List/Grid/ServerSelectCell");
 	}
 
@@ -81,7 +92,8 @@ public static class LoginJobs
 		WaitForField((ushort)EMAP.Select);
 	}
 
-	// Job 3's end, then Start: the character's info, the town and the map entry.
+	// Job 3's end, then Start: the character's info, the town and the map entry, and the requests the entry makes
+	// (the quests given by themselves) answered.
 	public static void ToTown()
 	{
 		ToSelectScene();
@@ -92,6 +104,7 @@ public static class LoginJobs
 		WaitFor("SelectWindow/Start");
 		Click("SelectWindow/Start");
 		WaitFor("SystemMenuWindow/Select");
+		for (int i = 0; i < 400 && Global.QuestMgr.GetQuestList(EQUEST_TYPE.EQUEST_TYPE_MAIN).Count == 0; i++) Boot.Frames(1);
 	}
 
 	public static void WaitForField(ushort FieldId)
@@ -105,12 +118,32 @@ public class LoginJobTests : IDisposable
 	public void Dispose() { LoginJobs.StopClient(); }
 
 	[Fact]
-	public void GuestLoginShowsTheServerList()
+	public void GoogleSignInShowsTheServerList()
 	{
 		LoginJobs.ToServerList();
 
 		Assert.Equal("Local", LoginJobs.Label("ServerSelectWindow/List/Grid/ServerSelectCell/Name"));
 		Assert.Equal(PacketDataDef.ESERVER_TYPE.SERVER_TYPE_ENTRY, Global.NetworkMgr.ServerType);
+		Assert.Equal(EACCOUNT_TYPE.Google, Global.GameMgr.m_Option.AccountType);
+		Assert.Equal(File.ReadAllText(Application.persistentDataPath + "/GoogleAccount.txt"), GlobalValue.AccountID);
+		Assert.Equal("player" + GlobalValue.AccountID + "@example.com", GlobalValue.EMail);
+	}
+
+	// The Thai locale (the Host's GAME_LOCALE) offers the guest button instead: it signs in as a guest.
+	[Fact]
+	public void ThaiGuestButtonSignsInAsAGuest()
+	{
+		Environment.SetEnvironmentVariable("GAME_LOCALE", "TH");
+		try
+		{
+			LoginJobs.ToServerList("LoginWindow/OtherLogin/Guest");
+		}
+		finally { Environment.SetEnvironmentVariable("GAME_LOCALE", null); }
+
+		Assert.Null(Boot.Find("LoginWindow/Login"));
+		Assert.Equal(EACCOUNT_TYPE.Guest, Global.GameMgr.m_Option.AccountType);
+		Assert.Equal("Local", LoginJobs.Label("ServerSelectWindow/List/Grid/ServerSelectCell/Name"));
+		Assert.False(File.Exists(Application.persistentDataPath + "/GoogleAccount.txt"));
 	}
 
 	[Fact]
