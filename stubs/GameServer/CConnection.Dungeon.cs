@@ -79,7 +79,7 @@ public partial class CConnection
 	void AnsClearIndunMission(CPacketReader Reader)
 	{
 		ANS_INDUNMISSION Mission = this.Mission(Reader.Read<REQ_CLEARINDUNMISSION>().IndunId);
-		if (Mission.RegenId == 0 || Balance(m_Character, (ushort)EPOINT_TYPE.POINT_TYPE_CRISTAL) < MISSION_PRICE)
+		if (Mission.RegenId == 0 || GetPoint(m_Character, (ushort)EPOINT_TYPE.POINT_TYPE_CRISTAL) < MISSION_PRICE)
 		{
 			ANS_CLEARINDUNMISSION Refused = new ANS_CLEARINDUNMISSION();
 			Refused.Header = Answer(EPAKCETCMD.ANS_CLEARINDUNMISSION, -1);
@@ -95,7 +95,7 @@ public partial class CConnection
 		Ans.Header = Answer(EPAKCETCMD.ANS_CLEARINDUNMISSION, 0);
 		Ans.RewardNum = 1;
 		Ans.PointType = (ushort)EPOINT_TYPE.POINT_TYPE_CRISTAL;
-		Ans.PointBalance = AddBalance(m_Character, Ans.PointType, -MISSION_PRICE).Balance;
+		Ans.PointBalance = SetPoint(m_Character, Ans.PointType, GetPoint(m_Character, Ans.PointType) - MISSION_PRICE).Balance;
 		m_Character.m_Info.Exp += MISSION_EXP;
 		CPacketWriter Writer = new CPacketWriter();
 		Writer.Write(Ans);
