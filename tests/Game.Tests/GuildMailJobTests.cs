@@ -15,7 +15,7 @@ using Xunit;
 /// A second player: a bare connection to the stand-in's session server on the game's own packet classes, with a
 /// character in game.
 /// </summary>
-public class Peer : IDisposable
+public class GuildPeer : IDisposable
 {
 	static readonly int HEADER = Marshal.SizeOf<TCP_HEADER>();
 	static int s_Count;
@@ -24,7 +24,7 @@ public class Peer : IDisposable
 	public ulong m_Idx;
 	public string m_Name;
 
-	public Peer(string Name)
+	public GuildPeer(string Name)
 	{
 		m_Name = Name;
 		m_Sock.Connect("127.0.0.1", int.Parse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT") ?? "27100") + 1);
@@ -45,9 +45,10 @@ public class Peer : IDisposable
 
 	public static PACKET_HEADER Cmd(ESEND_CMD Cmd) { return new PACKET_HEADER { Cmd = (ushort)Cmd }; }
 
-	public void Send<T>(T Packet)
+	public void Send<T>(T Packet) { SendBytes(CPacket.PacketToBytes(Packet)); }
+
+	void SendBytes(byte[] Data)
 	{
-		byte[] Data = CPacket.PacketToBytes(Packet);
 		byte[] Frame = new byte[HEADER + Data.Length + 4];
 		int Size = Data.Length + 4;
 		CLHA.Compress(Data, Data.Length, Frame, HEADER, ref Size);
@@ -87,6 +88,16 @@ public class Peer : IDisposable
 		Wait(EPAKCETCMD.SYN_SETGUILDRECRUIT);
 	}
 
+	public void Say(ECHAT_TYPE Type, string Text)
+	{
+		CPacketWriter Writer = new CPacketWriter();
+		Writer.Write(new REQ_CHATTINGMSG { Header = Cmd(ESEND_CMD.SEND_CMD_CHATTINGMSG), Type = (ushort)Type, MsgLen = (ushort)Text.Length });
+		foreach (char Letter in Text) Writer.Write(Letter);
+		byte[] Packet = new byte[Writer.Size];
+		Buffer.BlockCopy(Writer.Buff, 0, Packet, 0, Writer.Size);
+		SendBytes(Packet);
+	}
+
 	// Finds the guild by its name and asks to join it; the answer.
 	public PACKET_HEADER Join(string Guild)
 	{
@@ -101,7 +112,7 @@ public class Peer : IDisposable
 /// <summary>
 /// Issue 23's jobs from the start, through the client's own windows and the game-server stand-in, as the Host's
 /// typed commands run them (LoginJobs has the steps before): guild, mail, coupon, rankings. A second player is a
-/// Peer.
+/// GuildPeer.
 /// </summary>
 public class GuildMailJobTests : IDisposable
 {
@@ -131,7 +142,7 @@ public class GuildMailJobTests : IDisposable
 	public void CreateGuildRefusesATakenNameAndShowsTheNewGuild()
 	{
 		LoginJobs.StartServer();
-		using (Peer Other = new Peer("Rival"))
+		using (GuildPeer Other = new GuildPeer("Rival"))
 		{
 			Other.CreateGuild("Rivals", EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_AUTO);
 			LoginJobs.ToTown();
@@ -159,8 +170,8 @@ public class GuildMailJobTests : IDisposable
 	public void GuildsAreRankedFoundAppliedToCancelledAndJoined()
 	{
 		LoginJobs.StartServer();
-		using (Peer Closed = new Peer("Asker"))
-		using (Peer Open = new Peer("Opener"))
+		using (GuildPeer Closed = new GuildPeer("Asker"))
+		using (GuildPeer Open = new GuildPeer("Opener"))
 		{
 			Closed.CreateGuild("Askers", EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_ACCEPT);
 			Open.CreateGuild("Openers", EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_AUTO);
@@ -172,6 +183,7 @@ public class GuildMailJobTests : IDisposable
 			Assert.Contains(Guild.RankWin.m_Grid.DataList, Data => ((CGuildInfoCelldata)Data).m_GuildName == "Openers");
 
 			Tab(2);
+			Until(() => Guild.FindWin.m_Grid.DataList.Count > 0);
 			LoginJobs.Type("GuildWindow/Find/Name", "Askers");
 			LoginJobs.Click("GuildWindow/Find/Find");
 			Until(() => Guild.FindWin.m_Grid.DataList.Count == 1);
@@ -200,13 +212,14 @@ public class GuildMailJobTests : IDisposable
 	public void HistoryListsWhatHappenedAndTheMasterDisbandsAMemberLeaves()
 	{
 		LoginJobs.StartServer();
-		using (Peer Master = new Peer("Founder"))
+		using (GuildPeer Master = new GuildPeer("Founder"))
 		{
 			Master.CreateGuild("Founders", EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_AUTO);
 			LoginJobs.ToTown();
 			ShowGuild();
 			CGuildWindow Guild = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 			Tab(2);
+			Until(() => Guild.FindWin.m_Grid.DataList.Count > 0);
 			LoginJobs.Type("GuildWindow/Find/Name", "Founders");
 			LoginJobs.Click("GuildWindow/Find/Find");
 			Until(() => Guild.FindWin.m_Grid.DataList.Count == 1);
@@ -242,7 +255,7 @@ public class GuildMailJobTests : IDisposable
 	public void ManagementSetsTheRecruitAndTakesOrRefusesAnApplicant()
 	{
 		LoginJobs.StartServer();
-		using (Peer Other = new Peer("Applicant"))
+		using (GuildPeer Other = new GuildPeer("Applicant"))
 		{
 			LoginJobs.ToTown();
 			ShowGuild();
@@ -310,6 +323,63 @@ public class GuildMailJobTests : IDisposable
 	}
 
 	[Fact]
+	public void AnInviteAcceptedJoinsTheGuildAndItsChatComesBackOnEntering()
+	{
+		LoginJobs.StartServer();
+		using (GuildPeer Other = new GuildPeer("Inviter"))
+		{
+			Other.CreateGuild("Inviters", EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_BLOCK);
+			LoginJobs.ToTown();
+			Global.WindowMgr.ShowWindow(EWINDOW_ID.NoticeListWindow, true);
+			Other.Send(new REQ_INVITEGUILD { Header = GuildPeer.Cmd(ESEND_CMD.SEND_CMD_INVITEGUILD), CharacterIdx = Global.HERO.ObjectIdentity.m_Idx });
+			LoginJobs.WaitFor("NoticeListWindow/Guild");
+			LoginJobs.Click("NoticeListWindow/Guild");
+			LoginJobs.Click("NoticeListWindow/List/Grid/NoticeListCell");
+			Assert.Equal(string.Format(Global.DataMgr.GetInterFaceText(4124), "Inviters"), LoginJobs.Label("MsgBox/Text"));
+			LoginJobs.Click("MsgBox/Yes");
+			ANS_INVITEGUILD Reply = Other.Wait(EPAKCETCMD.ANS_INVITEGUILD).Read<ANS_INVITEGUILD>();
+			Assert.Equal(1, Reply.bAccept);
+			Assert.Equal("Hero", Reply.CharName);
+			Other.Send(new REQ_ACCEPTJOINGUILD { Header = GuildPeer.Cmd(ESEND_CMD.SEND_CMD_ACCEPTJOINGUILD), CharacterIdx = Reply.CharacterIdx, bAccept = 1 });
+			Until(() => Global.GuildMgr.GuildName == "Inviters");
+
+			Other.Say(ECHAT_TYPE.ECHAT_TYPE_GUILD, "Hello guild");
+			Until(() => Global.ChatMgr.GetGuildChatList().Any(Chat => Chat.ChatMsg == "Hello guild"));
+			LoginJobs.Click("SystemMenuWindow/Select");
+			LoginJobs.Click("MsgBox/Yes");
+			LoginJobs.WaitFor("SelectWindow/Start");
+			Assert.Empty(Global.ChatMgr.GetGuildChatList());
+			LoginJobs.Click("SelectWindow/Start");
+			Until(() => Global.ChatMgr.GetGuildChatList().Any(Chat => Chat.ChatMsg == "Hello guild" && Chat.SendInfo.szName == "Inviter"));
+			Assert.Equal("Inviters", Global.HERO.ObjectIdentity.m_GuildName);
+		}
+	}
+
+	[Fact]
+	public void NoticeReachesTheMembersAndANewMemberIsListed()
+	{
+		LoginJobs.StartServer();
+		using (GuildPeer Other = new GuildPeer("Member"))
+		{
+			LoginJobs.ToTown();
+			ShowGuild();
+			CGuildWindow Guild = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
+			LoginJobs.Type("GuildWindow/Create/Name", "Noticers");
+			LoginJobs.Click("GuildWindow/Create/Submit");
+			Until(() => Global.GuildMgr.GuildInfo.HasValue);
+			Assert.Equal(0, Other.Join("Noticers").Rtn);
+			Until(() => Guild.MyInfoWin.m_Grid.DataList.Count == 2);
+			Assert.Equal("Members 2/20", LoginJobs.Label("GuildWindow/MyInfo/m_GUildMember"));
+
+			LoginJobs.Type("GuildWindow/MyInfo/Notice", "Meet at noon");
+			LoginJobs.Click("GuildWindow/MyInfo/NoticeOK");
+			Until(() => Guild.MyInfoWin.m_GuildNoticeInput.value == "Meet at noon");
+			Assert.Equal("Meet at noon", Other.Wait(EPAKCETCMD.SYN_SETGUILDNOTICE).Read<SYN_SETGUILDNOTICE>().szNotice);
+			Assert.Equal("Meet at noon", Global.GuildMgr.GuildInfo.Value.Notice);
+		}
+	}
+
+	[Fact]
 	public void MailIsReadItsItemReachesTheBagAndANewMailArrives()
 	{
 		LoginJobs.ToTown();
@@ -329,16 +399,23 @@ public class GuildMailJobTests : IDisposable
 	public void RankingsListTheCharactersTheStandInHolds()
 	{
 		LoginJobs.StartServer();
-		using (Peer Other = new Peer("Ranker"))
+		using (GuildPeer Other = new GuildPeer("Ranker"))
 		{
 			LoginJobs.ToTown();
 			Global.WindowMgr.GetDynamicWindow<CRankWindow>(EWINDOW_ID.RankWindow);
 			LoginJobs.WaitFor("RankWindow/List/Grid/RankCell/m_NameLabel");
 			CRankWindow Rank = Global.WindowMgr.GetActiveWindow<CRankWindow>(EWINDOW_ID.RankWindow);
 			Assert.True(Rank.PageSize > 0);
+			for (int Count = 0; Count != Rank.m_Grid.DataList.Count; )
+			{
+				Count = Rank.m_Grid.DataList.Count;
+				Rank.m_Grid.SetDragAmount(1f);
+				Boot.Frames(1);
+				Until(() => !Global.WindowMgr.WaitingWindow.IsActive());
+			}
 			Assert.Contains(Rank.m_Grid.DataList, Data => ((CRankCellData)Data).szName == "Ranker");
-			Assert.Contains(Rank.m_Grid.DataList, Data => ((CRankCellData)Data).szName == "Hero");
-			Assert.StartsWith("My rank: ", LoginJobs.Label("RankWindow/m_MyRankLabel"));
+			int Mine = Rank.m_Grid.DataList.FindIndex(Data => ((CRankCellData)Data).Idx == Global.HERO.ObjectIdentity.m_Idx);
+			Assert.Equal(string.Format(Global.DataMgr.GetInterFaceText(348), Mine + 1), LoginJobs.Label("RankWindow/m_MyRankLabel"));
 
 			LoginJobs.Click("RankWindow/Tab2");
 			Until(() => Rank.m_Grid.DataList.Count == 0 && Rank.IsEndPage);
