@@ -1,0 +1,87 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Issue 24's jobs from the start, through the hero menu, the client's dungeon windows and the game-server stand-in.
+/// </summary>
+public class DungeonJobTests : IDisposable
+{
+	const string MENU = "HeroMenuWindow/WindowBack/";
+	const string ENTER = "DungeonEnterWindow/";
+
+	public void Dispose() { LoginJobs.StopClient(); }
+
+	static void Until(Func<bool> Done)
+	{
+		for (int i = 0; i < 400 && !Done(); i++) Boot.Frames(1);
+		Assert.True(Done());
+	}
+
+	// The hero menu's dungeon button: the three tabs' dungeons with their levels and today's entries.
+	static CDungeonEnterWindow ShowDungeon()
+	{
+		LoginJobs.ToTown();
+		LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
+		LoginJobs.Click(MENU + "MainMenuBtns/Btns/DungeonButton");
+		LoginJobs.WaitFor(ENTER + "Dungeon/Normal1");
+		return Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
+	}
+
+	[Fact]
+	public void DungeonListShowsTheTabsDungeonsAndTheEntriesOfToday()
+	{
+		CDungeonEnterWindow Win = ShowDungeon();
+
+		Assert.Equal(Global.DataMgr.GetInterFaceText(924), LoginJobs.Label(MENU + "Top/Title"));
+		Assert.Equal("Goblin Cave", LoginJobs.Label(ENTER + "Dungeon/Normal1/m_NameLabel"));
+		Assert.Equal("1/3 today", LoginJobs.Label(ENTER + "Dungeon/Normal1/m_PointLabel"));
+		Assert.True(Win.m_NormalBtn[0].m_Button.isEnabled);
+		// Lv 10 is above the new hero's level: its button is off; a tab without a third dungeon has it off.
+		Assert.Equal("Old Mine", LoginJobs.Label(ENTER + "Dungeon/Normal2/m_NameLabel"));
+		Assert.False(Win.m_NormalBtn[1].m_Button.isEnabled);
+		Assert.False(Win.m_NormalBtn[2].m_Button.isEnabled);
+		Assert.Equal("10", LoginJobs.Label(ENTER + "Dungeon/Elite1/m_PointLabel"));
+
+		LoginJobs.Click(ENTER + "Dungeon/Normal1");
+		Assert.Equal("Goblin Cave", LoginJobs.Label(ENTER + "m_IndunName"));
+		Assert.Equal("1/3 today", LoginJobs.Label(ENTER + "m_IndunCost"));
+		Assert.Equal(3, Win.m_RewardGrid.DataList.Count);
+		Assert.Equal("1 clears", LoginJobs.Label(ENTER + "Enter/ClearReward/Repeat1"));
+		Assert.True(Boot.Find(ENTER + "Enter/ClearReward/Complete1") != null);
+		Assert.Null(Boot.Find(ENTER + "Enter/ClearReward/Complete2"));
+
+		// Back closes the entry panel, then goes to the main menu, whose challenge button lists the challenge
+		// that the table holds; the others are hidden.
+		LoginJobs.Click(MENU + "Top/BackButton");
+		Assert.Null(Boot.Find(ENTER + "Enter/OneEnter"));
+		LoginJobs.Click(MENU + "Top/BackButton");
+		LoginJobs.Click(MENU + "MainMenuBtns/Btns/ChallengeButton");
+		LoginJobs.WaitFor(ENTER + "Challenge/Challenge1");
+		Assert.Equal("Trial of Strength", LoginJobs.Label(ENTER + "Challenge/Challenge1/m_NameLabel"));
+		Assert.Null(Boot.Find(ENTER + "Challenge/Challenge2"));
+	}
+
+	[Fact]
+	public void DailyMissionPicksATargetAndIsSecuredForCrystals()
+	{
+		CDungeonEnterWindow Win = ShowDungeon();
+		long Crystals = Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL);
+		LoginJobs.Click(ENTER + "Dungeon/Tab2");
+		LoginJobs.Click(ENTER + "Dungeon/Chaos1");
+		Until(() => LoginJobs.Label(ENTER + "m_MissionProgressLabel") == "0 / 3");
+		Assert.False(Win.m_MissionClearButton.m_Button.isEnabled);
+
+		LoginJobs.Click(ENTER + "Enter/MissionRandom");
+		Until(() => Win.m_MissionClearButton.m_Button.isEnabled);
+		Assert.Equal("100", LoginJobs.Label(ENTER + "m_MissionPointLabel"));
+		Assert.Equal("10", LoginJobs.Label(ENTER + "m_MissionCountLabel"));
+
+		LoginJobs.Click(ENTER + "Enter/MissionClear");
+		Assert.Equal("Secure the mission for 50 Crystal?", LoginJobs.Label("MsgBoxPoint/Text"));
+		LoginJobs.Click("MsgBoxPoint/OK");
+		Until(() => LoginJobs.Label(ENTER + "m_MissionProgressLabel") == "1 / 3");
+		Assert.Equal(Crystals - 50, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL));
+		Assert.True(Win.m_MissionRandomButton.m_Button.isEnabled);
+	}
+}
