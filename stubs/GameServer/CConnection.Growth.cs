@@ -4,6 +4,7 @@
 // plainly: a growth step adds one wing EXP, a produce finishes at once, an upgrade adds one level.
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using NetWork.Tcp;
 using PacketDataDef;
 using PacketDef;
@@ -16,6 +17,8 @@ public partial class CCharacter
 
 public partial class CConnection
 {
+	Timer m_ChargeTimer;
+
 	// The wing grows with the starting material (wingdef); the costume booties are bootydef 500-599, type 30.
 	// The owned transform (bootydef 540-549, type 40).
 	const ushort TRANSFORM_ID = 540;
@@ -36,7 +39,10 @@ public partial class CConnection
 	const ushort PET_RACE = 1;
 	const uint PET_ID_BASE = 0x70000000;
 	// The client's EPOINT_TYPE crystals and EWING_STATE shown.
-	const ushort POINT_CRISTAL = 0;
+	const ushort POINT_CRISTAL = 0, POINT_ARENA = 7;
+	// Arena points refill one every CHARGE_SECONDS (pointdef InitTime) up to CHARGE_MAX (its MaxPoint).
+	const int START_ARENA = 3, CHARGE_MAX = 5;
+	const uint CHARGE_SECONDS = 1;
 	const byte WING_VISIBLE_ON = 1;
 	const int WING_GRADE_EXP = 2, WING_COSTUME_PRICE = 100, START_CRISTAL = 1000;
 
@@ -67,6 +73,11 @@ public partial class CConnection
 		Pet.CellIdx = -1;
 		Pet.OwnerId = Character.m_Info.Id;
 		Character.m_Pets.Add(Pet);
+		SetPoint(Character, POINT_ARENA, START_ARENA);
+		POINT_CHARGE_INFO Charge = new POINT_CHARGE_INFO();
+		Charge.Type = POINT_ARENA;
+		Charge.InitTime = CHARGE_SECONDS;
+		Character.m_PointCharges.Add(Charge);
 	}
 
 	static BOOTY_INFO OwnedBooty(ushort Id)
@@ -356,5 +367,54 @@ public partial class CConnection
 		PET_INFO Pet = Copy(Req, m_Character.m_Pets[Index]);
 		Pet.FieldId = m_Character.m_Info.FieldId;
 		m_Character.m_Pets[Index] = Pet;
+	}
+
+	// While its character is in the game, the charged points refill.
+	[AfterEnterMap]
+	void StartCharging()
+	{
+		if (m_ChargeTimer == null) m_ChargeTimer = new Timer(Charge, null, CHARGE_SECONDS * 1000, CHARGE_SECONDS * 1000);
+	}
+
+	// One point more for each charged point below its most: SYN_UPDATEPOINTCHARGE with the time to the next, SYN_UPDATEPOINT
+	// for the one that fills it. A connection that has left stops its timer.
+	void Charge(object State)
+	{
+		lock (CAccount.g_Lock)
+		{
+			CCharacter Character = m_Character;
+			if (g_Sessions.Contains(this) == false || Character == null)
+			{
+				m_ChargeTimer.Dispose();
+				return;
+			}
+			foreach (POINT_CHARGE_INFO Charge in Character.m_PointCharges)
+			{
+				int Balance = GetPoint(Character, Charge.Type);
+				if (Balance >= CHARGE_MAX) continue;
+				SetPoint(Character, Charge.Type, ++Balance);
+				try
+				{
+					if (Balance < CHARGE_MAX)
+					{
+						SYN_UPDATEPOINTCHARGE Syn = new SYN_UPDATEPOINTCHARGE();
+						Syn.Header = Answer(EPAKCETCMD.SYN_UPDATEPOINTCHARGE, 0);
+						Syn.Balance = Balance;
+						Syn.Type = Charge.Type;
+						Syn.InitTime = CHARGE_SECONDS;
+						Send(Syn);
+					}
+					else
+					{
+						SYN_UPDATEPOINT Syn = new SYN_UPDATEPOINT();
+						Syn.Header = Answer(EPAKCETCMD.SYN_UPDATEPOINT, 0);
+						Syn.Balance = Balance;
+						Syn.Type = Charge.Type;
+						Send(Syn);
+					}
+				}
+				catch (Exception) { m_ChargeTimer.Dispose(); }
+			}
+		}
 	}
 }

@@ -161,4 +161,16 @@ public class GrowthJobTests : IDisposable
 		Assert.True(Global.HERO.MoveToPosition(new Vector3(10f, 0f, 0f), null));
 		WaitUntil(() => Pet.Unit.GetPathFinderPos().x > 5f);
 	}
+
+	[Fact]
+	public void ChargedPointRefillsToItsMost()
+	{
+		LoginJobs.ToTown();
+		Assert.Equal(3, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ARENA));
+		WaitUntil(() => Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ARENA) == 4);
+		Assert.True(Global.HERO.Money.GetCurrencyData(EPOINT_TYPE.POINT_TYPE_ARENA).m_EndTime > Time.time);
+		WaitUntil(() => Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ARENA) == 5);
+		Boot.Frames(100);
+		Assert.Equal(5, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ARENA));
+	}
 }
