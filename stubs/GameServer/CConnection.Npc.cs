@@ -20,16 +20,17 @@ public partial class CCharacter
 
 public partial class CConnection
 {
-	// The town's NPCs (Race is the npcdef row) where a new character stands.
+	// The town's NPCs (Race is the npcdef row) where a new character stands: the merchant (shop, friendship) and the elder (quests).
 	static readonly NPC_INFO[] g_Npcs =
 	{
 		new NPC_INFO { Id = 50001, Race = 1, FieldId = TOWN_FIELD_ID, PosX = 4f, PosY = 4f, DestPosX = 4f, DestPosY = 4f, DirY = -1f, MoveSpeed = 1f },
+		new NPC_INFO { Id = 50002, Race = 2, FieldId = TOWN_FIELD_ID, PosX = -4f, PosY = 4f, DestPosX = -4f, DestPosY = 4f, DirY = -1f, MoveSpeed = 1f },
 	};
 	// The shop's goods (price in money, SHOPITEM_INFO.Amount) and what the stand-in pays for an item sold.
 	static readonly SHOPITEM_INFO[] g_ShopItems =
 	{
-		new SHOPITEM_INFO { Pos = 0, ItemId = 3001, Type = PROPERTY_POINT, ObjectId = POINT_MONEY, Amount = 50 },
-		new SHOPITEM_INFO { Pos = 1, ItemId = 3002, Type = PROPERTY_POINT, ObjectId = POINT_MONEY, Amount = 200 },
+		new SHOPITEM_INFO { Pos = 0, ItemId = 3050, Type = PROPERTY_POINT, ObjectId = POINT_MONEY, Amount = 50 },
+		new SHOPITEM_INFO { Pos = 1, ItemId = 3051, Type = PROPERTY_POINT, ObjectId = POINT_MONEY, Amount = 200 },
 	};
 	const int SELL_PRICE_DIVISOR = 2;
 	// Friendship: a talk and a gift raise it by a step; at the npcfriendship row's Friendship the client asks for the reward.
@@ -38,17 +39,19 @@ public partial class CConnection
 	const int FRIENDSHIP_MAX = 100;
 	const int FRIENDSHIP_GIFT_PRICE = 10;
 	const int FRIENDSHIP_REWARD_MONEY = 500;
+	const ushort FRIENDSHIP_REWARD_BOOTY = 2101;
 	const int ACHIEVE_REWARD_POINT = 10;
 	static long g_NpcItemIdx = 3000000;
 	// The game's values (EPROPERTY_TYPE, EPOINT_TYPE, EATTEND_TYPE, EQUEST_STATE) that the stand-in's packets carry.
 	const ushort PROPERTY_POINT = 1, POINT_ACHIEVE = 5, ATTEND_MONTH = 1, ATTEND_WEEK = 2;
 	const byte QUEST_ACTIVE = 2, QUEST_COMPLETE = 4;
 
-	// A new character has one achievement done (achievedef 1, its process 1 reached) and a monthly and a weekly attendance to claim.
+	// A new character has one achievement done and not claimed (achievedef 1 with progress 1, no process claimed yet)
+	// and a monthly and a weekly attendance to claim.
 	[NewCharacter]
 	void NpcNewCharacter(CCharacter Character)
 	{
-		Character.m_Achieves.Add(new SYN_ACHIEVE_INFO { AchieveId = 1, ProcessId = 1, Progress = 1 });
+		Character.m_Achieves.Add(new SYN_ACHIEVE_INFO { AchieveId = 1, ProcessId = 0, Progress = 1 });
 		Character.m_Attends.Add(new ATTEND_INFO { Id = ATTEND_MONTH, bReward = 1 });
 		Character.m_Attends.Add(new ATTEND_INFO { Id = ATTEND_WEEK, bReward = 1 });
 	}
@@ -94,11 +97,14 @@ public partial class CConnection
 		return Info;
 	}
 
+	// A talk counts a step of each quest in progress (before the answer, so that the window opens on a quest done).
 	// Rtn is the communion state the window opens on: 0 (talk) until the hero has talked to this NPC, then 1 (gift).
 	[Answers(ESEND_CMD.SEND_CMD_NPCTALK)]
 	void AnsNpcTalk(CPacketReader Reader)
 	{
 		REQ_NPCTALK Req = Reader.Read<REQ_NPCTALK>();
+		for (int i = 0; i < m_Character.m_Quests.Count; i++)
+			if (m_Character.m_Quests[i].State == QUEST_ACTIVE) QuestStep(i);
 		ANS_NPCTALK Ans = new ANS_NPCTALK();
 		Ans.Header = Answer(EPAKCETCMD.ANS_NPCTALK, (short)(m_Character.m_NpcTalked.Contains(Req.NpcId) ? 1 : 0));
 		Ans.NpcId = Req.NpcId;
@@ -146,7 +152,7 @@ public partial class CConnection
 		Send(Writer.Buff, Writer.Size);
 	}
 
-	// At full friendship the reward: a sum of money and one of the NPC's booty (its Id is the NPC's race); the gauge starts again.
+	// At full friendship the reward: a sum of money and one of the NPC's token (booty); the gauge starts again.
 	[Answers(ESEND_CMD.SEND_CMD_NPCFRIENDSHIPREWARD)]
 	void AnsNpcFriendshipReward(CPacketReader Reader)
 	{
@@ -161,9 +167,8 @@ public partial class CConnection
 		{
 			Info.Friendship -= FRIENDSHIP_MAX;
 			m_Character.m_Friendships[Req.NpcId] = Info;
-			ushort BootyId = Array.Find(g_Npcs, n => n.Id == Req.NpcId).Race;
-			int Index = m_Character.m_Booties.FindIndex(b => b.BootyId == BootyId);
-			BOOTY_INFO Booty = (Index >= 0) ? m_Character.m_Booties[Index] : new BOOTY_INFO { BootyId = BootyId };
+			int Index = m_Character.m_Booties.FindIndex(b => b.BootyId == FRIENDSHIP_REWARD_BOOTY);
+			BOOTY_INFO Booty = (Index >= 0) ? m_Character.m_Booties[Index] : new BOOTY_INFO { BootyId = FRIENDSHIP_REWARD_BOOTY };
 			Booty.Amount++;
 			if (Index >= 0) m_Character.m_Booties[Index] = Booty; else m_Character.m_Booties.Add(Booty);
 			Ans.PointNum = 1;
@@ -276,7 +281,11 @@ public partial class CConnection
 		Ans.Header = Answer(EPAKCETCMD.ANS_QUESTPROCESS, (short)(Index >= 0 ? 0 : -1));
 		Ans.QuestId = Req.QuestId;
 		Send(Ans);
-		if (Index < 0) return;
+		if (Index >= 0) QuestStep(Index);
+	}
+
+	void QuestStep(int Index)
+	{
 		SYN_QUEST_INFO Quest = m_Character.m_Quests[Index];
 		Quest.Progress++;
 		m_Character.m_Quests[Index] = Quest;
@@ -315,12 +324,12 @@ public partial class CConnection
 		Send(Syn);
 	}
 
-	// A done achievement's process claimed: achievement points; the achievement stays on the claimed process.
+	// A done achievement's process claimed (once): achievement points; the achievement holds the process claimed.
 	[Answers(ESEND_CMD.SEND_CMD_REWARDACHIEVE)]
 	void AnsRewardAchieve(CPacketReader Reader)
 	{
 		REQ_REWARDACHIEVE Req = Reader.Read<REQ_REWARDACHIEVE>();
-		int Index = m_Character.m_Achieves.FindIndex(a => a.AchieveId == Req.AchieveId && a.ProcessId == Req.ProcessId);
+		int Index = m_Character.m_Achieves.FindIndex(a => a.AchieveId == Req.AchieveId && a.ProcessId < Req.ProcessId);
 		ANS_REWARDACHIEVE Ans = new ANS_REWARDACHIEVE();
 		Ans.Header = Answer(EPAKCETCMD.ANS_REWARDACHIEVE, (short)(Index >= 0 ? 0 : -1));
 		Ans.AchieveId = Req.AchieveId;
@@ -328,7 +337,9 @@ public partial class CConnection
 		CPacketWriter Writer = new CPacketWriter();
 		if (Index >= 0)
 		{
-			m_Character.m_Achieves.RemoveAt(Index);
+			SYN_ACHIEVE_INFO Achieve = m_Character.m_Achieves[Index];
+			Achieve.ProcessId = Req.ProcessId;
+			m_Character.m_Achieves[Index] = Achieve;
 			Ans.PointNum = 1;
 			Writer.Write(Ans);
 			Writer.Write(NpcAddPoint(POINT_ACHIEVE, ACHIEVE_REWARD_POINT));

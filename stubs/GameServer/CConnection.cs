@@ -82,7 +82,7 @@ public partial class CConnection
 		{
 			Console.WriteLine("{0}: {1}", m_Type, e.Message);
 		}
-		lock (CAccount.g_Lock) g_Sessions.Remove(this);
+		lock (CAccount.g_Lock) { LeaveField(); g_Sessions.Remove(this); }
 		m_Sock.Close();
 	}
 
@@ -221,6 +221,7 @@ public partial class CConnection
 		Ans.szToken = Guid.NewGuid().ToString();
 		Ans.ServerNum = 1;
 		Ans.CharacterNum = (ushort)m_Account.m_Characters.Count;
+		Ans.szKey = "no-key"; // the billing set-up's key field: a placeholder that is no key
 		CPacketWriter Writer = new CPacketWriter();
 		Writer.Write(Ans);
 
