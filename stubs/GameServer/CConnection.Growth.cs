@@ -18,6 +18,7 @@ public partial class CCharacter
 public partial class CConnection
 {
 	Timer m_ChargeTimer;
+	int m_RestSeconds;
 
 	// The wing grows with the starting material (wingdef); the costume booties are bootydef 500-599, type 30.
 	// The owned transform (bootydef 540-549, type 40).
@@ -31,9 +32,9 @@ public partial class CConnection
 	const int WHEAT_PRICE = 10;
 	// The client's ETERRITORY_STATE.
 	const int TERRITORY_NONE = 0, TERRITORY_END = 2;
-	// The rest EXP a character has on its next login after entering a field; characterexpprice 1 gives it as it is for nothing,
-	// 2 gives twice as much for REST_EXP_PRICE crystals.
-	const int REST_EXP = 50, REST_EXP_PRICE = 100;
+	// A character out of a field for REST_SECONDS (its player at the character select) has rested: REST_EXP rest EXP on its
+	// next login; characterexpprice 1 gives it as it is for nothing, 2 gives twice as much for REST_EXP_PRICE crystals.
+	const int REST_SECONDS = 5, REST_EXP = 50, REST_EXP_PRICE = 100;
 	const ushort REST_EXP_FREE = 1, REST_EXP_DOUBLE = 2;
 	// The pet a new character has (petdef race); pets' ids stand apart from the characters'.
 	const ushort PET_RACE = 1;
@@ -321,13 +322,6 @@ public partial class CConnection
 		return Booty;
 	}
 
-	// A character in a field rests up its rest EXP for the next login.
-	[AfterEnterMap]
-	void RestUp()
-	{
-		m_Character.m_RestExp = REST_EXP;
-	}
-
 	[Answers(ESEND_CMD.SEND_CMD_CHARACTERRESTEXP)]
 	void AnsCharacterRestExp(CPacketReader Reader)
 	{
@@ -369,14 +363,14 @@ public partial class CConnection
 		m_Character.m_Pets[Index] = Pet;
 	}
 
-	// While its character is in the game, the charged points refill.
+	// While its character is in the game, the charged points refill and, out of a field, it rests.
 	[AfterEnterMap]
 	void StartCharging()
 	{
 		if (m_ChargeTimer == null) m_ChargeTimer = new Timer(Charge, null, CHARGE_SECONDS * 1000, CHARGE_SECONDS * 1000);
 	}
 
-	// One point more for each charged point below its most: SYN_UPDATEPOINTCHARGE with the time to the next, SYN_UPDATEPOINT
+	// Each second: one point more for each charged point below its most: SYN_UPDATEPOINTCHARGE with the time to the next, SYN_UPDATEPOINT
 	// for the one that fills it. A connection that has left stops its timer.
 	void Charge(object State)
 	{
@@ -388,6 +382,8 @@ public partial class CConnection
 				m_ChargeTimer.Dispose();
 				return;
 			}
+			m_RestSeconds = m_InField ? 0 : m_RestSeconds + (int)CHARGE_SECONDS;
+			if (m_RestSeconds >= REST_SECONDS) Character.m_RestExp = REST_EXP;
 			foreach (POINT_CHARGE_INFO Charge in Character.m_PointCharges)
 			{
 				int Balance = GetPoint(Character, Charge.Type);

@@ -116,6 +116,8 @@ public class GrowthJobTests : IDisposable
 		LoginJobs.Click("SystemMenuWindow/Select");
 		LoginJobs.Click("MsgBox/Yes");
 		LoginJobs.WaitFor("SelectWindow/Start");
+		// Five seconds at the select screen rest the character.
+		System.Threading.Thread.Sleep(6000);
 		LoginJobs.Click("SelectWindow/Start");
 		LoginJobs.WaitFor("RestExpWindow/Req/Exp");
 		Assert.Equal("50", LoginJobs.Label("RestExpWindow/Req/Exp"));
@@ -155,11 +157,12 @@ public class GrowthJobTests : IDisposable
 		CPet Pet = null;
 		WaitUntil(() => (Pet = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_PET, 0x70000000 + Global.HERO.GetId()) as CPet) != null && Pet.Unit != null && Pet.PetAutoManager != null);
 		Assert.Same(Pet, Global.HERO.m_PetList[Pet.GetId()]);
-		Assert.Equal(1f, Pet.Unit.GetPathFinderPos().x);
+		float HeroX = Global.HERO.Unit.GetPathFinderPos().x;
+		Assert.Equal(HeroX + 1f, Pet.Unit.GetPathFinderPos().x);
 
 		// The hero walks off; the pet comes after it.
-		Assert.True(Global.HERO.MoveToPosition(new Vector3(10f, 0f, 0f), null));
-		WaitUntil(() => Pet.Unit.GetPathFinderPos().x > 5f);
+		Assert.True(Global.HERO.MoveToPosition(new Vector3(HeroX + 10f, 0f, Global.HERO.Unit.GetPathFinderPos().z), null));
+		WaitUntil(() => Pet.Unit.GetPathFinderPos().x > HeroX + 5f);
 	}
 
 	[Fact]
