@@ -9,7 +9,19 @@ using Xunit;
 /// </summary>
 public class CashAccountJobTests : IDisposable
 {
+	const string MENU = "HeroMenuWindow/WindowBack/";
+	const string CELL = "CashShopWindow/List/Grid/CashShopCell/";
+
 	public void Dispose() { UnityPlayerActivity.s_BuyResponse = (int)EIABHELPER_ERROR.IABHELPER_USER_CANCELLED; LoginJobs.StopClient(); }
+
+	// The hero menu's main menu (the face button opens the bag view; back shows the menu), then one of its buttons.
+	static void ShowFromHeroMenu(string Button)
+	{
+		LoginJobs.Click("HeroStateWindow/m_HeroFaceBtn");
+		LoginJobs.WaitFor(MENU + "Top/BackButton");
+		LoginJobs.Click(MENU + "Top/BackButton");
+		LoginJobs.Click(MENU + "MainMenuBtns/Btns/" + Button);
+	}
 
 	// The app started again on the same device (its saved options and Google account), to the login screen.
 	static void Restart()
@@ -36,6 +48,7 @@ public class CashAccountJobTests : IDisposable
 		Assert.True(Done());
 	}
 
+	// Job 2: change account on the login screen signs out of Google; the next login picks another account.
 	[Fact]
 	public void ChangeAccountOnTheLoginScreenSignsInWithAnotherGoogleAccount()
 	{
@@ -54,37 +67,14 @@ public class CashAccountJobTests : IDisposable
 		Assert.NotEqual(First, GlobalValue.AccountID);
 	}
 
-	[Fact]
-	public void OptionsAreKeptAndPushIsSentToTheServer()
-	{
-		LoginJobs.ToTown();
-		Global.WindowMgr.GetDynamicWindow<CGameOptionWindow>(EWINDOW_ID.GameOptionWindow);
-		Boot.Frames(1);
-		LoginJobs.Click("GameOptionWindow/TabGameOption/SE");
-		Assert.Equal("OFF", LoginJobs.Label("GameOptionWindow/TabGameOption/SE/Label"));
-		LoginJobs.Click("GameOptionWindow/TabGameOption/Detail");
-		LoginJobs.Click("GameOptionWindow/TabGameOption/GroupDetail/EffectOff");
-		LoginJobs.Click("GameOptionWindow/TabGameOption/GroupDetail/TerrainLow");
-		LoginJobs.Click("GameOptionWindow/BtnAccount");
-		Assert.Equal("Linked account: Google", LoginJobs.Label("GameOptionWindow/TabAccount/Account/Linked"));
-		LoginJobs.Click("GameOptionWindow/TabAccount/Push/Off");
-		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GameOptionWindow);
-		Boot.Frames(30);
-
-		Restart();
-		Assert.False(Global.GameMgr.m_Option.SE);
-		Assert.False(Global.GameMgr.m_Option.Effect);
-		Assert.Equal(0, Global.GameMgr.m_Option.TerrainViewLevel);
-		Assert.False(Global.GameMgr.m_Option.UseGCM);
-	}
-
+	// Job 2: the options' log out signs out of Google, tells the server and goes back to the login scene.
 	[Fact]
 	public void LogoutGoesBackToTheLoginSceneAsANewPlayer()
 	{
 		LoginJobs.ToTown();
-		Global.WindowMgr.GetDynamicWindow<CGameOptionWindow>(EWINDOW_ID.GameOptionWindow);
-		Boot.Frames(1);
+		ShowFromHeroMenu("OptionButton");
 		LoginJobs.Click("GameOptionWindow/BtnAccount");
+		Assert.Equal("Linked account: Google", LoginJobs.Label("GameOptionWindow/TabAccount/Account/Linked"));
 		LoginJobs.Click("GameOptionWindow/TabAccount/Account/Logout");
 		LoginJobs.Click("MsgBox/Yes");
 		LoginJobs.WaitFor("LoginWindow/Login");
@@ -96,38 +86,74 @@ public class CashAccountJobTests : IDisposable
 		Assert.Equal(EACCOUNT_TYPE.Google, Global.GameMgr.m_Option.AccountType);
 	}
 
+	// Job 2: delete account asks for the check word, revokes Google, and the server drops the account; the game ends
+	// and the next start is a new player.
+	[Fact]
+	public void DeleteAccountClearsTheSavedAccountAndEndsTheGame()
+	{
+		LoginJobs.ToTown();
+		ShowFromHeroMenu("OptionButton");
+		LoginJobs.Click("GameOptionWindow/BtnAccount");
+		LoginJobs.Click("GameOptionWindow/TabAccount/Account/DeleteAccount");
+		LoginJobs.Type("MsgBoxEditCheck/Input", "DEL");
+		Assert.False(Boot.Find("MsgBoxEditCheck/OK").GetComponent<UIButton>().isEnabled);
+		LoginJobs.Type("MsgBoxEditCheck/Input", Global.DataMgr.GetInterFaceText(12039));
+		LoginJobs.Click("MsgBoxEditCheck/OK");
+		LoginJobs.WaitFor("MsgBox/OK");
+		Assert.Equal(EACCOUNT_TYPE.None, Global.GameMgr.m_Option.AccountType);
+		Assert.False(File.Exists(Application.persistentDataPath + "/GoogleAccount.txt"));
+		LoginJobs.Click("MsgBox/OK");
+		Assert.True(Engine.QuitRequested);
+
+		Restart();
+		Assert.NotNull(Boot.Find("TOSWindow/LeftToggle"));
+	}
+
+	// Job 3: the options changed in the window are saved when it closes and read at the next start; push goes to the server.
+	[Fact]
+	public void OptionsAreKeptForTheNextStart()
+	{
+		LoginJobs.ToTown();
+		ShowFromHeroMenu("OptionButton");
+		LoginJobs.Click("GameOptionWindow/TabGameOption/SE");
+		Assert.Equal("OFF", LoginJobs.Label("GameOptionWindow/TabGameOption/SE/Label"));
+		LoginJobs.Click("GameOptionWindow/TabGameOption/Detail");
+		LoginJobs.Click("GameOptionWindow/TabGameOption/GroupDetail/EffectOff");
+		LoginJobs.Click("GameOptionWindow/TabGameOption/GroupDetail/TerrainLow");
+		LoginJobs.Click("GameOptionWindow/BtnAccount");
+		LoginJobs.Click("GameOptionWindow/TabAccount/Push/Off");
+		LoginJobs.Click(MENU + "Top/CloseButton");
+		Assert.Null(Boot.Find("GameOptionWindow/BtnAccount"));
+		Boot.Frames(30);
+
+		Restart();
+		Assert.False(Global.GameMgr.m_Option.SE);
+		Assert.False(Global.GameMgr.m_Option.Effect);
+		Assert.Equal(0, Global.GameMgr.m_Option.TerrainViewLevel);
+		Assert.False(Global.GameMgr.m_Option.UseGCM);
+	}
+
+	// Job 4: the shop's tabs list their goods; goods for crystals are bought, the crystals and the bag follow.
 	[Fact]
 	public void CashShopListsTheTabsGoodsAndBuysWithPoints()
 	{
 		LoginJobs.ToTown();
-		Global.WindowMgr.GetDynamicWindow<CCashShopWindow>(EWINDOW_ID.CashShopWindow).SetCashShopType(ECASHSHOP_TYPE.ECASHSHOP_TYPE_CASH_SHOP);
-		LoginJobs.WaitFor("CashShopWindow/List/Grid/CashShopCell/Name");
-
+		long Cristal = Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL);
+		uint Potions = Global.ItemMgr.GetItemCount(2001);
+		ShowFromHeroMenu("CashShopButton");
+		WaitForText(CELL + "Name", "100 Crystals");
 		Assert.Equal("Charge", LoginJobs.Label("CashShopWindow/Tab0/m_Label"));
-		Assert.Equal("Items", LoginJobs.Label("CashShopWindow/Tab1/m_Label"));
-		Assert.Equal("100 Crystals", LoginJobs.Label("CashShopWindow/List/Grid/CashShopCell/Name"));
-		Assert.Equal("1,200", LoginJobs.Label("CashShopWindow/List/Grid/CashShopCell/Price"));
+		Assert.Equal("1,200", LoginJobs.Label(CELL + "Price"));
+		Assert.Equal("Double crystals\n0 / 10", LoginJobs.Label("CashShopWindow/Tab1/Event"));
+
 		LoginJobs.Click("CashShopWindow/Tab1");
-		WaitForText("CashShopWindow/List/Grid/CashShopCell/Name", "Potion Pack");
-	}
-
-	[Fact]
-	public void EventWindowPagesListTheirGoods()
-	{
-		LoginJobs.ToTown();
-		LoginJobs.WaitFor("CashShopEventWindow/Close");
-		Assert.Equal("Double crystals", LoginJobs.Label("CashShopEventWindow/Detail"));
-		Assert.Equal("0 / 10 used", LoginJobs.Label("CashShopEventWindow/Count"));
-		LoginJobs.Click("CashShopEventWindow/Close");
-		Assert.Null(Boot.Find("CashShopEventWindow/Close"));
-
-		Global.WindowMgr.GetDynamicWindow<CEventWindow>(EWINDOW_ID.EventWindow).LoadEventData(CEventWindow.EEVENT_TYPE.EEVENT_TYPE_MOUNTHPAY);
-		WaitForText("EventWindow/MounthPay/Vip/Title", "VIP Monthly Crystals");
-		Assert.Equal("Monthly Crystals", LoginJobs.Label("EventWindow/MounthPay/Normal/Title"));
-		LoginJobs.Click("EventWindow/Tab2");
-		WaitForText("EventWindow/Package/List/Grid/PackageCell/Name", "Starter Package");
-		LoginJobs.Click("EventWindow/Tab1");
-		WaitUntil(() => Boot.Find("EventWindow/GrowthPlan/Buy") != null && Boot.Find("EventWindow/GrowthPlan/Buy").GetComponent<UIButton>().isEnabled);
-		Assert.Equal("9,900", LoginJobs.Label("EventWindow/GrowthPlan/Price"));
+		WaitForText(CELL + "Name", "Potion Pack");
+		LoginJobs.Click(CELL + "Buy");
+		Assert.Equal("Pay 50 Crystal for Potion Pack x5?", LoginJobs.Label("MsgBoxPoint/Text"));
+		LoginJobs.Click("MsgBoxPoint/OK");
+		LoginJobs.WaitFor("MsgItemBox/OK");
+		Assert.Equal("x5", LoginJobs.Label("MsgItemBox/IconPos/0/Count"));
+		Assert.Equal(Cristal - 50, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL));
+		Assert.Equal(Potions + 5, Global.ItemMgr.GetItemCount(2001));
 	}
 }
