@@ -56,10 +56,10 @@ public class FieldPlayJobTests : IDisposable
 		using (Peer Other = new Peer("Other"))
 		{
 			Other.Send(new REQ_MOVEWORLDMAP { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_MOVEWORLDMAP), FieldId = 1001 });
-			Other.Wait(EPAKCETCMD.ANS_MOVEMAP);
+			Other.Receive<ANS_MOVEMAP>(EPAKCETCMD.ANS_MOVEMAP);
 			Other.Send(new REQ_ENTERMAP { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_ENTERMAP), FieldId = 1001 });
 			// The other player sees the hero, the hero sees the other player come.
-			Assert.Equal("Hero", Other.Wait(EPAKCETCMD.SYN_CHARACTERIN).Read<SYN_CHARACTERIN>().CharacterInfo.szName);
+			Assert.Equal("Hero", Other.Receive<SYN_CHARACTERIN>(EPAKCETCMD.SYN_CHARACTERIN).Item1.CharacterInfo.szName);
 			Until(() => Global.ObjectMgr.PCs.Values.Any(c => c.ObjectIdentity.m_Name == "Other"));
 		}
 		Until(() => !Global.ObjectMgr.PCs.Values.Any(c => c.ObjectIdentity.m_Name == "Other"));

@@ -16,22 +16,20 @@ using Xunit;
 /// </summary>
 public static class GuildPeer
 {
-	public static PACKET_HEADER Cmd(ESEND_CMD Cmd) { return new PACKET_HEADER { Cmd = (ushort)Cmd }; }
-
 	public static void CreateGuild(this Peer Other, string Name, EGUILD_JOIN_STATE JoinState)
 	{
-		Other.Send(new REQ_CREATEGUILD { Header = Cmd(ESEND_CMD.SEND_CMD_CREATEGUILD), GuildName = Name, RecruitMsg = "Welcome" });
+		Other.Send(new REQ_CREATEGUILD { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_CREATEGUILD), GuildName = Name, RecruitMsg = "Welcome" });
 		Assert.Equal(0, Other.Receive<ANS_CREATEGUILD>(EPAKCETCMD.ANS_CREATEGUILD).Item1.Header.Rtn);
-		Other.Send(new REQ_SETGUILDRECRUIT { Header = Cmd(ESEND_CMD.SEND_CMD_SETGUILDRECRUIT), JoinState = (byte)JoinState, NeedCharLev = 1 });
+		Other.Send(new REQ_SETGUILDRECRUIT { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_SETGUILDRECRUIT), JoinState = (byte)JoinState, NeedCharLev = 1 });
 		Other.Receive<SYN_SETGUILDRECRUIT>(EPAKCETCMD.SYN_SETGUILDRECRUIT);
 	}
 
 	// Finds the guild by its name and asks to join it; the answer (ANS_JOINGUILD, or ANS_JOINWAITGUILD for an application).
 	public static PACKET_HEADER Join(this Peer Other, string Guild, EPAKCETCMD Answer)
 	{
-		Other.Send(new REQ_GUILDLIST { Header = Cmd(ESEND_CMD.SEND_CMD_GUILDLIST), SearchType = (byte)EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_KEYWORD, SearchKeyword = Guild });
+		Other.Send(new REQ_GUILDLIST { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_GUILDLIST), SearchType = (byte)EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_KEYWORD, SearchKeyword = Guild });
 		ulong Idx = Other.Receive<ANS_GUILDLIST>(EPAKCETCMD.ANS_GUILDLIST).Item2.Read<GUILDLIST>().Idx;
-		Other.Send(new REQ_JOINGUILD { Header = Cmd(ESEND_CMD.SEND_CMD_JOINGUILD), GuildIdx = Idx });
+		Other.Send(new REQ_JOINGUILD { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_JOINGUILD), GuildIdx = Idx });
 		return Other.Receive<PACKET_HEADER>(Answer).Item1;
 	}
 }
@@ -275,7 +273,7 @@ public class GuildMailJobTests : IDisposable
 			LoginJobs.Click("MsgBox/Yes");
 			REQ_INVITEGUILD Invite = Other.Receive<REQ_INVITEGUILD>(EPAKCETCMD.REQ_INVITEGUILD).Item1;
 			Assert.Equal(("Inviters", Global.HERO.ObjectIdentity.m_Idx), (Invite.GuildName, Invite.CharacterIdx));
-			Other.Send(new ANS_INVITEGUILD { Header = GuildPeer.Cmd(ESEND_CMD.SEND_CMD_ANSINVITEGUILD), CharacterIdx = Invite.CharacterIdx, bAccept = 1, GuildIdx = Invite.GuildIdx });
+			Other.Send(new ANS_INVITEGUILD { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_ANSINVITEGUILD), CharacterIdx = Invite.CharacterIdx, bAccept = 1, GuildIdx = Invite.GuildIdx });
 			Assert.Equal("Inviters", Other.Receive<ANS_JOINGUILD>(EPAKCETCMD.ANS_JOINGUILD).Item1.GuildName);
 			Until(() => Global.GuildMgr.OnLineMembList.Concat(Global.GuildMgr.OffLineMembList).Any(Member => Member.szName == "Invitee"));
 

@@ -153,7 +153,7 @@ public class InventoryJobTests : IDisposable
 		LoginJobs.ToTown();
 		Global.GameMgr.m_GuideData = null;
 		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GuideWindow);
-		using (SecondPlayer Friend = new SecondPlayer("Friend"))
+		using (Peer Friend = new Peer("Friend"))
 		{
 			REQ_EQUIPITEM Equip = new REQ_EQUIPITEM { EquipPos = (ushort)EITEM_EQUIP.ITEM_EQUIP_RWEAPON, InvenPos = 32 };
 			Equip.Header.Cmd = (ushort)ESEND_CMD.SEND_CMD_EQUIPITEM;
