@@ -108,6 +108,7 @@ namespace UnityEngine
 			s_TapFrame = Time.frameCount + 1;
 		}
 		public static void Press(KeyCode key) { s_Key = key; s_KeyFrame = Time.frameCount + 1; }
+		internal static void Reset() { s_Tapped = null; s_TapFrame = s_KeyFrame = -10; }
 	}
 
 	public struct RaycastHit
