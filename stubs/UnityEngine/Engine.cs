@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's player loop (not an engine type: the stand-in's own driver).
 // Engine.RunFrame() runs one frame: Time advances one fixed step (Engine.FrameStep, 1/30 s), pending async
 // operations finish, Start runs for new behaviours, then Update, coroutines, LateUpdate, and what
-// Destroy marked is destroyed. Engine.Reset() clears the scene and the clock (for tests).
+// Destroy marked is destroyed. Engine.Reset() clears the scene, the clock and the input (for tests).
 // Life-cycle messages (Awake, OnEnable, Start, Update, ...) are found by reflection on the behaviours' methods.
 using System;
 using System.Collections;
