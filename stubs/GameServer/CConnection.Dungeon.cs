@@ -1,7 +1,8 @@
 // Part of the game-server stand-in: dungeons. The enter and clear counts a character holds for each
 // dungeon (ANS_INDUNLIST), and the daily mission of a mission dungeon: picking a target gives the
 // first regen step (indunregen row 1), securing it without the hunt costs that step's clear price
-// (MISSION_PRICE crystals), counts one step of progress and pays MISSION_EXP.
+// (MISSION_PRICE crystals), counts one step of progress and pays MISSION_EXP. The PvP state a
+// character picks is held and told to the others in its field.
 using System;
 using System.Collections.Generic;
 using NetWork.Tcp;
@@ -101,5 +102,21 @@ public partial class CConnection
 		Writer.Write(Ans);
 		Writer.Write(new INDUNREWARD_INFO { Type = (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_EXP, Amount = MISSION_EXP });
 		Send(Writer.Buff, Writer.Size);
+	}
+
+	[Answers(ESEND_CMD.SEND_CMD_CHANGEPVPSTATE)]
+	void AnsChangePvpState(CPacketReader Reader)
+	{
+		m_Character.m_Info.PvpState = Reader.Read<REQ_CHANGEPVPSTATE>().PvpState;
+		ANS_CHANGEPVPSTATE Ans = new ANS_CHANGEPVPSTATE();
+		Ans.Header = Answer(EPAKCETCMD.ANS_CHANGEPVPSTATE, 0);
+		Ans.PvpState = m_Character.m_Info.PvpState;
+		Send(Ans);
+
+		SYN_CHANGEPVPSTATE Syn = new SYN_CHANGEPVPSTATE();
+		Syn.Header = Answer(EPAKCETCMD.SYN_CHANGEPVPSTATE, 0);
+		Syn.Id = m_Character.m_Info.Id;
+		Syn.PvpState = Ans.PvpState;
+		foreach (CConnection Other in FieldOthers()) Other.Send(Syn);
 	}
 }

@@ -84,4 +84,31 @@ public class DungeonJobTests : IDisposable
 		Assert.Equal(Crystals - 50, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL));
 		Assert.True(Win.m_MissionRandomButton.m_Button.isEnabled);
 	}
+
+	// In a field with PvP the hero state's PK button offers the modes; the state the stand-in holds comes back and
+	// the other player in the field is told.
+	[Fact]
+	public void PvpModeChangesTheHeroStateAndTellsTheOthersInTheField()
+	{
+		LoginJobs.ToTown();
+		Assert.Null(Boot.Find("HeroStateWindow/PkMode"));
+		Global.NetworkMgr.ReqMoveWorldMap(1001);
+		LoginJobs.WaitForField(1001);
+		using (Peer Other = new Peer("Other"))
+		{
+			Other.Send(new PacketDef.REQ_MOVEWORLDMAP { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_MOVEWORLDMAP), FieldId = 1001 });
+			Other.Receive<PacketDef.ANS_MOVEMAP>(PacketDef.EPAKCETCMD.ANS_MOVEMAP);
+			Other.Send(new PacketDef.REQ_ENTERMAP { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_ENTERMAP), FieldId = 1001 });
+			Other.Receive<PacketDef.ANS_ENTERMAP>(PacketDef.EPAKCETCMD.ANS_ENTERMAP);
+			Assert.Equal("PK", LoginJobs.Label("HeroStateWindow/PkMode/Label"));
+
+			LoginJobs.Click("HeroStateWindow/PkMode");
+			LoginJobs.Click("HeroStateWindow/PkModeBack/Mode3");
+			Assert.Null(Boot.Find("HeroStateWindow/PkModeBack/Mode3"));
+			Assert.Equal(Global.HERO.ObjectIdentity.m_Id, Other.Receive<PacketDef.SYN_CHANGEPVPSTATE>(PacketDef.EPAKCETCMD.SYN_CHANGEPVPSTATE).Item1.Id);
+			Until(() => Global.HERO.ObjectState.PVPState == EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_ALL);
+			Assert.Equal("All PK", LoginJobs.Label("HeroStateWindow/PkMode/Label"));
+		}
+	}
 }
+
