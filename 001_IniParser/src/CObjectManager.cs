@@ -1196,7 +1196,7 @@ public class CObjectManager : MonoBehaviour
             ModelData.m_DestPos.Set(Info.DestPosX, 0, Info.DestPosY);
             ModelData.m_Dir.Set(Info.DirX, 0f, Info.DirY);
             ModelData.m_Name = Info.szName;
-            ModelData.m_ModelPath = Global.DataMgr.GetModelFileName(DefTmp.Value.ModelId);
+            ModelData.m_ModelPath = Global.DataMgr.GetModelFileName(DefTmp.Value.ModelId, false);
             ModelData.m_ModelType = EMODEL_TYPE.MODEL_CHARACTER;
             ModelData.m_BaseObject = null;
 			CCharacter Obj = CreateObject(EOBJECT_TYPE.OBJECT_CHARACTER, ref ModelData) as CCharacter;

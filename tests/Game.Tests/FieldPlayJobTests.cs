@@ -60,7 +60,7 @@ public class FieldPlayJobTests : IDisposable
 			Other.Send(new REQ_ENTERMAP { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_ENTERMAP), FieldId = 1001 });
 			// The other player sees the hero, the hero sees the other player come.
 			Assert.Equal("Hero", Other.Wait(EPAKCETCMD.SYN_CHARACTERIN).Read<SYN_CHARACTERIN>().CharacterInfo.szName);
-			Until(() => Global.ObjectMgr.PCs.Values.Any(c => c.ObjectIdentity.m_Name == "Other"));
+			Until(() => Global.ObjectMgr.PCs.Values.Any(c => c != null && c.ObjectIdentity.m_Name == "Other" && c.Unit != null));
 		}
 		Until(() => !Global.ObjectMgr.PCs.Values.Any(c => c.ObjectIdentity.m_Name == "Other"));
 	}
