@@ -16,6 +16,7 @@ public class UIReuseScrollView : MonoBehaviour
 	UIPanel	m_Panel;
 	float	m_Momentum = 0f;
 	float	m_BarValue = 0f;
+	bool	m_bBarSet = false;			// the bar has shown m_BarValue since this view set it
 	bool	m_bPressed = false;
 
 	public UIPanel panel
@@ -38,9 +39,15 @@ public class UIReuseScrollView : MonoBehaviour
 	/// </summary>
 	public void UpdateScrollBar(float Value)
 	{
+		// A value set on the bar since (a tab going back to the top) wins; LateUpdate scrolls there.
+		if (m_bBarSet && verticalScrollBar.value != m_BarValue)
+			return;
 		m_BarValue = Value;
 		if (verticalScrollBar != null)
+		{
 			verticalScrollBar.value = Value;
+			m_bBarSet = true;
+		}
 	}
 
 	void OnPress(bool bPressed)
@@ -65,7 +72,10 @@ public class UIReuseScrollView : MonoBehaviour
 			return;
 
 		if (verticalScrollBar != null && verticalScrollBar.value != m_BarValue)
-			m_Grid.SetDragAmount(verticalScrollBar.value);
+		{
+			m_BarValue = verticalScrollBar.value;
+			m_Grid.SetDragAmount(m_BarValue);
+		}
 
 		if (!m_bPressed && Mathf.Abs(m_Momentum) > 0.1f)
 		{
