@@ -129,7 +129,8 @@ public class InventoryJobTests : IDisposable
 		WaitUntil(() => Global.ItemMgr.FindItem((ushort)EITEM_EQUIP.ITEM_EQUIP_RWEAPON) != null);
 		Assert.Null(Global.ItemMgr.FindItem(32));
 		Assert.Equal(1001, Global.HERO.EquipItemInfo[EITEM_EQUIP.ITEM_EQUIP_RWEAPON].Def.Value.Id);
-		WaitUntil(() => Global.HERO.ObjectStatus.ItemScore == 100 && LoginJobs.Label("HeroStateWindow/GearScore") == GearScore());
+		WaitUntil(() => Global.HERO.ObjectStatus.ItemScore == 100 && LoginJobs.Label("HeroStateWindow/GearScore") == GearScore()
+			&& LoginJobs.Label("HeroMenuWindow/WindowBack/GearScore") == GearScore());
 		Assert.Equal("Physical Attack 20", LoginJobs.Label("HeroStatusWindow/List/Grid/StatusCell/m_CellText"));
 
 		// The sword's place in the equipment window (the right hand is its fifth icon): its info takes it off.
