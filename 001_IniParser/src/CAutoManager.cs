@@ -943,7 +943,7 @@ public partial class CAutoManager : MonoBehaviour
 				SetQuestMoveNpc(OrderNpcId, OrderNpcFieldId);
 			}
 			break;
-		case EQUEST_STATE.EQUEST_STATE_COMPLETE:
+		case EQUEST_STATE.EQUEST_STATE_ACHIEVE:
 			{
 				if(Quest.Value.RewardNpcId == 0)
 				{

@@ -109,4 +109,44 @@ public class NpcJobTests : IDisposable
 		WaitUntil(() => Global.ItemMgr.GetItemCount(3050) == 0);
 		Assert.Equal(Start - 100 + 50, Money);
 	}
+
+	// The quest given by itself is tracked; a talk counts its step; its tracker cell walks the hero to the elder, who turns
+	// it in (a level up) and offers the next quest, accepted after its text pages; the hero menu's quest log lists it.
+	[Fact]
+	public void QuestsAreTrackedTurnedInAtTheElderAndListedInTheLog()
+	{
+		LoginJobs.ToTown();
+		const string CELL = "LeftQuestWindow/WindowBack/List/Grid/LeftQuestCell/";
+		Assert.Contains("A Word with the Elder", LoginJobs.Label(CELL + "Name"));
+		Assert.Equal("In progress", LoginJobs.Label(CELL + "State"));
+
+		TalkTo(MERCHANT);
+		LoginJobs.Click("NpcWindow/Close");
+		Assert.Equal("Done", LoginJobs.Label(CELL + "State"));
+
+		LoginJobs.Click("LeftQuestWindow/WindowBack/List/Grid/LeftQuestCell");
+		LoginJobs.WaitFor("NpcWindow/Name");
+		Assert.Equal("Elder Bran", LoginJobs.Label("NpcWindow/Name"));
+		Assert.Equal("Ah, there you are! Welcome to town.", LoginJobs.Label("NpcWindow/Text"));
+		Assert.Equal("100", LoginJobs.Label("NpcWindow/QuestReward/Reward0/Icon2D/m_CountLabel"));
+		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
+		WaitUntil(() => Global.HERO.ObjectInfo.m_Lev == 2);
+		Assert.True(Global.QuestMgr.IsCompleteQuest(1));
+
+		// The next quest's text, two pages: Next, then Accept.
+		Assert.Equal("Could you help me with something?", LoginJobs.Label("NpcWindow/Text"));
+		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
+		Assert.Equal("Talk to me again when you are ready.", LoginJobs.Label("NpcWindow/Text"));
+		Assert.Equal("Accept", LoginJobs.Label("NpcWindow/SubBtns/Btn0/Label"));
+		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
+		WaitUntil(() => Global.QuestMgr.IsActiveQuest(2));
+		LoginJobs.WaitFor(CELL + "Name");
+		Assert.Contains("The Elder's Errand", LoginJobs.Label(CELL + "Name"));
+
+		LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
+		LoginJobs.Click(MENU + "MainMenuBtns/Btns/QuestButton");
+		LoginJobs.Click("QuestWindow/List/Grid/QuestCell");
+		Assert.Equal("[Sub] The Elder's Errand", LoginJobs.Label("QuestWindow/List/Grid/QuestCell/Name"));
+		Assert.Equal("Talk to Elder Bran again(0/1)", LoginJobs.Label("QuestWindow/Subject"));
+	}
 }
