@@ -149,4 +149,57 @@ public class NpcJobTests : IDisposable
 		Assert.Equal("[Sub] The Elder's Errand", LoginJobs.Label("QuestWindow/List/Grid/QuestCell/Name"));
 		Assert.Equal("Talk to Elder Bran again(0/1)", LoginJobs.Label("QuestWindow/Subject"));
 	}
+
+	// The achievement done at the start is claimed once for its points; the points are exchanged for money.
+	[Fact]
+	public void AchievementIsClaimedOnceAndItsPointsExchanged()
+	{
+		LoginJobs.ToTown();
+		long Start = Money;
+		LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
+		LoginJobs.Click(MENU + "MainMenuBtns/Btns/AchieveButton");
+		const string CELL = "AchieveWindow/Daily/List/Grid/AchieveDailyListCell/";
+		LoginJobs.WaitFor(CELL + "Name");
+		Assert.Equal("Enter the world 1 time(s)", LoginJobs.Label(CELL + "Name"));
+		Assert.Equal("1 / 1", LoginJobs.Label(CELL + "ExpLabel"));
+		Assert.Equal("Claim", LoginJobs.Label(CELL + "Move/Label"));
+		Assert.Equal("0/10", LoginJobs.Label("AchieveWindow/Daily/Point"));
+		Assert.False(Boot.Find("AchieveWindow/Daily/Exchange").GetComponent<UIButton>().isEnabled);
+
+		LoginJobs.Click(CELL + "Move");
+		WaitUntil(() => Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ACHIEVE) == 10);
+		Assert.Equal("10/10", LoginJobs.Label("AchieveWindow/Daily/Point"));
+		Assert.Null(Boot.Find(CELL + "Move"));
+		// A second claim of the same process is refused by the stand-in.
+		Global.NetworkMgr.ReqRewardAchieve(1, 1);
+		Boot.Frames(20);
+		Assert.Equal(10, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ACHIEVE));
+
+		LoginJobs.Click("AchieveWindow/Daily/Exchange");
+		WaitUntil(() => Money == Start + 10);
+		Assert.Equal(0, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ACHIEVE));
+	}
+
+	// The bottom window's attendance button opens the hero menu's event window on the monthly attendance, which claims
+	// today's reward: the first day is marked; the weekly tab claims its own.
+	[Fact]
+	public void AttendanceMarksTheDayClaimed()
+	{
+		LoginJobs.ToTown();
+		LoginJobs.Click("BottomWindow/AttendBtn");
+		LoginJobs.WaitFor("EventWindow/Attendance/Fixed/Day0/Day");
+		Assert.Equal("Monthly Attendance", LoginJobs.Label("EventWindow/Title"));
+		WaitUntil(() => Global.AttendanceMgr.IsRecved(1, 0));
+		Assert.False(Global.AttendanceMgr.IsRecved(1, 1));
+		Assert.NotNull(Boot.Find("EventWindow/Attendance/Fixed/Day0/Complete"));
+		Assert.Null(Boot.Find("EventWindow/Attendance/Fixed/Day1/Complete"));
+		Assert.Equal("x100", LoginJobs.Label("EventWindow/Attendance/Fixed/Day0/Amount"));
+
+		LoginJobs.Click("EventWindow/Btns/Btn4");
+		Assert.Equal("Weekly Attendance", LoginJobs.Label("EventWindow/Title"));
+		WaitUntil(() => Global.AttendanceMgr.IsRecved(2, 0));
+		Assert.Equal("Day 1", LoginJobs.Label("EventWindow/WeekAttendance/Day0/Title"));
+		Assert.NotNull(Boot.Find("EventWindow/WeekAttendance/Day0/Complete"));
+		Assert.Null(Boot.Find("EventWindow/WeekAttendance/Day1/Complete"));
+	}
 }
