@@ -4,6 +4,7 @@
 // plainly: a growth step adds one wing EXP, a produce finishes at once, an upgrade adds one level.
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using NetWork.Tcp;
 using PacketDataDef;
 using PacketDef;
@@ -16,6 +17,9 @@ public partial class CCharacter
 
 public partial class CConnection
 {
+	Timer m_ChargeTimer;
+	int m_RestSeconds;
+
 	// The wing grows with the starting material (wingdef); the costume booties are bootydef 500-599, type 30.
 	// The owned transform (bootydef 540-549, type 40).
 	const ushort TRANSFORM_ID = 540;
@@ -28,12 +32,18 @@ public partial class CConnection
 	const int WHEAT_PRICE = 10;
 	// The client's ETERRITORY_STATE.
 	const int TERRITORY_NONE = 0, TERRITORY_END = 2;
-	// The rest EXP a character has on its next login after entering a field; characterexpprice 1 gives it as it is for nothing,
-	// 2 gives twice as much for REST_EXP_PRICE crystals.
-	const int REST_EXP = 50, REST_EXP_PRICE = 100;
+	// A character out of a field for REST_SECONDS (its player at the character select) has rested: REST_EXP rest EXP on its
+	// next login; characterexpprice 1 gives it as it is for nothing, 2 gives twice as much for REST_EXP_PRICE crystals.
+	const int REST_SECONDS = 5, REST_EXP = 50, REST_EXP_PRICE = 100;
 	const ushort REST_EXP_FREE = 1, REST_EXP_DOUBLE = 2;
+	// The pet a new character has (petdef race); pets' ids stand apart from the characters'.
+	const ushort PET_RACE = 1;
+	const uint PET_ID_BASE = 0x70000000;
 	// The client's EPOINT_TYPE crystals and EWING_STATE shown.
-	const ushort POINT_CRISTAL = 0;
+	const ushort POINT_CRISTAL = 0, POINT_ARENA = 7;
+	// Arena points refill one every CHARGE_SECONDS (pointdef InitTime) up to CHARGE_MAX (its MaxPoint).
+	const int START_ARENA = 3, CHARGE_MAX = 5;
+	const uint CHARGE_SECONDS = 1;
 	const byte WING_VISIBLE_ON = 1;
 	const int WING_GRADE_EXP = 2, WING_COSTUME_PRICE = 100, START_CRISTAL = 1000;
 
@@ -51,6 +61,24 @@ public partial class CConnection
 		Farm.Type = TERRITORY_FARM;
 		Farm.Grade = 1;
 		Character.m_Territories.Add(Farm);
+		PET_INFO Pet = new PET_INFO();
+		Pet.Id = PET_ID_BASE + Character.m_Info.Id;
+		Pet.szName = "Pup";
+		Pet.Race = PET_RACE;
+		Pet.Lev = 1;
+		Pet.FieldId = Character.m_Info.FieldId;
+		Pet.MoveSpeed = Character.m_Info.MoveSpeed;
+		Pet.PosX = Pet.DestPosX = Character.m_Info.PosX + 1f;
+		Pet.PosY = Pet.DestPosY = Character.m_Info.PosY;
+		Pet.DirY = 1f;
+		Pet.CellIdx = -1;
+		Pet.OwnerId = Character.m_Info.Id;
+		Character.m_Pets.Add(Pet);
+		SetPoint(Character, POINT_ARENA, START_ARENA);
+		POINT_CHARGE_INFO Charge = new POINT_CHARGE_INFO();
+		Charge.Type = POINT_ARENA;
+		Charge.InitTime = CHARGE_SECONDS;
+		Character.m_PointCharges.Add(Charge);
 	}
 
 	static BOOTY_INFO OwnedBooty(ushort Id)
@@ -294,13 +322,6 @@ public partial class CConnection
 		return Booty;
 	}
 
-	// A character in a field rests up its rest EXP for the next login.
-	[AfterEnterMap]
-	void RestUp()
-	{
-		m_Character.m_RestExp = REST_EXP;
-	}
-
 	[Answers(ESEND_CMD.SEND_CMD_CHARACTERRESTEXP)]
 	void AnsCharacterRestExp(CPacketReader Reader)
 	{
@@ -328,5 +349,68 @@ public partial class CConnection
 		Syn.Exp = Ans.Exp;
 		Syn.CurExp = Character.m_Info.Exp;
 		Send(Syn);
+	}
+
+	// The pet's place is held; the client moves it itself (an answer would set it back to where it was).
+	[Answers(ESEND_CMD.SEND_CMD_MOVEPET)]
+	void AnsMovePet(CPacketReader Reader)
+	{
+		REQ_MOVEPET Req = Reader.Read<REQ_MOVEPET>();
+		int Index = m_Character.m_Pets.FindIndex(p => p.Id == Req.Id);
+		if (Index < 0) return;
+		PET_INFO Pet = Copy(Req, m_Character.m_Pets[Index]);
+		Pet.FieldId = m_Character.m_Info.FieldId;
+		m_Character.m_Pets[Index] = Pet;
+	}
+
+	// While its character is in the game, the charged points refill and, out of a field, it rests.
+	[AfterEnterMap]
+	void StartCharging()
+	{
+		if (m_ChargeTimer == null) m_ChargeTimer = new Timer(Charge, null, CHARGE_SECONDS * 1000, CHARGE_SECONDS * 1000);
+	}
+
+	// Each second: one point more for each charged point below its most: SYN_UPDATEPOINTCHARGE with the time to the next, SYN_UPDATEPOINT
+	// for the one that fills it. A connection that has left stops its timer.
+	void Charge(object State)
+	{
+		lock (CAccount.g_Lock)
+		{
+			CCharacter Character = m_Character;
+			if (g_Sessions.Contains(this) == false || Character == null)
+			{
+				m_ChargeTimer.Dispose();
+				return;
+			}
+			m_RestSeconds = m_InField ? 0 : m_RestSeconds + (int)CHARGE_SECONDS;
+			if (m_RestSeconds >= REST_SECONDS) Character.m_RestExp = REST_EXP;
+			foreach (POINT_CHARGE_INFO Charge in Character.m_PointCharges)
+			{
+				int Balance = GetPoint(Character, Charge.Type);
+				if (Balance >= CHARGE_MAX) continue;
+				SetPoint(Character, Charge.Type, ++Balance);
+				try
+				{
+					if (Balance < CHARGE_MAX)
+					{
+						SYN_UPDATEPOINTCHARGE Syn = new SYN_UPDATEPOINTCHARGE();
+						Syn.Header = Answer(EPAKCETCMD.SYN_UPDATEPOINTCHARGE, 0);
+						Syn.Balance = Balance;
+						Syn.Type = Charge.Type;
+						Syn.InitTime = CHARGE_SECONDS;
+						Send(Syn);
+					}
+					else
+					{
+						SYN_UPDATEPOINT Syn = new SYN_UPDATEPOINT();
+						Syn.Header = Answer(EPAKCETCMD.SYN_UPDATEPOINT, 0);
+						Syn.Balance = Balance;
+						Syn.Type = Charge.Type;
+						Send(Syn);
+					}
+				}
+				catch (Exception) { m_ChargeTimer.Dispose(); }
+			}
+		}
 	}
 }
