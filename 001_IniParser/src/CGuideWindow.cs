@@ -643,7 +643,7 @@ public class CGuideWindow : CWindow
 		switch( (EGUIDE_TYPE)m_NextGuideDef.Value.Type )
 		{
 			case EGUIDE_TYPE.EGUIDE_TYPE_NPCTALK:
-				
+				m_CurStep = EGUIDE_STEP.Guide_NPCTalk_Start;
 				if( Save )
 				{
 					Global.GameMgr.m_GuideData.SaveGuideStep( m_CurStep, m_NextGuideDef.Value.Id );

@@ -104,7 +104,7 @@ public static class LoginJobs
 		WaitFor("SelectWindow/Start");
 		Click("SelectWindow/Start");
 		WaitFor("SystemMenuWindow/Select");
-		for (int i = 0; i < 400 && Global.QuestMgr.GetQuestList(EQUEST_TYPE.EQUEST_TYPE_MAIN).Count == 0; i++) Boot.Frames(1);
+		for (int i = 0; i < 400 && Global.QuestMgr.GetQuestList().Sum(l => l.Count) == 0; i++) Boot.Frames(1);
 	}
 
 	public static void WaitForField(ushort FieldId)

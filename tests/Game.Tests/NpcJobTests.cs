@@ -202,4 +202,41 @@ public class NpcJobTests : IDisposable
 		Assert.NotNull(Boot.Find("EventWindow/WeekAttendance/Day0/Complete"));
 		Assert.Null(Boot.Find("EventWindow/WeekAttendance/Day1/Complete"));
 	}
+
+	// A new character's guide: its button opens the guide NPC's pages, and their end saves the guide done (GD_<server>).
+	// The hero menu's share button is locked below level 2; the first quest's level opens it.
+	[Fact]
+	public void GuideRunsForANewCharacterAndALockedContentOpensWithALevel()
+	{
+		LoginJobs.ToTown();
+		LoginJobs.WaitFor("GuideWindow/Guid/Top/Open");
+		LoginJobs.Click("GuideWindow/Guid/Top/Open");
+		Assert.Equal("Welcome, hero! Elder Bran is waiting for you.", LoginJobs.Label("GuideWindow/Guid/NpcTalk/Label"));
+		Assert.Equal("Next", LoginJobs.Label("GuideWindow/Guid/NpcTalk/Next/Label"));
+		LoginJobs.Click("GuideWindow/Guid/NpcTalk/Next");
+		Assert.Equal("Tap the quest on the left to walk to him.", LoginJobs.Label("GuideWindow/Guid/NpcTalk/Label"));
+		Assert.Equal("Close", LoginJobs.Label("GuideWindow/Guid/NpcTalk/Next/Label"));
+		LoginJobs.Click("GuideWindow/Guid/NpcTalk/Next");
+		Assert.Null(Boot.Find("GuideWindow/Guid/NpcTalk/Label"));
+		CGuideData Saved = new CGuideData("GD_" + GlobalValue.ServerIdx);
+		Saved.LoadData();
+		Assert.Equal(1, Saved.GuideDefComplteID);
+
+		const string LOCK = MENU + "MainMenuBtns/Btns/LinkButton/m_Lock";
+		LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
+		Assert.NotNull(Boot.Find(LOCK));
+		LoginJobs.Click(MENU + "Top/CloseButton");
+
+		TalkTo(MERCHANT);
+		LoginJobs.Click("NpcWindow/Close");
+		TalkTo(ELDER);
+		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
+		WaitUntil(() => Global.HERO.ObjectInfo.m_Lev == 2);
+		LoginJobs.Click("NpcWindow/Close");
+		LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
+		Assert.Null(Boot.Find(LOCK));
+		Assert.NotNull(Boot.Find(MENU + "MainMenuBtns/Btns/LinkButton"));
+		// The guide goes on to its last step, which ends at level 3.
+		Assert.NotNull(Global.GameMgr.m_GuideData);
+	}
 }
