@@ -98,6 +98,11 @@ public class NpcJobTests : IDisposable
 		LoginJobs.Click("NumberBox/OK");
 		WaitUntil(() => Global.ItemMgr.GetItemCount(3050) == 2);
 		Assert.Equal(Start - 100, Money);
+		// More than the money held buys nothing.
+		Global.NetworkMgr.ReqBuyItem(50001, 3051, 1, 999, 0);
+		Boot.Frames(20);
+		Assert.Equal(0u, Global.ItemMgr.GetItemCount(3051));
+		Assert.Equal(Start - 100, Money);
 
 		LoginJobs.Click("NpcStoreWindow/Tab/Sell");
 		Assert.Equal("Sell", LoginJobs.Label("NpcStoreWindow/Back"));
