@@ -111,11 +111,13 @@ public static class Boot
 
 	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
+	// A path may end with #n: the n-th (from 1) of the objects it names, as the entries of a pop-up menu.
 	public static GameObject Find(string path)
 	{
-		string p = path.Replace("(Clone)", "");
+		int k = path.LastIndexOf('#'), n = k > 0 ? int.Parse(path.Substring(k + 1)) : 1;
+		string p = (k > 0 ? path.Substring(0, k) : path).Replace("(Clone)", "");
 		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
-			if (t.gameObject.activeInHierarchy && ("/" + PathOf(t).Replace("(Clone)", "")).EndsWith("/" + p)) return t.gameObject;
+			if (t.gameObject.activeInHierarchy && ("/" + PathOf(t).Replace("(Clone)", "")).EndsWith("/" + p) && --n == 0) return t.gameObject;
 		return null;
 	}
 
