@@ -17,7 +17,7 @@ using Xunit;
 /// (framed as NetWork.Tcp.CSocket does), with a character of its own that enters the town. While it waits
 /// for a packet, the client runs its frames.
 /// </summary>
-public class SecondPlayer : IDisposable
+public class Peer : IDisposable
 {
 	static readonly int HEADER = Marshal.SizeOf<TCP_HEADER>();
 	Socket m_Sock = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
@@ -25,7 +25,7 @@ public class SecondPlayer : IDisposable
 	uint m_SendSeq, m_RecvSeq;
 	public ulong m_Idx;
 
-	public SecondPlayer(string Name)
+	public Peer(string Name)
 	{
 		m_Sock.Connect("127.0.0.1", int.Parse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT") ?? "27100") + 1);
 		Receive<SYN_CONNECT>(EPAKCETCMD.SYN_CONNECT);
@@ -133,7 +133,7 @@ public class SecondPlayer : IDisposable
 /// </summary>
 public class SocialJobTests : IDisposable
 {
-	List<SecondPlayer> m_Peers = new List<SecondPlayer>();
+	List<Peer> m_Peers = new List<Peer>();
 
 	public void Dispose()
 	{
@@ -149,7 +149,7 @@ public class SocialJobTests : IDisposable
 		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GuideWindow);
 	}
 
-	SecondPlayer Join(string Name) { SecondPlayer p = new SecondPlayer(Name); m_Peers.Add(p); return p; }
+	Peer Join(string Name) { Peer p = new Peer(Name); m_Peers.Add(p); return p; }
 
 	static void Submit(string Path, string Text) { LoginJobs.Type(Path, Text); Boot.Find(Path).GetComponent<UIInput>().Submit(); Boot.Frames(1); }
 
@@ -178,7 +178,7 @@ public class SocialJobTests : IDisposable
 	public void ChatReachesThePlayersOfItsChannelAndShowsInTheSmallAndBigChat()
 	{
 		ToTown();
-		SecondPlayer Friend = Join("Friend");
+		Peer Friend = Join("Friend");
 		ANS_CHATTINGMSG Ans;
 
 		LoginJobs.Click("ChatWindow/Small/ChatBtn");
@@ -214,7 +214,7 @@ public class SocialJobTests : IDisposable
 	public void PartyInviteFromAChatLineAcceptLeaveAndTheInviteAlarm()
 	{
 		ToTown();
-		SecondPlayer Friend = Join("Friend");
+		Peer Friend = Join("Friend");
 		ANS_CHATTINGMSG Ans;
 		Friend.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "party?");
 		Until(() => Global.ChatMgr.GetWorldChatList().Count == 1);
@@ -330,7 +330,7 @@ public class SocialJobTests : IDisposable
 	public void BlockFromAChatLineDropsTheLinesAndInvitesAndIsKeptInTheFile()
 	{
 		ToTown();
-		SecondPlayer Friend = Join("Friend");
+		Peer Friend = Join("Friend");
 		Friend.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "hi");
 		Until(() => Global.ChatMgr.GetWorldChatList().Count == 1);
 		LoginJobs.Click("ChatWindow/Small/ChatBtn");
@@ -382,7 +382,7 @@ public class SocialJobTests : IDisposable
 	public void PopUpMenuOnAnotherPlayerWhispersInvitesAndAddsAFriend()
 	{
 		ToTown();
-		SecondPlayer Friend = Join("Friend");
+		Peer Friend = Join("Friend");
 		OpenMenuOn("Friend");
 		Assert.Equal(new[] { "Info", "Whisper", "Add friend", "Block", "Invite to party" }, Entries());
 		ClickEntry(3004);
