@@ -17,7 +17,7 @@ using Xunit;
 /// (framed as NetWork.Tcp.CSocket does), with a character of its own that enters the town. While it waits
 /// for a packet, the client runs its frames.
 /// </summary>
-public class Peer : IDisposable
+public class SecondPlayer : IDisposable
 {
 	static readonly int HEADER = Marshal.SizeOf<TCP_HEADER>();
 	Socket m_Sock = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
@@ -25,7 +25,7 @@ public class Peer : IDisposable
 	uint m_SendSeq, m_RecvSeq;
 	public ulong m_Idx;
 
-	public Peer(string Name)
+	public SecondPlayer(string Name)
 	{
 		m_Sock.Connect("127.0.0.1", int.Parse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT") ?? "27100") + 1);
 		Receive<SYN_CONNECT>(EPAKCETCMD.SYN_CONNECT);
@@ -133,7 +133,7 @@ public class Peer : IDisposable
 /// </summary>
 public class SocialJobTests : IDisposable
 {
-	List<Peer> m_Peers = new List<Peer>();
+	List<SecondPlayer> m_Peers = new List<SecondPlayer>();
 
 	public void Dispose()
 	{
@@ -149,7 +149,7 @@ public class SocialJobTests : IDisposable
 		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GuideWindow);
 	}
 
-	Peer Join(string Name) { Peer p = new Peer(Name); m_Peers.Add(p); return p; }
+	SecondPlayer Join(string Name) { SecondPlayer p = new SecondPlayer(Name); m_Peers.Add(p); return p; }
 
 	static void Submit(string Path, string Text) { LoginJobs.Type(Path, Text); Boot.Find(Path).GetComponent<UIInput>().Submit(); Boot.Frames(1); }
 
@@ -178,7 +178,7 @@ public class SocialJobTests : IDisposable
 	public void ChatReachesThePlayersOfItsChannelAndShowsInTheSmallAndBigChat()
 	{
 		ToTown();
-		Peer Friend = Join("Friend");
+		SecondPlayer Friend = Join("Friend");
 		ANS_CHATTINGMSG Ans;
 
 		LoginJobs.Click("ChatWindow/Small/ChatBtn");
@@ -214,7 +214,7 @@ public class SocialJobTests : IDisposable
 	public void PartyInviteFromAChatLineAcceptLeaveAndTheInviteAlarm()
 	{
 		ToTown();
-		Peer Friend = Join("Friend");
+		SecondPlayer Friend = Join("Friend");
 		ANS_CHATTINGMSG Ans;
 		Friend.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "party?");
 		Until(() => Global.ChatMgr.GetWorldChatList().Count == 1);
@@ -330,7 +330,7 @@ public class SocialJobTests : IDisposable
 	public void BlockFromAChatLineDropsTheLinesAndInvitesAndIsKeptInTheFile()
 	{
 		ToTown();
-		Peer Friend = Join("Friend");
+		SecondPlayer Friend = Join("Friend");
 		Friend.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "hi");
 		Until(() => Global.ChatMgr.GetWorldChatList().Count == 1);
 		LoginJobs.Click("ChatWindow/Small/ChatBtn");
@@ -382,7 +382,7 @@ public class SocialJobTests : IDisposable
 	public void PopUpMenuOnAnotherPlayerWhispersInvitesAndAddsAFriend()
 	{
 		ToTown();
-		Peer Friend = Join("Friend");
+		SecondPlayer Friend = Join("Friend");
 		OpenMenuOn("Friend");
 		Assert.Equal(new[] { "Info", "Whisper", "Add friend", "Block", "Invite to party" }, Entries());
 		ClickEntry(3004);
