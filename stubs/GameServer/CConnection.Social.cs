@@ -2,7 +2,7 @@
 // channel to the players in game (world to all, guild to the same guild, party to the members, a whisper
 // to the named character); entering a field brings a system notice line and a typed notice; a party is
 // an invite relayed to the other player, whose answer makes or grows the party (the inviter leads it);
-// friends are held per character by index, found by name, and hear of each other on entering a field.
+// friends are held per character by index, found by name, and hear of each other entering a field and leaving.
 // The block list is the client's own file.
 using System.Collections.Generic;
 using System.Linq;
@@ -254,12 +254,19 @@ public partial class CConnection
 		Friends.ForEach(Writer.Write);
 		Send(Writer.Buff, Writer.Size);
 
+		SendFriendState(1);
+	}
+
+	// The players in game who hold this character as a friend hear whether it is on (1) or gone (0).
+	protected void SendFriendState(byte bConnect)
+	{
+		if (m_Character == null) return;
 		SYN_FRIENDINFO Syn = new SYN_FRIENDINFO();
 		Syn.Header = Answer(EPAKCETCMD.SYN_FRIENDINFO, 0);
 		Syn.CharacterIdx = m_CharacterIdx;
 		Syn.Lev = m_Character.m_Info.Lev;
-		Syn.bConnect = 1;
+		Syn.bConnect = bConnect;
 		foreach (CConnection Other in g_Sessions)
-			if (Other.m_Character != null && Other.m_Character.m_Friends.Contains(m_CharacterIdx)) Other.Send(Syn);
+			if (Other != this && Other.m_Character != null && Other.m_Character.m_Friends.Contains(m_CharacterIdx)) Other.Send(Syn);
 	}
 }
