@@ -304,7 +304,7 @@ public class SocialJobTests : IDisposable
 		Assert.Equal(new[] { "Friend", "Pal" }, Global.FriendMgr.FriendList.Select(f => f.szName));
 		Assert.Equal(("Online", "Offline", "2/50"), (FriendCell("Friend").m_LoginStateLabel.text, FriendCell("Pal").m_LoginStateLabel.text, LoginJobs.Label("MessengerWindow/Count")));
 
-		SecondPlayer Pal = Join("Pal");
+		Peer Pal = Join("Pal");
 		Until(() => FriendCell("Pal").m_LoginStateLabel.text == "Online");
 		Pal.Dispose();
 		Until(() => FriendCell("Pal").m_LoginStateLabel.text == "Offline");
