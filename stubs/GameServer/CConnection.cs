@@ -82,7 +82,8 @@ public partial class CConnection
 		{
 			Console.WriteLine("{0}: {1}", m_Type, e.Message);
 		}
-		lock (CAccount.g_Lock) { LeaveField(); g_Sessions.Remove(this); }
+		// Another player who has gone too leaves its socket closed under the sends.
+		lock (CAccount.g_Lock) { try { LeaveField(); } catch (SocketException) { } g_Sessions.Remove(this); }
 		m_Sock.Close();
 	}
 

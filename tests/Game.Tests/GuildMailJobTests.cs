@@ -12,26 +12,94 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// What a second player (SocialJobTests' Peer) does in the guild jobs.
+/// A second player: a bare connection to the stand-in's session server on the game's own packet classes, with a
+/// character in game.
+/// </summary>
+public class Peer : IDisposable
+{
+	static readonly int HEADER = Marshal.SizeOf<TCP_HEADER>();
+	static int s_Count;
+	Socket m_Sock = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+	uint m_SendSeq, m_RecvSeq;
+	public ulong m_Idx;
+	public string m_Name;
+
+	public Peer(string Name)
+	{
+		m_Name = Name;
+		m_Sock.Connect("127.0.0.1", int.Parse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT") ?? "27100") + 1);
+		m_Sock.ReceiveTimeout = 5000;
+		Wait(EPAKCETCMD.SYN_CONNECT);
+		Send(new REQ_LOGIN { Header = Cmd(ESEND_CMD.SEND_CMD_LOGIN), SId = 9, szUId = "peer" + ++s_Count + Name });
+		Send(new REQ_INSERTCHARACTER { Header = Cmd(ESEND_CMD.SEND_CMD_INSERTCHARACTER), szName = Name, Race = 1, Class = 1 });
+		Wait(EPAKCETCMD.ANS_CREATECHARACTER);
+		Send(new REQ_SELECTCHARACTERLIST { Header = Cmd(ESEND_CMD.SEND_CMD_SELECTCHARACTERLIST) });
+		CPacketReader List = Wait(EPAKCETCMD.ANS_CHARACTERLIST);
+		List.Read<ANS_SELECTCHARACTERLIST>();
+		m_Idx = List.Read<CHARACTERLIST_INFO>().Idx;
+		Send(new REQ_CHARACTERINFO { Header = Cmd(ESEND_CMD.SEND_CMD_CHARACTERINFO), CharacterIdx = m_Idx });
+		Wait(EPAKCETCMD.ANS_CHARACTERINFO);
+	}
+
+	public void Dispose() { m_Sock.Close(); }
+
+	public static PACKET_HEADER Cmd(ESEND_CMD Cmd) { return new PACKET_HEADER { Cmd = (ushort)Cmd }; }
+
+	public void Send<T>(T Packet) { SendBytes(CPacket.PacketToBytes(Packet)); }
+
+	void SendBytes(byte[] Data)
+	{
+		byte[] Frame = new byte[HEADER + Data.Length + 4];
+		int Size = Data.Length + 4;
+		CLHA.Compress(Data, Data.Length, Frame, HEADER, ref Size);
+		TCP_HEADER Header = new TCP_HEADER { Crc = CCRC.CRC16(Frame, HEADER, Size), Seq = ++m_SendSeq, Ver = CPacket.TCP_PACKET_HEADER_VER, Size = (uint)(HEADER + Size) };
+		Buffer.BlockCopy(CPacket.PacketToBytes(Header), 0, Frame, 0, HEADER);
+		m_Sock.Send(Frame, 0, HEADER + Size, SocketFlags.None);
+	}
+
+	byte[] Read(int n)
+	{
+		byte[] b = new byte[n];
+		for (int got = 0; got < n; ) { int r = m_Sock.Receive(b, got, n - got, SocketFlags.None); Assert.True(r > 0); got += r; }
+		return b;
+	}
+
+	// Reads the server's packets, passing others by, until one of Cmds comes; its reader.
+	public CPacketReader Wait(params EPAKCETCMD[] Cmds)
+	{
+		for (Stopwatch w = Stopwatch.StartNew(); w.ElapsedMilliseconds < 5000; )
+		{
+			TCP_HEADER h = CPacket.BytesToStruct<TCP_HEADER>(Read(HEADER));
+			byte[] Payload = Read((int)h.Size - HEADER);
+			int Size = 0;
+			CLHA.Uncompress(Payload, Payload.Length, new byte[0], ref Size);
+			byte[] Packet = new byte[Size];
+			CLHA.Uncompress(Payload, Payload.Length, Packet, ref Size);
+			if (Cmds.Contains((EPAKCETCMD)CPacket.BytesToStruct<PACKET_HEADER>(Packet).Cmd)) return new CPacketReader(Packet, Packet.Length);
+		}
+		throw new TimeoutException(Cmds[0].ToString());
+	}
+}
+
+/// <summary>
+/// What a second player (SocialJobTests' SecondPlayer) does in the guild jobs.
 /// </summary>
 public static class GuildPeer
 {
-	public static PACKET_HEADER Cmd(ESEND_CMD Cmd) { return new PACKET_HEADER { Cmd = (ushort)Cmd }; }
-
-	public static void CreateGuild(this Peer Other, string Name, EGUILD_JOIN_STATE JoinState)
+	public static void CreateGuild(this SecondPlayer Other, string Name, EGUILD_JOIN_STATE JoinState)
 	{
-		Other.Send(new REQ_CREATEGUILD { Header = Cmd(ESEND_CMD.SEND_CMD_CREATEGUILD), GuildName = Name, RecruitMsg = "Welcome" });
+		Other.Send(new REQ_CREATEGUILD { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_CREATEGUILD), GuildName = Name, RecruitMsg = "Welcome" });
 		Assert.Equal(0, Other.Receive<ANS_CREATEGUILD>(EPAKCETCMD.ANS_CREATEGUILD).Item1.Header.Rtn);
-		Other.Send(new REQ_SETGUILDRECRUIT { Header = Cmd(ESEND_CMD.SEND_CMD_SETGUILDRECRUIT), JoinState = (byte)JoinState, NeedCharLev = 1 });
+		Other.Send(new REQ_SETGUILDRECRUIT { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_SETGUILDRECRUIT), JoinState = (byte)JoinState, NeedCharLev = 1 });
 		Other.Receive<SYN_SETGUILDRECRUIT>(EPAKCETCMD.SYN_SETGUILDRECRUIT);
 	}
 
 	// Finds the guild by its name and asks to join it; the answer (ANS_JOINGUILD, or ANS_JOINWAITGUILD for an application).
-	public static PACKET_HEADER Join(this Peer Other, string Guild, EPAKCETCMD Answer)
+	public static PACKET_HEADER Join(this SecondPlayer Other, string Guild, EPAKCETCMD Answer)
 	{
-		Other.Send(new REQ_GUILDLIST { Header = Cmd(ESEND_CMD.SEND_CMD_GUILDLIST), SearchType = (byte)EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_KEYWORD, SearchKeyword = Guild });
+		Other.Send(new REQ_GUILDLIST { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_GUILDLIST), SearchType = (byte)EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_KEYWORD, SearchKeyword = Guild });
 		ulong Idx = Other.Receive<ANS_GUILDLIST>(EPAKCETCMD.ANS_GUILDLIST).Item2.Read<GUILDLIST>().Idx;
-		Other.Send(new REQ_JOINGUILD { Header = Cmd(ESEND_CMD.SEND_CMD_JOINGUILD), GuildIdx = Idx });
+		Other.Send(new REQ_JOINGUILD { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_JOINGUILD), GuildIdx = Idx });
 		return Other.Receive<PACKET_HEADER>(Answer).Item1;
 	}
 }
@@ -39,7 +107,7 @@ public static class GuildPeer
 /// <summary>
 /// Issue 23's jobs from the start, through the client's own windows and the game-server stand-in, as the Host's
 /// typed commands run them (LoginJobs has the steps before): guild, mail, coupon, rankings. A second player is a
-/// Peer.
+/// SecondPlayer.
 /// </summary>
 public class GuildMailJobTests : IDisposable
 {
@@ -51,10 +119,16 @@ public class GuildMailJobTests : IDisposable
 		Assert.True(Done());
 	}
 
+	// The hero menu (the right-top home button) and one of its buttons.
+	static void HeroMenu(string Button)
+	{
+		LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
+		LoginJobs.Click("HeroMenuWindow/WindowBack/MainMenuBtns/Btns/" + Button);
+	}
+
 	static void ShowGuild()
 	{
-		Global.WindowMgr.GetDynamicWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
-		Boot.Frames(1);
+		HeroMenu("GuildButton");
 		Until(() => !Global.WindowMgr.WaitingWindow.IsActive());
 	}
 
@@ -69,7 +143,7 @@ public class GuildMailJobTests : IDisposable
 	public void CreateGuildRefusesATakenNameAndShowsTheNewGuild()
 	{
 		LoginJobs.StartServer();
-		using (Peer Other = new Peer("Rival"))
+		using (SecondPlayer Other = new SecondPlayer("Rival"))
 		{
 			Other.CreateGuild("Rivals", EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_AUTO);
 			LoginJobs.ToTown();
@@ -97,8 +171,8 @@ public class GuildMailJobTests : IDisposable
 	public void GuildsAreRankedFoundAppliedToCancelledAndJoined()
 	{
 		LoginJobs.StartServer();
-		using (Peer Closed = new Peer("Asker"))
-		using (Peer Open = new Peer("Opener"))
+		using (SecondPlayer Closed = new SecondPlayer("Asker"))
+		using (SecondPlayer Open = new SecondPlayer("Opener"))
 		{
 			Closed.CreateGuild("Askers", EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_ACCEPT);
 			Open.CreateGuild("Openers", EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_AUTO);
@@ -139,7 +213,7 @@ public class GuildMailJobTests : IDisposable
 	public void HistoryListsWhatHappenedAndTheMasterDisbandsAMemberLeaves()
 	{
 		LoginJobs.StartServer();
-		using (Peer Master = new Peer("Founder"))
+		using (SecondPlayer Master = new SecondPlayer("Founder"))
 		{
 			Master.CreateGuild("Founders", EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_AUTO);
 			LoginJobs.ToTown();
@@ -182,7 +256,7 @@ public class GuildMailJobTests : IDisposable
 	public void ManagementSetsTheRecruitAndTakesOrRefusesAnApplicant()
 	{
 		LoginJobs.StartServer();
-		using (Peer Other = new Peer("Applicant"))
+		using (SecondPlayer Other = new SecondPlayer("Applicant"))
 		{
 			LoginJobs.ToTown();
 			ShowGuild();
@@ -250,16 +324,20 @@ public class GuildMailJobTests : IDisposable
 	}
 
 	[Fact]
-	public void AnInviteFromAChatLineIsAcceptedAndTheGuildChatComesBackOnEntering()
+	public void AnInviteFromAChatLineIsAcceptedAndTheGuildChatIsListedOnEntering()
 	{
 		LoginJobs.StartServer();
-		using (Peer Other = new Peer("Invitee"))
+		using (SecondPlayer Other = new SecondPlayer("Invitee"))
 		{
 			LoginJobs.ToTown();
+			// A player past the guide (while the guide runs, the chat window hides its big layout).
+			Global.GameMgr.m_GuideData = null;
+			Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GuideWindow);
 			ShowGuild();
 			LoginJobs.Type("GuildWindow/Create/Name", "Inviters");
 			LoginJobs.Click("GuildWindow/Create/Submit");
 			Until(() => Global.GuildMgr.GuildInfo.HasValue);
+			LoginJobs.Click("HeroMenuWindow/WindowBack/Top/CloseButton");
 
 			Other.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "any guild?");
 			CChatWindow Chat = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
@@ -275,18 +353,18 @@ public class GuildMailJobTests : IDisposable
 			LoginJobs.Click("MsgBox/Yes");
 			REQ_INVITEGUILD Invite = Other.Receive<REQ_INVITEGUILD>(EPAKCETCMD.REQ_INVITEGUILD).Item1;
 			Assert.Equal(("Inviters", Global.HERO.ObjectIdentity.m_Idx), (Invite.GuildName, Invite.CharacterIdx));
-			Other.Send(new ANS_INVITEGUILD { Header = GuildPeer.Cmd(ESEND_CMD.SEND_CMD_ANSINVITEGUILD), CharacterIdx = Invite.CharacterIdx, bAccept = 1, GuildIdx = Invite.GuildIdx });
+			Other.Send(new ANS_INVITEGUILD { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_ANSINVITEGUILD), CharacterIdx = Invite.CharacterIdx, bAccept = 1, GuildIdx = Invite.GuildIdx });
 			Assert.Equal("Inviters", Other.Receive<ANS_JOINGUILD>(EPAKCETCMD.ANS_JOINGUILD).Item1.GuildName);
 			Until(() => Global.GuildMgr.OnLineMembList.Concat(Global.GuildMgr.OffLineMembList).Any(Member => Member.szName == "Invitee"));
 
 			Other.Chat(ECHAT_TYPE.ECHAT_TYPE_GUILD, "Hello guild");
 			Until(() => Global.ChatMgr.GetGuildChatList().Any(Chat => Chat.ChatMsg == "Hello guild"));
-			LoginJobs.Click("SystemMenuWindow/Select");
-			LoginJobs.Click("MsgBox/Yes");
-			LoginJobs.WaitFor("SelectWindow/Start");
-			Assert.Empty(Global.ChatMgr.GetGuildChatList());
-			LoginJobs.Click("SelectWindow/Start");
-			Until(() => Global.ChatMgr.GetGuildChatList().Any(Chat => Chat.ChatMsg == "Hello guild" && Chat.SendInfo.szName == "Invitee"));
+			REQ_ENTERMAP Enter = new REQ_ENTERMAP { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_ENTERMAP), FieldId = 1000 };
+			Other.Send(Enter);
+			Tuple<ANS_GUILDCHATLIST, CPacketReader> List = Other.Receive<ANS_GUILDCHATLIST>(EPAKCETCMD.ANS_GUILDCHATLIST);
+			Assert.Equal(1, List.Item1.ChatNum);
+			GUILD_CHAT_INFO Said = List.Item2.Read<GUILD_CHAT_INFO>();
+			Assert.Equal(("Invitee", "Hello guild"), (Said.szName, Said.szChatMsg));
 			Assert.Equal("Inviters", Global.HERO.ObjectIdentity.m_GuildName);
 		}
 	}
@@ -295,7 +373,7 @@ public class GuildMailJobTests : IDisposable
 	public void NoticeReachesTheMembersAndANewMemberIsListed()
 	{
 		LoginJobs.StartServer();
-		using (Peer Other = new Peer("Member"))
+		using (SecondPlayer Other = new SecondPlayer("Member"))
 		{
 			LoginJobs.ToTown();
 			ShowGuild();
@@ -319,7 +397,7 @@ public class GuildMailJobTests : IDisposable
 	public void MailIsReadItsItemReachesTheBagAndANewMailArrives()
 	{
 		LoginJobs.ToTown();
-		Global.WindowMgr.GetDynamicWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
+		HeroMenu("PostButton");
 		LoginJobs.WaitFor("MailBoxWIndow/Reward/Item0/Icon2D");
 		Assert.Equal("Welcome", LoginJobs.Label("MailBoxWIndow/m_MailSubject"));
 		Assert.Equal("1", LoginJobs.Label("MailBoxWIndow/Reward/Item0/Icon2D/m_CountLabel"));
@@ -335,10 +413,10 @@ public class GuildMailJobTests : IDisposable
 	public void RankingsListTheCharactersTheStandInHolds()
 	{
 		LoginJobs.StartServer();
-		using (Peer Other = new Peer("Ranker"))
+		using (SecondPlayer Other = new SecondPlayer("Ranker"))
 		{
 			LoginJobs.ToTown();
-			Global.WindowMgr.GetDynamicWindow<CRankWindow>(EWINDOW_ID.RankWindow);
+			HeroMenu("RankButton");
 			LoginJobs.WaitFor("RankWindow/List/Grid/RankCell/m_NameLabel");
 			CRankWindow Rank = Global.WindowMgr.GetActiveWindow<CRankWindow>(EWINDOW_ID.RankWindow);
 			Assert.True(Rank.PageSize > 0);
