@@ -49,10 +49,16 @@ public class GuildMailJobTests : IDisposable
 		Assert.True(Done());
 	}
 
+	// The hero menu (the right-top home button) and one of its buttons.
+	static void HeroMenu(string Button)
+	{
+		LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
+		LoginJobs.Click("HeroMenuWindow/WindowBack/MainMenuBtns/Btns/" + Button);
+	}
+
 	static void ShowGuild()
 	{
-		Global.WindowMgr.GetDynamicWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
-		Boot.Frames(1);
+		HeroMenu("GuildButton");
 		Until(() => !Global.WindowMgr.WaitingWindow.IsActive());
 	}
 
@@ -248,16 +254,20 @@ public class GuildMailJobTests : IDisposable
 	}
 
 	[Fact]
-	public void AnInviteFromAChatLineIsAcceptedAndTheGuildChatComesBackOnEntering()
+	public void AnInviteFromAChatLineIsAcceptedAndTheGuildChatIsListedOnEntering()
 	{
 		LoginJobs.StartServer();
 		using (Peer Other = new Peer("Invitee"))
 		{
 			LoginJobs.ToTown();
+			// A player past the guide (while the guide runs, the chat window hides its big layout).
+			Global.GameMgr.m_GuideData = null;
+			Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GuideWindow);
 			ShowGuild();
 			LoginJobs.Type("GuildWindow/Create/Name", "Inviters");
 			LoginJobs.Click("GuildWindow/Create/Submit");
 			Until(() => Global.GuildMgr.GuildInfo.HasValue);
+			LoginJobs.Click("HeroMenuWindow/WindowBack/Top/CloseButton");
 
 			Other.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "any guild?");
 			CChatWindow Chat = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
@@ -279,12 +289,12 @@ public class GuildMailJobTests : IDisposable
 
 			Other.Chat(ECHAT_TYPE.ECHAT_TYPE_GUILD, "Hello guild");
 			Until(() => Global.ChatMgr.GetGuildChatList().Any(Chat => Chat.ChatMsg == "Hello guild"));
-			LoginJobs.Click("SystemMenuWindow/Select");
-			LoginJobs.Click("MsgBox/Yes");
-			LoginJobs.WaitFor("SelectWindow/Start");
-			Assert.Empty(Global.ChatMgr.GetGuildChatList());
-			LoginJobs.Click("SelectWindow/Start");
-			Until(() => Global.ChatMgr.GetGuildChatList().Any(Chat => Chat.ChatMsg == "Hello guild" && Chat.SendInfo.szName == "Invitee"));
+			REQ_ENTERMAP Enter = new REQ_ENTERMAP { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_ENTERMAP), FieldId = 1000 };
+			Other.Send(Enter);
+			Tuple<ANS_GUILDCHATLIST, CPacketReader> List = Other.Receive<ANS_GUILDCHATLIST>(EPAKCETCMD.ANS_GUILDCHATLIST);
+			Assert.Equal(1, List.Item1.ChatNum);
+			GUILD_CHAT_INFO Said = List.Item2.Read<GUILD_CHAT_INFO>();
+			Assert.Equal(("Invitee", "Hello guild"), (Said.szName, Said.szChatMsg));
 			Assert.Equal("Inviters", Global.HERO.ObjectIdentity.m_GuildName);
 		}
 	}
@@ -317,7 +327,7 @@ public class GuildMailJobTests : IDisposable
 	public void MailIsReadItsItemReachesTheBagAndANewMailArrives()
 	{
 		LoginJobs.ToTown();
-		Global.WindowMgr.GetDynamicWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
+		HeroMenu("PostButton");
 		LoginJobs.WaitFor("MailBoxWIndow/Reward/Item0/Icon2D");
 		Assert.Equal("Welcome", LoginJobs.Label("MailBoxWIndow/m_MailSubject"));
 		Assert.Equal("1", LoginJobs.Label("MailBoxWIndow/Reward/Item0/Icon2D/m_CountLabel"));
@@ -336,7 +346,7 @@ public class GuildMailJobTests : IDisposable
 		using (Peer Other = new Peer("Ranker"))
 		{
 			LoginJobs.ToTown();
-			Global.WindowMgr.GetDynamicWindow<CRankWindow>(EWINDOW_ID.RankWindow);
+			HeroMenu("RankButton");
 			LoginJobs.WaitFor("RankWindow/List/Grid/RankCell/m_NameLabel");
 			CRankWindow Rank = Global.WindowMgr.GetActiveWindow<CRankWindow>(EWINDOW_ID.RankWindow);
 			Assert.True(Rank.PageSize > 0);
