@@ -10,9 +10,9 @@
 //                            "child:<path>" (that object, or its component of the field's type), or text for a
 //                            string, number, bool or enum field, or "new" (a blank object of the field's type); for an
 //                            array field, such values separated by commas
-//   <field> = call:<path>:<method>  adds to that EventDelegate list (onClick, onChange, onFinished ...) a delegate to the
+//   <field> = call:<path>:<method> [<value>]  adds to that EventDelegate list (onClick, onChange, onFinished ...) a delegate to the
 //                            method of the behaviour at <path> that has it; a parameter of a component type gets the
-//                            current object's component of that type
+//                            current object's component of that type, or <value> (as above) where one is given
 // Then every serialized field (public or [SerializeField]) of the game's components still empty gets what the engine would give it: "" for a
 // string, an empty array or list, a new [Serializable] object, and, for an engine or NGUI object type, a blank
 // placeholder: a child object named as the field (holding a blank component of the field's type) or a blank asset.
@@ -110,6 +110,8 @@ namespace UnityEngine
 			object v;
 			if (value.StartsWith("call:"))
 			{
+				string arg = value.Contains(' ') ? value.Substring(value.IndexOf(' ') + 1).Trim() : null;
+				if (arg != null) value = value.Substring(0, value.IndexOf(' '));
 				int k = value.LastIndexOf(':');
 				string m = value.Substring(k + 1);
 				GameObject go = Child(root, value.Substring(5, k - 5), false);
@@ -119,6 +121,7 @@ namespace UnityEngine
 				// A handler that takes a control (OnBtnTip(CButtonControl)) gets the caller's own, as NGUI's inspector wires it.
 				EventDelegate d = new EventDelegate(b, m);
 				foreach (EventDelegate.Parameter a in d.parameters) if (typeof(Component).IsAssignableFrom(a.expectedType)) a.obj = c.gameObject.GetComponent(a.expectedType);
+				if (arg != null) d.parameters[0].obj = (Object)Value(arg, d.parameters[0].expectedType, root);
 				((List<EventDelegate>)(f != null ? f.GetValue(c) : p.GetValue(c))).Add(d);
 				return;
 			}

@@ -10,6 +10,15 @@ public class GrowthJobTests : IDisposable
 {
 	public void Dispose() { LoginJobs.StopClient(); }
 
+	const string MENU = "HeroMenuWindow/WindowBack/MainMenuBtns/Btns/";
+
+	// The right-top home button opens the hero menu's main menu; one of its content buttons.
+	static void FromHeroMenu(string Button)
+	{
+		LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
+		LoginJobs.Click(MENU + Button);
+	}
+
 	static void WaitUntil(Func<bool> Done)
 	{
 		for (int i = 0; i < 400 && !Done(); i++) Boot.Frames(1);
@@ -21,14 +30,13 @@ public class GrowthJobTests : IDisposable
 	{
 		LoginJobs.ToTown();
 		Assert.Equal(1, Global.HERO.Wing.m_WingDef.Value.Grade);
-		Global.ViewCharacter.AddWing(Global.HERO.Wing.State, Global.HERO.Wing.m_WingDef.Value.Grade, Global.HERO.Wing.CostumeID);
-		Global.WindowMgr.GetDynamicWindow<CWingWindow>(EWINDOW_ID.WingWindow);
-		Boot.Frames(2);
+		FromHeroMenu("WingButton");
 		Assert.Equal("Grade 1", LoginJobs.Label("WingWindow/WindowBack/Grade"));
 		Assert.Equal("Take off", LoginJobs.Label("WingWindow/WindowBack/BtnEquip/Label"));
 
 		LoginJobs.Click("WingWindow/WindowBack/BtnEquip");
 		WaitUntil(() => Global.HERO.Wing.State == EWING_STATE.EWING_STATE_VISIBLE_OFF);
+		Assert.Equal("Equip", LoginJobs.Label("WingWindow/WindowBack/BtnEquip/Label"));
 
 		Assert.Equal("20/1", LoginJobs.Label("WingWindow/WindowBack/GrowingUpUI/GrowingUpOnOffUI/MaterialCount"));
 		LoginJobs.Click("WingWindow/WindowBack/GrowingUpUI/GrowingUpOnOffUI/BtnGrowingUp");
@@ -52,8 +60,7 @@ public class GrowthJobTests : IDisposable
 	public void TransformWindowListsTheTransformsAndRegistersAnOwnedOne()
 	{
 		LoginJobs.ToTown();
-		Global.WindowMgr.GetDynamicWindow<CTransformWindow>(EWINDOW_ID.TransformWindow);
-		Boot.Frames(2);
+		FromHeroMenu("TransformButton");
 		Assert.Equal("Lv.1", LoginJobs.Label("TransformWindow/List/Grid/TransformCell/Level"));
 
 		LoginJobs.Click("TransformWindow/List/Grid/TransformCell/SelectBtn");
@@ -69,19 +76,28 @@ public class GrowthJobTests : IDisposable
 	public void AstraGoesOnASlotComesBackWithTheCharacterAndPlaysItsSkill()
 	{
 		LoginJobs.ToTown();
-		CAstraWindow Astra = Global.WindowMgr.GetDynamicWindow<CAstraWindow>(EWINDOW_ID.AstraWindow);
-		Boot.Frames(2);
+		FromHeroMenu("AstraButton");
 		LoginJobs.Click("AstraWindow/List/Grid/AstraCell");
 		Assert.Equal("Astra of Dawn", LoginJobs.Label("AstraWindow/ToolTip/Name"));
 		LoginJobs.Click("AstraWindow/ToolTip/EquipBtn");
 		LoginJobs.Click("AstraWindow/Slot1/Equip");
 		Assert.Equal("1", LoginJobs.Label("AstraWindow/Slot1/Level"));
 		Assert.NotNull(Boot.Find("AstraWindow/Slot1/Removal"));
-		Astra.SetActiveWindow(false);
+		LoginJobs.Click("HeroMenuWindow/WindowBack/Top/CloseButton");
 		WaitUntil(() => Global.SlotMgr.GetAstra(EQUICK_SLOT.EQUICK_SLOT_ASTRA2) == 520);
 
-		LoginJobs.Click("SystemMenuWindow/Select");
-		LoginJobs.Click("MsgBox/Yes");
+		// The player starts the game again and signs in: the slot comes back, and the astra shows its skill on entering.
+		string Saved = Environment.GetEnvironmentVariable("GAME_PERSISTENT");
+		LoginJobs.StopClient(false);
+		Environment.SetEnvironmentVariable("GAME_PERSISTENT", Saved);
+		Boot.Start();
+		Boot.Frames(60);
+		LoginJobs.Click("WebNoticeWindow/Back");
+		LoginJobs.WaitFor("LoginWindow/Login");
+		LoginJobs.Click("LoginWindow/Login");
+		LoginJobs.WaitFor("ServerSelectWindow/List/Grid/ServerSelectCell");
+		LoginJobs.Click("ServerSelectWindow/List/Grid/ServerSelectCell");
+		LoginJobs.Click("ServerSelectWindow/Select");
 		LoginJobs.WaitFor("SelectWindow/Start");
 		LoginJobs.Click("SelectWindow/Start");
 		LoginJobs.WaitFor("AstraDramaticWindow/StartPos/AstraDramatic");
@@ -92,7 +108,7 @@ public class GrowthJobTests : IDisposable
 	public void TerritoryProducesCollectsUpgradesAndSells()
 	{
 		LoginJobs.ToTown();
-		Global.WindowMgr.GetDynamicWindow<CTerritoryWindow>(EWINDOW_ID.TerritoryWindow);
+		FromHeroMenu("CollectionButton");
 		LoginJobs.WaitFor("TerritoryWindow/Map/Collection0");
 		LoginJobs.Click("TerritoryWindow/Map/Collection0");
 		LoginJobs.Click("TerritoryWindow/Info/Produce");
@@ -148,6 +164,11 @@ public class GrowthJobTests : IDisposable
 		Assert.Equal("Star and land", LoginJobs.Label("LinkSystemWindow/List/Grid/LinkSystemCell/Take/Label"));
 		Assert.Equal("Astra", LoginJobs.Label("LinkSystemWindow/List/Grid/LinkSystemCell/Content0/Label"));
 		Assert.Equal("Territory", LoginJobs.Label("LinkSystemWindow/List/Grid/LinkSystemCell/Content1/Label"));
+
+		// A content opens its window in the hero menu.
+		LoginJobs.Click("LinkSystemWindow/List/Grid/LinkSystemCell/Content0");
+		LoginJobs.WaitFor("AstraWindow/List/Grid/AstraCell");
+		Assert.Equal(Global.DataMgr.GetInterFaceText(ETEXT_INTERFACE.it_00420), LoginJobs.Label("HeroMenuWindow/WindowBack/Top/Title"));
 	}
 
 	[Fact]
@@ -166,9 +187,17 @@ public class GrowthJobTests : IDisposable
 	}
 
 	[Fact]
-	public void ChargedPointRefillsToItsMost()
+	public void HeroMenuShowsTheBalancesAndAChargedPointRefillsToItsMost()
 	{
 		LoginJobs.ToTown();
+		LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
+		WaitUntil(() => LoginJobs.Label("HeroMenuWindow/WindowBack/Points/Cristal") == "1,000");
+		LoginJobs.Click("HeroMenuWindow/WindowBack/Points/Cristal");
+		Assert.Equal("Crystal\n[-]Buy goods in the cash shop.", LoginJobs.Label("GameToolTip/Back/Text"));
+		LoginJobs.Click("HeroMenuWindow/WindowBack/Points/Cristal/Add");
+		Assert.Contains("[CashShopWindow]", Boot.ScreenText());
+		Assert.Equal(Global.DataMgr.GetInterFaceText(ETEXT_INTERFACE.it_00926), LoginJobs.Label("HeroMenuWindow/WindowBack/Top/Title"));
+
 		Assert.Equal(3, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ARENA));
 		WaitUntil(() => Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ARENA) == 4);
 		Assert.True(Global.HERO.Money.GetCurrencyData(EPOINT_TYPE.POINT_TYPE_ARENA).m_EndTime > Time.time);
