@@ -122,6 +122,14 @@ public class GrowthJobTests : IDisposable
 		LoginJobs.Click("TerritoryWindow/Info/Upgrade");
 		WaitUntil(() => Global.TerritoryMgr.Get(0).Value.Grade == 2);
 		Assert.Equal(2, Global.BootyMgr.GetBooty(510).GetAmount());
+
+		long Money = Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_MONEY);
+		LoginJobs.Click("TerritoryWindow/Inventory/List/Grid/TerritorySlotCell/Sell");
+		LoginJobs.Type("NumberBox/Count", "1");
+		LoginJobs.Click("NumberBox/OK");
+		WaitUntil(() => Global.BootyMgr.GetBooty(510).GetAmount() == 1);
+		Assert.Equal(Money + 10, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_MONEY));
+		Assert.Equal("1", LoginJobs.Label("TerritoryWindow/Inventory/List/Grid/TerritorySlotCell/Icon/m_CountLabel"));
 	}
 
 	[Fact]
