@@ -32,16 +32,16 @@ public partial class CConnection
 		new CASHSHOPITEM { ProductId = 6, Category = 4, PriceType = CASH_PRICE_STORE, Price = 11000, szCode = "monthly_vip" },
 		new CASHSHOPITEM { ProductId = 7, Category = 6, PriceType = CASH_PRICE_STORE, Price = 9900, szCode = "growth_plan" },
 	};
-	// Product id → what it gives: property type, id, amount.
-	static readonly Dictionary<ushort, (ushort Type, ushort Id, int Amount)> g_CashGive = new Dictionary<ushort, (ushort, ushort, int)>
+	// What each product gives: product id, property type, id, amount.
+	static readonly (ushort ProductId, ushort Type, ushort Id, int Amount)[] g_CashGive =
 	{
-		{ 1, (CASH_PRICE_POINT, CASH_POINT_CRISTAL, 100) },
-		{ 2, (CASH_PRICE_ITEM, ITEM_POTION, 5) },
-		{ 3, (CASH_PRICE_POINT, CASH_POINT_CRISTAL, 10) },
-		{ 4, (CASH_PRICE_ITEM, ITEM_POTION, 20) },
-		{ 5, (CASH_PRICE_POINT, CASH_POINT_CRISTAL, 300) },
-		{ 6, (CASH_PRICE_POINT, CASH_POINT_CRISTAL, 1000) },
-		{ 7, (CASH_PRICE_POINT, CASH_POINT_CRISTAL, 500) },
+		(1, CASH_PRICE_POINT, CASH_POINT_CRISTAL, 100),
+		(2, CASH_PRICE_ITEM, ITEM_POTION, 5),
+		(3, CASH_PRICE_POINT, CASH_POINT_CRISTAL, 10),
+		(4, CASH_PRICE_ITEM, ITEM_POTION, 20),
+		(5, CASH_PRICE_POINT, CASH_POINT_CRISTAL, 300),
+		(6, CASH_PRICE_POINT, CASH_POINT_CRISTAL, 1000),
+		(7, CASH_PRICE_POINT, CASH_POINT_CRISTAL, 500),
 	};
 	static long g_LastCashItemIdx = 1000000;
 	static ulong g_LastPaymentIdx;
@@ -169,7 +169,7 @@ public partial class CConnection
 		Send(Writer.Buff, Writer.Size);
 	}
 
-	// A payment not yet withdrawn: its goods are taken back and it is marked withdrawn (state 1).
+	// A payment not yet withdrawn: its goods are taken back and it is marked withdrawing (state 1), as the client marks it.
 	[Answers(ESEND_CMD.SEND_CMD_WITHDRAWPAYMENT)]
 	void AnsWithdrawPayment(CPacketReader Reader)
 	{
@@ -204,7 +204,7 @@ public partial class CConnection
 	// Gives (Sign 1) or takes back (Sign -1) what the product gives.
 	void CashGive(ushort ProductId, int Sign, List<ITEM_INFO> Items, List<POINT_INFO> Points)
 	{
-		(ushort Type, ushort Id, int Amount) Give = g_CashGive[ProductId];
+		(ushort ProductId, ushort Type, ushort Id, int Amount) Give = Array.Find(g_CashGive, g => g.ProductId == ProductId);
 		if (Give.Type == CASH_PRICE_POINT) Points.Add(SetPoint(m_Character, Give.Id, GetPoint(m_Character, Give.Id) + Sign * Give.Amount));
 		else Items.Add(CashAddItem(Give.Id, Sign * Give.Amount));
 	}

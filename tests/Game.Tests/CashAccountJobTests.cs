@@ -27,7 +27,7 @@ public class CashAccountJobTests : IDisposable
 	static void Restart()
 	{
 		string Saved = Application.persistentDataPath;
-		LoginJobs.StopClient();
+		LoginJobs.StopClient(false);
 		Environment.SetEnvironmentVariable("GAME_PERSISTENT", Saved);
 		Boot.Start();
 		Boot.Frames(60);
@@ -144,7 +144,10 @@ public class CashAccountJobTests : IDisposable
 		WaitForText(CELL + "Name", "100 Crystals");
 		Assert.Equal("Charge", LoginJobs.Label("CashShopWindow/Tab0/m_Label"));
 		Assert.Equal("1,200", LoginJobs.Label(CELL + "Price"));
+		// The server's charge event (its list asked for on entering): its uses on the tab, its bonus on the goods.
 		Assert.Equal("Double crystals\n0 / 10", LoginJobs.Label("CashShopWindow/Tab1/Event"));
+		Assert.Equal("100", LoginJobs.Label(CELL + "m_BeforeAmountCntLabel"));
+		Assert.Equal("200", LoginJobs.Label(CELL + "m_EventAmountCntLabel"));
 
 		LoginJobs.Click("CashShopWindow/Tab1");
 		WaitForText(CELL + "Name", "Potion Pack");
@@ -155,5 +158,73 @@ public class CashAccountJobTests : IDisposable
 		Assert.Equal("x5", LoginJobs.Label("MsgItemBox/IconPos/0/Count"));
 		Assert.Equal(Cristal - 50, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL));
 		Assert.Equal(Potions + 5, Global.ItemMgr.GetItemCount(2001));
+	}
+
+	// Job 5: a money item goes to the store (billing stand-in), which answers unpaid: the client cancels the payload
+	// and offers the restore page, where the store has nothing to restore.
+	[Fact]
+	public void BuyWithMoneyIsUnpaidCancelledAndRestoreFindsNothing()
+	{
+		LoginJobs.ToTown();
+		long Cristal = Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL);
+		ShowFromHeroMenu("CashShopButton");
+		WaitForText(CELL + "Name", "100 Crystals");
+		LoginJobs.Click(CELL + "Buy");
+		Assert.Equal("Buy 100 Crystals for 1,200 KRW?", LoginJobs.Label("MsgBoxPoint/Text"));
+		LoginJobs.Click("MsgBoxPoint/OK");
+		WaitForText("MsgBox/Text", Global.DataMgr.GetInterFaceText(12068));
+		Assert.Equal(Cristal, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL));
+		WaitUntil(() => Global.NetworkMgr.IsNetLock(ENET_LOCK.CASH) == false);
+
+		LoginJobs.Click("MsgBox/Yes");
+		LoginJobs.WaitFor("GameOptionWindow/TabRestore/Restore");
+		Assert.Equal("Google Play", LoginJobs.Label("GameOptionWindow/TabRestore/Store"));
+		LoginJobs.Click("GameOptionWindow/TabRestore/Restore");
+		WaitForText("MsgBox/Text", Global.DataMgr.GetInterFaceText(12067));
+	}
+
+	// Job 6: a purchase the store has been paid for (the test's own call) gives the goods and shows in the payment log,
+	// whose withdraw takes them back.
+	[Fact]
+	public void PaidPurchaseShowsInThePaymentLogAndIsWithdrawn()
+	{
+		LoginJobs.ToTown();
+		long Cristal = Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL);
+		UnityPlayerActivity.s_BuyResponse = (int)EIABHELPER_ERROR.OK;
+		ShowFromHeroMenu("CashShopButton");
+		WaitForText(CELL + "Name", "100 Crystals");
+		LoginJobs.Click(CELL + "Buy");
+		LoginJobs.Click("MsgBoxPoint/OK");
+		WaitUntil(() => Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL) == Cristal + 100);
+		WaitUntil(() => Boot.ScreenText().Contains(Global.DataMgr.GetInterFaceText(12060)));
+		Assert.Contains("Bought 100 Crystals for 1,200 KRW.", Boot.ScreenText());
+		foreach (string Box in new[] { "MsgBox/OK", "MsgItemBox/OK" })
+			while (Boot.Find(Box) != null) LoginJobs.Click(Box);
+
+		LoginJobs.Click(MENU + "Top/BackButton");
+		LoginJobs.Click(MENU + "MainMenuBtns/Btns/OptionButton");
+		LoginJobs.Click("GameOptionWindow/BtnPaymentLog");
+		WaitForText("GameOptionWindow/TabPaymentLog/List/Grid/PaymentLogCell/Name", "100 Crystals");
+		Assert.Equal("1,200 KRW", LoginJobs.Label("GameOptionWindow/TabPaymentLog/List/Grid/PaymentLogCell/Price"));
+		LoginJobs.Click("GameOptionWindow/TabPaymentLog/List/Grid/PaymentLogCell/Withdraw");
+		LoginJobs.Click("MsgBox/Yes");
+		WaitForText("GameOptionWindow/TabPaymentLog/List/Grid/PaymentLogCell/State", "Withdrawing");
+		Assert.Equal(Cristal, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL));
+	}
+
+	// Job 7: the event window's monthly pay, package and growth plan pages list their goods.
+	[Fact]
+	public void EventPagesListTheirGoods()
+	{
+		LoginJobs.ToTown();
+		ShowFromHeroMenu("EventButton");
+		WaitForText("EventWindow/MounthPay/Vip/Title", "VIP Monthly Crystals");
+		Assert.Equal("Monthly Crystals", LoginJobs.Label("EventWindow/MounthPay/Normal/Title"));
+		Assert.Equal("3,300", LoginJobs.Label("EventWindow/MounthPay/Normal/Price"));
+		LoginJobs.Click("EventWindow/Btns/Btn2");
+		WaitForText("EventWindow/Package/List/Grid/PackageCell/Name", "Starter Package");
+		LoginJobs.Click("EventWindow/Btns/Btn1");
+		WaitForText("EventWindow/GrowthPlan/Price", "9,900");
+		Assert.True(Boot.Find("EventWindow/GrowthPlan/Buy").GetComponent<UIButton>().isEnabled);
 	}
 }
