@@ -86,6 +86,26 @@ public class CashAccountJobTests : IDisposable
 		Assert.Equal(EACCOUNT_TYPE.Google, Global.GameMgr.m_Option.AccountType);
 	}
 
+	// Job 2: the options' change account tells the server and goes back to the login scene's account move; Cancel
+	// shows the login buttons of the account kept.
+	[Fact]
+	public void OptionsChangeAccountGoesBackToTheLoginScene()
+	{
+		LoginJobs.ToTown();
+		ShowFromHeroMenu("OptionButton");
+		LoginJobs.Click("GameOptionWindow/BtnAccount");
+		LoginJobs.Click("GameOptionWindow/TabAccount/Account/ChangeAccount");
+		LoginJobs.Click("MsgBox/Yes");
+		LoginJobs.WaitFor("ChangeUserSiteWindow/Cancel");
+
+		Assert.Null(Global.HERO);
+		Assert.Null(Boot.Find("LoginWindow/Login"));
+		LoginJobs.Click("ChangeUserSiteWindow/Cancel");
+		Assert.NotNull(Boot.Find("LoginWindow/Login"));
+		Assert.NotNull(Boot.Find("LoginWindow/ChangeAccount"));
+		Assert.Equal(EACCOUNT_TYPE.Google, Global.GameMgr.m_Option.AccountType);
+	}
+
 	// Job 2: delete account asks for the check word, revokes Google, and the server drops the account; the game ends
 	// and the next start is a new player.
 	[Fact]
