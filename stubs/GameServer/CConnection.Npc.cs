@@ -20,11 +20,12 @@ public partial class CCharacter
 
 public partial class CConnection
 {
-	// The town's NPCs (Race is the npcdef row) where a new character stands: the merchant (shop, friendship) and the elder (quests).
+	// The town's NPCs (Race is the npcdef row) near where a new character stands: the merchant (shop, friendship) and
+	// the elder (quests).
 	static readonly NPC_INFO[] g_Npcs =
 	{
-		new NPC_INFO { Id = 50001, Race = 1, FieldId = TOWN_FIELD_ID, PosX = 4f, PosY = 4f, DestPosX = 4f, DestPosY = 4f, DirY = -1f, MoveSpeed = 1f },
-		new NPC_INFO { Id = 50002, Race = 2, FieldId = TOWN_FIELD_ID, PosX = -4f, PosY = 4f, DestPosX = -4f, DestPosY = 4f, DirY = -1f, MoveSpeed = 1f },
+		new NPC_INFO { Id = 50001, Race = 1, FieldId = TOWN_FIELD_ID, PosX = FIELD_CENTER + 4f, PosY = FIELD_CENTER + 4f, DestPosX = FIELD_CENTER + 4f, DestPosY = FIELD_CENTER + 4f, DirY = -1f, MoveSpeed = 1f },
+		new NPC_INFO { Id = 50002, Race = 2, FieldId = TOWN_FIELD_ID, PosX = FIELD_CENTER - 4f, PosY = FIELD_CENTER + 4f, DestPosX = FIELD_CENTER - 4f, DestPosY = FIELD_CENTER + 4f, DirY = -1f, MoveSpeed = 1f },
 	};
 	// The shop's goods (price in money, SHOPITEM_INFO.Amount) and what the stand-in pays for an item sold.
 	static readonly SHOPITEM_INFO[] g_ShopItems =
@@ -204,7 +205,7 @@ public partial class CConnection
 		REQ_BUYITEM Req = Reader.Read<REQ_BUYITEM>();
 		SHOPITEM_INFO Goods = Array.Find(g_ShopItems, g => g.Pos == Req.Pos && g.ItemId == Req.ItemId);
 		int Price = Goods.Amount * Req.Amount;
-		int Index = m_Character.m_Items.FindIndex(i => i.ItemId == Req.ItemId && i.Pos >= BAG_FIRST_PLACE);
+		int Index = m_Character.m_Items.FindIndex(i => i.ItemId == Req.ItemId && i.Pos >= INVEN_POS_MIN);
 		ushort Place = (Index >= 0) ? m_Character.m_Items[Index].Pos : NpcFreePlace();
 		ANS_BUYITEM Ans = new ANS_BUYITEM();
 		if (Goods.ItemId == 0 || Req.Amount == 0 || NpcPoint(Goods.ObjectId) < Price || Place == 0)
@@ -399,11 +400,10 @@ public partial class CConnection
 		Send(Ans);
 	}
 
-	const ushort BAG_FIRST_PLACE = 20;
 
 	ushort NpcFreePlace()
 	{
-		for (ushort Place = BAG_FIRST_PLACE; Place < m_Character.m_InvenMaxSize; Place++)
+		for (ushort Place = INVEN_POS_MIN; Place < m_Character.m_InvenMaxSize; Place++)
 			if (m_Character.m_Items.Exists(i => i.Pos == Place) == false) return Place;
 		return 0;
 	}

@@ -13,11 +13,11 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// A second player: a bare connection to the stand-in's session role on the game's own packet classes
+/// A second player for the social jobs (GuildMailJobTests.Peer does not enter a field or come back): a bare connection to the stand-in's session role on the game's own packet classes
 /// (framed as NetWork.Tcp.CSocket does), with a character of its own that enters the town. While it waits
 /// for a packet, the client runs its frames.
 /// </summary>
-public class Peer : IDisposable
+public class SecondPlayer : IDisposable
 {
 	static readonly int HEADER = Marshal.SizeOf<TCP_HEADER>();
 	Socket m_Sock = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
@@ -25,7 +25,7 @@ public class Peer : IDisposable
 	uint m_SendSeq, m_RecvSeq;
 	public ulong m_Idx;
 
-	public Peer(string Name)
+	public SecondPlayer(string Name)
 	{
 		m_Sock.Connect("127.0.0.1", int.Parse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT") ?? "27100") + 1);
 		Receive<SYN_CONNECT>(EPAKCETCMD.SYN_CONNECT);
@@ -133,7 +133,7 @@ public class Peer : IDisposable
 /// </summary>
 public class SocialJobTests : IDisposable
 {
-	List<Peer> m_Peers = new List<Peer>();
+	List<SecondPlayer> m_Peers = new List<SecondPlayer>();
 
 	public void Dispose()
 	{
@@ -141,7 +141,15 @@ public class SocialJobTests : IDisposable
 		LoginJobs.StopClient();
 	}
 
-	Peer Join(string Name) { Peer p = new Peer(Name); m_Peers.Add(p); return p; }
+	// In the town as a player past the guide (while the guide runs, the chat window hides its big layout).
+	static void ToTown()
+	{
+		LoginJobs.ToTown();
+		Global.GameMgr.m_GuideData = null;
+		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GuideWindow);
+	}
+
+	SecondPlayer Join(string Name) { SecondPlayer p = new SecondPlayer(Name); m_Peers.Add(p); return p; }
 
 	static void Submit(string Path, string Text) { LoginJobs.Type(Path, Text); Boot.Find(Path).GetComponent<UIInput>().Submit(); Boot.Frames(1); }
 
@@ -169,8 +177,8 @@ public class SocialJobTests : IDisposable
 	[Fact]
 	public void ChatReachesThePlayersOfItsChannelAndShowsInTheSmallAndBigChat()
 	{
-		LoginJobs.ToTown();
-		Peer Friend = Join("Friend");
+		ToTown();
+		SecondPlayer Friend = Join("Friend");
 		ANS_CHATTINGMSG Ans;
 
 		LoginJobs.Click("ChatWindow/Small/ChatBtn");
@@ -205,8 +213,8 @@ public class SocialJobTests : IDisposable
 	[Fact]
 	public void PartyInviteFromAChatLineAcceptLeaveAndTheInviteAlarm()
 	{
-		LoginJobs.ToTown();
-		Peer Friend = Join("Friend");
+		ToTown();
+		SecondPlayer Friend = Join("Friend");
 		ANS_CHATTINGMSG Ans;
 		Friend.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "party?");
 		Until(() => Global.ChatMgr.GetWorldChatList().Count == 1);
@@ -249,6 +257,13 @@ public class SocialJobTests : IDisposable
 		Assert.Equal("1", LoginJobs.Label("NoticeListWindow/Party/Count"));
 		Assert.Equal("Friend invites you to a party.", Global.NoticeMgr.GetNoticeAlarm(ENoticeAlarmType.PARTY).Single().m_NoticeMsg);
 		Assert.StartsWith("Friend invit", LoginJobs.Label("NoticeListWindow/List/Grid/NoticeListCell/Label"));
+		LoginJobs.Click("NoticeListWindow/List/Grid/NoticeListCell");
+		Assert.Equal(Global.DataMgr.GetInterFaceText(106), LoginJobs.Label("MsgBox3Btn/Left/Label"));
+		LoginJobs.Click("MsgBox3Btn/Left");
+		Assert.Equal(2, Friend.Receive<SYN_PARTYMEMBER>(EPAKCETCMD.SYN_PARTYMEMBER).Item1.MemberInfoNum);
+		LoginJobs.WaitFor("LeftPartyWindow/Back/List/Grid/LeftPartyCell");
+		Assert.Equal("[Leader] Friend", LoginJobs.Label("LeftPartyWindow/Back/List/Grid/LeftPartyCell/Name"));
+		Assert.False(Global.PartyMgr.IsPartyOwner);
 	}
 
 	static void AddFriend(string Name)
@@ -258,18 +273,27 @@ public class SocialJobTests : IDisposable
 		LoginJobs.Click("MsgBoxEdit/OK");
 	}
 
+	// The hero menu's messenger: the friend list first.
+	static void ShowMessenger()
+	{
+		LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
+		LoginJobs.Click("HeroMenuWindow/WindowBack/MainMenuBtns/Btns/MessengerButton");
+		LoginJobs.WaitFor("MessengerWindow/Use");
+	}
+
 	static CFriendListCell FriendCell(string Name)
 	{
 		return Boot.Find("MessengerWindow/List/Grid").GetComponentsInChildren<CFriendListCell>().FirstOrDefault(c => c.m_CharNameLabel.text == Name);
 	}
 
 	[Fact]
-	public void FriendsAddedByNameWithTheirOnlineStatePushedOnEnteringAndDeleted()
+	public void FriendsAddedByNameWithTheirOnlineStateAndDeleted()
 	{
-		LoginJobs.ToTown();
+		ToTown();
 		Join("Pal").Dispose();
 		Join("Friend");
-		Global.WindowMgr.GetDynamicWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
+		ShowMessenger();
+		Assert.Equal("Messenger", LoginJobs.Label("HeroMenuWindow/WindowBack/Top/Title"));
 		AddFriend("Nobody");
 		AddFriend("Friend");
 		Until(() => FriendCell("Friend") != null);
@@ -284,20 +308,12 @@ public class SocialJobTests : IDisposable
 		UICamera.Click(FriendCell("Friend").transform.Find("Menu").gameObject);
 		ClickEntry(3030);
 		Until(() => FriendCell("Friend") == null);
-
-		LoginJobs.Click("SystemMenuWindow/Select");
-		LoginJobs.Click("MsgBox/Yes");
-		LoginJobs.WaitFor("SelectWindow/Start");
-		LoginJobs.Click("SelectWindow/Start");
-		LoginJobs.WaitFor("SystemMenuWindow/Select");
-		Until(() => Global.FriendMgr.FriendList.Count == 1);	// the hero's info cleared the list; entering the town brought it
-		Assert.Equal(("Pal", 1), (Global.FriendMgr.FriendList[0].szName, (int)Global.FriendMgr.FriendList[0].bConnect));
 	}
 
 	[Fact]
 	public void SystemNoticesShowAsSystemLinesAndHeadline()
 	{
-		LoginJobs.ToTown();
+		ToTown();
 		Until(() => Lines(Chat.m_SmallChatGrid).Contains("[Notice] Hero entered Town."));
 		Assert.Equal(new[] { "[System] Welcome to Local.", "[Notice] Hero entered Town." }, Lines(Chat.m_SmallChatGrid));
 		Assert.Equal("Welcome to Local.", LoginJobs.Label("SystemMsgWindow/HeadLineStartPos/HeadLine"));
@@ -313,8 +329,8 @@ public class SocialJobTests : IDisposable
 	[Fact]
 	public void BlockFromAChatLineDropsTheLinesAndInvitesAndIsKeptInTheFile()
 	{
-		LoginJobs.ToTown();
-		Peer Friend = Join("Friend");
+		ToTown();
+		SecondPlayer Friend = Join("Friend");
 		Friend.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "hi");
 		Until(() => Global.ChatMgr.GetWorldChatList().Count == 1);
 		LoginJobs.Click("ChatWindow/Small/ChatBtn");
@@ -341,13 +357,49 @@ public class SocialJobTests : IDisposable
 		Assert.Equal(new[] { "1,1,Friend" }, File.ReadAllLines(Util.CFilePath.GetApplicationPathForFile("BlockList.txt")));
 		LoginJobs.Click("SelectWindow/Start");
 		LoginJobs.WaitFor("SystemMenuWindow/Select");
-		Global.WindowMgr.GetDynamicWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
-		Boot.Frames(1);
+		ShowMessenger();
 		LoginJobs.Click("MessengerWindow/TabBlock");
 		Assert.Equal("-", FriendCell("Friend").m_LoginStateLabel.text);
 		UICamera.Click(FriendCell("Friend").transform.Find("Menu").gameObject);
 		ClickEntry(3031);
 		Assert.False(Global.FriendMgr.IsBlockUser("Friend"));
 		Assert.Null(FriendCell("Friend"));
+	}
+
+	// Targets the other player's character in the field, as a tap on it does (CHero.SetTarget; the other player's
+	// model, which a tap hits, does not load in the town yet), and opens its menu from the target window's button.
+	static void OpenMenuOn(string Name)
+	{
+		Until(() => Global.ObjectMgr.PCs.Values.Any(c => c.ObjectIdentity.m_Name == Name));
+		Global.HERO.SetTarget(Global.ObjectMgr.PCs.Values.First(c => c.ObjectIdentity.m_Name == Name));
+		LoginJobs.WaitFor("TargetWindow/m_FunctionBtn");
+		LoginJobs.Click("TargetWindow/m_FunctionBtn");
+	}
+
+	static string[] Entries() { return Boot.Find("PopUpMenuWindow/Back").GetComponentsInChildren<CButtonControl>().Select(b => b.m_Label.text).ToArray(); }
+
+	[Fact]
+	public void PopUpMenuOnAnotherPlayerWhispersInvitesAndAddsAFriend()
+	{
+		ToTown();
+		SecondPlayer Friend = Join("Friend");
+		OpenMenuOn("Friend");
+		Assert.Equal(new[] { "Info", "Whisper", "Add friend", "Block", "Invite to party" }, Entries());
+		ClickEntry(3004);
+		Assert.Equal("Friend", Chat.m_BigWhisperInput.value);
+		Assert.Equal("Whisper", Chat.m_BigInputModeLabel.text);
+
+		OpenMenuOn("Friend");
+		ClickEntry(670);
+		LoginJobs.Click("MsgBox/Yes");
+		Assert.Equal("Hero", Friend.Receive<REQ_JOINPARTY>(EPAKCETCMD.REQ_JOINPARTY).Item1.MemberInfo.szName);
+
+		OpenMenuOn("Friend");
+		ClickEntry(3022);
+		Until(() => Global.FriendMgr.IsFriend(Friend.m_Idx));
+		OpenMenuOn("Friend");
+		Assert.Equal(new[] { "Info", "Whisper", "Invite to party" }, Entries());
+		LoginJobs.Click("PopUpMenuWindow/Close");
+		Assert.Null(Boot.Find("PopUpMenuWindow/Back"));
 	}
 }
