@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's player loop (not an engine type: the stand-in's own driver).
 // Engine.RunFrame() runs one frame: Time advances one fixed step (Engine.FrameStep, 1/30 s), pending async
 // operations finish, Start runs for new behaviours, then Update, coroutines, LateUpdate, and what
-// Destroy marked is destroyed. Engine.Reset() clears the scene and the clock (for tests).
+// Destroy marked is destroyed. Engine.Reset() clears the scene, the clock and the input (for tests).
 // Life-cycle messages (Awake, OnEnable, Start, Update, ...) are found by reflection on the behaviours' methods.
 using System;
 using System.Collections;
@@ -43,12 +43,12 @@ namespace UnityEngine
 				if (d.Value <= Time.time) { s_ToDestroy.Remove(d); DestroyNow(d.Key); }
 		}
 
-		// Clears the scene, the clock and every pending call, and reads the paths and PlayerPrefs again (for tests).
+		// Clears the scene, the clock, the input and every pending call, and reads the paths and PlayerPrefs again (for tests).
 		public static void Reset()
 		{
 			foreach (GameObject go in s_Objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
 			s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Pending.Clear(); s_ToDestroy.Clear();
-			Time.Reset(); QuitRequested = false; SceneManagement.SceneManager.s_Loaded = "";
+			Time.Reset(); Input.Reset(); QuitRequested = false; SceneManagement.SceneManager.s_Loaded = "";
 			Application.s_DataPath = Application.s_PersistentPath = null; PlayerPrefs.s_Values = null;
 		}
 
