@@ -2,7 +2,9 @@
 // dungeon (ANS_INDUNLIST), and the daily mission of a mission dungeon: picking a target gives the
 // first regen step (indunregen row 1), securing it without the hunt costs that step's clear price
 // (MISSION_PRICE crystals), counts one step of progress and pays MISSION_EXP. The PvP state a
-// character picks is held and told to the others in its field.
+// character picks is held and told to the others in its field. The boss event dungeon is open all
+// day (SYN_INDUNEVENTUPDATE after entering a field); its ranking ranks the characters the stand-in
+// holds by level.
 using System;
 using System.Collections.Generic;
 using NetWork.Tcp;
@@ -19,7 +21,8 @@ public partial class CCharacter
 public partial class CConnection
 {
 	// The dungeons a new character has entered and cleared (indundef rows).
-	public const ushort INDUN_NORMAL = 2001, INDUN_MISSION = 2004;
+	public const ushort INDUN_NORMAL = 2001, INDUN_MISSION = 2004, INDUN_BOSS = 2104;
+	const byte INDUN_EVENT_OPEN = 1;
 	// The first regen step's point value and clear price (crystals, the client's EPOINT_TYPE 0), and its reward.
 	const int MISSION_POINT = 100, MISSION_PRICE = 50, MISSION_EXP = 50;
 
@@ -118,5 +121,36 @@ public partial class CConnection
 		Syn.Id = m_Character.m_Info.Id;
 		Syn.PvpState = Ans.PvpState;
 		foreach (CConnection Other in FieldOthers()) Other.Send(Syn);
+	}
+
+	[AfterEnterMap]
+	void SynIndunEventUpdate()
+	{
+		SYN_INDUNEVENTUPDATE Syn = new SYN_INDUNEVENTUPDATE();
+		Syn.Header = Answer(EPAKCETCMD.SYN_INDUNEVENTUPDATE, 0);
+		Syn.IndunEventInfo.IndunId = INDUN_BOSS;
+		Syn.IndunEventInfo.State = INDUN_EVENT_OPEN;
+		Syn.IndunEventInfo.LeftTime = (uint)(DateTime.Today.AddDays(1) - DateTime.Now).TotalSeconds;
+		Send(Syn);
+	}
+
+	[Answers(ESEND_CMD.SEND_CMD_INDUNEVENTRANKING)]
+	void AnsIndunEventRanking(CPacketReader Reader)
+	{
+		List<CHARACTER_INFO> Ranked = new List<CHARACTER_INFO>();
+		foreach (CAccount Account in CAccount.All())
+			foreach (CCharacter Character in Account.m_Characters) Ranked.Add(Character.m_Info);
+		Ranked.Sort((a, b) => b.Lev.CompareTo(a.Lev));
+
+		ANS_INDUNEVENTRANKING Ans = new ANS_INDUNEVENTRANKING();
+		Ans.Header = Answer(EPAKCETCMD.ANS_INDUNEVENTRANKING, 0);
+		Ans.IndunId = Reader.Read<REQ_INDUNEVENTRANKING>().IndunId;
+		Ans.Rank = (uint)(Ranked.FindIndex(Info => Info.Idx == m_CharacterIdx) + 1);
+		Ans.RankInfoNum = (ushort)Ranked.Count;
+		CPacketWriter Writer = new CPacketWriter();
+		Writer.Write(Ans);
+		for (int i = 0; i < Ranked.Count; i++)
+			Writer.Write(new INDUNEVENTRANK_INFO { Rank = (uint)(i + 1), szName = Ranked[i].szName });
+		Send(Writer.Buff, Writer.Size);
 	}
 }

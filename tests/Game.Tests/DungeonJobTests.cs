@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -108,6 +109,29 @@ public class DungeonJobTests : IDisposable
 			Assert.Equal(Global.HERO.ObjectIdentity.m_Id, Other.Receive<PacketDef.SYN_CHANGEPVPSTATE>(PacketDef.EPAKCETCMD.SYN_CHANGEPVPSTATE).Item1.Id);
 			Until(() => Global.HERO.ObjectState.PVPState == EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_ALL);
 			Assert.Equal("All PK", LoginJobs.Label("HeroStateWindow/PkMode/Label"));
+		}
+	}
+
+	// The boss event's icon on the right-top HUD: its ranking of the characters the stand-in holds, and its button to the
+	// challenge where the boss dungeon stands.
+	[Fact]
+	public void BossEventIconShowsTheRankingAndGoesToTheChallenge()
+	{
+		LoginJobs.StartServer();
+		using (Peer Other = new Peer("Other"))
+		{
+			LoginJobs.ToTown();
+			LoginJobs.Click("RightTopWindow/WindowBack/Event Button");
+			LoginJobs.Click("RightTopWindow/WindowBack/EventIcons/EventIndunIcon");
+			LoginJobs.WaitFor("BossRankingWindow/WindowBack/List/Grid/BossRankingCell/Name");
+			CBossRankingWindow Ranking = Global.WindowMgr.GetActiveWindow<CBossRankingWindow>(EWINDOW_ID.BossRankingWindow);
+			Assert.Equal(new[] { "Other", "Hero" }, Ranking.m_Grid.DataList.Select(d => ((CBossRankingData)d).m_RankName).ToArray());
+			Assert.Contains("Rank 2", LoginJobs.Label("BossRankingWindow/WindowBack/HeroRecord"));
+
+			LoginJobs.Click("BossRankingWindow/WindowBack/Dungeon");
+			Assert.Null(Boot.Find("BossRankingWindow/WindowBack/Dungeon"));
+			Assert.Equal("Goblin King", LoginJobs.Label(ENTER + "m_IndunName"));
+			Assert.Equal("Goblin King", LoginJobs.Label(ENTER + "Challenge/Challenge4/m_NameLabel"));
 		}
 	}
 }
