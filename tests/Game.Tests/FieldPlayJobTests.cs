@@ -43,6 +43,7 @@ public class FieldPlayJobTests : IDisposable
 		Until(() => Global.ObjectMgr.Monsters.Values.Count(m => m != null && m.Unit != null) == 3);
 		Assert.Equal("Hunting Ground", LoginJobs.Label("MapWindow/m_MiniMapName"));
 		Assert.All(Global.ObjectMgr.Monsters.Values, m => Assert.Equal("Slime", m.ObjectIdentity.m_Name));
+		Assert.Equal(3, Global.MiniMap.m_Monsters.childCount);
 		Assert.All(Global.ObjectMgr.Monsters.Values, m => Assert.InRange(Vector3.Distance(m.Unit.ModelTransform.position, Global.HERO.Unit.ModelTransform.position), 1f, 10f));
 
 		UICamera.Press(Boot.Find("BottomWindow/Joystick"));
@@ -55,6 +56,11 @@ public class FieldPlayJobTests : IDisposable
 
 		using (Peer Other = new Peer("Other"))
 		{
+			// In the town it is not in the hero's field: nothing comes.
+			Other.Send(new REQ_ENTERMAP { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_ENTERMAP), FieldId = 1000 });
+			Other.Wait(EPAKCETCMD.ANS_ENTERMAP);
+			Boot.Frames(20);
+			Assert.DoesNotContain(Global.ObjectMgr.PCs.Values, c => c != null && c.ObjectIdentity.m_Name == "Other");
 			Other.Send(new REQ_MOVEWORLDMAP { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_MOVEWORLDMAP), FieldId = 1001 });
 			Other.Wait(EPAKCETCMD.ANS_MOVEMAP);
 			Other.Send(new REQ_ENTERMAP { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_ENTERMAP), FieldId = 1001 });
@@ -80,6 +86,7 @@ public class FieldPlayJobTests : IDisposable
 
 		LoginJobs.Click("BottomWindow/Skill1");
 		Until(() => Monster(Id).ObjectStatus.m_HP == 50);
+		Assert.True(Monster(Id).Unit.IsNameCard);
 		Until(() => Boot.Find("TargetWindow/m_Normal/HP").GetComponent<UISlider>().value == 0.5f);
 		// The cool time (1 s) passes; the second hit kills: EXP, the monster goes, a new one stands in its place.
 		Until(() => Global.SkillMgr.GetHeroSkillLearnList(101).m_CoolTime < CSyncTimer.g_Instance.SystemTime);
