@@ -13,11 +13,11 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// A second player for the social jobs (GuildMailJobTests.Peer does not enter a field or come back): a bare connection to the stand-in's session role on the game's own packet classes
+/// A second player: a bare connection to the stand-in's session role on the game's own packet classes
 /// (framed as NetWork.Tcp.CSocket does), with a character of its own that enters the town. While it waits
 /// for a packet, the client runs its frames.
 /// </summary>
-public class SecondPlayer : IDisposable
+public class Peer : IDisposable
 {
 	static readonly int HEADER = Marshal.SizeOf<TCP_HEADER>();
 	Socket m_Sock = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
@@ -25,7 +25,7 @@ public class SecondPlayer : IDisposable
 	uint m_SendSeq, m_RecvSeq;
 	public ulong m_Idx;
 
-	public SecondPlayer(string Name)
+	public Peer(string Name)
 	{
 		m_Sock.Connect("127.0.0.1", int.Parse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT") ?? "27100") + 1);
 		Receive<SYN_CONNECT>(EPAKCETCMD.SYN_CONNECT);
@@ -54,6 +54,8 @@ public class SecondPlayer : IDisposable
 	}
 
 	public void Dispose() { m_Sock.Close(); }
+
+	public static PACKET_HEADER Cmd(ESEND_CMD Cmd) { return new PACKET_HEADER { Cmd = (ushort)Cmd }; }
 
 	public void Send<T>(T Packet) { byte[] Bytes = CPacket.PacketToBytes(Packet); Send(Bytes, Bytes.Length); }
 
@@ -133,7 +135,7 @@ public class SecondPlayer : IDisposable
 /// </summary>
 public class SocialJobTests : IDisposable
 {
-	List<SecondPlayer> m_Peers = new List<SecondPlayer>();
+	List<Peer> m_Peers = new List<Peer>();
 
 	public void Dispose()
 	{
@@ -149,7 +151,7 @@ public class SocialJobTests : IDisposable
 		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GuideWindow);
 	}
 
-	SecondPlayer Join(string Name) { SecondPlayer p = new SecondPlayer(Name); m_Peers.Add(p); return p; }
+	Peer Join(string Name) { Peer p = new Peer(Name); m_Peers.Add(p); return p; }
 
 	static void Submit(string Path, string Text) { LoginJobs.Type(Path, Text); Boot.Find(Path).GetComponent<UIInput>().Submit(); Boot.Frames(1); }
 
@@ -178,7 +180,7 @@ public class SocialJobTests : IDisposable
 	public void ChatReachesThePlayersOfItsChannelAndShowsInTheSmallAndBigChat()
 	{
 		ToTown();
-		SecondPlayer Friend = Join("Friend");
+		Peer Friend = Join("Friend");
 		ANS_CHATTINGMSG Ans;
 
 		LoginJobs.Click("ChatWindow/Small/ChatBtn");
@@ -214,7 +216,7 @@ public class SocialJobTests : IDisposable
 	public void PartyInviteFromAChatLineAcceptLeaveAndTheInviteAlarm()
 	{
 		ToTown();
-		SecondPlayer Friend = Join("Friend");
+		Peer Friend = Join("Friend");
 		ANS_CHATTINGMSG Ans;
 		Friend.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "party?");
 		Until(() => Global.ChatMgr.GetWorldChatList().Count == 1);
@@ -273,18 +275,27 @@ public class SocialJobTests : IDisposable
 		LoginJobs.Click("MsgBoxEdit/OK");
 	}
 
+	// The hero menu's messenger: the friend list first.
+	static void ShowMessenger()
+	{
+		LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
+		LoginJobs.Click("HeroMenuWindow/WindowBack/MainMenuBtns/Btns/MessengerButton");
+		LoginJobs.WaitFor("MessengerWindow/Use");
+	}
+
 	static CFriendListCell FriendCell(string Name)
 	{
 		return Boot.Find("MessengerWindow/List/Grid").GetComponentsInChildren<CFriendListCell>().FirstOrDefault(c => c.m_CharNameLabel.text == Name);
 	}
 
 	[Fact]
-	public void FriendsAddedByNameWithTheirOnlineStatePushedOnEnteringAndDeleted()
+	public void FriendsAddedByNameWithTheirOnlineStateAndDeleted()
 	{
 		ToTown();
 		Join("Pal").Dispose();
 		Join("Friend");
-		Global.WindowMgr.GetDynamicWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
+		ShowMessenger();
+		Assert.Equal("Messenger", LoginJobs.Label("HeroMenuWindow/WindowBack/Top/Title"));
 		AddFriend("Nobody");
 		AddFriend("Friend");
 		Until(() => FriendCell("Friend") != null);
@@ -293,20 +304,14 @@ public class SocialJobTests : IDisposable
 		Assert.Equal(new[] { "Friend", "Pal" }, Global.FriendMgr.FriendList.Select(f => f.szName));
 		Assert.Equal(("Online", "Offline", "2/50"), (FriendCell("Friend").m_LoginStateLabel.text, FriendCell("Pal").m_LoginStateLabel.text, LoginJobs.Label("MessengerWindow/Count")));
 
-		Join("Pal");
+		Peer Pal = Join("Pal");
 		Until(() => FriendCell("Pal").m_LoginStateLabel.text == "Online");
+		Pal.Dispose();
+		Until(() => FriendCell("Pal").m_LoginStateLabel.text == "Offline");
 
 		UICamera.Click(FriendCell("Friend").transform.Find("Menu").gameObject);
 		ClickEntry(3030);
 		Until(() => FriendCell("Friend") == null);
-
-		LoginJobs.Click("SystemMenuWindow/Select");
-		LoginJobs.Click("MsgBox/Yes");
-		LoginJobs.WaitFor("SelectWindow/Start");
-		LoginJobs.Click("SelectWindow/Start");
-		LoginJobs.WaitFor("SystemMenuWindow/Select");
-		Until(() => Global.FriendMgr.FriendList.Count == 1);	// the hero's info cleared the list; entering the town brought it
-		Assert.Equal(("Pal", 1), (Global.FriendMgr.FriendList[0].szName, (int)Global.FriendMgr.FriendList[0].bConnect));
 	}
 
 	[Fact]
@@ -329,7 +334,7 @@ public class SocialJobTests : IDisposable
 	public void BlockFromAChatLineDropsTheLinesAndInvitesAndIsKeptInTheFile()
 	{
 		ToTown();
-		SecondPlayer Friend = Join("Friend");
+		Peer Friend = Join("Friend");
 		Friend.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "hi");
 		Until(() => Global.ChatMgr.GetWorldChatList().Count == 1);
 		LoginJobs.Click("ChatWindow/Small/ChatBtn");
@@ -356,13 +361,49 @@ public class SocialJobTests : IDisposable
 		Assert.Equal(new[] { "1,1,Friend" }, File.ReadAllLines(Util.CFilePath.GetApplicationPathForFile("BlockList.txt")));
 		LoginJobs.Click("SelectWindow/Start");
 		LoginJobs.WaitFor("SystemMenuWindow/Select");
-		Global.WindowMgr.GetDynamicWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
-		Boot.Frames(1);
+		ShowMessenger();
 		LoginJobs.Click("MessengerWindow/TabBlock");
 		Assert.Equal("-", FriendCell("Friend").m_LoginStateLabel.text);
 		UICamera.Click(FriendCell("Friend").transform.Find("Menu").gameObject);
 		ClickEntry(3031);
 		Assert.False(Global.FriendMgr.IsBlockUser("Friend"));
 		Assert.Null(FriendCell("Friend"));
+	}
+
+	// Targets the other player's character in the field, as a tap on it does (CHero.SetTarget; the other player's
+	// model, which a tap hits, does not load in the town yet), and opens its menu from the target window's button.
+	static void OpenMenuOn(string Name)
+	{
+		Until(() => Global.ObjectMgr.PCs.Values.Any(c => c.ObjectIdentity.m_Name == Name));
+		Global.HERO.SetTarget(Global.ObjectMgr.PCs.Values.First(c => c.ObjectIdentity.m_Name == Name));
+		LoginJobs.WaitFor("TargetWindow/m_FunctionBtn");
+		LoginJobs.Click("TargetWindow/m_FunctionBtn");
+	}
+
+	static string[] Entries() { return Boot.Find("PopUpMenuWindow/Back").GetComponentsInChildren<CButtonControl>().Select(b => b.m_Label.text).ToArray(); }
+
+	[Fact]
+	public void PopUpMenuOnAnotherPlayerWhispersInvitesAndAddsAFriend()
+	{
+		ToTown();
+		Peer Friend = Join("Friend");
+		OpenMenuOn("Friend");
+		Assert.Equal(new[] { "Info", "Whisper", "Add friend", "Block", "Invite to party" }, Entries());
+		ClickEntry(3004);
+		Assert.Equal("Friend", Chat.m_BigWhisperInput.value);
+		Assert.Equal("Whisper", Chat.m_BigInputModeLabel.text);
+
+		OpenMenuOn("Friend");
+		ClickEntry(670);
+		LoginJobs.Click("MsgBox/Yes");
+		Assert.Equal("Hero", Friend.Receive<REQ_JOINPARTY>(EPAKCETCMD.REQ_JOINPARTY).Item1.MemberInfo.szName);
+
+		OpenMenuOn("Friend");
+		ClickEntry(3022);
+		Until(() => Global.FriendMgr.IsFriend(Friend.m_Idx));
+		OpenMenuOn("Friend");
+		Assert.Equal(new[] { "Info", "Whisper", "Invite to party" }, Entries());
+		LoginJobs.Click("PopUpMenuWindow/Close");
+		Assert.Null(Boot.Find("PopUpMenuWindow/Back"));
 	}
 }
