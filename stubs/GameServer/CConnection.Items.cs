@@ -2,7 +2,7 @@
 // armour, potions, a craft jewel, materials), money and skill points; use, remove, bag expansion, equip
 // and unequip, the helmet option, stats and gear score, another character's view info, skill learn and
 // reset and the quick slots, all answered from the records the stand-in holds. Results are plain: a use
-// spends one, an expansion opens one slot for EXPAND_PRICE money, a learnt skill costs one skill point,
+// spends one (the potion heals), an expansion opens one slot for EXPAND_PRICE money, a learnt skill costs one skill point,
 // stats and gear score count the equipped items.
 using System;
 using System.Collections.Generic;
@@ -22,7 +22,7 @@ public partial class CConnection
 	public const ushort ITEM_SWORD = 1001, ITEM_ARMOR = 1101, ITEM_POTION = 2001, ITEM_CRAFTJEWEL = 3001, ITEM_MATERIAL = 4001;
 	static readonly ushort[] START_ITEMS = { ITEM_SWORD, ITEM_ARMOR, ITEM_POTION, ITEM_CRAFTJEWEL, ITEM_MATERIAL };
 	static readonly short[] START_AMOUNTS = { 1, 1, 10, 3, 20 };
-	public const int START_MONEY = 10000, START_SKILLPOINT = 10;
+	public const int START_MONEY = 10000, START_SKILLPOINT = 10, POTION_HEAL = 20;
 	// Each bag expansion (invenexpanddef rows) opens one slot for this much money.
 	const int EXPAND_PRICE = 1000;
 	static long g_LastItemIdx;
@@ -70,7 +70,7 @@ public partial class CConnection
 		return m_Character.m_Items.FindIndex(i => i.Pos == Pos);
 	}
 
-	// A use spends one; the item goes with its new amount (0: gone).
+	// A use spends one; the item goes with its new amount (0: gone). The potion heals POTION_HEAL (its itemdef Value).
 	[Answers(ESEND_CMD.SEND_CMD_USEITEM)]
 	void AnsUseItem(CPacketReader Reader)
 	{
@@ -87,6 +87,17 @@ public partial class CConnection
 			Ans.ItemInfo = Item;
 		}
 		Send(Ans);
+		if (Index >= 0 && Ans.ItemInfo.ItemId == ITEM_POTION)
+		{
+			CHARACTER_INFO Info = m_Character.m_Info;
+			m_Character.m_Info.CurHp = Math.Min(Info.MaxHp, Info.CurHp + POTION_HEAL);
+			SYN_CHARACTERHP Hp = new SYN_CHARACTERHP();
+			Hp.Header = Answer(EPAKCETCMD.SYN_CHARACTERHP, 0);
+			Hp.Id = Info.Id;
+			Hp.CurHp = m_Character.m_Info.CurHp;
+			Hp.MaxHp = Info.MaxHp;
+			Send(Hp);
+		}
 	}
 
 	[Answers(ESEND_CMD.SEND_CMD_REMOVEITEM)]

@@ -81,6 +81,7 @@ public class InventoryJobTests : IDisposable
 		ClickFirst("Tab7");
 		LoginJobs.Click("ItemToolTip/Buttons/Button3");
 		WaitUntil(() => LoginJobs.Label(CELL + "/m_CountLabel") == "9");
+		WaitUntil(() => Global.HERO.ObjectStatus.m_HP == 70);
 
 		LoginJobs.Click("ItemToolTip/Buttons/Button1");
 		Assert.Null(Boot.Find("ItemToolTip/m_ItemName"));
