@@ -98,6 +98,11 @@ public class NpcJobTests : IDisposable
 		LoginJobs.Click("NumberBox/OK");
 		WaitUntil(() => Global.ItemMgr.GetItemCount(3050) == 2);
 		Assert.Equal(Start - 100, Money);
+		// More than the money held buys nothing.
+		Global.NetworkMgr.ReqBuyItem(50001, 3051, 1, 999, 0);
+		Boot.Frames(20);
+		Assert.Equal(0u, Global.ItemMgr.GetItemCount(3051));
+		Assert.Equal(Start - 100, Money);
 
 		LoginJobs.Click("NpcStoreWindow/Tab/Sell");
 		Assert.Equal("Sell", LoginJobs.Label("NpcStoreWindow/Back"));
@@ -108,5 +113,135 @@ public class NpcJobTests : IDisposable
 		LoginJobs.Click("MsgBox/Yes");
 		WaitUntil(() => Global.ItemMgr.GetItemCount(3050) == 0);
 		Assert.Equal(Start - 100 + 50, Money);
+	}
+
+	// The quest given by itself is tracked; a talk counts its step; its tracker cell walks the hero to the elder, who turns
+	// it in (a level up) and offers the next quest, accepted after its text pages; the hero menu's quest log lists it.
+	[Fact]
+	public void QuestsAreTrackedTurnedInAtTheElderAndListedInTheLog()
+	{
+		LoginJobs.ToTown();
+		const string CELL = "LeftQuestWindow/WindowBack/List/Grid/LeftQuestCell/";
+		Assert.Contains("A Word with the Elder", LoginJobs.Label(CELL + "Name"));
+		Assert.Equal("In progress", LoginJobs.Label(CELL + "State"));
+
+		TalkTo(MERCHANT);
+		LoginJobs.Click("NpcWindow/Close");
+		Assert.Equal("Done", LoginJobs.Label(CELL + "State"));
+
+		LoginJobs.Click("LeftQuestWindow/WindowBack/List/Grid/LeftQuestCell");
+		LoginJobs.WaitFor("NpcWindow/Name");
+		Assert.Equal("Elder Bran", LoginJobs.Label("NpcWindow/Name"));
+		Assert.Equal("Ah, there you are! Welcome to town.", LoginJobs.Label("NpcWindow/Text"));
+		Assert.Equal("100", LoginJobs.Label("NpcWindow/QuestReward/Reward0/Icon2D/m_CountLabel"));
+		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
+		WaitUntil(() => Global.HERO.ObjectInfo.m_Lev == 2);
+		Assert.True(Global.QuestMgr.IsCompleteQuest(1));
+
+		// The next quest's text, two pages: Next, then Accept.
+		Assert.Equal("Could you help me with something?", LoginJobs.Label("NpcWindow/Text"));
+		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
+		Assert.Equal("Talk to me again when you are ready.", LoginJobs.Label("NpcWindow/Text"));
+		Assert.Equal("Accept", LoginJobs.Label("NpcWindow/SubBtns/Btn0/Label"));
+		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
+		WaitUntil(() => Global.QuestMgr.IsActiveQuest(2));
+		LoginJobs.WaitFor(CELL + "Name");
+		Assert.Contains("The Elder's Errand", LoginJobs.Label(CELL + "Name"));
+
+		LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
+		LoginJobs.Click(MENU + "MainMenuBtns/Btns/QuestButton");
+		LoginJobs.Click("QuestWindow/List/Grid/QuestCell");
+		Assert.Equal("[Sub] The Elder's Errand", LoginJobs.Label("QuestWindow/List/Grid/QuestCell/Name"));
+		Assert.Equal("Talk to Elder Bran again(0/1)", LoginJobs.Label("QuestWindow/Subject"));
+	}
+
+	// The achievement done at the start is claimed once for its points; the points are exchanged for money.
+	[Fact]
+	public void AchievementIsClaimedOnceAndItsPointsExchanged()
+	{
+		LoginJobs.ToTown();
+		long Start = Money;
+		LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
+		LoginJobs.Click(MENU + "MainMenuBtns/Btns/AchieveButton");
+		const string CELL = "AchieveWindow/Daily/List/Grid/AchieveDailyListCell/";
+		LoginJobs.WaitFor(CELL + "Name");
+		Assert.Equal("Enter the world 1 time(s)", LoginJobs.Label(CELL + "Name"));
+		Assert.Equal("1 / 1", LoginJobs.Label(CELL + "ExpLabel"));
+		Assert.Equal("Claim", LoginJobs.Label(CELL + "Move/Label"));
+		Assert.Equal("0/10", LoginJobs.Label("AchieveWindow/Daily/Point"));
+		Assert.False(Boot.Find("AchieveWindow/Daily/Exchange").GetComponent<UIButton>().isEnabled);
+
+		LoginJobs.Click(CELL + "Move");
+		WaitUntil(() => Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ACHIEVE) == 10);
+		Assert.Equal("10/10", LoginJobs.Label("AchieveWindow/Daily/Point"));
+		Assert.Null(Boot.Find(CELL + "Move"));
+		// A second claim of the same process is refused by the stand-in.
+		Global.NetworkMgr.ReqRewardAchieve(1, 1);
+		Boot.Frames(20);
+		Assert.Equal(10, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ACHIEVE));
+
+		LoginJobs.Click("AchieveWindow/Daily/Exchange");
+		WaitUntil(() => Money == Start + 10);
+		Assert.Equal(0, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ACHIEVE));
+	}
+
+	// The bottom window's attendance button opens the hero menu's event window on the monthly attendance, which claims
+	// today's reward: the first day is marked; the weekly tab claims its own.
+	[Fact]
+	public void AttendanceMarksTheDayClaimed()
+	{
+		LoginJobs.ToTown();
+		LoginJobs.Click("BottomWindow/AttendBtn");
+		LoginJobs.WaitFor("EventWindow/Attendance/Fixed/Day0/Day");
+		Assert.Equal("Monthly Attendance", LoginJobs.Label("EventWindow/Title"));
+		WaitUntil(() => Global.AttendanceMgr.IsRecved(1, 0));
+		Assert.False(Global.AttendanceMgr.IsRecved(1, 1));
+		Assert.NotNull(Boot.Find("EventWindow/Attendance/Fixed/Day0/Complete"));
+		Assert.Null(Boot.Find("EventWindow/Attendance/Fixed/Day1/Complete"));
+		Assert.Equal("x100", LoginJobs.Label("EventWindow/Attendance/Fixed/Day0/Amount"));
+
+		LoginJobs.Click("EventWindow/Btns/Btn4");
+		Assert.Equal("Weekly Attendance", LoginJobs.Label("EventWindow/Title"));
+		WaitUntil(() => Global.AttendanceMgr.IsRecved(2, 0));
+		Assert.Equal("Day 1", LoginJobs.Label("EventWindow/WeekAttendance/Day0/Title"));
+		Assert.NotNull(Boot.Find("EventWindow/WeekAttendance/Day0/Complete"));
+		Assert.Null(Boot.Find("EventWindow/WeekAttendance/Day1/Complete"));
+	}
+
+	// A new character's guide: its button opens the guide NPC's pages, and their end saves the guide done (GD_<server>).
+	// The hero menu's share button is locked below level 2; the first quest's level opens it.
+	[Fact]
+	public void GuideRunsForANewCharacterAndALockedContentOpensWithALevel()
+	{
+		LoginJobs.ToTown();
+		LoginJobs.WaitFor("GuideWindow/Guid/Top/Open");
+		LoginJobs.Click("GuideWindow/Guid/Top/Open");
+		Assert.Equal("Welcome, hero! Elder Bran is waiting for you.", LoginJobs.Label("GuideWindow/Guid/NpcTalk/Label"));
+		Assert.Equal("Next", LoginJobs.Label("GuideWindow/Guid/NpcTalk/Next/Label"));
+		LoginJobs.Click("GuideWindow/Guid/NpcTalk/Next");
+		Assert.Equal("Tap the quest on the left to walk to him.", LoginJobs.Label("GuideWindow/Guid/NpcTalk/Label"));
+		Assert.Equal("Close", LoginJobs.Label("GuideWindow/Guid/NpcTalk/Next/Label"));
+		LoginJobs.Click("GuideWindow/Guid/NpcTalk/Next");
+		Assert.Null(Boot.Find("GuideWindow/Guid/NpcTalk/Label"));
+		CGuideData Saved = new CGuideData("GD_" + GlobalValue.ServerIdx);
+		Saved.LoadData();
+		Assert.Equal(1, Saved.GuideDefComplteID);
+
+		const string LOCK = MENU + "MainMenuBtns/Btns/LinkButton/m_Lock";
+		LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
+		Assert.NotNull(Boot.Find(LOCK));
+		LoginJobs.Click(MENU + "Top/CloseButton");
+
+		TalkTo(MERCHANT);
+		LoginJobs.Click("NpcWindow/Close");
+		TalkTo(ELDER);
+		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
+		WaitUntil(() => Global.HERO.ObjectInfo.m_Lev == 2);
+		LoginJobs.Click("NpcWindow/Close");
+		LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
+		Assert.Null(Boot.Find(LOCK));
+		Assert.NotNull(Boot.Find(MENU + "MainMenuBtns/Btns/LinkButton"));
+		// The guide goes on to its last step, which ends at level 3.
+		Assert.NotNull(Global.GameMgr.m_GuideData);
 	}
 }
