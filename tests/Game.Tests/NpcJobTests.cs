@@ -241,7 +241,25 @@ public class NpcJobTests : IDisposable
 		LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
 		Assert.Null(Boot.Find(LOCK));
 		Assert.NotNull(Boot.Find(MENU + "MainMenuBtns/Btns/LinkButton"));
-		// The guide goes on to its last step, which ends at level 3.
+		LoginJobs.Click(MENU + "Top/CloseButton");
+
+		// The guide goes on to its last step, which ends it at level 3: the next quest done.
 		Assert.NotNull(Global.GameMgr.m_GuideData);
+		TalkTo(ELDER);
+		Assert.Equal("Quest", LoginJobs.Label("NpcWindow/MainBtns/Btn0/Label"));
+		LoginJobs.Click("NpcWindow/MainBtns/Btn0");
+		Assert.Equal("The Elder's Errand", LoginJobs.Label("NpcWindow/Quest/List/Grid/NpcQuestCell/Label"));
+		LoginJobs.Click("NpcWindow/Quest/List/Grid/NpcQuestCell");
+		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
+		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
+		WaitUntil(() => Global.QuestMgr.IsActiveQuest(2));
+		TalkTo(MERCHANT);
+		LoginJobs.Click("NpcWindow/Close");
+		TalkTo(ELDER);
+		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
+		WaitUntil(() => Global.HERO.ObjectInfo.m_Lev == 3);
+		WaitUntil(() => Global.GameMgr.m_GuideData == null);
+		Saved.LoadData();
+		Assert.Equal(2, Saved.GuideDefComplteID);
 	}
 }
