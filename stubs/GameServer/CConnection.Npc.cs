@@ -2,7 +2,7 @@
 // quests, achievements and attendance. The stand-in holds per character what the client asked for
 // (friendship with each NPC, quests in progress, achievements, attendance) and answers from it;
 // results are plain: a talk or a gift raises friendship by a fixed step, a quest step counts one,
-// a quest's reward raises the level by one, a claim gives a fixed sum.
+// a quest's reward raises the level by one, an achievement claimed gives a fixed sum of points.
 using System;
 using System.Collections.Generic;
 using NetWork.Tcp;
