@@ -213,7 +213,7 @@ public class SocialJobTests : IDisposable
 	}
 
 	[Fact]
-	public void PartyInviteFromAChatLineAcceptLeaveAndTheInviteAlarm()
+	public void PartyInviteFromAChatLinePartyChatPutOutAndAnInviteAcceptedInTheNoticeListThenLeft()
 	{
 		ToTown();
 		Peer Friend = Join("Friend");
@@ -246,9 +246,11 @@ public class SocialJobTests : IDisposable
 		Assert.Equal((ushort)ECHAT_TYPE.ECHAT_TYPE_PARTY, Ans.Type);
 		Until(() => Lines(Chat.m_BigChatGrid).SequenceEqual(new[] { "[Party] [Hero] follow me" }));
 
-		LoginJobs.Click("LeftPartyWindow/Back/Quit");
+		LoginJobs.Click("LeftPartyWindow/Back/List/Grid/LeftPartyCell");
+		ClickEntry(671);
+		Assert.Equal("Put Friend out of the party?", LoginJobs.Label("MsgBox/Text"));
 		LoginJobs.Click("MsgBox/Yes");
-		Assert.Equal(Global.HERO.ObjectIdentity.m_Idx, Friend.Receive<ANS_QUITPARTY>(EPAKCETCMD.ANS_QUITPARTY).Item1.CharacterIdx);
+		Assert.Equal(Friend.m_Idx, Friend.Receive<ANS_QUITPARTY>(EPAKCETCMD.ANS_QUITPARTY).Item1.CharacterIdx);
 		Until(() => Global.PartyMgr.IsParty == false && Boot.Find("LeftPartyWindow/Back") == null);
 
 		REQ_JOINPARTY Back = new REQ_JOINPARTY();
@@ -266,6 +268,11 @@ public class SocialJobTests : IDisposable
 		LoginJobs.WaitFor("LeftPartyWindow/Back/List/Grid/LeftPartyCell");
 		Assert.Equal("[Leader] Friend", LoginJobs.Label("LeftPartyWindow/Back/List/Grid/LeftPartyCell/Name"));
 		Assert.False(Global.PartyMgr.IsPartyOwner);
+
+		LoginJobs.Click("LeftPartyWindow/Back/Quit");
+		LoginJobs.Click("MsgBox/Yes");
+		Assert.Equal(Global.HERO.ObjectIdentity.m_Idx, Friend.Receive<ANS_QUITPARTY>(EPAKCETCMD.ANS_QUITPARTY).Item1.CharacterIdx);
+		Until(() => Global.PartyMgr.IsParty == false && Boot.Find("LeftPartyWindow/Back") == null);
 	}
 
 	static void AddFriend(string Name)
