@@ -338,7 +338,7 @@ public class SocialJobTests : IDisposable
 	}
 
 	[Fact]
-	public void BlockFromAChatLineDropsTheLinesAndInvitesAndIsKeptInTheFile()
+	public void BlockFromAChatLineDropsTheLinesAndInvitesAndIsKeptInTheFileAndTheFriendListIsPushedOnEntering()
 	{
 		ToTown();
 		Peer Friend = Join("Friend");
@@ -362,12 +362,22 @@ public class SocialJobTests : IDisposable
 		Assert.Single(Global.ChatMgr.GetWorldChatList());
 		Assert.Null(Global.NoticeMgr.GetNoticeAlarm(ENoticeAlarmType.PARTY));
 
+		// A friend from a chat line's friend button comes back in the list pushed on entering the town again.
+		Join("Pal").Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "hello");
+		Until(() => Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().Any(c => c.m_CellText.text.Contains("[Pal]")));
+		UICamera.Click(Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_CellText.text.Contains("[Pal]")).gameObject);
+		UICamera.Click(Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_BtnCell.activeSelf).m_Buttons[2].gameObject);
+		Assert.Equal("Add Pal as a friend?", LoginJobs.Label("MsgBox/Text"));
+		LoginJobs.Click("MsgBox/Yes");
+		Until(() => Global.FriendMgr.FriendList.Any(f => f.szName == "Pal"));
+
 		LoginJobs.Click("SystemMenuWindow/Select");
 		LoginJobs.Click("MsgBox/Yes");
 		LoginJobs.WaitFor("SelectWindow/Start");
 		Assert.Equal(new[] { "1,1,Friend" }, File.ReadAllLines(Util.CFilePath.GetApplicationPathForFile("BlockList.txt")));
 		LoginJobs.Click("SelectWindow/Start");
 		LoginJobs.WaitFor("SystemMenuWindow/Select");
+		Until(() => Global.FriendMgr.FriendList.Any(f => f.szName == "Pal"));	// the hero's info cleared the list
 		ShowMessenger();
 		LoginJobs.Click("MessengerWindow/TabBlock");
 		Assert.Equal("-", FriendCell("Friend").m_LoginStateLabel.text);
