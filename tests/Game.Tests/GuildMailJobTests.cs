@@ -119,6 +119,14 @@ public class GuildMailJobTests : IDisposable
 		Assert.True(Done());
 	}
 
+	// In the town as a player past the new character's guide (which takes the home button and hides the big chat).
+	static void ToTownPastTheGuide()
+	{
+		LoginJobs.ToTown();
+		Global.GameMgr.m_GuideData = null;
+		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GuideWindow);
+	}
+
 	// The hero menu (the right-top home button) and one of its buttons.
 	static void HeroMenu(string Button)
 	{
@@ -130,6 +138,15 @@ public class GuildMailJobTests : IDisposable
 	{
 		HeroMenu("GuildButton");
 		Until(() => !Global.WindowMgr.WaitingWindow.IsActive());
+	}
+
+	// The entry of the open pop-up menu that shows Text.
+	static void ClickMenu(uint Text)
+	{
+		LoginJobs.WaitFor("PopUpMenuWindow/Back");
+		UILabel Entry = Boot.Find("PopUpMenuWindow/Back").GetComponentsInChildren<UILabel>().First(Label => Label.text == Global.DataMgr.GetInterFaceText(Text));
+		UICamera.Click(Entry.transform.parent.gameObject);
+		Boot.Frames(1);
 	}
 
 	// A guild window tab, once its list has come.
@@ -329,10 +346,7 @@ public class GuildMailJobTests : IDisposable
 		LoginJobs.StartServer();
 		using (SecondPlayer Other = new SecondPlayer("Invitee"))
 		{
-			LoginJobs.ToTown();
-			// A player past the guide (while the guide runs, the chat window hides its big layout).
-			Global.GameMgr.m_GuideData = null;
-			Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GuideWindow);
+			ToTownPastTheGuide();
 			ShowGuild();
 			LoginJobs.Type("GuildWindow/Create/Name", "Inviters");
 			LoginJobs.Click("GuildWindow/Create/Submit");
@@ -394,6 +408,49 @@ public class GuildMailJobTests : IDisposable
 	}
 
 	[Fact]
+	public void AMembersPopUpChangesItsPositionExpelsItAndHandsTheGuildOver()
+	{
+		LoginJobs.StartServer();
+		using (SecondPlayer Other = new SecondPlayer("Deputy"))
+		{
+			LoginJobs.ToTown();
+			ShowGuild();
+			CGuildWindow Guild = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
+			LoginJobs.Type("GuildWindow/Create/Name", "Deputies");
+			LoginJobs.Click("GuildWindow/Create/Submit");
+			Until(() => Global.GuildMgr.GuildInfo.HasValue);
+			Func<GUILDMEMBER_INFO?> Deputy = () => Global.GuildMgr.OnLineMembList.Concat(Global.GuildMgr.OffLineMembList).Where(m => m.szName == "Deputy").Cast<GUILDMEMBER_INFO?>().FirstOrDefault();
+			Action Open = () =>
+			{
+				Until(() => Deputy() != null && Guild.MyInfoWin.m_Grid.DataList.Count == 2);
+				UICamera.Click(Guild.MyInfoWin.m_Grid.GetComponentsInChildren<GuildMemberCell>().First(Cell => Cell.m_MemberName.text == "Deputy").gameObject);
+				Boot.Frames(1);
+			};
+
+			Assert.Equal(0, Other.Join("Deputies", EPAKCETCMD.ANS_JOINGUILD).Rtn);
+			Open();
+			ClickMenu(4150);
+			LoginJobs.Click("MsgBox/Yes");
+			Until(() => Deputy().Value.Position == (ushort)EGUILDMEMBER_POSITION.EGUILDMEMBER_SUBMASTER);
+
+			Open();
+			ClickMenu(4024);
+			Assert.Equal(string.Format(Global.DataMgr.GetInterFaceText(4118), "Deputy"), LoginJobs.Label("MsgBox/Text"));
+			LoginJobs.Click("MsgBox/Yes");
+			Assert.Equal(1, Other.Receive<ANS_QUITGUILD>(EPAKCETCMD.ANS_QUITGUILD).Item1.bReject);
+			Until(() => Deputy() == null);
+
+			Assert.Equal(0, Other.Join("Deputies", EPAKCETCMD.ANS_JOINGUILD).Rtn);
+			Open();
+			ClickMenu(4023);
+			LoginJobs.Click("MsgBox/Yes");
+			Until(() => Global.GuildMgr.MyPosition == (ushort)EGUILDMEMBER_POSITION.EGUILDMEMBER_NORMAL);
+			Until(() => Deputy().Value.Position == (ushort)EGUILDMEMBER_POSITION.EGUILDMEMBER_MASTER);
+			Until(() => LoginJobs.Label("GuildWindow/Leave/Label") == Global.DataMgr.GetInterFaceText(4020));
+		}
+	}
+
+	[Fact]
 	public void MailIsReadItsItemReachesTheBagAndANewMailArrives()
 	{
 		LoginJobs.ToTown();
@@ -407,6 +464,31 @@ public class GuildMailJobTests : IDisposable
 		LoginJobs.Click("MsgBox/Yes");
 		Until(() => Global.ItemMgr.GetItemCount(2001) == Potions + 1);
 		Until(() => Boot.Find("MailBoxWIndow/List/Grid/MailCell") == null);
+	}
+
+	[Fact]
+	public void CouponIsTakenOnceAndItsGiftArrivesAsANewMail()
+	{
+		ToTownPastTheGuide();
+		HeroMenu("EventButton");
+		LoginJobs.Click("EventWindow/Btns/Btn5");
+		LoginJobs.Click("EventWindow/Coupon/Send");
+		Assert.True(Boot.Find("EventWindow/Coupon/Send").GetComponent<UIButton>().isEnabled);
+
+		LoginJobs.Type("EventWindow/Coupon/Input", "GIFT-2026");
+		LoginJobs.Click("EventWindow/Coupon/Send");
+		Assert.False(Boot.Find("EventWindow/Coupon/Send").GetComponent<UIButton>().isEnabled);
+		LoginJobs.WaitFor("MsgBox/Text");
+		Assert.Equal(Global.DataMgr.GetInterFaceText(3950), LoginJobs.Label("MsgBox/Text"));
+		LoginJobs.Click("MsgBox/OK");
+		Until(() => Global.PostMgr.NewPost && Global.NoticeMgr.GetNoticeAlarm(ENoticeAlarmType.MAIL) != null
+			&& Global.NoticeMgr.GetNoticeAlarm(ENoticeAlarmType.MAIL).Any(Alarm => Alarm.m_NoticeMsg == Global.DataMgr.GetInterFaceText(862)));
+
+		LoginJobs.Type("EventWindow/Coupon/Input", "GIFT-2026");
+		LoginJobs.Click("EventWindow/Coupon/Send");
+		LoginJobs.WaitFor("MsgBox/Text");
+		Assert.Equal(Global.DataMgr.GetErrorText((short)EERROR_CODE.ALREADYUSED_COUPON), LoginJobs.Label("MsgBox/Text"));
+		LoginJobs.Click("MsgBox/OK");
 	}
 
 	[Fact]
