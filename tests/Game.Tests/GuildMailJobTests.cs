@@ -12,81 +12,11 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// A second player: a bare connection to the stand-in's session server on the game's own packet classes, with a
-/// character in game.
-/// </summary>
-public class Peer : IDisposable
-{
-	static readonly int HEADER = Marshal.SizeOf<TCP_HEADER>();
-	static int s_Count;
-	Socket m_Sock = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-	uint m_SendSeq, m_RecvSeq;
-	public ulong m_Idx;
-	public string m_Name;
-
-	public Peer(string Name)
-	{
-		m_Name = Name;
-		m_Sock.Connect("127.0.0.1", int.Parse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT") ?? "27100") + 1);
-		m_Sock.ReceiveTimeout = 5000;
-		Wait(EPAKCETCMD.SYN_CONNECT);
-		Send(new REQ_LOGIN { Header = Cmd(ESEND_CMD.SEND_CMD_LOGIN), SId = 9, szUId = "peer" + ++s_Count + Name });
-		Send(new REQ_INSERTCHARACTER { Header = Cmd(ESEND_CMD.SEND_CMD_INSERTCHARACTER), szName = Name, Race = 1, Class = 1 });
-		Wait(EPAKCETCMD.ANS_CREATECHARACTER);
-		Send(new REQ_SELECTCHARACTERLIST { Header = Cmd(ESEND_CMD.SEND_CMD_SELECTCHARACTERLIST) });
-		CPacketReader List = Wait(EPAKCETCMD.ANS_CHARACTERLIST);
-		List.Read<ANS_SELECTCHARACTERLIST>();
-		m_Idx = List.Read<CHARACTERLIST_INFO>().Idx;
-		Send(new REQ_CHARACTERINFO { Header = Cmd(ESEND_CMD.SEND_CMD_CHARACTERINFO), CharacterIdx = m_Idx });
-		Wait(EPAKCETCMD.ANS_CHARACTERINFO);
-	}
-
-	public void Dispose() { m_Sock.Close(); }
-
-	public static PACKET_HEADER Cmd(ESEND_CMD Cmd) { return new PACKET_HEADER { Cmd = (ushort)Cmd }; }
-
-	public void Send<T>(T Packet) { SendBytes(CPacket.PacketToBytes(Packet)); }
-
-	void SendBytes(byte[] Data)
-	{
-		byte[] Frame = new byte[HEADER + Data.Length + 4];
-		int Size = Data.Length + 4;
-		CLHA.Compress(Data, Data.Length, Frame, HEADER, ref Size);
-		TCP_HEADER Header = new TCP_HEADER { Crc = CCRC.CRC16(Frame, HEADER, Size), Seq = ++m_SendSeq, Ver = CPacket.TCP_PACKET_HEADER_VER, Size = (uint)(HEADER + Size) };
-		Buffer.BlockCopy(CPacket.PacketToBytes(Header), 0, Frame, 0, HEADER);
-		m_Sock.Send(Frame, 0, HEADER + Size, SocketFlags.None);
-	}
-
-	byte[] Read(int n)
-	{
-		byte[] b = new byte[n];
-		for (int got = 0; got < n; ) { int r = m_Sock.Receive(b, got, n - got, SocketFlags.None); Assert.True(r > 0); got += r; }
-		return b;
-	}
-
-	// Reads the server's packets, passing others by, until one of Cmds comes; its reader.
-	public CPacketReader Wait(params EPAKCETCMD[] Cmds)
-	{
-		for (Stopwatch w = Stopwatch.StartNew(); w.ElapsedMilliseconds < 5000; )
-		{
-			TCP_HEADER h = CPacket.BytesToStruct<TCP_HEADER>(Read(HEADER));
-			byte[] Payload = Read((int)h.Size - HEADER);
-			int Size = 0;
-			CLHA.Uncompress(Payload, Payload.Length, new byte[0], ref Size);
-			byte[] Packet = new byte[Size];
-			CLHA.Uncompress(Payload, Payload.Length, Packet, ref Size);
-			if (Cmds.Contains((EPAKCETCMD)CPacket.BytesToStruct<PACKET_HEADER>(Packet).Cmd)) return new CPacketReader(Packet, Packet.Length);
-		}
-		throw new TimeoutException(Cmds[0].ToString());
-	}
-}
-
-/// <summary>
-/// What a second player (SocialJobTests' SecondPlayer) does in the guild jobs.
+/// What a second player (SocialJobTests' Peer) does in the guild jobs.
 /// </summary>
 public static class GuildPeer
 {
-	public static void CreateGuild(this SecondPlayer Other, string Name, EGUILD_JOIN_STATE JoinState)
+	public static void CreateGuild(this Peer Other, string Name, EGUILD_JOIN_STATE JoinState)
 	{
 		Other.Send(new REQ_CREATEGUILD { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_CREATEGUILD), GuildName = Name, RecruitMsg = "Welcome" });
 		Assert.Equal(0, Other.Receive<ANS_CREATEGUILD>(EPAKCETCMD.ANS_CREATEGUILD).Item1.Header.Rtn);
@@ -95,7 +25,7 @@ public static class GuildPeer
 	}
 
 	// Finds the guild by its name and asks to join it; the answer (ANS_JOINGUILD, or ANS_JOINWAITGUILD for an application).
-	public static PACKET_HEADER Join(this SecondPlayer Other, string Guild, EPAKCETCMD Answer)
+	public static PACKET_HEADER Join(this Peer Other, string Guild, EPAKCETCMD Answer)
 	{
 		Other.Send(new REQ_GUILDLIST { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_GUILDLIST), SearchType = (byte)EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_KEYWORD, SearchKeyword = Guild });
 		ulong Idx = Other.Receive<ANS_GUILDLIST>(EPAKCETCMD.ANS_GUILDLIST).Item2.Read<GUILDLIST>().Idx;
@@ -107,7 +37,7 @@ public static class GuildPeer
 /// <summary>
 /// Issue 23's jobs from the start, through the client's own windows and the game-server stand-in, as the Host's
 /// typed commands run them (LoginJobs has the steps before): guild, mail, coupon, rankings. A second player is a
-/// SecondPlayer.
+/// Peer.
 /// </summary>
 public class GuildMailJobTests : IDisposable
 {
@@ -160,7 +90,7 @@ public class GuildMailJobTests : IDisposable
 	public void CreateGuildRefusesATakenNameAndShowsTheNewGuild()
 	{
 		LoginJobs.StartServer();
-		using (SecondPlayer Other = new SecondPlayer("Rival"))
+		using (Peer Other = new Peer("Rival"))
 		{
 			Other.CreateGuild("Rivals", EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_AUTO);
 			LoginJobs.ToTown();
@@ -188,8 +118,8 @@ public class GuildMailJobTests : IDisposable
 	public void GuildsAreRankedFoundAppliedToCancelledAndJoined()
 	{
 		LoginJobs.StartServer();
-		using (SecondPlayer Closed = new SecondPlayer("Asker"))
-		using (SecondPlayer Open = new SecondPlayer("Opener"))
+		using (Peer Closed = new Peer("Asker"))
+		using (Peer Open = new Peer("Opener"))
 		{
 			Closed.CreateGuild("Askers", EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_ACCEPT);
 			Open.CreateGuild("Openers", EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_AUTO);
@@ -230,7 +160,7 @@ public class GuildMailJobTests : IDisposable
 	public void HistoryListsWhatHappenedAndTheMasterDisbandsAMemberLeaves()
 	{
 		LoginJobs.StartServer();
-		using (SecondPlayer Master = new SecondPlayer("Founder"))
+		using (Peer Master = new Peer("Founder"))
 		{
 			Master.CreateGuild("Founders", EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_AUTO);
 			LoginJobs.ToTown();
@@ -273,7 +203,7 @@ public class GuildMailJobTests : IDisposable
 	public void ManagementSetsTheRecruitAndTakesOrRefusesAnApplicant()
 	{
 		LoginJobs.StartServer();
-		using (SecondPlayer Other = new SecondPlayer("Applicant"))
+		using (Peer Other = new Peer("Applicant"))
 		{
 			LoginJobs.ToTown();
 			ShowGuild();
@@ -344,7 +274,7 @@ public class GuildMailJobTests : IDisposable
 	public void AnInviteFromAChatLineIsAcceptedAndTheGuildChatIsListedOnEntering()
 	{
 		LoginJobs.StartServer();
-		using (SecondPlayer Other = new SecondPlayer("Invitee"))
+		using (Peer Other = new Peer("Invitee"))
 		{
 			ToTownPastTheGuide();
 			ShowGuild();
@@ -387,7 +317,7 @@ public class GuildMailJobTests : IDisposable
 	public void NoticeReachesTheMembersAndANewMemberIsListed()
 	{
 		LoginJobs.StartServer();
-		using (SecondPlayer Other = new SecondPlayer("Member"))
+		using (Peer Other = new Peer("Member"))
 		{
 			LoginJobs.ToTown();
 			ShowGuild();
@@ -495,7 +425,7 @@ public class GuildMailJobTests : IDisposable
 	public void RankingsListTheCharactersTheStandInHolds()
 	{
 		LoginJobs.StartServer();
-		using (SecondPlayer Other = new SecondPlayer("Ranker"))
+		using (Peer Other = new Peer("Ranker"))
 		{
 			LoginJobs.ToTown();
 			HeroMenu("RankButton");
