@@ -341,7 +341,7 @@ public class GuildMailJobTests : IDisposable
 	public void AMembersPopUpChangesItsPositionExpelsItAndHandsTheGuildOver()
 	{
 		LoginJobs.StartServer();
-		using (SecondPlayer Other = new SecondPlayer("Deputy"))
+		using (Peer Other = new Peer("Deputy"))
 		{
 			LoginJobs.ToTown();
 			ShowGuild();
