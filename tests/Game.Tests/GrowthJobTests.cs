@@ -54,6 +54,14 @@ public class GrowthJobTests : IDisposable
 		LoginJobs.Click("WingWindow/WindowBack/BtnEquip");
 		WaitUntil(() => Global.HERO.Wing.CostumeID == 501);
 		Assert.Equal("Take off", LoginJobs.Label("WingWindow/WindowBack/BtnEquip/Label"));
+
+		// The second step fills the grade's EXP: grade 2.
+		LoginJobs.Click("WingWindow/WindowBack/TabWing");
+		LoginJobs.Click("WingWindow/WindowBack/GrowingUpUI/GrowingUpOnOffUI/BtnGrowingUp");
+		WaitUntil(() => Global.HERO.Wing.m_WingDef.Value.Grade == 2);
+		Assert.Equal("Grade 2", LoginJobs.Label("WingWindow/WindowBack/Grade"));
+		// The grade-up effect plays and ends; the screen takes touches again.
+		WaitUntil(() => Global.WindowMgr.Win_Root.m_UICamera.eventReceiverMask != 0);
 	}
 
 	[Fact]
@@ -141,7 +149,7 @@ public class GrowthJobTests : IDisposable
 		LoginJobs.Click("MsgBox/Yes");
 		LoginJobs.WaitFor("SelectWindow/Start");
 		// Five seconds at the select screen rest the character.
-		System.Threading.Thread.Sleep(6000);
+		System.Threading.Thread.Sleep(8000);
 		LoginJobs.Click("SelectWindow/Start");
 		LoginJobs.WaitFor("RestExpWindow/Req/Exp");
 		Assert.Equal("50", LoginJobs.Label("RestExpWindow/Req/Exp"));
