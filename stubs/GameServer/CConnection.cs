@@ -82,8 +82,7 @@ public partial class CConnection
 		{
 			Console.WriteLine("{0}: {1}", m_Type, e.Message);
 		}
-		// Another player who has gone too leaves its socket closed under the sends.
-		lock (CAccount.g_Lock) { try { LeaveField(); SendFriendState(0); } catch (SocketException) { } g_Sessions.Remove(this); }
+		lock (CAccount.g_Lock) { LeaveField(); SendFriendState(0); g_Sessions.Remove(this); }
 		m_Sock.Close();
 	}
 
@@ -143,7 +142,10 @@ public partial class CConnection
 		Header.Ver = CPacket.TCP_PACKET_HEADER_VER;
 		Header.Size = (uint)(HEADER_SIZE + PayloadSize);
 		Buffer.BlockCopy(CPacket.PacketToBytes(Header), 0, m_Send.Buff, 0, HEADER_SIZE);
-		m_Sock.Send(m_Send.Buff, 0, (int)Header.Size, SocketFlags.None);
+		// A packet for a player whose connection has gone is dropped; that connection ends on its own.
+		try { m_Sock.Send(m_Send.Buff, 0, (int)Header.Size, SocketFlags.None); }
+		catch (SocketException) { }
+		catch (ObjectDisposedException) { }
 	}
 
 	void OnPacket(byte[] Packet)
