@@ -58,7 +58,7 @@ public class FieldPlayJobTests : IDisposable
 		{
 			// In the town it is not in the hero's field: nothing comes.
 			Other.Send(new REQ_ENTERMAP { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_ENTERMAP), FieldId = 1000 });
-			Other.Wait(EPAKCETCMD.ANS_ENTERMAP);
+			Other.Receive<ANS_ENTERMAP>(EPAKCETCMD.ANS_ENTERMAP);
 			Boot.Frames(20);
 			Assert.DoesNotContain(Global.ObjectMgr.PCs.Values, c => c != null && c.ObjectIdentity.m_Name == "Other");
 			Other.Send(new REQ_MOVEWORLDMAP { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_MOVEWORLDMAP), FieldId = 1001 });
