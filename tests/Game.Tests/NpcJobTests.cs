@@ -116,7 +116,7 @@ public class NpcJobTests : IDisposable
 	}
 
 	// The quest given by itself is tracked; a talk counts its step; its tracker cell walks the hero to the elder, who turns
-	// it in (a level up) and offers the next quest, accepted after its text pages; the hero menu's quest log lists it.
+	// it in (a level up) and offers the next quest (go to a place), accepted after its text pages; the quest log lists it.
 	[Fact]
 	public void QuestsAreTrackedTurnedInAtTheElderAndListedInTheLog()
 	{
@@ -141,7 +141,7 @@ public class NpcJobTests : IDisposable
 		// The next quest's text, two pages: Next, then Accept.
 		Assert.Equal("Could you help me with something?", LoginJobs.Label("NpcWindow/Text"));
 		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
-		Assert.Equal("Talk to me again when you are ready.", LoginJobs.Label("NpcWindow/Text"));
+		Assert.Equal("Go to the well south of the square, then come back.", LoginJobs.Label("NpcWindow/Text"));
 		Assert.Equal("Accept", LoginJobs.Label("NpcWindow/SubBtns/Btn0/Label"));
 		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
 		WaitUntil(() => Global.QuestMgr.IsActiveQuest(2));
@@ -152,7 +152,7 @@ public class NpcJobTests : IDisposable
 		LoginJobs.Click(MENU + "MainMenuBtns/Btns/QuestButton");
 		LoginJobs.Click("QuestWindow/List/Grid/QuestCell");
 		Assert.Equal("[Sub] The Elder's Errand", LoginJobs.Label("QuestWindow/List/Grid/QuestCell/Name"));
-		Assert.Equal("Talk to Elder Bran again(0/1)", LoginJobs.Label("QuestWindow/Subject"));
+		Assert.Equal("Go to the well(0/1)", LoginJobs.Label("QuestWindow/Subject"));
 	}
 
 	// The achievement done at the start is claimed once for its points; the points are exchanged for money.
@@ -253,8 +253,9 @@ public class NpcJobTests : IDisposable
 		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
 		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
 		WaitUntil(() => Global.QuestMgr.IsActiveQuest(2));
-		TalkTo(MERCHANT);
-		LoginJobs.Click("NpcWindow/Close");
+		// Its tracker cell walks the hero to the quest's place, which counts its step (ReqQuestProcess).
+		LoginJobs.Click("LeftQuestWindow/WindowBack/List/Grid/LeftQuestCell");
+		WaitUntil(() => Global.QuestMgr.IsRewardStandby(2));
 		TalkTo(ELDER);
 		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
 		WaitUntil(() => Global.HERO.ObjectInfo.m_Lev == 3);
