@@ -115,7 +115,7 @@ public partial class CConnection
 		Guild.m_Members.Add(Member);
 		Guild.m_Info.MemberCnt = (ushort)Guild.m_Members.Count;
 		SetGuildInfo(Character, Guild);
-		Log(Guild, EGUILD_HISTORY.EGUILD_HISTORY_JOIN, Character.m_Info.szName);
+		Log(Guild, EGUILD_HISTORY.EGUILD_HISTORY_ENTERMEMBER, Character.m_Info.szName);
 
 		CConnection Session = FindSession(Character.m_Info.Idx);
 		if (Session == null) return;
@@ -133,7 +133,7 @@ public partial class CConnection
 		Guild.m_Members.Remove(Member);
 		Guild.m_Info.MemberCnt = (ushort)Guild.m_Members.Count;
 		SetGuildInfo(FindCharacter(CharacterIdx), null);
-		Log(Guild, bReject == 1 ? EGUILD_HISTORY.EGUILD_HISTORY_QUIT_FORCE_MEMBER : EGUILD_HISTORY.EGUILD_HISTORY_QUIT, Member.szName);
+		Log(Guild, bReject == 1 ? EGUILD_HISTORY.EGUILD_HISTORY_QUIT_FORCE_MEMBER : EGUILD_HISTORY.EGUILD_HISTORY_QUITMEMBER, Member.szName);
 
 		SYN_QUITGUILD Syn = new SYN_QUITGUILD();
 		Syn.Header = Answer(EPAKCETCMD.SYN_QUITGUILD, 0);
@@ -325,7 +325,7 @@ public partial class CConnection
 		GUILDMEMBER_INFO Changed = Guild.m_Members[Index];
 		Changed.Position = Req.Position;
 		Guild.m_Members[Index] = Changed;
-		Log(Guild, EGUILD_HISTORY.EGUILD_HISTORY_CHANGEPOSITION, Changed.szName, Req.Position);
+		Log(Guild, EGUILD_HISTORY.EGUILD_HISTORY_GIVEAUTHORITY, Changed.szName, Req.Position);
 		SYN_CHANGEGUILDPOSITION Syn = Copy(Req, new SYN_CHANGEGUILDPOSITION());
 		Syn.Header = Answer(EPAKCETCMD.SYN_CHANGEGUILDPOSITION, 0);
 		SendGuild(Guild, Syn);
@@ -506,7 +506,7 @@ public partial class CConnection
 			GUILDMEMBER_INFO Me = Guild.m_Members[Index];
 			Me.Contrib += CONTRIB_POINT;
 			Guild.m_Members[Index] = Me;
-			Log(Guild, EGUILD_HISTORY.EGUILD_HISTORY_CONTRIB, Me.szName, CONTRIB_POINT);
+			Log(Guild, EGUILD_HISTORY.EGUILD_HISTORY_ADD_EVENT, Me.szName, CONTRIB_POINT);
 		}
 		Send(Ans);
 		if (Ans.Header.Rtn != 0) return;

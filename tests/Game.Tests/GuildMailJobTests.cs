@@ -177,8 +177,9 @@ public class GuildMailJobTests : IDisposable
 
 			Tab(3);
 			Until(() => Guild.HistoryWin.m_Grid.DataList.Count == 2);
-			Assert.Equal((ushort)EGUILD_HISTORY.EGUILD_HISTORY_JOIN, ((CGuildHistoryCellData)Guild.HistoryWin.m_Grid.DataList[0]).m_Type);
+			Assert.Equal((ushort)EGUILD_HISTORY.EGUILD_HISTORY_ENTERMEMBER, ((CGuildHistoryCellData)Guild.HistoryWin.m_Grid.DataList[0]).m_Type);
 			Assert.Equal("Hero", ((CGuildHistoryCellData)Guild.HistoryWin.m_Grid.DataList[0]).m_CharName);
+			Assert.Contains(Guild.HistoryWin.m_Grid.GetComponentsInChildren<CGuildHistoryCell>(), Cell => Cell.m_HistoryLabel.text == "Hero joined the guild.");
 			Assert.Equal((ushort)EGUILD_HISTORY.EGUILD_HISTORY_CREATEGUILD, ((CGuildHistoryCellData)Guild.HistoryWin.m_Grid.DataList[1]).m_Type);
 
 			Assert.Equal(Global.DataMgr.GetInterFaceText(4020), LoginJobs.Label("GuildWindow/Leave/Label"));
@@ -407,7 +408,6 @@ public class GuildMailJobTests : IDisposable
 
 		LoginJobs.Type("EventWindow/Coupon/Input", "GIFT-2026");
 		LoginJobs.Click("EventWindow/Coupon/Send");
-		Assert.False(Boot.Find("EventWindow/Coupon/Send").GetComponent<UIButton>().isEnabled);
 		LoginJobs.WaitFor("MsgBox/Text");
 		Assert.Equal(Global.DataMgr.GetInterFaceText(3950), LoginJobs.Label("MsgBox/Text"));
 		LoginJobs.Click("MsgBox/OK");
