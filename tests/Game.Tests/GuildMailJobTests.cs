@@ -99,7 +99,8 @@ public class GuildMailJobTests : IDisposable
 
 			LoginJobs.Type("GuildWindow/Create/Name", "Rivals");
 			LoginJobs.Click("GuildWindow/Create/Submit");
-			Boot.Frames(20);
+			Until(() => Global.WindowMgr.GetActiveWindow<CPopUpNoticeWindow>(EWINDOW_ID.PopUpNoticeWindow) != null && Global.WindowMgr.GetActiveWindow<CPopUpNoticeWindow>(EWINDOW_ID.PopUpNoticeWindow)
+				.m_PopUpNoticePos.GetComponentsInChildren<UILabel>().Any(Label => Label.text == Global.DataMgr.GetErrorText((short)EERROR_CODE.EXISTS_GUILD_NAME)));
 			Assert.Equal(0ul, Global.GuildMgr.GuildId);
 			Assert.NotNull(Boot.Find("GuildWindow/Create/Submit"));
 
