@@ -37,7 +37,7 @@ public partial class CConnection
 	const int CREATE_GUILD_COST = 1000;
 	const int CONTRIB_COST = 100;
 	const uint CONTRIB_POINT = 10;
-	const int GUILD_PAGE_SIZE = 10;
+	const int LIST_PAGE_SIZE = 10;
 	const ushort RANK_PAGE_SIZE = 20;
 	static readonly List<CGuild> g_Guilds = new List<CGuild>();
 	static ulong g_LastGuildIdx;
@@ -228,11 +228,11 @@ public partial class CConnection
 		IEnumerable<CGuild> Guilds = Ranked();
 		if (Req.SearchType == (byte)EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_KEYWORD) Guilds = Guilds.Where(Guild => Guild.m_Info.GuildName.Contains(Req.SearchKeyword));
 		else if (Req.SearchType == (byte)EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_RANDOM) Guilds = Guilds.Where(Guild => Guild != MyGuild);
-		List<CGuild> Page = Guilds.Skip(Req.Page * GUILD_PAGE_SIZE).Take(GUILD_PAGE_SIZE).ToList();
+		List<CGuild> Page = Guilds.Skip(Req.Page * LIST_PAGE_SIZE).Take(LIST_PAGE_SIZE).ToList();
 
 		ANS_GUILDLIST Ans = Copy(Req, new ANS_GUILDLIST());
 		Ans.Header = Answer(EPAKCETCMD.ANS_GUILDLIST, 0);
-		Ans.PageSize = GUILD_PAGE_SIZE;
+		Ans.PageSize = LIST_PAGE_SIZE;
 		Ans.GuildNum = (ushort)Page.Count;
 		CPacketWriter Writer = new CPacketWriter();
 		Writer.Write(Ans);
@@ -430,10 +430,10 @@ public partial class CConnection
 	void AnsGuildWaitList(CPacketReader Reader)
 	{
 		REQ_GUILDWAITLIST Req = Reader.Read<REQ_GUILDWAITLIST>();
-		List<ulong> Page = MyGuild.m_Waits.Skip(Req.Page * GUILD_PAGE_SIZE).Take(GUILD_PAGE_SIZE).ToList();
+		List<ulong> Page = MyGuild.m_Waits.Skip(Req.Page * LIST_PAGE_SIZE).Take(LIST_PAGE_SIZE).ToList();
 		ANS_GUILDWAITLIST Ans = Copy(Req, new ANS_GUILDWAITLIST());
 		Ans.Header = Answer(EPAKCETCMD.ANS_GUILDWAITLIST, 0);
-		Ans.PageSize = GUILD_PAGE_SIZE;
+		Ans.PageSize = LIST_PAGE_SIZE;
 		Ans.WaitNum = (ushort)Page.Count;
 		CPacketWriter Writer = new CPacketWriter();
 		Writer.Write(Ans);
@@ -467,10 +467,10 @@ public partial class CConnection
 	void AnsGuildHistoryList(CPacketReader Reader)
 	{
 		REQ_GUILDHISTORYLIST Req = Reader.Read<REQ_GUILDHISTORYLIST>();
-		List<GUILD_HISTORY> Page = MyGuild.m_History.Skip(Req.Page * GUILD_PAGE_SIZE).Take(GUILD_PAGE_SIZE).ToList();
+		List<GUILD_HISTORY> Page = MyGuild.m_History.Skip(Req.Page * LIST_PAGE_SIZE).Take(LIST_PAGE_SIZE).ToList();
 		ANS_GUILDHISTORYLIST Ans = Copy(Req, new ANS_GUILDHISTORYLIST());
 		Ans.Header = Answer(EPAKCETCMD.ANS_GUILDHISTORYLIST, 0);
-		Ans.PageSize = GUILD_PAGE_SIZE;
+		Ans.PageSize = LIST_PAGE_SIZE;
 		Ans.HistoryNum = (ushort)Page.Count;
 		CPacketWriter Writer = new CPacketWriter();
 		Writer.Write(Ans);
@@ -626,11 +626,11 @@ public partial class CConnection
 	void AnsPostList(CPacketReader Reader)
 	{
 		REQ_POSTLIST Req = Reader.Read<REQ_POSTLIST>();
-		List<CMail> Page = m_Character.m_Mails.Where(Mail => Mail.m_Info.Idx > Req.PostIdx).Take(GUILD_PAGE_SIZE).ToList();
+		List<CMail> Page = m_Character.m_Mails.Where(Mail => Mail.m_Info.Idx > Req.PostIdx).Take(LIST_PAGE_SIZE).ToList();
 		ANS_POSTLIST Ans = new ANS_POSTLIST();
 		Ans.Header = Answer(EPAKCETCMD.ANS_POSTLIST, 0);
 		Ans.PostNum = (ushort)Page.Count;
-		Ans.PageSize = GUILD_PAGE_SIZE;
+		Ans.PageSize = LIST_PAGE_SIZE;
 		CPacketWriter Writer = new CPacketWriter();
 		Writer.Write(Ans);
 		foreach (CMail Mail in Page)
