@@ -60,12 +60,13 @@ public partial class CConnection
 
 	CGuild MyGuild { get { return FindGuild(m_CharacterIdx); } }
 
-	static void SendGuild<T>(CGuild Guild, T Packet, ulong ExceptIdx = 0)
+	// To the members in game.
+	static void SendGuild<T>(CGuild Guild, T Packet)
 	{
 		foreach (GUILDMEMBER_INFO Member in Guild.m_Members)
 		{
 			CConnection Session = FindSession(Member.Idx);
-			if (Session != null && Member.Idx != ExceptIdx) Session.Send(Packet);
+			if (Session != null) Session.Send(Packet);
 		}
 	}
 

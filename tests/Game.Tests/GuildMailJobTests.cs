@@ -266,6 +266,8 @@ public class GuildMailJobTests : IDisposable
 		Assert.Equal("Free once a day.", LoginJobs.Label("GuildWindow/Event/Contrib/List/Grid/GuildContribCell/m_RewardExplain"));
 
 		LoginJobs.Click("GuildWindow/Event/Contrib/List/Grid/GuildContribCell/Contrib");
+		LoginJobs.WaitFor("MsgItemBox/Text");
+		Assert.Equal(Global.DataMgr.GetInterFaceText(467), LoginJobs.Label("MsgItemBox/Text"));
 		Until(() => Global.GuildMgr.GuildInfo.Value.Exp == 10);
 		Assert.Equal(1, Global.GuildMgr.ContribInfo.ContribState);
 		Until(() => !Boot.Find("GuildWindow/Event/Contrib/List/Grid/GuildContribCell/Contrib").GetComponent<UIButton>().isEnabled);
