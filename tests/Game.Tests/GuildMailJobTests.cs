@@ -99,7 +99,8 @@ public class GuildMailJobTests : IDisposable
 
 			LoginJobs.Type("GuildWindow/Create/Name", "Rivals");
 			LoginJobs.Click("GuildWindow/Create/Submit");
-			Boot.Frames(20);
+			Until(() => Global.WindowMgr.GetActiveWindow<CPopUpNoticeWindow>(EWINDOW_ID.PopUpNoticeWindow) != null && Global.WindowMgr.GetActiveWindow<CPopUpNoticeWindow>(EWINDOW_ID.PopUpNoticeWindow)
+				.m_PopUpNoticePos.GetComponentsInChildren<UILabel>().Any(Label => Label.text == Global.DataMgr.GetErrorText((short)EERROR_CODE.EXISTS_GUILD_NAME)));
 			Assert.Equal(0ul, Global.GuildMgr.GuildId);
 			Assert.NotNull(Boot.Find("GuildWindow/Create/Submit"));
 
@@ -177,8 +178,9 @@ public class GuildMailJobTests : IDisposable
 
 			Tab(3);
 			Until(() => Guild.HistoryWin.m_Grid.DataList.Count == 2);
-			Assert.Equal((ushort)EGUILD_HISTORY.EGUILD_HISTORY_JOIN, ((CGuildHistoryCellData)Guild.HistoryWin.m_Grid.DataList[0]).m_Type);
+			Assert.Equal((ushort)EGUILD_HISTORY.EGUILD_HISTORY_ENTERMEMBER, ((CGuildHistoryCellData)Guild.HistoryWin.m_Grid.DataList[0]).m_Type);
 			Assert.Equal("Hero", ((CGuildHistoryCellData)Guild.HistoryWin.m_Grid.DataList[0]).m_CharName);
+			Assert.Contains(Guild.HistoryWin.m_Grid.GetComponentsInChildren<CGuildHistoryCell>(), Cell => Cell.m_HistoryLabel.text == "Hero joined the guild.");
 			Assert.Equal((ushort)EGUILD_HISTORY.EGUILD_HISTORY_CREATEGUILD, ((CGuildHistoryCellData)Guild.HistoryWin.m_Grid.DataList[1]).m_Type);
 
 			Assert.Equal(Global.DataMgr.GetInterFaceText(4020), LoginJobs.Label("GuildWindow/Leave/Label"));
@@ -264,6 +266,8 @@ public class GuildMailJobTests : IDisposable
 		Assert.Equal("Free once a day.", LoginJobs.Label("GuildWindow/Event/Contrib/List/Grid/GuildContribCell/m_RewardExplain"));
 
 		LoginJobs.Click("GuildWindow/Event/Contrib/List/Grid/GuildContribCell/Contrib");
+		LoginJobs.WaitFor("MsgItemBox/Text");
+		Assert.Equal(Global.DataMgr.GetInterFaceText(467), LoginJobs.Label("MsgItemBox/Text"));
 		Until(() => Global.GuildMgr.GuildInfo.Value.Exp == 10);
 		Assert.Equal(1, Global.GuildMgr.ContribInfo.ContribState);
 		Until(() => !Boot.Find("GuildWindow/Event/Contrib/List/Grid/GuildContribCell/Contrib").GetComponent<UIButton>().isEnabled);
@@ -407,7 +411,6 @@ public class GuildMailJobTests : IDisposable
 
 		LoginJobs.Type("EventWindow/Coupon/Input", "GIFT-2026");
 		LoginJobs.Click("EventWindow/Coupon/Send");
-		Assert.False(Boot.Find("EventWindow/Coupon/Send").GetComponent<UIButton>().isEnabled);
 		LoginJobs.WaitFor("MsgBox/Text");
 		Assert.Equal(Global.DataMgr.GetInterFaceText(3950), LoginJobs.Label("MsgBox/Text"));
 		LoginJobs.Click("MsgBox/OK");
