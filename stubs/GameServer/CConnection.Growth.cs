@@ -1,7 +1,8 @@
 // Part of the game-server stand-in: the hero's growth contents (wings, transformations, astra,
-// territory, pets, rest EXP, point charges). A new character gets a wing, owned transforms and
-// astra, a pet, crystals and some rest EXP; the answers change the records it holds,
-// plainly: a growth step adds one wing EXP, a produce finishes at once, an upgrade adds one level.
+// territory, pets, rest EXP, point charges). A new character gets a wing, an owned transform and
+// astra, a farm, a pet, crystals and arena points that refill; the answers change the records it
+// holds, plainly: a growth step adds one wing EXP, a produce finishes at once, an upgrade adds one
+// grade, a character rests while its player is at the character select.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -20,7 +21,10 @@ public partial class CConnection
 	Timer m_ChargeTimer;
 	int m_RestSeconds;
 
-	// The wing grows with the starting material (wingdef); the costume booties are bootydef 500-599, type 30.
+	// The wing grows with the starting material (wingdef), a grade every WING_GRADE_EXP steps; the costume booties are
+	// bootydef 500-599, type 30, bought for crystals (their bootydef price). The client's EWING_STATE shown.
+	const int WING_GRADE_EXP = 2, WING_COSTUME_PRICE = 100;
+	const byte WING_VISIBLE_ON = 1;
 	// The owned transform (bootydef 540-549, type 40).
 	const ushort TRANSFORM_ID = 540;
 	// The owned astra (bootydef 520-529, type 20), the skill its level links (linkskilllist) and the client's EQUICK_SLOT astra slots.
@@ -39,13 +43,11 @@ public partial class CConnection
 	// The pet a new character has (petdef race); pets' ids stand apart from the characters'.
 	const ushort PET_RACE = 1;
 	const uint PET_ID_BASE = 0x70000000;
-	// The client's EPOINT_TYPE crystals and EWING_STATE shown.
+	// The client's EPOINT_TYPE crystals and arena points; arena points refill one every CHARGE_SECONDS (pointdef InitTime)
+	// up to CHARGE_MAX (its MaxPoint).
 	const ushort POINT_CRISTAL = 0, POINT_ARENA = 7;
-	// Arena points refill one every CHARGE_SECONDS (pointdef InitTime) up to CHARGE_MAX (its MaxPoint).
-	const int START_ARENA = 3, CHARGE_MAX = 5;
+	const int START_CRISTAL = 1000, START_ARENA = 3, CHARGE_MAX = 5;
 	const uint CHARGE_SECONDS = 1;
-	const byte WING_VISIBLE_ON = 1;
-	const int WING_GRADE_EXP = 2, WING_COSTUME_PRICE = 100, START_CRISTAL = 1000;
 
 	[NewCharacter]
 	void NewGrowth(CCharacter Character)
@@ -120,7 +122,7 @@ public partial class CConnection
 		Send(Ans);
 	}
 
-	// The costume's booty, paid for in crystals (its bootydef price).
+	// The costume's booty, paid for in crystals.
 	[Answers(ESEND_CMD.SEND_CMD_BUYWINGCOSTUME)]
 	void AnsBuyWingCostume(CPacketReader Reader)
 	{
