@@ -353,6 +353,31 @@ public partial class CConnection
 		Send(Syn);
 	}
 
+	// The pets of the characters who meet in a field come out for each other (SYN_PETIN), beside their owners.
+	[AfterEnterMap]
+	void PetsIn()
+	{
+		foreach (CConnection Other in FieldOthers())
+		{
+			Other.SendPetsIn(m_Character);
+			SendPetsIn(Other.m_Character);
+		}
+	}
+
+	void SendPetsIn(CCharacter Owner)
+	{
+		foreach (PET_INFO Pet in Owner.m_Pets)
+		{
+			SYN_PETIN Syn = new SYN_PETIN();
+			Syn.Header = Answer(EPAKCETCMD.SYN_PETIN, 0);
+			Syn.PetInfo = Pet;
+			Syn.PetInfo.FieldId = Owner.m_Info.FieldId;
+			Syn.PetInfo.PosX = Syn.PetInfo.DestPosX = Owner.m_Info.PosX + 1f;
+			Syn.PetInfo.PosY = Syn.PetInfo.DestPosY = Owner.m_Info.PosY;
+			Send(Syn);
+		}
+	}
+
 	// The pet's place is held; the client moves it itself (an answer would set it back to where it was).
 	[Answers(ESEND_CMD.SEND_CMD_MOVEPET)]
 	void AnsMovePet(CPacketReader Reader)

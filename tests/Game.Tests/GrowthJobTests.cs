@@ -200,6 +200,16 @@ public class GrowthJobTests : IDisposable
 		// The hero walks off; the pet comes after it.
 		Assert.True(Global.HERO.MoveToPosition(new Vector3(HeroX + 10f, 0f, Global.HERO.Unit.GetPathFinderPos().z), null));
 		WaitUntil(() => Pet.Unit.GetPathFinderPos().x > HeroX + 5f);
+
+		// Another player enters the town: its pet comes out too, and follows its own owner, not the hero.
+		using (Peer Other = new Peer("Other"))
+		{
+			Other.Send(new PacketDef.REQ_ENTERMAP { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_ENTERMAP), FieldId = 1000 });
+			CPet OtherPet = null;
+			WaitUntil(() => (OtherPet = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_PET, 0x70000000 + (uint)Other.m_Idx) as CPet) != null && OtherPet.Unit != null);
+			Assert.Null(OtherPet.PetAutoManager);
+			Assert.False(Global.HERO.m_PetList.ContainsKey(OtherPet.GetId()));
+		}
 	}
 
 	[Fact]
