@@ -213,7 +213,7 @@ public class SocialJobTests : IDisposable
 	}
 
 	[Fact]
-	public void PartyInviteFromAChatLineAcceptLeaveAndTheInviteAlarm()
+	public void PartyInviteFromAChatLinePartyChatPutOutAndAnInviteAcceptedInTheNoticeListThenLeft()
 	{
 		ToTown();
 		Peer Friend = Join("Friend");
@@ -246,9 +246,11 @@ public class SocialJobTests : IDisposable
 		Assert.Equal((ushort)ECHAT_TYPE.ECHAT_TYPE_PARTY, Ans.Type);
 		Until(() => Lines(Chat.m_BigChatGrid).SequenceEqual(new[] { "[Party] [Hero] follow me" }));
 
-		LoginJobs.Click("LeftPartyWindow/Back/Quit");
+		LoginJobs.Click("LeftPartyWindow/Back/List/Grid/LeftPartyCell");
+		ClickEntry(671);
+		Assert.Equal("Put Friend out of the party?", LoginJobs.Label("MsgBox/Text"));
 		LoginJobs.Click("MsgBox/Yes");
-		Assert.Equal(Global.HERO.ObjectIdentity.m_Idx, Friend.Receive<ANS_QUITPARTY>(EPAKCETCMD.ANS_QUITPARTY).Item1.CharacterIdx);
+		Assert.Equal(Friend.m_Idx, Friend.Receive<ANS_QUITPARTY>(EPAKCETCMD.ANS_QUITPARTY).Item1.CharacterIdx);
 		Until(() => Global.PartyMgr.IsParty == false && Boot.Find("LeftPartyWindow/Back") == null);
 
 		REQ_JOINPARTY Back = new REQ_JOINPARTY();
@@ -266,6 +268,11 @@ public class SocialJobTests : IDisposable
 		LoginJobs.WaitFor("LeftPartyWindow/Back/List/Grid/LeftPartyCell");
 		Assert.Equal("[Leader] Friend", LoginJobs.Label("LeftPartyWindow/Back/List/Grid/LeftPartyCell/Name"));
 		Assert.False(Global.PartyMgr.IsPartyOwner);
+
+		LoginJobs.Click("LeftPartyWindow/Back/Quit");
+		LoginJobs.Click("MsgBox/Yes");
+		Assert.Equal(Global.HERO.ObjectIdentity.m_Idx, Friend.Receive<ANS_QUITPARTY>(EPAKCETCMD.ANS_QUITPARTY).Item1.CharacterIdx);
+		Until(() => Global.PartyMgr.IsParty == false && Boot.Find("LeftPartyWindow/Back") == null);
 	}
 
 	static void AddFriend(string Name)
@@ -331,7 +338,7 @@ public class SocialJobTests : IDisposable
 	}
 
 	[Fact]
-	public void BlockFromAChatLineDropsTheLinesAndInvitesAndIsKeptInTheFile()
+	public void BlockFromAChatLineDropsTheLinesAndInvitesAndIsKeptInTheFileAndTheFriendListIsPushedOnEntering()
 	{
 		ToTown();
 		Peer Friend = Join("Friend");
@@ -355,12 +362,22 @@ public class SocialJobTests : IDisposable
 		Assert.Single(Global.ChatMgr.GetWorldChatList());
 		Assert.Null(Global.NoticeMgr.GetNoticeAlarm(ENoticeAlarmType.PARTY));
 
+		// A friend from a chat line's friend button comes back in the list pushed on entering the town again.
+		Join("Pal").Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "hello");
+		Until(() => Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().Any(c => c.m_CellText.text.Contains("[Pal]")));
+		UICamera.Click(Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_CellText.text.Contains("[Pal]")).gameObject);
+		UICamera.Click(Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_BtnCell.activeSelf).m_Buttons[2].gameObject);
+		Assert.Equal("Add Pal as a friend?", LoginJobs.Label("MsgBox/Text"));
+		LoginJobs.Click("MsgBox/Yes");
+		Until(() => Global.FriendMgr.FriendList.Any(f => f.szName == "Pal"));
+
 		LoginJobs.Click("SystemMenuWindow/Select");
 		LoginJobs.Click("MsgBox/Yes");
 		LoginJobs.WaitFor("SelectWindow/Start");
 		Assert.Equal(new[] { "1,1,Friend" }, File.ReadAllLines(Util.CFilePath.GetApplicationPathForFile("BlockList.txt")));
 		LoginJobs.Click("SelectWindow/Start");
 		LoginJobs.WaitFor("SystemMenuWindow/Select");
+		Until(() => Global.FriendMgr.FriendList.Any(f => f.szName == "Pal"));	// the hero's info cleared the list
 		ShowMessenger();
 		LoginJobs.Click("MessengerWindow/TabBlock");
 		Assert.Equal("-", FriendCell("Friend").m_LoginStateLabel.text);
