@@ -11,6 +11,10 @@ using PacketDef;
 public partial class CConnection
 {
 	const int ENHANCE_PRICE = 500, ENHANCE_ORE = 2, DECOMPOSE_ORE = 3;
+	// Making (itemmaking 1): a potion for MAKING_ORE ore and MAKING_PRICE money. Alchemy (itemalchemy): ALCHEMY_ORE
+	// ore and ALCHEMY_PRICE money a craft jewel.
+	const int MAKING_ORE = 2, MAKING_PRICE = 100, ALCHEMY_ORE = 5, ALCHEMY_PRICE = 200;
+	const ushort MAKING_ID = 1;
 	const ushort NO_POS = 65535;
 
 	// The item at Pos goes up one step; the ore, the rate item and the money are taken. Rtn -1 if any falls short.
@@ -61,6 +65,49 @@ public partial class CConnection
 		Writer.Write(Ans);
 		Gone.ForEach(p => Writer.Write(p));
 		if (Gone.Count > 0) Writer.Write(CashAddItem(ITEM_MATERIAL, DECOMPOSE_ORE * Gone.Count));
+		Send(Writer.Buff, Writer.Size);
+	}
+
+	[Answers(ESEND_CMD.SEND_CMD_MAKINGITEM)]
+	void AnsMakingItemWork(CPacketReader Reader)
+	{
+		REQ_MAKINGITEM Req = Reader.Read<REQ_MAKINGITEM>();
+		int Money = GetPoint(m_Character, POINT_MONEY);
+		bool bPaid = Req.MakingId == MAKING_ID && Money >= MAKING_PRICE && CountItem(ITEM_MATERIAL) >= MAKING_ORE;
+		ANS_MAKINGITEM Ans = new ANS_MAKINGITEM();
+		Ans.Header = Answer(EPAKCETCMD.ANS_MAKINGITEM, (short)(bPaid ? 0 : -1));
+		List<ITEM_INFO> Items = new List<ITEM_INFO>();
+		if (bPaid)
+		{
+			Ans.PointInfo = SetPoint(m_Character, POINT_MONEY, Money - MAKING_PRICE);
+			Items.Add(CashAddItem(ITEM_MATERIAL, -MAKING_ORE));
+			Items.Add(CashAddItem(ITEM_POTION, 1));
+			Ans.ItemNum = (ushort)Items.Count;
+		}
+		CashSend(Ans, Items, new List<POINT_INFO>());
+	}
+
+	// Count times ALCHEMY_ORE ore become Count craft jewels; the client reads the item block twice, so it goes twice.
+	[Answers(ESEND_CMD.SEND_CMD_ALCHEMYITEM)]
+	void AnsAlchemyItemWork(CPacketReader Reader)
+	{
+		REQ_ALCHEMYITEM Req = Reader.Read<REQ_ALCHEMYITEM>();
+		int Money = GetPoint(m_Character, POINT_MONEY);
+		bool bPaid = Req.ItemId == ITEM_MATERIAL && Req.Count > 0 && Money >= ALCHEMY_PRICE * Req.Count && CountItem(ITEM_MATERIAL) >= ALCHEMY_ORE * Req.Count;
+		ANS_ALCHEMYITEM Ans = new ANS_ALCHEMYITEM();
+		Ans.Header = Answer(EPAKCETCMD.ANS_ALCHEMYITEM, (short)(bPaid ? 0 : -1));
+		List<ITEM_INFO> Items = new List<ITEM_INFO>();
+		if (bPaid)
+		{
+			Ans.PointInfo = SetPoint(m_Character, POINT_MONEY, Money - ALCHEMY_PRICE * Req.Count);
+			Items.Add(CashAddItem(ITEM_MATERIAL, -ALCHEMY_ORE * Req.Count));
+			Items.Add(CashAddItem(ITEM_CRAFTJEWEL, Req.Count));
+			Ans.ItemNum = (ushort)Items.Count;
+		}
+		CPacketWriter Writer = new CPacketWriter();
+		Writer.Write(Ans);
+		Items.ForEach(Writer.Write);
+		Items.ForEach(Writer.Write);
 		Send(Writer.Buff, Writer.Size);
 	}
 

@@ -67,4 +67,40 @@ public class WorkshopJobTests : IDisposable
 		Until(() => Boot.Find(SHOP + "Decompose/List/Grid/DecomposeResultCell") == null);
 		Assert.Equal("4 / 40", LoginJobs.Label("InventoryWindow/m_PageText"));
 	}
+
+	[Fact]
+	public void MakingListsTheSupplyRecipeAndMakesAPotion()
+	{
+		ShowMenu("MakeButton");
+		LoginJobs.Click("MakingWindow/WindowBack/Tab/Tab1");
+		// The tab's first recipe is picked: the potion, its ore and its price.
+		Assert.Equal("Healing Potion", LoginJobs.Label("MakingWindow/m_ItemName"));
+		Assert.Equal("20/2", LoginJobs.Label("MakingWindow/Recipe/Item1/Icon2D/m_CountLabel"));
+		Assert.Equal("100", LoginJobs.Label("MakingWindow/PriceIcon/m_CountLabel"));
+		long Before = Money();
+
+		LoginJobs.Click("MakingWindow/MakeBtn");
+		Until(() => LoginJobs.Label("MakingWindow/Recipe/Item1/Icon2D/m_CountLabel") == "18/2");
+		Assert.Equal(11ul, Global.ItemMgr.GetItemCount(2001));
+		Assert.Equal(Before - 100, Money());
+	}
+
+	[Fact]
+	public void AlchemyTurnsOreIntoACraftJewel()
+	{
+		ShowMenu("AlchemyButton");
+		Assert.Null(Boot.Find("AlchemyWindow/List/Grid/AlchemyListCell"));
+		LoginJobs.Click("AlchemyWindow/Tabs/Tab2");
+		Assert.Equal(Global.DataMgr.GetInterFaceText(370), LoginJobs.Label("AlchemyWindow/List/Grid/AlchemyListCell/m_CheckLabel"));
+		LoginJobs.Click("AlchemyWindow/List/Grid/AlchemyListCell/m_IconPos/Icon2D");
+		Assert.Equal("Craft Jewel", LoginJobs.Label("AlchemyWindow/m_ItemNameLabel"));
+		Assert.Equal("200", LoginJobs.Label("AlchemyWindow/PriceIcon/m_CountLabel"));
+		long Before = Money();
+
+		LoginJobs.Click("AlchemyWindow/m_AlchemyBtn");
+		Until(() => Global.ItemMgr.GetItemCount(3001) == 4);
+		Assert.Equal(15ul, Global.ItemMgr.GetItemCount(4001));
+		Until(() => LoginJobs.Label("AlchemyWindow/m_ItemNameLabel") == "");
+		Assert.Equal(Before - 200, Money());
+	}
 }
