@@ -49,11 +49,34 @@ public class GuildMailJobTests : IDisposable
 		Assert.True(Done());
 	}
 
+	// In the town as a player past the new character's guide (which takes the home button and hides the big chat).
+	static void ToTownPastTheGuide()
+	{
+		LoginJobs.ToTown();
+		Global.GameMgr.m_GuideData = null;
+		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GuideWindow);
+	}
+
+	// The hero menu (the right-top home button) and one of its buttons.
+	static void HeroMenu(string Button)
+	{
+		LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
+		LoginJobs.Click("HeroMenuWindow/WindowBack/MainMenuBtns/Btns/" + Button);
+	}
+
 	static void ShowGuild()
 	{
-		Global.WindowMgr.GetDynamicWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
-		Boot.Frames(1);
+		HeroMenu("GuildButton");
 		Until(() => !Global.WindowMgr.WaitingWindow.IsActive());
+	}
+
+	// The entry of the open pop-up menu that shows Text.
+	static void ClickMenu(uint Text)
+	{
+		LoginJobs.WaitFor("PopUpMenuWindow/Back");
+		UILabel Entry = Boot.Find("PopUpMenuWindow/Back").GetComponentsInChildren<UILabel>().First(Label => Label.text == Global.DataMgr.GetInterFaceText(Text));
+		UICamera.Click(Entry.transform.parent.gameObject);
+		Boot.Frames(1);
 	}
 
 	// A guild window tab, once its list has come.
@@ -248,16 +271,17 @@ public class GuildMailJobTests : IDisposable
 	}
 
 	[Fact]
-	public void AnInviteFromAChatLineIsAcceptedAndTheGuildChatComesBackOnEntering()
+	public void AnInviteFromAChatLineIsAcceptedAndTheGuildChatIsListedOnEntering()
 	{
 		LoginJobs.StartServer();
 		using (Peer Other = new Peer("Invitee"))
 		{
-			LoginJobs.ToTown();
+			ToTownPastTheGuide();
 			ShowGuild();
 			LoginJobs.Type("GuildWindow/Create/Name", "Inviters");
 			LoginJobs.Click("GuildWindow/Create/Submit");
 			Until(() => Global.GuildMgr.GuildInfo.HasValue);
+			LoginJobs.Click("HeroMenuWindow/WindowBack/Top/CloseButton");
 
 			Other.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "any guild?");
 			CChatWindow Chat = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
@@ -279,12 +303,12 @@ public class GuildMailJobTests : IDisposable
 
 			Other.Chat(ECHAT_TYPE.ECHAT_TYPE_GUILD, "Hello guild");
 			Until(() => Global.ChatMgr.GetGuildChatList().Any(Chat => Chat.ChatMsg == "Hello guild"));
-			LoginJobs.Click("SystemMenuWindow/Select");
-			LoginJobs.Click("MsgBox/Yes");
-			LoginJobs.WaitFor("SelectWindow/Start");
-			Assert.Empty(Global.ChatMgr.GetGuildChatList());
-			LoginJobs.Click("SelectWindow/Start");
-			Until(() => Global.ChatMgr.GetGuildChatList().Any(Chat => Chat.ChatMsg == "Hello guild" && Chat.SendInfo.szName == "Invitee"));
+			REQ_ENTERMAP Enter = new REQ_ENTERMAP { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_ENTERMAP), FieldId = 1000 };
+			Other.Send(Enter);
+			Tuple<ANS_GUILDCHATLIST, CPacketReader> List = Other.Receive<ANS_GUILDCHATLIST>(EPAKCETCMD.ANS_GUILDCHATLIST);
+			Assert.Equal(1, List.Item1.ChatNum);
+			GUILD_CHAT_INFO Said = List.Item2.Read<GUILD_CHAT_INFO>();
+			Assert.Equal(("Invitee", "Hello guild"), (Said.szName, Said.szChatMsg));
 			Assert.Equal("Inviters", Global.HERO.ObjectIdentity.m_GuildName);
 		}
 	}
@@ -314,10 +338,53 @@ public class GuildMailJobTests : IDisposable
 	}
 
 	[Fact]
+	public void AMembersPopUpChangesItsPositionExpelsItAndHandsTheGuildOver()
+	{
+		LoginJobs.StartServer();
+		using (Peer Other = new Peer("Deputy"))
+		{
+			LoginJobs.ToTown();
+			ShowGuild();
+			CGuildWindow Guild = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
+			LoginJobs.Type("GuildWindow/Create/Name", "Deputies");
+			LoginJobs.Click("GuildWindow/Create/Submit");
+			Until(() => Global.GuildMgr.GuildInfo.HasValue);
+			Func<GUILDMEMBER_INFO?> Deputy = () => Global.GuildMgr.OnLineMembList.Concat(Global.GuildMgr.OffLineMembList).Where(m => m.szName == "Deputy").Cast<GUILDMEMBER_INFO?>().FirstOrDefault();
+			Action Open = () =>
+			{
+				Until(() => Deputy() != null && Guild.MyInfoWin.m_Grid.DataList.Count == 2);
+				UICamera.Click(Guild.MyInfoWin.m_Grid.GetComponentsInChildren<GuildMemberCell>().First(Cell => Cell.m_MemberName.text == "Deputy").gameObject);
+				Boot.Frames(1);
+			};
+
+			Assert.Equal(0, Other.Join("Deputies", EPAKCETCMD.ANS_JOINGUILD).Rtn);
+			Open();
+			ClickMenu(4150);
+			LoginJobs.Click("MsgBox/Yes");
+			Until(() => Deputy().Value.Position == (ushort)EGUILDMEMBER_POSITION.EGUILDMEMBER_SUBMASTER);
+
+			Open();
+			ClickMenu(4024);
+			Assert.Equal(string.Format(Global.DataMgr.GetInterFaceText(4118), "Deputy"), LoginJobs.Label("MsgBox/Text"));
+			LoginJobs.Click("MsgBox/Yes");
+			Assert.Equal(1, Other.Receive<ANS_QUITGUILD>(EPAKCETCMD.ANS_QUITGUILD).Item1.bReject);
+			Until(() => Deputy() == null);
+
+			Assert.Equal(0, Other.Join("Deputies", EPAKCETCMD.ANS_JOINGUILD).Rtn);
+			Open();
+			ClickMenu(4023);
+			LoginJobs.Click("MsgBox/Yes");
+			Until(() => Global.GuildMgr.MyPosition == (ushort)EGUILDMEMBER_POSITION.EGUILDMEMBER_NORMAL);
+			Until(() => Deputy().Value.Position == (ushort)EGUILDMEMBER_POSITION.EGUILDMEMBER_MASTER);
+			Until(() => LoginJobs.Label("GuildWindow/Leave/Label") == Global.DataMgr.GetInterFaceText(4020));
+		}
+	}
+
+	[Fact]
 	public void MailIsReadItsItemReachesTheBagAndANewMailArrives()
 	{
 		LoginJobs.ToTown();
-		Global.WindowMgr.GetDynamicWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
+		HeroMenu("PostButton");
 		LoginJobs.WaitFor("MailBoxWIndow/Reward/Item0/Icon2D");
 		Assert.Equal("Welcome", LoginJobs.Label("MailBoxWIndow/m_MailSubject"));
 		Assert.Equal("1", LoginJobs.Label("MailBoxWIndow/Reward/Item0/Icon2D/m_CountLabel"));
@@ -330,13 +397,38 @@ public class GuildMailJobTests : IDisposable
 	}
 
 	[Fact]
+	public void CouponIsTakenOnceAndItsGiftArrivesAsANewMail()
+	{
+		ToTownPastTheGuide();
+		HeroMenu("EventButton");
+		LoginJobs.Click("EventWindow/Btns/Btn5");
+		LoginJobs.Click("EventWindow/Coupon/Send");
+		Assert.True(Boot.Find("EventWindow/Coupon/Send").GetComponent<UIButton>().isEnabled);
+
+		LoginJobs.Type("EventWindow/Coupon/Input", "GIFT-2026");
+		LoginJobs.Click("EventWindow/Coupon/Send");
+		Assert.False(Boot.Find("EventWindow/Coupon/Send").GetComponent<UIButton>().isEnabled);
+		LoginJobs.WaitFor("MsgBox/Text");
+		Assert.Equal(Global.DataMgr.GetInterFaceText(3950), LoginJobs.Label("MsgBox/Text"));
+		LoginJobs.Click("MsgBox/OK");
+		Until(() => Global.PostMgr.NewPost && Global.NoticeMgr.GetNoticeAlarm(ENoticeAlarmType.MAIL) != null
+			&& Global.NoticeMgr.GetNoticeAlarm(ENoticeAlarmType.MAIL).Any(Alarm => Alarm.m_NoticeMsg == Global.DataMgr.GetInterFaceText(862)));
+
+		LoginJobs.Type("EventWindow/Coupon/Input", "GIFT-2026");
+		LoginJobs.Click("EventWindow/Coupon/Send");
+		LoginJobs.WaitFor("MsgBox/Text");
+		Assert.Equal(Global.DataMgr.GetErrorText((short)EERROR_CODE.ALREADYUSED_COUPON), LoginJobs.Label("MsgBox/Text"));
+		LoginJobs.Click("MsgBox/OK");
+	}
+
+	[Fact]
 	public void RankingsListTheCharactersTheStandInHolds()
 	{
 		LoginJobs.StartServer();
 		using (Peer Other = new Peer("Ranker"))
 		{
 			LoginJobs.ToTown();
-			Global.WindowMgr.GetDynamicWindow<CRankWindow>(EWINDOW_ID.RankWindow);
+			HeroMenu("RankButton");
 			LoginJobs.WaitFor("RankWindow/List/Grid/RankCell/m_NameLabel");
 			CRankWindow Rank = Global.WindowMgr.GetActiveWindow<CRankWindow>(EWINDOW_ID.RankWindow);
 			Assert.True(Rank.PageSize > 0);

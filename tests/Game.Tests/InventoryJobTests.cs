@@ -81,6 +81,7 @@ public class InventoryJobTests : IDisposable
 		ClickFirst("Tab7");
 		LoginJobs.Click("ItemToolTip/Buttons/Button3");
 		WaitUntil(() => LoginJobs.Label(CELL + "/m_CountLabel") == "9");
+		WaitUntil(() => Global.HERO.ObjectStatus.m_HP == 70);
 
 		LoginJobs.Click("ItemToolTip/Buttons/Button1");
 		Assert.Null(Boot.Find("ItemToolTip/m_ItemName"));
@@ -129,7 +130,8 @@ public class InventoryJobTests : IDisposable
 		WaitUntil(() => Global.ItemMgr.FindItem((ushort)EITEM_EQUIP.ITEM_EQUIP_RWEAPON) != null);
 		Assert.Null(Global.ItemMgr.FindItem(32));
 		Assert.Equal(1001, Global.HERO.EquipItemInfo[EITEM_EQUIP.ITEM_EQUIP_RWEAPON].Def.Value.Id);
-		WaitUntil(() => Global.HERO.ObjectStatus.ItemScore == 100 && LoginJobs.Label("HeroStateWindow/GearScore") == GearScore());
+		WaitUntil(() => Global.HERO.ObjectStatus.ItemScore == 100 && LoginJobs.Label("HeroStateWindow/GearScore") == GearScore()
+			&& LoginJobs.Label("HeroMenuWindow/WindowBack/GearScore") == GearScore());
 		Assert.Equal("Physical Attack 20", LoginJobs.Label("HeroStatusWindow/List/Grid/StatusCell/m_CellText"));
 
 		// The sword's place in the equipment window (the right hand is its fifth icon): its info takes it off.
