@@ -7,7 +7,6 @@
 //   tap <path>            touches the world object at <path>: the touch ray hits its collider (monster, NPC, ...)
 //   drag <path> <dx> <dy> presses the widget at <path> (OnPress) and drags it by dx, dy pixels (OnDrag); release lets go
 //   key <KeyCode>         presses a key for one frame (e.g. key Escape)
-//   field <id>            moves the hero to field <id> as the world map does (ReqMoveWorldMap), e.g. field 1001
 //   frames <n>            runs n frames (every command runs one frame after it)
 //   screen                prints the active windows with their widgets' text and values
 //   quit
@@ -175,8 +174,7 @@ public static class Program
 					break;
 				case "release": UICamera.Release(); break;
 				case "key": KeyCode k; if (w.Length > 1 && Enum.TryParse(w[1], out k)) Input.Press(k); else Console.WriteLine("keys: " + string.Join(", ", Enum.GetNames(typeof(KeyCode)))); break;
-				case "field": Global.NetworkMgr.ReqMoveWorldMap(ushort.Parse(w[1])); break;
-				default: Console.WriteLine("commands: click <path>, type <path> <text>, submit <path>, tap <path>, drag <path> <dx> <dy>, release, key <KeyCode>, field <id>, frames <n>, screen, quit"); continue;
+				default: Console.WriteLine("commands: click <path>, type <path> <text>, submit <path>, tap <path>, drag <path> <dx> <dy>, release, key <KeyCode>, frames <n>, screen, quit"); continue;
 			}
 			Boot.Frames(1);
 		}

@@ -93,8 +93,7 @@ public class DungeonJobTests : IDisposable
 	{
 		LoginJobs.ToTown();
 		Assert.Null(Boot.Find("HeroStateWindow/PkMode"));
-		Global.NetworkMgr.ReqMoveWorldMap(1001);
-		LoginJobs.WaitForField(1001);
+		TravelJobTests.ToHuntingField();
 		using (Peer Other = new Peer("Other"))
 		{
 			Other.Send(new PacketDef.REQ_MOVEWORLDMAP { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_MOVEWORLDMAP), FieldId = 1001 });

@@ -13,12 +13,11 @@ public class FieldPlayJobTests : IDisposable
 {
 	public void Dispose() { LoginJobs.StopClient(); }
 
-	// The Host's "field 1001": the world map's move to the hunting field.
+	// The world map's move to the hunting field (TravelJobTests).
 	static void ToHuntingField()
 	{
 		LoginJobs.ToTown();
-		Global.NetworkMgr.ReqMoveWorldMap(1001);
-		LoginJobs.WaitForField(1001);
+		TravelJobTests.ToHuntingField();
 		Until(() => Global.ObjectMgr.Monsters.Values.Count(m => m != null && m.Unit != null) == 3);
 	}
 
@@ -38,8 +37,7 @@ public class FieldPlayJobTests : IDisposable
 	{
 		LoginJobs.ToTown();
 		Assert.Equal("100, 100", LoginJobs.Label("MapWindow/m_PosText"));
-		Global.NetworkMgr.ReqMoveWorldMap(1001);
-		LoginJobs.WaitForField(1001);
+		TravelJobTests.ToHuntingField();
 		Until(() => Global.ObjectMgr.Monsters.Values.Count(m => m != null && m.Unit != null) == 3);
 		Assert.Equal("Hunting Ground", LoginJobs.Label("MapWindow/m_MiniMapName"));
 		Assert.All(Global.ObjectMgr.Monsters.Values, m => Assert.Equal("Slime", m.ObjectIdentity.m_Name));
