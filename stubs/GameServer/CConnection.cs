@@ -82,7 +82,7 @@ public partial class CConnection
 		{
 			Console.WriteLine("{0}: {1}", m_Type, e.Message);
 		}
-		lock (CAccount.g_Lock) { LeaveField(); g_Sessions.Remove(this); }
+		lock (CAccount.g_Lock) { try { LeaveField(); } catch (SocketException) { } g_Sessions.Remove(this); }	// another may have closed too
 		m_Sock.Close();
 	}
 
