@@ -7,7 +7,6 @@
 //   tap <path>            touches the world object at <path>: the touch ray hits its collider (monster, NPC, ...)
 //   drag <path> <dx> <dy> presses the widget at <path> (OnPress) and drags it by dx, dy pixels (OnDrag); release lets go
 //   key <KeyCode>         presses a key for one frame (e.g. key Escape)
-//   field <id>            moves the hero to field <id> as the world map does (ReqMoveWorldMap), e.g. field 1001
 //   frames <n>            runs n frames (every command runs one frame after it)
 //   screen                prints the active windows with their widgets' text and values
 //   quit
@@ -111,11 +110,13 @@ public static class Boot
 
 	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
+	// A path may end with #n: the n-th (from 1) of the objects it names, as the entries of a pop-up menu.
 	public static GameObject Find(string path)
 	{
-		string p = path.Replace("(Clone)", "");
+		int k = path.LastIndexOf('#'), n = k > 0 ? int.Parse(path.Substring(k + 1)) : 1;
+		string p = (k > 0 ? path.Substring(0, k) : path).Replace("(Clone)", "");
 		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
-			if (t.gameObject.activeInHierarchy && ("/" + PathOf(t).Replace("(Clone)", "")).EndsWith("/" + p)) return t.gameObject;
+			if (t.gameObject.activeInHierarchy && ("/" + PathOf(t).Replace("(Clone)", "")).EndsWith("/" + p) && --n == 0) return t.gameObject;
 		return null;
 	}
 
@@ -173,8 +174,7 @@ public static class Program
 					break;
 				case "release": UICamera.Release(); break;
 				case "key": KeyCode k; if (w.Length > 1 && Enum.TryParse(w[1], out k)) Input.Press(k); else Console.WriteLine("keys: " + string.Join(", ", Enum.GetNames(typeof(KeyCode)))); break;
-				case "field": Global.NetworkMgr.ReqMoveWorldMap(ushort.Parse(w[1])); break;
-				default: Console.WriteLine("commands: click <path>, type <path> <text>, submit <path>, tap <path>, drag <path> <dx> <dy>, release, key <KeyCode>, field <id>, frames <n>, screen, quit"); continue;
+				default: Console.WriteLine("commands: click <path>, type <path> <text>, submit <path>, tap <path>, drag <path> <dx> <dy>, release, key <KeyCode>, frames <n>, screen, quit"); continue;
 			}
 			Boot.Frames(1);
 		}
