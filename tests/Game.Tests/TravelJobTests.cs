@@ -51,4 +51,37 @@ public class TravelJobTests : IDisposable
 		Assert.Equal("Hunting Ground", LoginJobs.Label("MapWindow/m_TopMapName"));
 		Assert.True(Boot.Find("MapWindow/m_Minimap/OpenMap") != null);
 	}
+
+	// The skill on a monster that stays up: it hits back a tenth of the full HP; at 0 the revival window. A revival by
+	// item stands up where it fell with full HP.
+	[Fact]
+	public void MonstersHitBackTheHeroDiesAndRevives()
+	{
+		LoginJobs.ToTown();
+		ToHuntingField();
+		Until(() => Global.ObjectMgr.Monsters.Values.Count(m => m != null && m.Unit != null) == 3);
+		int MaxHp = Global.HERO.ObjectStatus.m_MaxHP, Hp = Global.HERO.ObjectStatus.m_HP;
+		Input.Tap(Boot.Find("Monster01.unity3d").GetComponent<Collider>());
+		Until(() => Global.HERO.GetTarget() != null);
+		while (Global.HERO.ObjectState.IsDie == false)
+		{
+			Until(() => Global.SkillMgr.GetHeroSkillLearnList(101).m_CoolTime < CSyncTimer.g_Instance.SystemTime && !Global.HERO.ObjectState.IsAttack);
+			if (Global.HERO.GetTarget() == null) LoginJobs.Click("BottomWindow/m_Targeting");
+			LoginJobs.Click("BottomWindow/Skill1");
+			Until(() => Global.HERO.ObjectStatus.m_HP < Hp || Global.HERO.GetTarget() == null);
+			if (Global.HERO.ObjectStatus.m_HP < Hp) Assert.Equal(Math.Max(0, Hp - MaxHp / 10), Global.HERO.ObjectStatus.m_HP);
+			Hp = Global.HERO.ObjectStatus.m_HP;
+		}
+		LoginJobs.WaitFor("RevivalWindow/Item");
+		Assert.Equal("You have fallen.", LoginJobs.Label("RevivalWindow/Sub"));
+		Assert.StartsWith("Back to town (", LoginJobs.Label("RevivalWindow/Move/m_Label"));
+
+		Vector3 Fell = Global.HERO.Unit.ModelTransform.position;
+		LoginJobs.Click("RevivalWindow/Item");
+		Until(() => !Global.HERO.ObjectState.IsDie);
+		Assert.Equal(MaxHp, Global.HERO.ObjectStatus.m_HP);
+		Assert.Equal(1001, Global.SceneMgr.CurrentFieldID);
+		Assert.InRange(Vector3.Distance(Fell, Global.HERO.Unit.ModelTransform.position), 0f, 1f);
+		Assert.Null(Boot.Find("RevivalWindow/Item"));
+	}
 }
