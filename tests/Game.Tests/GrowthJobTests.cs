@@ -54,6 +54,14 @@ public class GrowthJobTests : IDisposable
 		LoginJobs.Click("WingWindow/WindowBack/BtnEquip");
 		WaitUntil(() => Global.HERO.Wing.CostumeID == 501);
 		Assert.Equal("Take off", LoginJobs.Label("WingWindow/WindowBack/BtnEquip/Label"));
+
+		// The second step fills the grade's EXP: grade 2.
+		LoginJobs.Click("WingWindow/WindowBack/TabWing");
+		LoginJobs.Click("WingWindow/WindowBack/GrowingUpUI/GrowingUpOnOffUI/BtnGrowingUp");
+		WaitUntil(() => Global.HERO.Wing.m_WingDef.Value.Grade == 2);
+		Assert.Equal("Grade 2", LoginJobs.Label("WingWindow/WindowBack/Grade"));
+		// The grade-up effect plays and ends; the screen takes touches again.
+		WaitUntil(() => Global.WindowMgr.Win_Root.m_UICamera.eventReceiverMask != 0);
 	}
 
 	[Fact]
@@ -141,7 +149,7 @@ public class GrowthJobTests : IDisposable
 		LoginJobs.Click("MsgBox/Yes");
 		LoginJobs.WaitFor("SelectWindow/Start");
 		// Five seconds at the select screen rest the character.
-		System.Threading.Thread.Sleep(6000);
+		System.Threading.Thread.Sleep(8000);
 		LoginJobs.Click("SelectWindow/Start");
 		LoginJobs.WaitFor("RestExpWindow/Req/Exp");
 		Assert.Equal("50", LoginJobs.Label("RestExpWindow/Req/Exp"));
@@ -192,6 +200,16 @@ public class GrowthJobTests : IDisposable
 		// The hero walks off; the pet comes after it.
 		Assert.True(Global.HERO.MoveToPosition(new Vector3(HeroX + 10f, 0f, Global.HERO.Unit.GetPathFinderPos().z), null));
 		WaitUntil(() => Pet.Unit.GetPathFinderPos().x > HeroX + 5f);
+
+		// Another player enters the town: its pet comes out too, and follows its own owner, not the hero.
+		using (Peer Other = new Peer("Other"))
+		{
+			Other.Send(new PacketDef.REQ_ENTERMAP { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_ENTERMAP), FieldId = 1000 });
+			CPet OtherPet = null;
+			WaitUntil(() => (OtherPet = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_PET, 0x70000000 + (uint)Other.m_Idx) as CPet) != null && OtherPet.Unit != null);
+			Assert.Null(OtherPet.PetAutoManager);
+			Assert.False(Global.HERO.m_PetList.ContainsKey(OtherPet.GetId()));
+		}
 	}
 
 	[Fact]

@@ -116,7 +116,7 @@ public class NpcJobTests : IDisposable
 	}
 
 	// The quest given by itself is tracked; a talk counts its step; its tracker cell walks the hero to the elder, who turns
-	// it in (a level up) and offers the next quest, accepted after its text pages; the hero menu's quest log lists it.
+	// it in (a level up) and offers the next quest (go to a place), accepted after its text pages; the quest log lists it.
 	[Fact]
 	public void QuestsAreTrackedTurnedInAtTheElderAndListedInTheLog()
 	{
@@ -141,7 +141,7 @@ public class NpcJobTests : IDisposable
 		// The next quest's text, two pages: Next, then Accept.
 		Assert.Equal("Could you help me with something?", LoginJobs.Label("NpcWindow/Text"));
 		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
-		Assert.Equal("Talk to me again when you are ready.", LoginJobs.Label("NpcWindow/Text"));
+		Assert.Equal("Go to the well south of the square, then come back.", LoginJobs.Label("NpcWindow/Text"));
 		Assert.Equal("Accept", LoginJobs.Label("NpcWindow/SubBtns/Btn0/Label"));
 		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
 		WaitUntil(() => Global.QuestMgr.IsActiveQuest(2));
@@ -152,7 +152,7 @@ public class NpcJobTests : IDisposable
 		LoginJobs.Click(MENU + "MainMenuBtns/Btns/QuestButton");
 		LoginJobs.Click("QuestWindow/List/Grid/QuestCell");
 		Assert.Equal("[Sub] The Elder's Errand", LoginJobs.Label("QuestWindow/List/Grid/QuestCell/Name"));
-		Assert.Equal("Talk to Elder Bran again(0/1)", LoginJobs.Label("QuestWindow/Subject"));
+		Assert.Equal("Go to the well(0/1)", LoginJobs.Label("QuestWindow/Subject"));
 	}
 
 	// The achievement done at the start is claimed once for its points; the points are exchanged for money.
@@ -241,7 +241,26 @@ public class NpcJobTests : IDisposable
 		LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
 		Assert.Null(Boot.Find(LOCK));
 		Assert.NotNull(Boot.Find(MENU + "MainMenuBtns/Btns/LinkButton"));
-		// The guide goes on to its last step, which ends at level 3.
+		LoginJobs.Click(MENU + "Top/CloseButton");
+
+		// The guide goes on to its last step, which ends it at level 3: the next quest done.
 		Assert.NotNull(Global.GameMgr.m_GuideData);
+		TalkTo(ELDER);
+		Assert.Equal("Quest", LoginJobs.Label("NpcWindow/MainBtns/Btn0/Label"));
+		LoginJobs.Click("NpcWindow/MainBtns/Btn0");
+		Assert.Equal("The Elder's Errand", LoginJobs.Label("NpcWindow/Quest/List/Grid/NpcQuestCell/Label"));
+		LoginJobs.Click("NpcWindow/Quest/List/Grid/NpcQuestCell");
+		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
+		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
+		WaitUntil(() => Global.QuestMgr.IsActiveQuest(2));
+		// Its tracker cell walks the hero to the quest's place, which counts its step (ReqQuestProcess).
+		LoginJobs.Click("LeftQuestWindow/WindowBack/List/Grid/LeftQuestCell");
+		WaitUntil(() => Global.QuestMgr.IsRewardStandby(2));
+		TalkTo(ELDER);
+		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
+		WaitUntil(() => Global.HERO.ObjectInfo.m_Lev == 3);
+		WaitUntil(() => Global.GameMgr.m_GuideData == null);
+		Saved.LoadData();
+		Assert.Equal(2, Saved.GuideDefComplteID);
 	}
 }
