@@ -212,6 +212,7 @@ public partial class CConnection
 			SendField(LevelUp);
 		}
 		m_Character.m_Info = Info;
+		QuestKill(Monster.Race);
 
 		SYN_DROPITEMLIST DropList = new SYN_DROPITEMLIST();
 		DropList.Header = Answer(EPAKCETCMD.SYN_DROPITEMLIST, 0);

@@ -46,6 +46,8 @@ public partial class CConnection
 	// The game's values (EPROPERTY_TYPE, EPOINT_TYPE, EATTEND_TYPE, EQUEST_STATE) that the stand-in's packets carry.
 	const ushort PROPERTY_POINT = 1, POINT_ACHIEVE = 5, ATTEND_MONTH = 1, ATTEND_WEEK = 2;
 	const byte QUEST_ACTIVE = 2, QUEST_COMPLETE = 4;
+	// The kill quest (questdef 3) and the monster it counts (monsterdef 1, the hunting field's Slime).
+	const ushort KILL_QUEST_ID = 3, KILL_QUEST_MONSTER = 1;
 
 	// A new character has one achievement done and not claimed (achievedef 1 with progress 1, no process claimed yet)
 	// and a monthly and a weekly attendance to claim.
@@ -98,14 +100,14 @@ public partial class CConnection
 		return Info;
 	}
 
-	// A talk counts a step of each quest in progress (before the answer, so that the window opens on a quest done).
+	// A talk counts a step of each quest in progress but the kill quest (before the answer, so that the window opens on a quest done).
 	// Rtn is the communion state the window opens on: 0 (talk) until the hero has talked to this NPC, then 1 (gift).
 	[Answers(ESEND_CMD.SEND_CMD_NPCTALK)]
 	void AnsNpcTalk(CPacketReader Reader)
 	{
 		REQ_NPCTALK Req = Reader.Read<REQ_NPCTALK>();
 		for (int i = 0; i < m_Character.m_Quests.Count; i++)
-			if (m_Character.m_Quests[i].State == QUEST_ACTIVE) QuestStep(i);
+			if (m_Character.m_Quests[i].State == QUEST_ACTIVE && m_Character.m_Quests[i].QuestId != KILL_QUEST_ID) QuestStep(i);
 		ANS_NPCTALK Ans = new ANS_NPCTALK();
 		Ans.Header = Answer(EPAKCETCMD.ANS_NPCTALK, (short)(m_Character.m_NpcTalked.Contains(Req.NpcId) ? 1 : 0));
 		Ans.NpcId = Req.NpcId;
@@ -283,6 +285,13 @@ public partial class CConnection
 		Ans.QuestId = Req.QuestId;
 		Send(Ans);
 		if (Index >= 0) QuestStep(Index);
+	}
+
+	// A kill of its monster counts a step of the kill quest in progress.
+	void QuestKill(ushort MonsterId)
+	{
+		int Index = m_Character.m_Quests.FindIndex(q => q.QuestId == KILL_QUEST_ID && q.State == QUEST_ACTIVE);
+		if (MonsterId == KILL_QUEST_MONSTER && Index >= 0) QuestStep(Index);
 	}
 
 	void QuestStep(int Index)

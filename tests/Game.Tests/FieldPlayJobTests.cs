@@ -14,7 +14,7 @@ public class FieldPlayJobTests : IDisposable
 	public void Dispose() { LoginJobs.StopClient(); }
 
 	// The world map's move to the hunting field (TravelJobTests).
-	static void ToHuntingField()
+	internal static void ToHuntingField()
 	{
 		LoginJobs.ToTown();
 		TravelJobTests.ToHuntingField();

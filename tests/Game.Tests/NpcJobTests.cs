@@ -155,6 +155,25 @@ public class NpcJobTests : IDisposable
 		Assert.Equal("Go to the well(0/1)", LoginJobs.Label("QuestWindow/Subject"));
 	}
 
+	// The kill quest given by itself counts a kill of the hunting field's Slime (SYN_QUESTINFO); its tracker shows it.
+	[Fact]
+	public void AKillInTheHuntingFieldCountsTheKillQuestsStep()
+	{
+		FieldPlayJobTests.ToHuntingField();
+		Assert.Equal(0, Global.QuestMgr.GetQuest(3).m_QuestInfo.Value.Progress);
+		Input.Tap(Boot.Find("Monster01.unity3d").GetComponent<Collider>());
+		WaitUntil(() => Global.HERO.GetTarget() != null);
+		CBaseObject Slime = Global.HERO.GetTarget();
+		for (int Hit = 0; Hit < 2; Hit++)
+		{
+			WaitUntil(() => Global.SkillMgr.GetHeroSkillLearnList(101).m_CoolTime < CSyncTimer.g_Instance.SystemTime && !Global.HERO.ObjectState.IsAttack);
+			LoginJobs.Click("BottomWindow/Skill1");
+			WaitUntil(() => Slime.ObjectStatus.m_HP == 50 - 50 * Hit);
+		}
+		WaitUntil(() => Global.QuestMgr.GetQuest(3).m_QuestInfo.Value.Progress == 1);
+		Assert.Contains("Slay Slimes\n[#1/2]", Boot.ScreenText());
+	}
+
 	// The achievement done at the start is claimed once for its points; the points are exchanged for money.
 	[Fact]
 	public void AchievementIsClaimedOnceAndItsPointsExchanged()
