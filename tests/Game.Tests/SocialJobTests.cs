@@ -387,12 +387,12 @@ public class SocialJobTests : IDisposable
 		Assert.Null(FriendCell("Friend"));
 	}
 
-	// Targets the other player's character in the field, as a tap on it does (CHero.SetTarget; the other player's
-	// model, which a tap hits, does not load in the town yet), and opens its menu from the target window's button.
+	// A tap on the other player's character in the field targets it; the target window's button opens its menu.
 	static void OpenMenuOn(string Name)
 	{
-		Until(() => Global.ObjectMgr.PCs.Values.Any(c => c.ObjectIdentity.m_Name == Name));
-		Global.HERO.SetTarget(Global.ObjectMgr.PCs.Values.First(c => c.ObjectIdentity.m_Name == Name));
+		Until(() => Global.ObjectMgr.PCs.Values.Any(c => c.ObjectIdentity.m_Name == Name && c.Unit != null));
+		Input.Tap(Global.ObjectMgr.PCs.Values.First(c => c.ObjectIdentity.m_Name == Name).Unit.GetComponentInChildren<Collider>());
+		Until(() => Global.HERO.GetTarget() != null && Global.HERO.GetTarget().ObjectIdentity.m_Name == Name);
 		LoginJobs.WaitFor("TargetWindow/m_FunctionBtn");
 		LoginJobs.Click("TargetWindow/m_FunctionBtn");
 	}
@@ -400,12 +400,18 @@ public class SocialJobTests : IDisposable
 	static string[] Entries() { return Boot.Find("PopUpMenuWindow/Back").GetComponentsInChildren<CButtonControl>().Select(b => b.m_Label.text).ToArray(); }
 
 	[Fact]
-	public void PopUpMenuOnAnotherPlayerWhispersInvitesAndAddsAFriend()
+	public void PopUpMenuOnAnotherPlayerShowsInfoWhispersInvitesAddsAFriendAndBlocks()
 	{
 		ToTown();
 		Peer Friend = Join("Friend");
 		OpenMenuOn("Friend");
 		Assert.Equal(new[] { "Info", "Whisper", "Add friend", "Block", "Invite to party" }, Entries());
+		ClickEntry(669);
+		LoginJobs.WaitFor("CharacterInfoWindow/m_InfoLabel");
+		Assert.StartsWith("Friend\nLv.1", LoginJobs.Label("CharacterInfoWindow/m_InfoLabel").Replace("\r", ""));
+		LoginJobs.Click("CharacterInfoWindow/Close");
+
+		OpenMenuOn("Friend");
 		ClickEntry(3004);
 		Assert.Equal("Friend", Chat.m_BigWhisperInput.value);
 		Assert.Equal("Whisper", Chat.m_BigInputModeLabel.text);
@@ -422,5 +428,25 @@ public class SocialJobTests : IDisposable
 		Assert.Equal(new[] { "Info", "Whisper", "Invite to party" }, Entries());
 		LoginJobs.Click("PopUpMenuWindow/Close");
 		Assert.Null(Boot.Find("PopUpMenuWindow/Back"));
+
+		// Friend goes (it stood where the next one stands); a blocked player's menu keeps only its info (and a guild
+		// invite, for a hero in a guild).
+		Friend.Dispose();
+		Until(() => !Global.ObjectMgr.PCs.Values.Any(c => c.ObjectIdentity.m_Name == "Friend"));
+		Peer Foe = Join("Foe");
+		OpenMenuOn("Foe");
+		ClickEntry(3029);
+		Assert.True(Global.FriendMgr.IsBlockUser("Foe"));
+		LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
+		LoginJobs.Click("HeroMenuWindow/WindowBack/MainMenuBtns/Btns/GuildButton");
+		Until(() => !Global.WindowMgr.WaitingWindow.IsActive());
+		LoginJobs.Type("GuildWindow/Create/Name", "Inviters");
+		LoginJobs.Click("GuildWindow/Create/Submit");
+		Until(() => Global.GuildMgr.GuildInfo.HasValue);
+		LoginJobs.Click("HeroMenuWindow/WindowBack/Top/CloseButton");
+		OpenMenuOn("Foe");
+		Assert.Equal(new[] { "Info", "Invite to guild" }, Entries());
+		ClickEntry(3024);
+		Assert.Equal("Inviters", Foe.Receive<REQ_INVITEGUILD>(EPAKCETCMD.REQ_INVITEGUILD).Item1.GuildName);
 	}
 }
