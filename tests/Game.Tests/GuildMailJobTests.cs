@@ -400,6 +400,41 @@ public class GuildMailJobTests : IDisposable
 		Until(() => Boot.Find("MailBoxWIndow/List/Grid/MailCell") == null);
 	}
 
+	// Two more mails come as the coupons' gifts (ANS_ADDPOST); the first one opened is deleted, receive all takes the rest.
+	[Fact]
+	public void MailIsDeletedAndReceiveAllTakesTheRest()
+	{
+		ToTownPastTheGuide();
+		// The event window is left once the day's attendance is claimed (its tabs claim it as they open).
+		LoginJobs.Click("BottomWindow/AttendBtn");
+		Until(() => Global.AttendanceMgr.IsRecved(1, 0));
+		LoginJobs.Click("EventWindow/Btns/Btn4");
+		Until(() => !Global.AttendanceMgr.IsRecv());
+		LoginJobs.Click("EventWindow/Btns/Btn5");
+		foreach (string Serial in new[] { "GIFT-1", "GIFT-2" })
+		{
+			LoginJobs.Type("EventWindow/Coupon/Input", Serial);
+			LoginJobs.Click("EventWindow/Coupon/Send");
+			LoginJobs.WaitFor("MsgBox/OK");
+			LoginJobs.Click("MsgBox/OK");
+		}
+		Until(() => Global.PostMgr.NewPost);
+		LoginJobs.Click("HeroMenuWindow/WindowBack/Top/BackButton");
+		LoginJobs.Click("HeroMenuWindow/WindowBack/MainMenuBtns/Btns/PostButton");
+		UIReuseGrid Mails = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow).m_Grid;
+		Until(() => Mails.MaxCellData == 3 && LoginJobs.Label("MailBoxWIndow/m_MailSubject") == "Welcome");
+
+		uint Potions = Global.ItemMgr.GetItemCount(2001);
+		LoginJobs.Click("MailBoxWIndow/Remove");
+		LoginJobs.Click("MsgBox/Yes");
+		Until(() => Mails.MaxCellData == 2 && LoginJobs.Label("MailBoxWIndow/m_MailSubject") == "Coupon");
+		Assert.Equal(Potions, Global.ItemMgr.GetItemCount(2001));
+
+		LoginJobs.Click("MailBoxWIndow/RecvAll");
+		LoginJobs.Click("MsgBox/Yes");
+		Until(() => Mails.MaxCellData == 0 && Global.ItemMgr.GetItemCount(2001) == Potions + 2);
+	}
+
 	[Fact]
 	public void CouponIsTakenOnceAndItsGiftArrivesAsANewMail()
 	{
