@@ -903,6 +903,16 @@ void SortItem(List<ushort> List, EINVENTORY_SORT Sort, EITEM_TYPE[] Type, EITEM_
 
     void IconClickReforgeMode()
     {
+        CItemWorkshopWindow Win = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
+        if (Win != null)
+        {
+            // The first item picked is the one to reforge; the ones after it feed it as materials.
+            Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.VIEW, false, 0);
+            if (Win.Reforge.IsSetReforgeItem())
+                Win.Reforge.SelectMaterialItem(m_SelectItemIcon);
+            else
+                Win.SetItem(m_SelectItemIcon.m_Item);
+        }
     }
 
     void IconClickCraftMode()

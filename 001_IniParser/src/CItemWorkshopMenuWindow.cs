@@ -93,6 +93,19 @@ public class CItemWorkshopMenuWindow : CWindow
         m_Item = null;
     }
 
+    public void OnSetReforge()
+    {
+        CItem Item = m_Item;
+        OnSetEnhanced();
+
+        CItemWorkshopWindow ItemWorkshopWnd = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
+        if (ItemWorkshopWnd == null)
+            return;
+
+        ItemWorkshopWnd.OnSetReforge();
+        ItemWorkshopWnd.SetItem(Item);
+    }
+
     public void OnSetCraft()
     {
         CHeroMenuWindow HeroMenuWnd = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);

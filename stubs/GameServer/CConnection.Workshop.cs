@@ -15,6 +15,23 @@ public partial class CConnection
 	// ore and ALCHEMY_PRICE money a craft jewel.
 	const int MAKING_ORE = 2, MAKING_PRICE = 100, ALCHEMY_ORE = 5, ALCHEMY_PRICE = 200;
 	const ushort MAKING_ID = 1;
+	// A new character's Ian, which pays a jewel's attaching or detaching (itemcraft): CRAFT_PRICE.
+	const ushort POINT_IAN = 2, NO_SLOTPOS = 65535;
+	const int START_IAN = 1000, CRAFT_PRICE = 100;
+
+	// A polish (itempolishingprice) costs POLISH_PRICE money and fills the next of the four ability places with
+	// level 1 (itempolishing).
+	const int POLISH_PRICE = 300;
+
+	// A reforge takes the material items; each gives REFORGE_EXP exp for REFORGE_PRICE money, and every
+	// REFORGE_LEV_EXP exp is a level (itemreforge rows: exp 100, price rate 2).
+	const int REFORGE_EXP = 100, REFORGE_PRICE = 200, REFORGE_LEV_EXP = 100;
+
+	[NewCharacter]
+	void NewCharacterIan(CCharacter Character)
+	{
+		SetPoint(Character, POINT_IAN, START_IAN);
+	}
 	const ushort NO_POS = 65535;
 
 	// The item at Pos goes up one step; the ore, the rate item and the money are taken. Rtn -1 if any falls short.
@@ -44,6 +61,39 @@ public partial class CConnection
 		CashSend(Ans, Items, Points);
 	}
 
+	[Answers(ESEND_CMD.SEND_CMD_REFORGEITEM)]
+	void AnsReforgeItemWork(CPacketReader Reader)
+	{
+		REQ_REFORGEITEM Req = Reader.Read<REQ_REFORGEITEM>();
+		List<ushort> Places = new List<ushort>();
+		for (int i = 0; i < Req.ItemPosNum; i++) Places.Add((ushort)Reader.Read<short>());
+		int Index = FindItem(Req.InvenPos), Money = GetPoint(m_Character, POINT_MONEY);
+		bool bPaid = Index >= 0 && Places.Count > 0 && Places.TrueForAll(p => FindItem(p) >= 0 && p != Req.InvenPos) && Money >= REFORGE_PRICE * Places.Count;
+		ANS_REFORGEITEM Ans = new ANS_REFORGEITEM();
+		Ans.Header = Answer(EPAKCETCMD.ANS_REFORGEITEM, (short)(bPaid ? 0 : -1));
+		Ans.PointType = POINT_MONEY;
+		Ans.Point = Money;
+		List<ITEM_INFO> Items = new List<ITEM_INFO>();
+		if (bPaid)
+		{
+			foreach (ushort Pos in Places)
+			{
+				ITEM_INFO Mat = m_Character.m_Items[FindItem(Pos)];
+				m_Character.m_Items.Remove(Mat);
+				Mat.Amount = 0;
+				Items.Add(Mat);
+			}
+			ITEM_INFO Item = m_Character.m_Items[FindItem(Req.InvenPos)];
+			Item.Exp += (uint)(REFORGE_EXP * Places.Count);
+			for (; Item.Exp >= REFORGE_LEV_EXP; Item.Exp -= REFORGE_LEV_EXP) Item.Lev++;
+			m_Character.m_Items[FindItem(Req.InvenPos)] = Item;
+			Ans.ItemInfo = Item;
+			Ans.Point = SetPoint(m_Character, POINT_MONEY, Money - REFORGE_PRICE * Places.Count).Balance;
+			Ans.ItemNum = (ushort)Items.Count;
+		}
+		CashSend(Ans, Items, new List<POINT_INFO>());
+	}
+
 	// The items at the places sent go; each gives DECOMPOSE_ORE ore.
 	[Answers(ESEND_CMD.SEND_CMD_DECOMPOSEITEM)]
 	void AnsDecomposeItemWork(CPacketReader Reader)
@@ -66,6 +116,69 @@ public partial class CConnection
 		Gone.ForEach(p => Writer.Write(p));
 		if (Gone.Count > 0) Writer.Write(CashAddItem(ITEM_MATERIAL, DECOMPOSE_ORE * Gone.Count));
 		Send(Writer.Buff, Writer.Size);
+	}
+
+	// Attach: the jewel at MatInvenPos goes into the item's option place OptionPos. Detach (no MatInvenPos): the
+	// jewel in that place goes back to the bag. Either costs CRAFT_PRICE Ian.
+	[Answers(ESEND_CMD.SEND_CMD_CRAFTITEM)]
+	void AnsCraftItemWork(CPacketReader Reader)
+	{
+		REQ_CRAFTITEM Req = Reader.Read<REQ_CRAFTITEM>();
+		int Index = FindItem(Req.InvenPos), Mat = FindItem(Req.MatInvenPos);
+		int Ian = GetPoint(m_Character, POINT_IAN);
+		ushort Jewel = Index < 0 ? (ushort)0 : Mat >= 0 ? m_Character.m_Items[Mat].ItemId : GetOption(m_Character.m_Items[Index], Req.OptionPos);
+		bool bPaid = Index >= 0 && Req.OptionPos < 4 && Ian >= CRAFT_PRICE && Jewel != 0 && (Req.MatInvenPos == NO_SLOTPOS || Mat >= 0);
+		ANS_CRAFTITEM Ans = new ANS_CRAFTITEM();
+		Ans.Header = Answer(EPAKCETCMD.ANS_CRAFTITEM, (short)(bPaid ? 0 : -1));
+		Ans.PointType = POINT_IAN;
+		Ans.Point = Ian;
+		if (bPaid)
+		{
+			ITEM_INFO Item = m_Character.m_Items[Index];
+			SetOption(ref Item, Req.OptionPos, Mat >= 0 ? Jewel : (ushort)0);
+			m_Character.m_Items[Index] = Item;
+			Ans.ItemInfo = Item;
+			Ans.MatItemInfo = CashAddItem(Jewel, Mat >= 0 ? -1 : 1);
+			Ans.Point = SetPoint(m_Character, POINT_IAN, Ian - CRAFT_PRICE).Balance;
+		}
+		Send(Ans);
+	}
+
+	static ushort GetOption(ITEM_INFO Item, ushort Pos)
+	{
+		return Pos == 0 ? Item.Option0 : Pos == 1 ? Item.Option1 : Pos == 2 ? Item.Option2 : Item.Option3;
+	}
+
+	static void SetOption(ref ITEM_INFO Item, ushort Pos, ushort ItemId)
+	{
+		if (Pos == 0) Item.Option0 = ItemId;
+		else if (Pos == 1) Item.Option1 = ItemId;
+		else if (Pos == 2) Item.Option2 = ItemId;
+		else Item.Option3 = ItemId;
+	}
+
+	[Answers(ESEND_CMD.SEND_CMD_POLISHINGITEM)]
+	void AnsPolishingItemWork(CPacketReader Reader)
+	{
+		REQ_POLISHINGITEM Req = Reader.Read<REQ_POLISHINGITEM>();
+		int Index = FindItem(Req.InvenPos);
+		int Money = GetPoint(m_Character, POINT_MONEY);
+		bool bPaid = Index >= 0 && Money >= POLISH_PRICE && m_Character.m_Items[Index].AbilityCount < 4;
+		ANS_POLISHINGITEM Ans = new ANS_POLISHINGITEM();
+		Ans.Header = Answer(EPAKCETCMD.ANS_POLISHINGITEM, (short)(bPaid ? 0 : -1));
+		List<POINT_INFO> Points = new List<POINT_INFO>();
+		if (bPaid)
+		{
+			ITEM_INFO Item = m_Character.m_Items[Index];
+			Item.Ability |= 1u << (8 * Item.AbilityCount);
+			Item.AbilityCount++;
+			m_Character.m_Items[Index] = Item;
+			Ans.ItemInfo = Item;
+			Ans.PriceType = PROPERTY_POINT;
+			Points.Add(SetPoint(m_Character, POINT_MONEY, Money - POLISH_PRICE));
+			Ans.PriceNum = 1;
+		}
+		CashSend(Ans, new List<ITEM_INFO>(), Points);
 	}
 
 	[Answers(ESEND_CMD.SEND_CMD_MAKINGITEM)]

@@ -29,6 +29,14 @@ public class WorkshopJobTests : IDisposable
 		LoginJobs.Click(MENU + "MainMenuBtns/Btns/" + Button);
 	}
 
+	// The bag's icon of that item, clicked.
+	static void ClickItem(ushort ItemId)
+	{
+		CItemIcon2D Icon = Array.Find(Boot.Find("InventoryWindow/List/Grid").GetComponentsInChildren<CItemIcon2D>(), i => i.m_Item != null && i.m_Item.m_ItemDefID == ItemId);
+		UICamera.Click(Icon.gameObject);
+		Boot.Frames(1);
+	}
+
 	static long Money() { return Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_MONEY); }
 
 	[Fact]
@@ -101,6 +109,89 @@ public class WorkshopJobTests : IDisposable
 		Until(() => Global.ItemMgr.GetItemCount(3001) == 4);
 		Assert.Equal(15ul, Global.ItemMgr.GetItemCount(4001));
 		Until(() => LoginJobs.Label("AlchemyWindow/m_ItemNameLabel") == "");
+		Assert.Equal(Before - 200, Money());
+	}
+
+	[Fact]
+	public void CraftAttachesAJewelToTheSwordAndDetachesIt()
+	{
+		ShowMenu("CraftButton");
+		LoginJobs.Click(CELL);
+		Assert.Equal("Short Sword", LoginJobs.Label(SHOP + "Craft/m_ItemName"));
+		Assert.Null(Boot.Find(SHOP + "Craft/CraftSlotPos0/ItemIcon2D"));
+		long Ian = Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_IAN);
+
+		// The jewel's info attaches it, for its price in Ian.
+		LoginJobs.Click("InventoryWindow/WindowBack/Tab/Tab4");
+		LoginJobs.Click(CELL);
+		Assert.Equal(Global.DataMgr.GetInterFaceText(401), LoginJobs.Label("ItemToolTip/Buttons/Button2/m_Label"));
+		LoginJobs.Click("ItemToolTip/Buttons/Button2");
+		LoginJobs.Click("MsgBoxPoint/OK");
+		Until(() => Boot.Find(SHOP + "Craft/CraftSlotPos0/ItemIcon2D") != null);
+		Assert.Equal(3001, Global.ItemMgr.FindItem(32).GetOptionItem(0).Value.OptionItemId);
+		Assert.Equal(2ul, Global.ItemMgr.GetItemCount(3001));
+		Assert.Equal(Ian - 100, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_IAN));
+
+		// The jewel's place on the page detaches it back to the bag.
+		LoginJobs.Click(SHOP + "Craft/CraftSlotPos0/ItemIcon2D");
+		Assert.Equal(Global.DataMgr.GetInterFaceText(402), LoginJobs.Label("ItemToolTip/Buttons/Button2/m_Label"));
+		LoginJobs.Click("ItemToolTip/Buttons/Button2");
+		LoginJobs.Click("MsgBoxPoint/OK");
+		Until(() => Boot.Find(SHOP + "Craft/CraftSlotPos0/ItemIcon2D") == null);
+		Assert.Equal(0, Global.ItemMgr.FindItem(32).GetOptionItem(0).Value.OptionItemId);
+		Assert.Equal(3ul, Global.ItemMgr.GetItemCount(3001));
+	}
+
+	[Fact]
+	public void TheSwordsUpgradeButtonOpensTheWorkshopMenuAndAPageWithTheSword()
+	{
+		LoginJobs.ToTown();
+		LoginJobs.Click("HeroStateWindow/m_HeroFaceBtn");
+		LoginJobs.Click("InventoryWindow/WindowBack/Tab/Tab2");
+		LoginJobs.Click(CELL);
+		Assert.Equal(Global.DataMgr.GetInterFaceText(863), LoginJobs.Label("ItemToolTip/Buttons/Button0/m_Label"));
+		LoginJobs.Click("ItemToolTip/Buttons/Button0");
+		Assert.Null(Boot.Find("ItemToolTip/m_ItemName"));
+
+		LoginJobs.Click("ItemWorkshopMenuWindow/EnhancedBtn");
+		Assert.Equal("Short Sword", LoginJobs.Label(SHOP + "Enhanced/m_ItemInfoLabel"));
+		Assert.Equal("+1", LoginJobs.Label(SHOP + "Enhanced/m_NextItemIconPos/Icon2D/m_TopTextLabel"));
+	}
+
+	[Fact]
+	public void PolishFillsTheSwordsFirstAbilityPlaceForItsPrice()
+	{
+		ShowMenu("PolishingButton");
+		LoginJobs.Click(CELL);
+		Assert.Equal("Short Sword", LoginJobs.Label(SHOP + "Polishing/m_ItemName"));
+		Assert.Equal("300", LoginJobs.Label(SHOP + "Polishing/MaterialIcon/m_CountLabel"));
+		long Before = Money();
+
+		LoginJobs.Click(SHOP + "Polishing/PolishingBtn");
+		Until(() => Global.ItemMgr.FindItem(32).GetPolishingAbilityCount() == 1);
+		Assert.Equal(1, Global.ItemMgr.FindItem(32).GetPolishingAbility(EABILITY_NUM.EABILITY_NUM_SLOT0));
+		Assert.Equal(Before - 300, Money());
+		Until(() => LoginJobs.Label(SHOP + "Polishing/m_AbilityLabel") != "");
+	}
+
+	[Fact]
+	public void ReforgeFromTheSwordsWorkshopMenuFeedsItTheArmourForALevel()
+	{
+		LoginJobs.ToTown();
+		LoginJobs.Click("HeroStateWindow/m_HeroFaceBtn");
+		LoginJobs.Click("InventoryWindow/WindowBack/Tab/Tab2");
+		LoginJobs.Click(CELL);
+		LoginJobs.Click("ItemToolTip/Buttons/Button0");
+		LoginJobs.Click("ItemWorkshopMenuWindow/ReforgeBtn");
+		Assert.Equal("Short Sword", LoginJobs.Label(SHOP + "Reforge/m_ItemName"));
+		long Before = Money();
+
+		// The next item picked in the bag is a material: its exp and price.
+		ClickItem(1101);
+		Assert.Equal("200", LoginJobs.Label(SHOP + "Reforge/m_ReforgeGoldCostLabel"));
+		LoginJobs.Click(SHOP + "Reforge/ReforgeBtn");
+		Until(() => Global.ItemMgr.FindItem(32).GetReforgeLev() == 1);
+		Assert.Null(Global.ItemMgr.FindItem(33));
 		Assert.Equal(Before - 200, Money());
 	}
 }
