@@ -11,9 +11,13 @@ using PacketDef;
 public partial class CConnection
 {
 	const int ENHANCE_PRICE = 500, ENHANCE_ORE = 2, DECOMPOSE_ORE = 3;
-	// Making (itemmaking 1): a potion for MAKING_ORE ore and MAKING_PRICE money. Alchemy (itemalchemy): ALCHEMY_ORE
-	// ore and ALCHEMY_PRICE money a craft jewel.
-	const int MAKING_ORE = 2, MAKING_PRICE = 100, ALCHEMY_ORE = 5, ALCHEMY_PRICE = 200;
+	// Making (itemmaking 1): a potion for MAKING_ORE ore and MAKING_PRICE money.
+	const int MAKING_ORE = 2, MAKING_PRICE = 100;
+	// Alchemy (itemalchemy): so many of a material and so much money make one of the result (a stack, or items of
+	// their own).
+	static readonly (ushort Material, int Amount, ushort Result, int Price, bool bStack)[] g_Alchemy = { (ITEM_MATERIAL, 5, ITEM_CRAFTJEWEL, 200, true), (ITEM_POTION, 5, ITEM_SWORD, 300, false) };
+	// A descent (itemdescent) gives the item the material's step for DESCENT_ORE ore; the material goes.
+	const int DESCENT_ORE = 1;
 	const ushort MAKING_ID = 1;
 	// A new character's Ian, which pays a jewel's attaching or detaching (itemcraft): CRAFT_PRICE.
 	const ushort POINT_IAN = 2, NO_SLOTPOS = 65535;
@@ -200,21 +204,24 @@ public partial class CConnection
 		CashSend(Ans, Items, new List<POINT_INFO>());
 	}
 
-	// Count times ALCHEMY_ORE ore become Count craft jewels; the client reads the item block twice, so it goes twice.
+	// Count times the material's amount become Count of its result; the client reads the item block twice, so it
+	// goes twice.
 	[Answers(ESEND_CMD.SEND_CMD_ALCHEMYITEM)]
 	void AnsAlchemyItemWork(CPacketReader Reader)
 	{
 		REQ_ALCHEMYITEM Req = Reader.Read<REQ_ALCHEMYITEM>();
+		var Recipe = Array.Find(g_Alchemy, r => r.Material == Req.ItemId);
 		int Money = GetPoint(m_Character, POINT_MONEY);
-		bool bPaid = Req.ItemId == ITEM_MATERIAL && Req.Count > 0 && Money >= ALCHEMY_PRICE * Req.Count && CountItem(ITEM_MATERIAL) >= ALCHEMY_ORE * Req.Count;
+		bool bPaid = Recipe.Material != 0 && Req.Count > 0 && Money >= Recipe.Price * Req.Count && CountItem(Req.ItemId) >= Recipe.Amount * Req.Count;
 		ANS_ALCHEMYITEM Ans = new ANS_ALCHEMYITEM();
 		Ans.Header = Answer(EPAKCETCMD.ANS_ALCHEMYITEM, (short)(bPaid ? 0 : -1));
 		List<ITEM_INFO> Items = new List<ITEM_INFO>();
 		if (bPaid)
 		{
-			Ans.PointInfo = SetPoint(m_Character, POINT_MONEY, Money - ALCHEMY_PRICE * Req.Count);
-			Items.Add(CashAddItem(ITEM_MATERIAL, -ALCHEMY_ORE * Req.Count));
-			Items.Add(CashAddItem(ITEM_CRAFTJEWEL, Req.Count));
+			Ans.PointInfo = SetPoint(m_Character, POINT_MONEY, Money - Recipe.Price * Req.Count);
+			Items.Add(CashAddItem(Req.ItemId, -Recipe.Amount * Req.Count));
+			if (Recipe.bStack) Items.Add(CashAddItem(Recipe.Result, Req.Count));
+			else for (int i = 0; i < Req.Count; i++) Items.Add(NewBagItem(Recipe.Result));
 			Ans.ItemNum = (ushort)Items.Count;
 		}
 		CPacketWriter Writer = new CPacketWriter();
@@ -222,6 +229,39 @@ public partial class CConnection
 		Items.ForEach(Writer.Write);
 		Items.ForEach(Writer.Write);
 		Send(Writer.Buff, Writer.Size);
+	}
+
+	[Answers(ESEND_CMD.SEND_CMD_DESCENTITEM)]
+	void AnsDescentItemWork(CPacketReader Reader)
+	{
+		REQ_DESCENTITEM Req = Reader.Read<REQ_DESCENTITEM>();
+		int Index = FindItem(Req.InvenPos), Mat = FindItem(Req.MatInvenPos);
+		bool bDone = Index >= 0 && Mat >= 0 && Index != Mat && CountItem(ITEM_MATERIAL) >= DESCENT_ORE;
+		ANS_DESCENTITEM Ans = new ANS_DESCENTITEM();
+		Ans.Header = Answer(EPAKCETCMD.ANS_DESCENTITEM, (short)(bDone ? 0 : -1));
+		List<ITEM_INFO> Items = new List<ITEM_INFO>();
+		if (bDone)
+		{
+			ITEM_INFO Material = m_Character.m_Items[Mat], Item = m_Character.m_Items[Index];
+			Item.Enhanced = Material.Enhanced;
+			m_Character.m_Items[Index] = Item;
+			m_Character.m_Items.Remove(Material);
+			Material.Amount = 0;
+			Items.Add(Material);
+			Items.Add(CashAddItem(ITEM_MATERIAL, -DESCENT_ORE));
+			Ans.ItemInfo = Item;
+			Ans.ItemNum = (ushort)Items.Count;
+		}
+		CashSend(Ans, Items, new List<POINT_INFO>());
+	}
+
+	// A new item of its own in the first free bag place.
+	ITEM_INFO NewBagItem(ushort ItemId)
+	{
+		ITEM_INFO Item = new ITEM_INFO { Idx = ++g_LastItemIdx, Pos = INVEN_POS_MIN, ItemId = ItemId, Amount = 1 };
+		while (m_Character.m_Items.Exists(i => i.Pos == Item.Pos)) Item.Pos++;
+		m_Character.m_Items.Add(Item);
+		return Item;
 	}
 
 	int CountItem(ushort ItemId)

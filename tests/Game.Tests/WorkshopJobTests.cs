@@ -21,18 +21,25 @@ public class WorkshopJobTests : IDisposable
 		Assert.True(Done());
 	}
 
+	// The town, with the requests of the entry answered (a request sent under the net lock is dropped).
+	static void ToTown()
+	{
+		LoginJobs.ToTown();
+		Until(() => !Global.NetworkMgr.IsNetLock());
+	}
+
 	// The home button, then the hero menu's button of a workshop page, making or alchemy.
 	static void ShowMenu(string Button)
 	{
-		LoginJobs.ToTown();
+		ToTown();
 		LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
 		LoginJobs.Click(MENU + "MainMenuBtns/Btns/" + Button);
 	}
 
-	// The bag's icon of that item, clicked.
-	static void ClickItem(ushort ItemId)
+	// The bag's icon of the item at that place, clicked.
+	static void ClickItem(ushort SlotPos)
 	{
-		CItemIcon2D Icon = Array.Find(Boot.Find("InventoryWindow/List/Grid").GetComponentsInChildren<CItemIcon2D>(), i => i.m_Item != null && i.m_Item.m_ItemDefID == ItemId);
+		CItemIcon2D Icon = Array.Find(Boot.Find("InventoryWindow/List/Grid").GetComponentsInChildren<CItemIcon2D>(), i => i.m_Item != null && i.m_Item.m_SlotPos == SlotPos);
 		UICamera.Click(Icon.gameObject);
 		Boot.Frames(1);
 	}
@@ -97,7 +104,6 @@ public class WorkshopJobTests : IDisposable
 	public void AlchemyTurnsOreIntoACraftJewel()
 	{
 		ShowMenu("AlchemyButton");
-		Assert.Null(Boot.Find("AlchemyWindow/List/Grid/AlchemyListCell"));
 		LoginJobs.Click("AlchemyWindow/Tabs/Tab2");
 		Assert.Equal(Global.DataMgr.GetInterFaceText(370), LoginJobs.Label("AlchemyWindow/List/Grid/AlchemyListCell/m_CheckLabel"));
 		LoginJobs.Click("AlchemyWindow/List/Grid/AlchemyListCell/m_IconPos/Icon2D");
@@ -145,7 +151,7 @@ public class WorkshopJobTests : IDisposable
 	[Fact]
 	public void TheSwordsUpgradeButtonOpensTheWorkshopMenuAndAPageWithTheSword()
 	{
-		LoginJobs.ToTown();
+		ToTown();
 		LoginJobs.Click("HeroStateWindow/m_HeroFaceBtn");
 		LoginJobs.Click("InventoryWindow/WindowBack/Tab/Tab2");
 		LoginJobs.Click(CELL);
@@ -177,7 +183,7 @@ public class WorkshopJobTests : IDisposable
 	[Fact]
 	public void ReforgeFromTheSwordsWorkshopMenuFeedsItTheArmourForALevel()
 	{
-		LoginJobs.ToTown();
+		ToTown();
 		LoginJobs.Click("HeroStateWindow/m_HeroFaceBtn");
 		LoginJobs.Click("InventoryWindow/WindowBack/Tab/Tab2");
 		LoginJobs.Click(CELL);
@@ -187,11 +193,46 @@ public class WorkshopJobTests : IDisposable
 		long Before = Money();
 
 		// The next item picked in the bag is a material: its exp and price.
-		ClickItem(1101);
+		ClickItem(33);
 		Assert.Equal("200", LoginJobs.Label(SHOP + "Reforge/m_ReforgeGoldCostLabel"));
 		LoginJobs.Click(SHOP + "Reforge/ReforgeBtn");
 		Until(() => Global.ItemMgr.FindItem(32).GetReforgeLev() == 1);
 		Assert.Null(Global.ItemMgr.FindItem(33));
 		Assert.Equal(Before - 200, Money());
+	}
+
+	[Fact]
+	public void DescentGivesASecondSwordTheEnhancedSwordsStep()
+	{
+		// The sword enhanced to +1, a second sword from five potions.
+		ShowMenu("EnhancedButton");
+		LoginJobs.Click(CELL);
+		LoginJobs.Click(SHOP + "Enhanced/EnhanceBtn");
+		Until(() => Global.ItemMgr.FindItem(32).GetEnhanced() == 1);
+		LoginJobs.Click(MENU + "Top/BackButton");
+		LoginJobs.Click(MENU + "MainMenuBtns/Btns/AlchemyButton");
+		LoginJobs.Click("AlchemyWindow/List/Grid/AlchemyListCell/m_IconPos/Icon2D");
+		LoginJobs.Click("AlchemyWindow/m_AlchemyBtn");
+		// The bag's first free place (37) holds it.
+		Until(() => Global.ItemMgr.FindItem(37) != null);
+		CItem Second = Global.ItemMgr.FindItem(37);
+		Assert.Equal(1001, Second.m_ItemDefID);
+		Assert.Equal(5ul, Global.ItemMgr.GetItemCount(2001));
+
+		// On the descent page the +1 sword is the material, the new one the item; the ore pays.
+		LoginJobs.Click(MENU + "Top/BackButton");
+		LoginJobs.Click(MENU + "MainMenuBtns/Btns/DescentButton");
+		ClickItem(32);
+		LoginJobs.Click("ItemToolTip/Buttons/Button1");
+		Assert.Equal("+1", LoginJobs.Label(SHOP + "Descent/m_MaterialItemIconPos/Icon2D/m_TopTextLabel"));
+		Assert.Equal("18/1", LoginJobs.Label(SHOP + "Descent/m_NeedItemIconPos/Icon2D/m_CountLabel"));
+		ClickItem(37);
+		LoginJobs.Click("ItemToolTip/Buttons/Button3");
+		Assert.Equal("Short Sword", LoginJobs.Label(SHOP + "Descent/m_ItemInfoLabel"));
+
+		LoginJobs.Click(SHOP + "Descent/DescentBtn");
+		Until(() => Global.ItemMgr.FindItem(32) == null && Second.GetEnhanced() == 1);
+		Assert.Equal(17ul, Global.ItemMgr.GetItemCount(4001));
+		Until(() => LoginJobs.Label(SHOP + "Descent/m_ItemInfoLabel") == "");
 	}
 }
