@@ -1,0 +1,87 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Issue 18's jobs from the start, as the Host's typed commands run them (LoginJobs has the steps before): the full map
+/// and the world map's move to another field, the portal NPC, death and revival, transformation.
+/// </summary>
+public class TravelJobTests : IDisposable
+{
+	public void Dispose() { LoginJobs.StopClient(); }
+
+	static void Until(Func<bool> Done)
+	{
+		for (int i = 0; i < 600 && !Done(); i++) Boot.Frames(1);
+		Assert.True(Done());
+	}
+
+	// The minimap's map button, the world map tab and the hunting field's button; the move paid (its price) and loaded.
+	public static void ToHuntingField()
+	{
+		LoginJobs.Click("MapWindow/m_Minimap/OpenMap");
+		LoginJobs.Click("MapWindow/m_TabBtn/WorldMap");
+		LoginJobs.Click("MapWindow/m_WorldMap/Hunt");
+		LoginJobs.Click("MsgBox3Btn/Left");
+		LoginJobs.Click("MsgBoxPoint/OK");
+		LoginJobs.WaitForField(1001);
+		LoginJobs.WaitFor("MapWindow/m_MiniMapName");
+	}
+
+	[Fact]
+	public void TheFullMapOpensAndTheWorldMapMovesToTheHuntingField()
+	{
+		LoginJobs.ToTown();
+		LoginJobs.Click("MapWindow/m_Minimap/OpenMap");
+		Assert.True(Boot.Find("MapWindow/m_CloseButton") != null);
+		Assert.Null(Boot.Find("MapWindow/m_Minimap/OpenMap"));
+		LoginJobs.Click("MapWindow/m_TabBtn/WorldMap");
+		Assert.True(Boot.Find("MapWindow/m_WorldMap/Hunt") != null);
+		LoginJobs.Click("MapWindow/m_WorldMap/Town");
+		Assert.Null(Boot.Find("MsgBox3Btn/Left"));
+		LoginJobs.Click("MapWindow/m_WorldMap/Hunt");
+		Assert.Equal("Move to [FFCC00]Hunting Ground[-]", LoginJobs.Label("MsgBox3Btn/Text"));
+		LoginJobs.Click("MsgBox3Btn/Left");
+		LoginJobs.Click("MsgBoxPoint/OK");
+		LoginJobs.WaitForField(1001);
+		LoginJobs.WaitFor("MapWindow/m_MiniMapName");
+		Assert.Equal("HUNT", Application.loadedLevelName);
+		Assert.Equal("Hunting Ground", LoginJobs.Label("MapWindow/m_MiniMapName"));
+		Assert.Equal("Hunting Ground", LoginJobs.Label("MapWindow/m_TopMapName"));
+		Assert.True(Boot.Find("MapWindow/m_Minimap/OpenMap") != null);
+	}
+
+	// The skill on a monster that stays up: it hits back a tenth of the full HP; at 0 the revival window. A revival by
+	// item stands up where it fell with full HP.
+	[Fact]
+	public void MonstersHitBackTheHeroDiesAndRevives()
+	{
+		LoginJobs.ToTown();
+		ToHuntingField();
+		Until(() => Global.ObjectMgr.Monsters.Values.Count(m => m != null && m.Unit != null) == 3);
+		int MaxHp = Global.HERO.ObjectStatus.m_MaxHP, Hp = Global.HERO.ObjectStatus.m_HP;
+		Input.Tap(Boot.Find("Monster01.unity3d").GetComponent<Collider>());
+		Until(() => Global.HERO.GetTarget() != null);
+		while (Global.HERO.ObjectState.IsDie == false)
+		{
+			Until(() => Global.SkillMgr.GetHeroSkillLearnList(101).m_CoolTime < CSyncTimer.g_Instance.SystemTime && !Global.HERO.ObjectState.IsAttack);
+			if (Global.HERO.GetTarget() == null) LoginJobs.Click("BottomWindow/m_Targeting");
+			LoginJobs.Click("BottomWindow/Skill1");
+			Until(() => Global.HERO.ObjectStatus.m_HP < Hp || Global.HERO.GetTarget() == null);
+			if (Global.HERO.ObjectStatus.m_HP < Hp) Assert.Equal(Math.Max(0, Hp - MaxHp / 10), Global.HERO.ObjectStatus.m_HP);
+			Hp = Global.HERO.ObjectStatus.m_HP;
+		}
+		LoginJobs.WaitFor("RevivalWindow/Item");
+		Assert.Equal("You have fallen.", LoginJobs.Label("RevivalWindow/Sub"));
+		Assert.StartsWith("Back to town (", LoginJobs.Label("RevivalWindow/Move/m_Label"));
+
+		Vector3 Fell = Global.HERO.Unit.ModelTransform.position;
+		LoginJobs.Click("RevivalWindow/Item");
+		Until(() => !Global.HERO.ObjectState.IsDie);
+		Assert.Equal(MaxHp, Global.HERO.ObjectStatus.m_HP);
+		Assert.Equal(1001, Global.SceneMgr.CurrentFieldID);
+		Assert.InRange(Vector3.Distance(Fell, Global.HERO.Unit.ModelTransform.position), 0f, 1f);
+		Assert.Null(Boot.Find("RevivalWindow/Item"));
+	}
+}
