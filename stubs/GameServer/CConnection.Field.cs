@@ -150,7 +150,7 @@ public partial class CConnection
 			SendField(Damage);
 			if (Monster.CurHp == 0) Kill(Monsters, Index);
 		}
-		HitBack(Targets);
+		AfterSkillOnMonsters(Targets);
 	}
 
 	// The drop goes into the money or the bag; the client has taken it off the ground already.

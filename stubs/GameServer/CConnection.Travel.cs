@@ -1,16 +1,54 @@
 // Part of the game-server stand-in: death and revival, transformation. A monster that a skill leaves alive hits
 // back once for a tenth of the character's full HP (one hit for each skill use); at 0 HP the character dies.
 // A revival by item or crystals brings it back where it fell, the plain one in the town's middle, with full HP
-// and MP.
+// and MP. Each skill use on monsters fills a quarter of the TP; with full TP the registered transform (issue 25's
+// TransformWindow) runs for TRANSFORM_TIME (its transformdef LifeTime), its skill held from the start, then ends.
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using NetWork.Tcp;
 using PacketDataDef;
 using PacketDef;
 
+public partial class CCharacter
+{
+	public bool m_bTransformed;
+}
+
 public partial class CConnection
 {
 	const byte REVIVE_NORMAL = 2;	// EREVIVE_TYPE_NORMAL: back to the town
+	const int MAX_TP = 100;
+	const uint TRANSFORM_TIME = 3000;
+	// The skill of the owned transform (skilldef, transformskilldef).
+	const ushort TRANSFORM_SKILL_ID = 541;
+
+	Timer m_TransformTimer;
+
+	[NewCharacter]
+	void GiveTp(CCharacter Character)
+	{
+		Character.m_Info.MaxTp = MAX_TP;
+		SKILL_INFO Skill = new SKILL_INFO();
+		Skill.SkillId = TRANSFORM_SKILL_ID;
+		Character.m_Skills.Add(Skill);
+	}
+
+	void AfterSkillOnMonsters(List<TARGET_INFO> Targets)
+	{
+		if (Targets.Exists(t => t.Type == OBJECT_MONSTER) == false) return;
+		if (m_Character.m_bTransformed == false)
+		{
+			m_Character.m_Info.CurTp = Math.Min(MAX_TP, m_Character.m_Info.CurTp + MAX_TP / 4);
+			SYN_CHARACTERTP Tp = new SYN_CHARACTERTP();
+			Tp.Header = Answer(EPAKCETCMD.SYN_CHARACTERTP, 0);
+			Tp.Id = m_Character.m_Info.Id;
+			Tp.CurTp = m_Character.m_Info.CurTp;
+			Tp.MaxTp = m_Character.m_Info.MaxTp;
+			Send(Tp);
+		}
+		HitBack(Targets);
+	}
 
 	// The first monster of the skill's targets still standing hits the character back.
 	void HitBack(List<TARGET_INFO> Targets)
@@ -64,5 +102,50 @@ public partial class CConnection
 		Ans.PosX = Info.PosX;
 		Ans.PosY = Info.PosY;
 		Send(Ans);
+	}
+
+	// With full TP and a registered transform: the transform for TRANSFORM_TIME, the TP spent; the others in the field see it.
+	[Answers(ESEND_CMD.SEND_CMD_TRANSFORM)]
+	void AnsTransform(CPacketReader Reader)
+	{
+		CHARACTER_INFO Info = m_Character.m_Info;
+		bool bOk = Info.TransformId != 0 && m_Character.m_bTransformed == false && Info.MaxTp > 0 && Info.CurTp >= Info.MaxTp;
+		if (bOk)
+		{
+			m_Character.m_Info.CurTp = 0;
+			m_Character.m_bTransformed = true;
+			m_TransformTimer = new Timer(EndTransform, m_Character, TRANSFORM_TIME, Timeout.Infinite);
+		}
+		SendTransform((short)(bOk ? 0 : -1));
+	}
+
+	void EndTransform(object State)
+	{
+		lock (CAccount.g_Lock)
+		{
+			if (g_Sessions.Contains(this) == false || m_Character != State) return;
+			m_Character.m_bTransformed = false;
+			SendTransform(0);
+		}
+	}
+
+	void SendTransform(short Rtn)
+	{
+		CHARACTER_INFO Info = m_Character.m_Info;
+		ANS_TRANSFORM Ans = new ANS_TRANSFORM();
+		Ans.Header = Answer(EPAKCETCMD.ANS_TRANSFORM, Rtn);
+		Ans.TransformId = m_Character.m_bTransformed ? Info.TransformId : (ushort)0;
+		Ans.TransformLev = Info.TransformLev;
+		Ans.TransformTime = m_Character.m_bTransformed ? TRANSFORM_TIME : 0;
+		Ans.CurTp = Info.CurTp;
+		Ans.MaxTp = Info.MaxTp;
+		Send(Ans);
+		if (Rtn < 0) return;
+		SYN_TRANSFORM Syn = new SYN_TRANSFORM();
+		Syn.Header = Answer(EPAKCETCMD.SYN_TRANSFORM, 0);
+		Syn.Id = Info.Id;
+		Syn.TransformId = Ans.TransformId;
+		Syn.TransformLev = Info.TransformLev;
+		foreach (CConnection Other in FieldOthers()) Other.Send(Syn);
 	}
 }

@@ -84,4 +84,39 @@ public class TravelJobTests : IDisposable
 		Assert.InRange(Vector3.Distance(Fell, Global.HERO.Unit.ModelTransform.position), 0f, 1f);
 		Assert.Null(Boot.Find("RevivalWindow/Item"));
 	}
+
+	// The transform registered (TransformWindow) and the TP filled by four skill uses on a monster: the transform button
+	// transforms the hero for its time with its skill on the bottom window's transform slot, then it changes back.
+	[Fact]
+	public void FullTpTransformsTheHeroWithItsSkillUntilTheTimeIsUp()
+	{
+		LoginJobs.ToTown();
+		LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
+		LoginJobs.Click("HeroMenuWindow/WindowBack/MainMenuBtns/Btns/TransformButton");
+		LoginJobs.Click("TransformWindow/List/Grid/TransformCell/SelectBtn");
+		LoginJobs.Click("MsgBox/Yes");
+		Until(() => Global.HERO.ObjectInfo.m_TransformId == 540);
+		LoginJobs.Click("HeroMenuWindow/WindowBack/Top/CloseButton");
+		ToHuntingField();
+		LoginJobs.Click("BottomWindow/m_TransformBtn");
+		Assert.False(Global.HERO.ObjectState.IsTransform);
+
+		Until(() => Global.ObjectMgr.Monsters.Values.Count(m => m != null && m.Unit != null) == 3);
+		for (int Use = 1; Use <= 4; Use++)
+		{
+			Until(() => Global.SkillMgr.GetHeroSkillLearnList(101).m_CoolTime < CSyncTimer.g_Instance.SystemTime && !Global.HERO.ObjectState.IsAttack);
+			if (Global.HERO.GetTarget() == null) LoginJobs.Click("BottomWindow/m_Targeting");
+			LoginJobs.Click("BottomWindow/Skill1");
+			Until(() => Global.HERO.ObjectStatus.m_TP == 25 * Use);
+		}
+		Assert.Equal(100, Global.HERO.ObjectStatus.m_MaxTP);
+		LoginJobs.Click("BottomWindow/m_TransformBtn");
+		Until(() => Global.HERO.ObjectState.IsTransform);
+		Assert.Equal(0, Global.HERO.ObjectStatus.m_TP);
+		Assert.Equal(541, Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow).m_TransformSkill[0].m_Skill.m_SkillId);
+		Assert.NotNull(Boot.Find("BottomWindow/TransformSkill1"));
+		for (int i = 0; i < 3000 && Global.HERO.ObjectState.IsTransform; i++) Boot.Frames(1);
+		Assert.False(Global.HERO.ObjectState.IsTransform);
+		Assert.Null(Boot.Find("BottomWindow/TransformSkill1"));
+	}
 }
