@@ -1,4 +1,5 @@
-// Part of the game-server stand-in: death and revival, transformation. A monster that a skill leaves alive hits
+// Part of the game-server stand-in: the portal NPC, death and revival, transformation. The town's gatekeeper
+// (npcdef 3, its only function the portal: npcfunclist, npcportal) takes the character to the hunting field. A monster that a skill leaves alive hits
 // back once for a tenth of the character's full HP (one hit for each skill use); at 0 HP the character dies.
 // A revival by item or crystals brings it back where it fell, the plain one in the town's middle, with full HP
 // and MP. Each skill use on monsters fills a quarter of the TP; with full TP the registered transform (issue 25's
@@ -24,6 +25,43 @@ public partial class CConnection
 	const ushort TRANSFORM_SKILL_ID = 541;
 
 	Timer m_TransformTimer;
+
+	// The portal NPCs (Race is the npcdef row) and the field each leads to (their npcportal row).
+	static readonly NPC_INFO[] g_PortalNpcs =
+	{
+		new NPC_INFO { Id = 50003, Race = 3, FieldId = TOWN_FIELD_ID, PosX = FIELD_CENTER, PosY = FIELD_CENTER + 10f, DestPosX = FIELD_CENTER, DestPosY = FIELD_CENTER + 10f, DirY = -1f, MoveSpeed = 1f },
+	};
+	static readonly ushort[] g_PortalFields = { HUNT_FIELD_ID };
+
+	[AfterEnterMap]
+	void PortalNpcsIn()
+	{
+		foreach (NPC_INFO Npc in g_PortalNpcs)
+		{
+			if (Npc.FieldId != m_Character.m_Info.FieldId) continue;
+			SYN_NPCIN Syn = new SYN_NPCIN();
+			Syn.Header = Answer(EPAKCETCMD.SYN_NPCIN, 0);
+			Syn.NpcInfo = Npc;
+			Send(Syn);
+		}
+	}
+
+	// A portal NPC's move: the character leaves its field for the portal's, at its middle.
+	[Answers(ESEND_CMD.SEND_CMD_MOVEMAP)]
+	void AnsMoveMap(CPacketReader Reader)
+	{
+		REQ_MOVEMAP Req = Reader.Read<REQ_MOVEMAP>();
+		int Index = Array.FindIndex(g_PortalNpcs, n => n.Id == Req.NpcId && n.FieldId == m_Character.m_Info.FieldId);
+		ANS_MOVEMAP Ans = new ANS_MOVEMAP();
+		Ans.Header = Answer(EPAKCETCMD.ANS_MOVEMAP, (short)(Index >= 0 ? 0 : -1));
+		if (Index >= 0)
+		{
+			LeaveField();
+			m_Character.m_Info.FieldId = Ans.FieldId = g_PortalFields[Index];
+			m_Character.m_Info.PosX = m_Character.m_Info.PosY = FIELD_CENTER;
+		}
+		Send(Ans);
+	}
 
 	[NewCharacter]
 	void GiveTp(CCharacter Character)

@@ -11,6 +11,8 @@ public class TravelJobTests : IDisposable
 {
 	public void Dispose() { LoginJobs.StopClient(); }
 
+	const string GATEKEEPER = "Objects/Npc03.unity3d";
+
 	static void Until(Func<bool> Done)
 	{
 		for (int i = 0; i < 600 && !Done(); i++) Boot.Frames(1);
@@ -118,5 +120,36 @@ public class TravelJobTests : IDisposable
 		for (int i = 0; i < 3000 && Global.HERO.ObjectState.IsTransform; i++) Boot.Frames(1);
 		Assert.False(Global.HERO.ObjectState.IsTransform);
 		Assert.Null(Boot.Find("BottomWindow/TransformSkill1"));
+	}
+
+	// The town's gatekeeper, whose only function is the portal: a tap walks the hero to him and the talk moves it to the
+	// hunting field, with no NPC window.
+	[Fact]
+	public void ThePortalNpcMovesTheHeroToTheHuntingField()
+	{
+		LoginJobs.ToTown();
+		LoginJobs.WaitFor(GATEKEEPER);
+		Input.Tap(Boot.Find(GATEKEEPER).GetComponentInChildren<Collider>());
+		LoginJobs.WaitForField(1001);
+		LoginJobs.WaitFor("MapWindow/m_MiniMapName");
+		Assert.Equal("Hunting Ground", LoginJobs.Label("MapWindow/m_MiniMapName"));
+		Assert.Null(Boot.Find("NpcWindow/Name"));
+		Assert.False(Global.HERO.ObjectState.IsMapchange);
+	}
+
+	// The world map's other answer walks the hero to the portal NPC that leads to the field (fieldportaldef), which moves it.
+	[Fact]
+	public void TheWorldMapsWalkGoesThroughThePortalNpc()
+	{
+		LoginJobs.ToTown();
+		LoginJobs.WaitFor(GATEKEEPER);
+		LoginJobs.Click("MapWindow/m_Minimap/OpenMap");
+		LoginJobs.Click("MapWindow/m_TabBtn/WorldMap");
+		LoginJobs.Click("MapWindow/m_WorldMap/Hunt");
+		LoginJobs.Click("MsgBox3Btn/Right");
+		Assert.Null(Boot.Find("MapWindow/m_CloseButton"));
+		LoginJobs.WaitForField(1001);
+		LoginJobs.WaitFor("MapWindow/m_MiniMapName");
+		Assert.Equal("Hunting Ground", LoginJobs.Label("MapWindow/m_MiniMapName"));
 	}
 }
