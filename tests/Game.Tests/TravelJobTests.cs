@@ -11,6 +11,8 @@ public class TravelJobTests : IDisposable
 {
 	public void Dispose() { LoginJobs.StopClient(); }
 
+	const string GATEKEEPER = "Objects/Npc03.unity3d";
+
 	static void Until(Func<bool> Done)
 	{
 		for (int i = 0; i < 600 && !Done(); i++) Boot.Frames(1);
@@ -83,5 +85,71 @@ public class TravelJobTests : IDisposable
 		Assert.Equal(1001, Global.SceneMgr.CurrentFieldID);
 		Assert.InRange(Vector3.Distance(Fell, Global.HERO.Unit.ModelTransform.position), 0f, 1f);
 		Assert.Null(Boot.Find("RevivalWindow/Item"));
+	}
+
+	// The transform registered (TransformWindow) and the TP filled by four skill uses on a monster: the transform button
+	// transforms the hero for its time with its skill on the bottom window's transform slot, then it changes back.
+	[Fact]
+	public void FullTpTransformsTheHeroWithItsSkillUntilTheTimeIsUp()
+	{
+		LoginJobs.ToTown();
+		LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
+		LoginJobs.Click("HeroMenuWindow/WindowBack/MainMenuBtns/Btns/TransformButton");
+		LoginJobs.Click("TransformWindow/List/Grid/TransformCell/SelectBtn");
+		LoginJobs.Click("MsgBox/Yes");
+		Until(() => Global.HERO.ObjectInfo.m_TransformId == 540);
+		LoginJobs.Click("HeroMenuWindow/WindowBack/Top/CloseButton");
+		ToHuntingField();
+		LoginJobs.Click("BottomWindow/m_TransformBtn");
+		Assert.False(Global.HERO.ObjectState.IsTransform);
+
+		Until(() => Global.ObjectMgr.Monsters.Values.Count(m => m != null && m.Unit != null) == 3);
+		for (int Use = 1; Use <= 4; Use++)
+		{
+			Until(() => Global.SkillMgr.GetHeroSkillLearnList(101).m_CoolTime < CSyncTimer.g_Instance.SystemTime && !Global.HERO.ObjectState.IsAttack);
+			if (Global.HERO.GetTarget() == null) LoginJobs.Click("BottomWindow/m_Targeting");
+			LoginJobs.Click("BottomWindow/Skill1");
+			Until(() => Global.HERO.ObjectStatus.m_TP == 25 * Use);
+		}
+		Assert.Equal(100, Global.HERO.ObjectStatus.m_MaxTP);
+		LoginJobs.Click("BottomWindow/m_TransformBtn");
+		Until(() => Global.HERO.ObjectState.IsTransform);
+		Assert.Equal(0, Global.HERO.ObjectStatus.m_TP);
+		Assert.Equal(541, Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow).m_TransformSkill[0].m_Skill.m_SkillId);
+		Assert.NotNull(Boot.Find("BottomWindow/TransformSkill1"));
+		for (int i = 0; i < 3000 && Global.HERO.ObjectState.IsTransform; i++) Boot.Frames(1);
+		Assert.False(Global.HERO.ObjectState.IsTransform);
+		Assert.Null(Boot.Find("BottomWindow/TransformSkill1"));
+	}
+
+	// The town's gatekeeper, whose only function is the portal: a tap walks the hero to him and the talk moves it to the
+	// hunting field, with no NPC window.
+	[Fact]
+	public void ThePortalNpcMovesTheHeroToTheHuntingField()
+	{
+		LoginJobs.ToTown();
+		LoginJobs.WaitFor(GATEKEEPER);
+		Input.Tap(Boot.Find(GATEKEEPER).GetComponentInChildren<Collider>());
+		LoginJobs.WaitForField(1001);
+		LoginJobs.WaitFor("MapWindow/m_MiniMapName");
+		Assert.Equal("Hunting Ground", LoginJobs.Label("MapWindow/m_MiniMapName"));
+		Assert.Null(Boot.Find("NpcWindow/Name"));
+		Assert.False(Global.HERO.ObjectState.IsMapchange);
+	}
+
+	// The world map's other answer walks the hero to the portal NPC that leads to the field (fieldportaldef), which moves it.
+	[Fact]
+	public void TheWorldMapsWalkGoesThroughThePortalNpc()
+	{
+		LoginJobs.ToTown();
+		LoginJobs.WaitFor(GATEKEEPER);
+		LoginJobs.Click("MapWindow/m_Minimap/OpenMap");
+		LoginJobs.Click("MapWindow/m_TabBtn/WorldMap");
+		LoginJobs.Click("MapWindow/m_WorldMap/Hunt");
+		LoginJobs.Click("MsgBox3Btn/Right");
+		Assert.Null(Boot.Find("MapWindow/m_CloseButton"));
+		LoginJobs.WaitForField(1001);
+		LoginJobs.WaitFor("MapWindow/m_MiniMapName");
+		Assert.Equal("Hunting Ground", LoginJobs.Label("MapWindow/m_MiniMapName"));
 	}
 }
