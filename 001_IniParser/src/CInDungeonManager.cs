@@ -488,7 +488,7 @@ public class CInDungeonManager
                 default:
                     {
                         CDungeonWindow DungeonWindow = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
-                        DungeonWindow.HideDungeonWait();
+                        DungeonWindow.HideDungeonWait(false);
                         DungeonWindow.ShowDungeonInfo(IndunDef, WaitTime);
                     }
                     break;
@@ -523,7 +523,7 @@ public class CInDungeonManager
                 default:
                     {
                         CDungeonWindow DungeonWindow = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
-                        DungeonWindow.HideDungeonInfo();
+                        DungeonWindow.HideDungeonInfo(false);
 
                         CTimerWindow TimerWindow = Global.WindowMgr.GetDynamicWindow<CTimerWindow>(EWINDOW_ID.TimerWindow);
                         TimerWindow.SetTime(CTimerWindow.EType.Normal, RunTime, Global.DataMgr.GetInterFaceText(179));

@@ -230,7 +230,8 @@ public partial class CConnection
 		Out.Id = Monster.Id;
 		SendField(Out);
 
-		// The field keeps its monsters: a new one stands where this one fell.
+		// The field keeps its monsters: a new one stands where this one fell (a dungeon's stay down).
+		if (IndunMonsterFell(Monsters, Index)) return;
 		Monsters[Index] = NewMonster(Monster.FieldId, Monster.PosX, Monster.PosY);
 		SYN_MONSTERIN In = new SYN_MONSTERIN();
 		In.Header = Answer(EPAKCETCMD.SYN_MONSTERIN, 0);
@@ -249,13 +250,13 @@ public partial class CConnection
 		return Drop;
 	}
 
-	// A hunting field's monsters, made when a character first enters it; other fields have none.
+	// A hunting field's or dungeon's monsters, made when a character first enters it; other fields have none.
 	static List<MONSTER_INFO> FieldMonsters(ushort FieldId)
 	{
 		List<MONSTER_INFO> Monsters;
 		if (g_Monsters.TryGetValue(FieldId, out Monsters)) return Monsters;
 		Monsters = new List<MONSTER_INFO>();
-		if (FieldId == HUNT_FIELD_ID)
+		if (FieldId == HUNT_FIELD_ID || IsIndunField(FieldId))
 			for (int i = 0; i < MONSTER_OFFSETS.GetLength(0); i++)
 				Monsters.Add(NewMonster(FieldId, FIELD_CENTER + MONSTER_OFFSETS[i, 0], FIELD_CENTER + MONSTER_OFFSETS[i, 1]));
 		g_Monsters[FieldId] = Monsters;

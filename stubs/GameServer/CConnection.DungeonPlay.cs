@@ -1,0 +1,210 @@
+// Part of the game-server stand-in: playing a dungeon. A match asks the one player at once for the ready
+// check (REQ_READYMATCHINGINDUN); its ready gives the dungeon server, which is this stand-in's own
+// session server, and a token. The client logs out and in again there; the logout moves the character
+// into the dungeon (held: the field it left), the map entry with the token starts it (SYN_INDUNSTATE
+// wait, begin, run) with its monsters, which stay down when they fall. The last one clears it
+// (SYH_INDUNCLEAR: EXP and money, one reward box: money); the logout from the dungeon brings the
+// character back to the field and place it left.
+using System;
+using System.Collections.Generic;
+using NetWork.Tcp;
+using PacketDataDef;
+using PacketDef;
+
+public partial class CCharacter
+{
+	// The dungeon matched and readied for (0: none), its token, and the field and place left for it.
+	public ushort m_MatchingIndunId;
+	public uint m_IndunToken;
+	public ushort m_ReturnFieldId;
+	public float m_ReturnPosX, m_ReturnPosY;
+	public bool m_IndunReward;
+	public long m_IndunStart;
+}
+
+public partial class CConnection
+{
+	// The ready check's, the run's and the reward's time (s).
+	const int READY_TIMEOUT = 30, BEGIN_TIMEOUT = 3, RUN_TIMEOUT = 600, REWARD_TIMEOUT = 60;
+	const uint CLEAR_EXP = 100;
+	const int CLEAR_MONEY = 100, BOX_MONEY = 50;
+	static uint g_LastIndunToken;
+
+	// The dungeon that is played: the one with a scene (fielddef).
+	static bool IsIndunField(ushort FieldId) { return FieldId == INDUN_NORMAL; }
+
+	[Answers(ESEND_CMD.SEND_CMD_MATCHINGINDUN)]
+	void AnsMatchingIndun(CPacketReader Reader)
+	{
+		REQ_MATCHINGINDUN Req = Reader.Read<REQ_MATCHINGINDUN>();
+		bool bPlayed = IsIndunField(Req.FieldId);
+		m_Character.m_MatchingIndunId = bPlayed ? Req.FieldId : (ushort)0;
+		ANS_MATCHINGINDUN Ans = new ANS_MATCHINGINDUN();
+		Ans.Header = Answer(EPAKCETCMD.ANS_MATCHINGINDUN, (short)(bPlayed ? 0 : -1));
+		Ans.FieldId = Req.FieldId;
+		Send(Ans);
+		if (bPlayed == false) return;
+
+		REQ_READYMATCHINGINDUN Ready = new REQ_READYMATCHINGINDUN();
+		Ready.Header = Answer(EPAKCETCMD.REQ_READYMATCHINGINDUN, 0);
+		Ready.FieldId = Req.FieldId;
+		Ready.bParty = Req.bParty;
+		Ready.UserNum = 1;
+		Ready.Timeout = READY_TIMEOUT;
+		Send(Ready);
+	}
+
+	[Answers(ESEND_CMD.SEND_CMD_CANCELMATCHINGINDUN)]
+	void AnsCancelMatchingIndun(CPacketReader Reader)
+	{
+		m_Character.m_MatchingIndunId = 0;
+		ANS_CANCELMATCHINGINDUN Ans = new ANS_CANCELMATCHINGINDUN();
+		Ans.Header = Answer(EPAKCETCMD.ANS_CANCELMATCHINGINDUN, 0);
+		Send(Ans);
+	}
+
+	// All (the one player) are ready: the dungeon server to go to, this stand-in's session server.
+	[Answers(ESEND_CMD.SEND_CMD_READYMATCHINGINDUN)]
+	void AnsReadyMatchingIndun(CPacketReader Reader)
+	{
+		CCharacter Character = m_Character;
+		ANS_READYMATCHINGINDUN Ready = new ANS_READYMATCHINGINDUN();
+		Ready.Header = Answer(EPAKCETCMD.ANS_READYMATCHINGINDUN, (short)(Character.m_MatchingIndunId != 0 ? 0 : -1));
+		Ready.ReadyUserNum = 1;
+		Send(Ready);
+		if (Character.m_MatchingIndunId == 0) return;
+
+		ANS_MATCHINGINDUN Ans = new ANS_MATCHINGINDUN();
+		Ans.Header = Answer(EPAKCETCMD.ANS_MATCHINGINDUN, 0);
+		Ans.ServerNum = 1;
+		Ans.Token = Character.m_IndunToken = ++g_LastIndunToken;
+		Ans.FieldId = Character.m_MatchingIndunId;
+		CPacketWriter Writer = new CPacketWriter();
+		Writer.Write(Ans);
+		Writer.Write(new SERVER_INFO { Port = (ushort)(Program.m_Port + 1), szIp = "127.0.0.1" });
+		Send(Writer.Buff, Writer.Size);
+	}
+
+	// The logout of a server move: after the ready the character goes into the dungeon (a fresh one,
+	// one entry more); out of a dungeon it goes back to the field and place it left.
+	[Answers(ESEND_CMD.SEND_CMD_LOGOUT)]
+	void AnsLogout(CPacketReader Reader)
+	{
+		CCharacter Character = m_Character;
+		if (Character != null && Character.m_MatchingIndunId != 0)
+		{
+			ushort IndunId = Character.m_MatchingIndunId;
+			Character.m_MatchingIndunId = 0;
+			Character.m_ReturnFieldId = Character.m_Info.FieldId;
+			Character.m_ReturnPosX = Character.m_Info.PosX;
+			Character.m_ReturnPosY = Character.m_Info.PosY;
+			Character.m_Info.FieldId = IndunId;
+			Character.m_Info.PosX = Character.m_Info.PosY = FIELD_CENTER;
+			Character.m_IndunReward = false;
+			g_Monsters.Remove(IndunId);
+			INDUN_INFO Info;
+			Character.m_Induns.TryGetValue(IndunId, out Info);
+			Info.IndunId = IndunId;
+			Info.EnterCount++;
+			Character.m_Induns[IndunId] = Info;
+		}
+		else if (Character != null && IsIndunField(Character.m_Info.FieldId)) ReturnFromIndun(Character);
+		Send(Answer(EPAKCETCMD.ANS_LOGOUT, 0));
+	}
+
+	static void ReturnFromIndun(CCharacter Character)
+	{
+		Character.m_Info.FieldId = Character.m_ReturnFieldId;
+		Character.m_Info.PosX = Character.m_ReturnPosX;
+		Character.m_Info.PosY = Character.m_ReturnPosY;
+		Character.m_IndunToken = 0;
+	}
+
+	// The map entry: a dungeon takes the token of its match; without it the character is sent back.
+	[Answers(ESEND_CMD.SEND_CMD_ENTERMAP)]
+	void AnsEnterIndun(CPacketReader Reader)
+	{
+		REQ_ENTERMAP Req = Reader.Read<REQ_ENTERMAP>();
+		CCharacter Character = m_Character;
+		if (Character != null && IsIndunField(Character.m_Info.FieldId) && (Req.Token == 0 || Req.Token != Character.m_IndunToken))
+			ReturnFromIndun(Character);
+		AnsEnterMap();
+	}
+
+	[AfterEnterMap]
+	void StartIndun()
+	{
+		if (IsIndunField(m_Character.m_Info.FieldId) == false) return;
+		m_Character.m_IndunStart = Environment.TickCount64;
+		SendIndunState(CInDungeonState.WAIT, 0);
+		SendIndunState(CInDungeonState.BEGIN, BEGIN_TIMEOUT);
+		SendIndunState(CInDungeonState.RUN, RUN_TIMEOUT);
+	}
+
+	// The client's CInDungeonManager.ESTATE values.
+	enum CInDungeonState : byte { WAIT, BEGIN, RUN, END, DESTROY }
+
+	void SendIndunState(CInDungeonState State, int Timeout)
+	{
+		SYN_INDUNSTATE Syn = new SYN_INDUNSTATE();
+		Syn.Header = Answer(EPAKCETCMD.SYN_INDUNSTATE, 0);
+		Syn.State = (byte)State;
+		Syn.Timeout = Timeout;
+		Send(Syn);
+	}
+
+	// A dungeon's monster stays down (called from Kill); the last one clears the dungeon.
+	bool IndunMonsterFell(List<MONSTER_INFO> Monsters, int Index)
+	{
+		if (IsIndunField(Monsters[Index].FieldId) == false) return false;
+		Monsters.RemoveAt(Index);
+		if (Monsters.Count == 0) ClearIndun();
+		return true;
+	}
+
+	void ClearIndun()
+	{
+		CCharacter Character = m_Character;
+		ushort IndunId = Character.m_Info.FieldId;
+		INDUN_INFO Info = Character.m_Induns[IndunId];
+		Info.ClearCount++;
+		Character.m_Induns[IndunId] = Info;
+		Character.m_Info.Exp += (int)CLEAR_EXP;
+		SetPoint(Character, POINT_MONEY, GetPoint(Character, POINT_MONEY) + CLEAR_MONEY);
+
+		SYN_INDUNCLEAR Syn = new SYN_INDUNCLEAR();
+		Syn.Header = Answer(EPAKCETCMD.SYH_INDUNCLEAR, 0);
+		Syn.RewardNum = 2;
+		Syn.FieldId = IndunId;
+		Syn.bClear = 1;
+		Syn.Timeout = REWARD_TIMEOUT;
+		Syn.ClearTime = (uint)(Environment.TickCount64 - Character.m_IndunStart);
+		Syn.bReward = 1;
+		CPacketWriter Writer = new CPacketWriter();
+		Writer.Write(Syn);
+		Writer.Write(new INDUNREWARD_INFO { Type = (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_EXP, Amount = CLEAR_EXP });
+		Writer.Write(new INDUNREWARD_INFO { Type = (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT, ItemId = POINT_MONEY, Amount = (uint)CLEAR_MONEY });
+		Send(Writer.Buff, Writer.Size);
+	}
+
+	// The one reward box of a clear: money.
+	[Answers(ESEND_CMD.SEND_CMD_INDUNREWARD)]
+	void AnsIndunReward(CPacketReader Reader)
+	{
+		CCharacter Character = m_Character;
+		INDUN_INFO Info;
+		bool bOpen = IsIndunField(Character.m_Info.FieldId) && Character.m_IndunReward == false
+			&& Character.m_Induns.TryGetValue(Character.m_Info.FieldId, out Info) && FieldMonsters(Character.m_Info.FieldId).Count == 0;
+		ANS_INDUNREWARD Ans = new ANS_INDUNREWARD();
+		Ans.Header = Answer(EPAKCETCMD.ANS_INDUNREWARD, (short)(bOpen ? 0 : -1));
+		if (bOpen)
+		{
+			Character.m_IndunReward = true;
+			Ans.Type = (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT;
+			Ans.ItemId = POINT_MONEY;
+			Ans.Amount = (uint)BOX_MONEY;
+			SetPoint(Character, POINT_MONEY, GetPoint(Character, POINT_MONEY) + BOX_MONEY);
+		}
+		Send(Ans);
+	}
+}

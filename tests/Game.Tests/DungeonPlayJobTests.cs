@@ -1,0 +1,77 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Issue 24's dungeon play from the start: the dungeon list's entry, the ready check, the move to the dungeon server
+/// (the game-server stand-in itself), the run, the clear and its reward box, and the way back.
+/// </summary>
+public class DungeonPlayJobTests : IDisposable
+{
+	const string ENTER = "DungeonEnterWindow/";
+	const string DUNGEON = "DungeonWindow/";
+	const ushort TOWN = 1000, GOBLIN_CAVE = 2001;
+
+	public void Dispose() { LoginJobs.StopClient(); }
+
+	static void Until(Func<bool> Done, int Frames = 400)
+	{
+		for (int i = 0; i < Frames && !Done(); i++) Boot.Frames(1);
+		Assert.True(Done());
+	}
+
+	// The hero menu's dungeon button, the first normal dungeon, its enter button: the ready check shows (it hides the
+	// other windows).
+	static void EnterAlone()
+	{
+		LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
+		LoginJobs.Click("HeroMenuWindow/WindowBack/MainMenuBtns/Btns/DungeonButton");
+		LoginJobs.WaitFor(ENTER + "Dungeon/Normal1");
+		LoginJobs.Click(ENTER + "Dungeon/Normal1");
+		LoginJobs.Click(ENTER + "Enter/OneEnter");
+		LoginJobs.WaitFor("DungeonReadyWindow/Ready");
+	}
+
+	[Fact]
+	public void DungeonIsMatchedEnteredClearedRewardedAndLeft()
+	{
+		LoginJobs.ToTown();
+
+		// The ready check's cancel ends the matching.
+		EnterAlone();
+		Assert.True(Global.InDungeonMgr.IsMatching);
+		Assert.Equal("The dungeon is ready", LoginJobs.Label("DungeonReadyWindow/Title"));
+		LoginJobs.Click("DungeonReadyWindow/Cancel");
+		Until(() => Global.InDungeonMgr.IsMatching == false);
+		Assert.Null(Boot.Find("DungeonReadyWindow/Ready"));
+
+		// Ready: the client moves to the dungeon server and loads the dungeon; the run starts with its timer.
+		EnterAlone();
+		LoginJobs.Click("DungeonReadyWindow/Ready");
+		LoginJobs.WaitForField(GOBLIN_CAVE);
+		Assert.True(Global.InDungeonMgr.IsInDun);
+		for (int i = 0; i < 400 && Boot.Find(DUNGEON + "Exit/Button") == null; i++) Boot.Frames(1);
+		LoginJobs.WaitFor(DUNGEON + "Exit/Button");
+		Assert.Equal("Time left", LoginJobs.Label("TimerWindow/Back1/Text"));
+		Until(() => Global.ObjectMgr.Monsters.Values.Count(m => m != null && m.Unit != null) == 3);
+
+		// The hero hunts by itself; the last monster down clears the dungeon: its result and the reward boxes.
+		Until(() => Boot.Find(DUNGEON + "Result/Box/Box1") != null, 3000);
+		Assert.Equal("Cleared", LoginJobs.Label(DUNGEON + "Result/Title"));
+		Assert.Empty(Global.ObjectMgr.Monsters.Values.Where(m => m != null && m.Unit != null));
+		Assert.Null(Boot.Find(DUNGEON + "Result/Exit"));
+		LoginJobs.Click(DUNGEON + "Result/Box/Box1");
+		LoginJobs.WaitFor(DUNGEON + "Result/Box/Icon1");
+
+		// Out: the hero stands in the town again, the dungeon's entry counted, its clear too.
+		LoginJobs.Click(DUNGEON + "InputCollider");
+		LoginJobs.Click(DUNGEON + "Exit/Button");
+		LoginJobs.Click("MsgBox/Yes");
+		LoginJobs.WaitForField(TOWN);
+		Assert.False(Global.InDungeonMgr.IsInDun);
+		LoginJobs.WaitFor(ENTER + "Enter/OneEnter");
+		Until(() => Global.InDungeonMgr.GetClearCount(GOBLIN_CAVE) == 2);
+		Assert.Equal(2u, Global.InDungeonMgr.GetEnterCount(GOBLIN_CAVE));
+	}
+}
