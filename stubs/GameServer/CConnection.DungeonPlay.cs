@@ -4,7 +4,9 @@
 // into the dungeon (held: the field it left), the map entry with the token starts it (SYN_INDUNSTATE
 // wait, begin, run) with its monsters, which stay down when they fall. The last one clears it
 // (SYH_INDUNCLEAR: EXP and money, one reward box: money); the logout from the dungeon brings the
-// character back to the field and place it left.
+// character back to the field and place it left. The team battle (a PvP event dungeon, open all day,
+// SYN_PVPEVENTUPDATE after entering a field) is matched the same way; the one player plays the red
+// team, each monster down scores a point for it (SYN_INDUNSCORE), the last wins the battle.
 using System;
 using System.Collections.Generic;
 using NetWork.Tcp;
@@ -20,6 +22,7 @@ public partial class CCharacter
 	public float m_ReturnPosX, m_ReturnPosY;
 	public bool m_IndunReward;
 	public long m_IndunStart;
+	public ushort m_IndunScore;
 }
 
 public partial class CConnection
@@ -30,28 +33,77 @@ public partial class CConnection
 	const int CLEAR_MONEY = 100, BOX_MONEY = 50;
 	static uint g_LastIndunToken;
 
-	// The dungeon that is played: the one with a scene (fielddef).
-	static bool IsIndunField(ushort FieldId) { return FieldId == INDUN_NORMAL; }
+	// The team battle (indundef type 41), its teams (EPVP_TEAM red, blue) and the score that wins.
+	public const ushort INDUN_TEAM = 2107;
+	const ushort TEAM_RED = 1, TEAM_BLUE = 3;
+	const int TEAM_MAX_SCORE = 3;
+
+	// The dungeons that are played: the ones with a scene (fielddef).
+	static bool IsIndunField(ushort FieldId) { return FieldId == INDUN_NORMAL || FieldId == INDUN_TEAM; }
 
 	[Answers(ESEND_CMD.SEND_CMD_MATCHINGINDUN)]
 	void AnsMatchingIndun(CPacketReader Reader)
 	{
 		REQ_MATCHINGINDUN Req = Reader.Read<REQ_MATCHINGINDUN>();
-		bool bPlayed = IsIndunField(Req.FieldId);
-		m_Character.m_MatchingIndunId = bPlayed ? Req.FieldId : (ushort)0;
 		ANS_MATCHINGINDUN Ans = new ANS_MATCHINGINDUN();
-		Ans.Header = Answer(EPAKCETCMD.ANS_MATCHINGINDUN, (short)(bPlayed ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_MATCHINGINDUN, (short)(IsIndunField(Req.FieldId) ? 0 : -1));
 		Ans.FieldId = Req.FieldId;
 		Send(Ans);
-		if (bPlayed == false) return;
+		Match(Req.FieldId, Req.bParty);
+	}
 
+	// The match is made at once: the ready check for the one player.
+	void Match(ushort IndunId, byte bParty)
+	{
+		m_Character.m_MatchingIndunId = IsIndunField(IndunId) ? IndunId : (ushort)0;
+		if (m_Character.m_MatchingIndunId == 0) return;
 		REQ_READYMATCHINGINDUN Ready = new REQ_READYMATCHINGINDUN();
 		Ready.Header = Answer(EPAKCETCMD.REQ_READYMATCHINGINDUN, 0);
-		Ready.FieldId = Req.FieldId;
-		Ready.bParty = Req.bParty;
+		Ready.FieldId = IndunId;
+		Ready.bParty = bParty;
 		Ready.UserNum = 1;
 		Ready.Timeout = READY_TIMEOUT;
 		Send(Ready);
+	}
+
+	[AfterEnterMap]
+	void SynPvpEventUpdate()
+	{
+		SYN_PVPEVENTUPDATE Syn = new SYN_PVPEVENTUPDATE();
+		Syn.Header = Answer(EPAKCETCMD.SYN_PVPEVENTUPDATE, 0);
+		Syn.PvpEventInfo.IndunId = INDUN_TEAM;
+		Syn.PvpEventInfo.State = INDUN_EVENT_OPEN;
+		Syn.PvpEventInfo.LeftTime = (uint)(DateTime.Today.AddDays(1) - DateTime.Now).TotalSeconds;
+		Send(Syn);
+	}
+
+	// Rtn 1: this character waits for the battle; 0: it does not.
+	[Answers(ESEND_CMD.SEND_CMD_PVPEVENTMATCHINGSTATE)]
+	void AnsPvpEventMatchingState(CPacketReader Reader)
+	{
+		ANS_PVPEVENTMATCHINGSTATE Ans = new ANS_PVPEVENTMATCHINGSTATE();
+		Ans.IndunId = Reader.Read<REQ_PVPEVENTMATCHINGSTATE>().IndunId;
+		Ans.Header = Answer(EPAKCETCMD.ANS_PVPEVENTMATCHINGSTATE, (short)(m_Character.m_MatchingIndunId == Ans.IndunId ? 1 : 0));
+		Send(Ans);
+	}
+
+	[Answers(ESEND_CMD.SEND_CMD_PVPEVENTMATCHING)]
+	void AnsPvpEventMatching(CPacketReader Reader)
+	{
+		ANS_PVPEVENTMATCHING Ans = new ANS_PVPEVENTMATCHING();
+		Ans.IndunId = Reader.Read<REQ_PVPEVENTMATCHING>().IndunId;
+		Ans.Header = Answer(EPAKCETCMD.ANS_PVPEVENTMATCHING, (short)(Ans.IndunId == INDUN_TEAM ? 0 : -1));
+		Send(Ans);
+		if (Ans.IndunId == INDUN_TEAM) Match(Ans.IndunId, 0);
+	}
+
+	[Answers(ESEND_CMD.SEND_CMD_CANCELPVPEVENTMATCHING)]
+	void AnsCancelPvpEventMatching(CPacketReader Reader)
+	{
+		m_Character.m_MatchingIndunId = 0;
+		ANS_CANCELPVPEVENTMATCHING Ans = new ANS_CANCELPVPEVENTMATCHING();
+		Ans.Header = Answer(EPAKCETCMD.ANS_CANCELPVPEVENTMATCHING, 0);
+		Send(Ans);
 	}
 
 	[Answers(ESEND_CMD.SEND_CMD_CANCELMATCHINGINDUN)]
@@ -139,6 +191,21 @@ public partial class CConnection
 		SendIndunState(CInDungeonState.WAIT, 0);
 		SendIndunState(CInDungeonState.BEGIN, BEGIN_TIMEOUT);
 		SendIndunState(CInDungeonState.RUN, RUN_TIMEOUT);
+		m_Character.m_IndunScore = 0;
+		if (m_Character.m_Info.FieldId == INDUN_TEAM) SendIndunScore();
+	}
+
+	// The teams' scores: the red team's (this character's), the blue team's none.
+	void SendIndunScore()
+	{
+		SYN_INDUNSCORE Syn = new SYN_INDUNSCORE();
+		Syn.Header = Answer(EPAKCETCMD.SYN_INDUNSCORE, 0);
+		Syn.TeamNum = 2;
+		CPacketWriter Writer = new CPacketWriter();
+		Writer.Write(Syn);
+		Writer.Write(new PVPINDUNSCORE_INFO { TeamId = TEAM_RED, Score = m_Character.m_IndunScore, MaxScore = TEAM_MAX_SCORE });
+		Writer.Write(new PVPINDUNSCORE_INFO { TeamId = TEAM_BLUE, MaxScore = TEAM_MAX_SCORE });
+		Send(Writer.Buff, Writer.Size);
 	}
 
 	// The client's CInDungeonManager.ESTATE values.
@@ -158,6 +225,8 @@ public partial class CConnection
 	{
 		if (IsIndunField(Monsters[Index].FieldId) == false) return false;
 		Monsters.RemoveAt(Index);
+		m_Character.m_IndunScore++;
+		if (m_Character.m_Info.FieldId == INDUN_TEAM) SendIndunScore();
 		if (Monsters.Count == 0) ClearIndun();
 		return true;
 	}
@@ -179,11 +248,19 @@ public partial class CConnection
 		Syn.bClear = 1;
 		Syn.Timeout = REWARD_TIMEOUT;
 		Syn.ClearTime = (uint)(Environment.TickCount64 - Character.m_IndunStart);
-		Syn.bReward = 1;
+		// The team battle ranks the teams and has no reward box.
+		bool bTeam = IndunId == INDUN_TEAM;
+		Syn.bReward = (byte)(bTeam ? 0 : 1);
+		Syn.TeamInfoNum = (ushort)(bTeam ? 2 : 0);
 		CPacketWriter Writer = new CPacketWriter();
 		Writer.Write(Syn);
 		Writer.Write(new INDUNREWARD_INFO { Type = (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_EXP, Amount = CLEAR_EXP });
 		Writer.Write(new INDUNREWARD_INFO { Type = (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT, ItemId = POINT_MONEY, Amount = (uint)CLEAR_MONEY });
+		if (bTeam)
+		{
+			Writer.Write(new PVPTEAMRANKING_INFO { Ranking = 1, TeamId = TEAM_RED, Score = Character.m_IndunScore });
+			Writer.Write(new PVPTEAMRANKING_INFO { Ranking = 2, TeamId = TEAM_BLUE });
+		}
 		Send(Writer.Buff, Writer.Size);
 	}
 

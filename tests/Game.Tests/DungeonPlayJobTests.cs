@@ -11,7 +11,7 @@ public class DungeonPlayJobTests : IDisposable
 {
 	const string ENTER = "DungeonEnterWindow/";
 	const string DUNGEON = "DungeonWindow/";
-	const ushort TOWN = 1000, GOBLIN_CAVE = 2001;
+	const ushort TOWN = 1000, GOBLIN_CAVE = 2001, TEAM_BATTLE = 2107;
 
 	public void Dispose() { LoginJobs.StopClient(); }
 
@@ -73,5 +73,44 @@ public class DungeonPlayJobTests : IDisposable
 		LoginJobs.WaitFor(ENTER + "Enter/OneEnter");
 		Until(() => Global.InDungeonMgr.GetClearCount(GOBLIN_CAVE) == 2);
 		Assert.Equal(2u, Global.InDungeonMgr.GetEnterCount(GOBLIN_CAVE));
+	}
+
+	// The team battle opens from level 2: after the hunt the town's event icon asks to go; the battle's scores count the
+	// monsters down for the hero's team, the last wins it, the result's exit brings the hero back.
+	[Fact]
+	public void TeamBattleIsOfferedMatchedScoredWonAndLeft()
+	{
+		LoginJobs.ToTown();
+		Assert.Null(Boot.Find("MsgBox/Yes"));
+		Global.NetworkMgr.ReqMoveWorldMap(1001);
+		LoginJobs.WaitForField(1001);
+		Until(() => Global.ObjectMgr.Monsters.Values.Count(m => m != null && m.Unit != null) == 3);
+		LoginJobs.Click("BottomWindow/AutoHunting");
+		Until(() => Global.HERO.ObjectInfo.m_Lev == 2, 1500);
+		LoginJobs.Click("BottomWindow/AutoHunting");
+		Global.NetworkMgr.ReqMoveWorldMap(TOWN);
+		LoginJobs.WaitForField(TOWN);
+
+		LoginJobs.WaitFor("MsgBox/Yes");
+		Assert.Equal("The team battle is open. Go to it?", LoginJobs.Label("MsgBox/Text"));
+		LoginJobs.Click("MsgBox/Yes");
+		Assert.Equal("Team Battle", LoginJobs.Label(ENTER + "m_IndunName"));
+		LoginJobs.Click(ENTER + "Enter/OneEnter");
+		LoginJobs.WaitFor("DungeonReadyWindow/Ready");
+		Assert.True(Global.PvpMgr.IsPvpRequest);
+		LoginJobs.Click("DungeonReadyWindow/Ready");
+		LoginJobs.WaitForField(TEAM_BATTLE);
+		LoginJobs.WaitFor("SkirmishStateWindow/WindowBack/Blue");
+		Until(() => LoginJobs.Label("SkirmishStateWindow/WindowBack/Red") == "0 [sub]/ 3");
+		Assert.Equal("0 [sub]/ 3", LoginJobs.Label("SkirmishStateWindow/WindowBack/Blue"));
+
+		LoginJobs.Click("BottomWindow/AutoHunting");
+		Until(() => Boot.Find("SkirmishWindow/Result/Exit") != null, 3000);
+		Assert.Equal("3 [sub]/ 3", LoginJobs.Label("SkirmishStateWindow/WindowBack/Red"));
+		Assert.Equal("X100", LoginJobs.Label("SkirmishWindow/Result/RewardCount"));
+		LoginJobs.Click("SkirmishWindow/Result/Exit");
+		LoginJobs.WaitForField(TOWN);
+		Assert.False(Global.PvpMgr.IsPvp);
+		Assert.Null(Boot.Find("SkirmishStateWindow/WindowBack"));
 	}
 }
