@@ -122,7 +122,7 @@ public class DungeonJobTests : IDisposable
 		{
 			LoginJobs.ToTown();
 			LoginJobs.Click("RightTopWindow/WindowBack/Event Button");
-			LoginJobs.Click("RightTopWindow/WindowBack/EventIcons/EventIndunIcon");
+			LoginJobs.Click("RightTopWindow/WindowBack/EventIcons/EventIndunIcon#2");
 			LoginJobs.WaitFor("BossRankingWindow/WindowBack/List/Grid/BossRankingCell/Name");
 			CBossRankingWindow Ranking = Global.WindowMgr.GetActiveWindow<CBossRankingWindow>(EWINDOW_ID.BossRankingWindow);
 			Assert.Equal(new[] { "Other", "Hero" }, Ranking.m_Grid.DataList.Select(d => ((CBossRankingData)d).m_RankName).ToArray());

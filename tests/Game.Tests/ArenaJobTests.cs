@@ -1,0 +1,62 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Issue 24's arena from the start: the hero menu's arena button, the client's arena window and the game-server stand-in.
+/// </summary>
+public class ArenaJobTests : IDisposable
+{
+	const string ARENA = "ArenaWindow/";
+	const ushort ARENA_ID = 2201;
+
+	public void Dispose() { LoginJobs.StopClient(); }
+
+	static void Until(Func<bool> Done)
+	{
+		for (int i = 0; i < 400 && !Done(); i++) Boot.Frames(1);
+		Assert.True(Done());
+	}
+
+	// The arena announced on entering: the hero's record and the ranking of the characters the stand-in holds, the
+	// rewards tab, the opponents, and a duel that asks to match the arena dungeon.
+	[Fact]
+	public void ArenaShowsTheRankingAndOpponentsAndAsksForTheDuel()
+	{
+		LoginJobs.StartServer();
+		using (Peer Other = new Peer("Other"))
+		{
+			LoginJobs.ToTown();
+			Assert.True(Global.ArenaMgr.IsActiveArena);
+			LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
+			LoginJobs.Click("HeroMenuWindow/WindowBack/MainMenuBtns/Btns/ArenaButton");
+			LoginJobs.WaitFor(ARENA + "Main/Ranking/Grid/ArenaRankCell/Name");
+			CArenaWindow Win = Global.WindowMgr.GetActiveWindow<CArenaWindow>(EWINDOW_ID.ArenaWindow);
+			Assert.Equal("Arena", LoginJobs.Label("HeroMenuWindow/WindowBack/Top/Title"));
+			Assert.Equal(new[] { "Other", "Hero" }, Win.m_ArenaRankGrid.DataList.Select(d => ((CArenaRankCellData)d).m_Info.szName).ToArray());
+			Assert.Equal("Rank 2", LoginJobs.Label(ARENA + "Main/Rank"));
+			Assert.Equal("1000 points", LoginJobs.Label(ARENA + "Main/Score"));
+			Assert.Equal("Top 100%", LoginJobs.Label(ARENA + "Main/RankRate"));
+			Assert.Equal("-", LoginJobs.Label(ARENA + "Main/Win"));
+
+			LoginJobs.Click(ARENA + "Main/Tab1");
+			Assert.Null(Boot.Find(ARENA + "Main/Ranking"));
+			Assert.Equal("Week rank 1", LoginJobs.Label(ARENA + "Main/Reward1/Grid/ArenaRewardCell/Rank"));
+			Assert.Equal("Duel ranks 2-10", LoginJobs.Label(ARENA + "Main/Reward2/Grid/ArenaRewardCell/Rank"));
+			Assert.Equal("EXP x50", LoginJobs.Label(ARENA + "Main/Reward2/Grid/ArenaRewardCell/Name"));
+
+			LoginJobs.Click(ARENA + "Main/MatchingStart");
+			LoginJobs.WaitFor(ARENA + "Matching/Slot1/Name");
+			Assert.Contains("Other", LoginJobs.Label(ARENA + "Matching/Slot1/Name"));
+			Assert.Equal("Rank 1", LoginJobs.Label(ARENA + "Matching/Slot1/Rank"));
+			Assert.False(Win.m_MatchingBtn[1].isEnabled);
+
+			LoginJobs.Click(ARENA + "Matching/Slot1");
+			Assert.Equal("Duel this opponent?", LoginJobs.Label("MsgBoxPoint/Text"));
+			Assert.Equal("1", LoginJobs.Label("MsgBoxPoint/Value"));
+			LoginJobs.Click("MsgBoxPoint/OK");
+			Until(() => Global.InDungeonMgr.m_MatchingInDunId == ARENA_ID || Global.InDungeonMgr.InDunFieldId == ARENA_ID);
+		}
+	}
+}
