@@ -59,4 +59,33 @@ public class ArenaJobTests : IDisposable
 			Until(() => Global.InDungeonMgr.m_MatchingInDunId == ARENA_ID || Global.InDungeonMgr.InDunFieldId == ARENA_ID);
 		}
 	}
+
+	// The ranking comes in pages of 20: dragged to its end, the twentieth row asks for the next page, which the stand-in
+	// answers with the rest; a page past the end is refused.
+	[Fact]
+	public void ArenaRankingAsksForTheNextPageAtItsEnd()
+	{
+		LoginJobs.StartServer();
+		Peer[] Others = Enumerable.Range(1, 20).Select(i => new Peer("Other" + i)).ToArray();
+		try
+		{
+			LoginJobs.ToTown();
+			LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
+			LoginJobs.Click("HeroMenuWindow/WindowBack/MainMenuBtns/Btns/ArenaButton");
+			CArenaWindow Win = Global.WindowMgr.GetActiveWindow<CArenaWindow>(EWINDOW_ID.ArenaWindow);
+			Until(() => Win.m_ArenaRankGrid.DataList.Count == 20);
+			UICamera.Press(Boot.Find(ARENA + "Main/Ranking"));
+			UICamera.Drag(new Vector2(0f, 5000f));
+			UICamera.Release();
+			Until(() => Win.m_ArenaRankGrid.DataList.Count == 21);
+			Assert.Equal("Hero", ((CArenaRankCellData)Win.m_ArenaRankGrid.DataList[20]).m_Info.szName);
+			Assert.Equal((ushort)1, Global.ArenaMgr.CurPage);
+			Assert.False(Global.ArenaMgr.IsMaxPage);
+
+			Global.ArenaMgr.ReqPage(40);
+			Until(() => Global.ArenaMgr.IsMaxPage);
+			Assert.Equal(21, Win.m_ArenaRankGrid.DataList.Count);
+		}
+		finally { foreach (Peer Other in Others) Other.Dispose(); }
+	}
 }
