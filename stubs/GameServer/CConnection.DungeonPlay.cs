@@ -39,7 +39,7 @@ public partial class CConnection
 	const int TEAM_MAX_SCORE = 3;
 
 	// The dungeons that are played: the ones with a scene (fielddef).
-	static bool IsIndunField(ushort FieldId) { return FieldId == INDUN_NORMAL || FieldId == INDUN_TEAM; }
+	static bool IsIndunField(ushort FieldId) { return FieldId == INDUN_NORMAL || FieldId == INDUN_TEAM || FieldId == ARENA_ID; }
 
 	[Answers(ESEND_CMD.SEND_CMD_MATCHINGINDUN)]
 	void AnsMatchingIndun(CPacketReader Reader)

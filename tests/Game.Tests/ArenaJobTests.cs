@@ -20,9 +20,10 @@ public class ArenaJobTests : IDisposable
 	}
 
 	// The arena announced on entering: the hero's record and the ranking of the characters the stand-in holds, the
-	// rewards tab, the opponents, and a duel that asks to match the arena dungeon.
+	// rewards tab, the opponents; a duel matches the arena dungeon, whose run (the stand-in's dungeon play) ends in the
+	// arena's result; its exit brings the hero back to the opponents.
 	[Fact]
-	public void ArenaShowsTheRankingAndOpponentsAndAsksForTheDuel()
+	public void ArenaShowsTheRankingAndOpponentsAndADuelEndsInItsResult()
 	{
 		LoginJobs.StartServer();
 		using (Peer Other = new Peer("Other"))
@@ -56,7 +57,17 @@ public class ArenaJobTests : IDisposable
 			Assert.Equal("Duel this opponent?", LoginJobs.Label("MsgBoxPoint/Text"));
 			Assert.Equal("1", LoginJobs.Label("MsgBoxPoint/Value"));
 			LoginJobs.Click("MsgBoxPoint/OK");
-			Until(() => Global.InDungeonMgr.m_MatchingInDunId == ARENA_ID || Global.InDungeonMgr.InDunFieldId == ARENA_ID);
+			LoginJobs.WaitFor("DungeonReadyWindow/Ready");
+			LoginJobs.Click("DungeonReadyWindow/Ready");
+			LoginJobs.WaitForField(ARENA_ID);
+			for (int i = 0; i < 3000 && Boot.Find("ArenaResultWindow/Exit") == null; i++) Boot.Frames(1);
+			LoginJobs.WaitFor("ArenaResultWindow/Result/Icon1");
+			Assert.Equal("100", LoginJobs.Label("ArenaResultWindow/Result/Icon1/Icon2D/m_CountLabel"));
+
+			// Out: back in the town, the arena's opponents again.
+			LoginJobs.Click("ArenaResultWindow/Exit");
+			LoginJobs.WaitForField(1000);
+			LoginJobs.WaitFor(ARENA + "Matching/Slot1/Name");
 		}
 	}
 
