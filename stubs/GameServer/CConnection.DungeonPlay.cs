@@ -6,7 +6,9 @@
 // (SYH_INDUNCLEAR: EXP and money, one reward box: money); the logout from the dungeon brings the
 // character back to the field and place it left. The team battle (a PvP event dungeon, open all day,
 // SYN_PVPEVENTUPDATE after entering a field) is matched the same way; the one player plays the red
-// team, each monster down scores a point for it (SYN_INDUNSCORE), the last wins the battle.
+// team, each monster down scores a point for it (SYN_INDUNSCORE), the last wins the battle. A guild's
+// den (its guild dungeon, entered from the guild window) holds no monsters: a member recalls the guild
+// boss for money, and its fall clears the den; the guild's list tells the bosses recalled.
 using System;
 using System.Collections.Generic;
 using NetWork.Tcp;
@@ -38,8 +40,15 @@ public partial class CConnection
 	const ushort TEAM_RED = 1, TEAM_BLUE = 3;
 	const int TEAM_MAX_SCORE = 3;
 
+	// The guild den (a new guild's dungeon), its boss (guildboss, monsterdef) and the boss's price in money.
+	public const ushort INDUN_GUILD = 2108;
+	const ushort GUILD_BOSS_ID = 2;
+	const int GUILD_BOSS_PRICE = 100;
+	// The bosses recalled per guild (Reward 1: fallen).
+	static readonly Dictionary<ulong, List<GUILDBOSSMEMBER>> g_GuildBosses = new Dictionary<ulong, List<GUILDBOSSMEMBER>>();
+
 	// The dungeons that are played: the ones with a scene (fielddef).
-	static bool IsIndunField(ushort FieldId) { return FieldId == INDUN_NORMAL || FieldId == INDUN_TEAM; }
+	static bool IsIndunField(ushort FieldId) { return FieldId == INDUN_NORMAL || FieldId == INDUN_TEAM || FieldId == INDUN_GUILD; }
 
 	[Answers(ESEND_CMD.SEND_CMD_MATCHINGINDUN)]
 	void AnsMatchingIndun(CPacketReader Reader)
@@ -124,8 +133,13 @@ public partial class CConnection
 		Ready.Header = Answer(EPAKCETCMD.ANS_READYMATCHINGINDUN, (short)(Character.m_MatchingIndunId != 0 ? 0 : -1));
 		Ready.ReadyUserNum = 1;
 		Send(Ready);
-		if (Character.m_MatchingIndunId == 0) return;
+		if (Character.m_MatchingIndunId != 0) MoveToIndun();
+	}
 
+	// The dungeon server to go to, this stand-in's session server, with the token of the entry.
+	void MoveToIndun()
+	{
+		CCharacter Character = m_Character;
 		ANS_MATCHINGINDUN Ans = new ANS_MATCHINGINDUN();
 		Ans.Header = Answer(EPAKCETCMD.ANS_MATCHINGINDUN, 0);
 		Ans.ServerNum = 1;
@@ -154,6 +168,7 @@ public partial class CConnection
 			Character.m_Info.PosX = Character.m_Info.PosY = FIELD_CENTER;
 			Character.m_IndunReward = false;
 			g_Monsters.Remove(IndunId);
+			if (IndunId == INDUN_GUILD) g_Monsters[IndunId] = new List<MONSTER_INFO>();
 			INDUN_INFO Info;
 			Character.m_Induns.TryGetValue(IndunId, out Info);
 			Info.IndunId = IndunId;
@@ -162,6 +177,66 @@ public partial class CConnection
 		}
 		else if (Character != null && IsIndunField(Character.m_Info.FieldId)) ReturnFromIndun(Character);
 		Send(Answer(EPAKCETCMD.ANS_LOGOUT, 0));
+	}
+
+	// The guild den: a member goes in at once.
+	[Answers(ESEND_CMD.SEND_CMD_INDUNENTER)]
+	void AnsIndunEnter(CPacketReader Reader)
+	{
+		ushort IndunId = Reader.Read<REQ_INDUNENTER>().FieldId;
+		bool bMember = IndunId == INDUN_GUILD && MyGuild != null;
+		ANS_INDUNENTER Ans = new ANS_INDUNENTER();
+		Ans.Header = Answer(EPAKCETCMD.ANS_INDUNENTER, (short)(bMember ? 0 : -1));
+		Send(Ans);
+		if (bMember == false) return;
+		m_Character.m_MatchingIndunId = IndunId;
+		MoveToIndun();
+	}
+
+	List<GUILDBOSSMEMBER> GuildBosses()
+	{
+		List<GUILDBOSSMEMBER> Bosses;
+		if (g_GuildBosses.TryGetValue(MyGuild.m_Info.Idx, out Bosses) == false) g_GuildBosses[MyGuild.m_Info.Idx] = Bosses = new List<GUILDBOSSMEMBER>();
+		return Bosses;
+	}
+
+	[Answers(ESEND_CMD.SEND_CMD_GUILDBOSSLIST)]
+	void AnsGuildBossList(CPacketReader Reader)
+	{
+		List<GUILDBOSSMEMBER> Bosses = (MyGuild != null) ? GuildBosses() : new List<GUILDBOSSMEMBER>();
+		ANS_GUILDBOSSLIST Ans = new ANS_GUILDBOSSLIST();
+		Ans.Header = Answer(EPAKCETCMD.ANS_GUILDBOSSLIST, (short)(MyGuild != null ? 0 : -1));
+		Ans.BossNum = (ushort)Bosses.Count;
+		CPacketWriter Writer = new CPacketWriter();
+		Writer.Write(Ans);
+		Bosses.ForEach(Writer.Write);
+		Send(Writer.Buff, Writer.Size);
+	}
+
+	// The boss comes into the den for its price, one at a time; the others there are told.
+	[Answers(ESEND_CMD.SEND_CMD_RECALLGUILDBOSS)]
+	void AnsRecallGuildBoss(CPacketReader Reader)
+	{
+		REQ_RECALLGUILDBOSS Req = Reader.Read<REQ_RECALLGUILDBOSS>();
+		CCharacter Character = m_Character;
+		List<MONSTER_INFO> Monsters = FieldMonsters(INDUN_GUILD);
+		bool bRecall = Character.m_Info.FieldId == INDUN_GUILD && MyGuild != null && Req.MonsterId == GUILD_BOSS_ID
+			&& Monsters.Count == 0 && GetPoint(Character, POINT_MONEY) >= GUILD_BOSS_PRICE;
+		ANS_RECALLGUILDBOSS Ans = new ANS_RECALLGUILDBOSS();
+		Ans.Header = Answer(EPAKCETCMD.ANS_RECALLGUILDBOSS, (short)(bRecall ? 0 : -1));
+		Ans.PointType = POINT_MONEY;
+		Ans.PointBalance = GetPoint(Character, POINT_MONEY);
+		if (bRecall) Ans.PointBalance = SetPoint(Character, POINT_MONEY, Ans.PointBalance - GUILD_BOSS_PRICE).Balance;
+		Send(Ans);
+		if (bRecall == false) return;
+
+		GuildBosses().Add(new GUILDBOSSMEMBER { MonsterId = Req.MonsterId });
+		MONSTER_INFO Boss = NewMonster(INDUN_GUILD, FIELD_CENTER + MONSTER_OFFSETS[0, 0], FIELD_CENTER + MONSTER_OFFSETS[0, 1]);
+		Boss.Race = GUILD_BOSS_ID;
+		Monsters.Add(Boss);
+		SendField(new SYN_RECALLGUILDBOSS { Header = Answer(EPAKCETCMD.SYN_RECALLGUILDBOSS, 0), bIsRecall = 1 });
+		SendField(new SYN_MONSTERIN { Header = Answer(EPAKCETCMD.SYN_MONSTERIN, 0), MonsterInfo = Boss });
+		SendField(new SYN_GUILDBOSSRECALLEFFECT { Header = Answer(EPAKCETCMD.SYN_GUILDBOSSRECALLEFFECT, 0), MonsterId = Boss.Race });
 	}
 
 	static void ReturnFromIndun(CCharacter Character)
@@ -224,6 +299,11 @@ public partial class CConnection
 	bool IndunMonsterFell(List<MONSTER_INFO> Monsters, int Index)
 	{
 		if (IsIndunField(Monsters[Index].FieldId) == false) return false;
+		if (Monsters[Index].FieldId == INDUN_GUILD && MyGuild != null)
+		{
+			List<GUILDBOSSMEMBER> Bosses = GuildBosses();
+			Bosses[Bosses.Count - 1] = new GUILDBOSSMEMBER { MonsterId = GUILD_BOSS_ID, Reward = 1 };
+		}
 		Monsters.RemoveAt(Index);
 		m_Character.m_IndunScore++;
 		if (m_Character.m_Info.FieldId == INDUN_TEAM) SendIndunScore();

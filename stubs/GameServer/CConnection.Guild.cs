@@ -184,6 +184,7 @@ public partial class CConnection
 			Guild.m_Info.Lev = 1;
 			Guild.m_Info.Notice = "";
 			Guild.m_Info.MemberCnt = 1;
+			Guild.m_Info.IndunId = INDUN_GUILD;
 			Guild.m_Recruit.RecruitMsg = Req.RecruitMsg;
 			Guild.m_Recruit.JoinState = (byte)EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_AUTO;
 			Guild.m_Recruit.NeedCharLev = 1;

@@ -11,7 +11,7 @@ public class DungeonPlayJobTests : IDisposable
 {
 	const string ENTER = "DungeonEnterWindow/";
 	const string DUNGEON = "DungeonWindow/";
-	const ushort TOWN = 1000, GOBLIN_CAVE = 2001, TEAM_BATTLE = 2107;
+	const ushort TOWN = 1000, GOBLIN_CAVE = 2001, TEAM_BATTLE = 2107, GUILD_DEN = 2108;
 
 	public void Dispose() { LoginJobs.StopClient(); }
 
@@ -112,5 +112,50 @@ public class DungeonPlayJobTests : IDisposable
 		LoginJobs.WaitForField(TOWN);
 		Assert.False(Global.PvpMgr.IsPvp);
 		Assert.Null(Boot.Find("SkirmishStateWindow/WindowBack"));
+	}
+
+	static int Monsters() { return Global.ObjectMgr.Monsters.Values.Count(m => m != null && m.Unit != null); }
+
+	// A new guild's event list offers its den; there the dungeon window's summon button lists the guild boss, which comes
+	// for its price; its fall clears the den and the list marks it.
+	[Fact]
+	public void GuildBossIsRecalledInTheGuildDenAndFalls()
+	{
+		LoginJobs.ToTown();
+		LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
+		LoginJobs.Click("HeroMenuWindow/WindowBack/MainMenuBtns/Btns/GuildButton");
+		Until(() => !Global.WindowMgr.WaitingWindow.IsActive());
+		LoginJobs.Type("GuildWindow/Create/Name", "Hunters");
+		LoginJobs.Click("GuildWindow/Create/Submit");
+		Until(() => Global.GuildMgr.GuildInfo.HasValue);
+		LoginJobs.Click("GuildWindow/Tab1");
+		LoginJobs.WaitFor("GuildWindow/Event/List/Grid/GuildEventCell/OK");
+		UILabel Title = Boot.Find("GuildWindow/Event/List/Grid").GetComponentsInChildren<UILabel>().First(l => l.name == "m_TitleLabel" && l.text == "Guild Boss");
+		UICamera.Click(Title.transform.parent.Find("OK").gameObject);
+		Boot.Frames(1);
+		Assert.Equal("Enter the guild den?", LoginJobs.Label("MsgBox/Text"));
+		LoginJobs.Click("MsgBox/Yes");
+		LoginJobs.WaitForField(GUILD_DEN);
+		LoginJobs.WaitFor(DUNGEON + "GuildSummon");
+		Assert.Equal(0, Monsters());
+
+		long Money = Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_MONEY);
+		LoginJobs.Click(DUNGEON + "GuildSummon");
+		LoginJobs.WaitFor("GuildBossWindow/List/Grid/GuildBossCell/Name");
+		Assert.Equal("Goblin Chief", LoginJobs.Label("GuildBossWindow/List/Grid/GuildBossCell/Name"));
+		Assert.Equal("100", LoginJobs.Label("GuildBossWindow/List/Grid/GuildBossCell/Point"));
+		LoginJobs.Click("GuildBossWindow/List/Grid/GuildBossCell");
+		LoginJobs.Click("GuildBossWindow/Summon");
+		Assert.Equal("Spend 100 Gold to summon Goblin Chief?", LoginJobs.Label("MsgBox/Text"));
+		LoginJobs.Click("MsgBox/Yes");
+		Until(() => Monsters() == 1);
+		Assert.Null(Boot.Find("GuildBossWindow/Summon"));
+		Assert.Equal(Money - 100, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_MONEY));
+		Assert.Equal("Goblin Chief", Global.ObjectMgr.Monsters.Values.Single(m => m != null && m.Unit != null).ObjectIdentity.m_Name);
+
+		LoginJobs.Click("BottomWindow/AutoHunting");
+		Until(() => Boot.Find(DUNGEON + "Result/Box/Box1") != null, 3000);
+		LoginJobs.Click(DUNGEON + "GuildSummon");
+		LoginJobs.WaitFor("GuildBossWindow/List/Grid/GuildBossCell/RewardRecv");
 	}
 }
