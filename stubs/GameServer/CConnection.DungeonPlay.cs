@@ -55,13 +55,13 @@ public partial class CConnection
 	{
 		REQ_MATCHINGINDUN Req = Reader.Read<REQ_MATCHINGINDUN>();
 		ANS_MATCHINGINDUN Ans = new ANS_MATCHINGINDUN();
-		Ans.Header = Answer(EPAKCETCMD.ANS_MATCHINGINDUN, (short)(IsIndunField(Req.FieldId) ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_MATCHINGINDUN, 0);
 		Ans.FieldId = Req.FieldId;
 		Send(Ans);
 		Match(Req.FieldId, Req.bParty);
 	}
 
-	// The match is made at once: the ready check for the one player.
+	// The match is made at once: the ready check for the one player (a dungeon that is not played stays waiting).
 	void Match(ushort IndunId, byte bParty)
 	{
 		m_Character.m_MatchingIndunId = IsIndunField(IndunId) ? IndunId : (ushort)0;
@@ -152,7 +152,7 @@ public partial class CConnection
 	}
 
 	// The logout of a server move: after the ready the character goes into the dungeon (a fresh one,
-	// one entry more); out of a dungeon it goes back to the field and place it left.
+	// one entry more, at full HP and MP); out of a dungeon it goes back to the field and place it left.
 	[Answers(ESEND_CMD.SEND_CMD_LOGOUT)]
 	void AnsLogout(CPacketReader Reader)
 	{
@@ -166,6 +166,8 @@ public partial class CConnection
 			Character.m_ReturnPosY = Character.m_Info.PosY;
 			Character.m_Info.FieldId = IndunId;
 			Character.m_Info.PosX = Character.m_Info.PosY = FIELD_CENTER;
+			Character.m_Info.CurHp = Character.m_Info.MaxHp;
+			Character.m_Info.CurMp = Character.m_Info.MaxMp;
 			Character.m_IndunReward = false;
 			g_Monsters.Remove(IndunId);
 			if (IndunId == INDUN_GUILD) g_Monsters[IndunId] = new List<MONSTER_INFO>();

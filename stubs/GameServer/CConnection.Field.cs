@@ -150,6 +150,7 @@ public partial class CConnection
 			SendField(Damage);
 			if (Monster.CurHp == 0) Kill(Monsters, Index);
 		}
+		AfterSkillOnMonsters(Targets);
 	}
 
 	// The drop goes into the money or the bag; the client has taken it off the ground already.
@@ -211,6 +212,7 @@ public partial class CConnection
 			SendField(LevelUp);
 		}
 		m_Character.m_Info = Info;
+		QuestKill(Monster.Race);
 
 		SYN_DROPITEMLIST DropList = new SYN_DROPITEMLIST();
 		DropList.Header = Answer(EPAKCETCMD.SYN_DROPITEMLIST, 0);

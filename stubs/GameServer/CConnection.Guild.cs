@@ -37,7 +37,7 @@ public partial class CConnection
 	const int CREATE_GUILD_COST = 1000;
 	const int CONTRIB_COST = 100;
 	const uint CONTRIB_POINT = 10;
-	const int GUILD_PAGE_SIZE = 10;
+	const int LIST_PAGE_SIZE = 10;
 	const ushort RANK_PAGE_SIZE = 20;
 	static readonly List<CGuild> g_Guilds = new List<CGuild>();
 	static ulong g_LastGuildIdx;
@@ -60,12 +60,13 @@ public partial class CConnection
 
 	CGuild MyGuild { get { return FindGuild(m_CharacterIdx); } }
 
-	static void SendGuild<T>(CGuild Guild, T Packet, ulong ExceptIdx = 0)
+	// To the members in game.
+	static void SendGuild<T>(CGuild Guild, T Packet)
 	{
 		foreach (GUILDMEMBER_INFO Member in Guild.m_Members)
 		{
 			CConnection Session = FindSession(Member.Idx);
-			if (Session != null && Member.Idx != ExceptIdx) Session.Send(Packet);
+			if (Session != null) Session.Send(Packet);
 		}
 	}
 
@@ -115,7 +116,7 @@ public partial class CConnection
 		Guild.m_Members.Add(Member);
 		Guild.m_Info.MemberCnt = (ushort)Guild.m_Members.Count;
 		SetGuildInfo(Character, Guild);
-		Log(Guild, EGUILD_HISTORY.EGUILD_HISTORY_JOIN, Character.m_Info.szName);
+		Log(Guild, EGUILD_HISTORY.EGUILD_HISTORY_ENTERMEMBER, Character.m_Info.szName);
 
 		CConnection Session = FindSession(Character.m_Info.Idx);
 		if (Session == null) return;
@@ -133,7 +134,7 @@ public partial class CConnection
 		Guild.m_Members.Remove(Member);
 		Guild.m_Info.MemberCnt = (ushort)Guild.m_Members.Count;
 		SetGuildInfo(FindCharacter(CharacterIdx), null);
-		Log(Guild, bReject == 1 ? EGUILD_HISTORY.EGUILD_HISTORY_QUIT_FORCE_MEMBER : EGUILD_HISTORY.EGUILD_HISTORY_QUIT, Member.szName);
+		Log(Guild, bReject == 1 ? EGUILD_HISTORY.EGUILD_HISTORY_QUIT_FORCE_MEMBER : EGUILD_HISTORY.EGUILD_HISTORY_QUITMEMBER, Member.szName);
 
 		SYN_QUITGUILD Syn = new SYN_QUITGUILD();
 		Syn.Header = Answer(EPAKCETCMD.SYN_QUITGUILD, 0);
@@ -229,11 +230,11 @@ public partial class CConnection
 		IEnumerable<CGuild> Guilds = Ranked();
 		if (Req.SearchType == (byte)EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_KEYWORD) Guilds = Guilds.Where(Guild => Guild.m_Info.GuildName.Contains(Req.SearchKeyword));
 		else if (Req.SearchType == (byte)EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_RANDOM) Guilds = Guilds.Where(Guild => Guild != MyGuild);
-		List<CGuild> Page = Guilds.Skip(Req.Page * GUILD_PAGE_SIZE).Take(GUILD_PAGE_SIZE).ToList();
+		List<CGuild> Page = Guilds.Skip(Req.Page * LIST_PAGE_SIZE).Take(LIST_PAGE_SIZE).ToList();
 
 		ANS_GUILDLIST Ans = Copy(Req, new ANS_GUILDLIST());
 		Ans.Header = Answer(EPAKCETCMD.ANS_GUILDLIST, 0);
-		Ans.PageSize = GUILD_PAGE_SIZE;
+		Ans.PageSize = LIST_PAGE_SIZE;
 		Ans.GuildNum = (ushort)Page.Count;
 		CPacketWriter Writer = new CPacketWriter();
 		Writer.Write(Ans);
@@ -326,7 +327,7 @@ public partial class CConnection
 		GUILDMEMBER_INFO Changed = Guild.m_Members[Index];
 		Changed.Position = Req.Position;
 		Guild.m_Members[Index] = Changed;
-		Log(Guild, EGUILD_HISTORY.EGUILD_HISTORY_CHANGEPOSITION, Changed.szName, Req.Position);
+		Log(Guild, EGUILD_HISTORY.EGUILD_HISTORY_GIVEAUTHORITY, Changed.szName, Req.Position);
 		SYN_CHANGEGUILDPOSITION Syn = Copy(Req, new SYN_CHANGEGUILDPOSITION());
 		Syn.Header = Answer(EPAKCETCMD.SYN_CHANGEGUILDPOSITION, 0);
 		SendGuild(Guild, Syn);
@@ -431,10 +432,10 @@ public partial class CConnection
 	void AnsGuildWaitList(CPacketReader Reader)
 	{
 		REQ_GUILDWAITLIST Req = Reader.Read<REQ_GUILDWAITLIST>();
-		List<ulong> Page = MyGuild.m_Waits.Skip(Req.Page * GUILD_PAGE_SIZE).Take(GUILD_PAGE_SIZE).ToList();
+		List<ulong> Page = MyGuild.m_Waits.Skip(Req.Page * LIST_PAGE_SIZE).Take(LIST_PAGE_SIZE).ToList();
 		ANS_GUILDWAITLIST Ans = Copy(Req, new ANS_GUILDWAITLIST());
 		Ans.Header = Answer(EPAKCETCMD.ANS_GUILDWAITLIST, 0);
-		Ans.PageSize = GUILD_PAGE_SIZE;
+		Ans.PageSize = LIST_PAGE_SIZE;
 		Ans.WaitNum = (ushort)Page.Count;
 		CPacketWriter Writer = new CPacketWriter();
 		Writer.Write(Ans);
@@ -468,10 +469,10 @@ public partial class CConnection
 	void AnsGuildHistoryList(CPacketReader Reader)
 	{
 		REQ_GUILDHISTORYLIST Req = Reader.Read<REQ_GUILDHISTORYLIST>();
-		List<GUILD_HISTORY> Page = MyGuild.m_History.Skip(Req.Page * GUILD_PAGE_SIZE).Take(GUILD_PAGE_SIZE).ToList();
+		List<GUILD_HISTORY> Page = MyGuild.m_History.Skip(Req.Page * LIST_PAGE_SIZE).Take(LIST_PAGE_SIZE).ToList();
 		ANS_GUILDHISTORYLIST Ans = Copy(Req, new ANS_GUILDHISTORYLIST());
 		Ans.Header = Answer(EPAKCETCMD.ANS_GUILDHISTORYLIST, 0);
-		Ans.PageSize = GUILD_PAGE_SIZE;
+		Ans.PageSize = LIST_PAGE_SIZE;
 		Ans.HistoryNum = (ushort)Page.Count;
 		CPacketWriter Writer = new CPacketWriter();
 		Writer.Write(Ans);
@@ -507,7 +508,7 @@ public partial class CConnection
 			GUILDMEMBER_INFO Me = Guild.m_Members[Index];
 			Me.Contrib += CONTRIB_POINT;
 			Guild.m_Members[Index] = Me;
-			Log(Guild, EGUILD_HISTORY.EGUILD_HISTORY_CONTRIB, Me.szName, CONTRIB_POINT);
+			Log(Guild, EGUILD_HISTORY.EGUILD_HISTORY_ADD_EVENT, Me.szName, CONTRIB_POINT);
 		}
 		Send(Ans);
 		if (Ans.Header.Rtn != 0) return;
@@ -627,11 +628,11 @@ public partial class CConnection
 	void AnsPostList(CPacketReader Reader)
 	{
 		REQ_POSTLIST Req = Reader.Read<REQ_POSTLIST>();
-		List<CMail> Page = m_Character.m_Mails.Where(Mail => Mail.m_Info.Idx > Req.PostIdx).Take(GUILD_PAGE_SIZE).ToList();
+		List<CMail> Page = m_Character.m_Mails.Where(Mail => Mail.m_Info.Idx > Req.PostIdx).Take(LIST_PAGE_SIZE).ToList();
 		ANS_POSTLIST Ans = new ANS_POSTLIST();
 		Ans.Header = Answer(EPAKCETCMD.ANS_POSTLIST, 0);
 		Ans.PostNum = (ushort)Page.Count;
-		Ans.PageSize = GUILD_PAGE_SIZE;
+		Ans.PageSize = LIST_PAGE_SIZE;
 		CPacketWriter Writer = new CPacketWriter();
 		Writer.Write(Ans);
 		foreach (CMail Mail in Page)

@@ -93,8 +93,7 @@ public class DungeonJobTests : IDisposable
 	{
 		LoginJobs.ToTown();
 		Assert.Null(Boot.Find("HeroStateWindow/PkMode"));
-		Global.NetworkMgr.ReqMoveWorldMap(1001);
-		LoginJobs.WaitForField(1001);
+		TravelJobTests.ToHuntingField();
 		using (Peer Other = new Peer("Other"))
 		{
 			Other.Send(new PacketDef.REQ_MOVEWORLDMAP { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_MOVEWORLDMAP), FieldId = 1001 });
@@ -122,7 +121,7 @@ public class DungeonJobTests : IDisposable
 		{
 			LoginJobs.ToTown();
 			LoginJobs.Click("RightTopWindow/WindowBack/Event Button");
-			LoginJobs.Click("RightTopWindow/WindowBack/EventIcons/EventIndunIcon");
+			LoginJobs.Click("RightTopWindow/WindowBack/EventIcons/EventIndunIcon#2");
 			LoginJobs.WaitFor("BossRankingWindow/WindowBack/List/Grid/BossRankingCell/Name");
 			CBossRankingWindow Ranking = Global.WindowMgr.GetActiveWindow<CBossRankingWindow>(EWINDOW_ID.BossRankingWindow);
 			Assert.Equal(new[] { "Other", "Hero" }, Ranking.m_Grid.DataList.Select(d => ((CBossRankingData)d).m_RankName).ToArray());

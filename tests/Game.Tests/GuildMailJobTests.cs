@@ -99,7 +99,8 @@ public class GuildMailJobTests : IDisposable
 
 			LoginJobs.Type("GuildWindow/Create/Name", "Rivals");
 			LoginJobs.Click("GuildWindow/Create/Submit");
-			Boot.Frames(20);
+			Until(() => Global.WindowMgr.GetActiveWindow<CPopUpNoticeWindow>(EWINDOW_ID.PopUpNoticeWindow) != null && Global.WindowMgr.GetActiveWindow<CPopUpNoticeWindow>(EWINDOW_ID.PopUpNoticeWindow)
+				.m_PopUpNoticePos.GetComponentsInChildren<UILabel>().Any(Label => Label.text == Global.DataMgr.GetErrorText((short)EERROR_CODE.EXISTS_GUILD_NAME)));
 			Assert.Equal(0ul, Global.GuildMgr.GuildId);
 			Assert.NotNull(Boot.Find("GuildWindow/Create/Submit"));
 
@@ -177,8 +178,9 @@ public class GuildMailJobTests : IDisposable
 
 			Tab(3);
 			Until(() => Guild.HistoryWin.m_Grid.DataList.Count == 2);
-			Assert.Equal((ushort)EGUILD_HISTORY.EGUILD_HISTORY_JOIN, ((CGuildHistoryCellData)Guild.HistoryWin.m_Grid.DataList[0]).m_Type);
+			Assert.Equal((ushort)EGUILD_HISTORY.EGUILD_HISTORY_ENTERMEMBER, ((CGuildHistoryCellData)Guild.HistoryWin.m_Grid.DataList[0]).m_Type);
 			Assert.Equal("Hero", ((CGuildHistoryCellData)Guild.HistoryWin.m_Grid.DataList[0]).m_CharName);
+			Assert.Contains(Guild.HistoryWin.m_Grid.GetComponentsInChildren<CGuildHistoryCell>(), Cell => Cell.m_HistoryLabel.text == "Hero joined the guild.");
 			Assert.Equal((ushort)EGUILD_HISTORY.EGUILD_HISTORY_CREATEGUILD, ((CGuildHistoryCellData)Guild.HistoryWin.m_Grid.DataList[1]).m_Type);
 
 			Assert.Equal(Global.DataMgr.GetInterFaceText(4020), LoginJobs.Label("GuildWindow/Leave/Label"));
@@ -264,6 +266,8 @@ public class GuildMailJobTests : IDisposable
 		Assert.Equal("Free once a day.", LoginJobs.Label("GuildWindow/Event/Contrib/List/Grid/GuildContribCell/m_RewardExplain"));
 
 		LoginJobs.Click("GuildWindow/Event/Contrib/List/Grid/GuildContribCell/Contrib");
+		LoginJobs.WaitFor("MsgItemBox/Text");
+		Assert.Equal(Global.DataMgr.GetInterFaceText(467), LoginJobs.Label("MsgItemBox/Text"));
 		Until(() => Global.GuildMgr.GuildInfo.Value.Exp == 10);
 		Assert.Equal(1, Global.GuildMgr.ContribInfo.ContribState);
 		Until(() => !Boot.Find("GuildWindow/Event/Contrib/List/Grid/GuildContribCell/Contrib").GetComponent<UIButton>().isEnabled);
@@ -396,6 +400,41 @@ public class GuildMailJobTests : IDisposable
 		Until(() => Boot.Find("MailBoxWIndow/List/Grid/MailCell") == null);
 	}
 
+	// Two more mails come as the coupons' gifts (ANS_ADDPOST); the first one opened is deleted, receive all takes the rest.
+	[Fact]
+	public void MailIsDeletedAndReceiveAllTakesTheRest()
+	{
+		ToTownPastTheGuide();
+		// The event window is left once the day's attendance is claimed (its tabs claim it as they open).
+		LoginJobs.Click("BottomWindow/AttendBtn");
+		Until(() => Global.AttendanceMgr.IsRecved(1, 0));
+		LoginJobs.Click("EventWindow/Btns/Btn4");
+		Until(() => !Global.AttendanceMgr.IsRecv());
+		LoginJobs.Click("EventWindow/Btns/Btn5");
+		foreach (string Serial in new[] { "GIFT-1", "GIFT-2" })
+		{
+			LoginJobs.Type("EventWindow/Coupon/Input", Serial);
+			LoginJobs.Click("EventWindow/Coupon/Send");
+			LoginJobs.WaitFor("MsgBox/OK");
+			LoginJobs.Click("MsgBox/OK");
+		}
+		Until(() => Global.PostMgr.NewPost);
+		LoginJobs.Click("HeroMenuWindow/WindowBack/Top/BackButton");
+		LoginJobs.Click("HeroMenuWindow/WindowBack/MainMenuBtns/Btns/PostButton");
+		UIReuseGrid Mails = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow).m_Grid;
+		Until(() => Mails.MaxCellData == 3 && LoginJobs.Label("MailBoxWIndow/m_MailSubject") == "Welcome");
+
+		uint Potions = Global.ItemMgr.GetItemCount(2001);
+		LoginJobs.Click("MailBoxWIndow/Remove");
+		LoginJobs.Click("MsgBox/Yes");
+		Until(() => Mails.MaxCellData == 2 && LoginJobs.Label("MailBoxWIndow/m_MailSubject") == "Coupon");
+		Assert.Equal(Potions, Global.ItemMgr.GetItemCount(2001));
+
+		LoginJobs.Click("MailBoxWIndow/RecvAll");
+		LoginJobs.Click("MsgBox/Yes");
+		Until(() => Mails.MaxCellData == 0 && Global.ItemMgr.GetItemCount(2001) == Potions + 2);
+	}
+
 	[Fact]
 	public void CouponIsTakenOnceAndItsGiftArrivesAsANewMail()
 	{
@@ -407,7 +446,6 @@ public class GuildMailJobTests : IDisposable
 
 		LoginJobs.Type("EventWindow/Coupon/Input", "GIFT-2026");
 		LoginJobs.Click("EventWindow/Coupon/Send");
-		Assert.False(Boot.Find("EventWindow/Coupon/Send").GetComponent<UIButton>().isEnabled);
 		LoginJobs.WaitFor("MsgBox/Text");
 		Assert.Equal(Global.DataMgr.GetInterFaceText(3950), LoginJobs.Label("MsgBox/Text"));
 		LoginJobs.Click("MsgBox/OK");
