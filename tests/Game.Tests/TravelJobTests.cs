@@ -54,10 +54,9 @@ public class TravelJobTests : IDisposable
 		Assert.True(Boot.Find("MapWindow/m_Minimap/OpenMap") != null);
 	}
 
-	// The skill on a monster that stays up: it hits back a tenth of the full HP; at 0 the revival window. A revival by
-	// item stands up where it fell with full HP.
-	[Fact]
-	public void MonstersHitBackTheHeroDiesAndRevives()
+	// In the hunting field the skill on monsters until the hero falls: a monster that stays up hits back a tenth of the
+	// full HP; at 0 the revival window. Gives the full HP.
+	static int DieInTheHuntingField()
 	{
 		LoginJobs.ToTown();
 		ToHuntingField();
@@ -75,6 +74,14 @@ public class TravelJobTests : IDisposable
 			Hp = Global.HERO.ObjectStatus.m_HP;
 		}
 		LoginJobs.WaitFor("RevivalWindow/Item");
+		return MaxHp;
+	}
+
+	// A revival by item stands up where the hero fell, with full HP.
+	[Fact]
+	public void MonstersHitBackTheHeroDiesAndRevivesWhereItFell()
+	{
+		int MaxHp = DieInTheHuntingField();
 		Assert.Equal("You have fallen.", LoginJobs.Label("RevivalWindow/Sub"));
 		Assert.StartsWith("Back to town (", LoginJobs.Label("RevivalWindow/Move/m_Label"));
 
@@ -85,6 +92,20 @@ public class TravelJobTests : IDisposable
 		Assert.Equal(1001, Global.SceneMgr.CurrentFieldID);
 		Assert.InRange(Vector3.Distance(Fell, Global.HERO.Unit.ModelTransform.position), 0f, 1f);
 		Assert.Null(Boot.Find("RevivalWindow/Item"));
+	}
+
+	// The revival window's town button: the town loads and the hero stands up in its middle.
+	[Fact]
+	public void TheTownButtonRevivesTheHeroInTheTown()
+	{
+		DieInTheHuntingField();
+		LoginJobs.Click("RevivalWindow/Move");
+		LoginJobs.WaitForField(1000);
+		LoginJobs.WaitFor("MapWindow/m_MiniMapName");
+		Assert.Equal("Town", LoginJobs.Label("MapWindow/m_MiniMapName"));
+		Assert.False(Global.HERO.ObjectState.IsDie);
+		Assert.InRange(Vector3.Distance(new Vector3(100f, 0f, 100f), Global.HERO.Unit.ModelTransform.position), 0f, 1f);
+		Assert.Null(Boot.Find("RevivalWindow/Move"));
 	}
 
 	// The transform registered (TransformWindow) and the TP filled by four skill uses on a monster: the transform button
