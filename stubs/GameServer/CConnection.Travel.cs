@@ -1,9 +1,10 @@
 // Part of the game-server stand-in: the portal NPC, death and revival, transformation. The town's gatekeeper
-// (npcdef 3, its only function the portal: npcfunclist, npcportal) takes the character to the hunting field. A monster that a skill leaves alive hits
-// back once for a tenth of the character's full HP (one hit for each skill use); at 0 HP the character dies.
-// A revival by item or crystals brings it back where it fell, the plain one in the town's middle, with full HP
-// and MP. Each skill use on monsters fills a quarter of the TP; with full TP the registered transform (issue 25's
-// TransformWindow) runs for TRANSFORM_TIME (its transformdef LifeTime), its skill held from the start, then ends.
+// (npcdef 3, its only function the portal: npcfunclist, npcportal) takes the character to the hunting field.
+// A monster of the hunting field that a skill leaves alive hits back once for a tenth of the character's full
+// HP (one hit for each skill use); at 0 HP the character dies. A revival by item or crystals brings it back
+// where it fell, the plain one in the town's middle, with full HP and MP. Each skill use on monsters fills a
+// quarter of the TP; with full TP the registered transform (issue 25's TransformWindow) runs for TRANSFORM_TIME
+// (its transformdef LifeTime), its skill held from the start, then ends.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -64,7 +65,7 @@ public partial class CConnection
 	}
 
 	[NewCharacter]
-	void GiveTp(CCharacter Character)
+	void TravelNewCharacter(CCharacter Character)
 	{
 		Character.m_Info.MaxTp = MAX_TP;
 		SKILL_INFO Skill = new SKILL_INFO();
@@ -88,9 +89,11 @@ public partial class CConnection
 		HitBack(Targets);
 	}
 
-	// The first monster of the skill's targets still standing hits the character back.
+	// The first monster of the skill's targets still standing hits the character back (in the hunting field; a dungeon's
+	// monsters are the dungeon part's).
 	void HitBack(List<TARGET_INFO> Targets)
 	{
+		if (m_Character.m_Info.FieldId != HUNT_FIELD_ID) return;
 		List<MONSTER_INFO> Monsters = FieldMonsters(m_Character.m_Info.FieldId);
 		foreach (TARGET_INFO Target in Targets)
 		{
