@@ -44,7 +44,7 @@ public class CRestExpManager
 		if(null == RestExpWin)
 			return false;
 
-		return true;
+		return RestExpWin.IsActive();
 	}
 
 	public void ShowRestExpUI( CRestExpWindow.ERESTEXP_UI_STATE eUIType, int iResetExp )

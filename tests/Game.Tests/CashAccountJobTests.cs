@@ -247,4 +247,32 @@ public class CashAccountJobTests : IDisposable
 		WaitForText("EventWindow/GrowthPlan/Price", "9,900");
 		Assert.True(Boot.Find("EventWindow/GrowthPlan/Buy").GetComponent<UIButton>().isEnabled);
 	}
+
+	// Job 7: for a player past the guide, the server's event list (asked for on entering) opens its pop-up once the
+	// rest EXP of a re-entry is taken; Close shows no event twice.
+	[Fact]
+	public void EventPopUpOpensAfterTheRestExpOfAReEntry()
+	{
+		LoginJobs.ToTown();
+		WaitUntil(() => Global.CashShopMgr.IsEventInfo(1));
+		Assert.Null(Boot.Find("CashShopEventWindow/Title"));
+		Global.GameMgr.m_GuideData = null;
+		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GuideWindow);
+		LoginJobs.Click("SystemMenuWindow/Select");
+		LoginJobs.Click("MsgBox/Yes");
+		LoginJobs.WaitFor("SelectWindow/Start");
+		// Five seconds at the select screen rest the character.
+		System.Threading.Thread.Sleep(8000);
+		LoginJobs.Click("SelectWindow/Start");
+		LoginJobs.WaitFor("RestExpWindow/Req/Btn0");
+		LoginJobs.Click("RestExpWindow/Req/Btn0");
+		LoginJobs.WaitFor("RestExpWindow/Ans/OK");
+		LoginJobs.Click("RestExpWindow/Ans/OK");
+
+		LoginJobs.WaitFor("CashShopEventWindow/Title");
+		Assert.Equal("Double crystals", LoginJobs.Label("CashShopEventWindow/Detail"));
+		Assert.Equal("0 / 10 used", LoginJobs.Label("CashShopEventWindow/Count"));
+		LoginJobs.Click("CashShopEventWindow/Close");
+		Assert.Null(Boot.Find("CashShopEventWindow/Title"));
+	}
 }
