@@ -221,8 +221,11 @@ public class GrowthJobTests : IDisposable
 		LoginJobs.Click("HeroMenuWindow/WindowBack/Points/Cristal");
 		Assert.Equal("Crystal\n[-]Buy goods in the cash shop.", LoginJobs.Label("GameToolTip/Back/Text"));
 		LoginJobs.Click("HeroMenuWindow/WindowBack/Points/Cristal/Add");
-		Assert.Contains("[CashShopWindow]", Boot.ScreenText());
 		Assert.Equal(Global.DataMgr.GetInterFaceText(ETEXT_INTERFACE.it_00926), LoginJobs.Label("HeroMenuWindow/WindowBack/Top/Title"));
+		// The add button opens the shop on its charge tab, with the crystals the server sells.
+		const string GOODS = "CashShopWindow/List/Grid/CashShopCell/Name";
+		WaitUntil(() => Boot.Find(GOODS) != null && LoginJobs.Label(GOODS) == "100 Crystals");
+		Assert.True(Boot.Find("CashShopWindow/Tab0").GetComponent<UIToggle>().value);
 
 		Assert.Equal(3, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ARENA));
 		WaitUntil(() => Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ARENA) == 4);
