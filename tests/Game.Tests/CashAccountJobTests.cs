@@ -256,8 +256,7 @@ public class CashAccountJobTests : IDisposable
 		LoginJobs.ToTown();
 		WaitUntil(() => Global.CashShopMgr.IsEventInfo(1));
 		Assert.Null(Boot.Find("CashShopEventWindow/Title"));
-		Global.GameMgr.m_GuideData = null;
-		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GuideWindow);
+		LoginJobs.PastTheGuide();
 		LoginJobs.Click("SystemMenuWindow/Select");
 		LoginJobs.Click("MsgBox/Yes");
 		LoginJobs.WaitFor("SelectWindow/Start");

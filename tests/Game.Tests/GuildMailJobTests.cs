@@ -53,8 +53,7 @@ public class GuildMailJobTests : IDisposable
 	static void ToTownPastTheGuide()
 	{
 		LoginJobs.ToTown();
-		Global.GameMgr.m_GuideData = null;
-		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GuideWindow);
+		LoginJobs.PastTheGuide();
 	}
 
 	// The hero menu (the right-top home button) and one of its buttons.

@@ -153,8 +153,7 @@ public class InventoryJobTests : IDisposable
 	public void InfoFromAChatLineShowsTheOtherPlayerAndWhatItWears()
 	{
 		LoginJobs.ToTown();
-		Global.GameMgr.m_GuideData = null;
-		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GuideWindow);
+		LoginJobs.PastTheGuide();
 		using (Peer Friend = new Peer("Friend"))
 		{
 			REQ_EQUIPITEM Equip = new REQ_EQUIPITEM { EquipPos = (ushort)EITEM_EQUIP.ITEM_EQUIP_RWEAPON, InvenPos = 32 };

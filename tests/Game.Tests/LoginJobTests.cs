@@ -107,6 +107,14 @@ public static class LoginJobs
 		for (int i = 0; i < 400 && Global.QuestMgr.GetQuestList().Sum(l => l.Count) == 0; i++) Boot.Frames(1);
 	}
 
+	// A player past the new character's guide (NpcJobTests plays it to its end): its data dropped, as
+	// CGameManager.CheckGuideComplete does once the guide is complete, and its window gone.
+	public static void PastTheGuide()
+	{
+		Global.GameMgr.m_GuideData = null;
+		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GuideWindow);
+	}
+
 	public static void WaitForField(ushort FieldId)
 	{
 		for (int i = 0; i < 400 && (Global.SceneMgr.CurrentFieldID != FieldId || Global.IsLoading); i++) Boot.Frames(1);

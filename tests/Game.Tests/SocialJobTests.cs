@@ -147,8 +147,7 @@ public class SocialJobTests : IDisposable
 	static void ToTown()
 	{
 		LoginJobs.ToTown();
-		Global.GameMgr.m_GuideData = null;
-		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GuideWindow);
+		LoginJobs.PastTheGuide();
 	}
 
 	Peer Join(string Name) { Peer p = new Peer(Name); m_Peers.Add(p); return p; }
