@@ -43,7 +43,6 @@ public partial class CConnection
 		(6, CASH_PRICE_POINT, CASH_POINT_CRISTAL, 1000),
 		(7, CASH_PRICE_POINT, CASH_POINT_CRISTAL, 500),
 	};
-	static long g_LastCashItemIdx = 1000000;
 	static ulong g_LastPaymentIdx;
 	// The payload handed out for a store purchase, until it is paid or cancelled.
 	Dictionary<string, ushort> m_Payloads = new Dictionary<string, ushort>();
@@ -92,8 +91,8 @@ public partial class CConnection
 		}
 		List<ITEM_INFO> Items = new List<ITEM_INFO>();
 		List<POINT_INFO> Points = new List<POINT_INFO>();
-		if (Goods.PriceType == CASH_PRICE_POINT) Points.Add(SetPoint(m_Character, Goods.PriceId, GetPoint(m_Character, Goods.PriceId) - Goods.Price));
-		else Items.Add(CashAddItem(Goods.PriceId, -Goods.Price));
+		if (Goods.PriceType == CASH_PRICE_POINT) Points.Add(AddPoint(m_Character, Goods.PriceId, -Goods.Price));
+		else Items.Add(AddBagItem(Goods.PriceId, -Goods.Price));
 		CashGive(Goods.ProductId, 1, Items, Points);
 		ANS_BUYCASHITEM Ans = new ANS_BUYCASHITEM();
 		Ans.Header = Answer(EPAKCETCMD.ANS_BUYCASHITEM, 0);
@@ -205,21 +204,8 @@ public partial class CConnection
 	void CashGive(ushort ProductId, int Sign, List<ITEM_INFO> Items, List<POINT_INFO> Points)
 	{
 		(ushort ProductId, ushort Type, ushort Id, int Amount) Give = Array.Find(g_CashGive, g => g.ProductId == ProductId);
-		if (Give.Type == CASH_PRICE_POINT) Points.Add(SetPoint(m_Character, Give.Id, GetPoint(m_Character, Give.Id) + Sign * Give.Amount));
-		else Items.Add(CashAddItem(Give.Id, Sign * Give.Amount));
-	}
-
-	// Adds to the bag's stack of the item (a new stack in the first free bag place); returns it.
-	ITEM_INFO CashAddItem(ushort ItemId, int Amount)
-	{
-		int Index = m_Character.m_Items.FindIndex(i => i.ItemId == ItemId && i.Pos >= INVEN_POS_MIN);
-		ushort Pos = INVEN_POS_MIN;
-		while (Index < 0 && m_Character.m_Items.Exists(i => i.Pos == Pos)) Pos++;
-		ITEM_INFO Item = (Index >= 0) ? m_Character.m_Items[Index] : new ITEM_INFO { Idx = ++g_LastCashItemIdx, Pos = Pos, ItemId = ItemId };
-		Item.Amount += (short)Amount;
-		if (Index >= 0) m_Character.m_Items[Index] = Item; else m_Character.m_Items.Add(Item);
-		if (Item.Amount <= 0) m_Character.m_Items.Remove(Item);
-		return Item;
+		if (Give.Type == CASH_PRICE_POINT) Points.Add(AddPoint(m_Character, Give.Id, Sign * Give.Amount));
+		else Items.Add(AddBagItem(Give.Id, Sign * Give.Amount));
 	}
 
 	void CashSend<T>(T Ans, List<ITEM_INFO> Items, List<POINT_INFO> Points)

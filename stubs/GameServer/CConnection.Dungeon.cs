@@ -99,7 +99,7 @@ public partial class CConnection
 		Ans.Header = Answer(EPAKCETCMD.ANS_CLEARINDUNMISSION, 0);
 		Ans.RewardNum = 1;
 		Ans.PointType = (ushort)EPOINT_TYPE.POINT_TYPE_CRISTAL;
-		Ans.PointBalance = SetPoint(m_Character, Ans.PointType, GetPoint(m_Character, Ans.PointType) - MISSION_PRICE).Balance;
+		Ans.PointBalance = AddPoint(m_Character, Ans.PointType, -MISSION_PRICE).Balance;
 		m_Character.m_Info.Exp += MISSION_EXP;
 		CPacketWriter Writer = new CPacketWriter();
 		Writer.Write(Ans);

@@ -321,7 +321,7 @@ public partial class CConnection
 		Info.ClearCount++;
 		Character.m_Induns[IndunId] = Info;
 		Character.m_Info.Exp += (int)CLEAR_EXP;
-		SetPoint(Character, POINT_MONEY, GetPoint(Character, POINT_MONEY) + CLEAR_MONEY);
+		AddPoint(Character, POINT_MONEY, CLEAR_MONEY);
 
 		SYN_INDUNCLEAR Syn = new SYN_INDUNCLEAR();
 		Syn.Header = Answer(EPAKCETCMD.SYH_INDUNCLEAR, 0);
@@ -362,7 +362,7 @@ public partial class CConnection
 			Ans.Type = (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT;
 			Ans.ItemId = POINT_MONEY;
 			Ans.Amount = (uint)BOX_MONEY;
-			SetPoint(Character, POINT_MONEY, GetPoint(Character, POINT_MONEY) + BOX_MONEY);
+			AddPoint(Character, POINT_MONEY, BOX_MONEY);
 		}
 		Send(Ans);
 	}

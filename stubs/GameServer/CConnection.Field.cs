@@ -167,21 +167,11 @@ public partial class CConnection
 		{
 			Ans.PointNum = 1;
 			Writer.Write(Ans);
-			Writer.Write(SetPoint(m_Character, Drop.ItemId, GetPoint(m_Character, Drop.ItemId) + Drop.Amount));
+			Writer.Write(AddPoint(m_Character, Drop.ItemId, Drop.Amount));
 		}
 		else if (bFound)
 		{
-			int Index = m_Character.m_Items.FindIndex(i => i.ItemId == Drop.ItemId && i.Pos >= INVEN_POS_MIN);
-			ITEM_INFO Item = (Index >= 0) ? m_Character.m_Items[Index] : new ITEM_INFO();
-			if (Index < 0)
-			{
-				Item.Idx = Drop.Id;
-				Item.ItemId = Drop.ItemId;
-				Item.Pos = INVEN_POS_MIN;
-				while (m_Character.m_Items.Exists(i => i.Pos == Item.Pos)) Item.Pos++;
-			}
-			Item.Amount += Drop.Amount;
-			if (Index >= 0) m_Character.m_Items[Index] = Item; else m_Character.m_Items.Add(Item);
+			ITEM_INFO Item = AddBagItem(Drop.ItemId, Drop.Amount);
 			Ans.ItemNum = 1;
 			Writer.Write(Ans);
 			Writer.Write(Item);

@@ -134,7 +134,7 @@ public partial class CConnection
 		if (bBuy)
 		{
 			m_Character.m_Booties.Add(Booty);
-			SetPoint(m_Character, POINT_CRISTAL, GetPoint(m_Character, POINT_CRISTAL) - WING_COSTUME_PRICE);
+			AddPoint(m_Character, POINT_CRISTAL, -WING_COSTUME_PRICE);
 		}
 
 		ANS_BUY_WING_COSTUME Ans = new ANS_BUY_WING_COSTUME();
@@ -304,7 +304,7 @@ public partial class CConnection
 		if (bSell)
 		{
 			Ans.Amount = (uint)AddBooty(Req.BootyId, (short)-Req.Amount).Amount;
-			SetPoint(m_Character, POINT_MONEY, GetPoint(m_Character, POINT_MONEY) + Req.Amount * WHEAT_PRICE);
+			AddPoint(m_Character, POINT_MONEY, Req.Amount * WHEAT_PRICE);
 		}
 		Ans.BootyId = Req.BootyId;
 		Ans.PointType = POINT_MONEY;
@@ -336,7 +336,7 @@ public partial class CConnection
 		if (bTake)
 		{
 			Ans.Exp = bDouble ? Character.m_RestExp * 2 : Character.m_RestExp;
-			if (bDouble) SetPoint(Character, POINT_CRISTAL, GetPoint(Character, POINT_CRISTAL) - REST_EXP_PRICE);
+			if (bDouble) AddPoint(Character, POINT_CRISTAL, -REST_EXP_PRICE);
 			Character.m_RestExp = 0;
 			Character.m_Info.Exp += Ans.Exp;
 		}

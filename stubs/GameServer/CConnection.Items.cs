@@ -65,6 +65,25 @@ public partial class CConnection
 		return Character.m_Points.Find(p => p.Type == Type).Balance;
 	}
 
+	// Adds to the balance of a kind of point the character holds (a new one if it holds none); returns it.
+	static POINT_INFO AddPoint(CCharacter Character, ushort Type, int Add)
+	{
+		return SetPoint(Character, Type, GetPoint(Character, Type) + Add);
+	}
+
+	// Adds to the bag's stack of the item (a new stack in the first free bag place, gone at 0); returns it.
+	ITEM_INFO AddBagItem(ushort ItemId, int Amount)
+	{
+		int Index = m_Character.m_Items.FindIndex(i => i.ItemId == ItemId && i.Pos >= INVEN_POS_MIN);
+		ushort Pos = INVEN_POS_MIN;
+		while (Index < 0 && m_Character.m_Items.Exists(i => i.Pos == Pos)) Pos++;
+		ITEM_INFO Item = (Index >= 0) ? m_Character.m_Items[Index] : new ITEM_INFO { Idx = ++g_LastItemIdx, Pos = Pos, ItemId = ItemId };
+		Item.Amount += (short)Amount;
+		if (Index >= 0) m_Character.m_Items[Index] = Item; else m_Character.m_Items.Add(Item);
+		if (Item.Amount <= 0) m_Character.m_Items.Remove(Item);
+		return Item;
+	}
+
 	int FindItem(ushort Pos)
 	{
 		return m_Character.m_Items.FindIndex(i => i.Pos == Pos);
@@ -270,7 +289,7 @@ public partial class CConnection
 		Ans.PointNum = 1;
 		CPacketWriter Writer = new CPacketWriter();
 		Writer.Write(Ans);
-		Writer.Write(SetPoint(Character, POINT_SKILL, GetPoint(Character, POINT_SKILL) + Spent));
+		Writer.Write(AddPoint(Character, POINT_SKILL, Spent));
 		Send(Writer.Buff, Writer.Size);
 	}
 

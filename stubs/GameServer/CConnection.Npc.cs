@@ -42,7 +42,6 @@ public partial class CConnection
 	const int FRIENDSHIP_REWARD_MONEY = 500;
 	const ushort FRIENDSHIP_REWARD_BOOTY = 2101;
 	const int ACHIEVE_REWARD_POINT = 10;
-	static long g_NpcItemIdx = 3000000;
 	// The game's values (EPROPERTY_TYPE, EPOINT_TYPE, EATTEND_TYPE, EQUEST_STATE) that the stand-in's packets carry.
 	const ushort PROPERTY_POINT = 1, POINT_ACHIEVE = 5, ATTEND_MONTH = 1, ATTEND_WEEK = 2;
 	const byte QUEST_ACTIVE = 2, QUEST_COMPLETE = 4;
@@ -139,7 +138,7 @@ public partial class CConnection
 		ANS_NPCFRIENDSHIPGIFT Ans = new ANS_NPCFRIENDSHIPGIFT();
 		Ans.NpcId = Req.NpcId;
 		Ans.GiftType = Req.Type;
-		bool bPaid = Req.Type == PROPERTY_POINT && NpcPoint(Req.ItemId) >= FRIENDSHIP_GIFT_PRICE;
+		bool bPaid = Req.Type == PROPERTY_POINT && GetPoint(m_Character, Req.ItemId) >= FRIENDSHIP_GIFT_PRICE;
 		NPCFRIENDSHIP_INFO Info = Friendship(Req.NpcId);
 		if (bPaid)
 		{
@@ -151,7 +150,7 @@ public partial class CConnection
 		Ans.FriendshipInfo = Info;
 		CPacketWriter Writer = new CPacketWriter();
 		Writer.Write(Ans);
-		if (bPaid) Writer.Write(NpcAddPoint(Req.ItemId, -FRIENDSHIP_GIFT_PRICE));
+		if (bPaid) Writer.Write(AddPoint(m_Character, Req.ItemId, -FRIENDSHIP_GIFT_PRICE));
 		Send(Writer.Buff, Writer.Size);
 	}
 
@@ -178,7 +177,7 @@ public partial class CConnection
 			Ans.BootyNum = 1;
 			Ans.Friendship = Info.Friendship;
 			Writer.Write(Ans);
-			Writer.Write(NpcAddPoint(POINT_MONEY, FRIENDSHIP_REWARD_MONEY));
+			Writer.Write(AddPoint(m_Character, POINT_MONEY, FRIENDSHIP_REWARD_MONEY));
 			Writer.Write(Booty);
 		}
 		else Writer.Write(Ans);
@@ -210,22 +209,20 @@ public partial class CConnection
 		int Index = m_Character.m_Items.FindIndex(i => i.ItemId == Req.ItemId && i.Pos >= INVEN_POS_MIN);
 		ushort Place = (Index >= 0) ? m_Character.m_Items[Index].Pos : NpcFreePlace();
 		ANS_BUYITEM Ans = new ANS_BUYITEM();
-		if (Goods.ItemId == 0 || Req.Amount == 0 || NpcPoint(Goods.ObjectId) < Price || Place == 0)
+		if (Goods.ItemId == 0 || Req.Amount == 0 || GetPoint(m_Character, Goods.ObjectId) < Price || Place == 0)
 		{
 			Ans.Header = Answer(EPAKCETCMD.ANS_BUYITEM, -1);
 			Send(Ans);
 			return;
 		}
-		ITEM_INFO Item = (Index >= 0) ? m_Character.m_Items[Index] : new ITEM_INFO { Idx = ++g_NpcItemIdx, Pos = Place, ItemId = Req.ItemId };
-		Item.Amount += (short)Req.Amount;
-		if (Index >= 0) m_Character.m_Items[Index] = Item; else m_Character.m_Items.Add(Item);
+		ITEM_INFO Item = AddBagItem(Req.ItemId, Req.Amount);
 		Ans.Header = Answer(EPAKCETCMD.ANS_BUYITEM, 0);
 		Ans.ItemNum = 1;
 		Ans.PointNum = 1;
 		CPacketWriter Writer = new CPacketWriter();
 		Writer.Write(Ans);
 		Writer.Write(Item);
-		Writer.Write(NpcAddPoint(Goods.ObjectId, -Price));
+		Writer.Write(AddPoint(m_Character, Goods.ObjectId, -Price));
 		Send(Writer.Buff, Writer.Size);
 	}
 
@@ -247,7 +244,7 @@ public partial class CConnection
 			Item.Amount = 0;
 			Sold.Add(Item);
 		}
-		POINT_INFO Point = NpcAddPoint(POINT_MONEY, Money);
+		POINT_INFO Point = AddPoint(m_Character, POINT_MONEY, Money);
 		ANS_SELLITEM Ans = new ANS_SELLITEM();
 		Ans.Header = Answer(EPAKCETCMD.ANS_SELLITEM, 0);
 		Ans.PointType = Point.Type;
@@ -352,7 +349,7 @@ public partial class CConnection
 			m_Character.m_Achieves[Index] = Achieve;
 			Ans.PointNum = 1;
 			Writer.Write(Ans);
-			Writer.Write(NpcAddPoint(POINT_ACHIEVE, ACHIEVE_REWARD_POINT));
+			Writer.Write(AddPoint(m_Character, POINT_ACHIEVE, ACHIEVE_REWARD_POINT));
 		}
 		else Writer.Write(Ans);
 		Send(Writer.Buff, Writer.Size);
@@ -363,12 +360,12 @@ public partial class CConnection
 	void AnsExchangePoint(CPacketReader Reader)
 	{
 		REQ_EXCHANGEPOINT Req = Reader.Read<REQ_EXCHANGEPOINT>();
-		bool bHeld = Req.Point > 0 && NpcPoint(Req.Type) >= Req.Point;
+		bool bHeld = Req.Point > 0 && GetPoint(m_Character, Req.Type) >= Req.Point;
 		ANS_EXCHANGEPOINT Ans = new ANS_EXCHANGEPOINT();
 		Ans.Header = Answer(EPAKCETCMD.ANS_EXCHANGEPOINT, (short)(bHeld ? 0 : -1));
 		if (bHeld)
 		{
-			POINT_INFO From = NpcAddPoint(Req.Type, -(int)Req.Point), To = NpcAddPoint(POINT_MONEY, (int)Req.Point);
+			POINT_INFO From = AddPoint(m_Character, Req.Type, -(int)Req.Point), To = AddPoint(m_Character, POINT_MONEY, (int)Req.Point);
 			Ans.Type = From.Type;
 			Ans.Balance = From.Balance;
 			Ans.ExchangeType = To.Type;
@@ -415,20 +412,5 @@ public partial class CConnection
 		for (ushort Place = INVEN_POS_MIN; Place < m_Character.m_InvenMaxSize; Place++)
 			if (m_Character.m_Items.Exists(i => i.Pos == Place) == false) return Place;
 		return 0;
-	}
-
-	int NpcPoint(ushort Type)
-	{
-		return m_Character.m_Points.Find(p => p.Type == Type).Balance;
-	}
-
-	// Adds to the balance of a kind of point the character holds and gives the new balance.
-	POINT_INFO NpcAddPoint(ushort Type, int Add)
-	{
-		int Index = m_Character.m_Points.FindIndex(p => p.Type == Type);
-		POINT_INFO Point = (Index >= 0) ? m_Character.m_Points[Index] : new POINT_INFO { Type = Type };
-		Point.Balance += Add;
-		if (Index >= 0) m_Character.m_Points[Index] = Point; else m_Character.m_Points.Add(Point);
-		return Point;
 	}
 }

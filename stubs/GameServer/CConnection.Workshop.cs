@@ -56,8 +56,8 @@ public partial class CConnection
 			Item.Enhanced++;
 			m_Character.m_Items[Index] = Item;
 			Ans.ItemInfo = Item;
-			Items.Add(CashAddItem(ITEM_MATERIAL, -ENHANCE_ORE));
-			if (Aid >= 0) Items.Add(CashAddItem(m_Character.m_Items[Aid].ItemId, -1));
+			Items.Add(AddBagItem(ITEM_MATERIAL, -ENHANCE_ORE));
+			if (Aid >= 0) Items.Add(AddBagItem(m_Character.m_Items[Aid].ItemId, -1));
 			Points.Add(SetPoint(m_Character, POINT_MONEY, Money - ENHANCE_PRICE));
 			Ans.ItemNum = (ushort)Items.Count;
 			Ans.PointNum = (ushort)Points.Count;
@@ -118,7 +118,7 @@ public partial class CConnection
 		CPacketWriter Writer = new CPacketWriter();
 		Writer.Write(Ans);
 		Gone.ForEach(p => Writer.Write(p));
-		if (Gone.Count > 0) Writer.Write(CashAddItem(ITEM_MATERIAL, DECOMPOSE_ORE * Gone.Count));
+		if (Gone.Count > 0) Writer.Write(AddBagItem(ITEM_MATERIAL, DECOMPOSE_ORE * Gone.Count));
 		Send(Writer.Buff, Writer.Size);
 	}
 
@@ -142,7 +142,7 @@ public partial class CConnection
 			SetOption(ref Item, Req.OptionPos, Mat >= 0 ? Jewel : (ushort)0);
 			m_Character.m_Items[Index] = Item;
 			Ans.ItemInfo = Item;
-			Ans.MatItemInfo = CashAddItem(Jewel, Mat >= 0 ? -1 : 1);
+			Ans.MatItemInfo = AddBagItem(Jewel, Mat >= 0 ? -1 : 1);
 			Ans.Point = SetPoint(m_Character, POINT_IAN, Ian - CRAFT_PRICE).Balance;
 		}
 		Send(Ans);
@@ -197,8 +197,8 @@ public partial class CConnection
 		if (bPaid)
 		{
 			Ans.PointInfo = SetPoint(m_Character, POINT_MONEY, Money - MAKING_PRICE);
-			Items.Add(CashAddItem(ITEM_MATERIAL, -MAKING_ORE));
-			Items.Add(CashAddItem(ITEM_POTION, 1));
+			Items.Add(AddBagItem(ITEM_MATERIAL, -MAKING_ORE));
+			Items.Add(AddBagItem(ITEM_POTION, 1));
 			Ans.ItemNum = (ushort)Items.Count;
 		}
 		CashSend(Ans, Items, new List<POINT_INFO>());
@@ -219,8 +219,8 @@ public partial class CConnection
 		if (bPaid)
 		{
 			Ans.PointInfo = SetPoint(m_Character, POINT_MONEY, Money - Recipe.Price * Req.Count);
-			Items.Add(CashAddItem(Req.ItemId, -Recipe.Amount * Req.Count));
-			if (Recipe.bStack) Items.Add(CashAddItem(Recipe.Result, Req.Count));
+			Items.Add(AddBagItem(Req.ItemId, -Recipe.Amount * Req.Count));
+			if (Recipe.bStack) Items.Add(AddBagItem(Recipe.Result, Req.Count));
 			else for (int i = 0; i < Req.Count; i++) Items.Add(NewBagItem(Recipe.Result));
 			Ans.ItemNum = (ushort)Items.Count;
 		}
@@ -248,7 +248,7 @@ public partial class CConnection
 			m_Character.m_Items.Remove(Material);
 			Material.Amount = 0;
 			Items.Add(Material);
-			Items.Add(CashAddItem(ITEM_MATERIAL, -DESCENT_ORE));
+			Items.Add(AddBagItem(ITEM_MATERIAL, -DESCENT_ORE));
 			Ans.ItemInfo = Item;
 			Ans.ItemNum = (ushort)Items.Count;
 		}
