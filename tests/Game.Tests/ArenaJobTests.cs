@@ -13,12 +13,6 @@ public class ArenaJobTests : IDisposable
 
 	public void Dispose() { LoginJobs.StopClient(); }
 
-	static void Until(Func<bool> Done)
-	{
-		for (int i = 0; i < 400 && !Done(); i++) Boot.Frames(1);
-		Assert.True(Done());
-	}
-
 	// The arena announced on entering: the hero's record and the ranking of the characters the stand-in holds, the
 	// rewards tab, the opponents; a duel matches the arena dungeon, whose run (the stand-in's dungeon play) ends in the
 	// arena's result; its exit brings the hero back to the opponents.
@@ -84,17 +78,17 @@ public class ArenaJobTests : IDisposable
 			LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
 			LoginJobs.Click("HeroMenuWindow/WindowBack/MainMenuBtns/Btns/ArenaButton");
 			CArenaWindow Win = Global.WindowMgr.GetActiveWindow<CArenaWindow>(EWINDOW_ID.ArenaWindow);
-			Until(() => Win.m_ArenaRankGrid.DataList.Count == 20);
+			LoginJobs.Until(() => Win.m_ArenaRankGrid.DataList.Count == 20);
 			UICamera.Press(Boot.Find(ARENA + "Main/Ranking"));
 			UICamera.Drag(new Vector2(0f, 5000f));
 			UICamera.Release();
-			Until(() => Win.m_ArenaRankGrid.DataList.Count == 21);
+			LoginJobs.Until(() => Win.m_ArenaRankGrid.DataList.Count == 21);
 			Assert.Equal("Hero", ((CArenaRankCellData)Win.m_ArenaRankGrid.DataList[20]).m_Info.szName);
 			Assert.Equal((ushort)1, Global.ArenaMgr.CurPage);
 			Assert.False(Global.ArenaMgr.IsMaxPage);
 
 			Global.ArenaMgr.ReqPage(40);
-			Until(() => Global.ArenaMgr.IsMaxPage);
+			LoginJobs.Until(() => Global.ArenaMgr.IsMaxPage);
 			Assert.Equal(21, Win.m_ArenaRankGrid.DataList.Count);
 		}
 		finally { foreach (Peer Other in Others) Other.Dispose(); }

@@ -42,12 +42,6 @@ public class CashAccountJobTests : IDisposable
 		Assert.Equal(Text, LoginJobs.Label(Path));
 	}
 
-	static void WaitUntil(Func<bool> Done)
-	{
-		for (int i = 0; i < 400 && !Done(); i++) Boot.Frames(1);
-		Assert.True(Done());
-	}
-
 	// Job 2: change account on the login screen signs out of Google; the next login picks another account.
 	[Fact]
 	public void ChangeAccountOnTheLoginScreenSignsInWithAnotherGoogleAccount()
@@ -58,7 +52,7 @@ public class CashAccountJobTests : IDisposable
 
 		LoginJobs.Click("LoginWindow/ChangeAccount");
 		LoginJobs.Click("MsgBox/Yes");
-		WaitUntil(() => Global.GameMgr.m_Option.AccountType == EACCOUNT_TYPE.None);
+		LoginJobs.Until(() => Global.GameMgr.m_Option.AccountType == EACCOUNT_TYPE.None);
 		Assert.Null(Boot.Find("LoginWindow/ChangeAccount"));
 		LoginJobs.Click("LoginWindow/Login");
 		LoginJobs.WaitFor("ServerSelectWindow/List/Grid/ServerSelectCell");
@@ -194,7 +188,7 @@ public class CashAccountJobTests : IDisposable
 		LoginJobs.Click("MsgBoxPoint/OK");
 		WaitForText("MsgBox/Text", Global.DataMgr.GetInterFaceText(12068));
 		Assert.Equal(Cristal, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL));
-		WaitUntil(() => Global.NetworkMgr.IsNetLock(ENET_LOCK.CASH) == false);
+		LoginJobs.Until(() => Global.NetworkMgr.IsNetLock(ENET_LOCK.CASH) == false);
 
 		LoginJobs.Click("MsgBox/Yes");
 		LoginJobs.WaitFor("GameOptionWindow/TabRestore/Restore");
@@ -215,8 +209,8 @@ public class CashAccountJobTests : IDisposable
 		WaitForText(CELL + "Name", "100 Crystals");
 		LoginJobs.Click(CELL + "Buy");
 		LoginJobs.Click("MsgBoxPoint/OK");
-		WaitUntil(() => Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL) == Cristal + 100);
-		WaitUntil(() => Boot.ScreenText().Contains(Global.DataMgr.GetInterFaceText(12060)));
+		LoginJobs.Until(() => Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL) == Cristal + 100);
+		LoginJobs.Until(() => Boot.ScreenText().Contains(Global.DataMgr.GetInterFaceText(12060)));
 		Assert.Contains("Bought 100 Crystals for 1,200 KRW.", Boot.ScreenText());
 		foreach (string Box in new[] { "MsgBox/OK", "MsgItemBox/OK" })
 			while (Boot.Find(Box) != null) LoginJobs.Click(Box);
@@ -254,7 +248,7 @@ public class CashAccountJobTests : IDisposable
 	public void EventPopUpOpensAfterTheRestExpOfAReEntry()
 	{
 		LoginJobs.ToTown();
-		WaitUntil(() => Global.CashShopMgr.IsEventInfo(1));
+		LoginJobs.Until(() => Global.CashShopMgr.IsEventInfo(1));
 		Assert.Null(Boot.Find("CashShopEventWindow/Title"));
 		LoginJobs.PastTheGuide();
 		LoginJobs.Click("SystemMenuWindow/Select");

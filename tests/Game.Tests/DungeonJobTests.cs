@@ -13,12 +13,6 @@ public class DungeonJobTests : IDisposable
 
 	public void Dispose() { LoginJobs.StopClient(); }
 
-	static void Until(Func<bool> Done)
-	{
-		for (int i = 0; i < 400 && !Done(); i++) Boot.Frames(1);
-		Assert.True(Done());
-	}
-
 	// The hero menu's dungeon button: the three tabs' dungeons with their levels and today's entries.
 	static CDungeonEnterWindow ShowDungeon()
 	{
@@ -70,18 +64,18 @@ public class DungeonJobTests : IDisposable
 		long Crystals = Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL);
 		LoginJobs.Click(ENTER + "Dungeon/Tab2");
 		LoginJobs.Click(ENTER + "Dungeon/Chaos1");
-		Until(() => LoginJobs.Label(ENTER + "m_MissionProgressLabel") == "0 / 3");
+		LoginJobs.Until(() => LoginJobs.Label(ENTER + "m_MissionProgressLabel") == "0 / 3");
 		Assert.False(Win.m_MissionClearButton.m_Button.isEnabled);
 
 		LoginJobs.Click(ENTER + "Enter/MissionRandom");
-		Until(() => Win.m_MissionClearButton.m_Button.isEnabled);
+		LoginJobs.Until(() => Win.m_MissionClearButton.m_Button.isEnabled);
 		Assert.Equal("100", LoginJobs.Label(ENTER + "m_MissionPointLabel"));
 		Assert.Equal("10", LoginJobs.Label(ENTER + "m_MissionCountLabel"));
 
 		LoginJobs.Click(ENTER + "Enter/MissionClear");
 		Assert.Equal("Secure the mission for 50 Crystal?", LoginJobs.Label("MsgBoxPoint/Text"));
 		LoginJobs.Click("MsgBoxPoint/OK");
-		Until(() => LoginJobs.Label(ENTER + "m_MissionProgressLabel") == "1 / 3");
+		LoginJobs.Until(() => LoginJobs.Label(ENTER + "m_MissionProgressLabel") == "1 / 3");
 		Assert.Equal(Crystals - 50, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL));
 		Assert.True(Win.m_MissionRandomButton.m_Button.isEnabled);
 	}
@@ -106,7 +100,7 @@ public class DungeonJobTests : IDisposable
 			LoginJobs.Click("HeroStateWindow/PkModeBack/Mode3");
 			Assert.Null(Boot.Find("HeroStateWindow/PkModeBack/Mode3"));
 			Assert.Equal(Global.HERO.ObjectIdentity.m_Id, Other.Receive<PacketDef.SYN_CHANGEPVPSTATE>(PacketDef.EPAKCETCMD.SYN_CHANGEPVPSTATE).Item1.Id);
-			Until(() => Global.HERO.ObjectState.PVPState == EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_ALL);
+			LoginJobs.Until(() => Global.HERO.ObjectState.PVPState == EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_ALL);
 			Assert.Equal("All PK", LoginJobs.Label("HeroStateWindow/PkMode/Label"));
 		}
 	}

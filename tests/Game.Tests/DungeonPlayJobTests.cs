@@ -15,12 +15,6 @@ public class DungeonPlayJobTests : IDisposable
 
 	public void Dispose() { LoginJobs.StopClient(); }
 
-	static void Until(Func<bool> Done, int Frames = 400)
-	{
-		for (int i = 0; i < Frames && !Done(); i++) Boot.Frames(1);
-		Assert.True(Done());
-	}
-
 	// The hero menu's dungeon button, the first normal dungeon, its enter button: the ready check shows (it hides the
 	// other windows).
 	static void EnterAlone()
@@ -43,7 +37,7 @@ public class DungeonPlayJobTests : IDisposable
 		Assert.True(Global.InDungeonMgr.IsMatching);
 		Assert.Equal("The dungeon is ready", LoginJobs.Label("DungeonReadyWindow/Title"));
 		LoginJobs.Click("DungeonReadyWindow/Cancel");
-		Until(() => Global.InDungeonMgr.IsMatching == false);
+		LoginJobs.Until(() => Global.InDungeonMgr.IsMatching == false);
 		Assert.Null(Boot.Find("DungeonReadyWindow/Ready"));
 
 		// Ready: the client moves to the dungeon server and loads the dungeon; the run starts with its timer.
@@ -54,10 +48,10 @@ public class DungeonPlayJobTests : IDisposable
 		for (int i = 0; i < 400 && Boot.Find(DUNGEON + "Exit/Button") == null; i++) Boot.Frames(1);
 		LoginJobs.WaitFor(DUNGEON + "Exit/Button");
 		Assert.Equal("Time left", LoginJobs.Label("TimerWindow/Back1/Text"));
-		Until(() => Global.ObjectMgr.Monsters.Values.Count(m => m != null && m.Unit != null) == 3);
+		LoginJobs.Until(() => Global.ObjectMgr.Monsters.Values.Count(m => m != null && m.Unit != null) == 3);
 
 		// The hero hunts by itself; the last monster down clears the dungeon: its result and the reward boxes.
-		Until(() => Boot.Find(DUNGEON + "Result/Box/Box1") != null, 3000);
+		LoginJobs.Until(() => Boot.Find(DUNGEON + "Result/Box/Box1") != null, 3000);
 		Assert.Equal("Cleared", LoginJobs.Label(DUNGEON + "Result/Title"));
 		Assert.Empty(Global.ObjectMgr.Monsters.Values.Where(m => m != null && m.Unit != null));
 		Assert.Null(Boot.Find(DUNGEON + "Result/Exit"));
@@ -71,7 +65,7 @@ public class DungeonPlayJobTests : IDisposable
 		LoginJobs.WaitForField(TOWN);
 		Assert.False(Global.InDungeonMgr.IsInDun);
 		LoginJobs.WaitFor(ENTER + "Enter/OneEnter");
-		Until(() => Global.InDungeonMgr.GetClearCount(GOBLIN_CAVE) == 2);
+		LoginJobs.Until(() => Global.InDungeonMgr.GetClearCount(GOBLIN_CAVE) == 2);
 		Assert.Equal(2u, Global.InDungeonMgr.GetEnterCount(GOBLIN_CAVE));
 	}
 
@@ -84,9 +78,9 @@ public class DungeonPlayJobTests : IDisposable
 		Assert.Null(Boot.Find("MsgBox/Yes"));
 		Global.NetworkMgr.ReqMoveWorldMap(1001);
 		LoginJobs.WaitForField(1001);
-		Until(() => Global.ObjectMgr.Monsters.Values.Count(m => m != null && m.Unit != null) == 3);
+		LoginJobs.Until(() => Global.ObjectMgr.Monsters.Values.Count(m => m != null && m.Unit != null) == 3);
 		LoginJobs.Click("BottomWindow/AutoHunting");
-		Until(() => Global.HERO.ObjectInfo.m_Lev == 2, 1500);
+		LoginJobs.Until(() => Global.HERO.ObjectInfo.m_Lev == 2, 1500);
 		LoginJobs.Click("BottomWindow/AutoHunting");
 		Global.NetworkMgr.ReqMoveWorldMap(TOWN);
 		LoginJobs.WaitForField(TOWN);
@@ -101,11 +95,11 @@ public class DungeonPlayJobTests : IDisposable
 		LoginJobs.Click("DungeonReadyWindow/Ready");
 		LoginJobs.WaitForField(TEAM_BATTLE);
 		LoginJobs.WaitFor("SkirmishStateWindow/WindowBack/Blue");
-		Until(() => LoginJobs.Label("SkirmishStateWindow/WindowBack/Red") == "0 [sub]/ 3");
+		LoginJobs.Until(() => LoginJobs.Label("SkirmishStateWindow/WindowBack/Red") == "0 [sub]/ 3");
 		Assert.Equal("0 [sub]/ 3", LoginJobs.Label("SkirmishStateWindow/WindowBack/Blue"));
 
 		LoginJobs.Click("BottomWindow/AutoHunting");
-		Until(() => Boot.Find("SkirmishWindow/Result/Exit") != null, 3000);
+		LoginJobs.Until(() => Boot.Find("SkirmishWindow/Result/Exit") != null, 3000);
 		Assert.Equal("3 [sub]/ 3", LoginJobs.Label("SkirmishStateWindow/WindowBack/Red"));
 		Assert.Equal("X100", LoginJobs.Label("SkirmishWindow/Result/RewardCount"));
 		LoginJobs.Click("SkirmishWindow/Result/Exit");
@@ -124,10 +118,10 @@ public class DungeonPlayJobTests : IDisposable
 		LoginJobs.ToTown();
 		LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
 		LoginJobs.Click("HeroMenuWindow/WindowBack/MainMenuBtns/Btns/GuildButton");
-		Until(() => !Global.WindowMgr.WaitingWindow.IsActive());
+		LoginJobs.Until(() => !Global.WindowMgr.WaitingWindow.IsActive());
 		LoginJobs.Type("GuildWindow/Create/Name", "Hunters");
 		LoginJobs.Click("GuildWindow/Create/Submit");
-		Until(() => Global.GuildMgr.GuildInfo.HasValue);
+		LoginJobs.Until(() => Global.GuildMgr.GuildInfo.HasValue);
 		LoginJobs.Click("GuildWindow/Tab1");
 		LoginJobs.WaitFor("GuildWindow/Event/List/Grid/GuildEventCell/OK");
 		UILabel Title = Boot.Find("GuildWindow/Event/List/Grid").GetComponentsInChildren<UILabel>().First(l => l.name == "m_TitleLabel" && l.text == "Guild Boss");
@@ -148,13 +142,13 @@ public class DungeonPlayJobTests : IDisposable
 		LoginJobs.Click("GuildBossWindow/Summon");
 		Assert.Equal("Spend 100 Gold to summon Goblin Chief?", LoginJobs.Label("MsgBox/Text"));
 		LoginJobs.Click("MsgBox/Yes");
-		Until(() => Monsters() == 1);
+		LoginJobs.Until(() => Monsters() == 1);
 		Assert.Null(Boot.Find("GuildBossWindow/Summon"));
 		Assert.Equal(Money - 100, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_MONEY));
 		Assert.Equal("Goblin Chief", Global.ObjectMgr.Monsters.Values.Single(m => m != null && m.Unit != null).ObjectIdentity.m_Name);
 
 		LoginJobs.Click("BottomWindow/AutoHunting");
-		Until(() => Boot.Find(DUNGEON + "Result/Box/Box1") != null, 3000);
+		LoginJobs.Until(() => Boot.Find(DUNGEON + "Result/Box/Box1") != null, 3000);
 		LoginJobs.Click(DUNGEON + "GuildSummon");
 		LoginJobs.WaitFor("GuildBossWindow/List/Grid/GuildBossCell/RewardRecv");
 	}

@@ -21,11 +21,7 @@ public class FieldPlayJobTests : IDisposable
 		Until(() => Global.ObjectMgr.Monsters.Values.Count(m => m != null && m.Unit != null) == 3);
 	}
 
-	static void Until(Func<bool> Done)
-	{
-		for (int i = 0; i < 600 && !Done(); i++) Boot.Frames(1);
-		Assert.True(Done());
-	}
+	static void Until(Func<bool> Done) { LoginJobs.Until(Done, 600); }
 
 	// The healing potion (itemdef 2001) a kill drops beside the money.
 	const ushort POTION = 2001;

@@ -19,12 +19,6 @@ public class GrowthJobTests : IDisposable
 		LoginJobs.Click(MENU + Button);
 	}
 
-	static void WaitUntil(Func<bool> Done)
-	{
-		for (int i = 0; i < 400 && !Done(); i++) Boot.Frames(1);
-		Assert.True(Done());
-	}
-
 	[Fact]
 	public void WingWindowEquipsGrowsAndBuysAndWearsACostume()
 	{
@@ -35,12 +29,12 @@ public class GrowthJobTests : IDisposable
 		Assert.Equal("Take off", LoginJobs.Label("WingWindow/WindowBack/BtnEquip/Label"));
 
 		LoginJobs.Click("WingWindow/WindowBack/BtnEquip");
-		WaitUntil(() => Global.HERO.Wing.State == EWING_STATE.EWING_STATE_VISIBLE_OFF);
+		LoginJobs.Until(() => Global.HERO.Wing.State == EWING_STATE.EWING_STATE_VISIBLE_OFF);
 		Assert.Equal("Equip", LoginJobs.Label("WingWindow/WindowBack/BtnEquip/Label"));
 
 		Assert.Equal("20/1", LoginJobs.Label("WingWindow/WindowBack/GrowingUpUI/GrowingUpOnOffUI/MaterialCount"));
 		LoginJobs.Click("WingWindow/WindowBack/GrowingUpUI/GrowingUpOnOffUI/BtnGrowingUp");
-		WaitUntil(() => Global.HERO.Wing.CurExp == 1);
+		LoginJobs.Until(() => Global.HERO.Wing.CurExp == 1);
 		Assert.Equal("Grade 1", LoginJobs.Label("WingWindow/WindowBack/Grade"));
 		Assert.Equal("19/1", LoginJobs.Label("WingWindow/WindowBack/GrowingUpUI/GrowingUpOnOffUI/MaterialCount"));
 
@@ -49,19 +43,19 @@ public class GrowthJobTests : IDisposable
 		Assert.Equal("100", LoginJobs.Label("WingWindow/WindowBack/CashUI/CashPriceUI/Cost"));
 		LoginJobs.Click("WingWindow/WindowBack/CashUI/BtnBuyCash");
 		LoginJobs.Click("MsgBox/Yes");
-		WaitUntil(() => Global.BootyMgr.GetBooty(501) != null);
+		LoginJobs.Until(() => Global.BootyMgr.GetBooty(501) != null);
 		Assert.Equal(900, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL));
 		LoginJobs.Click("WingWindow/WindowBack/BtnEquip");
-		WaitUntil(() => Global.HERO.Wing.CostumeID == 501);
+		LoginJobs.Until(() => Global.HERO.Wing.CostumeID == 501);
 		Assert.Equal("Take off", LoginJobs.Label("WingWindow/WindowBack/BtnEquip/Label"));
 
 		// The second step fills the grade's EXP: grade 2.
 		LoginJobs.Click("WingWindow/WindowBack/TabWing");
 		LoginJobs.Click("WingWindow/WindowBack/GrowingUpUI/GrowingUpOnOffUI/BtnGrowingUp");
-		WaitUntil(() => Global.HERO.Wing.m_WingDef.Value.Grade == 2);
+		LoginJobs.Until(() => Global.HERO.Wing.m_WingDef.Value.Grade == 2);
 		Assert.Equal("Grade 2", LoginJobs.Label("WingWindow/WindowBack/Grade"));
 		// The grade-up effect plays and ends; the screen takes touches again.
-		WaitUntil(() => Global.WindowMgr.Win_Root.m_UICamera.eventReceiverMask != 0);
+		LoginJobs.Until(() => Global.WindowMgr.Win_Root.m_UICamera.eventReceiverMask != 0);
 	}
 
 	[Fact]
@@ -74,7 +68,7 @@ public class GrowthJobTests : IDisposable
 		LoginJobs.Click("TransformWindow/List/Grid/TransformCell/SelectBtn");
 		Assert.Equal("Take Stone Golem for the transform button?", LoginJobs.Label("MsgBox/Text"));
 		LoginJobs.Click("MsgBox/Yes");
-		WaitUntil(() => Global.HERO.ObjectInfo.m_TransformId == 540);
+		LoginJobs.Until(() => Global.HERO.ObjectInfo.m_TransformId == 540);
 		Assert.Equal(540, Global.HERO.TransformMgr.TransformDef.Value.Id);
 		Assert.NotNull(Boot.Find("TransformWindow/List/Grid/TransformCell/Selected"));
 		Assert.Null(Boot.Find("TransformWindow/List/Grid/TransformCell/SelectBtn"));
@@ -92,7 +86,7 @@ public class GrowthJobTests : IDisposable
 		Assert.Equal("1", LoginJobs.Label("AstraWindow/Slot1/Level"));
 		Assert.NotNull(Boot.Find("AstraWindow/Slot1/Removal"));
 		LoginJobs.Click("HeroMenuWindow/WindowBack/Top/CloseButton");
-		WaitUntil(() => Global.SlotMgr.GetAstra(EQUICK_SLOT.EQUICK_SLOT_ASTRA2) == 520);
+		LoginJobs.Until(() => Global.SlotMgr.GetAstra(EQUICK_SLOT.EQUICK_SLOT_ASTRA2) == 520);
 
 		// The player starts the game again and signs in: the slot comes back, and the astra shows its skill on entering.
 		string Saved = Environment.GetEnvironmentVariable("GAME_PERSISTENT");
@@ -120,22 +114,22 @@ public class GrowthJobTests : IDisposable
 		LoginJobs.WaitFor("TerritoryWindow/Map/Collection0");
 		LoginJobs.Click("TerritoryWindow/Map/Collection0");
 		LoginJobs.Click("TerritoryWindow/Info/Produce");
-		WaitUntil(() => Global.TerritoryMgr.Get(0).Value.State == (int)ETERRITORY_STATE.ETERRITORY_STATE_END);
+		LoginJobs.Until(() => Global.TerritoryMgr.Get(0).Value.State == (int)ETERRITORY_STATE.ETERRITORY_STATE_END);
 		LoginJobs.Click("TerritoryWindow/Map/Collection0");
-		WaitUntil(() => Global.BootyMgr.GetBooty(510) != null);
+		LoginJobs.Until(() => Global.BootyMgr.GetBooty(510) != null);
 		Assert.Equal(3, Global.BootyMgr.GetBooty(510).GetAmount());
 		Assert.Equal("Wheat", LoginJobs.Label("TerritoryWindow/Inventory/List/Grid/TerritorySlotCell/Name"));
 
 		LoginJobs.Click("TerritoryWindow/Map/Collection0");
 		LoginJobs.Click("TerritoryWindow/Info/Upgrade");
-		WaitUntil(() => Global.TerritoryMgr.Get(0).Value.Grade == 2);
+		LoginJobs.Until(() => Global.TerritoryMgr.Get(0).Value.Grade == 2);
 		Assert.Equal(2, Global.BootyMgr.GetBooty(510).GetAmount());
 
 		long Money = Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_MONEY);
 		LoginJobs.Click("TerritoryWindow/Inventory/List/Grid/TerritorySlotCell/Sell");
 		LoginJobs.Type("NumberBox/Count", "1");
 		LoginJobs.Click("NumberBox/OK");
-		WaitUntil(() => Global.BootyMgr.GetBooty(510).GetAmount() == 1);
+		LoginJobs.Until(() => Global.BootyMgr.GetBooty(510).GetAmount() == 1);
 		Assert.Equal(Money + 10, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_MONEY));
 		Assert.Equal("1", LoginJobs.Label("TerritoryWindow/Inventory/List/Grid/TerritorySlotCell/Icon/m_CountLabel"));
 	}
@@ -159,7 +153,7 @@ public class GrowthJobTests : IDisposable
 		LoginJobs.Click("RestExpWindow/Req/Btn1");
 		LoginJobs.WaitFor("RestExpWindow/Ans/Exp");
 		Assert.Equal("100", LoginJobs.Label("RestExpWindow/Ans/Exp"));
-		WaitUntil(() => Global.HERO.ObjectInfo.m_Exp == 100);
+		LoginJobs.Until(() => Global.HERO.ObjectInfo.m_Exp == 100);
 		Assert.Equal(900, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL));
 		LoginJobs.Click("RestExpWindow/Ans/OK");
 		Assert.Null(Boot.Find("RestExpWindow/Ans/Exp"));
@@ -192,21 +186,21 @@ public class GrowthJobTests : IDisposable
 	{
 		LoginJobs.ToTown();
 		CPet Pet = null;
-		WaitUntil(() => (Pet = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_PET, 0x70000000 + Global.HERO.GetId()) as CPet) != null && Pet.Unit != null && Pet.PetAutoManager != null);
+		LoginJobs.Until(() => (Pet = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_PET, 0x70000000 + Global.HERO.GetId()) as CPet) != null && Pet.Unit != null && Pet.PetAutoManager != null);
 		Assert.Same(Pet, Global.HERO.m_PetList[Pet.GetId()]);
 		float HeroX = Global.HERO.Unit.GetPathFinderPos().x;
 		Assert.Equal(HeroX + 1f, Pet.Unit.GetPathFinderPos().x);
 
 		// The hero walks off; the pet comes after it.
 		Assert.True(Global.HERO.MoveToPosition(new Vector3(HeroX + 10f, 0f, Global.HERO.Unit.GetPathFinderPos().z), null));
-		WaitUntil(() => Pet.Unit.GetPathFinderPos().x > HeroX + 5f);
+		LoginJobs.Until(() => Pet.Unit.GetPathFinderPos().x > HeroX + 5f);
 
 		// Another player enters the town: its pet comes out too, and follows its own owner, not the hero.
 		using (Peer Other = new Peer("Other"))
 		{
 			Other.Send(new PacketDef.REQ_ENTERMAP { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_ENTERMAP), FieldId = 1000 });
 			CPet OtherPet = null;
-			WaitUntil(() => (OtherPet = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_PET, 0x70000000 + (uint)Other.m_Idx) as CPet) != null && OtherPet.Unit != null);
+			LoginJobs.Until(() => (OtherPet = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_PET, 0x70000000 + (uint)Other.m_Idx) as CPet) != null && OtherPet.Unit != null);
 			Assert.Null(OtherPet.PetAutoManager);
 			Assert.False(Global.HERO.m_PetList.ContainsKey(OtherPet.GetId()));
 		}
@@ -217,20 +211,20 @@ public class GrowthJobTests : IDisposable
 	{
 		LoginJobs.ToTown();
 		LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
-		WaitUntil(() => LoginJobs.Label("HeroMenuWindow/WindowBack/Points/Cristal") == "1,000");
+		LoginJobs.Until(() => LoginJobs.Label("HeroMenuWindow/WindowBack/Points/Cristal") == "1,000");
 		LoginJobs.Click("HeroMenuWindow/WindowBack/Points/Cristal");
 		Assert.Equal("Crystal\n[-]Buy goods in the cash shop.", LoginJobs.Label("GameToolTip/Back/Text"));
 		LoginJobs.Click("HeroMenuWindow/WindowBack/Points/Cristal/Add");
 		Assert.Equal(Global.DataMgr.GetInterFaceText(ETEXT_INTERFACE.it_00926), LoginJobs.Label("HeroMenuWindow/WindowBack/Top/Title"));
 		// The add button opens the shop on its charge tab, with the crystals the server sells.
 		const string GOODS = "CashShopWindow/List/Grid/CashShopCell/Name";
-		WaitUntil(() => Boot.Find(GOODS) != null && LoginJobs.Label(GOODS) == "100 Crystals");
+		LoginJobs.Until(() => Boot.Find(GOODS) != null && LoginJobs.Label(GOODS) == "100 Crystals");
 		Assert.True(Boot.Find("CashShopWindow/Tab0").GetComponent<UIToggle>().value);
 
 		Assert.Equal(3, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ARENA));
-		WaitUntil(() => Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ARENA) == 4);
+		LoginJobs.Until(() => Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ARENA) == 4);
 		Assert.True(Global.HERO.Money.GetCurrencyData(EPOINT_TYPE.POINT_TYPE_ARENA).m_EndTime > Time.time);
-		WaitUntil(() => Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ARENA) == 5);
+		LoginJobs.Until(() => Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ARENA) == 5);
 		Boot.Frames(100);
 		Assert.Equal(5, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ARENA));
 	}

@@ -43,12 +43,6 @@ public class GuildMailJobTests : IDisposable
 {
 	public void Dispose() { LoginJobs.StopClient(); }
 
-	static void Until(Func<bool> Done)
-	{
-		for (int i = 0; i < 400 && !Done(); i++) Boot.Frames(1);
-		Assert.True(Done());
-	}
-
 	// In the town as a player past the new character's guide (which takes the home button and hides the big chat).
 	static void ToTownPastTheGuide()
 	{
@@ -66,7 +60,7 @@ public class GuildMailJobTests : IDisposable
 	static void ShowGuild()
 	{
 		HeroMenu("GuildButton");
-		Until(() => !Global.WindowMgr.WaitingWindow.IsActive());
+		LoginJobs.Until(() => !Global.WindowMgr.WaitingWindow.IsActive());
 	}
 
 	// The entry of the open pop-up menu that shows Text.
@@ -82,7 +76,7 @@ public class GuildMailJobTests : IDisposable
 	static void Tab(int Index)
 	{
 		LoginJobs.Click("GuildWindow/Tab" + Index);
-		Until(() => !Global.WindowMgr.WaitingWindow.IsActive());
+		LoginJobs.Until(() => !Global.WindowMgr.WaitingWindow.IsActive());
 	}
 
 	[Fact]
@@ -98,7 +92,7 @@ public class GuildMailJobTests : IDisposable
 
 			LoginJobs.Type("GuildWindow/Create/Name", "Rivals");
 			LoginJobs.Click("GuildWindow/Create/Submit");
-			Until(() => Global.WindowMgr.GetActiveWindow<CPopUpNoticeWindow>(EWINDOW_ID.PopUpNoticeWindow) != null && Global.WindowMgr.GetActiveWindow<CPopUpNoticeWindow>(EWINDOW_ID.PopUpNoticeWindow)
+			LoginJobs.Until(() => Global.WindowMgr.GetActiveWindow<CPopUpNoticeWindow>(EWINDOW_ID.PopUpNoticeWindow) != null && Global.WindowMgr.GetActiveWindow<CPopUpNoticeWindow>(EWINDOW_ID.PopUpNoticeWindow)
 				.m_PopUpNoticePos.GetComponentsInChildren<UILabel>().Any(Label => Label.text == Global.DataMgr.GetErrorText((short)EERROR_CODE.EXISTS_GUILD_NAME)));
 			Assert.Equal(0ul, Global.GuildMgr.GuildId);
 			Assert.NotNull(Boot.Find("GuildWindow/Create/Submit"));
@@ -127,30 +121,30 @@ public class GuildMailJobTests : IDisposable
 			ShowGuild();
 			Tab(1);
 			CGuildWindow Guild = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
-			Until(() => Guild.RankWin.m_Grid.DataList.Count >= 2);
+			LoginJobs.Until(() => Guild.RankWin.m_Grid.DataList.Count >= 2);
 			Assert.Contains(Guild.RankWin.m_Grid.DataList, Data => ((CGuildInfoCelldata)Data).m_GuildName == "Openers");
 
 			Tab(2);
-			Until(() => Guild.FindWin.m_Grid.DataList.Count > 0);
+			LoginJobs.Until(() => Guild.FindWin.m_Grid.DataList.Count > 0);
 			LoginJobs.Type("GuildWindow/Find/Name", "Askers");
 			LoginJobs.Click("GuildWindow/Find/Find");
-			Until(() => Guild.FindWin.m_Grid.DataList.Count == 1);
+			LoginJobs.Until(() => Guild.FindWin.m_Grid.DataList.Count == 1);
 			LoginJobs.Click("GuildWindow/Find/List/Grid/GuildInfoCell/Join");
 			LoginJobs.Click("MsgBox/Yes");
-			Until(() => Guild.FindWin.m_Grid.DataList.Count == 0);
+			LoginJobs.Until(() => Guild.FindWin.m_Grid.DataList.Count == 0);
 			Assert.Equal("Askers", LoginJobs.Label("GuildWindow/Find/SubScript/Grid/GuildInfoCell/m_GuildNameLabel"));
 			Assert.Equal(0ul, Global.GuildMgr.GuildId);
 
 			LoginJobs.Click("GuildWindow/Find/SubScript/Grid/GuildInfoCell/Join");
-			Until(() => Guild.FindWin.m_Grid.DataList.Count == 1);
+			LoginJobs.Until(() => Guild.FindWin.m_Grid.DataList.Count == 1);
 
 			LoginJobs.Type("GuildWindow/Find/Name", "Openers");
 			LoginJobs.Click("GuildWindow/Find/Find");
-			Until(() => Guild.FindWin.m_Grid.DataList.Count == 1 && ((CGuildInfoCelldata)Guild.FindWin.m_Grid.DataList[0]).m_GuildName == "Openers");
+			LoginJobs.Until(() => Guild.FindWin.m_Grid.DataList.Count == 1 && ((CGuildInfoCelldata)Guild.FindWin.m_Grid.DataList[0]).m_GuildName == "Openers");
 			LoginJobs.Click("GuildWindow/Find/List/Grid/GuildInfoCell/Join");
 			LoginJobs.Click("MsgBox/Yes");
 			LoginJobs.WaitFor("GuildWindow/MyInfo/m_GuildName");
-			Until(() => LoginJobs.Label("GuildWindow/MyInfo/m_GuildName") == "Openers");
+			LoginJobs.Until(() => LoginJobs.Label("GuildWindow/MyInfo/m_GuildName") == "Openers");
 			Assert.Equal((ushort)EGUILDMEMBER_POSITION.EGUILDMEMBER_NORMAL, Global.GuildMgr.MyPosition);
 			Open.Receive<SYN_JOINGUILD>(EPAKCETCMD.SYN_JOINGUILD);
 		}
@@ -167,16 +161,16 @@ public class GuildMailJobTests : IDisposable
 			ShowGuild();
 			CGuildWindow Guild = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 			Tab(2);
-			Until(() => Guild.FindWin.m_Grid.DataList.Count > 0);
+			LoginJobs.Until(() => Guild.FindWin.m_Grid.DataList.Count > 0);
 			LoginJobs.Type("GuildWindow/Find/Name", "Founders");
 			LoginJobs.Click("GuildWindow/Find/Find");
-			Until(() => Guild.FindWin.m_Grid.DataList.Count == 1);
+			LoginJobs.Until(() => Guild.FindWin.m_Grid.DataList.Count == 1);
 			LoginJobs.Click("GuildWindow/Find/List/Grid/GuildInfoCell/Join");
 			LoginJobs.Click("MsgBox/Yes");
-			Until(() => Global.GuildMgr.GuildInfo.HasValue);
+			LoginJobs.Until(() => Global.GuildMgr.GuildInfo.HasValue);
 
 			Tab(3);
-			Until(() => Guild.HistoryWin.m_Grid.DataList.Count == 2);
+			LoginJobs.Until(() => Guild.HistoryWin.m_Grid.DataList.Count == 2);
 			Assert.Equal((ushort)EGUILD_HISTORY.EGUILD_HISTORY_ENTERMEMBER, ((CGuildHistoryCellData)Guild.HistoryWin.m_Grid.DataList[0]).m_Type);
 			Assert.Equal("Hero", ((CGuildHistoryCellData)Guild.HistoryWin.m_Grid.DataList[0]).m_CharName);
 			Assert.Contains(Guild.HistoryWin.m_Grid.GetComponentsInChildren<CGuildHistoryCell>(), Cell => Cell.m_HistoryLabel.text == "Hero joined the guild.");
@@ -185,17 +179,17 @@ public class GuildMailJobTests : IDisposable
 			Assert.Equal(Global.DataMgr.GetInterFaceText(4020), LoginJobs.Label("GuildWindow/Leave/Label"));
 			LoginJobs.Click("GuildWindow/Leave");
 			LoginJobs.Click("MsgBox/Yes");
-			Until(() => Global.GuildMgr.GuildId == 0);
+			LoginJobs.Until(() => Global.GuildMgr.GuildId == 0);
 			Assert.Equal(Global.HERO.ObjectIdentity.m_Idx, Master.Receive<SYN_QUITGUILD>(EPAKCETCMD.SYN_QUITGUILD).Item1.CharacterIdx);
 			LoginJobs.WaitFor("GuildWindow/Create/Submit");
 
 			LoginJobs.Type("GuildWindow/Create/Name", "Leavers");
 			LoginJobs.Click("GuildWindow/Create/Submit");
-			Until(() => Global.GuildMgr.MyPosition == (ushort)EGUILDMEMBER_POSITION.EGUILDMEMBER_MASTER && Global.GuildMgr.GuildId != 0);
+			LoginJobs.Until(() => Global.GuildMgr.MyPosition == (ushort)EGUILDMEMBER_POSITION.EGUILDMEMBER_MASTER && Global.GuildMgr.GuildId != 0);
 			LoginJobs.Click("GuildWindow/Leave");
 			Assert.Equal(Global.DataMgr.GetInterFaceText(4102), LoginJobs.Label("MsgBox/Text"));
 			LoginJobs.Click("MsgBox/Yes");
-			Until(() => Global.GuildMgr.GuildId == 0);
+			LoginJobs.Until(() => Global.GuildMgr.GuildId == 0);
 			LoginJobs.WaitFor("GuildWindow/Create/Submit");
 		}
 	}
@@ -211,39 +205,39 @@ public class GuildMailJobTests : IDisposable
 			CGuildWindow Guild = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 			LoginJobs.Type("GuildWindow/Create/Name", "Managers");
 			LoginJobs.Click("GuildWindow/Create/Submit");
-			Until(() => Global.GuildMgr.GuildInfo.HasValue);
+			LoginJobs.Until(() => Global.GuildMgr.GuildInfo.HasValue);
 			Tab(4);
-			Until(() => LoginJobs.Label("GuildWindow/Manage/m_JoinTypeLabel") == Global.DataMgr.GetInterFaceText(4099));
+			LoginJobs.Until(() => LoginJobs.Label("GuildWindow/Manage/m_JoinTypeLabel") == Global.DataMgr.GetInterFaceText(4099));
 
 			LoginJobs.Click("GuildWindow/Manage/Edit");
 			LoginJobs.Click("GuildWindow/Manage/EditBox/Accept2");
 			LoginJobs.Click("GuildWindow/Manage/EditBox/LevUp");
 			LoginJobs.Click("GuildWindow/Manage/EditBox/OK");
-			Until(() => Boot.Find("GuildWindow/Manage/EditBox") == null);
+			LoginJobs.Until(() => Boot.Find("GuildWindow/Manage/EditBox") == null);
 			Assert.Equal(Global.DataMgr.GetInterFaceText(4098), LoginJobs.Label("GuildWindow/Manage/m_JoinTypeLabel"));
 			Assert.Equal("Lv.2", LoginJobs.Label("GuildWindow/Manage/m_LimitLevLabel"));
 			LoginJobs.Type("GuildWindow/Manage/Recruit", "Come along");
 			LoginJobs.Click("GuildWindow/Manage/RecruitOK");
-			Until(() => LoginJobs.Label("GuildWindow/Manage/m_RecruitLabel") == "Come along");
+			LoginJobs.Until(() => LoginJobs.Label("GuildWindow/Manage/m_RecruitLabel") == "Come along");
 
 			Assert.Equal((short)EERROR_CODE.NOTENOUGH_JOIN_CONDITION, Other.Join("Managers", EPAKCETCMD.ANS_JOINGUILD).Rtn);
 			LoginJobs.Click("GuildWindow/Manage/Edit");
 			LoginJobs.Click("GuildWindow/Manage/EditBox/LevDown");
 			LoginJobs.Click("GuildWindow/Manage/EditBox/OK");
-			Until(() => LoginJobs.Label("GuildWindow/Manage/m_LimitLevLabel") == "Lv.1");
+			LoginJobs.Until(() => LoginJobs.Label("GuildWindow/Manage/m_LimitLevLabel") == "Lv.1");
 
 			Assert.Equal(0, Other.Join("Managers", EPAKCETCMD.ANS_JOINWAITGUILD).Rtn);
 			LoginJobs.WaitFor("GuildWindow/Manage/List/Grid/GuildJounRequestCell/m_NameLabel");
 			Assert.Equal("Applicant", LoginJobs.Label("GuildWindow/Manage/List/Grid/GuildJounRequestCell/m_NameLabel"));
 			LoginJobs.Click("GuildWindow/Manage/List/Grid/GuildJounRequestCell/Cancel");
-			Until(() => Guild.MangeWin.m_Grid.DataList.Count == 0);
+			LoginJobs.Until(() => Guild.MangeWin.m_Grid.DataList.Count == 0);
 
 			Assert.Equal(0, Other.Join("Managers", EPAKCETCMD.ANS_JOINWAITGUILD).Rtn);
 			LoginJobs.WaitFor("GuildWindow/Manage/List/Grid/GuildJounRequestCell/OK");
 			LoginJobs.Click("GuildWindow/Manage/List/Grid/GuildJounRequestCell/OK");
 			Assert.Equal("Managers", Other.Receive<ANS_JOINGUILD>(EPAKCETCMD.ANS_JOINGUILD).Item1.GuildName);
-			Until(() => Global.GuildMgr.OffLineMembList.Concat(Global.GuildMgr.OnLineMembList).Any(Member => Member.szName == "Applicant"));
-			Until(() => Guild.MangeWin.m_Grid.DataList.Count == 0);
+			LoginJobs.Until(() => Global.GuildMgr.OffLineMembList.Concat(Global.GuildMgr.OnLineMembList).Any(Member => Member.szName == "Applicant"));
+			LoginJobs.Until(() => Guild.MangeWin.m_Grid.DataList.Count == 0);
 		}
 	}
 
@@ -255,7 +249,7 @@ public class GuildMailJobTests : IDisposable
 		CGuildWindow Guild = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 		LoginJobs.Type("GuildWindow/Create/Name", "Givers");
 		LoginJobs.Click("GuildWindow/Create/Submit");
-		Until(() => Global.GuildMgr.GuildInfo.HasValue);
+		LoginJobs.Until(() => Global.GuildMgr.GuildInfo.HasValue);
 		Tab(1);
 		Assert.Equal("Contribution", LoginJobs.Label("GuildWindow/Event/List/Grid/GuildEventCell/m_TitleLabel"));
 		LoginJobs.Click("GuildWindow/Event/List/Grid/GuildEventCell/OK");
@@ -267,9 +261,9 @@ public class GuildMailJobTests : IDisposable
 		LoginJobs.Click("GuildWindow/Event/Contrib/List/Grid/GuildContribCell/Contrib");
 		LoginJobs.WaitFor("MsgItemBox/Text");
 		Assert.Equal(Global.DataMgr.GetInterFaceText(467), LoginJobs.Label("MsgItemBox/Text"));
-		Until(() => Global.GuildMgr.GuildInfo.Value.Exp == 10);
+		LoginJobs.Until(() => Global.GuildMgr.GuildInfo.Value.Exp == 10);
 		Assert.Equal(1, Global.GuildMgr.ContribInfo.ContribState);
-		Until(() => !Boot.Find("GuildWindow/Event/Contrib/List/Grid/GuildContribCell/Contrib").GetComponent<UIButton>().isEnabled);
+		LoginJobs.Until(() => !Boot.Find("GuildWindow/Event/Contrib/List/Grid/GuildContribCell/Contrib").GetComponent<UIButton>().isEnabled);
 		Assert.True(Global.GuildMgr.OnLineMembList.Concat(Global.GuildMgr.OffLineMembList).Single().Contrib == 10);
 	}
 
@@ -283,12 +277,12 @@ public class GuildMailJobTests : IDisposable
 			ShowGuild();
 			LoginJobs.Type("GuildWindow/Create/Name", "Inviters");
 			LoginJobs.Click("GuildWindow/Create/Submit");
-			Until(() => Global.GuildMgr.GuildInfo.HasValue);
+			LoginJobs.Until(() => Global.GuildMgr.GuildInfo.HasValue);
 			LoginJobs.Click("HeroMenuWindow/WindowBack/Top/CloseButton");
 
 			Other.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "any guild?");
 			CChatWindow Chat = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
-			Until(() => Global.ChatMgr.GetWorldChatList().Count == 1);
+			LoginJobs.Until(() => Global.ChatMgr.GetWorldChatList().Count == 1);
 			LoginJobs.Click("ChatWindow/Small/ChatBtn");
 			LoginJobs.Click("ChatWindow/Small/ChatBtn");
 			LoginJobs.Click("ChatWindow/Big/TabWorld");
@@ -302,10 +296,10 @@ public class GuildMailJobTests : IDisposable
 			Assert.Equal(("Inviters", Global.HERO.ObjectIdentity.m_Idx), (Invite.GuildName, Invite.CharacterIdx));
 			Other.Send(new ANS_INVITEGUILD { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_ANSINVITEGUILD), CharacterIdx = Invite.CharacterIdx, bAccept = 1, GuildIdx = Invite.GuildIdx });
 			Assert.Equal("Inviters", Other.Receive<ANS_JOINGUILD>(EPAKCETCMD.ANS_JOINGUILD).Item1.GuildName);
-			Until(() => Global.GuildMgr.OnLineMembList.Concat(Global.GuildMgr.OffLineMembList).Any(Member => Member.szName == "Invitee"));
+			LoginJobs.Until(() => Global.GuildMgr.OnLineMembList.Concat(Global.GuildMgr.OffLineMembList).Any(Member => Member.szName == "Invitee"));
 
 			Other.Chat(ECHAT_TYPE.ECHAT_TYPE_GUILD, "Hello guild");
-			Until(() => Global.ChatMgr.GetGuildChatList().Any(Chat => Chat.ChatMsg == "Hello guild"));
+			LoginJobs.Until(() => Global.ChatMgr.GetGuildChatList().Any(Chat => Chat.ChatMsg == "Hello guild"));
 			REQ_ENTERMAP Enter = new REQ_ENTERMAP { Header = Peer.Cmd(ESEND_CMD.SEND_CMD_ENTERMAP), FieldId = 1000 };
 			Other.Send(Enter);
 			Tuple<ANS_GUILDCHATLIST, CPacketReader> List = Other.Receive<ANS_GUILDCHATLIST>(EPAKCETCMD.ANS_GUILDCHATLIST);
@@ -327,14 +321,14 @@ public class GuildMailJobTests : IDisposable
 			CGuildWindow Guild = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 			LoginJobs.Type("GuildWindow/Create/Name", "Noticers");
 			LoginJobs.Click("GuildWindow/Create/Submit");
-			Until(() => Global.GuildMgr.GuildInfo.HasValue);
+			LoginJobs.Until(() => Global.GuildMgr.GuildInfo.HasValue);
 			Assert.Equal(0, Other.Join("Noticers", EPAKCETCMD.ANS_JOINGUILD).Rtn);
-			Until(() => Guild.MyInfoWin.m_Grid.DataList.Count == 2);
+			LoginJobs.Until(() => Guild.MyInfoWin.m_Grid.DataList.Count == 2);
 			Assert.Equal("Members 2/20", LoginJobs.Label("GuildWindow/MyInfo/m_GUildMember"));
 
 			LoginJobs.Type("GuildWindow/MyInfo/Notice", "Meet at noon");
 			LoginJobs.Click("GuildWindow/MyInfo/NoticeOK");
-			Until(() => Guild.MyInfoWin.m_GuildNoticeInput.value == "Meet at noon");
+			LoginJobs.Until(() => Guild.MyInfoWin.m_GuildNoticeInput.value == "Meet at noon");
 			Assert.Equal("Meet at noon", Other.Receive<SYN_SETGUILDNOTICE>(EPAKCETCMD.SYN_SETGUILDNOTICE).Item1.szNotice);
 			Assert.Equal("Meet at noon", Global.GuildMgr.GuildInfo.Value.Notice);
 		}
@@ -351,11 +345,11 @@ public class GuildMailJobTests : IDisposable
 			CGuildWindow Guild = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 			LoginJobs.Type("GuildWindow/Create/Name", "Deputies");
 			LoginJobs.Click("GuildWindow/Create/Submit");
-			Until(() => Global.GuildMgr.GuildInfo.HasValue);
+			LoginJobs.Until(() => Global.GuildMgr.GuildInfo.HasValue);
 			Func<GUILDMEMBER_INFO?> Deputy = () => Global.GuildMgr.OnLineMembList.Concat(Global.GuildMgr.OffLineMembList).Where(m => m.szName == "Deputy").Cast<GUILDMEMBER_INFO?>().FirstOrDefault();
 			Action Open = () =>
 			{
-				Until(() => Deputy() != null && Guild.MyInfoWin.m_Grid.DataList.Count == 2);
+				LoginJobs.Until(() => Deputy() != null && Guild.MyInfoWin.m_Grid.DataList.Count == 2);
 				UICamera.Click(Guild.MyInfoWin.m_Grid.GetComponentsInChildren<GuildMemberCell>().First(Cell => Cell.m_MemberName.text == "Deputy").gameObject);
 				Boot.Frames(1);
 			};
@@ -364,22 +358,22 @@ public class GuildMailJobTests : IDisposable
 			Open();
 			ClickMenu(4150);
 			LoginJobs.Click("MsgBox/Yes");
-			Until(() => Deputy().Value.Position == (ushort)EGUILDMEMBER_POSITION.EGUILDMEMBER_SUBMASTER);
+			LoginJobs.Until(() => Deputy().Value.Position == (ushort)EGUILDMEMBER_POSITION.EGUILDMEMBER_SUBMASTER);
 
 			Open();
 			ClickMenu(4024);
 			Assert.Equal(string.Format(Global.DataMgr.GetInterFaceText(4118), "Deputy"), LoginJobs.Label("MsgBox/Text"));
 			LoginJobs.Click("MsgBox/Yes");
 			Assert.Equal(1, Other.Receive<ANS_QUITGUILD>(EPAKCETCMD.ANS_QUITGUILD).Item1.bReject);
-			Until(() => Deputy() == null);
+			LoginJobs.Until(() => Deputy() == null);
 
 			Assert.Equal(0, Other.Join("Deputies", EPAKCETCMD.ANS_JOINGUILD).Rtn);
 			Open();
 			ClickMenu(4023);
 			LoginJobs.Click("MsgBox/Yes");
-			Until(() => Global.GuildMgr.MyPosition == (ushort)EGUILDMEMBER_POSITION.EGUILDMEMBER_NORMAL);
-			Until(() => Deputy().Value.Position == (ushort)EGUILDMEMBER_POSITION.EGUILDMEMBER_MASTER);
-			Until(() => LoginJobs.Label("GuildWindow/Leave/Label") == Global.DataMgr.GetInterFaceText(4020));
+			LoginJobs.Until(() => Global.GuildMgr.MyPosition == (ushort)EGUILDMEMBER_POSITION.EGUILDMEMBER_NORMAL);
+			LoginJobs.Until(() => Deputy().Value.Position == (ushort)EGUILDMEMBER_POSITION.EGUILDMEMBER_MASTER);
+			LoginJobs.Until(() => LoginJobs.Label("GuildWindow/Leave/Label") == Global.DataMgr.GetInterFaceText(4020));
 		}
 	}
 
@@ -395,8 +389,8 @@ public class GuildMailJobTests : IDisposable
 		uint Potions = Global.ItemMgr.GetItemCount(2001);
 		LoginJobs.Click("MailBoxWIndow/Recv");
 		LoginJobs.Click("MsgBox/Yes");
-		Until(() => Global.ItemMgr.GetItemCount(2001) == Potions + 1);
-		Until(() => Boot.Find("MailBoxWIndow/List/Grid/MailCell") == null);
+		LoginJobs.Until(() => Global.ItemMgr.GetItemCount(2001) == Potions + 1);
+		LoginJobs.Until(() => Boot.Find("MailBoxWIndow/List/Grid/MailCell") == null);
 	}
 
 	// Two more mails come as the coupons' gifts (ANS_ADDPOST); the first one opened is deleted, receive all takes the rest.
@@ -406,9 +400,9 @@ public class GuildMailJobTests : IDisposable
 		ToTownPastTheGuide();
 		// The event window is left once the day's attendance is claimed (its tabs claim it as they open).
 		LoginJobs.Click("BottomWindow/AttendBtn");
-		Until(() => Global.AttendanceMgr.IsRecved(1, 0));
+		LoginJobs.Until(() => Global.AttendanceMgr.IsRecved(1, 0));
 		LoginJobs.Click("EventWindow/Btns/Btn4");
-		Until(() => !Global.AttendanceMgr.IsRecv());
+		LoginJobs.Until(() => !Global.AttendanceMgr.IsRecv());
 		LoginJobs.Click("EventWindow/Btns/Btn5");
 		foreach (string Serial in new[] { "GIFT-1", "GIFT-2" })
 		{
@@ -417,21 +411,21 @@ public class GuildMailJobTests : IDisposable
 			LoginJobs.WaitFor("MsgBox/OK");
 			LoginJobs.Click("MsgBox/OK");
 		}
-		Until(() => Global.PostMgr.NewPost);
+		LoginJobs.Until(() => Global.PostMgr.NewPost);
 		LoginJobs.Click("HeroMenuWindow/WindowBack/Top/BackButton");
 		LoginJobs.Click("HeroMenuWindow/WindowBack/MainMenuBtns/Btns/PostButton");
 		UIReuseGrid Mails = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow).m_Grid;
-		Until(() => Mails.MaxCellData == 3 && LoginJobs.Label("MailBoxWIndow/m_MailSubject") == "Welcome");
+		LoginJobs.Until(() => Mails.MaxCellData == 3 && LoginJobs.Label("MailBoxWIndow/m_MailSubject") == "Welcome");
 
 		uint Potions = Global.ItemMgr.GetItemCount(2001);
 		LoginJobs.Click("MailBoxWIndow/Remove");
 		LoginJobs.Click("MsgBox/Yes");
-		Until(() => Mails.MaxCellData == 2 && LoginJobs.Label("MailBoxWIndow/m_MailSubject") == "Coupon");
+		LoginJobs.Until(() => Mails.MaxCellData == 2 && LoginJobs.Label("MailBoxWIndow/m_MailSubject") == "Coupon");
 		Assert.Equal(Potions, Global.ItemMgr.GetItemCount(2001));
 
 		LoginJobs.Click("MailBoxWIndow/RecvAll");
 		LoginJobs.Click("MsgBox/Yes");
-		Until(() => Mails.MaxCellData == 0 && Global.ItemMgr.GetItemCount(2001) == Potions + 2);
+		LoginJobs.Until(() => Mails.MaxCellData == 0 && Global.ItemMgr.GetItemCount(2001) == Potions + 2);
 	}
 
 	[Fact]
@@ -448,7 +442,7 @@ public class GuildMailJobTests : IDisposable
 		LoginJobs.WaitFor("MsgBox/Text");
 		Assert.Equal(Global.DataMgr.GetInterFaceText(3950), LoginJobs.Label("MsgBox/Text"));
 		LoginJobs.Click("MsgBox/OK");
-		Until(() => Global.PostMgr.NewPost && Global.NoticeMgr.GetNoticeAlarm(ENoticeAlarmType.MAIL) != null
+		LoginJobs.Until(() => Global.PostMgr.NewPost && Global.NoticeMgr.GetNoticeAlarm(ENoticeAlarmType.MAIL) != null
 			&& Global.NoticeMgr.GetNoticeAlarm(ENoticeAlarmType.MAIL).Any(Alarm => Alarm.m_NoticeMsg == Global.DataMgr.GetInterFaceText(862)));
 
 		LoginJobs.Type("EventWindow/Coupon/Input", "GIFT-2026");
@@ -474,14 +468,14 @@ public class GuildMailJobTests : IDisposable
 				Count = Rank.m_Grid.DataList.Count;
 				Rank.m_Grid.SetDragAmount(1f);
 				Boot.Frames(1);
-				Until(() => !Global.WindowMgr.WaitingWindow.IsActive());
+				LoginJobs.Until(() => !Global.WindowMgr.WaitingWindow.IsActive());
 			}
 			Assert.Contains(Rank.m_Grid.DataList, Data => ((CRankCellData)Data).szName == "Ranker");
 			int Mine = Rank.m_Grid.DataList.FindIndex(Data => ((CRankCellData)Data).Idx == Global.HERO.ObjectIdentity.m_Idx);
 			Assert.Equal(string.Format(Global.DataMgr.GetInterFaceText(348), Mine + 1), LoginJobs.Label("RankWindow/m_MyRankLabel"));
 
 			LoginJobs.Click("RankWindow/Tab2");
-			Until(() => Rank.m_Grid.DataList.Count == 0 && Rank.IsEndPage);
+			LoginJobs.Until(() => Rank.m_Grid.DataList.Count == 0 && Rank.IsEndPage);
 			Assert.Equal("Dungeon", LoginJobs.Label("RankWindow/m_TitleLabel"));
 		}
 	}

@@ -38,12 +38,6 @@ public class InventoryJobTests : IDisposable
 		LoginJobs.WaitFor("ItemToolTip/m_ItemName");
 	}
 
-	static void WaitUntil(Func<bool> Done)
-	{
-		for (int i = 0; i < 400 && !Done(); i++) Boot.Frames(1);
-		Assert.True(Done());
-	}
-
 	static long StartMoney() { return GameServer::CConnection.START_MONEY; }
 
 	static string GearScore()
@@ -80,20 +74,20 @@ public class InventoryJobTests : IDisposable
 
 		ClickFirst("Tab7");
 		LoginJobs.Click("ItemToolTip/Buttons/Button3");
-		WaitUntil(() => LoginJobs.Label(CELL + "/m_CountLabel") == "9");
-		WaitUntil(() => Global.HERO.ObjectStatus.m_HP == 70);
+		LoginJobs.Until(() => LoginJobs.Label(CELL + "/m_CountLabel") == "9");
+		LoginJobs.Until(() => Global.HERO.ObjectStatus.m_HP == 70);
 
 		LoginJobs.Click("ItemToolTip/Buttons/Button1");
 		Assert.Null(Boot.Find("ItemToolTip/m_ItemName"));
 		Assert.Equal("9", LoginJobs.Label("BottomWindow/Item1/m_CountLabel"));
 		LoginJobs.Click("BottomWindow/Item1");
-		WaitUntil(() => LoginJobs.Label(CELL + "/m_CountLabel") == "8");
+		LoginJobs.Until(() => LoginJobs.Label(CELL + "/m_CountLabel") == "8");
 
 		ClickFirst("Tab1");
 		LoginJobs.Click("ItemToolTip/Buttons/Delete");
 		Assert.Equal(Global.DataMgr.GetInterFaceText(127), LoginJobs.Label("MsgBox/Text"));
 		LoginJobs.Click("MsgBox/Yes");
-		WaitUntil(() => LoginJobs.Label("InventoryWindow/m_PageText") == "4 / 40");
+		LoginJobs.Until(() => LoginJobs.Label("InventoryWindow/m_PageText") == "4 / 40");
 		Assert.Null(Global.ItemMgr.FindItem(36));
 	}
 
@@ -112,7 +106,7 @@ public class InventoryJobTests : IDisposable
 		Assert.Equal(Global.DataMgr.GetInterFaceText(149), LoginJobs.Label("MsgBoxPoint/Text"));
 		Assert.Equal("1,000", LoginJobs.Label("MsgBoxPoint/Value"));
 		LoginJobs.Click("MsgBoxPoint/OK");
-		WaitUntil(() => LoginJobs.Label("InventoryWindow/m_PageText") == "5 / 41");
+		LoginJobs.Until(() => LoginJobs.Label("InventoryWindow/m_PageText") == "5 / 41");
 		Assert.Equal(StartMoney() - 1000, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_MONEY));
 	}
 
@@ -120,17 +114,17 @@ public class InventoryJobTests : IDisposable
 	public void EquipAndUnequipChangeTheHeroStatusAndGearScoreAndTheHelmetToggle()
 	{
 		OpenBag();
-		WaitUntil(() => Global.HERO.ObjectStatus.LevScore == 10 && LoginJobs.Label("HeroStateWindow/GearScore") == GearScore());
+		LoginJobs.Until(() => Global.HERO.ObjectStatus.LevScore == 10 && LoginJobs.Label("HeroStateWindow/GearScore") == GearScore());
 		Assert.Equal(0u, Global.HERO.ObjectStatus.ItemScore);
 		Assert.Equal("Physical Attack 10", LoginJobs.Label("HeroStatusWindow/List/Grid/StatusCell/m_CellText"));
 
 		ClickFirst("Tab2");
 		Assert.Equal(Global.DataMgr.GetInterFaceText(114), LoginJobs.Label("ItemToolTip/Buttons/Button3/m_Label"));
 		LoginJobs.Click("ItemToolTip/Buttons/Button3");
-		WaitUntil(() => Global.ItemMgr.FindItem((ushort)EITEM_EQUIP.ITEM_EQUIP_RWEAPON) != null);
+		LoginJobs.Until(() => Global.ItemMgr.FindItem((ushort)EITEM_EQUIP.ITEM_EQUIP_RWEAPON) != null);
 		Assert.Null(Global.ItemMgr.FindItem(32));
 		Assert.Equal(1001, Global.HERO.EquipItemInfo[EITEM_EQUIP.ITEM_EQUIP_RWEAPON].Def.Value.Id);
-		WaitUntil(() => Global.HERO.ObjectStatus.ItemScore == 100 && LoginJobs.Label("HeroStateWindow/GearScore") == GearScore()
+		LoginJobs.Until(() => Global.HERO.ObjectStatus.ItemScore == 100 && LoginJobs.Label("HeroStateWindow/GearScore") == GearScore()
 			&& LoginJobs.Label("HeroMenuWindow/WindowBack/GearScore") == GearScore());
 		Assert.Equal("Physical Attack 20", LoginJobs.Label("HeroStatusWindow/List/Grid/StatusCell/m_CellText"));
 
@@ -138,14 +132,14 @@ public class InventoryJobTests : IDisposable
 		LoginJobs.Click("EquipmentWindow/IconPos/4/ItemIcon2D");
 		Assert.Equal(Global.DataMgr.GetInterFaceText(115), LoginJobs.Label("ItemToolTip/Buttons/Button3/m_Label"));
 		LoginJobs.Click("ItemToolTip/Buttons/Button3");
-		WaitUntil(() => Global.ItemMgr.FindItem(32) != null);
+		LoginJobs.Until(() => Global.ItemMgr.FindItem(32) != null);
 		Assert.Null(Global.ItemMgr.FindItem((ushort)EITEM_EQUIP.ITEM_EQUIP_RWEAPON));
 		Assert.False(Global.HERO.EquipItemInfo.IsEquipment(EITEM_EQUIP.ITEM_EQUIP_RWEAPON));
-		WaitUntil(() => Global.HERO.ObjectStatus.ItemScore == 0);
+		LoginJobs.Until(() => Global.HERO.ObjectStatus.ItemScore == 0);
 
 		Assert.True(Boot.Find("EquipmentWindow/VisibleHead").GetComponent<UIToggle>().value);
 		LoginJobs.Click("EquipmentWindow/VisibleHead");
-		WaitUntil(() => Global.HERO.ObjectState.IsHideHelmet);
+		LoginJobs.Until(() => Global.HERO.ObjectState.IsHideHelmet);
 		Assert.False(Boot.Find("EquipmentWindow/VisibleHead").GetComponent<UIToggle>().value);
 	}
 
@@ -161,7 +155,7 @@ public class InventoryJobTests : IDisposable
 			Friend.Send(Equip);
 			Friend.Receive<ANS_EQUIPITEM>(EPAKCETCMD.ANS_EQUIPITEM);
 			Friend.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "look at my sword");
-			WaitUntil(() => Global.ChatMgr.GetWorldChatList().Count == 1);
+			LoginJobs.Until(() => Global.ChatMgr.GetWorldChatList().Count == 1);
 
 			LoginJobs.Click("ChatWindow/Small/ChatBtn");
 			LoginJobs.Click("ChatWindow/Small/ChatBtn");
@@ -190,10 +184,10 @@ public class InventoryJobTests : IDisposable
 		Assert.Equal("Cleave Lv.1", LoginJobs.Label("SkilllearnWindow/m_SkillName"));
 		LoginJobs.Click("SkilllearnWindow/LvUp");
 		LoginJobs.Click("MsgBox/Yes");
-		WaitUntil(() => LoginJobs.Label("SkilllearnWindow/Active1/m_CountLabel") == "1/3");
+		LoginJobs.Until(() => LoginJobs.Label("SkilllearnWindow/Active1/m_CountLabel") == "1/3");
 		LoginJobs.Click("SkilllearnWindow/LvUp");
 		LoginJobs.Click("MsgBox/Yes");
-		WaitUntil(() => LoginJobs.Label("SkilllearnWindow/Active1/m_CountLabel") == "2/3");
+		LoginJobs.Until(() => LoginJobs.Label("SkilllearnWindow/Active1/m_CountLabel") == "2/3");
 		Assert.Equal("Cleave Lv.2", LoginJobs.Label("SkilllearnWindow/m_SkillName"));
 		Assert.Equal(8, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_SKILL));
 
@@ -224,7 +218,7 @@ public class InventoryJobTests : IDisposable
 		LoginJobs.Click("SkilllearnWindow/Active1");
 		LoginJobs.Click("SkilllearnWindow/Reset");
 		LoginJobs.Click("MsgBox/Yes");
-		WaitUntil(() => LoginJobs.Label("SkilllearnWindow/Active1/m_CountLabel") == "0/3");
+		LoginJobs.Until(() => LoginJobs.Label("SkilllearnWindow/Active1/m_CountLabel") == "0/3");
 		Assert.Equal(10, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_SKILL));
 		Assert.Null(Global.SlotMgr.GetSKill(EQUICK_SLOT.EQUICK_SLOT_SKILL3));
 	}

@@ -60,6 +60,13 @@ public static class LoginJobs
 	public static void Type(string Path, string Text) { Boot.Find(Path).GetComponent<UIInput>().value = Text; Boot.Frames(1); }
 	public static string Label(string Path) { return Boot.Find(Path).GetComponent<UILabel>().text; }
 
+	// Runs frames until Done holds (at most Frames frames).
+	public static void Until(Func<bool> Done, int Frames = 400)
+	{
+		for (int i = 0; i < Frames && !Done(); i++) Boot.Frames(1);
+		Assert.True(Done());
+	}
+
 	// Runs frames until the object at Path is shown.
 	public static void WaitFor(string Path)
 	{

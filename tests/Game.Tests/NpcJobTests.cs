@@ -22,12 +22,6 @@ public class NpcJobTests : IDisposable
 		LoginJobs.WaitFor("NpcWindow/Name");
 	}
 
-	static void WaitUntil(Func<bool> Done)
-	{
-		for (int i = 0; i < 400 && !Done(); i++) Boot.Frames(1);
-		Assert.True(Done());
-	}
-
 	static long Money { get { return Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_MONEY); } }
 
 	[Fact]
@@ -67,13 +61,13 @@ public class NpcJobTests : IDisposable
 
 		// A gift of 10 money: +50.
 		LoginJobs.Click("NpcWindow/CommScroll/List/Grid/NpcCommCell");
-		WaitUntil(() => Money == Start - 10);
+		LoginJobs.Until(() => Money == Start - 10);
 		Boot.Frames(60);
 		Assert.Equal("70", LoginJobs.Label("NpcWindow/CommProgress/Percent"));
 
 		// A second gift fills the gauge: the reward comes at once, 500 money and the merchant's token; the gauge starts again.
 		LoginJobs.Click("NpcWindow/CommScroll/List/Grid/NpcCommCell");
-		WaitUntil(() => Global.BootyMgr.GetBooty(2101) != null);
+		LoginJobs.Until(() => Global.BootyMgr.GetBooty(2101) != null);
 		Assert.Equal(Start - 20 + 500, Money);
 		Assert.Equal(1, Global.BootyMgr.GetBooty(2101).GetAmount());
 	}
@@ -96,7 +90,7 @@ public class NpcJobTests : IDisposable
 		Assert.Equal("Red Potion", LoginJobs.Label("NumberBox/Name"));
 		LoginJobs.Click("NumberBox/Right");
 		LoginJobs.Click("NumberBox/OK");
-		WaitUntil(() => Global.ItemMgr.GetItemCount(3050) == 2);
+		LoginJobs.Until(() => Global.ItemMgr.GetItemCount(3050) == 2);
 		Assert.Equal(Start - 100, Money);
 		// More than the money held buys nothing.
 		Global.NetworkMgr.ReqBuyItem(50001, 3051, 1, 999, 0);
@@ -111,7 +105,7 @@ public class NpcJobTests : IDisposable
 		Assert.Equal("50", LoginJobs.Label("NpcStoreWindow/Icons/Gold"));
 		LoginJobs.Click("NpcStoreWindow/SellBtn");
 		LoginJobs.Click("MsgBox/Yes");
-		WaitUntil(() => Global.ItemMgr.GetItemCount(3050) == 0);
+		LoginJobs.Until(() => Global.ItemMgr.GetItemCount(3050) == 0);
 		Assert.Equal(Start - 100 + 50, Money);
 	}
 
@@ -135,7 +129,7 @@ public class NpcJobTests : IDisposable
 		Assert.Equal("Ah, there you are! Welcome to town.", LoginJobs.Label("NpcWindow/Text"));
 		Assert.Equal("100", LoginJobs.Label("NpcWindow/QuestReward/Reward0/Icon2D/m_CountLabel"));
 		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
-		WaitUntil(() => Global.HERO.ObjectInfo.m_Lev == 2);
+		LoginJobs.Until(() => Global.HERO.ObjectInfo.m_Lev == 2);
 		Assert.True(Global.QuestMgr.IsCompleteQuest(1));
 
 		// The next quest's text, two pages: Next, then Accept.
@@ -144,7 +138,7 @@ public class NpcJobTests : IDisposable
 		Assert.Equal("Go to the well south of the square, then come back.", LoginJobs.Label("NpcWindow/Text"));
 		Assert.Equal("Accept", LoginJobs.Label("NpcWindow/SubBtns/Btn0/Label"));
 		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
-		WaitUntil(() => Global.QuestMgr.IsActiveQuest(2));
+		LoginJobs.Until(() => Global.QuestMgr.IsActiveQuest(2));
 		LoginJobs.WaitFor(CELL + "Name");
 		Assert.Contains("The Elder's Errand", LoginJobs.Label(CELL + "Name"));
 
@@ -162,15 +156,15 @@ public class NpcJobTests : IDisposable
 		FieldPlayJobTests.ToHuntingField();
 		Assert.Equal(0, Global.QuestMgr.GetQuest(3).m_QuestInfo.Value.Progress);
 		Input.Tap(Boot.Find("Monster01.unity3d").GetComponent<Collider>());
-		WaitUntil(() => Global.HERO.GetTarget() != null);
+		LoginJobs.Until(() => Global.HERO.GetTarget() != null);
 		CBaseObject Slime = Global.HERO.GetTarget();
 		for (int Hit = 0; Hit < 2; Hit++)
 		{
-			WaitUntil(() => Global.SkillMgr.GetHeroSkillLearnList(101).m_CoolTime < CSyncTimer.g_Instance.SystemTime && !Global.HERO.ObjectState.IsAttack);
+			LoginJobs.Until(() => Global.SkillMgr.GetHeroSkillLearnList(101).m_CoolTime < CSyncTimer.g_Instance.SystemTime && !Global.HERO.ObjectState.IsAttack);
 			LoginJobs.Click("BottomWindow/Skill1");
-			WaitUntil(() => Slime.ObjectStatus.m_HP == 50 - 50 * Hit);
+			LoginJobs.Until(() => Slime.ObjectStatus.m_HP == 50 - 50 * Hit);
 		}
-		WaitUntil(() => Global.QuestMgr.GetQuest(3).m_QuestInfo.Value.Progress == 1);
+		LoginJobs.Until(() => Global.QuestMgr.GetQuest(3).m_QuestInfo.Value.Progress == 1);
 		Assert.Contains("Slay Slimes\n[#1/2]", Boot.ScreenText());
 	}
 
@@ -191,7 +185,7 @@ public class NpcJobTests : IDisposable
 		Assert.False(Boot.Find("AchieveWindow/Daily/Exchange").GetComponent<UIButton>().isEnabled);
 
 		LoginJobs.Click(CELL + "Move");
-		WaitUntil(() => Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ACHIEVE) == 10);
+		LoginJobs.Until(() => Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ACHIEVE) == 10);
 		Assert.Equal("10/10", LoginJobs.Label("AchieveWindow/Daily/Point"));
 		Assert.Null(Boot.Find(CELL + "Move"));
 		// A second claim of the same process is refused by the stand-in.
@@ -200,7 +194,7 @@ public class NpcJobTests : IDisposable
 		Assert.Equal(10, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ACHIEVE));
 
 		LoginJobs.Click("AchieveWindow/Daily/Exchange");
-		WaitUntil(() => Money == Start + 10);
+		LoginJobs.Until(() => Money == Start + 10);
 		Assert.Equal(0, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ACHIEVE));
 	}
 
@@ -213,7 +207,7 @@ public class NpcJobTests : IDisposable
 		LoginJobs.Click("BottomWindow/AttendBtn");
 		LoginJobs.WaitFor("EventWindow/Attendance/Fixed/Day0/Day");
 		Assert.Equal("Monthly Attendance", LoginJobs.Label("EventWindow/Title"));
-		WaitUntil(() => Global.AttendanceMgr.IsRecved(1, 0));
+		LoginJobs.Until(() => Global.AttendanceMgr.IsRecved(1, 0));
 		Assert.False(Global.AttendanceMgr.IsRecved(1, 1));
 		Assert.NotNull(Boot.Find("EventWindow/Attendance/Fixed/Day0/Complete"));
 		Assert.Null(Boot.Find("EventWindow/Attendance/Fixed/Day1/Complete"));
@@ -221,7 +215,7 @@ public class NpcJobTests : IDisposable
 
 		LoginJobs.Click("EventWindow/Btns/Btn4");
 		Assert.Equal("Weekly Attendance", LoginJobs.Label("EventWindow/Title"));
-		WaitUntil(() => Global.AttendanceMgr.IsRecved(2, 0));
+		LoginJobs.Until(() => Global.AttendanceMgr.IsRecved(2, 0));
 		Assert.Equal("Day 1", LoginJobs.Label("EventWindow/WeekAttendance/Day0/Title"));
 		Assert.NotNull(Boot.Find("EventWindow/WeekAttendance/Day0/Complete"));
 		Assert.Null(Boot.Find("EventWindow/WeekAttendance/Day1/Complete"));
@@ -255,7 +249,7 @@ public class NpcJobTests : IDisposable
 		LoginJobs.Click("NpcWindow/Close");
 		TalkTo(ELDER);
 		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
-		WaitUntil(() => Global.HERO.ObjectInfo.m_Lev == 2);
+		LoginJobs.Until(() => Global.HERO.ObjectInfo.m_Lev == 2);
 		LoginJobs.Click("NpcWindow/Close");
 		LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
 		Assert.Null(Boot.Find(LOCK));
@@ -271,14 +265,14 @@ public class NpcJobTests : IDisposable
 		LoginJobs.Click("NpcWindow/Quest/List/Grid/NpcQuestCell");
 		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
 		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
-		WaitUntil(() => Global.QuestMgr.IsActiveQuest(2));
+		LoginJobs.Until(() => Global.QuestMgr.IsActiveQuest(2));
 		// Its tracker cell walks the hero to the quest's place, which counts its step (ReqQuestProcess).
 		LoginJobs.Click("LeftQuestWindow/WindowBack/List/Grid/LeftQuestCell");
-		WaitUntil(() => Global.QuestMgr.IsRewardStandby(2));
+		LoginJobs.Until(() => Global.QuestMgr.IsRewardStandby(2));
 		TalkTo(ELDER);
 		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
-		WaitUntil(() => Global.HERO.ObjectInfo.m_Lev == 3);
-		WaitUntil(() => Global.GameMgr.m_GuideData == null);
+		LoginJobs.Until(() => Global.HERO.ObjectInfo.m_Lev == 3);
+		LoginJobs.Until(() => Global.GameMgr.m_GuideData == null);
 		Saved.LoadData();
 		Assert.Equal(2, Saved.GuideDefComplteID);
 	}

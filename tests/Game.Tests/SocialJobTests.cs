@@ -165,8 +165,6 @@ public class SocialJobTests : IDisposable
 		return Lines.ToArray();
 	}
 
-	static void Until(Func<bool> Done) { for (int i = 0; i < 400 && !Done(); i++) Boot.Frames(1); Assert.True(Done()); }
-
 	static void ClickEntry(uint TextId)
 	{
 		string Text = Global.DataMgr.GetInterFaceText(TextId);
@@ -187,7 +185,7 @@ public class SocialJobTests : IDisposable
 		Submit("ChatWindow/Small/InputObject/Input", "hello all");
 		Assert.Equal("hello all", Friend.ReceiveChat(out Ans));
 		Assert.Equal(("Hero", (ushort)ECHAT_TYPE.ECHAT_TYPE_WORLD), (Ans.CharacterInfo.szName, Ans.Type));
-		Until(() => Global.ChatMgr.GetWorldChatList().Count == 1);
+		LoginJobs.Until(() => Global.ChatMgr.GetWorldChatList().Count == 1);
 		Assert.Contains("[All] [Hero] hello all", Lines(Chat.m_SmallChatGrid));
 
 		Friend.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "hi Hero");
@@ -199,10 +197,10 @@ public class SocialJobTests : IDisposable
 		Submit("ChatWindow/Small/InputObject/Input", "psst");
 		Assert.Equal("psst", Friend.ReceiveChat(out Ans));
 		Assert.Equal((ushort)ECHAT_TYPE.ECHAT_TYPE_WHISPER, Ans.Type);
-		Until(() => Lines(Chat.m_SmallChatGrid).Contains("[All] [Friend] hi Hero"));
+		LoginJobs.Until(() => Lines(Chat.m_SmallChatGrid).Contains("[All] [Friend] hi Hero"));
 		LoginJobs.Type("ChatWindow/Small/InputObject/Whisper", "Nobody");
 		Submit("ChatWindow/Small/InputObject/Input", "lost");
-		Until(() => Global.ChatMgr.GetWhisperChatList().Count == 2);
+		LoginJobs.Until(() => Global.ChatMgr.GetWhisperChatList().Count == 2);
 
 		LoginJobs.Click("ChatWindow/Small/ChatBtn");
 		LoginJobs.Click("ChatWindow/Big/TabWhisper");
@@ -218,7 +216,7 @@ public class SocialJobTests : IDisposable
 		Peer Friend = Join("Friend");
 		ANS_CHATTINGMSG Ans;
 		Friend.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "party?");
-		Until(() => Global.ChatMgr.GetWorldChatList().Count == 1);
+		LoginJobs.Until(() => Global.ChatMgr.GetWorldChatList().Count == 1);
 		LoginJobs.Click("ChatWindow/Small/ChatBtn");
 		LoginJobs.Click("ChatWindow/Small/ChatBtn");
 		LoginJobs.Click("ChatWindow/Big/TabWorld");
@@ -243,14 +241,14 @@ public class SocialJobTests : IDisposable
 		Submit("ChatWindow/Big/Input", "follow me");
 		Assert.Equal("follow me", Friend.ReceiveChat(out Ans));
 		Assert.Equal((ushort)ECHAT_TYPE.ECHAT_TYPE_PARTY, Ans.Type);
-		Until(() => Lines(Chat.m_BigChatGrid).SequenceEqual(new[] { "[Party] [Hero] follow me" }));
+		LoginJobs.Until(() => Lines(Chat.m_BigChatGrid).SequenceEqual(new[] { "[Party] [Hero] follow me" }));
 
 		LoginJobs.Click("LeftPartyWindow/Back/List/Grid/LeftPartyCell");
 		ClickEntry(671);
 		Assert.Equal("Put Friend out of the party?", LoginJobs.Label("MsgBox/Text"));
 		LoginJobs.Click("MsgBox/Yes");
 		Assert.Equal(Friend.m_Idx, Friend.Receive<ANS_QUITPARTY>(EPAKCETCMD.ANS_QUITPARTY).Item1.CharacterIdx);
-		Until(() => Global.PartyMgr.IsParty == false && Boot.Find("LeftPartyWindow/Back") == null);
+		LoginJobs.Until(() => Global.PartyMgr.IsParty == false && Boot.Find("LeftPartyWindow/Back") == null);
 
 		REQ_JOINPARTY Back = new REQ_JOINPARTY();
 		Back.Header.Cmd = (ushort)ESEND_CMD.SEND_CMD_JOINPARTY;
@@ -271,7 +269,7 @@ public class SocialJobTests : IDisposable
 		LoginJobs.Click("LeftPartyWindow/Back/Quit");
 		LoginJobs.Click("MsgBox/Yes");
 		Assert.Equal(Global.HERO.ObjectIdentity.m_Idx, Friend.Receive<ANS_QUITPARTY>(EPAKCETCMD.ANS_QUITPARTY).Item1.CharacterIdx);
-		Until(() => Global.PartyMgr.IsParty == false && Boot.Find("LeftPartyWindow/Back") == null);
+		LoginJobs.Until(() => Global.PartyMgr.IsParty == false && Boot.Find("LeftPartyWindow/Back") == null);
 	}
 
 	static void AddFriend(string Name)
@@ -304,31 +302,31 @@ public class SocialJobTests : IDisposable
 		Assert.Equal("Messenger", LoginJobs.Label("HeroMenuWindow/WindowBack/Top/Title"));
 		AddFriend("Nobody");
 		AddFriend("Friend");
-		Until(() => FriendCell("Friend") != null);
+		LoginJobs.Until(() => FriendCell("Friend") != null);
 		AddFriend("Pal");
-		Until(() => FriendCell("Pal") != null);
+		LoginJobs.Until(() => FriendCell("Pal") != null);
 		Assert.Equal(new[] { "Friend", "Pal" }, Global.FriendMgr.FriendList.Select(f => f.szName));
 		Assert.Equal(("Online", "Offline", "2/50"), (FriendCell("Friend").m_LoginStateLabel.text, FriendCell("Pal").m_LoginStateLabel.text, LoginJobs.Label("MessengerWindow/Count")));
 
 		Peer Pal = Join("Pal");
-		Until(() => FriendCell("Pal").m_LoginStateLabel.text == "Online");
+		LoginJobs.Until(() => FriendCell("Pal").m_LoginStateLabel.text == "Online");
 		Pal.Dispose();
-		Until(() => FriendCell("Pal").m_LoginStateLabel.text == "Offline");
+		LoginJobs.Until(() => FriendCell("Pal").m_LoginStateLabel.text == "Offline");
 
 		UICamera.Click(FriendCell("Friend").transform.Find("Menu").gameObject);
 		ClickEntry(3030);
-		Until(() => FriendCell("Friend") == null);
+		LoginJobs.Until(() => FriendCell("Friend") == null);
 	}
 
 	[Fact]
 	public void SystemNoticesShowAsSystemLinesAndHeadline()
 	{
 		ToTown();
-		Until(() => Lines(Chat.m_SmallChatGrid).Contains("[Notice] Hero entered Town."));
+		LoginJobs.Until(() => Lines(Chat.m_SmallChatGrid).Contains("[Notice] Hero entered Town."));
 		Assert.Equal(new[] { "[System] Welcome to Local.", "[Notice] Hero entered Town." }, Lines(Chat.m_SmallChatGrid));
 		Assert.Equal("Welcome to Local.", LoginJobs.Label("SystemMsgWindow/HeadLineStartPos/HeadLine"));
 		Join("Friend");
-		Until(() => Lines(Chat.m_SmallChatGrid).Contains("[Notice] Friend entered Town."));
+		LoginJobs.Until(() => Lines(Chat.m_SmallChatGrid).Contains("[Notice] Friend entered Town."));
 
 		LoginJobs.Click("ChatWindow/Small/ChatBtn");
 		LoginJobs.Click("ChatWindow/Small/ChatBtn");
@@ -342,7 +340,7 @@ public class SocialJobTests : IDisposable
 		ToTown();
 		Peer Friend = Join("Friend");
 		Friend.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "hi");
-		Until(() => Global.ChatMgr.GetWorldChatList().Count == 1);
+		LoginJobs.Until(() => Global.ChatMgr.GetWorldChatList().Count == 1);
 		LoginJobs.Click("ChatWindow/Small/ChatBtn");
 		LoginJobs.Click("ChatWindow/Small/ChatBtn");
 		LoginJobs.Click("ChatWindow/Big/TabWorld");
@@ -363,12 +361,12 @@ public class SocialJobTests : IDisposable
 
 		// A friend from a chat line's friend button comes back in the list pushed on entering the town again.
 		Join("Pal").Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "hello");
-		Until(() => Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().Any(c => c.m_CellText.text.Contains("[Pal]")));
+		LoginJobs.Until(() => Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().Any(c => c.m_CellText.text.Contains("[Pal]")));
 		UICamera.Click(Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_CellText.text.Contains("[Pal]")).gameObject);
 		UICamera.Click(Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_BtnCell.activeSelf).m_Buttons[2].gameObject);
 		Assert.Equal("Add Pal as a friend?", LoginJobs.Label("MsgBox/Text"));
 		LoginJobs.Click("MsgBox/Yes");
-		Until(() => Global.FriendMgr.FriendList.Any(f => f.szName == "Pal"));
+		LoginJobs.Until(() => Global.FriendMgr.FriendList.Any(f => f.szName == "Pal"));
 
 		LoginJobs.Click("SystemMenuWindow/Select");
 		LoginJobs.Click("MsgBox/Yes");
@@ -376,7 +374,7 @@ public class SocialJobTests : IDisposable
 		Assert.Equal(new[] { "1,1,Friend" }, File.ReadAllLines(Util.CFilePath.GetApplicationPathForFile("BlockList.txt")));
 		LoginJobs.Click("SelectWindow/Start");
 		LoginJobs.WaitFor("SystemMenuWindow/Select");
-		Until(() => Global.FriendMgr.FriendList.Any(f => f.szName == "Pal"));	// the hero's info cleared the list
+		LoginJobs.Until(() => Global.FriendMgr.FriendList.Any(f => f.szName == "Pal"));	// the hero's info cleared the list
 		ShowMessenger();
 		LoginJobs.Click("MessengerWindow/TabBlock");
 		Assert.Equal("-", FriendCell("Friend").m_LoginStateLabel.text);
@@ -389,9 +387,9 @@ public class SocialJobTests : IDisposable
 	// A tap on the other player's character in the field targets it; the target window's button opens its menu.
 	static void OpenMenuOn(string Name)
 	{
-		Until(() => Global.ObjectMgr.PCs.Values.Any(c => c.ObjectIdentity.m_Name == Name && c.Unit != null));
+		LoginJobs.Until(() => Global.ObjectMgr.PCs.Values.Any(c => c.ObjectIdentity.m_Name == Name && c.Unit != null));
 		Input.Tap(Global.ObjectMgr.PCs.Values.First(c => c.ObjectIdentity.m_Name == Name).Unit.GetComponentInChildren<Collider>());
-		Until(() => Global.HERO.GetTarget() != null && Global.HERO.GetTarget().ObjectIdentity.m_Name == Name);
+		LoginJobs.Until(() => Global.HERO.GetTarget() != null && Global.HERO.GetTarget().ObjectIdentity.m_Name == Name);
 		LoginJobs.WaitFor("TargetWindow/m_FunctionBtn");
 		LoginJobs.Click("TargetWindow/m_FunctionBtn");
 	}
@@ -422,7 +420,7 @@ public class SocialJobTests : IDisposable
 
 		OpenMenuOn("Friend");
 		ClickEntry(3022);
-		Until(() => Global.FriendMgr.IsFriend(Friend.m_Idx));
+		LoginJobs.Until(() => Global.FriendMgr.IsFriend(Friend.m_Idx));
 		OpenMenuOn("Friend");
 		Assert.Equal(new[] { "Info", "Whisper", "Invite to party" }, Entries());
 		LoginJobs.Click("PopUpMenuWindow/Close");
@@ -431,17 +429,17 @@ public class SocialJobTests : IDisposable
 		// Friend goes (it stood where the next one stands); a blocked player's menu keeps only its info (and a guild
 		// invite, for a hero in a guild).
 		Friend.Dispose();
-		Until(() => !Global.ObjectMgr.PCs.Values.Any(c => c.ObjectIdentity.m_Name == "Friend"));
+		LoginJobs.Until(() => !Global.ObjectMgr.PCs.Values.Any(c => c.ObjectIdentity.m_Name == "Friend"));
 		Peer Foe = Join("Foe");
 		OpenMenuOn("Foe");
 		ClickEntry(3029);
 		Assert.True(Global.FriendMgr.IsBlockUser("Foe"));
 		LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
 		LoginJobs.Click("HeroMenuWindow/WindowBack/MainMenuBtns/Btns/GuildButton");
-		Until(() => !Global.WindowMgr.WaitingWindow.IsActive());
+		LoginJobs.Until(() => !Global.WindowMgr.WaitingWindow.IsActive());
 		LoginJobs.Type("GuildWindow/Create/Name", "Inviters");
 		LoginJobs.Click("GuildWindow/Create/Submit");
-		Until(() => Global.GuildMgr.GuildInfo.HasValue);
+		LoginJobs.Until(() => Global.GuildMgr.GuildInfo.HasValue);
 		LoginJobs.Click("HeroMenuWindow/WindowBack/Top/CloseButton");
 		OpenMenuOn("Foe");
 		Assert.Equal(new[] { "Info", "Invite to guild" }, Entries());

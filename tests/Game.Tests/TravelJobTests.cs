@@ -13,11 +13,7 @@ public class TravelJobTests : IDisposable
 
 	const string GATEKEEPER = "Objects/Npc03.unity3d";
 
-	static void Until(Func<bool> Done)
-	{
-		for (int i = 0; i < 600 && !Done(); i++) Boot.Frames(1);
-		Assert.True(Done());
-	}
+	static void Until(Func<bool> Done) { LoginJobs.Until(Done, 600); }
 
 	// The minimap's map button, the world map tab and the hunting field's button; the move paid (its price) and loaded.
 	public static void ToHuntingField()

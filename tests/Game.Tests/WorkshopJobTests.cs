@@ -15,17 +15,11 @@ public class WorkshopJobTests : IDisposable
 
 	public void Dispose() { LoginJobs.StopClient(); }
 
-	static void Until(Func<bool> Done)
-	{
-		for (int i = 0; i < 400 && !Done(); i++) Boot.Frames(1);
-		Assert.True(Done());
-	}
-
 	// The town, with the requests of the entry answered (a request sent under the net lock is dropped).
 	static void ToTown()
 	{
 		LoginJobs.ToTown();
-		Until(() => !Global.NetworkMgr.IsNetLock());
+		LoginJobs.Until(() => !Global.NetworkMgr.IsNetLock());
 	}
 
 	// The home button, then the hero menu's button of a workshop page, making or alchemy.
@@ -62,7 +56,7 @@ public class WorkshopJobTests : IDisposable
 		long Before = Money();
 
 		LoginJobs.Click(SHOP + "Enhanced/EnhanceBtn");
-		Until(() => LoginJobs.Label(SHOP + "Enhanced/m_ItemIconPos/Icon2D/m_TopTextLabel") == "+1");
+		LoginJobs.Until(() => LoginJobs.Label(SHOP + "Enhanced/m_ItemIconPos/Icon2D/m_TopTextLabel") == "+1");
 		Assert.Equal(1, Global.ItemMgr.FindItem(32).GetEnhanced());
 		Assert.Equal("18/2", LoginJobs.Label(SHOP + "Enhanced/NeedItemIconPos0/Icon2D/m_CountLabel"));
 		Assert.Equal(Before - 500, Money());
@@ -78,8 +72,8 @@ public class WorkshopJobTests : IDisposable
 		Assert.Equal("Iron Ore", LoginJobs.Label(SHOP + "Decompose/List/Grid/DecomposeResultCell/m_ItemNameLabel"));
 
 		LoginJobs.Click(SHOP + "Decompose/DecomposeBtn");
-		Until(() => Global.ItemMgr.FindItem(32) == null && Global.ItemMgr.GetItemCount(4001) == 23);
-		Until(() => Boot.Find(SHOP + "Decompose/List/Grid/DecomposeResultCell") == null);
+		LoginJobs.Until(() => Global.ItemMgr.FindItem(32) == null && Global.ItemMgr.GetItemCount(4001) == 23);
+		LoginJobs.Until(() => Boot.Find(SHOP + "Decompose/List/Grid/DecomposeResultCell") == null);
 		Assert.Equal("4 / 40", LoginJobs.Label("InventoryWindow/m_PageText"));
 	}
 
@@ -95,7 +89,7 @@ public class WorkshopJobTests : IDisposable
 		long Before = Money();
 
 		LoginJobs.Click("MakingWindow/MakeBtn");
-		Until(() => LoginJobs.Label("MakingWindow/Recipe/Item1/Icon2D/m_CountLabel") == "18/2");
+		LoginJobs.Until(() => LoginJobs.Label("MakingWindow/Recipe/Item1/Icon2D/m_CountLabel") == "18/2");
 		Assert.Equal(11ul, Global.ItemMgr.GetItemCount(2001));
 		Assert.Equal(Before - 100, Money());
 	}
@@ -112,9 +106,9 @@ public class WorkshopJobTests : IDisposable
 		long Before = Money();
 
 		LoginJobs.Click("AlchemyWindow/m_AlchemyBtn");
-		Until(() => Global.ItemMgr.GetItemCount(3001) == 4);
+		LoginJobs.Until(() => Global.ItemMgr.GetItemCount(3001) == 4);
 		Assert.Equal(15ul, Global.ItemMgr.GetItemCount(4001));
-		Until(() => LoginJobs.Label("AlchemyWindow/m_ItemNameLabel") == "");
+		LoginJobs.Until(() => LoginJobs.Label("AlchemyWindow/m_ItemNameLabel") == "");
 		Assert.Equal(Before - 200, Money());
 	}
 
@@ -133,7 +127,7 @@ public class WorkshopJobTests : IDisposable
 		Assert.Equal(Global.DataMgr.GetInterFaceText(401), LoginJobs.Label("ItemToolTip/Buttons/Button2/m_Label"));
 		LoginJobs.Click("ItemToolTip/Buttons/Button2");
 		LoginJobs.Click("MsgBoxPoint/OK");
-		Until(() => Boot.Find(SHOP + "Craft/CraftSlotPos0/ItemIcon2D") != null);
+		LoginJobs.Until(() => Boot.Find(SHOP + "Craft/CraftSlotPos0/ItemIcon2D") != null);
 		Assert.Equal(3001, Global.ItemMgr.FindItem(32).GetOptionItem(0).Value.OptionItemId);
 		Assert.Equal(2ul, Global.ItemMgr.GetItemCount(3001));
 		Assert.Equal(Ian - 100, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_IAN));
@@ -143,7 +137,7 @@ public class WorkshopJobTests : IDisposable
 		Assert.Equal(Global.DataMgr.GetInterFaceText(402), LoginJobs.Label("ItemToolTip/Buttons/Button2/m_Label"));
 		LoginJobs.Click("ItemToolTip/Buttons/Button2");
 		LoginJobs.Click("MsgBoxPoint/OK");
-		Until(() => Boot.Find(SHOP + "Craft/CraftSlotPos0/ItemIcon2D") == null);
+		LoginJobs.Until(() => Boot.Find(SHOP + "Craft/CraftSlotPos0/ItemIcon2D") == null);
 		Assert.Equal(0, Global.ItemMgr.FindItem(32).GetOptionItem(0).Value.OptionItemId);
 		Assert.Equal(3ul, Global.ItemMgr.GetItemCount(3001));
 	}
@@ -174,10 +168,10 @@ public class WorkshopJobTests : IDisposable
 		long Before = Money();
 
 		LoginJobs.Click(SHOP + "Polishing/PolishingBtn");
-		Until(() => Global.ItemMgr.FindItem(32).GetPolishingAbilityCount() == 1);
+		LoginJobs.Until(() => Global.ItemMgr.FindItem(32).GetPolishingAbilityCount() == 1);
 		Assert.Equal(1, Global.ItemMgr.FindItem(32).GetPolishingAbility(EABILITY_NUM.EABILITY_NUM_SLOT0));
 		Assert.Equal(Before - 300, Money());
-		Until(() => LoginJobs.Label(SHOP + "Polishing/m_AbilityLabel") != "");
+		LoginJobs.Until(() => LoginJobs.Label(SHOP + "Polishing/m_AbilityLabel") != "");
 	}
 
 	[Fact]
@@ -196,7 +190,7 @@ public class WorkshopJobTests : IDisposable
 		ClickItem(33);
 		Assert.Equal("200", LoginJobs.Label(SHOP + "Reforge/m_ReforgeGoldCostLabel"));
 		LoginJobs.Click(SHOP + "Reforge/ReforgeBtn");
-		Until(() => Global.ItemMgr.FindItem(32).GetReforgeLev() == 1);
+		LoginJobs.Until(() => Global.ItemMgr.FindItem(32).GetReforgeLev() == 1);
 		Assert.Null(Global.ItemMgr.FindItem(33));
 		Assert.Equal(Before - 200, Money());
 	}
@@ -208,13 +202,13 @@ public class WorkshopJobTests : IDisposable
 		ShowMenu("EnhancedButton");
 		LoginJobs.Click(CELL);
 		LoginJobs.Click(SHOP + "Enhanced/EnhanceBtn");
-		Until(() => Global.ItemMgr.FindItem(32).GetEnhanced() == 1);
+		LoginJobs.Until(() => Global.ItemMgr.FindItem(32).GetEnhanced() == 1);
 		LoginJobs.Click(MENU + "Top/BackButton");
 		LoginJobs.Click(MENU + "MainMenuBtns/Btns/AlchemyButton");
 		LoginJobs.Click("AlchemyWindow/List/Grid/AlchemyListCell/m_IconPos/Icon2D");
 		LoginJobs.Click("AlchemyWindow/m_AlchemyBtn");
 		// The bag's first free place (37) holds it.
-		Until(() => Global.ItemMgr.FindItem(37) != null);
+		LoginJobs.Until(() => Global.ItemMgr.FindItem(37) != null);
 		CItem Second = Global.ItemMgr.FindItem(37);
 		Assert.Equal(1001, Second.m_ItemDefID);
 		Assert.Equal(5ul, Global.ItemMgr.GetItemCount(2001));
@@ -231,8 +225,8 @@ public class WorkshopJobTests : IDisposable
 		Assert.Equal("Short Sword", LoginJobs.Label(SHOP + "Descent/m_ItemInfoLabel"));
 
 		LoginJobs.Click(SHOP + "Descent/DescentBtn");
-		Until(() => Global.ItemMgr.FindItem(32) == null && Second.GetEnhanced() == 1);
+		LoginJobs.Until(() => Global.ItemMgr.FindItem(32) == null && Second.GetEnhanced() == 1);
 		Assert.Equal(17ul, Global.ItemMgr.GetItemCount(4001));
-		Until(() => LoginJobs.Label(SHOP + "Descent/m_ItemInfoLabel") == "");
+		LoginJobs.Until(() => LoginJobs.Label(SHOP + "Descent/m_ItemInfoLabel") == "");
 	}
 }
