@@ -181,15 +181,15 @@ public partial class CConnection
 		Send(Writer.Buff, Writer.Size);
 	}
 
-	void Kill(List<MONSTER_INFO> Monsters, int Index)
+	// EXP for the hero (a kill, a clear, a reward): SYN_CHARACTEREXP, and at its full EXP the level-up that the field sees.
+	void AddExp(int Amount)
 	{
-		MONSTER_INFO Monster = Monsters[Index];
 		CHARACTER_INFO Info = m_Character.m_Info;
 		SYN_CHARACTEREXP Exp = new SYN_CHARACTEREXP();
 		Exp.Header = Answer(EPAKCETCMD.SYN_CHARACTEREXP, 0);
 		Exp.Id = Info.Id;
-		Exp.Exp = MONSTER_EXP;
-		Exp.CurExp = Info.Exp += MONSTER_EXP;
+		Exp.Exp = Amount;
+		Exp.CurExp = Info.Exp += Amount;
 		Send(Exp);
 		if (Info.Exp >= Info.MaxExp)
 		{
@@ -202,6 +202,12 @@ public partial class CConnection
 			SendField(LevelUp);
 		}
 		m_Character.m_Info = Info;
+	}
+
+	void Kill(List<MONSTER_INFO> Monsters, int Index)
+	{
+		MONSTER_INFO Monster = Monsters[Index];
+		AddExp(MONSTER_EXP);
 		QuestKill(Monster.Race);
 
 		SYN_DROPITEMLIST DropList = new SYN_DROPITEMLIST();

@@ -338,19 +338,11 @@ public partial class CConnection
 			Ans.Exp = bDouble ? Character.m_RestExp * 2 : Character.m_RestExp;
 			if (bDouble) AddPoint(Character, POINT_CRISTAL, -REST_EXP_PRICE);
 			Character.m_RestExp = 0;
-			Character.m_Info.Exp += Ans.Exp;
 		}
 		Ans.PointType = bDouble ? POINT_CRISTAL : POINT_MONEY;
 		Ans.PointBalance = GetPoint(Character, Ans.PointType);
 		Send(Ans);
-		if (bTake == false) return;
-
-		SYN_CHARACTEREXP Syn = new SYN_CHARACTEREXP();
-		Syn.Header = Answer(EPAKCETCMD.SYN_CHARACTEREXP, 0);
-		Syn.Id = Character.m_Info.Id;
-		Syn.Exp = Ans.Exp;
-		Syn.CurExp = Character.m_Info.Exp;
-		Send(Syn);
+		if (bTake) AddExp(Ans.Exp);
 	}
 
 	// The pets of the characters who meet in a field come out for each other (SYN_PETIN), beside their owners.
