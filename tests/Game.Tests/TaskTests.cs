@@ -6,27 +6,9 @@ using Xunit;
 // The game keeps its managers in statics (Global.*) and the engine stand-in one scene: tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class EngineTests
+// The project's own task (Task.cs, which CTaskManager runs) over the engine stand-in's frames.
+public class TaskTests
 {
-	[Fact]
-	public void BehavioursStartThenUpdateEachFrameAndDestroyOnTime()
-	{
-		Engine.Reset();
-		GameObject shot = new GameObject("Shot");
-		shot.AddComponent<Destroy>();		// Awake schedules the end after its lifetime, 2 s
-		new GameObject("Camera").AddComponent<Camera>().gameObject.tag = "MainCamera";
-		CBilboard board = new GameObject("Board").AddComponent<CBilboard>();
-		board.m_BilbodFlag = true;
-		board.m_RotationAni = new Vector3(0f, 10f, 0f);
-
-		for (int i = 0; i < 3; i++) Engine.RunFrame();
-		Assert.Equal(30f, board.transform.eulerAngles.y, 3);	// Start found the camera, then three Updates
-
-		int frames = 3;
-		while (shot != null && frames < 100) { Engine.RunFrame(); frames++; }
-		Assert.InRange(frames, 60, 61);
-	}
-
 	static IEnumerator Steps(List<float> log)
 	{
 		log.Add(Time.time);
