@@ -198,11 +198,13 @@ public class WorkshopJobTests : IDisposable
 	[Fact]
 	public void DescentGivesASecondSwordTheEnhancedSwordsStep()
 	{
-		// The sword enhanced to +1, a second sword from five potions.
+		// The sword enhanced to +2 (the enhance page's last step), a second sword from five potions.
 		ShowMenu("EnhancedButton");
 		LoginJobs.Click(CELL);
 		LoginJobs.Click(SHOP + "Enhanced/EnhanceBtn");
 		LoginJobs.Until(() => Global.ItemMgr.FindItem(32).GetEnhanced() == 1);
+		LoginJobs.Click(SHOP + "Enhanced/EnhanceBtn");
+		LoginJobs.Until(() => Global.ItemMgr.FindItem(32).GetEnhanced() == 2);
 		LoginJobs.Click(MENU + "Top/BackButton");
 		LoginJobs.Click(MENU + "MainMenuBtns/Btns/AlchemyButton");
 		LoginJobs.Click("AlchemyWindow/List/Grid/AlchemyListCell/m_IconPos/Icon2D");
@@ -213,20 +215,20 @@ public class WorkshopJobTests : IDisposable
 		Assert.Equal(1001, Second.m_ItemDefID);
 		Assert.Equal(5ul, Global.ItemMgr.GetItemCount(2001));
 
-		// On the descent page the +1 sword is the material, the new one the item; the ore pays.
+		// On the descent page the +2 sword is the material, the new one the item; the ore pays.
 		LoginJobs.Click(MENU + "Top/BackButton");
 		LoginJobs.Click(MENU + "MainMenuBtns/Btns/DescentButton");
 		ClickItem(32);
 		LoginJobs.Click("ItemToolTip/Buttons/Button1");
-		Assert.Equal("+1", LoginJobs.Label(SHOP + "Descent/m_MaterialItemIconPos/Icon2D/m_TopTextLabel"));
-		Assert.Equal("18/1", LoginJobs.Label(SHOP + "Descent/m_NeedItemIconPos/Icon2D/m_CountLabel"));
+		Assert.Equal("+2", LoginJobs.Label(SHOP + "Descent/m_MaterialItemIconPos/Icon2D/m_TopTextLabel"));
+		Assert.Equal("16/1", LoginJobs.Label(SHOP + "Descent/m_NeedItemIconPos/Icon2D/m_CountLabel"));
 		ClickItem(37);
 		LoginJobs.Click("ItemToolTip/Buttons/Button3");
 		Assert.Equal("Short Sword", LoginJobs.Label(SHOP + "Descent/m_ItemInfoLabel"));
 
 		LoginJobs.Click(SHOP + "Descent/DescentBtn");
-		LoginJobs.Until(() => Global.ItemMgr.FindItem(32) == null && Second.GetEnhanced() == 1);
-		Assert.Equal(17ul, Global.ItemMgr.GetItemCount(4001));
+		LoginJobs.Until(() => Global.ItemMgr.FindItem(32) == null && Second.GetEnhanced() == 2);
+		Assert.Equal(15ul, Global.ItemMgr.GetItemCount(4001));
 		LoginJobs.Until(() => LoginJobs.Label(SHOP + "Descent/m_ItemInfoLabel") == "");
 	}
 }
