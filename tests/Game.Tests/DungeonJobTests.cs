@@ -57,6 +57,23 @@ public class DungeonJobTests : IDisposable
 		Assert.Null(Boot.Find(ENTER + "Challenge/Challenge2"));
 	}
 
+	// The hard tab's dungeon has a price: its enter button asks for it in the price box; a new hero has no action
+	// points, so its OK tells how many more.
+	[Fact]
+	public void PricedDungeonsEnterAsksForItsPrice()
+	{
+		ShowDungeon();
+		LoginJobs.Click(ENTER + "Dungeon/Tab1");
+		LoginJobs.Click(ENTER + "Dungeon/Elite1");
+		LoginJobs.Click(ENTER + "Enter/OneEnter");
+		Assert.Equal("Enter for 10 Action Points?", LoginJobs.Label("MsgBoxPoint/Text"));
+		Assert.Equal("10", LoginJobs.Label("MsgBoxPoint/Value"));
+
+		LoginJobs.Click("MsgBoxPoint/OK");
+		Assert.Contains("You need 10 more Action Points.", Global.WindowMgr.GetActiveWindow<CPopUpNoticeWindow>(EWINDOW_ID.PopUpNoticeWindow)
+			.m_PopUpNoticePos.GetComponentsInChildren<UILabel>().Select(l => l.text));
+	}
+
 	[Fact]
 	public void DailyMissionPicksATargetAndIsSecuredForCrystals()
 	{
