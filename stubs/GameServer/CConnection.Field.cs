@@ -208,7 +208,7 @@ public partial class CConnection
 	{
 		MONSTER_INFO Monster = Monsters[Index];
 		AddExp(MONSTER_EXP);
-		QuestKill(Monster.Race);
+		QuestCount(EQUEST_SUBJECTTYPE.EQUEST_SUBJECTTYPE_KILLMONSTER, Monster.Race);
 
 		SYN_DROPITEMLIST DropList = new SYN_DROPITEMLIST();
 		DropList.Header = Answer(EPAKCETCMD.SYN_DROPITEMLIST, 0);

@@ -84,6 +84,22 @@ public partial class CConnection
 		return Item;
 	}
 
+	// Adds points or an item (EPROPERTY_TYPE) to the held records and sends the change: SYN_UPDATEPOINT (its Log the client's
+	// eitemPointLog) or SYN_ADDITEM.
+	void SynAdd(ushort Type, ushort Id, int Amount, byte Log)
+	{
+		if (Type == PROPERTY_POINT)
+		{
+			POINT_INFO Point = AddPoint(m_Character, Id, Amount);
+			Send(new SYN_UPDATEPOINT { Header = Answer(EPAKCETCMD.SYN_UPDATEPOINT, 0), Type = Point.Type, Balance = Point.Balance, Log = Log });
+			return;
+		}
+		CPacketWriter Writer = new CPacketWriter();
+		Writer.Write(new SYN_ADDITEM { Header = Answer(EPAKCETCMD.SYN_ADDITEM, 0), ItemNum = 1, Log = Log });
+		Writer.Write(AddBagItem(Id, Amount));
+		Send(Writer.Buff, Writer.Size);
+	}
+
 	int FindItem(ushort Pos)
 	{
 		return m_Character.m_Items.FindIndex(i => i.Pos == Pos);

@@ -1,8 +1,10 @@
 // Part of the game-server stand-in: the town's NPCs and what they give (talk, friendship, the shop),
 // quests, achievements and attendance. The stand-in holds per character what the client asked for
 // (friendship with each NPC, quests in progress, achievements, attendance) and answers from it;
-// results are plain: a talk or a gift raises friendship by a fixed step, a quest step counts one,
-// a quest's reward raises the level by one, an achievement claimed gives a fixed sum of points.
+// results are plain: a talk or a gift raises friendship by a fixed step, a quest's step counts one
+// (a talk to the NPC it names, a kill of its monster, its place reached) up to its count, a quest's
+// reward and a day's attendance pay their rows, an item sold pays its price, an achievement claimed
+// gives a fixed sum of points.
 using System;
 using System.Collections.Generic;
 using NetWork.Tcp;
@@ -27,13 +29,17 @@ public partial class CConnection
 		new NPC_INFO { Id = 50001, Race = 1, FieldId = TOWN_FIELD_ID, PosX = FIELD_CENTER + 4f, PosY = FIELD_CENTER + 4f, DestPosX = FIELD_CENTER + 4f, DestPosY = FIELD_CENTER + 4f, DirY = -1f, MoveSpeed = 1f },
 		new NPC_INFO { Id = 50002, Race = 2, FieldId = TOWN_FIELD_ID, PosX = FIELD_CENTER - 4f, PosY = FIELD_CENTER + 4f, DestPosX = FIELD_CENTER - 4f, DestPosY = FIELD_CENTER + 4f, DirY = -1f, MoveSpeed = 1f },
 	};
-	// The shop's goods (price in money, SHOPITEM_INFO.Amount) and what the stand-in pays for an item sold.
+	// The shop's goods (price in money, SHOPITEM_INFO.Amount).
 	static readonly SHOPITEM_INFO[] g_ShopItems =
 	{
 		new SHOPITEM_INFO { Pos = 0, ItemId = 3050, Type = PROPERTY_POINT, ObjectId = POINT_MONEY, Amount = 50 },
 		new SHOPITEM_INFO { Pos = 1, ItemId = 3051, Type = PROPERTY_POINT, ObjectId = POINT_MONEY, Amount = 200 },
 	};
-	const int SELL_PRICE_DIVISOR = 2;
+	// What an item sold pays in money, each: its itemdef Price, which the sell tab shows.
+	static readonly (ushort ItemId, int Price)[] g_SellPrices =
+	{
+		(ITEM_SWORD, 100), (ITEM_ARMOR, 100), (ITEM_POTION, 10), (ITEM_CRAFTJEWEL, 50), (ITEM_MATERIAL, 5), (3050, 25), (3051, 100),
+	};
 	// Friendship: a talk and a gift raise it by a step; at the npcfriendship row's Friendship the client asks for the reward.
 	const int FRIENDSHIP_TALK = 20;
 	const int FRIENDSHIP_GIFT = 50;
@@ -45,8 +51,30 @@ public partial class CConnection
 	// The game's values (EPROPERTY_TYPE, EPOINT_TYPE, EATTEND_TYPE, EQUEST_STATE) that the stand-in's packets carry.
 	const ushort PROPERTY_POINT = 1, POINT_ACHIEVE = 5, ATTEND_MONTH = 1, ATTEND_WEEK = 2;
 	const byte QUEST_ACTIVE = 2, QUEST_COMPLETE = 4;
-	// The kill quest (questdef 3) and the monster it counts (monsterdef 1, the hunting field's Slime).
-	const ushort KILL_QUEST_ID = 3, KILL_QUEST_MONSTER = 1;
+	// Each quest's step (its questdef ProcessId's questprocess row): what it counts (a talk to the NPC of that npcdef row: the
+	// elder; a place reached; a kill of that monsterdef row: the hunting field's Slime) and its count (SubjectValue).
+	static readonly (ushort QuestId, EQUEST_SUBJECTTYPE Type, ushort SubjectId, int Count)[] g_QuestSteps =
+	{
+		(1, EQUEST_SUBJECTTYPE.EQUEST_SUBJECTTYPE_NPCTALK, 2, 1),
+		(2, EQUEST_SUBJECTTYPE.EQUEST_SUBJECTTYPE_FIND, 0, 1),
+		(3, EQUEST_SUBJECTTYPE.EQUEST_SUBJECTTYPE_KILLMONSTER, 1, 2),
+	};
+	// Each quest's reward (its questdef PostRewardId's questreward rows), as the NPC window shows it: EXP.
+	static readonly (ushort QuestId, EQUEST_REWARDTYPE Type, ushort ObjectId, int Value)[] g_QuestRewards =
+	{
+		(1, EQUEST_REWARDTYPE.EQUEST_REWARDTYPE_EXP, 0, 100),
+		(2, EQUEST_REWARDTYPE.EQUEST_REWARDTYPE_EXP, 0, 200),
+		(3, EQUEST_REWARDTYPE.EQUEST_REWARDTYPE_EXP, 0, 100),
+	};
+	// Each day's attendance reward (attendrewardlist: the attendance, the days attended before, EPROPERTY_TYPE, id, amount), as
+	// the event window shows it: the monthly one 100, 200, 300 money, the weekly one 50 money a day.
+	static readonly (ushort Id, uint Attend, ushort Type, ushort ItemId, int Amount)[] g_AttendRewards =
+	{
+		(ATTEND_MONTH, 0, PROPERTY_POINT, POINT_MONEY, 100), (ATTEND_MONTH, 1, PROPERTY_POINT, POINT_MONEY, 200), (ATTEND_MONTH, 2, PROPERTY_POINT, POINT_MONEY, 300),
+		(ATTEND_WEEK, 0, PROPERTY_POINT, POINT_MONEY, 50), (ATTEND_WEEK, 1, PROPERTY_POINT, POINT_MONEY, 50), (ATTEND_WEEK, 2, PROPERTY_POINT, POINT_MONEY, 50),
+		(ATTEND_WEEK, 3, PROPERTY_POINT, POINT_MONEY, 50), (ATTEND_WEEK, 4, PROPERTY_POINT, POINT_MONEY, 50), (ATTEND_WEEK, 5, PROPERTY_POINT, POINT_MONEY, 50),
+		(ATTEND_WEEK, 6, PROPERTY_POINT, POINT_MONEY, 50),
+	};
 
 	// A new character has one achievement done and not claimed (achievedef 1 with progress 1, no process claimed yet)
 	// and a monthly and a weekly attendance to claim.
@@ -99,14 +127,13 @@ public partial class CConnection
 		return Info;
 	}
 
-	// A talk counts a step of each quest in progress but the kill quest (before the answer, so that the window opens on a quest done).
-	// Rtn is the communion state the window opens on: 0 (talk) until the hero has talked to this NPC, then 1 (gift).
+	// A talk counts a step of each quest in progress whose step names this NPC (before the answer, so that the window opens on a
+	// quest done). Rtn is the communion state the window opens on: 0 (talk) until the hero has talked to this NPC, then 1 (gift).
 	[Answers(ESEND_CMD.SEND_CMD_NPCTALK)]
 	void AnsNpcTalk(CPacketReader Reader)
 	{
 		REQ_NPCTALK Req = Reader.Read<REQ_NPCTALK>();
-		for (int i = 0; i < m_Character.m_Quests.Count; i++)
-			if (m_Character.m_Quests[i].State == QUEST_ACTIVE && m_Character.m_Quests[i].QuestId != KILL_QUEST_ID) QuestStep(i);
+		QuestCount(EQUEST_SUBJECTTYPE.EQUEST_SUBJECTTYPE_NPCTALK, Array.Find(g_Npcs, n => n.Id == Req.NpcId).Race);
 		ANS_NPCTALK Ans = new ANS_NPCTALK();
 		Ans.Header = Answer(EPAKCETCMD.ANS_NPCTALK, (short)(m_Character.m_NpcTalked.Contains(Req.NpcId) ? 1 : 0));
 		Ans.NpcId = Req.NpcId;
@@ -226,7 +253,7 @@ public partial class CConnection
 		Send(Writer.Buff, Writer.Size);
 	}
 
-	// The items go from the bag; the stand-in pays half the shop's price for each one it sells, nothing for others.
+	// The items go from the bag; each pays its price (g_SellPrices).
 	[Answers(ESEND_CMD.SEND_CMD_SELLITEM)]
 	void AnsSellItem(CPacketReader Reader)
 	{
@@ -240,7 +267,7 @@ public partial class CConnection
 			if (Index < 0) continue;
 			ITEM_INFO Item = m_Character.m_Items[Index];
 			m_Character.m_Items.RemoveAt(Index);
-			Money += Array.Find(g_ShopItems, g => g.ItemId == Item.ItemId).Amount / SELL_PRICE_DIVISOR * Item.Amount;
+			Money += Array.Find(g_SellPrices, p => p.ItemId == Item.ItemId).Price * Item.Amount;
 			Item.Amount = 0;
 			Sold.Add(Item);
 		}
@@ -271,7 +298,7 @@ public partial class CConnection
 		if (bHeld == false) SynQuestInfo(Quest);
 	}
 
-	// A step of a quest (a talk, a kill, a place reached) counts one; the client sees when the process's count is reached.
+	// The client's count of a step (a place reached); the client sees when the process's count is reached.
 	[Answers(ESEND_CMD.SEND_CMD_QUESTPROCESS)]
 	void AnsQuestProcess(CPacketReader Reader)
 	{
@@ -284,22 +311,28 @@ public partial class CConnection
 		if (Index >= 0) QuestStep(Index);
 	}
 
-	// A kill of its monster counts a step of the kill quest in progress.
-	void QuestKill(ushort MonsterId)
+	// A talk to an NPC or a kill of a monster (its npcdef, monsterdef row) counts a step of each quest in progress whose step names it.
+	void QuestCount(EQUEST_SUBJECTTYPE Type, ushort SubjectId)
 	{
-		int Index = m_Character.m_Quests.FindIndex(q => q.QuestId == KILL_QUEST_ID && q.State == QUEST_ACTIVE);
-		if (MonsterId == KILL_QUEST_MONSTER && Index >= 0) QuestStep(Index);
+		for (int i = 0; i < m_Character.m_Quests.Count; i++)
+		{
+			SYN_QUEST_INFO Quest = m_Character.m_Quests[i];
+			if (Quest.State == QUEST_ACTIVE && Array.Exists(g_QuestSteps, s => s.QuestId == Quest.QuestId && s.Type == Type && s.SubjectId == SubjectId)) QuestStep(i);
+		}
 	}
 
+	// A step counts one, up to its count.
 	void QuestStep(int Index)
 	{
 		SYN_QUEST_INFO Quest = m_Character.m_Quests[Index];
+		if (Quest.Progress >= Array.Find(g_QuestSteps, s => s.QuestId == Quest.QuestId).Count) return;
 		Quest.Progress++;
 		m_Character.m_Quests[Index] = Quest;
 		SynQuestInfo(Quest);
 	}
 
-	// The quest is complete and its reward raises the hero's level by one.
+	// The quest is complete and pays its reward: EXP with the kill's level-up, points or an item (SYN_UPDATEPOINT with the quest
+	// reward's box, SYN_ADDITEM).
 	[Answers(ESEND_CMD.SEND_CMD_QUESTREWARD)]
 	void AnsQuestReward(CPacketReader Reader)
 	{
@@ -313,14 +346,12 @@ public partial class CConnection
 		Quest.State = QUEST_COMPLETE;
 		m_Character.m_Quests[Index] = Quest;
 		SynQuestInfo(Quest);
-
-		m_Character.m_Info.Lev++;
-		SYN_CHARACTERLEVELUP Level = new SYN_CHARACTERLEVELUP();
-		Level.Header = Answer(EPAKCETCMD.SYN_CHARACTERLEVELUP, 0);
-		Level.Id = m_Character.m_Info.Id;
-		Level.Lev = m_Character.m_Info.Lev;
-		Level.MaxExp = (int)m_Character.m_Info.MaxExp;
-		Send(Level);
+		foreach (var Reward in Array.FindAll(g_QuestRewards, r => r.QuestId == Quest.QuestId))
+		{
+			if (Reward.Type == EQUEST_REWARDTYPE.EQUEST_REWARDTYPE_EXP) AddExp(Reward.Value);
+			else if (Reward.Type == EQUEST_REWARDTYPE.EQUEST_REWARDTYPE_POINT) SynAdd(PROPERTY_POINT, Reward.ObjectId, Reward.Value, (byte)eitemPointLog.POINT_QUEST_REWARD);
+			else if (Reward.Type == EQUEST_REWARDTYPE.EQUEST_REWARDTYPE_ITEM) SynAdd(PROPERTY_ITEM, Reward.ObjectId, Reward.Value, 0);
+		}
 	}
 
 	void SynQuestInfo(SYN_QUEST_INFO Quest)
@@ -386,7 +417,7 @@ public partial class CConnection
 		Send(Writer.Buff, Writer.Size);
 	}
 
-	// Today's attendance claimed: Rtn 1 with the days before it (the client counts this one), a sum of money.
+	// Today's attendance claimed: Rtn 1 with the days before it (the client counts this one); the day's reward paid.
 	[Answers(ESEND_CMD.SEND_CMD_ATTENDREWARD)]
 	void AnsAttendReward(CPacketReader Reader)
 	{
@@ -398,6 +429,8 @@ public partial class CConnection
 		if (Index >= 0)
 		{
 			ATTEND_INFO Attend = m_Character.m_Attends[Index];
+			var Reward = Array.Find(g_AttendRewards, r => r.Id == Attend.Id && r.Attend == Attend.Attend);
+			SynAdd(Reward.Type, Reward.ItemId, Reward.Amount, 0);
 			Ans.Attend = Attend.Attend;
 			Attend.Attend++;
 			Attend.bReward = 0;

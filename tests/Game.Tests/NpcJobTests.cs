@@ -73,7 +73,7 @@ public class NpcJobTests : IDisposable
 	}
 
 	// The number box asks how many (one by default); the goods go into the bag and their price from the money. The sell tab
-	// takes a bag item up (a click on it in the inventory), and the sale gives half the shop's price back.
+	// takes bag items up (a click on each in the inventory), and the sale pays the price it shows.
 	[Fact]
 	public void ShopSellsGoodsForMoneyAndBuysBagItems()
 	{
@@ -100,17 +100,22 @@ public class NpcJobTests : IDisposable
 
 		LoginJobs.Click("NpcStoreWindow/Tab/Sell");
 		Assert.Equal("Sell", LoginJobs.Label("NpcStoreWindow/Back"));
-		UICamera.Click(UnityEngine.Object.FindObjectsOfType<CItemIcon2D>().First(i => i.m_Item != null && i.m_Item.m_ItemDefID == 3050).gameObject);
-		Boot.Frames(1);
-		Assert.Equal("50", LoginJobs.Label("NpcStoreWindow/Icons/Gold"));
+		foreach (ushort ItemId in new ushort[] { 3050, 1001 })
+		{
+			UICamera.Click(UnityEngine.Object.FindObjectsOfType<CItemIcon2D>().First(i => i.m_Item != null && i.m_Item.m_ItemDefID == ItemId).gameObject);
+			Boot.Frames(1);
+		}
+		Assert.Equal("150", LoginJobs.Label("NpcStoreWindow/Icons/Gold"));
 		LoginJobs.Click("NpcStoreWindow/SellBtn");
 		LoginJobs.Click("MsgBox/Yes");
 		LoginJobs.Until(() => Global.ItemMgr.GetItemCount(3050) == 0);
-		Assert.Equal(Start - 100 + 50, Money);
+		Assert.Equal(0u, Global.ItemMgr.GetItemCount(1001));
+		Assert.Equal(Start - 100 + 150, Money);
 	}
 
-	// The quest given by itself is tracked; a talk counts its step; its tracker cell walks the hero to the elder, who turns
-	// it in (a level up) and offers the next quest (go to a place), accepted after its text pages; the quest log lists it.
+	// The quest given by itself is tracked; a talk to the merchant counts nothing, the elder's (the NPC its step names) counts its
+	// step once; he turns it in (its 100 EXP, a level up) and offers the next quest (go to a place), accepted after its text
+	// pages; the quest log lists it.
 	[Fact]
 	public void QuestsAreTrackedTurnedInAtTheElderAndListedInTheLog()
 	{
@@ -121,10 +126,13 @@ public class NpcJobTests : IDisposable
 
 		TalkTo(MERCHANT);
 		LoginJobs.Click("NpcWindow/Close");
-		Assert.Equal("Done", LoginJobs.Label(CELL + "State"));
+		Assert.Equal("In progress", LoginJobs.Label(CELL + "State"));
 
-		LoginJobs.Click("LeftQuestWindow/WindowBack/List/Grid/LeftQuestCell");
-		LoginJobs.WaitFor("NpcWindow/Name");
+		TalkTo(ELDER);
+		LoginJobs.Click("NpcWindow/Close");
+		Assert.Equal("Done", LoginJobs.Label(CELL + "State"));
+		TalkTo(ELDER);
+		Assert.Equal(1, Global.QuestMgr.GetQuest(1).m_QuestInfo.Value.Progress);
 		Assert.Equal("Elder Bran", LoginJobs.Label("NpcWindow/Name"));
 		Assert.Equal("Ah, there you are! Welcome to town.", LoginJobs.Label("NpcWindow/Text"));
 		Assert.Equal("100", LoginJobs.Label("NpcWindow/QuestReward/Reward0/Icon2D/m_CountLabel"));
@@ -199,11 +207,12 @@ public class NpcJobTests : IDisposable
 	}
 
 	// The bottom window's attendance button opens the hero menu's event window on the monthly attendance, which claims
-	// today's reward: the first day is marked; the weekly tab claims its own.
+	// today's reward: the first day is marked and its 100 money paid; the weekly tab claims its own (50).
 	[Fact]
 	public void AttendanceMarksTheDayClaimed()
 	{
 		LoginJobs.ToTown();
+		long Start = Money;
 		LoginJobs.Click("BottomWindow/AttendBtn");
 		LoginJobs.WaitFor("EventWindow/Attendance/Fixed/Day0/Day");
 		Assert.Equal("Monthly Attendance", LoginJobs.Label("EventWindow/Title"));
@@ -212,6 +221,7 @@ public class NpcJobTests : IDisposable
 		Assert.NotNull(Boot.Find("EventWindow/Attendance/Fixed/Day0/Complete"));
 		Assert.Null(Boot.Find("EventWindow/Attendance/Fixed/Day1/Complete"));
 		Assert.Equal("x100", LoginJobs.Label("EventWindow/Attendance/Fixed/Day0/Amount"));
+		LoginJobs.Until(() => Money == Start + 100);
 
 		LoginJobs.Click("EventWindow/Btns/Btn4");
 		Assert.Equal("Weekly Attendance", LoginJobs.Label("EventWindow/Title"));
@@ -219,6 +229,7 @@ public class NpcJobTests : IDisposable
 		Assert.Equal("Day 1", LoginJobs.Label("EventWindow/WeekAttendance/Day0/Title"));
 		Assert.NotNull(Boot.Find("EventWindow/WeekAttendance/Day0/Complete"));
 		Assert.Null(Boot.Find("EventWindow/WeekAttendance/Day1/Complete"));
+		LoginJobs.Until(() => Money == Start + 150);
 	}
 
 	// A new character's guide: its button opens the guide NPC's pages, and their end saves the guide done (GD_<server>).
@@ -232,7 +243,7 @@ public class NpcJobTests : IDisposable
 		Assert.Equal("Welcome, hero! Elder Bran is waiting for you.", LoginJobs.Label("GuideWindow/Guid/NpcTalk/Label"));
 		Assert.Equal("Next", LoginJobs.Label("GuideWindow/Guid/NpcTalk/Next/Label"));
 		LoginJobs.Click("GuideWindow/Guid/NpcTalk/Next");
-		Assert.Equal("Tap the quest on the left to walk to him.", LoginJobs.Label("GuideWindow/Guid/NpcTalk/Label"));
+		Assert.Equal("Tap him to walk over and talk to him.", LoginJobs.Label("GuideWindow/Guid/NpcTalk/Label"));
 		Assert.Equal("Close", LoginJobs.Label("GuideWindow/Guid/NpcTalk/Next/Label"));
 		LoginJobs.Click("GuideWindow/Guid/NpcTalk/Next");
 		Assert.Null(Boot.Find("GuideWindow/Guid/NpcTalk/Label"));
@@ -245,8 +256,6 @@ public class NpcJobTests : IDisposable
 		Assert.NotNull(Boot.Find(LOCK));
 		LoginJobs.Click(MENU + "Top/CloseButton");
 
-		TalkTo(MERCHANT);
-		LoginJobs.Click("NpcWindow/Close");
 		TalkTo(ELDER);
 		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
 		LoginJobs.Until(() => Global.HERO.ObjectInfo.m_Lev == 2);
@@ -272,6 +281,7 @@ public class NpcJobTests : IDisposable
 		TalkTo(ELDER);
 		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
 		LoginJobs.Until(() => Global.HERO.ObjectInfo.m_Lev == 3);
+		Assert.Equal(100u, Global.HERO.ObjectInfo.m_Exp);
 		LoginJobs.Until(() => Global.GameMgr.m_GuideData == null);
 		Saved.LoadData();
 		Assert.Equal(2, Saved.GuideDefComplteID);
