@@ -100,6 +100,15 @@ public partial class CConnection
 		Send(Writer.Buff, Writer.Size);
 	}
 
+	// Takes Amount of the item from its bag stack; the client gets the stack's new amount as an item used (ANS_USEITEM).
+	void SpendBagItem(ushort ItemId, int Amount)
+	{
+		ANS_USEITEM Used = new ANS_USEITEM();
+		Used.Header = Answer(EPAKCETCMD.ANS_USEITEM, 0);
+		Used.ItemInfo = AddBagItem(ItemId, -Amount);
+		Send(Used);
+	}
+
 	int FindItem(ushort Pos)
 	{
 		return m_Character.m_Items.FindIndex(i => i.Pos == Pos);

@@ -1,8 +1,9 @@
 // Part of the game-server stand-in: the portal NPC, death and revival, transformation. The town's gatekeeper
 // (npcdef 3, its only function the portal: npcfunclist, npcportal) takes the character to the hunting field.
 // A monster of the hunting field that a skill leaves alive hits back once for a tenth of the character's full
-// HP (one hit for each skill use); at 0 HP the character dies. A revival by item or crystals brings it back
-// where it fell, the plain one in the town's middle, with full HP and MP. Each skill use on monsters fills a
+// HP (one hit for each skill use); at 0 HP the character dies. A revival by item or crystals (what the revival window
+// names: a Healing Potion, the pointuse row's crystals) brings it back where it fell, the plain one in the town's middle,
+// with full HP and MP. Each skill use on monsters fills a
 // quarter of the TP; with full TP the registered transform (issue 25's TransformWindow) runs for TRANSFORM_TIME
 // (its transformdef LifeTime), its skill held from the start, then ends.
 using System;
@@ -20,6 +21,9 @@ public partial class CCharacter
 public partial class CConnection
 {
 	const byte REVIVE_NORMAL = 2;	// EREVIVE_TYPE_NORMAL: back to the town
+	// What the revival window names: the item its item button spends, the crystals of its pointuse row (EPOINTUSE_TYPE_REVIVE).
+	const ushort REVIVE_ITEM = ITEM_POTION;
+	const int REVIVE_PRICE = 10;
 	const int MAX_TP = 100;
 	const uint TRANSFORM_TIME = 3000;
 	// The skill of the owned transform (skilldef, transformskilldef).
@@ -119,6 +123,17 @@ public partial class CConnection
 	void AnsRevive(CPacketReader Reader)
 	{
 		REQ_REVIVE Req = Reader.Read<REQ_REVIVE>();
+		bool bItem = Req.ReviveType == (byte)EREVIVE_TYPE.EREVIVE_TYPE_USEITEM, bCash = Req.ReviveType == (byte)EREVIVE_TYPE.EREVIVE_TYPE_USECASH;
+		ANS_REVIVE Ans = new ANS_REVIVE();
+		Ans.Header = Answer(EPAKCETCMD.ANS_REVIVE, (short)(bItem && m_Character.m_Items.Exists(i => i.ItemId == REVIVE_ITEM && i.Pos >= INVEN_POS_MIN) == false ? EERROR_CODE.NOTENOUGH_ITEM
+			: bCash && GetPoint(m_Character, POINT_CRISTAL) < REVIVE_PRICE ? EERROR_CODE.NOTENOUGH_POINT : 0));
+		if (Ans.Header.Rtn < 0)
+		{
+			Send(Ans);
+			return;
+		}
+		if (bItem) SpendBagItem(REVIVE_ITEM, 1);
+		if (bCash) SynAdd(PROPERTY_POINT, POINT_CRISTAL, -REVIVE_PRICE, 0);
 		CHARACTER_INFO Info = m_Character.m_Info;
 		Info.CurHp = Info.MaxHp;
 		Info.CurMp = Info.MaxMp;
@@ -135,8 +150,6 @@ public partial class CConnection
 			Info.PosY = Info.DestPosY;
 		}
 		m_Character.m_Info = Info;
-		ANS_REVIVE Ans = new ANS_REVIVE();
-		Ans.Header = Answer(EPAKCETCMD.ANS_REVIVE, 0);
 		Ans.CurHp = Info.CurHp;
 		Ans.CurMp = Info.CurMp;
 		Ans.FieldId = Info.FieldId;

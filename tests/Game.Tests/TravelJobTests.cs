@@ -73,21 +73,45 @@ public class TravelJobTests : IDisposable
 		return MaxHp;
 	}
 
-	// A revival by item stands up where the hero fell, with full HP.
+	// A revival by item spends the item the window names and stands up where the hero fell, with full HP.
 	[Fact]
 	public void MonstersHitBackTheHeroDiesAndRevivesWhereItFell()
 	{
 		int MaxHp = DieInTheHuntingField();
 		Assert.Equal("You have fallen.", LoginJobs.Label("RevivalWindow/Sub"));
 		Assert.StartsWith("Back to town (", LoginJobs.Label("RevivalWindow/Move/m_Label"));
+		Assert.Equal("Revive with a Healing Potion", LoginJobs.Label("RevivalWindow/Item/Label"));
 
 		Vector3 Fell = Global.HERO.Unit.ModelTransform.position;
+		uint Potions = Global.ItemMgr.GetItemCount(2001);
 		LoginJobs.Click("RevivalWindow/Item");
 		Until(() => !Global.HERO.ObjectState.IsDie);
+		Assert.Equal(Potions - 1, Global.ItemMgr.GetItemCount(2001));
 		Assert.Equal(MaxHp, Global.HERO.ObjectStatus.m_HP);
 		Assert.Equal(1001, Global.SceneMgr.CurrentFieldID);
 		Assert.InRange(Vector3.Distance(Fell, Global.HERO.Unit.ModelTransform.position), 0f, 1f);
 		Assert.Null(Boot.Find("RevivalWindow/Item"));
+	}
+
+	// With none of the item its revival is refused; the crystal revival costs the window's price (pointuse) and stands up there.
+	[Fact]
+	public void WithoutTheItemTheItemRevivalIsRefusedAndTheCrystalsRevive()
+	{
+		DieInTheHuntingField();
+		Global.NetworkMgr.ReqRemoveItem(Global.ItemMgr.FindItemByItemDefId(2001).m_SlotPos);
+		Until(() => Global.ItemMgr.GetItemCount(2001) == 0);
+		LoginJobs.Click("RevivalWindow/Item");
+		Until(() => Boot.ScreenText().Contains("Not enough items."));
+		Assert.True(Global.HERO.ObjectState.IsDie);
+
+		long Cristal = Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL);
+		Assert.Equal("10", LoginJobs.Label("RevivalWindow/Cash/Price"));
+		LoginJobs.Click("RevivalWindow/Cash");
+		Assert.Equal("Revive here for 10?", LoginJobs.Label("MsgBox/Text"));
+		LoginJobs.Click("MsgBox/Yes");
+		Until(() => !Global.HERO.ObjectState.IsDie);
+		Assert.Equal(Cristal - 10, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL));
+		Assert.Equal(1001, Global.SceneMgr.CurrentFieldID);
 	}
 
 	// The revival window's town button: the town loads and the hero stands up in its middle.
