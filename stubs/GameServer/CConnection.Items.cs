@@ -210,7 +210,7 @@ public partial class CConnection
 		Send(Ans);
 	}
 
-	// Stats and gear score: plain values from the level and the count of worn items.
+	// Stats and gear score: plain values from the level, the skills and the count of worn items.
 	[AfterEnterMap]
 	void SendStat()
 	{
@@ -224,13 +224,20 @@ public partial class CConnection
 		Stat.Hit = Stat.Dodge = Stat.Critical = 10;
 		Send(Stat);
 
-		SYN_CHARACTERGEARSCORE Score = new SYN_CHARACTERGEARSCORE();
+		SYN_CHARACTERGEARSCORE Score = GearScore(Character);
 		Score.Header = Answer(EPAKCETCMD.SYN_CHARACTERGEARSCORE, 0);
+		Send(Score);
+	}
+
+	// The gear score's parts, for the hero's own screen and for another's view (their sum).
+	static SYN_CHARACTERGEARSCORE GearScore(CCharacter Character)
+	{
+		SYN_CHARACTERGEARSCORE Score = new SYN_CHARACTERGEARSCORE();
 		Score.Id = Character.m_Info.Id;
 		Score.LevScore = (uint)Character.m_Info.Lev * 10;
 		Score.SkillScore = (uint)Character.m_Skills.Count * 10;
-		Score.ItemScore = (uint)Worn * 100;
-		Send(Score);
+		Score.ItemScore = (uint)Character.m_Items.FindAll(i => i.Pos < INVEN_POS_MIN).Count * 100;
+		return Score;
 	}
 
 	// Another character's info and worn items, from whichever account holds it.
@@ -256,7 +263,8 @@ public partial class CConnection
 		Writer.Write(Ans);
 		VIEWCHARACTER_INFO Info = Copy(Character.m_Info, new VIEWCHARACTER_INFO());
 		Info.szGuildName = "";
-		Info.GearScore = (uint)Character.m_Info.Lev * 10 + (uint)Worn.Count * 100;
+		SYN_CHARACTERGEARSCORE Score = GearScore(Character);
+		Info.GearScore = Score.LevScore + Score.SkillScore + Score.ItemScore;
 		Writer.Write(Info);
 		Worn.ForEach(Writer.Write);
 		Send(Writer.Buff, Writer.Size);

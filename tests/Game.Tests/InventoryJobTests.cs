@@ -167,7 +167,7 @@ public class InventoryJobTests : IDisposable
 			UICamera.Click(Buttons.m_Buttons[0].gameObject);
 			LoginJobs.WaitFor("CharacterInfoWindow/m_InfoLabel");
 		}
-		Assert.Equal("Friend\nLv.1\n\n[FFBB00]Gear Score 110", LoginJobs.Label("CharacterInfoWindow/m_InfoLabel").Replace("\r", ""));
+		Assert.Equal("Friend\nLv.1\n\n[FFBB00]Gear Score 130", LoginJobs.Label("CharacterInfoWindow/m_InfoLabel").Replace("\r", ""));
 		// The sword in its place (the window's slot 2), with its info.
 		LoginJobs.Click("CharacterInfoWindow/Icon2/ItemIcon2D");
 		Assert.Equal("Short Sword", LoginJobs.Label("ItemInfoWindow/m_RightPos/ItemToolTip/m_ItemName"));
