@@ -4,7 +4,8 @@
 // a package for money (category 5), monthly pay for money (category 4: a plain and a VIP one) and a growth plan
 // for money (category 6). A buy with points or items takes the price from the held balance or items
 // and gives the goods; a store purchase gets a payload and, once the store has been paid, gives the goods and
-// is kept in the payment log, from which a withdraw takes them back. One charge event (category 1). Delete
+// is kept in the payment log, from which a withdraw takes them back. One charge event (category 1), whose uses count
+// the character's buys in its category. Delete
 // account drops the account's characters; log out and the push setting are answered as asked.
 using System;
 using System.Collections.Generic;
@@ -15,6 +16,7 @@ using PacketDef;
 public partial class CCharacter
 {
 	public List<PAYMENTLOG> m_PaymentLogs = new List<PAYMENTLOG>();
+	public ushort m_CashEventUses;
 }
 
 public partial class CConnection
@@ -43,6 +45,7 @@ public partial class CConnection
 		(6, CASH_PRICE_POINT, CASH_POINT_CRISTAL, 1000),
 		(7, CASH_PRICE_POINT, CASH_POINT_CRISTAL, 500),
 	};
+	static readonly CASHSHOPITEMEVENT g_CashEvent = new CASHSHOPITEMEVENT { MaxCount = 10, Bonus = 1, szComment = "Double crystals", Category = 1, Idx = 1 };
 	static ulong g_LastPaymentIdx;
 	// The payload handed out for a store purchase, until it is paid or cancelled.
 	Dictionary<string, ushort> m_Payloads = new Dictionary<string, ushort>();
@@ -55,7 +58,9 @@ public partial class CConnection
 		Ans.CashItemEventNum = 1;
 		CPacketWriter Writer = new CPacketWriter();
 		Writer.Write(Ans);
-		Writer.Write(new CASHSHOPITEMEVENT { MaxCount = 10, Bonus = 1, szComment = "Double crystals", Category = 1, Idx = 1 });
+		CASHSHOPITEMEVENT Event = g_CashEvent;
+		Event.Count = m_Character.m_CashEventUses;
+		Writer.Write(Event);
 		Send(Writer.Buff, Writer.Size);
 	}
 
@@ -92,7 +97,7 @@ public partial class CConnection
 		List<ITEM_INFO> Items = new List<ITEM_INFO>();
 		List<POINT_INFO> Points = new List<POINT_INFO>();
 		if (Goods.PriceType == CASH_PRICE_POINT) Points.Add(AddPoint(m_Character, Goods.PriceId, -Goods.Price));
-		else Items.Add(AddBagItem(Goods.PriceId, -Goods.Price));
+		else SpendBagItem(Goods.PriceId, Goods.Price);
 		CashGive(Goods.ProductId, 1, Items, Points);
 		ANS_BUYCASHITEM Ans = new ANS_BUYCASHITEM();
 		Ans.Header = Answer(EPAKCETCMD.ANS_BUYCASHITEM, 0);
@@ -200,9 +205,11 @@ public partial class CConnection
 		Send(new ANS_DELETEUSER { Header = Answer(EPAKCETCMD.ANS_DELETEUSER, 0) });
 	}
 
-	// Gives (Sign 1) or takes back (Sign -1) what the product gives.
+	// Gives (Sign 1) or takes back (Sign -1) what the product gives; a buy in the charge event's category uses it once.
 	void CashGive(ushort ProductId, int Sign, List<ITEM_INFO> Items, List<POINT_INFO> Points)
 	{
+		if (Sign > 0 && Array.Find(g_CashGoods, g => g.ProductId == ProductId).Category == g_CashEvent.Category && m_Character.m_CashEventUses < g_CashEvent.MaxCount)
+			m_Character.m_CashEventUses++;
 		(ushort ProductId, ushort Type, ushort Id, int Amount) Give = Array.Find(g_CashGive, g => g.ProductId == ProductId);
 		if (Give.Type == CASH_PRICE_POINT) Points.Add(AddPoint(m_Character, Give.Id, Sign * Give.Amount));
 		else Items.Add(AddBagItem(Give.Id, Sign * Give.Amount));

@@ -147,7 +147,8 @@ public class CashAccountJobTests : IDisposable
 		Assert.False(Global.GameMgr.m_Option.UseGCM);
 	}
 
-	// Job 4: the shop's tabs list their goods; goods for crystals are bought, the crystals and the bag follow.
+	// Job 4: the shop's tabs list their goods; goods for crystals are bought, the crystals and the bag follow; goods for ore
+	// list only the goods bought.
 	[Fact]
 	public void CashShopListsTheTabsGoodsAndBuysWithPoints()
 	{
@@ -172,6 +173,16 @@ public class CashAccountJobTests : IDisposable
 		Assert.Equal("x5", LoginJobs.Label("MsgItemBox/IconPos/0/Count"));
 		Assert.Equal(Cristal - 50, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL));
 		Assert.Equal(Potions + 5, Global.ItemMgr.GetItemCount(2001));
+		foreach (string Box in new[] { "MsgBox/OK", "MsgItemBox/OK" })
+			while (Boot.Find(Box) != null) LoginJobs.Click(Box);
+
+		LoginJobs.Click(CELL + "Buy#2");
+		LoginJobs.Click("MsgBoxPoint/OK");
+		LoginJobs.WaitFor("MsgItemBox/OK");
+		Assert.Equal("x10", LoginJobs.Label("MsgItemBox/IconPos/0/Count"));
+		Assert.Null(Boot.Find("MsgItemBox/IconPos/1/Count"));
+		Assert.Equal(15u, Global.ItemMgr.GetItemCount(4001));
+		Assert.Equal(Cristal - 40, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL));
 	}
 
 	// Job 5: a money item goes to the store (billing stand-in), which answers unpaid: the client cancels the payload
@@ -197,8 +208,8 @@ public class CashAccountJobTests : IDisposable
 		WaitForText("MsgBox/Text", Global.DataMgr.GetInterFaceText(12067));
 	}
 
-	// Job 6: a purchase the store has been paid for (the test's own call) gives the goods and shows in the payment log,
-	// whose withdraw takes them back.
+	// Job 6: a purchase the store has been paid for (the test's own call) gives the goods, uses the charge event once and
+	// shows in the payment log, whose withdraw takes them back.
 	[Fact]
 	public void PaidPurchaseShowsInThePaymentLogAndIsWithdrawn()
 	{
@@ -214,6 +225,9 @@ public class CashAccountJobTests : IDisposable
 		Assert.Contains("Bought 100 Crystals for 1,200 KRW.", Boot.ScreenText());
 		foreach (string Box in new[] { "MsgBox/OK", "MsgItemBox/OK" })
 			while (Boot.Find(Box) != null) LoginJobs.Click(Box);
+		LoginJobs.Click(MENU + "Top/BackButton");
+		LoginJobs.Click(MENU + "MainMenuBtns/Btns/CashShopButton");
+		WaitForText("CashShopWindow/Tab1/Event", "Double crystals\n1 / 10");
 
 		LoginJobs.Click(MENU + "Top/BackButton");
 		LoginJobs.Click(MENU + "MainMenuBtns/Btns/OptionButton");
