@@ -267,7 +267,8 @@ public partial class CConnection
 		Send(Writer.Buff, Writer.Size);
 	}
 
-	// An upgrade takes the wheat it needs and raises the territory one grade.
+	// An upgrade takes the wheat it needs and raises the territory one grade; the wheat left reaches the territory window's
+	// cell by SYN_UPDATEBOOTY (the answer's own booty record refreshes the cell only at 0).
 	[Answers(ESEND_CMD.SEND_CMD_UPGRADETERRITORY)]
 	void AnsUpGradeTerritory(CPacketReader Reader)
 	{
@@ -278,19 +279,15 @@ public partial class CConnection
 		ANS_UPGRADETERRITORY Ans = new ANS_UPGRADETERRITORY();
 		Ans.Header = Answer(EPAKCETCMD.ANS_UPGRADETERRITORY, (short)(bUp ? 0 : -1));
 		Ans.Type = Req.Type;
-		CPacketWriter Writer = new CPacketWriter();
 		if (bUp)
 		{
 			CHARACTER_TERRITORY Territory = m_Character.m_Territories[Index];
 			Territory.Grade++;
 			m_Character.m_Territories[Index] = Territory;
 			Ans.Grade = Territory.Grade;
-			Ans.BootyNum = 1;
-			Writer.Write(Ans);
-			Writer.Write(AddBooty(WHEAT_ID, (short)-TERRITORY_UPGRADE_WHEAT));
+			Send(new SYN_UPDATEBOOTY { Header = Answer(EPAKCETCMD.SYN_UPDATEBOOTY, 0), BootyInfo = AddBooty(WHEAT_ID, (short)-TERRITORY_UPGRADE_WHEAT) });
 		}
-		else Writer.Write(Ans);
-		Send(Writer.Buff, Writer.Size);
+		Send(Ans);
 	}
 
 	// The market buys wheat for money.

@@ -124,6 +124,7 @@ public class GrowthJobTests : IDisposable
 		LoginJobs.Click("TerritoryWindow/Info/Upgrade");
 		LoginJobs.Until(() => Global.TerritoryMgr.Get(0).Value.Grade == 2);
 		Assert.Equal(2, Global.BootyMgr.GetBooty(510).GetAmount());
+		Assert.Equal("2", LoginJobs.Label("TerritoryWindow/Inventory/List/Grid/TerritorySlotCell/Icon/m_CountLabel"));
 
 		long Money = Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_MONEY);
 		LoginJobs.Click("TerritoryWindow/Inventory/List/Grid/TerritorySlotCell/Sell");
