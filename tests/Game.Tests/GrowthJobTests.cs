@@ -154,7 +154,8 @@ public class GrowthJobTests : IDisposable
 		LoginJobs.Click("RestExpWindow/Req/Btn1");
 		LoginJobs.WaitFor("RestExpWindow/Ans/Exp");
 		Assert.Equal("100", LoginJobs.Label("RestExpWindow/Ans/Exp"));
-		LoginJobs.Until(() => Global.HERO.ObjectInfo.m_Exp == 100);
+		// The 100 EXP fill the first level's 100: level 2 (SYN_CHARACTEREXP and the level-up may come in one frame).
+		LoginJobs.Until(() => Global.HERO.ObjectInfo.m_Lev == 2 && Global.HERO.ObjectInfo.m_Exp == 0);
 		Assert.Equal(900, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL));
 		LoginJobs.Click("RestExpWindow/Ans/OK");
 		Assert.Null(Boot.Find("RestExpWindow/Ans/Exp"));
