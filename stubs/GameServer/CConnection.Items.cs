@@ -84,6 +84,31 @@ public partial class CConnection
 		return Item;
 	}
 
+	// Adds points or an item (EPROPERTY_TYPE) to the held records and sends the change: SYN_UPDATEPOINT (its Log the client's
+	// eitemPointLog) or SYN_ADDITEM.
+	void SynAdd(ushort Type, ushort Id, int Amount, byte Log)
+	{
+		if (Type == PROPERTY_POINT)
+		{
+			POINT_INFO Point = AddPoint(m_Character, Id, Amount);
+			Send(new SYN_UPDATEPOINT { Header = Answer(EPAKCETCMD.SYN_UPDATEPOINT, 0), Type = Point.Type, Balance = Point.Balance, Log = Log });
+			return;
+		}
+		CPacketWriter Writer = new CPacketWriter();
+		Writer.Write(new SYN_ADDITEM { Header = Answer(EPAKCETCMD.SYN_ADDITEM, 0), ItemNum = 1, Log = Log });
+		Writer.Write(AddBagItem(Id, Amount));
+		Send(Writer.Buff, Writer.Size);
+	}
+
+	// Takes Amount of the item from its bag stack; the client gets the stack's new amount as an item used (ANS_USEITEM).
+	void SpendBagItem(ushort ItemId, int Amount)
+	{
+		ANS_USEITEM Used = new ANS_USEITEM();
+		Used.Header = Answer(EPAKCETCMD.ANS_USEITEM, 0);
+		Used.ItemInfo = AddBagItem(ItemId, -Amount);
+		Send(Used);
+	}
+
 	int FindItem(ushort Pos)
 	{
 		return m_Character.m_Items.FindIndex(i => i.Pos == Pos);
@@ -185,7 +210,7 @@ public partial class CConnection
 		Send(Ans);
 	}
 
-	// Stats and gear score: plain values from the level and the count of worn items.
+	// Stats and gear score: plain values from the level, the skills and the count of worn items.
 	[AfterEnterMap]
 	void SendStat()
 	{
@@ -199,13 +224,20 @@ public partial class CConnection
 		Stat.Hit = Stat.Dodge = Stat.Critical = 10;
 		Send(Stat);
 
-		SYN_CHARACTERGEARSCORE Score = new SYN_CHARACTERGEARSCORE();
+		SYN_CHARACTERGEARSCORE Score = GearScore(Character);
 		Score.Header = Answer(EPAKCETCMD.SYN_CHARACTERGEARSCORE, 0);
+		Send(Score);
+	}
+
+	// The gear score's parts, for the hero's own screen and for another's view (their sum).
+	static SYN_CHARACTERGEARSCORE GearScore(CCharacter Character)
+	{
+		SYN_CHARACTERGEARSCORE Score = new SYN_CHARACTERGEARSCORE();
 		Score.Id = Character.m_Info.Id;
 		Score.LevScore = (uint)Character.m_Info.Lev * 10;
 		Score.SkillScore = (uint)Character.m_Skills.Count * 10;
-		Score.ItemScore = (uint)Worn * 100;
-		Send(Score);
+		Score.ItemScore = (uint)Character.m_Items.FindAll(i => i.Pos < INVEN_POS_MIN).Count * 100;
+		return Score;
 	}
 
 	// Another character's info and worn items, from whichever account holds it.
@@ -231,7 +263,8 @@ public partial class CConnection
 		Writer.Write(Ans);
 		VIEWCHARACTER_INFO Info = Copy(Character.m_Info, new VIEWCHARACTER_INFO());
 		Info.szGuildName = "";
-		Info.GearScore = (uint)Character.m_Info.Lev * 10 + (uint)Worn.Count * 100;
+		SYN_CHARACTERGEARSCORE Score = GearScore(Character);
+		Info.GearScore = Score.LevScore + Score.SkillScore + Score.ItemScore;
 		Writer.Write(Info);
 		Worn.ForEach(Writer.Write);
 		Send(Writer.Buff, Writer.Size);

@@ -124,6 +124,7 @@ public class GrowthJobTests : IDisposable
 		LoginJobs.Click("TerritoryWindow/Info/Upgrade");
 		LoginJobs.Until(() => Global.TerritoryMgr.Get(0).Value.Grade == 2);
 		Assert.Equal(2, Global.BootyMgr.GetBooty(510).GetAmount());
+		Assert.Equal("2", LoginJobs.Label("TerritoryWindow/Inventory/List/Grid/TerritorySlotCell/Icon/m_CountLabel"));
 
 		long Money = Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_MONEY);
 		LoginJobs.Click("TerritoryWindow/Inventory/List/Grid/TerritorySlotCell/Sell");
@@ -153,7 +154,7 @@ public class GrowthJobTests : IDisposable
 		LoginJobs.Click("RestExpWindow/Req/Btn1");
 		LoginJobs.WaitFor("RestExpWindow/Ans/Exp");
 		Assert.Equal("100", LoginJobs.Label("RestExpWindow/Ans/Exp"));
-		// The 100 EXP fill the first level's 100: the level-up of a kill.
+		// The 100 EXP fill the first level's 100: level 2 (SYN_CHARACTEREXP and the level-up may come in one frame).
 		LoginJobs.Until(() => Global.HERO.ObjectInfo.m_Lev == 2 && Global.HERO.ObjectInfo.m_Exp == 0);
 		Assert.Equal(900, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL));
 		LoginJobs.Click("RestExpWindow/Ans/OK");
