@@ -3,6 +3,7 @@
 // wins and duels; the ranking ranks the characters the stand-in holds by score, then level (then the order they were made), in pages of RANK_PAGE.
 // The opponents offered are the first MATCHING_MAX other characters of the ranking; picking one spends the arena's
 // price (indundef Price, arena points) and holds the opponent, after which the client asks to match the arena dungeon.
+// The duel is won when its last monster falls (the dungeon play's clear): WIN_SCORE more, one win and one duel more.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,13 +21,22 @@ public partial class CCharacter
 public partial class CConnection
 {
 	public const ushort ARENA_ID = 2201;
-	const int START_SCORE = 1000, ARENA_PRICE = 1, RANK_PAGE = 20, MATCHING_MAX = 3;
+	const int START_SCORE = 1000, WIN_SCORE = 10, ARENA_PRICE = 1, RANK_PAGE = 20, MATCHING_MAX = 3;
 	const byte ARENA_OPEN = 1;
 
 	[NewCharacter]
 	void NewCharacterArena(CCharacter Character)
 	{
 		Character.m_ArenaScore = START_SCORE;
+	}
+
+	// A won duel booked; the score it brought, for the arena's result.
+	uint WinArenaDuel()
+	{
+		m_Character.m_ArenaScore += WIN_SCORE;
+		m_Character.m_ArenaWin++;
+		m_Character.m_ArenaTotal++;
+		return WIN_SCORE;
 	}
 
 	[AfterEnterMap]

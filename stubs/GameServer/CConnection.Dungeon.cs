@@ -1,12 +1,14 @@
 // Part of the game-server stand-in: dungeons. The enter and clear counts a character holds for each
-// dungeon (ANS_INDUNLIST), and the daily mission of a mission dungeon: picking a target gives the
-// first regen step (indunregen row 1), securing it without the hunt costs that step's clear price
-// (MISSION_PRICE crystals), counts one step of progress and pays MISSION_EXP. The PvP state a
-// character picks is held and told to the others in its field. The boss event dungeon is open all
-// day (SYN_INDUNEVENTUPDATE after entering a field); its ranking ranks the characters the stand-in
-// holds by level.
+// dungeon (ANS_INDUNLIST; a new character has none), and the daily mission of a mission dungeon:
+// picking a target gives the regen step after the steps secured (its indunregen rows in turn),
+// securing it without the hunt costs that step's clear price (its ClearPoint crystals), counts one
+// step of progress and pays the mission's reward EXP (indunreward row of its RewardId). The PvP state
+// a character picks is held and told to the others in its field. The boss event dungeon is open all
+// day (SYN_INDUNEVENTUPDATE after entering a field); its ranking ranks the characters that cleared it
+// by their best clear time (ms), the fastest first.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using NetWork.Tcp;
 using PacketDataDef;
 using PacketDef;
@@ -16,21 +18,18 @@ public partial class CCharacter
 	public Dictionary<ushort, INDUN_INFO> m_Induns = new Dictionary<ushort, INDUN_INFO>();
 	// The daily mission per mission dungeon: its regen step (0: none picked yet) and the steps cleared.
 	public Dictionary<ushort, ANS_INDUNMISSION> m_IndunMissions = new Dictionary<ushort, ANS_INDUNMISSION>();
+	// The best clear time (ms) of the boss event dungeon (0: not cleared).
+	public uint m_BossRecord;
 }
 
 public partial class CConnection
 {
-	// The dungeons a new character has entered and cleared (indundef rows).
+	// The dungeons played, the mission dungeon and the boss event dungeon (indundef rows).
 	public const ushort INDUN_NORMAL = 2001, INDUN_MISSION = 2004, INDUN_BOSS = 2104;
 	const byte INDUN_EVENT_OPEN = 1;
-	// The first regen step's point value and clear price (crystals, the client's EPOINT_TYPE 0), and its reward.
-	const int MISSION_POINT = 100, MISSION_PRICE = 50, MISSION_EXP = 50;
-
-	[NewCharacter]
-	void NewCharacterInduns(CCharacter Character)
-	{
-		Character.m_Induns[INDUN_NORMAL] = new INDUN_INFO { IndunId = INDUN_NORMAL, EnterCount = 1, ClearCount = 1 };
-	}
+	// The mission dungeon's regen steps, each one's clear price (indunregen ClearPoint, crystals), and its reward (indunreward 2: EXP).
+	static readonly int[] MISSION_PRICES = { 50 };
+	const int MISSION_EXP = 50;
 
 	// The list holds until the daily reset at midnight (an answer of 0 left would ask again at once).
 	[Answers(ESEND_CMD.SEND_CMD_INDUNLIST)]
@@ -64,13 +63,13 @@ public partial class CConnection
 		Send(Ans);
 	}
 
-	// Another target: the first regen step of the dungeon's mission, worth MISSION_POINT.
+	// Another target: the mission's regen step after the steps secured (RegenId from 1), worth its clear price.
 	[Answers(ESEND_CMD.SEND_CMD_CONFIRMINDUNMISSION)]
 	void AnsConfirmIndunMission(CPacketReader Reader)
 	{
 		ANS_INDUNMISSION Mission = this.Mission(Reader.Read<REQ_CONFIRMINDUNMISSION>().IndunId);
-		Mission.RegenId = 1;
-		Mission.Value = MISSION_POINT;
+		Mission.RegenId = (ushort)(Mission.Progress % MISSION_PRICES.Length + 1);
+		Mission.Value = (uint)MISSION_PRICES[Mission.RegenId - 1];
 		m_Character.m_IndunMissions[Mission.IndunId] = Mission;
 
 		ANS_CONFIRMINDUNMISSION Ans = Copy(Mission, new ANS_CONFIRMINDUNMISSION());
@@ -83,13 +82,14 @@ public partial class CConnection
 	void AnsClearIndunMission(CPacketReader Reader)
 	{
 		ANS_INDUNMISSION Mission = this.Mission(Reader.Read<REQ_CLEARINDUNMISSION>().IndunId);
-		if (Mission.RegenId == 0 || GetPoint(m_Character, (ushort)EPOINT_TYPE.POINT_TYPE_CRISTAL) < MISSION_PRICE)
+		if (Mission.RegenId == 0 || GetPoint(m_Character, (ushort)EPOINT_TYPE.POINT_TYPE_CRISTAL) < Mission.Value)
 		{
 			ANS_CLEARINDUNMISSION Refused = new ANS_CLEARINDUNMISSION();
-			Refused.Header = Answer(EPAKCETCMD.ANS_CLEARINDUNMISSION, -1);
+			Refused.Header = Answer(EPAKCETCMD.ANS_CLEARINDUNMISSION, (short)(Mission.RegenId == 0 ? EERROR_CODE.NOTFOUND_INDUNMISSION : EERROR_CODE.NOTENOUGH_POINT));
 			Send(Refused);
 			return;
 		}
+		int Price = (int)Mission.Value;
 		Mission.Progress++;
 		Mission.RegenId = 0;
 		Mission.Value = 0;
@@ -99,8 +99,8 @@ public partial class CConnection
 		Ans.Header = Answer(EPAKCETCMD.ANS_CLEARINDUNMISSION, 0);
 		Ans.RewardNum = 1;
 		Ans.PointType = (ushort)EPOINT_TYPE.POINT_TYPE_CRISTAL;
-		Ans.PointBalance = AddPoint(m_Character, Ans.PointType, -MISSION_PRICE).Balance;
-		m_Character.m_Info.Exp += MISSION_EXP;
+		Ans.PointBalance = AddPoint(m_Character, Ans.PointType, -Price).Balance;
+		AddExp(MISSION_EXP);
 		CPacketWriter Writer = new CPacketWriter();
 		Writer.Write(Ans);
 		Writer.Write(new INDUNREWARD_INFO { Type = (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_EXP, Amount = MISSION_EXP });
@@ -137,20 +137,18 @@ public partial class CConnection
 	[Answers(ESEND_CMD.SEND_CMD_INDUNEVENTRANKING)]
 	void AnsIndunEventRanking(CPacketReader Reader)
 	{
-		List<CHARACTER_INFO> Ranked = new List<CHARACTER_INFO>();
-		foreach (CAccount Account in CAccount.All())
-			foreach (CCharacter Character in Account.m_Characters) Ranked.Add(Character.m_Info);
-		Ranked.Sort((a, b) => b.Lev.CompareTo(a.Lev));
+		List<CCharacter> Ranked = CAccount.All().SelectMany(a => a.m_Characters).Where(c => c.m_BossRecord != 0).OrderBy(c => c.m_BossRecord).ToList();
 
 		ANS_INDUNEVENTRANKING Ans = new ANS_INDUNEVENTRANKING();
 		Ans.Header = Answer(EPAKCETCMD.ANS_INDUNEVENTRANKING, 0);
 		Ans.IndunId = Reader.Read<REQ_INDUNEVENTRANKING>().IndunId;
-		Ans.Rank = (uint)(Ranked.FindIndex(Info => Info.Idx == m_CharacterIdx) + 1);
+		Ans.Rank = (uint)(Ranked.IndexOf(m_Character) + 1);
+		Ans.Score = m_Character.m_BossRecord;
 		Ans.RankInfoNum = (ushort)Ranked.Count;
 		CPacketWriter Writer = new CPacketWriter();
 		Writer.Write(Ans);
 		for (int i = 0; i < Ranked.Count; i++)
-			Writer.Write(new INDUNEVENTRANK_INFO { Rank = (uint)(i + 1), szName = Ranked[i].szName });
+			Writer.Write(new INDUNEVENTRANK_INFO { Rank = (uint)(i + 1), Score = Ranked[i].m_BossRecord, szName = Ranked[i].m_Info.szName });
 		Send(Writer.Buff, Writer.Size);
 	}
 }

@@ -3,7 +3,8 @@
 // session server, and a token. The client logs out and in again there; the logout moves the character
 // into the dungeon (held: the field it left), the map entry with the token starts it (SYN_INDUNSTATE
 // wait, begin, run) with its monsters, which stay down when they fall. The last one clears it
-// (SYH_INDUNCLEAR: EXP and money, one reward box: money); the logout from the dungeon brings the
+// (SYH_INDUNCLEAR: EXP with the kill's level-up and money, one reward box: money; the boss event
+// dungeon books its clear time, the arena a won duel); the logout from the dungeon brings the
 // character back to the field and place it left. The team battle (a PvP event dungeon, open all day,
 // SYN_PVPEVENTUPDATE after entering a field) is matched the same way; the one player plays the red
 // team, each monster down scores a point for it (SYN_INDUNSCORE), the last wins the battle. A guild's
@@ -48,7 +49,7 @@ public partial class CConnection
 	static readonly Dictionary<ulong, List<GUILDBOSSMEMBER>> g_GuildBosses = new Dictionary<ulong, List<GUILDBOSSMEMBER>>();
 
 	// The dungeons that are played: the ones with a scene (fielddef).
-	static bool IsIndunField(ushort FieldId) { return FieldId == INDUN_NORMAL || FieldId == INDUN_TEAM || FieldId == INDUN_GUILD || FieldId == ARENA_ID; }
+	static bool IsIndunField(ushort FieldId) { return FieldId == INDUN_NORMAL || FieldId == INDUN_BOSS || FieldId == INDUN_TEAM || FieldId == INDUN_GUILD || FieldId == ARENA_ID; }
 
 	[Answers(ESEND_CMD.SEND_CMD_MATCHINGINDUN)]
 	void AnsMatchingIndun(CPacketReader Reader)
@@ -320,7 +321,7 @@ public partial class CConnection
 		INDUN_INFO Info = Character.m_Induns[IndunId];
 		Info.ClearCount++;
 		Character.m_Induns[IndunId] = Info;
-		Character.m_Info.Exp += (int)CLEAR_EXP;
+		AddExp((int)CLEAR_EXP);
 		AddPoint(Character, POINT_MONEY, CLEAR_MONEY);
 
 		SYN_INDUNCLEAR Syn = new SYN_INDUNCLEAR();
@@ -330,6 +331,8 @@ public partial class CConnection
 		Syn.bClear = 1;
 		Syn.Timeout = REWARD_TIMEOUT;
 		Syn.ClearTime = (uint)(Environment.TickCount64 - Character.m_IndunStart);
+		if (IndunId == INDUN_BOSS && (Character.m_BossRecord == 0 || Syn.ClearTime < Character.m_BossRecord)) Character.m_BossRecord = Syn.ClearTime;
+		if (IndunId == ARENA_ID) Syn.Score = WinArenaDuel();
 		// The team battle ranks the teams and has no reward box.
 		bool bTeam = IndunId == INDUN_TEAM;
 		Syn.bReward = (byte)(bTeam ? 0 : 1);

@@ -15,7 +15,7 @@ public class ArenaJobTests : IDisposable
 
 	// The arena announced on entering: the hero's record and the ranking of the characters the stand-in holds, the
 	// rewards tab, the opponents; a duel matches the arena dungeon, whose run (the stand-in's dungeon play) ends in the
-	// arena's result; its exit brings the hero back to the opponents.
+	// arena's result; its exit brings the hero back to the opponents, and the won duel is booked: score, rank and record.
 	[Fact]
 	public void ArenaShowsTheRankingAndOpponentsAndADuelEndsInItsResult()
 	{
@@ -57,11 +57,19 @@ public class ArenaJobTests : IDisposable
 			for (int i = 0; i < 3000 && Boot.Find("ArenaResultWindow/Exit") == null; i++) Boot.Frames(1);
 			LoginJobs.WaitFor("ArenaResultWindow/Result/Icon1");
 			Assert.Equal("100", LoginJobs.Label("ArenaResultWindow/Result/Icon1/Icon2D/m_CountLabel"));
+			Assert.Equal("10", LoginJobs.Label("ArenaResultWindow/Result/Icon2/Icon2D/m_CountLabel"));
 
-			// Out: back in the town, the arena's opponents again.
+			// Out: back in the town, the arena's opponents again; back to the main panel: the duel booked.
 			LoginJobs.Click("ArenaResultWindow/Exit");
 			LoginJobs.WaitForField(1000);
 			LoginJobs.WaitFor(ARENA + "Matching/Slot1/Name");
+			LoginJobs.Click("HeroMenuWindow/WindowBack/Top/BackButton");
+			Assert.Equal("1010 points", LoginJobs.Label(ARENA + "Main/Score"));
+			Assert.Equal("Rank 1", LoginJobs.Label(ARENA + "Main/Rank"));
+			Assert.Equal("1", LoginJobs.Label(ARENA + "Main/Win"));
+			Assert.Equal("1", LoginJobs.Label(ARENA + "Main/Total"));
+			Win = Global.WindowMgr.GetActiveWindow<CArenaWindow>(EWINDOW_ID.ArenaWindow);
+			Assert.Equal(new[] { "Hero", "Other" }, Win.m_ArenaRankGrid.DataList.Select(d => ((CArenaRankCellData)d).m_Info.szName).ToArray());
 		}
 	}
 

@@ -13,7 +13,7 @@ public class DungeonJobTests : IDisposable
 
 	public void Dispose() { LoginJobs.StopClient(); }
 
-	// The hero menu's dungeon button: the three tabs' dungeons with their levels and today's entries.
+	// The hero menu's dungeon button: the three tabs' dungeons with their levels and today's entries (a new hero's: none).
 	static CDungeonEnterWindow ShowDungeon()
 	{
 		LoginJobs.ToTown();
@@ -30,7 +30,7 @@ public class DungeonJobTests : IDisposable
 
 		Assert.Equal(Global.DataMgr.GetInterFaceText(924), LoginJobs.Label(MENU + "Top/Title"));
 		Assert.Equal("Goblin Cave", LoginJobs.Label(ENTER + "Dungeon/Normal1/m_NameLabel"));
-		Assert.Equal("1/3 today", LoginJobs.Label(ENTER + "Dungeon/Normal1/m_PointLabel"));
+		Assert.Equal("0/3 today", LoginJobs.Label(ENTER + "Dungeon/Normal1/m_PointLabel"));
 		Assert.True(Win.m_NormalBtn[0].m_Button.isEnabled);
 		// Lv 10 is above the new hero's level: its button is off; a tab without a third dungeon has it off.
 		Assert.Equal("Old Mine", LoginJobs.Label(ENTER + "Dungeon/Normal2/m_NameLabel"));
@@ -40,11 +40,10 @@ public class DungeonJobTests : IDisposable
 
 		LoginJobs.Click(ENTER + "Dungeon/Normal1");
 		Assert.Equal("Goblin Cave", LoginJobs.Label(ENTER + "m_IndunName"));
-		Assert.Equal("1/3 today", LoginJobs.Label(ENTER + "m_IndunCost"));
+		Assert.Equal("0/3 today", LoginJobs.Label(ENTER + "m_IndunCost"));
 		Assert.Equal(3, Win.m_RewardGrid.DataList.Count);
 		Assert.Equal("1 clears", LoginJobs.Label(ENTER + "Enter/ClearReward/Repeat1"));
-		Assert.True(Boot.Find(ENTER + "Enter/ClearReward/Complete1") != null);
-		Assert.Null(Boot.Find(ENTER + "Enter/ClearReward/Complete2"));
+		Assert.Null(Boot.Find(ENTER + "Enter/ClearReward/Complete1"));
 
 		// Back closes the entry panel, then goes to the main menu, whose challenge button lists the challenge
 		// that the table holds; the others are hidden.
@@ -69,7 +68,7 @@ public class DungeonJobTests : IDisposable
 
 		LoginJobs.Click(ENTER + "Enter/MissionRandom");
 		LoginJobs.Until(() => Win.m_MissionClearButton.m_Button.isEnabled);
-		Assert.Equal("100", LoginJobs.Label(ENTER + "m_MissionPointLabel"));
+		Assert.Equal("50", LoginJobs.Label(ENTER + "m_MissionPointLabel"));
 		Assert.Equal("10", LoginJobs.Label(ENTER + "m_MissionCountLabel"));
 
 		LoginJobs.Click(ENTER + "Enter/MissionClear");
@@ -105,8 +104,8 @@ public class DungeonJobTests : IDisposable
 		}
 	}
 
-	// The boss event's icon on the right-top HUD: its ranking of the characters the stand-in holds, and its button to the
-	// challenge where the boss dungeon stands.
+	// The boss event's icon on the right-top HUD: its ranking of the characters that cleared the boss dungeon (none yet), and
+	// its button to the challenge where the boss dungeon stands; the hero's clear (the hero hunts by itself) ranks it.
 	[Fact]
 	public void BossEventIconShowsTheRankingAndGoesToTheChallenge()
 	{
@@ -116,15 +115,34 @@ public class DungeonJobTests : IDisposable
 			LoginJobs.ToTown();
 			LoginJobs.Click("RightTopWindow/WindowBack/Event Button");
 			LoginJobs.Click("RightTopWindow/WindowBack/EventIcons/EventIndunIcon#2");
-			LoginJobs.WaitFor("BossRankingWindow/WindowBack/List/Grid/BossRankingCell/Name");
+			LoginJobs.Until(() => Global.InDungeonMgr.GetDungeonRanking(2104) != null);
 			CBossRankingWindow Ranking = Global.WindowMgr.GetActiveWindow<CBossRankingWindow>(EWINDOW_ID.BossRankingWindow);
-			Assert.Equal(new[] { "Other", "Hero" }, Ranking.m_Grid.DataList.Select(d => ((CBossRankingData)d).m_RankName).ToArray());
-			Assert.Contains("Rank 2", LoginJobs.Label("BossRankingWindow/WindowBack/HeroRecord"));
+			Assert.Empty(Ranking.m_Grid.DataList);
+			Assert.Equal("", LoginJobs.Label("BossRankingWindow/WindowBack/HeroRecord"));
 
 			LoginJobs.Click("BossRankingWindow/WindowBack/Dungeon");
 			Assert.Null(Boot.Find("BossRankingWindow/WindowBack/Dungeon"));
 			Assert.Equal("Goblin King", LoginJobs.Label(ENTER + "m_IndunName"));
 			Assert.Equal("Goblin King", LoginJobs.Label(ENTER + "Challenge/Challenge4/m_NameLabel"));
+
+			LoginJobs.Click(ENTER + "Enter/OneEnter");
+			LoginJobs.WaitFor("DungeonReadyWindow/Ready");
+			LoginJobs.Click("DungeonReadyWindow/Ready");
+			LoginJobs.WaitForField(2104);
+			LoginJobs.Until(() => Boot.Find("DungeonWindow/Result/Box/Box1") != null, 3000);
+			LoginJobs.Click("DungeonWindow/Result/Box/Box1");
+			LoginJobs.Click("DungeonWindow/InputCollider");
+			LoginJobs.Click("DungeonWindow/Exit/Button");
+			LoginJobs.Click("MsgBox/Yes");
+			LoginJobs.WaitForField(1000);
+			LoginJobs.WaitFor(ENTER + "Enter/OneEnter");
+			LoginJobs.Until(() => !Global.NetworkMgr.IsNetLock(ENET_LOCK.INDUNGEON));
+			LoginJobs.Click(MENU + "Top/CloseButton");
+			LoginJobs.Click("RightTopWindow/WindowBack/EventIcons/EventIndunIcon#2");
+			LoginJobs.WaitFor("BossRankingWindow/WindowBack/List/Grid/BossRankingCell/Name");
+			Ranking = Global.WindowMgr.GetActiveWindow<CBossRankingWindow>(EWINDOW_ID.BossRankingWindow);
+			Assert.Equal(new[] { "Hero" }, Ranking.m_Grid.DataList.Select(d => ((CBossRankingData)d).m_RankName).ToArray());
+			Assert.Contains("Rank 1", LoginJobs.Label("BossRankingWindow/WindowBack/HeroRecord"));
 		}
 	}
 }

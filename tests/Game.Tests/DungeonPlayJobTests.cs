@@ -50,23 +50,25 @@ public class DungeonPlayJobTests : IDisposable
 		Assert.Equal("Time left", LoginJobs.Label("TimerWindow/Back1/Text"));
 		LoginJobs.Until(() => Global.ObjectMgr.Monsters.Values.Count(m => m != null && m.Unit != null) == 3);
 
-		// The hero hunts by itself; the last monster down clears the dungeon: its result and the reward boxes.
+		// The hero hunts by itself (its kills: level 2); the last monster down clears the dungeon: its EXP levels the hero
+		// up, its result and the reward boxes.
 		LoginJobs.Until(() => Boot.Find(DUNGEON + "Result/Box/Box1") != null, 3000);
 		Assert.Equal("Cleared", LoginJobs.Label(DUNGEON + "Result/Title"));
 		Assert.Empty(Global.ObjectMgr.Monsters.Values.Where(m => m != null && m.Unit != null));
 		Assert.Null(Boot.Find(DUNGEON + "Result/Exit"));
+		LoginJobs.Until(() => Global.HERO.ObjectInfo.m_Lev == 3);
 		LoginJobs.Click(DUNGEON + "Result/Box/Box1");
 		LoginJobs.WaitFor(DUNGEON + "Result/Box/Icon1");
 
-		// Out: the hero stands in the town again, the dungeon's entry counted, its clear too.
+		// Out: the hero stands in the town again, the dungeon's entry counted, its clear too (a new hero has none).
 		LoginJobs.Click(DUNGEON + "InputCollider");
 		LoginJobs.Click(DUNGEON + "Exit/Button");
 		LoginJobs.Click("MsgBox/Yes");
 		LoginJobs.WaitForField(TOWN);
 		Assert.False(Global.InDungeonMgr.IsInDun);
 		LoginJobs.WaitFor(ENTER + "Enter/OneEnter");
-		LoginJobs.Until(() => Global.InDungeonMgr.GetClearCount(GOBLIN_CAVE) == 2);
-		Assert.Equal(2u, Global.InDungeonMgr.GetEnterCount(GOBLIN_CAVE));
+		LoginJobs.Until(() => Global.InDungeonMgr.GetClearCount(GOBLIN_CAVE) == 1);
+		Assert.Equal(1u, Global.InDungeonMgr.GetEnterCount(GOBLIN_CAVE));
 	}
 
 	// The team battle opens from level 2: after the hunt the town's event icon asks to go; the battle's scores count the
