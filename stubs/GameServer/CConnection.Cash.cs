@@ -85,7 +85,9 @@ public partial class CConnection
 		if (Goods.ProductId == 0 || bPaid == false)
 		{
 			ANS_BUYCASHITEM Refused = new ANS_BUYCASHITEM();
-			Refused.Header = Answer(EPAKCETCMD.ANS_BUYCASHITEM, -1);
+			Refused.Header = Answer(EPAKCETCMD.ANS_BUYCASHITEM, (short)(Goods.ProductId == 0 ? EERROR_CODE.NOTFOUND_CASHITEM
+				: Goods.PriceType == CASH_PRICE_POINT ? EERROR_CODE.NOTENOUGH_POINT
+				: Goods.PriceType == CASH_PRICE_ITEM ? EERROR_CODE.NOTENOUGH_ITEM : EERROR_CODE.NEEDPAYMENT_CASHITEM));
 			Send(Refused);
 			return;
 		}
@@ -120,7 +122,7 @@ public partial class CConnection
 		REQ_CANCELPAYMENTPURCHASE Req = Reader.Read<REQ_CANCELPAYMENTPURCHASE>();
 		bool bHeld = m_Payloads.Remove(Req.szPayload);
 		ANS_CANCELPAYMENTPURCHASE Ans = new ANS_CANCELPAYMENTPURCHASE();
-		Ans.Header = Answer(EPAKCETCMD.ANS_CANCELPAYMENTPURCHASE, (short)(bHeld ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_CANCELPAYMENTPURCHASE, (short)(bHeld ? 0 : EERROR_CODE.INVALIDPAYMENT_CASHITEM));
 		Send(Ans);
 	}
 
@@ -133,7 +135,7 @@ public partial class CConnection
 		ANS_PAYMENTPURCHASEPRODUCT Ans = new ANS_PAYMENTPURCHASEPRODUCT();
 		if (m_Payloads.Remove(Req.szPayload, out ProductId) == false)
 		{
-			Ans.Header = Answer(EPAKCETCMD.ANS_PAYMENTPURCHASEPRODUCT, -1);
+			Ans.Header = Answer(EPAKCETCMD.ANS_PAYMENTPURCHASEPRODUCT, (short)EERROR_CODE.INVALIDPAYMENT_CASHITEM);
 			Send(Ans);
 			return;
 		}
@@ -177,7 +179,7 @@ public partial class CConnection
 		ANS_WITHDRAWPAYMENT Ans = new ANS_WITHDRAWPAYMENT();
 		if (Index < 0)
 		{
-			Ans.Header = Answer(EPAKCETCMD.ANS_WITHDRAWPAYMENT, -1);
+			Ans.Header = Answer(EPAKCETCMD.ANS_WITHDRAWPAYMENT, (short)EERROR_CODE.CANOTWIDRAW_PAYMENT);
 			Send(Ans);
 			return;
 		}

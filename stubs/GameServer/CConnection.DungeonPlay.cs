@@ -102,7 +102,7 @@ public partial class CConnection
 	{
 		ANS_PVPEVENTMATCHING Ans = new ANS_PVPEVENTMATCHING();
 		Ans.IndunId = Reader.Read<REQ_PVPEVENTMATCHING>().IndunId;
-		Ans.Header = Answer(EPAKCETCMD.ANS_PVPEVENTMATCHING, (short)(Ans.IndunId == INDUN_TEAM ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_PVPEVENTMATCHING, (short)(Ans.IndunId == INDUN_TEAM ? 0 : EERROR_CODE.CLOSED_MATCHINGPVP));
 		Send(Ans);
 		if (Ans.IndunId == INDUN_TEAM) Match(Ans.IndunId, 0);
 	}
@@ -131,7 +131,7 @@ public partial class CConnection
 	{
 		CCharacter Character = m_Character;
 		ANS_READYMATCHINGINDUN Ready = new ANS_READYMATCHINGINDUN();
-		Ready.Header = Answer(EPAKCETCMD.ANS_READYMATCHINGINDUN, (short)(Character.m_MatchingIndunId != 0 ? 0 : -1));
+		Ready.Header = Answer(EPAKCETCMD.ANS_READYMATCHINGINDUN, (short)(Character.m_MatchingIndunId != 0 ? 0 : EERROR_CODE.NOTFOUND_MATCHINGUSERINFO));
 		Ready.ReadyUserNum = 1;
 		Send(Ready);
 		if (Character.m_MatchingIndunId != 0) MoveToIndun();
@@ -189,7 +189,8 @@ public partial class CConnection
 		ushort IndunId = Reader.Read<REQ_INDUNENTER>().FieldId;
 		bool bMember = IndunId == INDUN_GUILD && MyGuild != null;
 		ANS_INDUNENTER Ans = new ANS_INDUNENTER();
-		Ans.Header = Answer(EPAKCETCMD.ANS_INDUNENTER, (short)(bMember ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_INDUNENTER, (short)(bMember ? 0
+			: IndunId != INDUN_GUILD ? EERROR_CODE.INVALID_MATCHININDUN : EERROR_CODE.CANNOT_FIND_GUILDINFO));
 		Send(Ans);
 		if (bMember == false) return;
 		m_Character.m_MatchingIndunId = IndunId;
@@ -208,7 +209,7 @@ public partial class CConnection
 	{
 		List<GUILDBOSSMEMBER> Bosses = (MyGuild != null) ? GuildBosses() : new List<GUILDBOSSMEMBER>();
 		ANS_GUILDBOSSLIST Ans = new ANS_GUILDBOSSLIST();
-		Ans.Header = Answer(EPAKCETCMD.ANS_GUILDBOSSLIST, (short)(MyGuild != null ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_GUILDBOSSLIST, (short)(MyGuild != null ? 0 : EERROR_CODE.CANNOT_FIND_GUILDINFO));
 		Ans.BossNum = (ushort)Bosses.Count;
 		CPacketWriter Writer = new CPacketWriter();
 		Writer.Write(Ans);
@@ -223,10 +224,12 @@ public partial class CConnection
 		REQ_RECALLGUILDBOSS Req = Reader.Read<REQ_RECALLGUILDBOSS>();
 		CCharacter Character = m_Character;
 		List<MONSTER_INFO> Monsters = FieldMonsters(INDUN_GUILD);
-		bool bRecall = Character.m_Info.FieldId == INDUN_GUILD && MyGuild != null && Req.MonsterId == GUILD_BOSS_ID
-			&& Monsters.Count == 0 && GetPoint(Character, POINT_MONEY) >= GUILD_BOSS_PRICE;
+		EERROR_CODE Rtn = (Character.m_Info.FieldId != INDUN_GUILD || MyGuild == null) ? EERROR_CODE.CANNOT_FIND_GUILDINFO
+			: Req.MonsterId != GUILD_BOSS_ID ? EERROR_CODE.CANNOT_FIND_GUILDBOSSINFO : Monsters.Count != 0 ? EERROR_CODE.ALEADY_EXISTS_GUILDBOSS
+			: GetPoint(Character, POINT_MONEY) < GUILD_BOSS_PRICE ? EERROR_CODE.CANNOT_RECALL_GUILDBOSS : EERROR_CODE.SUCCESS_NOERROR;
+		bool bRecall = Rtn == EERROR_CODE.SUCCESS_NOERROR;
 		ANS_RECALLGUILDBOSS Ans = new ANS_RECALLGUILDBOSS();
-		Ans.Header = Answer(EPAKCETCMD.ANS_RECALLGUILDBOSS, (short)(bRecall ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_RECALLGUILDBOSS, (short)Rtn);
 		Ans.PointType = POINT_MONEY;
 		Ans.PointBalance = GetPoint(Character, POINT_MONEY);
 		if (bRecall) Ans.PointBalance = SetPoint(Character, POINT_MONEY, Ans.PointBalance - GUILD_BOSS_PRICE).Balance;
@@ -358,7 +361,8 @@ public partial class CConnection
 		bool bOpen = IsIndunField(Character.m_Info.FieldId) && Character.m_IndunReward == false
 			&& Character.m_Induns.TryGetValue(Character.m_Info.FieldId, out Info) && FieldMonsters(Character.m_Info.FieldId).Count == 0;
 		ANS_INDUNREWARD Ans = new ANS_INDUNREWARD();
-		Ans.Header = Answer(EPAKCETCMD.ANS_INDUNREWARD, (short)(bOpen ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_INDUNREWARD, (short)(bOpen ? 0
+			: Character.m_IndunReward ? EERROR_CODE.ALREADYRECV_INDUNREWARD : EERROR_CODE.NOTFOUND_INDUNREWARD));
 		if (bOpen)
 		{
 			Character.m_IndunReward = true;

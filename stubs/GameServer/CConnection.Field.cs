@@ -161,7 +161,7 @@ public partial class CConnection
 		DROPITEM_INFO Drop;
 		ANS_PICKITEM Ans = new ANS_PICKITEM();
 		bool bFound = g_Drops.TryGetValue(Req.Id, out Drop);
-		Ans.Header = Answer(EPAKCETCMD.ANS_PICKITEM, (short)(bFound ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_PICKITEM, (short)(bFound ? 0 : EERROR_CODE.DONTEXIST_ITEM));
 		CPacketWriter Writer = new CPacketWriter();
 		if (bFound && Drop.Type == PROPERTY_POINT)
 		{

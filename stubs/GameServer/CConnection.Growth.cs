@@ -117,7 +117,7 @@ public partial class CConnection
 		m_Character.m_Wings[0] = Wing;
 
 		ANS_CHANGE_WING_COSTUME Ans = new ANS_CHANGE_WING_COSTUME();
-		Ans.Header = Answer(EPAKCETCMD.ANS_CHANGEWINGCOSTUME, (short)(bOwned ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_CHANGEWINGCOSTUME, (short)(bOwned ? 0 : EERROR_CODE.DONTHAVE_WING));
 		Ans.CostumeId = Wing.CostumeId;
 		Send(Ans);
 	}
@@ -138,7 +138,8 @@ public partial class CConnection
 		}
 
 		ANS_BUY_WING_COSTUME Ans = new ANS_BUY_WING_COSTUME();
-		Ans.Header = Answer(EPAKCETCMD.ANS_BUYWINGCOSTUME, (short)(bBuy ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_BUYWINGCOSTUME, (short)(bBuy ? 0
+			: GetPoint(m_Character, POINT_CRISTAL) < WING_COSTUME_PRICE ? EERROR_CODE.NOTENOUGH_POINT : EERROR_CODE.ALREADY_EXISTS_WING));
 		Ans.PointType = POINT_CRISTAL;
 		Ans.PointBalance = GetPoint(m_Character, POINT_CRISTAL);
 		Ans.BootyNum = 1;
@@ -157,7 +158,7 @@ public partial class CConnection
 		ANS_GROWINGUP_WING Ans = new ANS_GROWINGUP_WING();
 		WING_INFO Wing = m_Character.m_Wings[0];
 		int Steps = (Index >= 0) ? Math.Min(Req.RecursiveCnt, m_Character.m_Items[Index].Amount) : 0;
-		Ans.Header = Answer(EPAKCETCMD.ANS_GROWINGUPWING, (short)(Steps > 0 ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_GROWINGUPWING, (short)(Steps > 0 ? 0 : EERROR_CODE.CANNOT_GROWINGUP));
 		Wing.Exp += (ushort)Steps;
 		Wing.Grade += (ushort)(Wing.Exp / WING_GRADE_EXP);
 		Wing.Exp %= WING_GRADE_EXP;
@@ -191,7 +192,7 @@ public partial class CConnection
 			m_Character.m_Info.TransformLev = m_Character.m_Booties[Index].Lev;
 		}
 		ANS_REGISTERTRANSFORM Ans = new ANS_REGISTERTRANSFORM();
-		Ans.Header = Answer(EPAKCETCMD.ANS_REGISTERTRANSFORM, (short)(Index >= 0 ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_REGISTERTRANSFORM, (short)(Index >= 0 ? 0 : EERROR_CODE.INVALID_TRANSFORM));
 		Ans.TransformId = Req.TransformId;
 		Send(Ans);
 	}
@@ -233,7 +234,7 @@ public partial class CConnection
 			m_Character.m_Territories[Index] = Territory;
 		}
 		ANS_TERRITORY Ans = new ANS_TERRITORY();
-		Ans.Header = Answer(EPAKCETCMD.ANS_TERRITORY, (short)(Index >= 0 ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_TERRITORY, (short)(Index >= 0 ? 0 : EERROR_CODE.INVALID_TERRITORY));
 		Ans.Type = Req.Type;
 		Send(Ans);
 		if (Index < 0) return;
@@ -250,7 +251,7 @@ public partial class CConnection
 		REQ_TERRITORYREWARD Req = Reader.Read<REQ_TERRITORYREWARD>();
 		int Index = m_Character.m_Territories.FindIndex(t => t.Type == Req.Type && t.State == TERRITORY_END);
 		ANS_TERRITORYREWARD Ans = new ANS_TERRITORYREWARD();
-		Ans.Header = Answer(EPAKCETCMD.ANS_TERRITORYREWARD, (short)(Index >= 0 ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_TERRITORYREWARD, (short)(Index >= 0 ? 0 : EERROR_CODE.CANNOT_REWARD_TERRITORY_STATE));
 		Ans.Type = Req.Type;
 		CPacketWriter Writer = new CPacketWriter();
 		if (Index >= 0)
@@ -276,7 +277,8 @@ public partial class CConnection
 		BOOTY_INFO Wheat = m_Character.m_Booties.Find(b => b.BootyId == WHEAT_ID);
 		bool bUp = Index >= 0 && Wheat.Amount >= TERRITORY_UPGRADE_WHEAT;
 		ANS_UPGRADETERRITORY Ans = new ANS_UPGRADETERRITORY();
-		Ans.Header = Answer(EPAKCETCMD.ANS_UPGRADETERRITORY, (short)(bUp ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_UPGRADETERRITORY, (short)(bUp ? 0
+			: Index < 0 ? EERROR_CODE.INVALID_TERRITORY : EERROR_CODE.NOTENOUGH_BOOTY));
 		Ans.Type = Req.Type;
 		CPacketWriter Writer = new CPacketWriter();
 		if (bUp)
@@ -300,7 +302,8 @@ public partial class CConnection
 		REQ_SELL_BOOTY Req = Reader.Read<REQ_SELL_BOOTY>();
 		bool bSell = Req.BootyId == WHEAT_ID && m_Character.m_Booties.Find(b => b.BootyId == WHEAT_ID).Amount >= Req.Amount;
 		ANS_SELL_BOOTY Ans = new ANS_SELL_BOOTY();
-		Ans.Header = Answer(EPAKCETCMD.ANS_SELLBOOTY, (short)(bSell ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_SELLBOOTY, (short)(bSell ? 0
+			: Req.BootyId != WHEAT_ID ? EERROR_CODE.DONTEXISTS_BOOTY : EERROR_CODE.NOTENOUGH_BOOTY));
 		if (bSell)
 		{
 			Ans.Amount = (uint)AddBooty(Req.BootyId, (short)-Req.Amount).Amount;
@@ -332,7 +335,8 @@ public partial class CConnection
 		bool bDouble = Req.PriceId == REST_EXP_DOUBLE;
 		bool bTake = Character.m_RestExp > 0 && (Req.PriceId == REST_EXP_FREE || (bDouble && GetPoint(Character, POINT_CRISTAL) >= REST_EXP_PRICE));
 		ANS_CHARACTERRESTEXP Ans = new ANS_CHARACTERRESTEXP();
-		Ans.Header = Answer(EPAKCETCMD.ANS_CHARACTERRESTEXP, (short)(bTake ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_CHARACTERRESTEXP, (short)(bTake ? 0 : Character.m_RestExp <= 0 ? EERROR_CODE.NOTFOUND_CHARACTERRESTEXP
+			: bDouble ? EERROR_CODE.NOTENOUGH_POINT : EERROR_CODE.NOTFOUND_CHARACTERRESTEXPPRICE));
 		if (bTake)
 		{
 			Ans.Exp = bDouble ? Character.m_RestExp * 2 : Character.m_RestExp;

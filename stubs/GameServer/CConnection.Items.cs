@@ -96,7 +96,7 @@ public partial class CConnection
 		REQ_USEITEM Req = Reader.Read<REQ_USEITEM>();
 		int Index = FindItem(Req.InvenPos);
 		ANS_USEITEM Ans = new ANS_USEITEM();
-		Ans.Header = Answer(EPAKCETCMD.ANS_USEITEM, (short)(Index >= 0 ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_USEITEM, (short)(Index >= 0 ? 0 : EERROR_CODE.DONTEXIST_ITEM));
 		if (Index >= 0)
 		{
 			ITEM_INFO Item = m_Character.m_Items[Index];
@@ -125,7 +125,7 @@ public partial class CConnection
 		REQ_REMOVEITEM Req = Reader.Read<REQ_REMOVEITEM>();
 		int Index = FindItem(Req.InvenPos);
 		ANS_REMOVEITEM Ans = new ANS_REMOVEITEM();
-		Ans.Header = Answer(EPAKCETCMD.ANS_REMOVEITEM, (short)(Index >= 0 ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_REMOVEITEM, (short)(Index >= 0 ? 0 : EERROR_CODE.DONTEXIST_ITEM));
 		CPacketWriter Writer = new CPacketWriter();
 		if (Index >= 0)
 		{
@@ -150,7 +150,8 @@ public partial class CConnection
 			Character.m_InvenMaxSize++;
 		}
 		ANS_EXPANDINVEN Ans = new ANS_EXPANDINVEN();
-		Ans.Header = Answer(EPAKCETCMD.ANS_EXPANDINVEN, (short)(bPaid ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_EXPANDINVEN, (short)(bPaid ? 0
+			: Character.m_InvenMaxSize >= INVEN_POS_MAX ? EERROR_CODE.NOMORE_EXPAND_INVEN : EERROR_CODE.NEED_GOLD));
 		Ans.PointType = (ushort)POINT_MONEY;
 		Ans.PointBalance = Money;
 		Ans.InvenMaxSize = Character.m_InvenMaxSize;
@@ -169,7 +170,7 @@ public partial class CConnection
 		Ans.InvenPos = Req.InvenPos;
 		if (Equip >= 0) { ITEM_INFO Item = Items[Equip]; Item.Pos = Req.InvenPos; Items[Equip] = Item; Ans.InvenItemId = Item.ItemId; }
 		if (Inven >= 0) { ITEM_INFO Item = Items[Inven]; Item.Pos = Req.EquipPos; Items[Inven] = Item; Ans.EquipItemId = Item.ItemId; Ans.EquipItemEnhanced = Item.Enhanced; }
-		Ans.Header = Answer(EPAKCETCMD.ANS_EQUIPITEM, (short)(Equip < 0 && Inven < 0 ? -1 : Inven >= 0 ? 1 : 0));
+		Ans.Header = Answer(EPAKCETCMD.ANS_EQUIPITEM, (short)(Equip < 0 && Inven < 0 ? (int)EERROR_CODE.DONTEXIST_ITEM : Inven >= 0 ? 1 : 0));
 		Send(Ans);
 		SendStat();
 	}
@@ -217,7 +218,7 @@ public partial class CConnection
 		foreach (CConnection Other in g_Sessions)
 			if (Other.m_CharacterIdx == Req.CharacterIdx) Character = Other.m_Character;
 		ANS_VIEWCHARACTERINFO Ans = new ANS_VIEWCHARACTERINFO();
-		Ans.Header = Answer(EPAKCETCMD.ANS_VIEWCHARACTERINFO, (short)(Character != null ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_VIEWCHARACTERINFO, (short)(Character != null ? 0 : EERROR_CODE.NOTFOUND_TARGETCHARACTER));
 		CPacketWriter Writer = new CPacketWriter();
 		if (Character == null)
 		{
@@ -245,7 +246,7 @@ public partial class CConnection
 		CCharacter Character = m_Character;
 		int SkillPoint = GetPoint(Character, POINT_SKILL);
 		ANS_LEARNSKILL Ans = new ANS_LEARNSKILL();
-		Ans.Header = Answer(EPAKCETCMD.ANS_LEARNSKILL, (short)(SkillPoint > 0 ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_LEARNSKILL, (short)(SkillPoint > 0 ? 0 : EERROR_CODE.NOTENOUGH_SKILLPOINT));
 		Ans.CurSkillId = Req.CurSkillId;
 		Ans.NextSkillId = Req.NextSkillId;
 		Ans.QuickSlotId = QUICKSLOT_NONE;
@@ -274,7 +275,7 @@ public partial class CConnection
 		CCharacter Character = m_Character;
 		bool bHeld = Character.m_Skills.Exists(s => s.SkillId == Req.SkillId);
 		ANS_INITSKILL Ans = new ANS_INITSKILL();
-		Ans.Header = Answer(EPAKCETCMD.ANS_INITSKILL, (short)(bHeld ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_INITSKILL, (short)(bHeld ? 0 : EERROR_CODE.INVALID_SKILL));
 		Ans.CurSkillId = Req.SkillId;
 		Ans.QuickSlotId = QUICKSLOT_NONE;
 		if (bHeld == false)

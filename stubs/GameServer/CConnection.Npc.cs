@@ -146,7 +146,8 @@ public partial class CConnection
 			Info.Count++;
 			m_Character.m_Friendships[Req.NpcId] = Info;
 		}
-		Ans.Header = Answer(EPAKCETCMD.ANS_NPCFRIENDSHIPGIFT, (short)(bPaid ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_NPCFRIENDSHIPGIFT, (short)(bPaid ? 0
+			: Req.Type != PROPERTY_POINT ? EERROR_CODE.NOTFOUND_FRIENDSHIPGIFT : EERROR_CODE.NOTENOUGH_FRIENDSHIPGIFT));
 		Ans.FriendshipInfo = Info;
 		CPacketWriter Writer = new CPacketWriter();
 		Writer.Write(Ans);
@@ -162,7 +163,7 @@ public partial class CConnection
 		NPCFRIENDSHIP_INFO Info = Friendship(Req.NpcId);
 		bool bFull = Info.Friendship >= FRIENDSHIP_MAX;
 		ANS_NPCFRIENDSHIPREWARD Ans = new ANS_NPCFRIENDSHIPREWARD();
-		Ans.Header = Answer(EPAKCETCMD.ANS_NPCFRIENDSHIPREWARD, (short)(bFull ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_NPCFRIENDSHIPREWARD, (short)(bFull ? 0 : EERROR_CODE.NOTENOUGH_FRIENDSHIP));
 		Ans.NpcId = Req.NpcId;
 		CPacketWriter Writer = new CPacketWriter();
 		if (bFull)
@@ -211,7 +212,8 @@ public partial class CConnection
 		ANS_BUYITEM Ans = new ANS_BUYITEM();
 		if (Goods.ItemId == 0 || Req.Amount == 0 || GetPoint(m_Character, Goods.ObjectId) < Price || Place == 0)
 		{
-			Ans.Header = Answer(EPAKCETCMD.ANS_BUYITEM, -1);
+			Ans.Header = Answer(EPAKCETCMD.ANS_BUYITEM, (short)(Goods.ItemId == 0 || Req.Amount == 0 ? EERROR_CODE.NOTFOUND_SHOPINFO
+				: GetPoint(m_Character, Goods.ObjectId) < Price ? EERROR_CODE.NEED_GOLD : EERROR_CODE.NOTENOUGH_ITEMSLOT));
 			Send(Ans);
 			return;
 		}
@@ -265,7 +267,7 @@ public partial class CConnection
 		SYN_QUEST_INFO Quest = new SYN_QUEST_INFO { QuestId = Req.QuestId, State = QUEST_ACTIVE };
 		if (bHeld == false) m_Character.m_Quests.Add(Quest);
 		ANS_ADDQUEST Ans = new ANS_ADDQUEST();
-		Ans.Header = Answer(EPAKCETCMD.ANS_ADDQUEST, (short)(bHeld ? -1 : 0));
+		Ans.Header = Answer(EPAKCETCMD.ANS_ADDQUEST, (short)(bHeld ? EERROR_CODE.PROGESSING_QUEST : 0));
 		Ans.QuestInfo = Quest;
 		Send(Ans);
 		if (bHeld == false) SynQuestInfo(Quest);
@@ -278,7 +280,7 @@ public partial class CConnection
 		REQ_QUESTPROCESS Req = Reader.Read<REQ_QUESTPROCESS>();
 		int Index = m_Character.m_Quests.FindIndex(q => q.QuestId == Req.QuestId && q.State == QUEST_ACTIVE);
 		ANS_QUESTPROCESS Ans = new ANS_QUESTPROCESS();
-		Ans.Header = Answer(EPAKCETCMD.ANS_QUESTPROCESS, (short)(Index >= 0 ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_QUESTPROCESS, (short)(Index >= 0 ? 0 : EERROR_CODE.DONTPROGESS_QUEST));
 		Ans.QuestId = Req.QuestId;
 		Send(Ans);
 		if (Index >= 0) QuestStep(Index);
@@ -306,7 +308,7 @@ public partial class CConnection
 		REQ_QUESTREWARD Req = Reader.Read<REQ_QUESTREWARD>();
 		int Index = m_Character.m_Quests.FindIndex(q => q.QuestId == Req.QuestId && q.State != QUEST_COMPLETE);
 		ANS_QUESTREWARD Ans = new ANS_QUESTREWARD();
-		Ans.Header = Answer(EPAKCETCMD.ANS_QUESTREWARD, (short)(Index >= 0 ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_QUESTREWARD, (short)(Index >= 0 ? 0 : EERROR_CODE.DONTPROGESS_QUEST));
 		Send(Ans);
 		if (Index < 0) return;
 		SYN_QUEST_INFO Quest = m_Character.m_Quests[Index];
@@ -338,7 +340,7 @@ public partial class CConnection
 		REQ_REWARDACHIEVE Req = Reader.Read<REQ_REWARDACHIEVE>();
 		int Index = m_Character.m_Achieves.FindIndex(a => a.AchieveId == Req.AchieveId && a.ProcessId < Req.ProcessId);
 		ANS_REWARDACHIEVE Ans = new ANS_REWARDACHIEVE();
-		Ans.Header = Answer(EPAKCETCMD.ANS_REWARDACHIEVE, (short)(Index >= 0 ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_REWARDACHIEVE, (short)(Index >= 0 ? 0 : EERROR_CODE.ALREADYUPDATE_ACHIEVEPROCESS));
 		Ans.AchieveId = Req.AchieveId;
 		Ans.ProcessId = Req.ProcessId;
 		CPacketWriter Writer = new CPacketWriter();
@@ -362,7 +364,7 @@ public partial class CConnection
 		REQ_EXCHANGEPOINT Req = Reader.Read<REQ_EXCHANGEPOINT>();
 		bool bHeld = Req.Point > 0 && GetPoint(m_Character, Req.Type) >= Req.Point;
 		ANS_EXCHANGEPOINT Ans = new ANS_EXCHANGEPOINT();
-		Ans.Header = Answer(EPAKCETCMD.ANS_EXCHANGEPOINT, (short)(bHeld ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_EXCHANGEPOINT, (short)(bHeld ? 0 : EERROR_CODE.NOTENOUGH_POINT));
 		if (bHeld)
 		{
 			POINT_INFO From = AddPoint(m_Character, Req.Type, -(int)Req.Point), To = AddPoint(m_Character, POINT_MONEY, (int)Req.Point);
@@ -393,7 +395,7 @@ public partial class CConnection
 		REQ_ATTENDREWARD Req = Reader.Read<REQ_ATTENDREWARD>();
 		int Index = m_Character.m_Attends.FindIndex(a => a.Id == Req.Id && a.bReward == 1);
 		ANS_ATTENDREWARD Ans = new ANS_ATTENDREWARD();
-		Ans.Header = Answer(EPAKCETCMD.ANS_ATTENDREWARD, (short)(Index >= 0 ? 1 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_ATTENDREWARD, (short)(Index >= 0 ? 1 : (int)EERROR_CODE.NOT_EXISTS_REWARD));
 		Ans.Id = Req.Id;
 		if (Index >= 0)
 		{

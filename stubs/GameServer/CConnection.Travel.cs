@@ -54,7 +54,7 @@ public partial class CConnection
 		REQ_MOVEMAP Req = Reader.Read<REQ_MOVEMAP>();
 		int Index = Array.FindIndex(g_PortalNpcs, n => n.Id == Req.NpcId && n.FieldId == m_Character.m_Info.FieldId);
 		ANS_MOVEMAP Ans = new ANS_MOVEMAP();
-		Ans.Header = Answer(EPAKCETCMD.ANS_MOVEMAP, (short)(Index >= 0 ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_MOVEMAP, (short)(Index >= 0 ? 0 : EERROR_CODE.INVALID_PORTALINFO));
 		if (Index >= 0)
 		{
 			LeaveField();
@@ -157,7 +157,8 @@ public partial class CConnection
 			m_Character.m_bTransformed = true;
 			m_TransformTimer = new Timer(EndTransform, m_Character, TRANSFORM_TIME, Timeout.Infinite);
 		}
-		SendTransform((short)(bOk ? 0 : -1));
+		SendTransform((short)(bOk ? 0 : Info.TransformId == 0 ? EERROR_CODE.INVALID_TRANSFORM
+			: m_Character.m_bTransformed ? EERROR_CODE.ALREADY_TRANSFORMED : EERROR_CODE.NOTENOUGH_TRANSFORMPOINT));
 	}
 
 	void EndTransform(object State)

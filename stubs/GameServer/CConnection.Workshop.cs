@@ -38,7 +38,7 @@ public partial class CConnection
 	}
 	const ushort NO_POS = 65535;
 
-	// The item at Pos goes up one step; the ore, the rate item and the money are taken. Rtn -1 if any falls short.
+	// The item at Pos goes up one step; the ore, the rate item and the money are taken; refused with the code of what falls short.
 	[Answers(ESEND_CMD.SEND_CMD_ENHANCEITEM)]
 	void AnsEnhanceItemWork(CPacketReader Reader)
 	{
@@ -47,7 +47,8 @@ public partial class CConnection
 		int Money = GetPoint(m_Character, POINT_MONEY);
 		bool bPaid = Index >= 0 && Money >= ENHANCE_PRICE && CountItem(ITEM_MATERIAL) >= ENHANCE_ORE && (Req.EnhanceAidPos == NO_POS || Aid >= 0);
 		ANS_ENHANCEITEM Ans = new ANS_ENHANCEITEM();
-		Ans.Header = Answer(EPAKCETCMD.ANS_ENHANCEITEM, (short)(bPaid ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_ENHANCEITEM, (short)(bPaid ? 0 : Index < 0 ? EERROR_CODE.DONTEXIST_ITEM
+			: Money < ENHANCE_PRICE ? EERROR_CODE.NEED_GOLD : EERROR_CODE.NEED_MATERIAL_ITEM));
 		List<ITEM_INFO> Items = new List<ITEM_INFO>();
 		List<POINT_INFO> Points = new List<POINT_INFO>();
 		if (bPaid)
@@ -74,7 +75,8 @@ public partial class CConnection
 		int Index = FindItem(Req.InvenPos), Money = GetPoint(m_Character, POINT_MONEY);
 		bool bPaid = Index >= 0 && Places.Count > 0 && Places.TrueForAll(p => FindItem(p) >= 0 && p != Req.InvenPos) && Money >= REFORGE_PRICE * Places.Count;
 		ANS_REFORGEITEM Ans = new ANS_REFORGEITEM();
-		Ans.Header = Answer(EPAKCETCMD.ANS_REFORGEITEM, (short)(bPaid ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_REFORGEITEM, (short)(bPaid ? 0
+			: Money < REFORGE_PRICE * Places.Count ? EERROR_CODE.NEED_GOLD : EERROR_CODE.DONTEXIST_ITEM));
 		Ans.PointType = POINT_MONEY;
 		Ans.Point = Money;
 		List<ITEM_INFO> Items = new List<ITEM_INFO>();
@@ -112,7 +114,7 @@ public partial class CConnection
 			Gone.Add(Pos);
 		}
 		ANS_DECOMPOSEITEM Ans = new ANS_DECOMPOSEITEM();
-		Ans.Header = Answer(EPAKCETCMD.ANS_DECOMPOSEITEM, (short)(Gone.Count > 0 ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_DECOMPOSEITEM, (short)(Gone.Count > 0 ? 0 : EERROR_CODE.DONTEXIST_ITEM));
 		Ans.InvenPosNum = (ushort)Gone.Count;
 		Ans.ItemNum = (ushort)(Gone.Count > 0 ? 1 : 0);
 		CPacketWriter Writer = new CPacketWriter();
@@ -133,7 +135,8 @@ public partial class CConnection
 		ushort Jewel = Index < 0 ? (ushort)0 : Mat >= 0 ? m_Character.m_Items[Mat].ItemId : GetOption(m_Character.m_Items[Index], Req.OptionPos);
 		bool bPaid = Index >= 0 && Req.OptionPos < 4 && Ian >= CRAFT_PRICE && Jewel != 0 && (Req.MatInvenPos == NO_SLOTPOS || Mat >= 0);
 		ANS_CRAFTITEM Ans = new ANS_CRAFTITEM();
-		Ans.Header = Answer(EPAKCETCMD.ANS_CRAFTITEM, (short)(bPaid ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_CRAFTITEM, (short)(bPaid ? 0
+			: Ian < CRAFT_PRICE ? EERROR_CODE.NOTENOUGH_POINT : EERROR_CODE.DONTCRAFT_ITEM));
 		Ans.PointType = POINT_IAN;
 		Ans.Point = Ian;
 		if (bPaid)
@@ -169,7 +172,8 @@ public partial class CConnection
 		int Money = GetPoint(m_Character, POINT_MONEY);
 		bool bPaid = Index >= 0 && Money >= POLISH_PRICE && m_Character.m_Items[Index].AbilityCount < 4;
 		ANS_POLISHINGITEM Ans = new ANS_POLISHINGITEM();
-		Ans.Header = Answer(EPAKCETCMD.ANS_POLISHINGITEM, (short)(bPaid ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_POLISHINGITEM, (short)(bPaid ? 0 : Index < 0 ? EERROR_CODE.DONTEXIST_ITEM
+			: Money < POLISH_PRICE ? EERROR_CODE.NEED_GOLD : EERROR_CODE.NOMOREPOLISHING_ITEM));
 		List<POINT_INFO> Points = new List<POINT_INFO>();
 		if (bPaid)
 		{
@@ -192,7 +196,8 @@ public partial class CConnection
 		int Money = GetPoint(m_Character, POINT_MONEY);
 		bool bPaid = Req.MakingId == MAKING_ID && Money >= MAKING_PRICE && CountItem(ITEM_MATERIAL) >= MAKING_ORE;
 		ANS_MAKINGITEM Ans = new ANS_MAKINGITEM();
-		Ans.Header = Answer(EPAKCETCMD.ANS_MAKINGITEM, (short)(bPaid ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_MAKINGITEM, (short)(bPaid ? 0 : Req.MakingId != MAKING_ID ? EERROR_CODE.DONTMAKING_ITEM
+			: Money < MAKING_PRICE ? EERROR_CODE.NEED_GOLD : EERROR_CODE.NEED_MATERIAL_ITEM));
 		List<ITEM_INFO> Items = new List<ITEM_INFO>();
 		if (bPaid)
 		{
@@ -214,7 +219,8 @@ public partial class CConnection
 		int Money = GetPoint(m_Character, POINT_MONEY);
 		bool bPaid = Recipe.Material != 0 && Req.Count > 0 && Money >= Recipe.Price * Req.Count && CountItem(Req.ItemId) >= Recipe.Amount * Req.Count;
 		ANS_ALCHEMYITEM Ans = new ANS_ALCHEMYITEM();
-		Ans.Header = Answer(EPAKCETCMD.ANS_ALCHEMYITEM, (short)(bPaid ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_ALCHEMYITEM, (short)(bPaid ? 0 : Recipe.Material == 0 || Req.Count == 0 ? EERROR_CODE.DONTALCHEMY_ITEM
+			: Money < Recipe.Price * Req.Count ? EERROR_CODE.NEED_GOLD : EERROR_CODE.NEED_MATERIAL_ITEM));
 		List<ITEM_INFO> Items = new List<ITEM_INFO>();
 		if (bPaid)
 		{
@@ -238,7 +244,8 @@ public partial class CConnection
 		int Index = FindItem(Req.InvenPos), Mat = FindItem(Req.MatInvenPos);
 		bool bDone = Index >= 0 && Mat >= 0 && Index != Mat && CountItem(ITEM_MATERIAL) >= DESCENT_ORE;
 		ANS_DESCENTITEM Ans = new ANS_DESCENTITEM();
-		Ans.Header = Answer(EPAKCETCMD.ANS_DESCENTITEM, (short)(bDone ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_DESCENTITEM, (short)(bDone ? 0
+			: Index < 0 || Mat < 0 || Index == Mat ? EERROR_CODE.INVALID_DESCENTITEM : EERROR_CODE.NEED_MATERIAL_ITEM));
 		List<ITEM_INFO> Items = new List<ITEM_INFO>();
 		if (bDone)
 		{

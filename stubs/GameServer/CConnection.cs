@@ -303,7 +303,7 @@ public partial class CConnection
 		if (Index >= 0) m_Account.m_Characters.RemoveAt(Index);
 
 		ANS_DELETECHARACTER Ans = new ANS_DELETECHARACTER();
-		Ans.Header = Answer(EPAKCETCMD.ANS_DELETECHARACTER, (short)(Index >= 0 ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_DELETECHARACTER, (short)(Index >= 0 ? 0 : EERROR_CODE.NOTFOUND_CHARACTERINFO));
 		Send(Ans);
 	}
 
@@ -324,7 +324,7 @@ public partial class CConnection
 	{
 		int Index = m_Account.Find(Req.CharacterIdx);
 		ANS_CHARACTERINFO Ans = new ANS_CHARACTERINFO();
-		Ans.Header = Answer(EPAKCETCMD.ANS_CHARACTERINFO, (short)(Index >= 0 ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_CHARACTERINFO, (short)(Index >= 0 ? 0 : EERROR_CODE.NOTFOUND_CHARACTERINFO));
 		if (Index < 0)
 		{
 			Send(Ans);
@@ -364,7 +364,7 @@ public partial class CConnection
 	{
 		CCharacter Character = m_Character;
 		ANS_ENTERMAP Ans = (Character != null) ? Copy(Character.m_Info, new ANS_ENTERMAP()) : new ANS_ENTERMAP();
-		Ans.Header = Answer(EPAKCETCMD.ANS_ENTERMAP, (short)(Character != null ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_ENTERMAP, (short)(Character != null ? 0 : EERROR_CODE.NOTFOUND_CHARACTERINFO));
 		Send(Ans);
 		if (Character != null)
 			foreach (MethodInfo Method in g_AfterEnterMap) Method.Invoke(this, new object[0]);

@@ -51,7 +51,7 @@ public class DungeonPlayJobTests : IDisposable
 		LoginJobs.Until(() => Global.ObjectMgr.Monsters.Values.Count(m => m != null && m.Unit != null) == 3);
 
 		// The hero hunts by itself (its kills: level 2); the last monster down clears the dungeon: its EXP levels the hero
-		// up, its result and the reward boxes.
+		// up, its result and the reward boxes, of which one is opened (a second is refused).
 		LoginJobs.Until(() => Boot.Find(DUNGEON + "Result/Box/Box1") != null, 3000);
 		Assert.Equal("Cleared", LoginJobs.Label(DUNGEON + "Result/Title"));
 		Assert.Empty(Global.ObjectMgr.Monsters.Values.Where(m => m != null && m.Unit != null));
@@ -59,6 +59,9 @@ public class DungeonPlayJobTests : IDisposable
 		LoginJobs.Until(() => Global.HERO.ObjectInfo.m_Lev == 3);
 		LoginJobs.Click(DUNGEON + "Result/Box/Box1");
 		LoginJobs.WaitFor(DUNGEON + "Result/Box/Icon1");
+		LoginJobs.Click(DUNGEON + "Result/Box/Box2");
+		LoginJobs.Until(() => Global.WindowMgr.GetActiveWindow<CPopUpNoticeWindow>(EWINDOW_ID.PopUpNoticeWindow)?.m_PopUpNoticePos
+			.GetComponentsInChildren<UILabel>().Any(l => l.text == "The reward was already received.") == true);
 
 		// Out: the hero stands in the town again, the dungeon's entry counted, its clear too (a new hero has none).
 		LoginJobs.Click(DUNGEON + "InputCollider");
