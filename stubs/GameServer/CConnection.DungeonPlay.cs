@@ -3,7 +3,8 @@
 // session server, and a token. The client logs out and in again there; the logout moves the character
 // into the dungeon (held: the field it left), the map entry with the token starts it (SYN_INDUNSTATE
 // wait, begin, run) with its monsters, which stay down when they fall. The last one clears it
-// (SYH_INDUNCLEAR: EXP and money, one reward box: money); the logout from the dungeon brings the
+// (SYH_INDUNCLEAR: EXP with the kill's level-up and money, one reward box: money; the boss event
+// dungeon books its clear time, the arena a won duel); the logout from the dungeon brings the
 // character back to the field and place it left. The team battle (a PvP event dungeon, open all day,
 // SYN_PVPEVENTUPDATE after entering a field) is matched the same way; the one player plays the red
 // team, each monster down scores a point for it (SYN_INDUNSCORE), the last wins the battle. A guild's
@@ -48,7 +49,7 @@ public partial class CConnection
 	static readonly Dictionary<ulong, List<GUILDBOSSMEMBER>> g_GuildBosses = new Dictionary<ulong, List<GUILDBOSSMEMBER>>();
 
 	// The dungeons that are played: the ones with a scene (fielddef).
-	static bool IsIndunField(ushort FieldId) { return FieldId == INDUN_NORMAL || FieldId == INDUN_TEAM || FieldId == INDUN_GUILD || FieldId == ARENA_ID; }
+	static bool IsIndunField(ushort FieldId) { return FieldId == INDUN_NORMAL || FieldId == INDUN_BOSS || FieldId == INDUN_TEAM || FieldId == INDUN_GUILD || FieldId == ARENA_ID; }
 
 	[Answers(ESEND_CMD.SEND_CMD_MATCHINGINDUN)]
 	void AnsMatchingIndun(CPacketReader Reader)
@@ -101,7 +102,7 @@ public partial class CConnection
 	{
 		ANS_PVPEVENTMATCHING Ans = new ANS_PVPEVENTMATCHING();
 		Ans.IndunId = Reader.Read<REQ_PVPEVENTMATCHING>().IndunId;
-		Ans.Header = Answer(EPAKCETCMD.ANS_PVPEVENTMATCHING, (short)(Ans.IndunId == INDUN_TEAM ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_PVPEVENTMATCHING, (short)(Ans.IndunId == INDUN_TEAM ? 0 : EERROR_CODE.CLOSED_MATCHINGPVP));
 		Send(Ans);
 		if (Ans.IndunId == INDUN_TEAM) Match(Ans.IndunId, 0);
 	}
@@ -130,7 +131,7 @@ public partial class CConnection
 	{
 		CCharacter Character = m_Character;
 		ANS_READYMATCHINGINDUN Ready = new ANS_READYMATCHINGINDUN();
-		Ready.Header = Answer(EPAKCETCMD.ANS_READYMATCHINGINDUN, (short)(Character.m_MatchingIndunId != 0 ? 0 : -1));
+		Ready.Header = Answer(EPAKCETCMD.ANS_READYMATCHINGINDUN, (short)(Character.m_MatchingIndunId != 0 ? 0 : EERROR_CODE.NOTFOUND_MATCHINGUSERINFO));
 		Ready.ReadyUserNum = 1;
 		Send(Ready);
 		if (Character.m_MatchingIndunId != 0) MoveToIndun();
@@ -188,7 +189,8 @@ public partial class CConnection
 		ushort IndunId = Reader.Read<REQ_INDUNENTER>().FieldId;
 		bool bMember = IndunId == INDUN_GUILD && MyGuild != null;
 		ANS_INDUNENTER Ans = new ANS_INDUNENTER();
-		Ans.Header = Answer(EPAKCETCMD.ANS_INDUNENTER, (short)(bMember ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_INDUNENTER, (short)(bMember ? 0
+			: IndunId != INDUN_GUILD ? EERROR_CODE.INVALID_MATCHININDUN : EERROR_CODE.CANNOT_FIND_GUILDINFO));
 		Send(Ans);
 		if (bMember == false) return;
 		m_Character.m_MatchingIndunId = IndunId;
@@ -207,7 +209,7 @@ public partial class CConnection
 	{
 		List<GUILDBOSSMEMBER> Bosses = (MyGuild != null) ? GuildBosses() : new List<GUILDBOSSMEMBER>();
 		ANS_GUILDBOSSLIST Ans = new ANS_GUILDBOSSLIST();
-		Ans.Header = Answer(EPAKCETCMD.ANS_GUILDBOSSLIST, (short)(MyGuild != null ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_GUILDBOSSLIST, (short)(MyGuild != null ? 0 : EERROR_CODE.CANNOT_FIND_GUILDINFO));
 		Ans.BossNum = (ushort)Bosses.Count;
 		CPacketWriter Writer = new CPacketWriter();
 		Writer.Write(Ans);
@@ -222,10 +224,12 @@ public partial class CConnection
 		REQ_RECALLGUILDBOSS Req = Reader.Read<REQ_RECALLGUILDBOSS>();
 		CCharacter Character = m_Character;
 		List<MONSTER_INFO> Monsters = FieldMonsters(INDUN_GUILD);
-		bool bRecall = Character.m_Info.FieldId == INDUN_GUILD && MyGuild != null && Req.MonsterId == GUILD_BOSS_ID
-			&& Monsters.Count == 0 && GetPoint(Character, POINT_MONEY) >= GUILD_BOSS_PRICE;
+		EERROR_CODE Rtn = (Character.m_Info.FieldId != INDUN_GUILD || MyGuild == null) ? EERROR_CODE.CANNOT_FIND_GUILDINFO
+			: Req.MonsterId != GUILD_BOSS_ID ? EERROR_CODE.CANNOT_FIND_GUILDBOSSINFO : Monsters.Count != 0 ? EERROR_CODE.ALEADY_EXISTS_GUILDBOSS
+			: GetPoint(Character, POINT_MONEY) < GUILD_BOSS_PRICE ? EERROR_CODE.CANNOT_RECALL_GUILDBOSS : EERROR_CODE.SUCCESS_NOERROR;
+		bool bRecall = Rtn == EERROR_CODE.SUCCESS_NOERROR;
 		ANS_RECALLGUILDBOSS Ans = new ANS_RECALLGUILDBOSS();
-		Ans.Header = Answer(EPAKCETCMD.ANS_RECALLGUILDBOSS, (short)(bRecall ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_RECALLGUILDBOSS, (short)Rtn);
 		Ans.PointType = POINT_MONEY;
 		Ans.PointBalance = GetPoint(Character, POINT_MONEY);
 		if (bRecall) Ans.PointBalance = SetPoint(Character, POINT_MONEY, Ans.PointBalance - GUILD_BOSS_PRICE).Balance;
@@ -320,7 +324,7 @@ public partial class CConnection
 		INDUN_INFO Info = Character.m_Induns[IndunId];
 		Info.ClearCount++;
 		Character.m_Induns[IndunId] = Info;
-		Character.m_Info.Exp += (int)CLEAR_EXP;
+		AddExp((int)CLEAR_EXP);
 		AddPoint(Character, POINT_MONEY, CLEAR_MONEY);
 
 		SYN_INDUNCLEAR Syn = new SYN_INDUNCLEAR();
@@ -330,6 +334,8 @@ public partial class CConnection
 		Syn.bClear = 1;
 		Syn.Timeout = REWARD_TIMEOUT;
 		Syn.ClearTime = (uint)(Environment.TickCount64 - Character.m_IndunStart);
+		if (IndunId == INDUN_BOSS && (Character.m_BossRecord == 0 || Syn.ClearTime < Character.m_BossRecord)) Character.m_BossRecord = Syn.ClearTime;
+		if (IndunId == ARENA_ID) Syn.Score = WinArenaDuel();
 		// The team battle ranks the teams and has no reward box.
 		bool bTeam = IndunId == INDUN_TEAM;
 		Syn.bReward = (byte)(bTeam ? 0 : 1);
@@ -355,7 +361,8 @@ public partial class CConnection
 		bool bOpen = IsIndunField(Character.m_Info.FieldId) && Character.m_IndunReward == false
 			&& Character.m_Induns.TryGetValue(Character.m_Info.FieldId, out Info) && FieldMonsters(Character.m_Info.FieldId).Count == 0;
 		ANS_INDUNREWARD Ans = new ANS_INDUNREWARD();
-		Ans.Header = Answer(EPAKCETCMD.ANS_INDUNREWARD, (short)(bOpen ? 0 : -1));
+		Ans.Header = Answer(EPAKCETCMD.ANS_INDUNREWARD, (short)(bOpen ? 0
+			: Character.m_IndunReward ? EERROR_CODE.ALREADYRECV_INDUNREWARD : EERROR_CODE.NOTFOUND_INDUNREWARD));
 		if (bOpen)
 		{
 			Character.m_IndunReward = true;
