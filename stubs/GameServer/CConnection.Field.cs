@@ -181,7 +181,7 @@ public partial class CConnection
 		Send(Writer.Buff, Writer.Size);
 	}
 
-	// EXP for the hero (a kill, a clear, a reward): SYN_CHARACTEREXP, and at its full EXP the level-up that the field sees.
+	// EXP for the hero (a kill, a clear, a reward): SYN_CHARACTEREXP, and a level-up that the field sees for each full EXP.
 	void AddExp(int Amount)
 	{
 		CHARACTER_INFO Info = m_Character.m_Info;
@@ -191,7 +191,7 @@ public partial class CConnection
 		Exp.Exp = Amount;
 		Exp.CurExp = Info.Exp += Amount;
 		Send(Exp);
-		if (Info.Exp >= Info.MaxExp)
+		while (Info.Exp >= Info.MaxExp)
 		{
 			SYN_CHARACTERLEVELUP LevelUp = new SYN_CHARACTERLEVELUP();
 			LevelUp.Header = Answer(EPAKCETCMD.SYN_CHARACTERLEVELUP, 0);

@@ -280,8 +280,9 @@ public class NpcJobTests : IDisposable
 		LoginJobs.Until(() => Global.QuestMgr.IsRewardStandby(2));
 		TalkTo(ELDER);
 		LoginJobs.Click("NpcWindow/SubBtns/Btn0");
-		LoginJobs.Until(() => Global.HERO.ObjectInfo.m_Lev == 3);
-		Assert.Equal(100u, Global.HERO.ObjectInfo.m_Exp);
+		// Its 200 EXP: two levels of 100.
+		LoginJobs.Until(() => Global.HERO.ObjectInfo.m_Lev == 4);
+		Assert.Equal(0u, Global.HERO.ObjectInfo.m_Exp);
 		LoginJobs.Until(() => Global.GameMgr.m_GuideData == null);
 		Saved.LoadData();
 		Assert.Equal(2, Saved.GuideDefComplteID);
