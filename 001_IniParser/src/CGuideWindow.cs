@@ -182,6 +182,9 @@ public class CGuideWindow : CWindow
 	/// </summary>
 	private void EndGuide()
 	{
+		// The quest polling stops with the guide: the window goes only at the frame's end, and its next
+		// tick would reach the block area dropped here.
+		StopDectectQuestProcess();
 		if( null != m_BlockArea )
 		{
 			Destroy(m_BlockArea);
