@@ -219,23 +219,31 @@ public class SocialJobTests : IDisposable
 		LoginJobs.Until(() => Global.ChatMgr.GetWorldChatList().Count == 1);
 		LoginJobs.Click("ChatWindow/Small/ChatBtn");
 		LoginJobs.Click("ChatWindow/Small/ChatBtn");
-		LoginJobs.Click("ChatWindow/Big/TabWorld");
-		CChatMsgCell Line = Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_CellText.text.Contains("[Friend]"));
-		LoginJobs.Click("ChatWindow/Big/List/Grid/" + Line.name);
-		CChatMsgCell Buttons = Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_BtnCell.activeSelf);
-		UICamera.Click(Buttons.m_Buttons[3].gameObject);
-		Assert.Equal("Invite Friend to a party?", LoginJobs.Label("MsgBox/Text"));
-		LoginJobs.Click("MsgBox/Yes");
-		REQ_JOINPARTY Invite = Friend.Receive<REQ_JOINPARTY>(EPAKCETCMD.REQ_JOINPARTY).Item1;
-		Assert.Equal(("Hero", Global.HERO.ObjectIdentity.m_Idx), (Invite.MemberInfo.szName, Invite.MemberInfo.Idx));
-		ANS_JOINPARTY Accept = new ANS_JOINPARTY { MemberInfo = Invite.MemberInfo };
-		Accept.Header.Cmd = (ushort)ESEND_CMD.SEND_CMD_ANSJOINPARTY;
-		Friend.Send(Accept);
-		Tuple<SYN_PARTYMEMBER, CPacketReader> Members = Friend.Receive<SYN_PARTYMEMBER>(EPAKCETCMD.SYN_PARTYMEMBER);
-		Assert.Equal((2, Global.HERO.ObjectIdentity.m_Idx), (Members.Item1.MemberInfoNum, Members.Item1.PartyCharacterIdx));
-		LoginJobs.WaitFor("LeftPartyWindow/Back/List/Grid/LeftPartyCell");
-		Assert.Equal("Friend", LoginJobs.Label("LeftPartyWindow/Back/List/Grid/LeftPartyCell/Name"));
-		Assert.True(Global.PartyMgr.IsPartyOwner);
+		// Hero invites from Friend's line and leads; her list comes closed, its OnOff opens it (and it stays open).
+		Action Invite = () =>
+		{
+			LoginJobs.Click("ChatWindow/Big/TabWorld");
+			CChatMsgCell Line = Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_CellText.text.Contains("[Friend]"));
+			LoginJobs.Click("ChatWindow/Big/List/Grid/" + Line.name);
+			CChatMsgCell Buttons = Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_BtnCell.activeSelf);
+			UICamera.Click(Buttons.m_Buttons[3].gameObject);
+			Assert.Equal("Invite Friend to a party?", LoginJobs.Label("MsgBox/Text"));
+			LoginJobs.Click("MsgBox/Yes");
+			REQ_JOINPARTY Req = Friend.Receive<REQ_JOINPARTY>(EPAKCETCMD.REQ_JOINPARTY).Item1;
+			Assert.Equal(("Hero", Global.HERO.ObjectIdentity.m_Idx), (Req.MemberInfo.szName, Req.MemberInfo.Idx));
+			ANS_JOINPARTY Accept = new ANS_JOINPARTY { MemberInfo = Req.MemberInfo };
+			Accept.Header.Cmd = (ushort)ESEND_CMD.SEND_CMD_ANSJOINPARTY;
+			Friend.Send(Accept);
+			Tuple<SYN_PARTYMEMBER, CPacketReader> Members = Friend.Receive<SYN_PARTYMEMBER>(EPAKCETCMD.SYN_PARTYMEMBER);
+			Assert.Equal((2, Global.HERO.ObjectIdentity.m_Idx), (Members.Item1.MemberInfoNum, Members.Item1.PartyCharacterIdx));
+			LoginJobs.WaitFor("LeftPartyWindow/OnOff");
+			Assert.Null(Boot.Find("LeftPartyWindow/Back"));
+			LoginJobs.Click("LeftPartyWindow/OnOff");
+			Boot.Frames(60);
+			Assert.Equal("Friend", LoginJobs.Label("LeftPartyWindow/Back/List/Grid/LeftPartyCell/Name"));
+			Assert.True(Global.PartyMgr.IsPartyOwner);
+		};
+		Invite();
 
 		LoginJobs.Click("ChatWindow/Big/TabParty");
 		Submit("ChatWindow/Big/Input", "follow me");
@@ -248,7 +256,15 @@ public class SocialJobTests : IDisposable
 		Assert.Equal("Put Friend out of the party?", LoginJobs.Label("MsgBox/Text"));
 		LoginJobs.Click("MsgBox/Yes");
 		Assert.Equal(Friend.m_Idx, Friend.Receive<ANS_QUITPARTY>(EPAKCETCMD.ANS_QUITPARTY).Item1.CharacterIdx);
-		LoginJobs.Until(() => Global.PartyMgr.IsParty == false && Boot.Find("LeftPartyWindow/Back") == null);
+		LoginJobs.Until(() => Global.PartyMgr.IsParty == false && Boot.Find("LeftPartyWindow") == null);
+
+		// Invited again, the leader leaves by her list's Quit: Friend is told, to lead a party of one (its list goes).
+		Invite();
+		LoginJobs.Click("LeftPartyWindow/Back/Quit");
+		LoginJobs.Click("MsgBox/Yes");
+		ANS_QUITPARTY Quit = Friend.Receive<ANS_QUITPARTY>(EPAKCETCMD.ANS_QUITPARTY).Item1;
+		Assert.Equal((Global.HERO.ObjectIdentity.m_Idx, Friend.m_Idx), (Quit.CharacterIdx, Quit.PartyCharacterIdx));
+		LoginJobs.Until(() => Global.PartyMgr.IsParty == false && Boot.Find("LeftPartyWindow") == null);
 
 		REQ_JOINPARTY Back = new REQ_JOINPARTY();
 		Back.Header.Cmd = (ushort)ESEND_CMD.SEND_CMD_JOINPARTY;
@@ -262,14 +278,16 @@ public class SocialJobTests : IDisposable
 		Assert.Equal(Global.DataMgr.GetInterFaceText(106), LoginJobs.Label("MsgBox3Btn/Left/Label"));
 		LoginJobs.Click("MsgBox3Btn/Left");
 		Assert.Equal(2, Friend.Receive<SYN_PARTYMEMBER>(EPAKCETCMD.SYN_PARTYMEMBER).Item1.MemberInfoNum);
-		LoginJobs.WaitFor("LeftPartyWindow/Back/List/Grid/LeftPartyCell");
+		LoginJobs.WaitFor("LeftPartyWindow/OnOff");
+		LoginJobs.Click("LeftPartyWindow/OnOff");
 		Assert.Equal("[Leader] Friend", LoginJobs.Label("LeftPartyWindow/Back/List/Grid/LeftPartyCell/Name"));
 		Assert.False(Global.PartyMgr.IsPartyOwner);
 
-		LoginJobs.Click("LeftPartyWindow/Back/Quit");
-		LoginJobs.Click("MsgBox/Yes");
-		Assert.Equal(Global.HERO.ObjectIdentity.m_Idx, Friend.Receive<ANS_QUITPARTY>(EPAKCETCMD.ANS_QUITPARTY).Item1.CharacterIdx);
-		LoginJobs.Until(() => Global.PartyMgr.IsParty == false && Boot.Find("LeftPartyWindow/Back") == null);
+		// The leader Friend leaves: the member's list goes.
+		REQ_QUITPARTY Leave = new REQ_QUITPARTY { CharacterIdx = Friend.m_Idx };
+		Leave.Header.Cmd = (ushort)ESEND_CMD.SEND_CMD_QUITPARTY;
+		Friend.Send(Leave);
+		LoginJobs.Until(() => Global.PartyMgr.IsParty == false && Boot.Find("LeftPartyWindow") == null);
 	}
 
 	static void AddFriend(string Name)
