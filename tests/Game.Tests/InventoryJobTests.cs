@@ -193,9 +193,9 @@ public class InventoryJobTests : IDisposable
 
 		LoginJobs.Click("SkilllearnWindow/BuiltIn");
 		LoginJobs.Click("SkilllearnWindow/Active1");
-		LoginJobs.Click("SkilllearnWindow/SkillBuiltIn/Slot3");
+		LoginJobs.Click("SkilllearnWindow/SkillBuiltIn/Slot4");
 		LoginJobs.Click("SkilllearnWindow/SkillBuiltIn/OK");
-		Assert.Equal(212, Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow).m_SkillIcon[2].m_SkillDef.Value.Id);
+		Assert.Equal(212, Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow).m_SkillIcon[3].m_SkillDef.Value.Id);
 
 		// The player starts the game again and signs in: the stand-in kept the skill and its slot.
 		string Saved = Environment.GetEnvironmentVariable("GAME_PERSISTENT");
@@ -212,7 +212,15 @@ public class InventoryJobTests : IDisposable
 		LoginJobs.WaitFor("SelectWindow/Start");
 		LoginJobs.Click("SelectWindow/Start");
 		LoginJobs.WaitFor("SystemMenuWindow/Select");
-		Assert.Equal(212, Global.SlotMgr.GetSKill(EQUICK_SLOT.EQUICK_SLOT_SKILL3).m_SkillId);
+		Assert.Equal(212, Global.SlotMgr.GetSKill(EQUICK_SLOT.EQUICK_SLOT_SKILL4).m_SkillId);
+		// Its button casts it: a monster of the hunting field loses half its HP.
+		TravelJobTests.ToHuntingField();
+		LoginJobs.WaitFor("Monster01.unity3d");
+		Input.Tap(Boot.Find("Monster01.unity3d").GetComponent<Collider>());
+		LoginJobs.Until(() => Global.HERO.GetTarget() != null);
+		CBaseObject Slime = Global.HERO.GetTarget();
+		LoginJobs.Click("BottomWindow/Skill4");
+		LoginJobs.Until(() => Slime.ObjectStatus.m_HP == 50);
 
 		OpenSkillLearn();
 		LoginJobs.Click("SkilllearnWindow/Active1");
@@ -220,6 +228,6 @@ public class InventoryJobTests : IDisposable
 		LoginJobs.Click("MsgBox/Yes");
 		LoginJobs.Until(() => LoginJobs.Label("SkilllearnWindow/Active1/m_CountLabel") == "0/3");
 		Assert.Equal(10, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_SKILL));
-		Assert.Null(Global.SlotMgr.GetSKill(EQUICK_SLOT.EQUICK_SLOT_SKILL3));
+		Assert.Null(Global.SlotMgr.GetSKill(EQUICK_SLOT.EQUICK_SLOT_SKILL4));
 	}
 }
