@@ -75,6 +75,7 @@ public class CashAccountJobTests : IDisposable
 
 		Assert.Equal(EACCOUNT_TYPE.None, Global.GameMgr.m_Option.AccountType);
 		Assert.Null(Global.HERO);
+		Assert.Null(Boot.Find("LoginWindow/ChangeAccount"));
 		LoginJobs.Click("LoginWindow/Login");
 		LoginJobs.WaitFor("ServerSelectWindow/List/Grid/ServerSelectCell");
 		Assert.Equal(EACCOUNT_TYPE.Google, Global.GameMgr.m_Option.AccountType);
