@@ -9,8 +9,8 @@
 //                            "prefab:<Resources path>" (that prefab, or its component of the field's type),
 //                            "child:<path>" (that object, or its component of the field's type), or text for a
 //                            string, number, bool or enum field, "<x> <y> <z>" for a Vector3 (a tween's from and to),
-//                            or "new" (a blank object of the field's type); for an array field, such values separated
-//                            by commas
+//                            "<x> <y>" for a Vector2 (a grid's cell size), or "new" (a blank object of the field's type);
+//                            for an array field, such values separated by commas
 //   <field> = call:<path>:<method> [<value>]  adds to that EventDelegate list (onClick, onChange, onFinished ...) a delegate to the
 //                            method of the behaviour at <path> that has it; a parameter of a component type gets the
 //                            current object's component of that type, or <value> (as above) where one is given
@@ -143,7 +143,7 @@ namespace UnityEngine
 			if (value.StartsWith("child:")) return Resources.As(Child(root, value.Substring(6), false), ft);
 			if (value == "new") return Activator.CreateInstance(ft);
 			if (ft.IsEnum) return Enum.Parse(ft, value, true);
-			if (ft == typeof(Vector3)) { float[] v = Array.ConvertAll(value.Split(' ', StringSplitOptions.RemoveEmptyEntries), x => float.Parse(x, CultureInfo.InvariantCulture)); return new Vector3(v[0], v[1], v[2]); }
+			if (ft == typeof(Vector3) || ft == typeof(Vector2)) { float[] v = Array.ConvertAll(value.Split(' ', StringSplitOptions.RemoveEmptyEntries), x => float.Parse(x, CultureInfo.InvariantCulture)); return ft == typeof(Vector2) ? (object)new Vector2(v[0], v[1]) : new Vector3(v[0], v[1], v[2]); }
 			return Convert.ChangeType(value, ft, CultureInfo.InvariantCulture);
 		}
 
