@@ -281,15 +281,11 @@ public class GuildMailJobTests : IDisposable
 			LoginJobs.Click("HeroMenuWindow/WindowBack/Top/CloseButton");
 
 			Other.Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "any guild?");
-			CChatWindow Chat = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
 			LoginJobs.Until(() => Global.ChatMgr.GetWorldChatList().Count == 1);
 			LoginJobs.Click("ChatWindow/Small/ChatBtn");
 			LoginJobs.Click("ChatWindow/Small/ChatBtn");
 			LoginJobs.Click("ChatWindow/Big/TabWorld");
-			CChatMsgCell Line = Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_CellText.text.Contains("[Invitee]"));
-			LoginJobs.Click("ChatWindow/Big/List/Grid/" + Line.name);
-			CChatMsgCell Buttons = Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_BtnCell.activeSelf);
-			UICamera.Click(Buttons.m_Buttons[4].gameObject);
+			LoginJobs.ChatLineButton("Invitee", 4);
 			Assert.Equal("Invite Invitee to the guild?", LoginJobs.Label("MsgBox/Text"));
 			LoginJobs.Click("MsgBox/Yes");
 			REQ_INVITEGUILD Invite = Other.Receive<REQ_INVITEGUILD>(EPAKCETCMD.REQ_INVITEGUILD).Item1;

@@ -160,11 +160,7 @@ public class InventoryJobTests : IDisposable
 			LoginJobs.Click("ChatWindow/Small/ChatBtn");
 			LoginJobs.Click("ChatWindow/Small/ChatBtn");
 			LoginJobs.Click("ChatWindow/Big/TabWorld");
-			CChatWindow Chat = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
-			CChatMsgCell Line = Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_CellText.text.Contains("[Friend]"));
-			LoginJobs.Click("ChatWindow/Big/List/Grid/" + Line.name);
-			CChatMsgCell Buttons = Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_BtnCell.activeSelf);
-			UICamera.Click(Buttons.m_Buttons[0].gameObject);
+			LoginJobs.ChatLineButton("Friend", 0);
 			LoginJobs.WaitFor("CharacterInfoWindow/m_InfoLabel");
 		}
 		Assert.Equal("Friend\nLv.1\n\n[FFBB00]Gear Score 130", LoginJobs.Label("CharacterInfoWindow/m_InfoLabel").Replace("\r", ""));

@@ -60,6 +60,15 @@ public static class LoginJobs
 	public static void Type(string Path, string Text) { Boot.Find(Path).GetComponent<UIInput>().value = Text; Boot.Frames(1); }
 	public static string Label(string Path) { return Boot.Find(Path).GetComponent<UILabel>().text; }
 
+	// Clicks the big chat's line of that player, then the Button-th of the buttons it opens (0 info, 1 whisper, 2 friend,
+	// 3 party, 4 guild, 5 block).
+	public static void ChatLineButton(string Name, int Button)
+	{
+		CChatWindow Chat = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
+		UICamera.Click(Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_CellText.text.Contains("[" + Name + "]")).gameObject);
+		UICamera.Click(Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_BtnCell.activeSelf).m_Buttons[Button].gameObject);
+	}
+
 	// Runs frames until Done holds (at most Frames frames).
 	public static void Until(Func<bool> Done, int Frames = 400)
 	{

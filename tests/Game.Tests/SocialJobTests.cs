@@ -223,10 +223,7 @@ public class SocialJobTests : IDisposable
 		Action Invite = () =>
 		{
 			LoginJobs.Click("ChatWindow/Big/TabWorld");
-			CChatMsgCell Line = Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_CellText.text.Contains("[Friend]"));
-			LoginJobs.Click("ChatWindow/Big/List/Grid/" + Line.name);
-			CChatMsgCell Buttons = Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_BtnCell.activeSelf);
-			UICamera.Click(Buttons.m_Buttons[3].gameObject);
+			LoginJobs.ChatLineButton("Friend", 3);
 			Assert.Equal("Invite Friend to a party?", LoginJobs.Label("MsgBox/Text"));
 			LoginJobs.Click("MsgBox/Yes");
 			REQ_JOINPARTY Req = Friend.Receive<REQ_JOINPARTY>(EPAKCETCMD.REQ_JOINPARTY).Item1;
@@ -362,8 +359,7 @@ public class SocialJobTests : IDisposable
 		LoginJobs.Click("ChatWindow/Small/ChatBtn");
 		LoginJobs.Click("ChatWindow/Small/ChatBtn");
 		LoginJobs.Click("ChatWindow/Big/TabWorld");
-		UICamera.Click(Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_CellText.text.Contains("[Friend]")).gameObject);
-		UICamera.Click(Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_BtnCell.activeSelf).m_Buttons[5].gameObject);
+		LoginJobs.ChatLineButton("Friend", 5);
 		Assert.Equal("Block Friend?", LoginJobs.Label("MsgBox/Text"));
 		LoginJobs.Click("MsgBox/Yes");
 		Assert.True(Global.FriendMgr.IsBlockUser("Friend"));
@@ -380,8 +376,7 @@ public class SocialJobTests : IDisposable
 		// A friend from a chat line's friend button comes back in the list pushed on entering the town again.
 		Join("Pal").Chat(ECHAT_TYPE.ECHAT_TYPE_WORLD, "hello");
 		LoginJobs.Until(() => Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().Any(c => c.m_CellText.text.Contains("[Pal]")));
-		UICamera.Click(Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_CellText.text.Contains("[Pal]")).gameObject);
-		UICamera.Click(Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_BtnCell.activeSelf).m_Buttons[2].gameObject);
+		LoginJobs.ChatLineButton("Pal", 2);
 		Assert.Equal("Add Pal as a friend?", LoginJobs.Label("MsgBox/Text"));
 		LoginJobs.Click("MsgBox/Yes");
 		LoginJobs.Until(() => Global.FriendMgr.FriendList.Any(f => f.szName == "Pal"));
