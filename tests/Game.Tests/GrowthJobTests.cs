@@ -223,7 +223,8 @@ public class GrowthJobTests : IDisposable
 		LoginJobs.Until(() => Boot.Find(GOODS) != null && LoginJobs.Label(GOODS) == "100 Crystals");
 		Assert.True(Boot.Find("CashShopWindow/Tab0").GetComponent<UIToggle>().value);
 
-		Assert.Equal(3, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ARENA));
+		// The refill runs in real time (one a second from the map entry): a slow start may have seen the first.
+		Assert.InRange(Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ARENA), 3, 4);
 		LoginJobs.Until(() => Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ARENA) == 4);
 		Assert.True(Global.HERO.Money.GetCurrencyData(EPOINT_TYPE.POINT_TYPE_ARENA).m_EndTime > Time.time);
 		LoginJobs.Until(() => Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ARENA) == 5);
