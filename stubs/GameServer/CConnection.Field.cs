@@ -153,14 +153,15 @@ public partial class CConnection
 		AfterSkillOnMonsters(Targets);
 	}
 
-	// The drop goes into the money or the bag; the client has taken it off the ground already.
+	// The drop goes into the money or the bag; the client has taken it off the ground already. A pick that reaches a
+	// server move's new connection before its character is in (a dungeon's last drop) finds none.
 	[Answers(ESEND_CMD.SEND_CMD_PICKITEM)]
 	void AnsPickItem(CPacketReader Reader)
 	{
 		REQ_PICKITEM Req = Reader.Read<REQ_PICKITEM>();
-		DROPITEM_INFO Drop;
+		DROPITEM_INFO Drop = new DROPITEM_INFO();
 		ANS_PICKITEM Ans = new ANS_PICKITEM();
-		bool bFound = g_Drops.TryGetValue(Req.Id, out Drop);
+		bool bFound = m_Character != null && g_Drops.TryGetValue(Req.Id, out Drop);
 		Ans.Header = Answer(EPAKCETCMD.ANS_PICKITEM, (short)(bFound ? 0 : EERROR_CODE.DONTEXIST_ITEM));
 		CPacketWriter Writer = new CPacketWriter();
 		if (bFound && Drop.Type == PROPERTY_POINT)
