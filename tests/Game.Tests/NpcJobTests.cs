@@ -232,6 +232,39 @@ public class NpcJobTests : IDisposable
 		LoginJobs.Until(() => Money == Start + 150);
 	}
 
+	// While the guide runs it hooks the tracker: the tracker's arrow button folds it and the guide's arrow stands at that
+	// button; unfolded, a click on the guide's quest reaches the guide (it takes its arrow away). At the elder's the guide's
+	// arrow stands at his window's first button.
+	[Fact]
+	public void GuideArrowStandsAtTheTrackersButtonAndTheNpcsButtonAndTheTrackerReachesTheGuide()
+	{
+		LoginJobs.ToTown();
+		LoginJobs.WaitFor("GuideWindow/Guid/Top/Open");
+		LoginJobs.Click("GuideWindow/Guid/Top/Open");
+		LoginJobs.Click("GuideWindow/Guid/NpcTalk/Next");
+		LoginJobs.Click("GuideWindow/Guid/NpcTalk/Next");
+		CGuideWindow Guide = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
+		GameObject Arrow = Guide.m_GuidArrow.gameObject;
+		Func<string, Vector3> At = Path => Boot.Find(Path).GetComponent<UIWidget>().CalculateBounds(Guide.m_BlockArea.transform).center;
+
+		const string ONOFF = "LeftQuestWindow/Btn/LeftWinOnOffBtn";
+		LoginJobs.Click(ONOFF);
+		Assert.False(Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow).OnOff);
+		Assert.True(Arrow.activeSelf);
+		Assert.NotEqual(Vector3.zero, At(ONOFF));
+		Assert.Equal(At(ONOFF), Arrow.transform.localPosition);
+		LoginJobs.Click(ONOFF);
+		LoginJobs.Until(() => Arrow.activeSelf);
+		LoginJobs.Click("LeftQuestWindow/WindowBack/List/Grid/LeftQuestCell");
+		Assert.False(Arrow.activeSelf);
+
+		TalkTo(ELDER);
+		const string BUTTON = "NpcWindow/SubBtns/Btn0/Background";
+		LoginJobs.Until(() => Arrow.activeSelf);
+		Assert.NotEqual(Vector3.zero, At(BUTTON));
+		Assert.Equal(At(BUTTON), Arrow.transform.localPosition);
+	}
+
 	// A new character's guide: its button opens the guide NPC's pages, and their end saves the guide done (GD_<server>).
 	// The hero menu's share button is locked below level 2; the first quest's level opens it.
 	[Fact]
