@@ -372,17 +372,16 @@ public partial class CAutoManager : MonoBehaviour
 			case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_ALL:
 			{
 				//길드 모드나 얼라이언스 = 사용자 우선
-				if(Global.SkillMgr.NextTargetUserSearch(Global.HERO, Global.HERO.ObjectState.PVPState, Global.HERO.ObjectIdentity.m_GuildId))
+				if(!Global.SkillMgr.NextTargetUserSearch(Global.HERO, Global.HERO.ObjectState.PVPState, Global.HERO.ObjectIdentity.m_GuildId))
 				{					
-					// Here the field search runs when NextTargetUserSearch returns true, which is
-					// the opposite of the peace branch above.
+					// As in the peace branch above, the field search runs when no player target was found.
 					this.CheckSearch_Field();
 				}				
 			}
 			break;
 			case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_TEAM:
 			{
-				if(Global.SkillMgr.NextTargetSearch(Global.HERO, EOBJECT_TYPE.OBJECT_CHARACTER))
+				if(!Global.SkillMgr.NextTargetSearch(Global.HERO, EOBJECT_TYPE.OBJECT_CHARACTER))
 				{
 					this.CheckSearch_Field();
 				}

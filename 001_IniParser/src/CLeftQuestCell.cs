@@ -149,7 +149,7 @@ public class CLeftQuestCell : UIReuseScrollViewCell
                     SQuestDEF? questDefPrev = Global.DataMgr.GetQuestDef(questDef.Value.PrevQuestId);
                     if(questDefPrev != null)
                     {
-                        Global.NoticeMgr.AddPopUpNotice(string.Format(Global.DataMgr.GetInterFaceText(8007), Global.DataMgr.GetGameTextList(questDefPrev.Value.NameId)));
+                        Global.NoticeMgr.AddPopUpNotice(string.Format(Global.DataMgr.GetInterFaceText(8007), Global.DataMgr.GetGameTextList(questDefPrev.Value.NameId).Value.Text));
                     }
                 }
                 return;

@@ -121,6 +121,25 @@ public class DungeonJobTests : IDisposable
 		}
 	}
 
+	// In "All PK" with no other player near, auto-hunt looks for players first, then for monsters: away from the Slimes (out
+	// of a skill's reach, within the hunt's search), it walks to one and takes it (its EXP).
+	[Fact]
+	public void AutoHuntInAllPkWithNoPlayerNearTakesASlime()
+	{
+		FieldPlayJobTests.ToHuntingField();
+		UICamera.Press(Boot.Find("BottomWindow/Joystick"));
+		UICamera.Drag(new Vector2(80, 0));
+		LoginJobs.Until(() => Global.ObjectMgr.Monsters.Values.All(m => Vector3.Distance(m.Unit.ModelTransform.position, Global.HERO.Unit.ModelTransform.position) > 25f), 600);
+		UICamera.Release();
+		LoginJobs.Click("HeroStateWindow/PkMode");
+		LoginJobs.Click("HeroStateWindow/PkModeBack/Mode3");
+		LoginJobs.Until(() => Global.HERO.ObjectState.PVPState == EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_ALL);
+
+		Assert.Equal("0%", LoginJobs.Label("HeroStateWindow/m_ExpLabel"));
+		LoginJobs.Click("BottomWindow/AutoHunting");
+		LoginJobs.Until(() => LoginJobs.Label("HeroStateWindow/m_ExpLabel") == "60%", 900);
+	}
+
 	// The boss event's icon on the right-top HUD: its ranking of the characters that cleared the boss dungeon (none yet), and
 	// its button to the challenge where the boss dungeon stands; the hero's clear (the hero hunts by itself) ranks it.
 	[Fact]
