@@ -21,9 +21,10 @@ public partial class CConnection
 	Timer m_ChargeTimer;
 	int m_RestSeconds;
 
-	// The wing grows with the starting material (wingdef), a grade every WING_GRADE_EXP steps; the costume booties are
-	// bootydef 500-599, type 30, bought for crystals (their bootydef price). The client's EWING_STATE shown.
-	const int WING_GRADE_EXP = 2, WING_COSTUME_PRICE = 100;
+	// The wing grows with the starting material (wingdef), a grade every WING_GRADE_EXP steps, or without it for
+	// WING_GROWTH_PRICE crystals a step (its PriceTypeEx, PriceEx); the costume booties are bootydef 500-599, type 30,
+	// bought for crystals (their bootydef price). The client's EWING_STATE shown.
+	const int WING_GRADE_EXP = 2, WING_GROWTH_PRICE = 10, WING_COSTUME_PRICE = 100;
 	const byte WING_VISIBLE_ON = 1;
 	// The owned transform (bootydef 540-549, type 40).
 	const ushort TRANSFORM_ID = 540;
@@ -149,7 +150,8 @@ public partial class CConnection
 		Send(Writer.Buff, Writer.Size);
 	}
 
-	// Each step takes one material and adds one EXP; the grade's EXP (wingdef) full, the wing goes up a grade.
+	// Each step takes one material, or with bUsePointEx its price in crystals, and adds one EXP; the grade's EXP
+	// (wingdef) full, the wing goes up a grade.
 	[Answers(ESEND_CMD.SEND_CMD_GROWINGUPWING)]
 	void AnsGrowingUpWing(CPacketReader Reader)
 	{
@@ -157,8 +159,10 @@ public partial class CConnection
 		int Index = m_Character.m_Items.FindIndex(i => i.ItemId == ITEM_MATERIAL);
 		ANS_GROWINGUP_WING Ans = new ANS_GROWINGUP_WING();
 		WING_INFO Wing = m_Character.m_Wings[0];
-		int Steps = (Index >= 0) ? Math.Min(Req.RecursiveCnt, m_Character.m_Items[Index].Amount) : 0;
-		Ans.Header = Answer(EPAKCETCMD.ANS_GROWINGUPWING, (short)(Steps > 0 ? 0 : EERROR_CODE.CANNOT_GROWINGUP));
+		int Steps = (Req.bUsePointEx != 0) ? Math.Min(Req.RecursiveCnt, GetPoint(m_Character, POINT_CRISTAL) / WING_GROWTH_PRICE)
+			: (Index >= 0) ? Math.Min(Req.RecursiveCnt, m_Character.m_Items[Index].Amount) : 0;
+		Ans.Header = Answer(EPAKCETCMD.ANS_GROWINGUPWING, (short)(Steps > 0 ? 0
+			: Req.bUsePointEx != 0 ? EERROR_CODE.NOTENOUGH_POINT : EERROR_CODE.CANNOT_GROWINGUP));
 		Wing.Exp += (ushort)Steps;
 		Wing.Grade += (ushort)(Wing.Exp / WING_GRADE_EXP);
 		Wing.Exp %= WING_GRADE_EXP;
@@ -166,7 +170,13 @@ public partial class CConnection
 		Ans.WingGrade = Wing.Grade;
 		Ans.WingExp = Wing.Exp;
 		CPacketWriter Writer = new CPacketWriter();
-		if (Steps > 0)
+		if (Steps > 0 && Req.bUsePointEx != 0)
+		{
+			Ans.PointNum = 1;
+			Writer.Write(Ans);
+			Writer.Write(AddPoint(m_Character, POINT_CRISTAL, -Steps * WING_GROWTH_PRICE));
+		}
+		else if (Steps > 0)
 		{
 			ITEM_INFO Material = m_Character.m_Items[Index];
 			Material.Amount -= (short)Steps;

@@ -58,6 +58,28 @@ public class GrowthJobTests : IDisposable
 		LoginJobs.Until(() => Global.WindowMgr.Win_Root.m_UICamera.eventReceiverMask != 0);
 	}
 
+	// Without the material (the ore deleted) the growth offers the wing's price (wingdef PriceEx): OK grows it for 10 crystals.
+	[Fact]
+	public void WingGrowsForItsPriceWithoutTheMaterial()
+	{
+		LoginJobs.ToTown();
+		LoginJobs.Click("HeroStateWindow/m_HeroFaceBtn");
+		LoginJobs.Click("InventoryWindow/WindowBack/Tab/Tab1");
+		LoginJobs.Click("InventoryWindow/List/Grid/InvenSlotCell/m_Back/ItemIcon2D");
+		LoginJobs.Click("ItemToolTip/Buttons/Delete");
+		LoginJobs.Click("MsgBox/Yes");
+		LoginJobs.Until(() => Global.ItemMgr.GetItemCount(4001) == 0);
+		LoginJobs.Click("HeroMenuWindow/WindowBack/Top/BackButton");
+		LoginJobs.Click(MENU + "WingButton");
+
+		LoginJobs.Click("WingWindow/WindowBack/GrowingUpUI/GrowingUpOnOffUI/BtnGrowingUp");
+		Assert.Equal("There is no material. Grow the wings for this price?", LoginJobs.Label("MsgBoxPoint/Text"));
+		Assert.Equal("10", LoginJobs.Label("MsgBoxPoint/Value"));
+		LoginJobs.Click("MsgBoxPoint/OK");
+		LoginJobs.Until(() => Global.HERO.Wing.CurExp == 1);
+		Assert.Equal(990, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL));
+	}
+
 	[Fact]
 	public void TransformWindowListsTheTransformsAndRegistersAnOwnedOne()
 	{
