@@ -62,6 +62,7 @@ public partial class CConnection
 		{
 			ARENAEVENTRANK_INFO Info = Copy(Ranked[i].m_Info, new ARENAEVENTRANK_INFO());
 			Info.Score = Ranked[i].m_ArenaScore;
+			Info.GearScore = GearScoreSum(Ranked[i]);
 			Info.Rank = (uint)(i + 1);
 			Writer.Write(Info);
 		}
@@ -116,6 +117,7 @@ public partial class CConnection
 			if (Ranked[i] == m_Character) continue;
 			ARENAEVENTCHARACTER_INFO Info = Copy(Ranked[i].m_Info, new ARENAEVENTCHARACTER_INFO());
 			Info.Rank = (uint)(i + 1);
+			Info.GearScore = GearScoreSum(Ranked[i]);
 			Opponents.Add(Info);
 		}
 		ANS_ARENAEVENTMATCHING Ans = new ANS_ARENAEVENTMATCHING();

@@ -85,6 +85,7 @@ public partial class CConnection
 		GUILDMEMBER_INFO Member = Copy(Character.m_Info, new GUILDMEMBER_INFO());
 		Member.Position = (ushort)Position;
 		Member.CharLev = Character.m_Info.Lev;
+		Member.GearScore = GearScoreSum(Character);
 		return Member;
 	}
 
@@ -218,7 +219,12 @@ public partial class CConnection
 		Ans.MemberNum = (ushort)Guild.m_Members.Count;
 		CPacketWriter Writer = new CPacketWriter();
 		Writer.Write(Ans);
-		Guild.m_Members.ForEach(Writer.Write);
+		foreach (GUILDMEMBER_INFO Member in Guild.m_Members)
+		{
+			GUILDMEMBER_INFO Info = Member;
+			Info.GearScore = GearScoreSum(FindCharacter(Member.Idx));
+			Writer.Write(Info);
+		}
 		Send(Writer.Buff, Writer.Size);
 	}
 
@@ -444,6 +450,7 @@ public partial class CConnection
 			GUILD_WAIT Wait = Copy(FindCharacter(Idx).m_Info, new GUILD_WAIT());
 			Wait.CharacterIdx = Idx;
 			Wait.CharName = FindCharacter(Idx).m_Info.szName;
+			Wait.GearScore = GearScoreSum(FindCharacter(Idx));
 			Writer.Write(Wait);
 		}
 		Send(Writer.Buff, Writer.Size);
@@ -738,7 +745,7 @@ public partial class CConnection
 
 	// ---- Rankings ----
 
-	// The characters the stand-in holds, by level (it holds no gear score), a page at a time.
+	// The characters the stand-in holds, by level, a page at a time.
 	[Answers(ESEND_CMD.SEND_CMD_CHARACTERRANK)]
 	void AnsCharacterRankingList(CPacketReader Reader)
 	{
@@ -757,6 +764,7 @@ public partial class CConnection
 		{
 			CHARACTERRANKING Rank = Copy(Character.m_Info, new CHARACTERRANKING());
 			Rank.Rank = (uint)(All.IndexOf(Character) + 1);
+			Rank.GearScore = GearScoreSum(Character);
 			Writer.Write(Rank);
 		}
 		Send(Writer.Buff, Writer.Size);

@@ -230,7 +230,7 @@ public partial class CConnection
 		Send(Score);
 	}
 
-	// The gear score's parts, for the hero's own screen and for another's view (their sum).
+	// The gear score's parts, for the hero's own screen; their sum (GearScoreSum) in every record that shows a character's.
 	static SYN_CHARACTERGEARSCORE GearScore(CCharacter Character)
 	{
 		SYN_CHARACTERGEARSCORE Score = new SYN_CHARACTERGEARSCORE();
@@ -239,6 +239,12 @@ public partial class CConnection
 		Score.SkillScore = (uint)Character.m_Skills.Count * 10;
 		Score.ItemScore = (uint)Character.m_Items.FindAll(i => i.Pos < INVEN_POS_MIN).Count * 100;
 		return Score;
+	}
+
+	static uint GearScoreSum(CCharacter Character)
+	{
+		SYN_CHARACTERGEARSCORE Score = GearScore(Character);
+		return Score.LevScore + Score.SkillScore + Score.ItemScore;
 	}
 
 	// Another character's info and worn items, from whichever account holds it.
@@ -264,8 +270,7 @@ public partial class CConnection
 		Writer.Write(Ans);
 		VIEWCHARACTER_INFO Info = Copy(Character.m_Info, new VIEWCHARACTER_INFO());
 		Info.szGuildName = "";
-		SYN_CHARACTERGEARSCORE Score = GearScore(Character);
-		Info.GearScore = Score.LevScore + Score.SkillScore + Score.ItemScore;
+		Info.GearScore = GearScoreSum(Character);
 		Writer.Write(Info);
 		Worn.ForEach(Writer.Write);
 		Send(Writer.Buff, Writer.Size);

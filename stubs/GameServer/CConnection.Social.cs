@@ -36,6 +36,7 @@ public partial class CConnection
 		PARTYMEMBER_INFO Info = Copy(m_Character.m_Info, new PARTYMEMBER_INFO());
 		Info.UserIdx = m_Account.m_Idx;
 		Info.bConnect = 1;
+		Info.GearScore = GearScoreSum(m_Character);
 		return Info;
 	}
 
@@ -44,6 +45,7 @@ public partial class CConnection
 		FRIEND_INFO Info = Copy(Character.m_Info, new FRIEND_INFO());
 		Info.UserIdx = CAccount.All().First(Account => Account.m_Characters.Contains(Character)).m_Idx;
 		Info.bConnect = (byte)(FindSession(Character.m_Info.Idx) != null ? 1 : 0);
+		Info.GearScore = GearScoreSum(Character);
 		return Info;
 	}
 
@@ -180,7 +182,14 @@ public partial class CConnection
 		foreach (ulong Idx in Party)
 		{
 			CConnection Member = FindSession(Idx);
-			Writer.Write((Member != null) ? Member.MemberInfo() : Copy(FindCharacter(Idx).m_Info, new PARTYMEMBER_INFO()));
+			if (Member != null)
+			{
+				Writer.Write(Member.MemberInfo());
+				continue;
+			}
+			PARTYMEMBER_INFO Info = Copy(FindCharacter(Idx).m_Info, new PARTYMEMBER_INFO());
+			Info.GearScore = GearScoreSum(FindCharacter(Idx));
+			Writer.Write(Info);
 		}
 		foreach (ulong Idx in Party)
 			if (FindSession(Idx) != null) FindSession(Idx).Send(Writer.Buff, Writer.Size);
@@ -265,6 +274,7 @@ public partial class CConnection
 		Syn.Header = Answer(EPAKCETCMD.SYN_FRIENDINFO, 0);
 		Syn.CharacterIdx = m_CharacterIdx;
 		Syn.Lev = m_Character.m_Info.Lev;
+		Syn.GearScore = GearScoreSum(m_Character);
 		Syn.bConnect = bConnect;
 		foreach (CConnection Other in g_Sessions)
 			if (Other != this && Other.m_Character != null && Other.m_Character.m_Friends.Contains(m_CharacterIdx)) Other.Send(Syn);

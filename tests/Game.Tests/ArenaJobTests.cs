@@ -30,6 +30,7 @@ public class ArenaJobTests : IDisposable
 			CArenaWindow Win = Global.WindowMgr.GetActiveWindow<CArenaWindow>(EWINDOW_ID.ArenaWindow);
 			Assert.Equal("Arena", LoginJobs.Label("HeroMenuWindow/WindowBack/Top/Title"));
 			Assert.Equal(new[] { "Other", "Hero" }, Win.m_ArenaRankGrid.DataList.Select(d => ((CArenaRankCellData)d).m_Info.szName).ToArray());
+			Assert.EndsWith("Gear score 30", LoginJobs.Label(ARENA + "Main/Ranking/Grid/ArenaRankCell/Name"));
 			Assert.Equal("Rank 2", LoginJobs.Label(ARENA + "Main/Rank"));
 			Assert.Equal("1000 points", LoginJobs.Label(ARENA + "Main/Score"));
 			Assert.Equal("Top 100%", LoginJobs.Label(ARENA + "Main/RankRate"));
@@ -44,6 +45,7 @@ public class ArenaJobTests : IDisposable
 			LoginJobs.Click(ARENA + "Main/MatchingStart");
 			LoginJobs.WaitFor(ARENA + "Matching/Slot1/Name");
 			Assert.Contains("Other", LoginJobs.Label(ARENA + "Matching/Slot1/Name"));
+			Assert.EndsWith("Gear score 30", LoginJobs.Label(ARENA + "Matching/Slot1/Info"));
 			Assert.Equal("Rank 1", LoginJobs.Label(ARENA + "Matching/Slot1/Rank"));
 			Assert.False(Win.m_MatchingBtn[1].isEnabled);
 

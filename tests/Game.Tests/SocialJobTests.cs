@@ -238,6 +238,7 @@ public class SocialJobTests : IDisposable
 			LoginJobs.Click("LeftPartyWindow/OnOff");
 			Boot.Frames(60);
 			Assert.Equal("Friend", LoginJobs.Label("LeftPartyWindow/Back/List/Grid/LeftPartyCell/Name"));
+			Assert.Equal("Gear score: 30", LoginJobs.Label("LeftPartyWindow/Back/List/Grid/LeftPartyCell/GearScore"));
 			Assert.True(Global.PartyMgr.IsPartyOwner);
 		};
 		Invite();
