@@ -181,10 +181,12 @@ public partial class CConnection
 		Send(Writer.Buff, Writer.Size);
 	}
 
-	// EXP for the hero (a kill, a clear, a reward): SYN_CHARACTEREXP, and a level-up that the field sees for each full EXP.
+	// EXP for the hero (a kill, a clear, a reward): SYN_CHARACTEREXP, and a level-up that the field sees for each full EXP
+	// (then the gear score that counts the level).
 	void AddExp(int Amount)
 	{
 		CHARACTER_INFO Info = m_Character.m_Info;
+		ushort Lev = Info.Lev;
 		SYN_CHARACTEREXP Exp = new SYN_CHARACTEREXP();
 		Exp.Header = Answer(EPAKCETCMD.SYN_CHARACTEREXP, 0);
 		Exp.Id = Info.Id;
@@ -202,6 +204,7 @@ public partial class CConnection
 			SendField(LevelUp);
 		}
 		m_Character.m_Info = Info;
+		if (Info.Lev != Lev) SendGearScore();
 	}
 
 	void Kill(List<MONSTER_INFO> Monsters, int Index)

@@ -224,8 +224,13 @@ public partial class CConnection
 		Stat.PhyDefense = Stat.MagDefense = 5 + 5 * Worn;
 		Stat.Hit = Stat.Dodge = Stat.Critical = 10;
 		Send(Stat);
+		SendGearScore();
+	}
 
-		SYN_CHARACTERGEARSCORE Score = GearScore(Character);
+	// The hero's own gear score for its screens: on entering, an equip change, a skill learnt or reset and a level-up.
+	void SendGearScore()
+	{
+		SYN_CHARACTERGEARSCORE Score = GearScore(m_Character);
 		Score.Header = Answer(EPAKCETCMD.SYN_CHARACTERGEARSCORE, 0);
 		Send(Score);
 	}
@@ -303,6 +308,7 @@ public partial class CConnection
 		Writer.Write(Ans);
 		Writer.Write(SetPoint(Character, POINT_SKILL, SkillPoint - 1));
 		Send(Writer.Buff, Writer.Size);
+		SendGearScore();
 	}
 
 	// A reset takes the skill back and gives back the points spent on it; no skill follows it.
@@ -330,6 +336,7 @@ public partial class CConnection
 		Writer.Write(Ans);
 		Writer.Write(AddPoint(Character, POINT_SKILL, Spent));
 		Send(Writer.Buff, Writer.Size);
+		SendGearScore();
 	}
 
 	// Puts NextId (0: none) in CurId's place, on the skills and the quick slots; answers CurId's quick slot or EQUICK_SLOT_MAX.
