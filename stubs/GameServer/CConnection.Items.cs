@@ -224,13 +224,18 @@ public partial class CConnection
 		Stat.PhyDefense = Stat.MagDefense = 5 + 5 * Worn;
 		Stat.Hit = Stat.Dodge = Stat.Critical = 10;
 		Send(Stat);
+		SendGearScore();
+	}
 
-		SYN_CHARACTERGEARSCORE Score = GearScore(Character);
+	// The hero's own gear score for its screens: on entering, an equip change, a skill learnt or reset and a level-up.
+	void SendGearScore()
+	{
+		SYN_CHARACTERGEARSCORE Score = GearScore(m_Character);
 		Score.Header = Answer(EPAKCETCMD.SYN_CHARACTERGEARSCORE, 0);
 		Send(Score);
 	}
 
-	// The gear score's parts, for the hero's own screen and for another's view (their sum).
+	// The gear score's parts, for the hero's own screen; their sum (GearScoreSum) in every record that shows a character's.
 	static SYN_CHARACTERGEARSCORE GearScore(CCharacter Character)
 	{
 		SYN_CHARACTERGEARSCORE Score = new SYN_CHARACTERGEARSCORE();
@@ -239,6 +244,12 @@ public partial class CConnection
 		Score.SkillScore = (uint)Character.m_Skills.Count * 10;
 		Score.ItemScore = (uint)Character.m_Items.FindAll(i => i.Pos < INVEN_POS_MIN).Count * 100;
 		return Score;
+	}
+
+	static uint GearScoreSum(CCharacter Character)
+	{
+		SYN_CHARACTERGEARSCORE Score = GearScore(Character);
+		return Score.LevScore + Score.SkillScore + Score.ItemScore;
 	}
 
 	// Another character's info and worn items, from whichever account holds it.
@@ -264,8 +275,7 @@ public partial class CConnection
 		Writer.Write(Ans);
 		VIEWCHARACTER_INFO Info = Copy(Character.m_Info, new VIEWCHARACTER_INFO());
 		Info.szGuildName = "";
-		SYN_CHARACTERGEARSCORE Score = GearScore(Character);
-		Info.GearScore = Score.LevScore + Score.SkillScore + Score.ItemScore;
+		Info.GearScore = GearScoreSum(Character);
 		Writer.Write(Info);
 		Worn.ForEach(Writer.Write);
 		Send(Writer.Buff, Writer.Size);
@@ -298,6 +308,7 @@ public partial class CConnection
 		Writer.Write(Ans);
 		Writer.Write(SetPoint(Character, POINT_SKILL, SkillPoint - 1));
 		Send(Writer.Buff, Writer.Size);
+		SendGearScore();
 	}
 
 	// A reset takes the skill back and gives back the points spent on it; no skill follows it.
@@ -325,6 +336,7 @@ public partial class CConnection
 		Writer.Write(Ans);
 		Writer.Write(AddPoint(Character, POINT_SKILL, Spent));
 		Send(Writer.Buff, Writer.Size);
+		SendGearScore();
 	}
 
 	// Puts NextId (0: none) in CurId's place, on the skills and the quick slots; answers CurId's quick slot or EQUICK_SLOT_MAX.
