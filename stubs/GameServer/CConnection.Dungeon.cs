@@ -1,11 +1,13 @@
 // Part of the game-server stand-in: dungeons. The enter and clear counts a character holds for each
-// dungeon (ANS_INDUNLIST; a new character has none), and the daily mission of a mission dungeon:
-// picking a target gives the regen step after the steps secured (its indunregen rows in turn),
+// dungeon (ANS_INDUNLIST; a new character has none), the action points a new character holds (its
+// pointdef MaxPoint), which a priced dungeon's entry spends (its indundef price), and the daily mission
+// of a mission dungeon: picking a target gives the regen step after the steps done (its indunregen
+// rows in turn), whose monsters the mission dungeon holds (the row's monster, as many as its count);
 // securing it without the hunt costs that step's clear price (its ClearPoint crystals), counts one
-// step of progress and pays the mission's reward EXP (indunreward row of its RewardId). The PvP state
-// a character picks is held and told to the others in its field. The boss event dungeon is open all
-// day (SYN_INDUNEVENTUPDATE after entering a field); its ranking ranks the characters that cleared it
-// by their best clear time (ms), the fastest first.
+// step of progress as the hunt's clear does and pays the mission's reward EXP (indunreward row of its
+// RewardId). The PvP state a character picks is held and told to the others in its field. The boss
+// event dungeon is open all day (SYN_INDUNEVENTUPDATE after entering a field); its ranking ranks the
+// characters that cleared it by their best clear time (ms), the fastest first.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,12 +26,68 @@ public partial class CCharacter
 
 public partial class CConnection
 {
-	// The dungeons played, the mission dungeon and the boss event dungeon (indundef rows).
+	// The Goblin Cave, the mission dungeon and the boss event dungeon (indundef rows).
 	public const ushort INDUN_NORMAL = 2001, INDUN_MISSION = 2004, INDUN_BOSS = 2104;
 	const byte INDUN_EVENT_OPEN = 1;
-	// The mission dungeon's regen steps, each one's clear price (indunregen ClearPoint, crystals), and its reward (indunreward 2: EXP).
+	// The mission dungeon's regen steps, each one's clear price (indunregen ClearPoint, crystals), its target (TempData1 monster,
+	// TempData2 count), and its reward (indunreward 2: EXP).
 	static readonly int[] MISSION_PRICES = { 50 };
+	static readonly ushort[] MISSION_RACES = { 1 };
+	static readonly int[] MISSION_COUNTS = { 10 };
 	const int MISSION_EXP = 50;
+	// The priced dungeon (indundef 2003: Price 10 of PriceType action points) and the client's EPOINT_TYPE action points, which a
+	// new character holds at their pointdef MaxPoint. (The arena's price is paid when its opponent is picked.)
+	public const ushort INDUN_HARD = 2003;
+	const ushort POINT_ACTION = 4;
+	const int HARD_PRICE = 10, START_ACTION = 100;
+
+	[NewCharacter]
+	void NewActionPoints(CCharacter Character)
+	{
+		SetPoint(Character, POINT_ACTION, START_ACTION);
+	}
+
+	// A match's entry: the priced dungeon spends its price (SYN_UPDATEPOINT), refused where it falls short; the mission dungeon
+	// asks for a picked target.
+	EERROR_CODE PayIndunEntry(ushort IndunId)
+	{
+		if (IndunId == INDUN_MISSION && Mission(IndunId).RegenId == 0) return EERROR_CODE.NOTFOUND_INDUNMISSION;
+		if (IndunId != INDUN_HARD) return EERROR_CODE.SUCCESS_NOERROR;
+		int Balance = GetPoint(m_Character, POINT_ACTION);
+		if (Balance < HARD_PRICE) return EERROR_CODE.NOTENOUGH_INDUNPRICE;
+		SYN_UPDATEPOINT Syn = new SYN_UPDATEPOINT();
+		Syn.Header = Answer(EPAKCETCMD.SYN_UPDATEPOINT, 0);
+		Syn.Type = POINT_ACTION;
+		Syn.Balance = SetPoint(m_Character, POINT_ACTION, Balance - HARD_PRICE).Balance;
+		Send(Syn);
+		return EERROR_CODE.SUCCESS_NOERROR;
+	}
+
+	// The mission dungeon's monsters: the picked step's target, as many as its count, round the middle.
+	static List<MONSTER_INFO> MissionMonsters(ushort RegenId)
+	{
+		List<MONSTER_INFO> Monsters = new List<MONSTER_INFO>();
+		int Places = MONSTER_OFFSETS.GetLength(0);
+		for (int i = 0; i < MISSION_COUNTS[RegenId - 1]; i++)
+		{
+			float Far = 1 + i / Places;
+			MONSTER_INFO Monster = NewMonster(INDUN_MISSION, FIELD_CENTER + MONSTER_OFFSETS[i % Places, 0] * Far, FIELD_CENTER + MONSTER_OFFSETS[i % Places, 1] * Far);
+			Monster.Race = MISSION_RACES[RegenId - 1];
+			Monsters.Add(Monster);
+		}
+		return Monsters;
+	}
+
+	// A step of the daily mission is done (secured, or its monsters hunted down): counted, the next target to be picked.
+	ANS_INDUNMISSION CountMissionStep(ushort IndunId)
+	{
+		ANS_INDUNMISSION Mission = this.Mission(IndunId);
+		Mission.Progress++;
+		Mission.RegenId = 0;
+		Mission.Value = 0;
+		m_Character.m_IndunMissions[IndunId] = Mission;
+		return Mission;
+	}
 
 	// The list holds until the daily reset at midnight (an answer of 0 left would ask again at once).
 	[Answers(ESEND_CMD.SEND_CMD_INDUNLIST)]
@@ -63,7 +121,7 @@ public partial class CConnection
 		Send(Ans);
 	}
 
-	// Another target: the mission's regen step after the steps secured (RegenId from 1), worth its clear price.
+	// Another target: the mission's regen step after the steps done (RegenId from 1), worth its clear price.
 	[Answers(ESEND_CMD.SEND_CMD_CONFIRMINDUNMISSION)]
 	void AnsConfirmIndunMission(CPacketReader Reader)
 	{
@@ -90,10 +148,7 @@ public partial class CConnection
 			return;
 		}
 		int Price = (int)Mission.Value;
-		Mission.Progress++;
-		Mission.RegenId = 0;
-		Mission.Value = 0;
-		m_Character.m_IndunMissions[Mission.IndunId] = Mission;
+		Mission = CountMissionStep(Mission.IndunId);
 
 		ANS_CLEARINDUNMISSION Ans = Copy(Mission, new ANS_CLEARINDUNMISSION());
 		Ans.Header = Answer(EPAKCETCMD.ANS_CLEARINDUNMISSION, 0);

@@ -1,10 +1,11 @@
-// Part of the game-server stand-in: playing a dungeon. A match asks the one player at once for the ready
-// check (REQ_READYMATCHINGINDUN); its ready gives the dungeon server, which is this stand-in's own
-// session server, and a token. The client logs out and in again there; the logout moves the character
-// into the dungeon (held: the field it left), the map entry with the token starts it (SYN_INDUNSTATE
-// wait, begin, run) with its monsters, which stay down when they fall. The last one clears it
-// (SYH_INDUNCLEAR: EXP with the kill's level-up and money, one reward box: money; the boss event
-// dungeon books its clear time, the arena a won duel); the logout from the dungeon brings the
+// Part of the game-server stand-in: playing a dungeon. A match (a priced dungeon's paid first) asks the
+// one player at once for the ready check (REQ_READYMATCHINGINDUN); its ready gives the dungeon server,
+// which is this stand-in's own session server, and a token. The client logs out and in again there;
+// the logout moves the character into the dungeon (held: the field it left), the map entry with the
+// token starts it (SYN_INDUNSTATE wait, begin, run) with its monsters (the mission dungeon's: its picked
+// target), which stay down when they fall. The last one clears it (SYH_INDUNCLEAR: EXP with the kill's
+// level-up and money, one reward box: money; the boss event dungeon books its clear time, the arena a
+// won duel, the mission dungeon a step of its mission); the logout from the dungeon brings the
 // character back to the field and place it left. The team battle (a PvP event dungeon, open all day,
 // SYN_PVPEVENTUPDATE after entering a field) is matched the same way; the one player plays the red
 // team, each monster down scores a point for it (SYN_INDUNSCORE), the last wins the battle. A guild's
@@ -49,17 +50,22 @@ public partial class CConnection
 	static readonly Dictionary<ulong, List<GUILDBOSSMEMBER>> g_GuildBosses = new Dictionary<ulong, List<GUILDBOSSMEMBER>>();
 
 	// The dungeons that are played: the ones with a scene (fielddef).
-	static bool IsIndunField(ushort FieldId) { return FieldId == INDUN_NORMAL || FieldId == INDUN_BOSS || FieldId == INDUN_TEAM || FieldId == INDUN_GUILD || FieldId == ARENA_ID; }
+	static bool IsIndunField(ushort FieldId)
+	{
+		return FieldId == INDUN_NORMAL || FieldId == INDUN_HARD || FieldId == INDUN_MISSION || FieldId == INDUN_BOSS || FieldId == INDUN_TEAM
+			|| FieldId == INDUN_GUILD || FieldId == ARENA_ID;
+	}
 
 	[Answers(ESEND_CMD.SEND_CMD_MATCHINGINDUN)]
 	void AnsMatchingIndun(CPacketReader Reader)
 	{
 		REQ_MATCHINGINDUN Req = Reader.Read<REQ_MATCHINGINDUN>();
+		EERROR_CODE Rtn = PayIndunEntry(Req.FieldId);
 		ANS_MATCHINGINDUN Ans = new ANS_MATCHINGINDUN();
-		Ans.Header = Answer(EPAKCETCMD.ANS_MATCHINGINDUN, 0);
+		Ans.Header = Answer(EPAKCETCMD.ANS_MATCHINGINDUN, (short)Rtn);
 		Ans.FieldId = Req.FieldId;
 		Send(Ans);
-		Match(Req.FieldId, Req.bParty);
+		if (Rtn == EERROR_CODE.SUCCESS_NOERROR) Match(Req.FieldId, Req.bParty);
 	}
 
 	// The match is made at once: the ready check for the one player (a dungeon that is not played stays waiting).
@@ -172,6 +178,7 @@ public partial class CConnection
 			Character.m_IndunReward = false;
 			g_Monsters.Remove(IndunId);
 			if (IndunId == INDUN_GUILD) g_Monsters[IndunId] = new List<MONSTER_INFO>();
+			if (IndunId == INDUN_MISSION) g_Monsters[IndunId] = MissionMonsters(Mission(IndunId).RegenId);
 			INDUN_INFO Info;
 			Character.m_Induns.TryGetValue(IndunId, out Info);
 			Info.IndunId = IndunId;
@@ -336,6 +343,7 @@ public partial class CConnection
 		Syn.ClearTime = (uint)(Environment.TickCount64 - Character.m_IndunStart);
 		if (IndunId == INDUN_BOSS && (Character.m_BossRecord == 0 || Syn.ClearTime < Character.m_BossRecord)) Character.m_BossRecord = Syn.ClearTime;
 		if (IndunId == ARENA_ID) Syn.Score = WinArenaDuel();
+		if (IndunId == INDUN_MISSION) CountMissionStep(IndunId);
 		// The team battle ranks the teams and has no reward box.
 		bool bTeam = IndunId == INDUN_TEAM;
 		Syn.bReward = (byte)(bTeam ? 0 : 1);

@@ -56,21 +56,25 @@ public class DungeonJobTests : IDisposable
 		Assert.Null(Boot.Find(ENTER + "Challenge/Challenge2"));
 	}
 
-	// The hard tab's dungeon has a price: its enter button asks for it in the price box; a new hero has no action
-	// points, so its OK tells how many more.
+	// The hard tab's dungeon has a price: its enter button asks for it in the price box; a new hero holds its most action
+	// points (100), and its OK spends the 10 (90 left) and matches the dungeon: the ready check, then in.
 	[Fact]
-	public void PricedDungeonsEnterAsksForItsPrice()
+	public void PricedDungeonsEnterSpendsItsPrice()
 	{
 		ShowDungeon();
+		Assert.Equal("/100", LoginJobs.Label(MENU + "Points/ActionPoint/Max"));
+		LoginJobs.Until(() => LoginJobs.Label(MENU + "Points/ActionPoint") == "100");
 		LoginJobs.Click(ENTER + "Dungeon/Tab1");
 		LoginJobs.Click(ENTER + "Dungeon/Elite1");
 		LoginJobs.Click(ENTER + "Enter/OneEnter");
 		Assert.Equal("Enter for 10 Action Points?", LoginJobs.Label("MsgBoxPoint/Text"));
-		Assert.Equal("10", LoginJobs.Label("MsgBoxPoint/Value"));
 
 		LoginJobs.Click("MsgBoxPoint/OK");
-		Assert.Contains("You need 10 more Action Points.", Global.WindowMgr.GetActiveWindow<CPopUpNoticeWindow>(EWINDOW_ID.PopUpNoticeWindow)
-			.m_PopUpNoticePos.GetComponentsInChildren<UILabel>().Select(l => l.text));
+		LoginJobs.WaitFor("DungeonReadyWindow/Ready");
+		Assert.Equal(90, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ACTION));
+		LoginJobs.Click("DungeonReadyWindow/Ready");
+		LoginJobs.WaitForField(2003);
+		Assert.Equal(2003, (int)Global.SceneMgr.CurrentFieldID);
 	}
 
 	[Fact]
