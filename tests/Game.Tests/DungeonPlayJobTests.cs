@@ -11,7 +11,7 @@ public class DungeonPlayJobTests : IDisposable
 {
 	const string ENTER = "DungeonEnterWindow/";
 	const string DUNGEON = "DungeonWindow/";
-	const ushort TOWN = 1000, GOBLIN_CAVE = 2001, TEAM_BATTLE = 2107, GUILD_DEN = 2108;
+	const ushort TOWN = 1000, GOBLIN_CAVE = 2001, MISSION = 2004, TEAM_BATTLE = 2107, GUILD_DEN = 2108;
 
 	public void Dispose() { LoginJobs.StopClient(); }
 
@@ -114,6 +114,34 @@ public class DungeonPlayJobTests : IDisposable
 	}
 
 	static int Monsters() { return Global.ObjectMgr.Monsters.Values.Count(m => m != null && m.Unit != null); }
+
+	// The chaos tab's daily mission: the picked target (10 Slimes) stands in the mission dungeon; its clear counts the step.
+	[Fact]
+	public void MissionDungeonHoldsTheTargetAndItsClearCountsTheStep()
+	{
+		LoginJobs.ToTown();
+		LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
+		LoginJobs.Click("HeroMenuWindow/WindowBack/MainMenuBtns/Btns/DungeonButton");
+		LoginJobs.WaitFor(ENTER + "Dungeon/Normal1");
+		LoginJobs.Click(ENTER + "Dungeon/Tab2");
+		LoginJobs.Click(ENTER + "Dungeon/Chaos1");
+		LoginJobs.Until(() => LoginJobs.Label(ENTER + "m_MissionProgressLabel") == "0 / 3");
+		LoginJobs.Click(ENTER + "Enter/MissionRandom");
+		LoginJobs.Until(() => LoginJobs.Label(ENTER + "m_MissionCountLabel") == "10");
+		LoginJobs.Click(ENTER + "Enter/MissionEnter");
+		LoginJobs.WaitFor("DungeonReadyWindow/Ready");
+		LoginJobs.Click("DungeonReadyWindow/Ready");
+		LoginJobs.WaitForField(MISSION);
+		LoginJobs.Until(() => Monsters() == 10);
+
+		LoginJobs.Until(() => Boot.Find(DUNGEON + "Result/Box/Box1") != null, 4000);
+		LoginJobs.Click(DUNGEON + "Result/Box/Box1");
+		LoginJobs.Click(DUNGEON + "InputCollider");
+		LoginJobs.Click(DUNGEON + "Exit/Button");
+		LoginJobs.Click("MsgBox/Yes");
+		LoginJobs.WaitForField(TOWN);
+		LoginJobs.Until(() => Boot.Find(ENTER + "m_MissionProgressLabel") != null && LoginJobs.Label(ENTER + "m_MissionProgressLabel") == "1 / 3", 1000);
+	}
 
 	// A new guild's event list offers its den; there the dungeon window's summon button lists the guild boss, which comes
 	// for its price; its fall clears the den and the list marks it.
