@@ -53,13 +53,8 @@ public partial class CConnection
 	{
 		if (IndunId == INDUN_MISSION && Mission(IndunId).RegenId == 0) return EERROR_CODE.NOTFOUND_INDUNMISSION;
 		if (IndunId != INDUN_HARD) return EERROR_CODE.SUCCESS_NOERROR;
-		int Balance = GetPoint(m_Character, POINT_ACTION);
-		if (Balance < HARD_PRICE) return EERROR_CODE.NOTENOUGH_INDUNPRICE;
-		SYN_UPDATEPOINT Syn = new SYN_UPDATEPOINT();
-		Syn.Header = Answer(EPAKCETCMD.SYN_UPDATEPOINT, 0);
-		Syn.Type = POINT_ACTION;
-		Syn.Balance = SetPoint(m_Character, POINT_ACTION, Balance - HARD_PRICE).Balance;
-		Send(Syn);
+		if (GetPoint(m_Character, POINT_ACTION) < HARD_PRICE) return EERROR_CODE.NOTENOUGH_INDUNPRICE;
+		SynAdd(PROPERTY_POINT, POINT_ACTION, -HARD_PRICE, 0);
 		return EERROR_CODE.SUCCESS_NOERROR;
 	}
 
