@@ -158,12 +158,13 @@ public partial class CConnection
 		Send(Writer.Buff, Writer.Size);
 	}
 
-	// The logout of a server move: after the ready the character goes into the dungeon (a fresh one,
+	// The logout of a server move: the character leaves its field; after the ready it goes into the dungeon (a fresh one,
 	// one entry more, at full HP and MP); out of a dungeon it goes back to the field and place it left.
 	[Answers(ESEND_CMD.SEND_CMD_LOGOUT)]
 	void AnsLogout(CPacketReader Reader)
 	{
 		CCharacter Character = m_Character;
+		LeaveField();
 		if (Character != null && Character.m_MatchingIndunId != 0)
 		{
 			ushort IndunId = Character.m_MatchingIndunId;

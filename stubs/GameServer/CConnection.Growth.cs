@@ -393,15 +393,15 @@ public partial class CConnection
 		m_Character.m_Pets[Index] = Pet;
 	}
 
-	// While its character is in the game, the charged points refill and, out of a field, it rests.
+	// While its character is in a field, the charged points refill; out of one (the select screen, a logout), it rests.
 	[AfterEnterMap]
 	void StartCharging()
 	{
 		if (m_ChargeTimer == null) m_ChargeTimer = new Timer(Charge, null, CHARGE_SECONDS * 1000, CHARGE_SECONDS * 1000);
 	}
 
-	// Each second: one point more for each charged point below its most: SYN_UPDATEPOINTCHARGE with the time to the next, SYN_UPDATEPOINT
-	// for the one that fills it. A connection that has left stops its timer.
+	// Each second, in a field: one point more for each charged point below its most: SYN_UPDATEPOINTCHARGE with the time to the next,
+	// SYN_UPDATEPOINT for the one that fills it. A connection that has left stops its timer.
 	void Charge(object State)
 	{
 		lock (CAccount.g_Lock)
@@ -414,6 +414,7 @@ public partial class CConnection
 			}
 			m_RestSeconds = m_InField ? 0 : m_RestSeconds + (int)CHARGE_SECONDS;
 			if (m_RestSeconds >= REST_SECONDS) Character.m_RestExp = REST_EXP;
+			if (m_InField == false) return;
 			foreach (POINT_CHARGE_INFO Charge in Character.m_PointCharges)
 			{
 				int Balance = GetPoint(Character, Charge.Type);

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's player loop (not an engine type: the stand-in's own driver).
 // Engine.RunFrame() runs one frame: Time advances one fixed step (Engine.FrameStep, 1/30 s), pending async
-// operations finish, Start runs for new behaviours, then Update, coroutines, LateUpdate, and what
-// Destroy marked is destroyed. Engine.Reset() clears the scene, the clock and the input (for tests).
+// operations finish, Start runs for new behaviours, then Update, what Destroy marked, coroutines, LateUpdate, and what
+// Destroy marked since. Engine.Reset() clears the scene, the clock and the input (for tests).
 // Life-cycle messages (Awake, OnEnable, Start, Update, ...) are found by reflection on the behaviours' methods.
 using System;
 using System.Collections;
@@ -36,9 +36,17 @@ namespace UnityEngine
 					if (e != null) StartCoroutine(b, e, null);
 				}
 			foreach (MonoBehaviour b in all) if (b.m_Started && b.isActiveAndEnabled && !b.m_Destroyed) Invoke(b, "Update", null, false);
+			DestroyDue();
 			foreach (Coroutine c in s_Coroutines.ToArray()) if (!c.m_Done && c.Ready()) Step(c);
 			s_Coroutines.RemoveAll(c => c.m_Done);
 			foreach (MonoBehaviour b in all) if (b.m_Started && b.isActiveAndEnabled && !b.m_Destroyed) Invoke(b, "LateUpdate", null, false);
+			DestroyDue();
+		}
+
+		// What Destroy marked goes right after the Update loop, as in Unity, so that no coroutine of it resumes; what the
+		// coroutines and LateUpdate marked, at the frame's end.
+		static void DestroyDue()
+		{
 			foreach (KeyValuePair<Object, float> d in s_ToDestroy.ToArray())
 				if (d.Value <= Time.time) { s_ToDestroy.Remove(d); DestroyNow(d.Key); }
 		}

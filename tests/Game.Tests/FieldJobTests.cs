@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -32,11 +33,22 @@ public class FieldJobTests : IDisposable
 	{
 		LoginJobs.ToTown();
 
-		LoginJobs.Click("SystemMenuWindow/Select");
-		Assert.Equal(Global.DataMgr.GetInterFaceText(104), LoginJobs.Label("MsgBox/Text"));
-		LoginJobs.Click("MsgBox/Yes");
-		LoginJobs.WaitForField((ushort)EMAP.Select);
-		LoginJobs.WaitFor("SelectWindow/Name");
+		// Right after entering, while the arena points still refill: at the select screen the client has no hero, and
+		// nothing of the game (a point update, the pet) reaches it; a few seconds pass there and nothing throws.
+		StringWriter Log = new StringWriter();
+		TextWriter Errors = Console.Error;
+		Console.SetError(Log);
+		try
+		{
+			LoginJobs.Click("SystemMenuWindow/Select");
+			Assert.Equal(Global.DataMgr.GetInterFaceText(104), LoginJobs.Label("MsgBox/Text"));
+			LoginJobs.Click("MsgBox/Yes");
+			LoginJobs.WaitForField((ushort)EMAP.Select);
+			LoginJobs.WaitFor("SelectWindow/Name");
+			LoginJobs.Wait(() => Log.ToString().Contains("Exception"), 3);
+		}
+		finally { Console.SetError(Errors); }
+		Assert.DoesNotContain("Exception", Log.ToString());
 		Assert.Null(Global.HERO);
 		Assert.Null(Boot.Find("SystemMenuWindow/Select"));
 		Assert.Equal("Hero", LoginJobs.Label("SelectWindow/Name"));
