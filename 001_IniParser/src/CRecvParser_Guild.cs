@@ -333,6 +333,8 @@ public class CRecvParser_Guild
     {
         NetWork.Tcp.CPacketReader Reader = new NetWork.Tcp.CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
 
+        Global.NetworkMgr.NetUnLock(ENET_LOCK.GUILD);
+
         PacketDef.SYN_SETGUILDRECRUIT packet = Reader.Read<PacketDef.SYN_SETGUILDRECRUIT>();
 
         CGuildWindow Win = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
@@ -574,6 +576,8 @@ public class CRecvParser_Guild
     public bool SynSetGuildRecruitmsg(NetWork.Tcp.CBuffer PacketBuff)
     {
         NetWork.Tcp.CPacketReader Reader = new NetWork.Tcp.CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
+
+        Global.NetworkMgr.NetUnLock(ENET_LOCK.GUILD);
 
         PacketDef.SYN_SET_GUILDRECRUITMSG packet = Reader.Read<PacketDef.SYN_SET_GUILDRECRUITMSG>();
 
