@@ -56,7 +56,7 @@ public class ArenaJobTests : IDisposable
 			LoginJobs.WaitFor("DungeonReadyWindow/Ready");
 			LoginJobs.Click("DungeonReadyWindow/Ready");
 			LoginJobs.WaitForField(ARENA_ID);
-			for (int i = 0; i < 3000 && Boot.Find("ArenaResultWindow/Exit") == null; i++) Boot.Frames(1);
+			LoginJobs.Wait(() => Boot.Find("ArenaResultWindow/Exit") != null, LoginJobs.HUNT_SECONDS);
 			LoginJobs.WaitFor("ArenaResultWindow/Result/Icon1");
 			Assert.Equal("100", LoginJobs.Label("ArenaResultWindow/Result/Icon1/Icon2D/m_CountLabel"));
 			Assert.Equal("10", LoginJobs.Label("ArenaResultWindow/Result/Icon2/Icon2D/m_CountLabel"));

@@ -30,7 +30,6 @@ public class CashAccountJobTests : IDisposable
 		LoginJobs.StopClient(false);
 		Environment.SetEnvironmentVariable("GAME_PERSISTENT", Saved);
 		Boot.Start();
-		Boot.Frames(60);
 		LoginJobs.Click("WebNoticeWindow/Back");
 		LoginJobs.WaitFor("LoginWindow/Login");
 	}
@@ -38,7 +37,7 @@ public class CashAccountJobTests : IDisposable
 	// Runs frames until the label at Path shows Text.
 	static void WaitForText(string Path, string Text)
 	{
-		for (int i = 0; i < 400 && (Boot.Find(Path) == null || LoginJobs.Label(Path) != Text); i++) Boot.Frames(1);
+		LoginJobs.Wait(() => Boot.Find(Path) != null && LoginJobs.Label(Path) == Text);
 		Assert.Equal(Text, LoginJobs.Label(Path));
 	}
 

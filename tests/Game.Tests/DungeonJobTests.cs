@@ -133,7 +133,7 @@ public class DungeonJobTests : IDisposable
 		FieldPlayJobTests.ToHuntingField();
 		UICamera.Press(Boot.Find("BottomWindow/Joystick"));
 		UICamera.Drag(new Vector2(80, 0));
-		LoginJobs.Until(() => Global.ObjectMgr.Monsters.Values.All(m => Vector3.Distance(m.Unit.ModelTransform.position, Global.HERO.Unit.ModelTransform.position) > 25f), 600);
+		LoginJobs.Until(() => Global.ObjectMgr.Monsters.Values.All(m => Vector3.Distance(m.Unit.ModelTransform.position, Global.HERO.Unit.ModelTransform.position) > 25f));
 		UICamera.Release();
 		LoginJobs.Click("HeroStateWindow/PkMode");
 		LoginJobs.Click("HeroStateWindow/PkModeBack/Mode3");
@@ -141,7 +141,7 @@ public class DungeonJobTests : IDisposable
 
 		Assert.Equal("0%", LoginJobs.Label("HeroStateWindow/m_ExpLabel"));
 		LoginJobs.Click("BottomWindow/AutoHunting");
-		LoginJobs.Until(() => LoginJobs.Label("HeroStateWindow/m_ExpLabel") == "60%", 900);
+		LoginJobs.Until(() => LoginJobs.Label("HeroStateWindow/m_ExpLabel") == "60%");
 	}
 
 	// The boss event's icon on the right-top HUD: its ranking of the characters that cleared the boss dungeon (none yet), and
@@ -169,7 +169,7 @@ public class DungeonJobTests : IDisposable
 			LoginJobs.WaitFor("DungeonReadyWindow/Ready");
 			LoginJobs.Click("DungeonReadyWindow/Ready");
 			LoginJobs.WaitForField(2104);
-			LoginJobs.Until(() => Boot.Find("DungeonWindow/Result/Box/Box1") != null, 3000);
+			LoginJobs.Until(() => Boot.Find("DungeonWindow/Result/Box/Box1") != null, LoginJobs.HUNT_SECONDS);
 			LoginJobs.Click("DungeonWindow/Result/Box/Box1");
 			LoginJobs.Click("DungeonWindow/InputCollider");
 			LoginJobs.Click("DungeonWindow/Exit/Button");

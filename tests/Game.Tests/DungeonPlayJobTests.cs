@@ -45,14 +45,13 @@ public class DungeonPlayJobTests : IDisposable
 		LoginJobs.Click("DungeonReadyWindow/Ready");
 		LoginJobs.WaitForField(GOBLIN_CAVE);
 		Assert.True(Global.InDungeonMgr.IsInDun);
-		for (int i = 0; i < 400 && Boot.Find(DUNGEON + "Exit/Button") == null; i++) Boot.Frames(1);
 		LoginJobs.WaitFor(DUNGEON + "Exit/Button");
 		Assert.Equal("Time left", LoginJobs.Label("TimerWindow/Back1/Text"));
 		LoginJobs.Until(() => Global.ObjectMgr.Monsters.Values.Count(m => m != null && m.Unit != null) == 3);
 
 		// The hero hunts by itself (its kills: level 2); the last monster down clears the dungeon: its EXP levels the hero
 		// up, its result and the reward boxes, of which one is opened (a second is refused).
-		LoginJobs.Until(() => Boot.Find(DUNGEON + "Result/Box/Box1") != null, 3000);
+		LoginJobs.Until(() => Boot.Find(DUNGEON + "Result/Box/Box1") != null, LoginJobs.HUNT_SECONDS);
 		Assert.Equal("Cleared", LoginJobs.Label(DUNGEON + "Result/Title"));
 		Assert.Empty(Global.ObjectMgr.Monsters.Values.Where(m => m != null && m.Unit != null));
 		Assert.Null(Boot.Find(DUNGEON + "Result/Exit"));
@@ -85,7 +84,7 @@ public class DungeonPlayJobTests : IDisposable
 		LoginJobs.WaitForField(1001);
 		LoginJobs.Until(() => Global.ObjectMgr.Monsters.Values.Count(m => m != null && m.Unit != null) == 3);
 		LoginJobs.Click("BottomWindow/AutoHunting");
-		LoginJobs.Until(() => Global.HERO.ObjectInfo.m_Lev == 2, 1500);
+		LoginJobs.Until(() => Global.HERO.ObjectInfo.m_Lev == 2, LoginJobs.HUNT_SECONDS);
 		LoginJobs.Click("BottomWindow/AutoHunting");
 		Global.NetworkMgr.ReqMoveWorldMap(TOWN);
 		LoginJobs.WaitForField(TOWN);
@@ -104,7 +103,7 @@ public class DungeonPlayJobTests : IDisposable
 		Assert.Equal("0 [sub]/ 3", LoginJobs.Label("SkirmishStateWindow/WindowBack/Blue"));
 
 		LoginJobs.Click("BottomWindow/AutoHunting");
-		LoginJobs.Until(() => Boot.Find("SkirmishWindow/Result/Exit") != null, 3000);
+		LoginJobs.Until(() => Boot.Find("SkirmishWindow/Result/Exit") != null, LoginJobs.HUNT_SECONDS);
 		Assert.Equal("3 [sub]/ 3", LoginJobs.Label("SkirmishStateWindow/WindowBack/Red"));
 		Assert.Equal("X100", LoginJobs.Label("SkirmishWindow/Result/RewardCount"));
 		LoginJobs.Click("SkirmishWindow/Result/Exit");
@@ -134,13 +133,13 @@ public class DungeonPlayJobTests : IDisposable
 		LoginJobs.WaitForField(MISSION);
 		LoginJobs.Until(() => Monsters() == 10);
 
-		LoginJobs.Until(() => Boot.Find(DUNGEON + "Result/Box/Box1") != null, 4000);
+		LoginJobs.Until(() => Boot.Find(DUNGEON + "Result/Box/Box1") != null, LoginJobs.HUNT_SECONDS);
 		LoginJobs.Click(DUNGEON + "Result/Box/Box1");
 		LoginJobs.Click(DUNGEON + "InputCollider");
 		LoginJobs.Click(DUNGEON + "Exit/Button");
 		LoginJobs.Click("MsgBox/Yes");
 		LoginJobs.WaitForField(TOWN);
-		LoginJobs.Until(() => Boot.Find(ENTER + "m_MissionProgressLabel") != null && LoginJobs.Label(ENTER + "m_MissionProgressLabel") == "1 / 3", 1000);
+		LoginJobs.Until(() => Boot.Find(ENTER + "m_MissionProgressLabel") != null && LoginJobs.Label(ENTER + "m_MissionProgressLabel") == "1 / 3");
 	}
 
 	// A new guild's event list offers its den; there the dungeon window's summon button lists the guild boss, which comes
@@ -181,7 +180,7 @@ public class DungeonPlayJobTests : IDisposable
 		Assert.Equal("Goblin Chief", Global.ObjectMgr.Monsters.Values.Single(m => m != null && m.Unit != null).ObjectIdentity.m_Name);
 
 		LoginJobs.Click("BottomWindow/AutoHunting");
-		LoginJobs.Until(() => Boot.Find(DUNGEON + "Result/Box/Box1") != null, 3000);
+		LoginJobs.Until(() => Boot.Find(DUNGEON + "Result/Box/Box1") != null, LoginJobs.HUNT_SECONDS);
 		LoginJobs.Click(DUNGEON + "GuildSummon");
 		LoginJobs.WaitFor("GuildBossWindow/List/Grid/GuildBossCell/RewardRecv");
 	}

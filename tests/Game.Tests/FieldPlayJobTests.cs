@@ -21,7 +21,7 @@ public class FieldPlayJobTests : IDisposable
 		Until(() => Global.ObjectMgr.Monsters.Values.Count(m => m != null && m.Unit != null) == 3);
 	}
 
-	static void Until(Func<bool> Done) { LoginJobs.Until(Done, 600); }
+	static void Until(Func<bool> Done) { LoginJobs.Until(Done); }
 
 	// The healing potion (itemdef 2001) a kill drops beside the money.
 	const ushort POTION = 2001;

@@ -115,7 +115,6 @@ public class GrowthJobTests : IDisposable
 		LoginJobs.StopClient(false);
 		Environment.SetEnvironmentVariable("GAME_PERSISTENT", Saved);
 		Boot.Start();
-		Boot.Frames(60);
 		LoginJobs.Click("WebNoticeWindow/Back");
 		LoginJobs.WaitFor("LoginWindow/Login");
 		LoginJobs.Click("LoginWindow/Login");
@@ -250,7 +249,8 @@ public class GrowthJobTests : IDisposable
 		LoginJobs.Until(() => Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ARENA) == 4);
 		Assert.True(Global.HERO.Money.GetCurrencyData(EPOINT_TYPE.POINT_TYPE_ARENA).m_EndTime > Time.time);
 		LoginJobs.Until(() => Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ARENA) == 5);
-		Boot.Frames(100);
+		// At its most it refills no more: a second passes with no sixth point.
+		LoginJobs.Wait(() => Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ARENA) != 5, 2);
 		Assert.Equal(5, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ARENA));
 	}
 }

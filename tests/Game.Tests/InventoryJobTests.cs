@@ -198,7 +198,6 @@ public class InventoryJobTests : IDisposable
 		LoginJobs.StopClient(false);
 		Environment.SetEnvironmentVariable("GAME_PERSISTENT", Saved);
 		Boot.Start();
-		Boot.Frames(60);
 		LoginJobs.Click("WebNoticeWindow/Back");
 		LoginJobs.WaitFor("LoginWindow/Login");
 		LoginJobs.Click("LoginWindow/Login");

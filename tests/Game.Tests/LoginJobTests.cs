@@ -1,5 +1,6 @@
 extern alias GameServer;
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -56,7 +57,16 @@ public static class LoginJobs
 		Engine.Reset();
 	}
 
-	public static void Click(string Path) { GameObject go = Boot.Find(Path); Assert.True(go != null, "no " + Path); UICamera.Click(go); Boot.Frames(1); }
+	// Clicks the object at Path once the client's net lock has gone (an answer still on its way holds the screen, as the
+	// client's handlers mean it to) and the object is shown, as a player waits for the screen.
+	public static void Click(string Path)
+	{
+		Wait(() => !Global.NetworkMgr.IsNetLock() && Boot.Find(Path) != null);
+		GameObject go = Boot.Find(Path);
+		Assert.True(go != null, "no " + Path);
+		UICamera.Click(go);
+		Boot.Frames(1);
+	}
 	public static void Type(string Path, string Text) { Boot.Find(Path).GetComponent<UIInput>().value = Text; Boot.Frames(1); }
 	public static string Label(string Path) { return Boot.Find(Path).GetComponent<UILabel>().text; }
 
@@ -69,19 +79,25 @@ public static class LoginJobs
 		UICamera.Click(Chat.m_BigChatGrid.GetComponentsInChildren<CChatMsgCell>().First(c => c.m_BtnCell.activeSelf).m_Buttons[Button].gameObject);
 	}
 
-	// Runs frames until Done holds (at most Frames frames).
-	public static void Until(Func<bool> Done, int Frames = 400)
+	// The stand-in's answers and timers and the client's cooldowns run on the wall clock, and a frame takes 5 ms or more
+	// of it, by machine: a step waits for its result for at most this long, room for a slow machine and a fast one.
+	public const double WAIT_SECONDS = 60;
+	// A dungeon hunted down by auto-hunt walks and fights for thousands of frames: room for a slow machine.
+	public const double HUNT_SECONDS = 180;
+
+	// Runs frames until Done holds, for at most Seconds of wall-clock time; answers whether it holds.
+	public static bool Wait(Func<bool> Done, double Seconds = WAIT_SECONDS)
 	{
-		for (int i = 0; i < Frames && !Done(); i++) Boot.Frames(1);
-		Assert.True(Done());
+		Stopwatch Clock = Stopwatch.StartNew();
+		while (!Done() && Clock.Elapsed.TotalSeconds < Seconds && !Engine.QuitRequested) Boot.Frames(1);
+		return Done();
 	}
 
+	// Runs frames until Done holds.
+	public static void Until(Func<bool> Done, double Seconds = WAIT_SECONDS) { Assert.True(Wait(Done, Seconds)); }
+
 	// Runs frames until the object at Path is shown.
-	public static void WaitFor(string Path)
-	{
-		for (int i = 0; i < 400 && Boot.Find(Path) == null; i++) Boot.Frames(1);
-		Assert.True(Boot.Find(Path) != null, "no " + Path);
-	}
+	public static void WaitFor(string Path) { Assert.True(Wait(() => Boot.Find(Path) != null), "no " + Path); }
 
 	// Job 1: a new player accepts the terms and signs in with the Login button (Google, through the activity
 	// stand-in), or with another locale's button; the server list shows.
@@ -120,7 +136,7 @@ public static class LoginJobs
 		WaitFor("SelectWindow/Start");
 		Click("SelectWindow/Start");
 		WaitFor("SystemMenuWindow/Select");
-		for (int i = 0; i < 400 && Global.QuestMgr.GetQuestList().Sum(l => l.Count) == 0; i++) Boot.Frames(1);
+		Wait(() => Global.QuestMgr.GetQuestList().Sum(l => l.Count) > 0);
 	}
 
 	// A player past the new character's guide (NpcJobTests plays it to its end): its data dropped, as
@@ -133,7 +149,7 @@ public static class LoginJobs
 
 	public static void WaitForField(ushort FieldId)
 	{
-		for (int i = 0; i < 400 && (Global.SceneMgr.CurrentFieldID != FieldId || Global.IsLoading); i++) Boot.Frames(1);
+		Wait(() => Global.SceneMgr.CurrentFieldID == FieldId && !Global.IsLoading);
 	}
 }
 

@@ -94,7 +94,7 @@ public class NpcJobTests : IDisposable
 		Assert.Equal(Start - 100, Money);
 		// More than the money held buys nothing.
 		Global.NetworkMgr.ReqBuyItem(50001, 3051, 1, 999, 0);
-		Boot.Frames(20);
+		LoginJobs.Until(() => !Global.NetworkMgr.IsNetLock());
 		Assert.Equal(0u, Global.ItemMgr.GetItemCount(3051));
 		Assert.Equal(Start - 100, Money);
 
@@ -198,7 +198,7 @@ public class NpcJobTests : IDisposable
 		Assert.Null(Boot.Find(CELL + "Move"));
 		// A second claim of the same process is refused by the stand-in.
 		Global.NetworkMgr.ReqRewardAchieve(1, 1);
-		Boot.Frames(20);
+		LoginJobs.Until(() => !Global.NetworkMgr.IsNetLock());
 		Assert.Equal(10, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ACHIEVE));
 
 		LoginJobs.Click("AchieveWindow/Daily/Exchange");

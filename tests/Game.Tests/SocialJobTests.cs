@@ -82,7 +82,7 @@ public class Peer : IDisposable
 	// The next packet of that command (others are passed over), and a reader at the records after it.
 	public Tuple<T, CPacketReader> Receive<T>(EPAKCETCMD Cmd)
 	{
-		for (int i = 0; i < 400; i++)
+		for (System.Diagnostics.Stopwatch Clock = System.Diagnostics.Stopwatch.StartNew(); Clock.Elapsed.TotalSeconds < LoginJobs.WAIT_SECONDS; )
 		{
 			byte[] Packet = Next();
 			if (Packet == null) { Boot.Frames(1); continue; }

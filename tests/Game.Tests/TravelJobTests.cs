@@ -13,7 +13,7 @@ public class TravelJobTests : IDisposable
 
 	const string GATEKEEPER = "Objects/Npc03.unity3d";
 
-	static void Until(Func<bool> Done) { LoginJobs.Until(Done, 600); }
+	static void Until(Func<bool> Done) { LoginJobs.Until(Done); }
 
 	// The minimap's map button, the world map tab and the hunting field's button; the move paid (its price) and loaded.
 	public static void ToHuntingField()
@@ -158,7 +158,7 @@ public class TravelJobTests : IDisposable
 		Assert.Equal(0, Global.HERO.ObjectStatus.m_TP);
 		Assert.Equal(541, Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow).m_TransformSkill[0].m_Skill.m_SkillId);
 		Assert.NotNull(Boot.Find("BottomWindow/TransformSkill1"));
-		for (int i = 0; i < 3000 && Global.HERO.ObjectState.IsTransform; i++) Boot.Frames(1);
+		LoginJobs.Wait(() => !Global.HERO.ObjectState.IsTransform);
 		Assert.False(Global.HERO.ObjectState.IsTransform);
 		Assert.Null(Boot.Find("BottomWindow/TransformSkill1"));
 	}
