@@ -214,11 +214,13 @@ public class GuildMailJobTests : IDisposable
 			LoginJobs.Click("GuildWindow/Manage/EditBox/LevUp");
 			LoginJobs.Click("GuildWindow/Manage/EditBox/OK");
 			LoginJobs.Until(() => Boot.Find("GuildWindow/Manage/EditBox") == null);
+			Assert.False(Global.NetworkMgr.IsNetLock(ENET_LOCK.GUILD));
 			Assert.Equal(Global.DataMgr.GetInterFaceText(4098), LoginJobs.Label("GuildWindow/Manage/m_JoinTypeLabel"));
 			Assert.Equal("Lv.2", LoginJobs.Label("GuildWindow/Manage/m_LimitLevLabel"));
 			LoginJobs.Type("GuildWindow/Manage/Recruit", "Come along");
 			LoginJobs.Click("GuildWindow/Manage/RecruitOK");
 			LoginJobs.Until(() => LoginJobs.Label("GuildWindow/Manage/m_RecruitLabel") == "Come along");
+			Assert.False(Global.NetworkMgr.IsNetLock(ENET_LOCK.GUILD));
 
 			Assert.Equal((short)EERROR_CODE.NOTENOUGH_JOIN_CONDITION, Other.Join("Managers", EPAKCETCMD.ANS_JOINGUILD).Rtn);
 			LoginJobs.Click("GuildWindow/Manage/Edit");
