@@ -249,7 +249,7 @@ public class GrowthJobTests : IDisposable
 		LoginJobs.Until(() => Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ARENA) == 4);
 		Assert.True(Global.HERO.Money.GetCurrencyData(EPOINT_TYPE.POINT_TYPE_ARENA).m_EndTime > Time.time);
 		LoginJobs.Until(() => Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ARENA) == 5);
-		// At its most it refills no more: a second passes with no sixth point.
+		// At its most it refills no more: two seconds pass with no sixth point.
 		LoginJobs.Wait(() => Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ARENA) != 5, 2);
 		Assert.Equal(5, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_ARENA));
 	}
