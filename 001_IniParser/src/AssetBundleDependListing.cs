@@ -27,7 +27,7 @@ public class AssetBundleDependListing : ScriptableObject
         var asset = platformPair.asset;
         // fallback case, return the default asset
         if( !asset )
-            return CurrentAsset.GetAssetForPlatform("Default").asset;
+            return CurrentAsset.GetAssetForPlatform("Default")?.asset;
         else
             return asset;
     }
@@ -45,7 +45,7 @@ public class AssetBundleDependListing : ScriptableObject
             var asset = platformPair.asset;
             // fallback case, return the default asset
             if( !asset )
-                return x.GetAssetForPlatform( "Default" ).asset;
+                return x.GetAssetForPlatform( "Default" )?.asset;
             else
                 return asset;
 
