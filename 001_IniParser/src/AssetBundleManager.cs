@@ -207,8 +207,8 @@ public partial class CAssetBundleManager : MonoBehaviour {
 					Global.LoadCounter.CurLoadCnt = 0;
 					Global.LoadCounter.Complete = EndPreload;
 					// The counter must equal the number of callbacks. A monster whose definition
-					// is missing calls no callback, so the total is never reached and EndPreload
-					// never fires.
+					// is missing counts one completion at once, and with no monsters a single
+					// completion ends the preload.
 					Global.LoadCounter.LoadCntMax = Global.DataMgr.hashSetMon.Count;
 
 					foreach( ushort MonDEF_ID in Global.DataMgr.hashSetMon )
@@ -222,6 +222,15 @@ public partial class CAssetBundleManager : MonoBehaviour {
 
 							LoadCache( Mon, CallbackFieldLoadPreload );
 						}
+						else
+						{
+							CallbackFieldLoadPreload(null);
+						}
+					}
+
+					if( Global.DataMgr.hashSetMon.Count == 0 )
+					{
+						CallbackFieldLoadPreload(null);
 					}
 					break;
 				case 2:
@@ -247,6 +256,11 @@ public partial class CAssetBundleManager : MonoBehaviour {
 								CallbackFieldLoadPreload(null);
 							}
 						}
+
+						if( Global.DataMgr.hashSetMon.Count == 0 )
+						{
+							CallbackFieldLoadPreload(null);
+						}
 					}
 					else if( EndPreload != null )
 					{
@@ -265,6 +279,11 @@ public partial class CAssetBundleManager : MonoBehaviour {
 						SNpcDEF NPCDEF = V_NPC.Value;
 						string NPC = Global.DataMgr.GetModelFileName( NPCDEF.ModelId, true );
 						LoadCache( NPC, CallbackFieldLoadPreload );
+					}
+
+					if( Global.DataMgr.hashSetNPC.Count == 0 )
+					{
+						CallbackFieldLoadPreload(null);
 					}
 					break;
 				default:
@@ -804,8 +823,9 @@ public partial class CAssetBundleManager : MonoBehaviour {
 		{
 			bool bNextAsyncTask = false;
 			// This looks for the first entry whose task is not running and starts it. An entry
-			// left with a null task, for example by StopCacheAsync, is removed. The loop then
-			// breaks before the enumerator moves again, and the search restarts by recursion.
+			// left with a null task, as LoadCacheAsync adds while isLoadAsync is set, is removed.
+			// The loop then breaks before the enumerator moves again, and the search restarts by
+			// recursion.
 			Dictionary<string, SAssetBundleTaskCallback>.Enumerator IE = m_DicCallbackAsync.GetEnumerator();
 			while( true )
 			{
@@ -858,6 +878,7 @@ public partial class CAssetBundleManager : MonoBehaviour {
 
 				if( TC.task.Running )
 				{
+					TC.task.Finished = null;
 					TC.task.Stop();
 
 					if( TC.www != null )
@@ -876,12 +897,12 @@ public partial class CAssetBundleManager : MonoBehaviour {
 						m_DicAssetBundles[assetName] = ABR;
 					}
 
-					// A running task that is stopped stays in the dictionary with null task and
-					// callbacks, so the key still blocks a new load. NextAsyncTask removes it
-					// later.
+					// A running task that is stopped is removed at once, and the next waiting
+					// task is started.
 					TC.task = null;
 					TC.callBacks = null;
-					m_DicCallbackAsync[assetName] = TC;
+					m_DicCallbackAsync.Remove( assetName );
+					NextAsyncTask();
 
 				}
 				else
@@ -914,6 +935,7 @@ public partial class CAssetBundleManager : MonoBehaviour {
 
 					if( TC.task.Running )
 					{
+						TC.task.Finished = null;
 						TC.task.Stop();
 						TC.task = null;
 
@@ -930,7 +952,8 @@ public partial class CAssetBundleManager : MonoBehaviour {
 							m_DicAssetBundles[assetName] = ABR;
 						}
 
-						m_DicCallbackAsync[assetName] = TC;
+						m_DicCallbackAsync.Remove( assetName );
+						NextAsyncTask();
 					}
 					else
 					{
@@ -1185,6 +1208,7 @@ public partial class CAssetBundleManager : MonoBehaviour {
 	{
 		// Task, CallBack 제거
 		SAssetBundleTaskCallback TC;
+		bool bNextAsyncTask = false;
 		if( m_DicCallbackAsync.TryGetValue(assetName, out TC) )
 		{
 			if( TC.task != null )
@@ -1192,9 +1216,17 @@ public partial class CAssetBundleManager : MonoBehaviour {
 				// Finished is cleared before Stop so the stop does not fire
 				// EventLoadCacheAsyncFinished, which would start the next task and reach an entry
 				// already being removed.
+				bNextAsyncTask = TC.task.Running;
 				TC.task.Finished = null;
 				TC.task.Stop();
 				TC.task = null;
+			}
+
+			if( TC.www != null )
+			{
+				TC.www.assetBundle.Unload(false);
+				TC.www.Dispose();
+				TC.www = null;
 			}
 
 			if( TC.callBacks != null )
@@ -1204,6 +1236,11 @@ public partial class CAssetBundleManager : MonoBehaviour {
 			}
 
 			m_DicCallbackAsync.Remove(assetName);
+
+			if( bNextAsyncTask )
+			{
+				NextAsyncTask();
+			}
 		}
 
 		// The cached object is dropped even while a load is in progress; the registration in
@@ -1211,9 +1248,10 @@ public partial class CAssetBundleManager : MonoBehaviour {
 		SAssetBundleRef ABR;
 		if( m_DicAssetBundles.TryGetValue(assetName, out ABR) )
 		{
-			if( ABR.Obj != null )
+			if( ABR.Obj != null || ABR.isLoadAsync )
 			{
 				ABR.Obj = null;
+				ABR.isLoadAsync = false;
 				m_DicAssetBundles[assetName] = ABR;
 			}
 		}
@@ -1505,6 +1543,15 @@ public partial class CAssetBundleManager : MonoBehaviour {
 			}
 			else
 			{
+				if( String.IsNullOrEmpty(inAssetName) )
+				{
+					if( onLoadCacheAsyncComplete != null )
+					{
+						onLoadCacheAsyncComplete(null);
+					}
+					return;
+				}
+
 				UnityEngine.Object res;
 
 				// 캐슁 처리한 오브젝트가 존재하다면
@@ -1617,8 +1664,8 @@ public partial class CAssetBundleManager : MonoBehaviour {
 				TC.callBacks.Clear();
 				TC.callBacks = null;
 
-				// For Save
-				m_DicCallbackSetAsync[inAssetName] = TC;
+				// Remove
+				m_DicCallbackSetAsync.Remove( inAssetName );
 			}
 		}
 		else
