@@ -23,8 +23,10 @@ public class AssetBundleSceneListing : ScriptableObject
 
             var asset = platformPair.asset;
             // fallback case, return the default asset
-            if( !asset )
-                return x.GetAssetForPlatform( "Default" ).asset;
+            if( !asset ) {
+                var defaultPair = x.GetAssetForPlatform( "Default" );
+                return defaultPair == null ? null : defaultPair.asset;
+            }
             else
                 return asset;
 
