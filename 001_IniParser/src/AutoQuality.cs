@@ -560,9 +560,9 @@ public class AutoQuality : MonoBehaviour {
                         }
                         else
                         {
-                            // No change is recorded this round. The next down step goes to the
-                            // pool limit, passing over EffectPoolSetHardLimit.
-                            CurPriorityStep = EPRIORITY_STEP.EffectPool;
+                            // No change is recorded this round. The next down step enables the
+                            // pool hard limit at EffectPoolSetHardLimit.
+                            CurPriorityStep = EPRIORITY_STEP.EffectPoolSetHardLimit;
                         }
                     }
                     break;
