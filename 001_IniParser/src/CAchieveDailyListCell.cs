@@ -562,8 +562,9 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
                         case EACHIEVE_TYPE.EACHIEVE_OZ_DUN:
                             {
                                 // Here Value is a dungeon id, and the screen is chosen by that
-                                // dungeon's type. HeroWindow is used without the null check that
-                                // the other cases have.
+                                // dungeon's type. Nothing happens while the hero menu is closed.
+                                if (null == HeroWindow)
+                                    break;
                                 SIndunDEF? indunDef = Global.DataMgr.GetIndunDef((ushort)m_AchieveData.Value.Value);
                                 if (indunDef != null)
                                 {
@@ -631,15 +632,17 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
                                             }
                                             break;
                                         case EINDUN_TYPE.DESCENT:
-                                            break;
                                         default:
+                                            HeroWindow.OnShowChallenge();
                                             break;
                                     }
 
                                 }
-                                // This always runs after the inner switch, even when the dungeon
-                                // was not found or a different screen was already opened.
-                                HeroWindow.OnShowChallenge();
+                                else
+                                {
+                                    // Falls back to the challenge screen when the dungeon was not found.
+                                    HeroWindow.OnShowChallenge();
+                                }
 
                                 break;
 
