@@ -284,7 +284,7 @@ public class CAchieveWindow : CWindow
                     process = Global.DataMgr.GetAchieveProcess(achiveInfo.Value.ProcessId);
                     // Moves to the next process when one exists, so the row shows the next step as
                     // its target.
-                    if(process.Value.NextProcessId != 0)
+                    if(process.HasValue && process.Value.NextProcessId != 0)
                     {
                         process = Global.DataMgr.GetAchieveProcess(process.Value.NextProcessId);
                     }
@@ -372,7 +372,7 @@ public class CAchieveWindow : CWindow
                 if (achiveInfo.Value.ProcessId != 0)
                 {
                     process = Global.DataMgr.GetAchieveProcess(achiveInfo.Value.ProcessId);
-                    if (process.Value.NextProcessId != 0)
+                    if (process.HasValue && process.Value.NextProcessId != 0)
                     {
                         process = Global.DataMgr.GetAchieveProcess(process.Value.NextProcessId);
                     }
