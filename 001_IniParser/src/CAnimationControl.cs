@@ -472,9 +472,8 @@ public class CAniControl : MonoBehaviour
             {
                 // When an end wait is pending and the new ID is 10033 or higher, only the timing
                 // coroutine is stopped and the old end handler gets no Cancel call.
-                if (AniID >= 10033)
-                    StopCoroutine("Co_WaitingAniEndEvent");
-                else
+                StopCoroutine("Co_WaitingAniEndEvent");
+                if (AniID < 10033)
                     aniEndEvent.Invoke(m_CurPlayAnimationID, m_CurAniName, EAniEventType.Cancel);
             }
             else
@@ -612,6 +611,15 @@ public class CAniControl : MonoBehaviour
             }
             float fTime = CastingTime;
 
+            AnimationClip multiClip = m_Animation[animationDefInfo.Value.AniName].clip;
+            List<AnimationEvent> keptEvents = new List<AnimationEvent>();
+            foreach (AnimationEvent existingEvent in multiClip.events)
+            {
+                if (existingEvent.functionName != "CallBackMultiAniReturn")
+                    keptEvents.Add(existingEvent);
+            }
+            multiClip.events = keptEvents.ToArray();
+
             // The first hit is left to the return event, so Count hits add Count-1 timed events.
             // CastingTime and CountDelayTime are in milliseconds: 500, 3 and 200 put events at 0.7
             // s and 0.9 s.
@@ -623,8 +631,8 @@ public class CAniControl : MonoBehaviour
                 aniEvent.functionName = "CallBackMultiAniReturn";
                 aniEvent.time = fTime * 0.001f;
 
-                // These events are never removed or tracked per ID, so each call adds more to the
-                // clip.
+                // Earlier multi-hit events are removed above, so each call leaves only its own on
+                // the clip.
                 m_Animation[animationDefInfo.Value.AniName].clip.AddEvent(aniEvent);
             }
         }

@@ -55,6 +55,7 @@ namespace UnityEngine
 		public float length;
 		List<AnimationEvent> m_Events = new List<AnimationEvent>();
 		public void AddEvent(AnimationEvent e) { m_Events.Add(e); }
+		public AnimationEvent[] events { get { return m_Events.ToArray(); } set { m_Events = new List<AnimationEvent>(value); } }
 	}
 
 	public struct Keyframe
