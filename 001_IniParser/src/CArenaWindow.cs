@@ -76,6 +76,7 @@ public class CArenaWindow : CWindow
         {
             Global.ArenaMgr.ReqInfo();
             m_TimeLabel.text = string.Empty;
+            m_Days = m_Hours = m_Minutes = m_Seconds = -1;
             m_CoolTime = Global.ArenaMgr.ArenaLifeTime;
             m_CoolStartTime = Global.ArenaMgr.ArenaLifeStartTime;
             // Restarting by name stops any countdown left from an earlier activation, so two never
