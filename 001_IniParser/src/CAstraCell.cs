@@ -116,12 +116,16 @@ public class CAstraCell : UIReuseScrollViewCell
         {
             m_front.color = new Color(0.25f, 0.25f, 0.25f, 1.0f);
         }
+		else
+		{
+			m_front.color = Color.white;
+		}
 	}
 
 	private void SetSlider()
 	{
 		// The bar is shown only from level 1; e.g. 30 of 120 exp fills it to 0.25.
-		if(m_CurLev > 0)
+		if(m_CurLev > 0 && m_BootyExp != null)
         {
             m_ExpSlider.gameObject.SetActive(true);
             m_ExpSlider.value = (float)m_CurExp / (float)m_BootyExp.Value.Exp;
@@ -141,6 +145,7 @@ public class CAstraCell : UIReuseScrollViewCell
         
 		if(m_CurLev > 0)
         {
+			m_GradeSprite.color = Color.white;
             m_GradeLabel.text = string.Format("{0}",m_CurLev);
         }
         else
