@@ -75,6 +75,8 @@ public class CAstraToolTip : MonoBehaviour
 		if(null == m_BootyExp)
 			return false;
 		
+		m_NpcDef = null;
+		m_FriendshipInfoData = null;
 		SetNpcDef();
 		
 		if(null == m_NpcDef)
@@ -254,9 +256,10 @@ public class CAstraToolTip : MonoBehaviour
             // shown as newly gained skills.
             if (myLevelMaxList != null && m_Bty != null && 0 < m_Bty.GetAmount()) 
             {
-                if(myLevelMaxList.Count > CurLinkSkillList.Count)
+                int CurCount = CurLinkSkillList != null ? CurLinkSkillList.Count : 0;
+                if(myLevelMaxList.Count > CurCount)
                 {
-                    for (int i = CurLinkSkillList.Count; i < myLevelMaxList.Count; i++)
+                    for (int i = CurCount; i < myLevelMaxList.Count; i++)
                     {
                         SSkillDEF? NewSkill = Global.DataMgr.GetSkillDef(myLevelMaxList[i].SkillId);
                         if(NewSkill != null)
