@@ -101,7 +101,11 @@ public class CBullet : MonoBehaviour
 	public void InitMeteo(bool Trigger, bool FollowTarget, Vector3 EndPos, GameObject Target, float Force)
 	{
 		if (Trigger)
+		{
 			m_Type = ETARGET_TYPE.MeteoTrigger;
+			if (m_BoxCollider != null)
+				m_BoxCollider.enabled = true;
+		}
 		else
 		{
 			m_Type = ETARGET_TYPE.Meteo;
