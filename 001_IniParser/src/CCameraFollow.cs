@@ -273,8 +273,10 @@ public class CCameraFollow : MonoBehaviour
                 // The stadium far plane applies only in view 0.
                 if( Field.HasValue && 
                     0 == Global.GameMgr.m_Option.CameraViewIndex ) {
-                    if( ChangeZoom )
-                        m_ZoomFar = Field.Value.CameraFar;
+                    if( ChangeZoom ) {
+                        if( 0 != Field.Value.CameraFar )
+                            m_ZoomFar = Field.Value.CameraFar;
+                    }
                     else if( 0 != Field.Value.CameraFar )
                         Camera.main.farClipPlane = Field.Value.CameraFar;
                 }
@@ -283,8 +285,10 @@ public class CCameraFollow : MonoBehaviour
                 break;
             case ( byte )EFIELD_FOG.DUNGEON:       // 던전         
                 if( Field.HasValue ) {
-                    if( ChangeZoom )
-                        m_ZoomFar = Field.Value.CameraFar;
+                    if( ChangeZoom ) {
+                        if( 0 != Field.Value.CameraFar )
+                            m_ZoomFar = Field.Value.CameraFar;
+                    }
                     else if( 0 != Field.Value.CameraFar )
                         Camera.main.farClipPlane = Field.Value.CameraFar;
                 }
@@ -389,13 +393,17 @@ public class CCameraFollow : MonoBehaviour
 
             if( DistDelta < 1 )
                 m_Dist = Mathf.Lerp( m_ZoomStartDist, m_ZoomDist, DistDelta );
-            else
+            else {
+                m_Dist = m_ZoomDist;
                 bDist = true;
+            }
 
             if( HeightDelta < 1 )
                 m_Height = Mathf.Lerp( m_ZoomStartHeight, m_ZoomHeight, HeightDelta );
-            else
+            else {
+                m_Height = m_ZoomHeight;
                 bHeight = true;
+            }
 
             if( RotDelta < 1 ) {
 
@@ -406,18 +414,24 @@ public class CCameraFollow : MonoBehaviour
                 if( m_FogStartDistStart != 0 )
                     RenderSettings.fogStartDistance = Mathf.Lerp( m_FogStartDistStart, RenderSettings.fogEndDistance, RotDelta );
             }
-            else
+            else {
+                m_CamRot = m_ZoomRot;
                 bRot = true;
+            }
 
             if( NearDelta < 1 )
                 Camera.main.nearClipPlane = Mathf.Lerp( m_ZoomStartNear, m_ZoomNear, NearDelta );
-            else
+            else {
+                Camera.main.nearClipPlane = m_ZoomNear;
                 bNear = true;
+            }
 
             if( FarDelta < 1 )
                 Camera.main.farClipPlane = Mathf.Lerp( m_ZoomStartFar, m_ZoomFar, FarDelta );
-            else
+            else {
+                Camera.main.farClipPlane = m_ZoomFar;
                 bFar = true;
+            }
 
             if( bDist && bHeight && bRot && bNear && bFar ) {
                 m_bZoom = false;
