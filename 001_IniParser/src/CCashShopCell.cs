@@ -31,7 +31,7 @@ public class CCashShopCell : UIReuseScrollViewCell
     /// Time.time at the moment the cell was last filled. The restock countdown measures
     /// ShopItem.LeftTime from this point, not from when the coroutine starts.
     /// </summary>
-    private int m_iLifeTime = (int)Time.time;
+    private int m_iLifeTime = 0;
 
     public override  void UpdateData(IReuseCellData CellData)
     {
@@ -464,6 +464,7 @@ public class CCashShopCell : UIReuseScrollViewCell
                     if( m_Data.m_Product[i].ProductData.Value.InitTime != 0 )
                     {
                         m_Data.m_Product[i].ShopItem.LeftTime = m_Data.m_Product[i].ProductData.Value.InitTime ;
+                        m_iLifeTime = (int)Time.time;
                     }
                 }
 
