@@ -345,13 +345,14 @@ public class CChatMsgCell : UIReuseScrollViewCell
             return ;
         }
 
+        CChatMsgData kData = m_Data;
         string szMsg = string.Format( Global.DataMgr.GetInterFaceText( 674 ), m_Data.m_ChatData.SendInfo.szName );
 
         Global.WindowMgr.CreateMsgBox( szMsg, EMSG_BOX_STYLE.YES_NO, null, new MsgBoxEvent( ( bool bResult ) =>
         {
             if( bResult == true )
             {
-                Global.NetworkMgr.ReqJoinParty( m_Data.m_ChatData.SendInfo.Idx );
+                Global.NetworkMgr.ReqJoinParty( kData.m_ChatData.SendInfo.Idx );
             }
 
         } ) );
@@ -360,6 +361,7 @@ public class CChatMsgCell : UIReuseScrollViewCell
     //------------------------------------------------------------------------------
     public void ReqInviteGuild()
     {
+        CChatMsgData kData = m_Data;
         string szMsg = string.Format( Global.DataMgr.GetInterFaceText( 691 ), m_Data.m_ChatData.SendInfo.szName );
 
         Global.WindowMgr.CreateMsgBox( szMsg, EMSG_BOX_STYLE.YES_NO, null, new MsgBoxEvent( ( bool bResult ) =>
@@ -367,7 +369,7 @@ public class CChatMsgCell : UIReuseScrollViewCell
             if( bResult == true )
             {
                 // 신청서 보내기
-                Global.NetworkMgr.ReqInviteGuild( m_Data.m_ChatData.SendInfo.Idx );
+                Global.NetworkMgr.ReqInviteGuild( kData.m_ChatData.SendInfo.Idx );
             }
 
         } ) );
@@ -376,6 +378,7 @@ public class CChatMsgCell : UIReuseScrollViewCell
     //------------------------------------------------------------------------------
     public void ReqInviteFriend()
     {
+        CChatMsgData kData = m_Data;
         string szMsg = string.Format( Global.DataMgr.GetInterFaceText( 689 ), m_Data.m_ChatData.SendInfo.szName );
 
         Global.WindowMgr.CreateMsgBox( szMsg, EMSG_BOX_STYLE.YES_NO, null, new MsgBoxEvent( ( bool bResult ) =>
@@ -383,7 +386,7 @@ public class CChatMsgCell : UIReuseScrollViewCell
             if( bResult == true )
             {
                 // 신청서 보내기
-                Global.NetworkMgr.ReqInsertFriend( m_Data.m_ChatData.SendInfo.szName );
+                Global.NetworkMgr.ReqInsertFriend( kData.m_ChatData.SendInfo.szName );
             }
 
         } ) );
@@ -391,7 +394,8 @@ public class CChatMsgCell : UIReuseScrollViewCell
 
     private void InsertBlockList()
     {
-        string szMsg = string.Format( Global.DataMgr.GetInterFaceText( 690 ), m_Data.m_ChatData.SendInfo.szName );
+        CChatMsgData kData = m_Data;
+        string szMsg = string.Format( Global.DataMgr.GetInterFaceText( 690 ), kData.m_ChatData.SendInfo.szName );
 
         Global.WindowMgr.CreateMsgBox( szMsg, EMSG_BOX_STYLE.YES_NO, null, new MsgBoxEvent( ( bool bResult ) =>
         {
@@ -399,7 +403,7 @@ public class CChatMsgCell : UIReuseScrollViewCell
             {
                 // The buttons are disabled right away so the same player cannot be blocked or
                 // added twice from this row.
-                Global.FriendMgr.InsertBlock( m_Data.m_ChatData.SendInfo.Class, m_Data.m_ChatData.SendInfo.Race, m_Data.m_ChatData.SendInfo.szName );
+                Global.FriendMgr.InsertBlock( kData.m_ChatData.SendInfo.Class, kData.m_ChatData.SendInfo.Race, kData.m_ChatData.SendInfo.szName );
                 m_Buttons[ (int)EButton.FRIEND ].isEnabled = false;
                 m_Buttons[ (int)EButton.BLOCK ].isEnabled = false;
             }
