@@ -1039,6 +1039,7 @@ public class CChatWindow : CWindow
         {
             // These typed commands are handled only in whisper mode. They are still sent on to the
             // target when a target is filled in.
+#if UNITY_EDITOR || DEVELOPMENT_BUILD
             if (Text.Equals("/fps"))
             {
                 if (Global.GameMgr.m_FPS)
@@ -1054,6 +1055,7 @@ public class CChatWindow : CWindow
             {
                 Global.ContentsMgr.CheckContentsLimit_Cheat();
             }
+#endif
             //privateMsg 보내기
             if (string.IsNullOrEmpty(ToUser))
             {
