@@ -37,7 +37,7 @@ public class CCollection : MonoBehaviour
     
     /// <summary>
     /// Reads the territory by index into a cached copy; the refresh calls that follow all work from
-    /// this copy, so they show stale data until SetData runs again.
+    /// this copy, which SetData, or UpdateUITimer when the timer ends, renews.
     /// </summary>
     public void SetData(ushort idx)
     {
@@ -310,6 +310,7 @@ public class CCollection : MonoBehaviour
             Cell.State = (int)ETERRITORY_STATE.ETERRITORY_STATE_END;
 
             Global.TerritoryMgr.Set(Cell);
+            m_Territory = Cell;
 
             UpdateUIName();
 
