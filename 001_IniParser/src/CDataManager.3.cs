@@ -36,6 +36,7 @@ public partial class CDataManager
 		m_NpcFuncList.Clear();
 
 		m_NpcFriendshipList.Clear();
+		m_NpcFriendshipInfoList.Clear();
 
 		foreach(KeyValuePair<ushort, List<SNpcFriendshipGift>> kvpNpcFriendshipGift in m_NpcFriendshipGiftList)
 		{
@@ -359,6 +360,20 @@ public partial class CDataManager
 		m_CharacterEventList.Clear();
 
 		m_CharacterExpPriceList.Clear();
+		m_NpcPortal.Clear();
+		m_FieldPortalDef.Clear();
+		m_ArenaEventDef.Clear();
+		m_ArenaEventRankingReward.Clear();
+		m_InvenExpandDefList.Clear();
+		m_ItemAbilityDic.Clear();
+		m_ItemEnhanceMaterial.Clear();
+		m_TransformExDefList.Clear();
+		m_TransformSkillList.Clear();
+		m_LoadingInfoList.Clear();
+		m_NameTextList_Local.Clear();
+		m_GameTextList_Local.Clear();
+		m_InterFaceTextList_Local.Clear();
+		m_ErrorTextList_Local.Clear();
 
 		// This flag is reset only after every table has been emptied, so the data never counts as
 		// unloaded while rows are still present.
