@@ -337,7 +337,7 @@ public partial class CDataManager
 		{
 			nStartIndex = Text.IndexOf('#', nStartFind + 1);
 
-			if( nStartIndex >= 0 )
+			if( nStartIndex >= 0 && Text.IndexOfAny(new char[] { '[', ']' }, nStartFind + 1, nStartIndex - nStartFind - 1) < 0 )
 			{
 				nEndIndex = Text.IndexOf(']', nStartIndex + 1);
 
