@@ -12,6 +12,8 @@ public partial class CDataManager
     /// </summary>
     public static object ByteArrToStruct(byte[] arr, Type type)
     {
+        if (Marshal.SizeOf(type) != arr.Length)
+            return null;
         IntPtr ptr = Marshal.AllocHGlobal(arr.Length);
         Marshal.Copy(arr, 0, ptr, arr.Length);
         object obj = Marshal.PtrToStructure(ptr, type);
@@ -20,8 +22,8 @@ public partial class CDataManager
         Marshal.FreeHGlobal(ptr);
         // A byte array whose length differs from the marshalled size of the type gives null rather
         // than a partly filled structure; a 40-byte record read as a 44-byte type is rejected. The
-        // size check runs after the copy, so PtrToStructure has already read the full structure
-        // size from an unmanaged block that holds only arr.Length bytes.
+        // size is also checked before the copy, so PtrToStructure never reads past the unmanaged
+        // block that holds arr.Length bytes.
         if (Marshal.SizeOf(obj) != arr.Length)
             return null;
         return obj;
