@@ -225,9 +225,9 @@ public class CDecomposeWindow : CWindow
 
                     if (bAdd)
                     {
-                        // New rows are created only when both amounts are non-zero. A zero-amount
+                        // New rows are created only when the max amount is non-zero. A zero-amount
                         // row could never be removed by the <= 0 check in DeleteDecomposeResult.
-                        if (ItemDecomposeList[i].MinAmount != 0 && ItemDecomposeList[i].MaxAmount != 0)
+                        if (ItemDecomposeList[i].MaxAmount != 0)
                         {
                             CDecomposeResultData MatrialData = new CDecomposeResultData();
                             MatrialData.m_RewardId = ItemDecomposeList[i].ItemId;
@@ -271,7 +271,7 @@ public class CDecomposeWindow : CWindow
 
                                 if (bAdd)
                                 {
-                                    if (EnhanceMaterialList[i].MinAmount != 0 && EnhanceMaterialList[i].MaxAmount != 0)
+                                    if (EnhanceMaterialList[i].MaxAmount != 0)
                                     {
                                         CDecomposeResultData MatrialData = new CDecomposeResultData();
                                         MatrialData.m_RewardId = EnhanceMaterialList[i].ObjectId;
