@@ -157,10 +157,11 @@ public class CDirectorWindow : CWindow
 
 		if( m_ShowWorkEffectCallBack != null )
 		{
-			// Cleared after the call, so a callback that sets a new work callback by calling
-			// ShowWorkEffect loses it.
-			m_ShowWorkEffectCallBack();
+			// Cleared before the call, so a callback that sets a new work callback by calling
+			// ShowWorkEffect keeps it.
+			Action CallBack = m_ShowWorkEffectCallBack;
 			m_ShowWorkEffectCallBack = null;
+			CallBack();
 		}
 	}
 
@@ -379,8 +380,9 @@ public class CDirectorWindow : CWindow
 
 		if( m_BossMonsterCallBack != null )
 		{
-			m_BossMonsterCallBack();
+			Action CallBack = m_BossMonsterCallBack;
 			m_BossMonsterCallBack = null;
+			CallBack();
 		}
 	}
 	#endregion
