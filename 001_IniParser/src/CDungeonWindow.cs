@@ -207,6 +207,8 @@ public class CDungeonWindow : CWindow
         for(int i=0; i<m_RewardBtn.Length; ++i)
         {
             m_RewardBtn[i].SetEnabled(true);
+            m_RewardBtn[i].SetBackground(true);
+            m_RewardBtn[i].SetHighlight(false);
             // The button index is stored so OnReward knows which box slot was clicked.
             m_RewardBtn[i].m_TempData = i;
         }
@@ -216,6 +218,7 @@ public class CDungeonWindow : CWindow
             m_RewardIconPos[i].gameObject.GetComponent<TweenAlpha>().ResetToBeginning();
             m_RewardIconPos[i].gameObject.GetComponent<TweenPosition>().ResetToBeginning();
             m_RewardIconPos[i].gameObject.SetActive(false);
+            m_Hit[i].SetActive(false);
         }
 
         // Negative Round marks a final result (clear or fail text); zero or more is a round result
