@@ -183,15 +183,15 @@ public class CEffect : MonoBehaviour
 
 		if (m_LifeType == EEFFECT_LIFE_TYPE.FADE_IN_FADE_OUT && m_ListEffectControl != null)
 		{
-			// The counter starts at Count and the cleanup runs only once it drops below zero, so
-			// with N controls it runs on the (N+1)th End callback.
+			// The counter starts at Count and the cleanup runs once it reaches zero, so
+			// with N controls it runs on the Nth End callback.
 			int EndCnt = m_ListEffectControl.Count;
             for (int i = 0; i < m_ListEffectControl.Count; ++i)
             {
                 m_ListEffectControl[i].End(
                     delegate()
                     {
-                        if ((--EndCnt) < 0)
+                        if ((--EndCnt) == 0)
                         {
                             if (m_DynamicPoolObject)
                             {
@@ -354,8 +354,8 @@ public class CEffect : MonoBehaviour
         m_RevertParticle = true;
 
         int index = 0;
-        // Uses the scale vector's length, so a uniform scale of 1 gives about 1.732, not 1.
-        float scale = transform.localScale.magnitude;
+        // Uses the x component of the scale as the uniform scale factor.
+        float scale = transform.localScale.x;
 
         for (int i = 0; i < m_Particles.Count; ++i)
         {
@@ -382,8 +382,8 @@ public class CEffect : MonoBehaviour
             return false;
         }
 
-        // A scale of 1 returns early, so the Vector3.one branch below never runs.
-        if (scale == 1f)
+        // A scale of 1 returns early only when the particle sizes were never changed.
+        if (scale == 1f && m_RevertParticle == false)
         {
             return false;
         }
