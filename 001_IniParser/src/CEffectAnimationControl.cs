@@ -7,6 +7,8 @@ using System.Collections;
 public class CEffectAnimationControl : CEffectControl
 {
 	public float m_AnimationDelayTime;
+	private Vector3 m_SavedScale;
+	private bool m_Delaying;
 
 	IEnumerator Co_UpdateDelayTimer(Vector3 localScale)
 	{
@@ -20,6 +22,7 @@ public class CEffectAnimationControl : CEffectControl
 			yield return new WaitForSeconds(m_AnimationDelayTime / m_ParentBase.AttackSpeed);
 		}
 		transform.localScale = localScale;
+		m_Delaying = false;
 		animation.Play();
 	}
 	
@@ -36,9 +39,18 @@ public class CEffectAnimationControl : CEffectControl
         if (m_AnimationDelayTime != 0f)
         {
             animation.playAutomatically = false; 
-            // The current scale is passed in before it is zeroed, so the coroutine restores the
-            // real size.
-            StartCoroutine("Co_UpdateDelayTimer", transform.localScale );
+            // The real scale is saved before it is zeroed, so the coroutine restores the
+            // real size even when a pending delay is restarted or was cut short.
+            if (m_Delaying)
+            {
+                StopCoroutine("Co_UpdateDelayTimer");
+            }
+            else
+            {
+                m_SavedScale = transform.localScale;
+            }
+            m_Delaying = true;
+            StartCoroutine("Co_UpdateDelayTimer", m_SavedScale );
             transform.localScale = Vector3.zero;
         }
     }
