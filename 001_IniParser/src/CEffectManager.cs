@@ -147,6 +147,15 @@ public class CEffectManager
     public void CreateEffect(uint FileID, System.Action<CEffect> Complete)
     {
         SFileList? FL = Global.DataMgr.GetFileList(FileID);
+        if (null == FL)
+        {
+            Debug.LogWarning("error FileID:" + FileID);
+            if (null != Complete)
+            {
+                Complete(null);
+            }
+            return;
+        }
 
         // Pooled entries are spawned by FileName. The pool itself is keyed by FilePath, so both
         // fields must match the same pool.
@@ -215,6 +224,15 @@ public class CEffectManager
     public void CreateEffect(uint FileID, Transform Target, System.Action<CEffect> Complete)
     {
         SFileList? FL = Global.DataMgr.GetFileList(FileID);
+        if (null == FL)
+        {
+            Debug.LogWarning("error FileID:" + FileID);
+            if (null != Complete)
+            {
+                Complete(null);
+            }
+            return;
+        }
 
         if (FL.Value.PathType == 39)
         {
@@ -319,6 +337,15 @@ public class CEffectManager
     public void CreateEffect(uint FileID, Transform Target, float EffectScale, System.Action<CEffect> Complete)
     {
         SFileList? FL = Global.DataMgr.GetFileList(FileID);
+        if (null == FL)
+        {
+            Debug.LogWarning("error FileID:" + FileID);
+            if (null != Complete)
+            {
+                Complete(null);
+            }
+            return;
+        }
 
         if (FL.Value.PathType == 39)
         {
@@ -363,12 +390,7 @@ public class CEffectManager
                 {
                     if (e.m_OnlyParticle)
                     {
-                        // This value is the already scaled local scale multiplied by EffectScale
-                        // again. Example: a local scale of (1,1,1) with EffectScale 2 becomes
-                        // (2,2,2) under a unit-scale target. The value passed is then the
-                        // magnitude of (4,4,4), which is about 6.93.
-                        Vector3 scale = e.transform.localScale * EffectScale;
-                        e.UpdateParticleScale(scale.magnitude);
+                        e.UpdateParticleScale(EffectScale);
                     }
 
                     // The attach-control scale is passed for every effect type, not only for
@@ -422,8 +444,7 @@ public class CEffectManager
                     {
                         if (e.m_OnlyParticle)
                         {
-                            Vector3 scale = e.transform.localScale * EffectScale;
-                            e.UpdateParticleScale(scale.magnitude);
+                            e.UpdateParticleScale(EffectScale);
                         }
 
                         e.SetSacleFormAttachControl(EffectScale);
@@ -451,6 +472,15 @@ public class CEffectManager
     public void CreateEffect(uint FileID, Transform Target, Vector3 StartPos, System.Action<CEffect> Complete)
     {
         SFileList? FL = Global.DataMgr.GetFileList(FileID);
+        if (null == FL)
+        {
+            Debug.LogWarning("error FileID:" + FileID);
+            if (null != Complete)
+            {
+                Complete(null);
+            }
+            return;
+        }
 
         if (FL.Value.PathType == 39)
         {
@@ -552,6 +582,15 @@ public class CEffectManager
     public void CreateEffect(uint FileID, Transform Target, bool EffectOriginalTransform, System.Action<CEffect> Complete)
     {
         SFileList? FL = Global.DataMgr.GetFileList(FileID);
+        if (null == FL)
+        {
+            Debug.LogWarning("error FileID:" + FileID);
+            if (null != Complete)
+            {
+                Complete(null);
+            }
+            return;
+        }
 
         if (FL.Value.PathType == 39)
         {
@@ -675,6 +714,15 @@ public class CEffectManager
     public void CreateEffect(uint FileID, Transform Target, Vector3 StartPos, float EffectScale, System.Action<CEffect> Complete)
     {
         SFileList? FL = Global.DataMgr.GetFileList(FileID);
+        if (null == FL)
+        {
+            Debug.LogWarning("error FileID:" + FileID);
+            if (null != Complete)
+            {
+                Complete(null);
+            }
+            return;
+        }
 
         if (FL.Value.PathType == 39)
         {
@@ -717,16 +765,12 @@ public class CEffectManager
                 {
                     if (e.m_OnlyParticle)
                     {
-                        Vector3 scale = e.transform.localScale * EffectScale;
-                        e.UpdateParticleScale(scale.magnitude);
+                        e.UpdateParticleScale(EffectScale);
                     }
                     else
                     {
-                        // Effects that are not particle-only get their local scale multiplied
-                        // again after parenting. Example: with EffectScale 2 and a unit-scale
-                        // target, the local scale goes (1,1,1) → (2,2,2) → (4,4,4).
-                        // UpdateParticleScale then reads the result.
-                        e.transform.localScale *= EffectScale;
+                        // Effects that are not particle-only keep the scale applied before
+                        // parenting. UpdateParticleScale then reads the result.
                         e.UpdateParticleScale();
                     }
                 }
@@ -777,12 +821,10 @@ public class CEffectManager
                     {
                         if (e.m_OnlyParticle)
                         {
-                            Vector3 scale = e.transform.localScale * EffectScale;
-                            e.UpdateParticleScale(scale.magnitude);
+                            e.UpdateParticleScale(EffectScale);
                         }
                         else
                         {
-                            e.transform.localScale *= EffectScale;
                             e.UpdateParticleScale();
                         }
                     }
@@ -810,6 +852,15 @@ public class CEffectManager
     public void CreateEffect(uint FileID, Vector3 WorldPosition, System.Action<CEffect> Complete)
     {
         SFileList? FL = Global.DataMgr.GetFileList(FileID);
+        if (null == FL)
+        {
+            Debug.LogWarning("error FileID:" + FileID);
+            if (null != Complete)
+            {
+                Complete(null);
+            }
+            return;
+        }
 
         if (FL.Value.PathType == 39)
         {
@@ -892,6 +943,15 @@ public class CEffectManager
     public void CreateEffect(uint FileID, Vector3 localPosition, float EffectScale, System.Action<CEffect> Complete)
     {
         SFileList? FL = Global.DataMgr.GetFileList(FileID);
+        if (null == FL)
+        {
+            Debug.LogWarning("error FileID:" + FileID);
+            if (null != Complete)
+            {
+                Complete(null);
+            }
+            return;
+        }
 
         if (FL.Value.PathType == 39)
         {
@@ -998,6 +1058,15 @@ public class CEffectManager
     public void CreateBullet(uint FileID, System.Action<CBullet> Complete)
     {
         SFileList? FL = Global.DataMgr.GetFileList(FileID);
+        if (null == FL)
+        {
+            Debug.LogWarning("error FileID:" + FileID);
+            if (null != Complete)
+            {
+                Complete(null);
+            }
+            return;
+        }
 
         if (FL.Value.PathType == 39)
         {
