@@ -267,7 +267,7 @@ public class CEnhancedWindow : CWindow
                         if (BootyDef != null)
                         {
                             m_NeedItemIcon[nNeedItemCount].SetSprite(BootyDef.Value.IconId);
-                            string strText = string.Format("{0}/{1}", Global.ItemMgr.GetItemCount(BootyDef.Value.Id), itemEnhanceMaterialList[i].Amount);
+                            string strText = string.Format("{0}/{1}", Global.BootyMgr.GetBootyCount(itemEnhanceMaterialList[i].ObjectId), itemEnhanceMaterialList[i].Amount);
                             m_NeedItemIcon[nNeedItemCount].SetCount(strText);
                             m_NeedItemIcon[nNeedItemCount].gameObject.SetActive(true);
                             m_NeedItemIcon[nNeedItemCount].Data = itemEnhanceMaterialList[i];
@@ -331,7 +331,7 @@ public class CEnhancedWindow : CWindow
             {
                 // The display scale for each ability is read as a number from interface text 3500
                 // + type, and the format string from 3300 + type.
-                float fUnit = System.Convert.ToSingle(Global.DataMgr.GetInterFaceText(3500+(uint)i));
+                float fUnit = System.Convert.ToSingle(Global.DataMgr.GetInterFaceText(3500+(uint)i), System.Globalization.CultureInfo.InvariantCulture);
 
                 if (strText == null)
                 {
