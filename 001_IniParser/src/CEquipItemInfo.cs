@@ -525,7 +525,7 @@ public struct PCRect
 	{
 		// With no hero, the box is centred on the world origin.
 		Vector3 CHeroPos;
-		if (Global.HERO == null)
+		if (Global.HERO == null || Global.HERO.Unit == null)
         {
 			CHeroPos = Vector3.zero;
 		}
@@ -581,7 +581,7 @@ public struct PCRect
 	public bool ContainsFromSkill(float x, float z)
 	{
 		Vector3 CHeroPos;
-		if (Global.HERO == null)
+		if (Global.HERO == null || Global.HERO.Unit == null)
 		{
 			CHeroPos = Vector3.zero;
 		}
