@@ -168,10 +168,11 @@ public class CEquipmentWindow : CWindow, IMark
                 Pos = m_CostumePos[i];
                 this.SetIcon(Pos, Item);
             }
+            Pos = m_CostumePos.Count - 1;
         }
 
-        // Pos is the icon index from the last SetIcon call: 12 in the normal tab (slot 31), 3 in
-        // the costume tab (slot 21). Every icon after it is unlinked and unbound; nothing is
+        // Pos is the highest icon index used by the tab: 12 in the normal tab (slot 31), the last
+        // costume index in the costume tab. Every icon after it is unlinked and unbound; nothing is
         // cleared when Pos is 0.
         if (Pos != 0)
         {
@@ -276,9 +277,9 @@ public class CEquipmentWindow : CWindow, IMark
             {
                 continue;
             }
-            // The lookup uses the icon index (Value), not the slot id (Key). Entries with index 0
+            // The lookup uses the slot id (Key). Entries with index 0
             // are skipped.
-            CItem Item = Global.ItemMgr.FindItem(Iter.Current.Value);
+            CItem Item = Global.ItemMgr.FindItem(Iter.Current.Key);
             if (null == Item)
             {
                 continue;
@@ -293,7 +294,7 @@ public class CEquipmentWindow : CWindow, IMark
             {
                 continue;
             }
-            CItem Item = Global.ItemMgr.FindItem(Iter.Current.Value);
+            CItem Item = Global.ItemMgr.FindItem(Iter.Current.Key);
             if (null == Item)
             {
                 continue;
