@@ -66,6 +66,7 @@ public class CEventWindow : CWindow
 
 	private void Clear()
 	{
+		m_eUIType = EEVENT_TYPE.EEVENT_TYPE_MAX;
 		ClearWindow();
 		ClearBtn();
 		ClearNewMark();
