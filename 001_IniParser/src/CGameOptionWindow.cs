@@ -234,7 +234,7 @@ public class CGameOptionWindow : CWindow
                 window.ChangeInputSystem();
             }
 
-            if ( Global.HERO != null )
+            if ( Global.HERO != null && Global.GameMgr.m_ServerOption != null )
                 Global.HERO.AutoManager.m_ItemUseRate = Global.GameMgr.m_ServerOption.AutoBattlePotionPercent;
 
             // The terrain is rebuilt only outside an instance dungeon.
@@ -636,10 +636,10 @@ public class CGameOptionWindow : CWindow
         if( m_BGM.value < 0.1f )
             m_BGM.value = 0.1f;
 
-        // Unlike the SE slider, this does not set m_ChangeOption, so a BGM volume change alone is
-        // not saved when the window closes.
         Global.GameMgr.m_Option.BGMVolume = m_BGM.value;
         Global.SoundAction.BGMVolume = m_BGM.value;
+
+        m_ChangeOption = true;
     }
 
     // BGM On / Off
@@ -1235,10 +1235,11 @@ public class CGameOptionWindow : CWindow
                         Global.AccountManager.Create( EACCOUNT_TYPE.Google );
                         Global.AccountManager.Google.RequestLogOut( ( text ) =>
                         {
-                            // Google's reply text must parse to 0 for success. A failed parse also
-                            // leaves value at 0, so non-numeric text takes the success branch.
+                            // Google's reply text must parse to 0 for success; non-numeric text
+                            // counts as failure.
                             int value = -1;
-                            int.TryParse(text, out value);
+                            if (!int.TryParse(text, out value))
+                                value = -1;
                             if( value == 0 )
                             {
                                 m_IsLogout = true;
@@ -1500,12 +1501,14 @@ public class CGameOptionWindow : CWindow
     public void OnJoystickModeON()
     {
         Global.GameMgr.m_Option.InputSystem = EINPUT_SYSTEM.Joystick;
+        m_ChangeOption = true;
     }
 
     // 조이스틱 모드 End
     public void OnJoystickModeOFF()
     {
         Global.GameMgr.m_Option.InputSystem = EINPUT_SYSTEM.Touch;
+        m_ChangeOption = true;
     }
 
     // 목표 타겟 사용
