@@ -147,6 +147,7 @@ public class CGameToolTip : CWindow
 
 		if (CloseTime <= 0)
 		{
+			SetTip(tooltipText, true);
 			return;
 		}
 
@@ -198,6 +199,7 @@ public class CGameToolTip : CWindow
 
 		if (CloseTime <= 0)
 		{
+			SetTip(tooltipText, AtlasID, true);
 			return;
 		}
 
