@@ -160,9 +160,9 @@ public class CGrowthPlanWindow : CWindow
                 // The ahead state is the already-bought flag from the shop item. Only then does
                 // the list scroll to the milestone just past the hero's recorded process.
                 pListData.m_bAheadState = (0 < m_ShopItem.Count) ? true : false;     //선수령 했는지 체크
-                if (pListData.m_bAheadState)
+                if (pListData.m_bAheadState && pListData.m_AchieveInfo.HasValue)
                 {
-                    // m_AchieveInfo.Value is read here without a HasValue check.
+                    // m_AchieveInfo.Value is read here only when the hero has a record.
                     if (pListData.m_iBeforeId == pListData.m_AchieveInfo.Value.ProcessId)
                     {
                         // GotoIndex is j, the position inside this achievement's own process list,
