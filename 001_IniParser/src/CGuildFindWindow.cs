@@ -196,6 +196,17 @@ public class CGuildFindWindow : CWindow {
 			CGuildInfoCelldata GuildInfo = m_Grid.GetCellData(i) as CGuildInfoCelldata;
 			if(GuildInfo.m_GuildIdx == Idx)
 			{
+				PacketDataDef.GUILDLIST HideData = new PacketDataDef.GUILDLIST();
+				HideData.Idx = GuildInfo.m_GuildIdx;
+				HideData.Ranking = GuildInfo.m_GuildRank;
+				HideData.Exp = GuildInfo.m_GuildExp;
+				HideData.MemberCnt = GuildInfo.m_GuildMemberCnt;
+				HideData.NeedCharLev = GuildInfo.m_NeedCharLev;
+				HideData.JoinState = GuildInfo.m_GuildJoinState;
+				HideData.JoinWait = 1;
+				HideData.GuildName = GuildInfo.m_GuildName;
+				HideData.RecruitMsg = GuildInfo.m_RecruitMsg;
+				m_HideList.Add(HideData);
 				m_Grid.RemoveItem(GuildInfo, true);
 				return;
 			}
