@@ -100,7 +100,7 @@ public class CGuildManager
         m_ContribInfo.LeftResetTime = 0;
         m_bIsGuild = false;
         m_NewGuildWait = false;
-        m_OfflineUpdateTime = 0;
+        m_OfflineUpdateTime = Time.time;
 
         m_OfflineMemberList.Clear();
         m_OnlineMemberList.Clear();
@@ -391,6 +391,9 @@ public class CGuildManager
     /// </summary>
     public void AddGUildMember( PacketDataDef.GUILDMEMBER_INFO MemberData, ushort MemberNum )
     {
+        if( 0 == m_OnlineMemberList.Count + m_OfflineMemberList.Count )
+            m_OfflineUpdateTime = Time.time;
+
         // LastConnect 0 marks an online member; any other value is taken as offline.
         if( 0 == MemberData.LastConnect )
         {
@@ -589,13 +592,13 @@ public class CGuildManager
                 GuildMemberInfo.szName = m_OfflineMemberList[i].szName;
                 GuildMemberInfo.Class = m_OfflineMemberList[i].Class;
                 GuildMemberInfo.CharLev = m_OfflineMemberList[i].CharLev;
-                GuildMemberInfo.Contrib = m_OfflineMemberList[i].Contrib;
+                GuildMemberInfo.Contrib = m_OfflineMemberList[i].Contrib + AddContribPoint;
                 GuildMemberInfo.GearScore = m_OfflineMemberList[i].GearScore;
                 GuildMemberInfo.Gender = m_OfflineMemberList[i].Gender;
                 GuildMemberInfo.Race = m_OfflineMemberList[i].Race;
 
                 // An offline member who gains contribution is moved to the online list with the
-                // points left unchanged, and LastConnect is still copied into the entry as it was.
+                // points added, and LastConnect is still copied into the entry as it was.
                 m_OfflineMemberList.Remove( m_OfflineMemberList[i] );
                 m_OnlineMemberList.Add( GuildMemberInfo );
 
