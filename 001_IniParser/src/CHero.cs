@@ -433,7 +433,7 @@ public class CHero : CCharacter
             return false;
         }
 
-        if (IsSkillDelay(m_SkillId))
+        if (IsSkillDelay(SkillId))
         {
             return false;
         }
