@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 
 public class CHeroStatusWindow : CWindow
@@ -46,7 +47,7 @@ public class CHeroStatusWindow : CWindow
             float num = Global.HERO.ObjectStatusEx.m_Status[i];
             // The multiplier text must parse as a float, or Convert.ToSingle throws and the whole
             // list is left partly built.
-            float num2 = Convert.ToSingle(Global.DataMgr.GetInterFaceText((uint)(3220 + i)));
+            float num2 = Convert.ToSingle(Global.DataMgr.GetInterFaceText((uint)(3220 + i)), CultureInfo.InvariantCulture);
             num *= num2;
             stringBuilder.Clear();
             // The already-formatted text is passed to AppendFormat as a format string, so any
