@@ -123,9 +123,8 @@ public class CIconEx : CIcon
 
             if (m_bReverse == true)
             {
-                // In reverse mode the loop ends only when the fill reaches 1. If m_CoolFillAmount
-                // is below 1, that never happens and the cooldown stays active.
-                if (FillAmount >= 1f)
+                // In reverse mode the loop ends when the fill reaches m_CoolFillAmount.
+                if (FillAmount >= m_CoolFillAmount)
                 {
                     m_bCoolTime = false;
                 }
