@@ -111,7 +111,7 @@ public class CIconEx2D : CIcon2D
             if (m_bReverse)
             {
                 // Reverse grows from 0 toward m_CoolFillAmount. The loop ends only once the fill
-                // reaches 1.
+                // reaches m_CoolFillAmount.
                 FillAmount = Mathf.Lerp(0f, m_CoolFillAmount, m_CoolDeltaTime / m_CoolTime);
             }
             else
@@ -126,7 +126,7 @@ public class CIconEx2D : CIcon2D
 
             if (m_bReverse)
             {
-                if (FillAmount >= 1f)
+                if (FillAmount >= m_CoolFillAmount)
                 {
                     m_bCoolTime = false;
                 }
