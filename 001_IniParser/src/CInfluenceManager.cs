@@ -30,6 +30,7 @@ public class CInfluenceManager
 			Info.m_InfluenceDEF = InfluenceDEF;
 			Info.m_ApplyTime = ( float )InfluenceInfo.LeftTime / 1000.0f;
 			Info.m_Value = ( float )InfluenceInfo.Value;
+			bool Stored = false;
 			if ( ApplyObject.Unit != null )
 			{
 				// Without a Unit no effect is created here; SyncApplyEffect attaches it later from
@@ -53,6 +54,12 @@ public class CInfluenceManager
 								return;
 							}
 							if ( ApplyObject.Unit.DestroyModel == true )
+							{
+								eff.EffectEnd( false );
+								return;
+							}
+							// The entry may have been deleted or cleared while the effect was loading.
+							if ( Stored && ApplyObject.ObjectInfluence.GetInfluenceInfo( InfluenceInfo.Pos ) != Info )
 							{
 								eff.EffectEnd( false );
 								return;
@@ -100,6 +107,7 @@ public class CInfluenceManager
 			// Stored whether or not an effect was requested, so the influence is tracked even when
 			// it has no visuals.
 			ApplyObject.ObjectInfluence.AddInfluenceInfo( InfluenceInfo.Pos , Info );
+			Stored = true;
 			if ( ApplyObject.GetObjectType() == EOBJECT_TYPE.OBJECT_HERO )
 			{
         // The notice is only shown for heroes whose influence has text.
