@@ -476,14 +476,14 @@ public class CItemInfoWindow : CWindow
     }
 
     /// <summary>
-    /// Removes the guide callback at index 1 from buttons 2 and 3, leaving each button's own
+    /// Removes the guide callback at index 1 from buttons 1 and 3, leaving each button's own
     /// handler at index 0.
     /// </summary>
     public void DisableGuide()
     {
         // 클릭 이벤트 제거
-        if (CToolTip.m_TipButtons[2].m_Button.onClick.Count != 1)
-            CToolTip.m_TipButtons[2].m_Button.onClick.RemoveAt(1);
+        if (CToolTip.m_TipButtons[1].m_Button.onClick.Count != 1)
+            CToolTip.m_TipButtons[1].m_Button.onClick.RemoveAt(1);
         //장비
         if (CToolTip.m_TipButtons[3].m_Button.onClick.Count != 1)
             CToolTip.m_TipButtons[3].m_Button.onClick.RemoveAt(1);
