@@ -138,7 +138,7 @@ public class CItemWorkshopWindow : CWindow
     }
 
 	/// <summary>
-	/// The descent page is not hidden here, so it stays up when another tab is chosen after it.
+	/// Hides every page, the descent page included, and the back panel.
 	/// </summary>
 	private void Clear()
 	{
@@ -147,6 +147,7 @@ public class CItemWorkshopWindow : CWindow
 		m_CraftWindow.SetActiveWindow( false );
 		m_PolishingWindow.SetActiveWindow( false);
 		m_DecomposeWindow.SetActiveWindow( false );
+		m_DescentWindow.SetActiveWindow( false );
 		m_Back.SetActive( false );
 	}
 
