@@ -120,13 +120,12 @@ public class CLeftQuestWindow : CWindow
             {
                 SQuestDEF? Def = Global.DataMgr.GetQuestDef(WillRecvList[i].QuestId);
                 SQuestProcess? Process = Global.DataMgr.GetQuestProcess(WillRecvList[i].QuestId);
-                // A receivable quest with no definition or process row stops the whole loop, not
-                // just that entry. Later receivable quests are then not listed, but the grid is
-                // also never drawn for this call.
+                // A receivable quest with no definition or process row is skipped; the remaining
+                // entries are still listed.
                 if (false == Def.HasValue)
-                    return;
+                    continue;
                 if (false == Process.HasValue)
-                    return;
+                    continue;
 
                 //길드 미가입시 길드 퀘스트 보여주지 않음
                 if (Def.Value.Type == (byte)EQUEST_TYPE.EQUEST_TYPE_GUILDDAILY && Global.GuildMgr.GuildId == 0)
@@ -254,7 +253,7 @@ public class CLeftQuestWindow : CWindow
     }
 
     /// <summary>
-    /// Unlike the parameterless overload, opening here does not reactivate m_WindowBack.
+    /// Like the parameterless overload, opening here reactivates m_WindowBack.
     /// </summary>
     public void MoveWindow( bool bState )
     {
@@ -266,6 +265,7 @@ public class CLeftQuestWindow : CWindow
                 kLeftPartyWidnow.MoveWindow( false );
             }
 
+            m_WindowBack.gameObject.SetActive(true);
             m_bOnOff = true;
             m_WindowBack.PlayForward();
         }
