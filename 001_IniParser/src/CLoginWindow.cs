@@ -646,10 +646,14 @@ public class CLoginWindow : CWindow
                                 Global.AccountManager.Google.RequestChangeAccount((jsonData) =>
                                 {
                                     // Only the exact reply "OK" moves on to logout. Any other
-                                    // reply leaves the waiting window playing.
+                                    // reply stops the waiting window.
                                     if (jsonData == "OK")
                                     {
                                         StartCoroutine("Co_WaitLogOut");
+                                    }
+                                    else
+                                    {
+                                        Global.WindowMgr.WaitingWindow.Stop();
                                     }
 
                                 });                            
@@ -677,10 +681,13 @@ public class CLoginWindow : CWindow
         Global.AccountManager.Google.RequestLogOut((text) => {
             Global.WindowMgr.WaitingWindow.Stop();
 
-            // Text that does not parse makes TryParse set 0, so it counts as success. Only an
-            // explicit non-zero code shows the error box.
+            // Text that does not parse is kept at -1, so it counts as failure. Only an explicit
+            // zero code counts as success.
             int iResult = -1;
-            int.TryParse(text, out iResult);
+            if (!int.TryParse(text, out iResult))
+            {
+                iResult = -1;
+            }
 
             if(iResult == 0)
             {
