@@ -522,6 +522,7 @@ public class CMinimap : MonoBehaviour
                 // Player characters appear only in PvP.
                 if (Global.PvpMgr.IsPvp == false)
                 {
+                    Global.PoolMgr.Despawn(MinimapIcon);
                     return;
                 }
                 MinimapIcon.transform.parent = m_Characters;
