@@ -121,6 +121,7 @@ public class CNoticeWindow : CWindow
         }
         m_ItemShow = false;
         m_NoticShow = false;
+        m_WaitingInputNoticeItem = false;
         m_PointNotice.gameObject.SetActive(false);
 
     }
@@ -334,7 +335,7 @@ public class CNoticeWindow : CWindow
         m_NoticBootyInfo.RemoveAt(0);
         if (info.Def.HasValue)
         {
-            m_ItemEquip.SetActive(false);
+            ChangeItemNoticeType(EITEM_NOTIC_TYPE.ItemGetInfo, 0, 0);
             // Booty not known to BootyMgr is dropped without showing and false is returned.
             CBooty booty = Global.BootyMgr.GetBooty((UInt16)info.Def.Value.Id);
             if (booty != null)
@@ -401,20 +402,22 @@ public class CNoticeWindow : CWindow
     /// </summary>
     void CheckShowObj()
     {
-        if (m_NoticItemInfo.Count > 0)
+        while (m_NoticItemInfo.Count > 0)
         {
-            ShowItem();
+            if (ShowItem())
+            {
+                return;
+            }
         }
-        else
-        if (m_NoticBootyInfo.Count > 0)
+        while (m_NoticBootyInfo.Count > 0)
         {
-            ShowBooty();
+            if (ShowBooty())
+            {
+                return;
+            }
         }
-        else
-        {
-            m_ItemShow = false;
-            m_ItemTweenScale.gameObject.SetActive(false);
-        }
+        m_ItemShow = false;
+        m_ItemTweenScale.gameObject.SetActive(false);
     }
 
     //显示状态切换
