@@ -44,9 +44,9 @@ public class CNpc : CBaseObject
                 m_QuestStateObject[i].Effect.EffectEnd(false);
                 m_QuestStateObject[i].Effect = null;
             }
-            // bCreate is set to true on destroy, so after this SetQuestObject will not recreate a
+            // bCreate is cleared on destroy, so after this SetQuestObject will recreate a
             // marker whose effect is now null.
-            m_QuestStateObject[i].bCreate = true;
+            m_QuestStateObject[i].bCreate = false;
         }
     }
 
