@@ -41,7 +41,7 @@ public class CNpcCommCell : UIReuseScrollViewCell
     public void OnBtnClick()
     {
         CNpcWindow kWindow = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NpcWindow);
-        if (null == kWindow)
+        if (null == kWindow || null == m_Data)
             return;
 
         uint unTalkId = 0;
@@ -60,7 +60,8 @@ public class CNpcCommCell : UIReuseScrollViewCell
                         {
                             // The gift reply line is shown before the holdings check, so it also
                             // appears when the cash offer follows.
-                            kWindow.SetCommAnser(kTalk.Value.GiftTalkId);
+                            if (kTalk != null)
+                                kWindow.SetCommAnser(kTalk.Value.GiftTalkId);
 
                             switch ((EPROPERTY_TYPE)m_Data.m_GiftData.Value.Type)
                             {
@@ -314,6 +315,9 @@ public class CNpcCommCell : UIReuseScrollViewCell
                 // The window's cash count picks the price step and is clamped to the last step, so
                 // repeated cash gifts stay at the highest listed price.
                 int nCashIndex = kWindow.CashCount;
+
+                if (kAmountList == null)
+                    return;
 
                 if (nCashIndex >= kAmountList.Count)
                     nCashIndex = kAmountList.Count - 1;
