@@ -22,7 +22,7 @@ public class CNpcQuestCell : UIReuseScrollViewCell
     public void OnBtnClick()
     {
         CNpcWindow npcWindow = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NpcWindow);
-        if (npcWindow != null)
+        if (npcWindow != null && m_CellData != null)
         {
             npcWindow.OnCellClick(m_CellData.m_Def);
         }
