@@ -226,7 +226,7 @@ public class CNpcStoreWindow : CWindow, IMark
             }
         }
         m_SellLabel.text = string.Format("{0:n0}", m_SellGold);
-        item.m_Item.SetLock(false, true);
+        if (item.m_Item != null) item.m_Item.SetLock(false, true);
         item.UnBindItem(true);
     }
 
