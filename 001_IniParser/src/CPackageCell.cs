@@ -33,7 +33,7 @@ public class CPackageCell : UIReuseScrollViewCell
     /// Start time used for the reset countdown; the remaining time in LeftTime is counted from this
     /// value.
     /// </summary>
-    int                     m_iLifeTime            = (int)Time.time;
+    int                     m_iLifeTime            = 0;
 
     public override void UpdateData(IReuseCellData CellData)
     {
@@ -54,6 +54,7 @@ public class CPackageCell : UIReuseScrollViewCell
         {
             return;
         }
+        m_iLifeTime = (int)Time.time;
         SetSprite();
         SetText();
         SetPrice();
@@ -75,7 +76,7 @@ public class CPackageCell : UIReuseScrollViewCell
         m_ToolTipLabel.text = Global.DataMgr.GetGameText(m_Data.ProductData.Value.ToolTipId);
 
         // The tooltip label is cut after the third literal "\n" sequence (two characters, not a
-        // newline) and a suffix is added; text with none is shown whole.
+        // newline) and a suffix is added; text with fewer than three is shown whole.
         string ToolTipText = Global.DataMgr.GetGameText(m_Data.ProductData.Value.ToolTipId);
         StringBuilder SB = new StringBuilder();
 
@@ -90,6 +91,7 @@ public class CPackageCell : UIReuseScrollViewCell
             }
             else
             {
+                iIndex = 0;
                 break;
             }
         }
@@ -154,7 +156,7 @@ public class CPackageCell : UIReuseScrollViewCell
             {
                 SetInitTime();
             }
-            else
+            else if (m_Data.ShopItem.Count >= m_Data.ProductData.Value.LimitCount)
             {
                 m_LifeTimeLabel.text = Global.DataMgr.GetInterFaceText(341);
             }
@@ -330,6 +332,7 @@ public class CPackageCell : UIReuseScrollViewCell
                 // Timed-reset items restart their countdown from the full reset time after each
                 // purchase.
                 m_Data.ShopItem.LeftTime = m_Data.ProductData.Value.InitTime;
+                m_iLifeTime = (int)Time.time;
             }
             if (m_Data.ProductData.Value.LimitCount == 0)
             {
