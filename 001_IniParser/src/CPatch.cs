@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Security.Cryptography;
+using System.Globalization;
 
 using ICSharpCode.SharpZipLib.Zip;
 
@@ -62,7 +63,7 @@ public struct SPatchFileData
             Global.GameMgr.DownView = m_DownViewUrl;
         }
 
-        m_ServerAppVersion = float.Parse(data["App Version"]["Ver"]);
+        m_ServerAppVersion = float.Parse(data["App Version"]["Ver"], CultureInfo.InvariantCulture);
         m_AppURL = new string[2];
         m_AppURL[0] = data["App URL"]["0"];     // apple
         m_AppURL[1] = data["App URL"]["1"];    // play store
@@ -407,7 +408,12 @@ public class CPatch : MonoBehaviour
                             {
                                 byte[] bTemp = new byte[zipStream.Length];
 
-                                zipStream.Read(bTemp, 0, (int)zipStream.Length);
+                                int offset = 0;
+                                int read;
+                                while (offset < bTemp.Length && (read = zipStream.Read(bTemp, offset, bTemp.Length - offset)) > 0)
+                                {
+                                    offset += read;
+                                }
 
                                 outputStream.Write(bTemp, 0, bTemp.Length);
 
