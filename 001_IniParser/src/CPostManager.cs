@@ -138,9 +138,9 @@ public class CPostManager
 		{
 			if(m_PostList[i].Info.Idx == PostIdx)
 			{
-				// A LiftTime below Time.time gives a negative value, and casting that to uint
-				// wraps to a large number.
-				return (uint)(m_PostList[i].Info.LiftTime - Time.time);
+				// A LiftTime below Time.time gives a negative value, which is reported as 0.
+				var Remain = m_PostList[i].Info.LiftTime - Time.time;
+				return Remain > 0 ? (uint)Remain : 0u;
 			}
 		}
 		return 0;
