@@ -28,8 +28,8 @@ public class CQuestManager
         for (int i = 0; i < (int)EQUEST_TYPE.EQUEST_TYPE_MAX; ++i)
             m_QuestList.Add(new List<CQuest>());
 
-        // The auto quest list comes from the data manager's list, so clearing it in ListClear
-        // empties that list as well.
+        // GetQuestDefAuto builds a new list on each call, so clearing it in ListClear leaves the
+        // data manager's definitions as they are.
         m_AutoQuestList = Global.DataMgr.GetQuestDefAuto();
     }
 
@@ -81,7 +81,7 @@ public class CQuestManager
         // Each daily quest is also cleared from the complete, reward and pending-auto lists, so
         // AutoQuestReq at the end can request it again. Type is used directly as the index into
         // m_QuestList.
-        for (int i = 0; i < m_QuestList[Type].Count; ++i)
+        for (int i = m_QuestList[Type].Count - 1; i >= 0; --i)
         {
             if (QuestView != null)
                 QuestView.RemoveWindQuest(m_QuestList[Type][i].m_QuestID);
@@ -118,8 +118,7 @@ public class CQuestManager
             }
         }
 
-        // The type list is emptied afterwards as a whole, so any entries the loop above did not
-        // reach are also gone.
+        // The type list is emptied afterwards as a whole.
         m_QuestList[Type].Clear();
         RemoveWillRecvQuestByType(Type);
         RemoveCompleteQuestByType(Type);
@@ -785,13 +784,12 @@ public class CQuestManager
 
             SQuestDEF? pCNTDef = Global.DataMgr.GetQuestDef(Data.QuestId);
 
-            // An unknown id or process aborts the whole batch with return, not continue. The
-            // remaining buffered entries stay in m_TempQuestDataList, NpcQuestState is not
-            // refreshed, and the next call replays the buffer from the start.
+            // An unknown id or process is logged and skipped, and the rest of the batch is
+            // still applied.
             if (!pCNTDef.HasValue)
             {
                 Global.DebugLog("Quest notDef : "+ Data.QuestId);
-                return;
+                continue;
             }
 
             //클라에서 프로세스 최신화안된 퀘스트 체크
@@ -801,7 +799,7 @@ public class CQuestManager
                 if (!pProcDef.HasValue)
                 {
                     Global.DebugLog("Quest Proc notDef : " + pCNTDef.Value.ProcessId);
-                    return;
+                    continue;
                 }
 
                 // A quest the server still reports as PROCEEDING is promoted here once its
@@ -844,7 +842,7 @@ public class CQuestManager
             }
         }
 
-        // The buffer is emptied only after every entry succeeded, and the NPC markers are
+        // The buffer is emptied after the whole pass, and the NPC markers are
         // refreshed once for the whole batch.
         m_TempQuestDataList.Clear();
 
