@@ -122,10 +122,9 @@ public class CQuestWindow : CWindow
                 var Type = string.Empty;
                 var Explain = string.Empty;
 
-                // This returns from the whole method, not just the loop: later quests, the
-                // awaiting-reward list and the final grid refresh are all skipped.
+                // A missing definition skips only this one entry.
                 if (!CanAceptQuest[i][j].m_QuestDef.HasValue)
-                    return;
+                    continue;
 
                 // Quest types outside these five get no prefix, leaving the name as the bare game
                 // text.
@@ -169,7 +168,7 @@ public class CQuestWindow : CWindow
         {
             SCompleteQuest pQuest = WillRwdQuest[i];
 
-            // Unlike the loop above, a missing definition here only skips this one entry.
+            // As in the loop above, a missing definition here only skips this one entry.
             if (!pQuest.QuestDef.HasValue)
                 continue;
 
