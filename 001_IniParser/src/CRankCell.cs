@@ -22,12 +22,12 @@ public class CRankCell : UIReuseScrollViewCell {
         m_Data = CellData as CRankCellData;
 
         m_RankLabel.text = string.Format(Global.DataMgr.GetInterFaceText((int)EINTERFACE_TEXT_DEF.ITF_ETC_RANK_NUMBER), m_Data.Rank);
-        // Ranks up to 3 get a medal sprite offset from ATLAS_COMETITION_RANK_1 by the rank. This
+        // Ranks up to 3 get a medal sprite offset from ATLAS_COMETITION_RANK_1 by the rank minus one. This
         // relies on the atlas ids being laid out in that order.
         if(m_Data.Rank <= 3)
         {
             m_RankSprite.gameObject.SetActive(true);
-            Global.DataMgr.SetAtlasSprite(ATLAS_SPRITE_ID.ATLAS_COMETITION_RANK_1 + m_Data.Rank, m_RankSprite);
+            Global.DataMgr.SetAtlasSprite(ATLAS_SPRITE_ID.ATLAS_COMETITION_RANK_1 + (m_Data.Rank - 1), m_RankSprite);
         }
         else
         {
