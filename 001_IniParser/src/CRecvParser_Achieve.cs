@@ -53,7 +53,7 @@ public class CRecvParser_Achieve
 			{
 				SAchieveProcess? nextProcess = Global.DataMgr.GetAchieveProcess(processDef.Value.NextProcessId);
 
-				if (nextProcess.HasValue)
+				if (nextProcess.HasValue && prevInfo.HasValue)
 				{
 					// Announces only when stored progress already exceeds the next step's target.
 					if (prevInfo.Value.Progress > nextProcess.Value.Progress)
