@@ -672,6 +672,10 @@ public class CRecvParser_Cash
                     }
                 }
             }
+            else
+            {
+                Global.ItemMgr.CreatItem(newItem);
+            }
             // UIReset runs once for each item row, and not at all when ItemNum is 0.
             Global.ItemMgr.UIReset(false);
         }
