@@ -252,7 +252,7 @@ public class CReforgeWindow : CWindow
             {
                 // The 3500+i text is parsed as a number and used as a scale factor; a non-numeric
                 // entry makes Convert throw.
-                var conditionStr = Convert.ToSingle(Global.DataMgr.GetInterFaceText((UInt32)(3500 + i)));
+                var conditionStr = Convert.ToSingle(Global.DataMgr.GetInterFaceText((UInt32)(3500 + i)), System.Globalization.CultureInfo.InvariantCulture);
 
                 // CurInfo is never null here, so every shown ability starts with a newline, the
                 // first one included.
@@ -439,7 +439,7 @@ public class CReforgeWindow : CWindow
     /// <param name="Icon"></param>
     public void OnClickMaterialIcon(CBaseIcon Icon)
     {
-        if (m_Item.ItemReforgeDef.HasValue == false)
+        if (m_Item == null || m_Item.ItemReforgeDef.HasValue == false)
         {
             return;
         }
