@@ -334,11 +334,11 @@ public class CSceneManager : MonoBehaviour
 
         while (true)
         {
-            // No yield after the wait: control falls through to GetComponent, and this loop has no
-            // retry limit.
+            // Waits a frame and retries until a camera exists; this loop has no retry limit.
             if (Camera.main == null)
             {
                 yield return Wait;
+                continue;
             }
 
             CCameraFollow CF = Camera.main.GetComponent<CCameraFollow>();
@@ -350,6 +350,8 @@ public class CSceneManager : MonoBehaviour
 				}
                 break;
             }
+
+            yield return Wait;
         }
 
         SGameOption GO = Global.GameMgr.m_Option;
