@@ -41,6 +41,11 @@ public class CServerSelectWindow : CWindow
 	public int CompareServerList(PacketDataDef.SERVER_STATEINFO Info1, PacketDataDef.SERVER_STATEINFO Info2)
 	{
 		// The last-connected server always sorts first. The rest sort by ascending GrpId.
+		if(Info1.GrpId == Info2.GrpId)
+		{
+			return 0;
+		}
+
 		if(m_LastServer == Info1.GrpId.ToString())
 		{
 			return -1;
