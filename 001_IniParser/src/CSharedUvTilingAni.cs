@@ -90,7 +90,7 @@ public class CSharedUvTilingAni : MonoBehaviour
                 // The counter was already incremented, hence the -1. With 4 columns, counter 1
                 // gives x 0 and counter 4 gives x 0.75.
                 m_XPos = m_XScale * (m_TimeCnt1 - 1);
-                m_YPos = m_YScale * (m_XCount - m_TimeCnt2);
+                m_YPos = m_YScale * (m_YCount - m_TimeCnt2);
 
                 if (m_LoopCount == 0 || m_LoopCount > m_FlagCount )
                 {
