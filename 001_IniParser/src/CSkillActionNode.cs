@@ -550,8 +550,8 @@ public abstract class CSkillActionNode
     /// <summary>
     /// Fires a projectile for the current skill definition. It does nothing when bullets are
     /// hidden, and logs and stops when the caster, target or definition is missing or its Speed is
-    /// not positive. The aim point is this node's own stored m_TargetStartActionPos. The Rush path
-    /// reads the chain-wide property instead.
+    /// not positive. The aim point is the chain-wide TargetStartActionPos property, as on the Rush
+    /// path.
     /// </summary>
     protected virtual void SetSkillBullet(uint BulletFileID, CBaseModelControl TargetModel)
     {
@@ -572,7 +572,7 @@ public abstract class CSkillActionNode
             }
             else
             {
-                Vector3 endTransform = this.m_TargetStartActionPos;
+                Vector3 endTransform = this.TargetStartActionPos;
                 Vector3 startTransform;
                 // Bit 8 of the definition makes a falling shot. It starts Size units straight
                 // above the end point. For example, end (5,0,5) with Size 10 starts at (5,10,5).
@@ -672,9 +672,9 @@ public abstract class CSkillActionNode
     }
 
     /// <summary>
-    /// Same placement rules as SetSkillBullet, with two differences. The end point comes from the
-    /// TargetStartActionPos property, so a chained node aims at the position stored by the first
-    /// node. The bullet always gets effect id 0.
+    /// Same placement rules as SetSkillBullet. The end point comes from the TargetStartActionPos
+    /// property, so a chained node aims at the position stored by the first node. The one
+    /// difference is that the bullet always gets effect id 0.
     /// </summary>
     protected virtual void SetSkillRush(uint BulletFileID, CBaseModelControl TargetModel)
     {
