@@ -270,9 +270,11 @@ public class CSkillActionNodeBullet : CSkillActionNode
 				}
 				else
 				{
-					// The next node gets no callback, so in a chain the completion callback is
-					// held by this node and only runs here on stun or death.
-					m_NextNode.ActionStart( null, ++m_NextNodeCnt );
+					// The next node takes over the completion callback, so in a chain it runs when
+					// the last node ends, or here on stun or death.
+					SkillActionCallback NextCallback	= m_SkillActCallback;
+					m_SkillActCallback	= null;
+					m_NextNode.ActionStart( NextCallback, ++m_NextNodeCnt );
 				}
 			}
 			else
