@@ -184,6 +184,7 @@ public class CSkilllearnWindow : CWindow
             // Closing always leaves quick-slot edit mode, so the next opening starts in the normal
             // view.
             m_bBuiltIn = false;
+            m_BuiltInButton.gameObject.SetActive(true);
 
             Global.NoticeMgr.DeleteNoticeAlarm(ENoticeAlarmType.SYSTEM, ENoticeAlarmSubType.SYSTEM_SKILL, true);
         }
@@ -774,8 +775,8 @@ public class CSkilllearnWindow : CWindow
     }
 
     /// <summary>
-    /// Clears every lock on list icons, including the passive overlay. Button enabling that
-    /// SetBuiltInSkillIcon turned off is not restored here.
+    /// Clears every lock on list icons, including the passive overlay; SetLock(false, ...) also
+    /// enables again the passive icon buttons that SetBuiltInSkillIcon turned off.
     /// </summary>
     private void ResetBuiltInSkillIcon()
     {
