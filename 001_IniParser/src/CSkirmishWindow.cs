@@ -106,8 +106,8 @@ public class CSkirmishWindow : CWindow
 				}
 				else if( Info[i].Type == 3 || Info[i].Type == 6)
 				{
-					// Items and booty never set m_RewardCount, so it keeps whatever text was there
-					// before.
+					// Items and booty show their amount in m_RewardCount like the other rewards.
+					m_RewardCount.text = string.Format( "X{0:n0}", Info[i].Amount);
 					SItemDEF? Item = Global.DataMgr.GetItemDef( Info[i].ItemId);
 					if( Item != null)
 					{
@@ -126,6 +126,7 @@ public class CSkirmishWindow : CWindow
 				}
 				else if( Info[i].Type == 4 || Info[i].Type == 7)
 				{
+					m_RewardCount.text = string.Format( "X{0:n0}", Info[i].Amount);
 					SBootyDEF? Booty = Global.DataMgr.GetBootyDef( Info[i].ItemId);
 					if( Booty != null)
 					{
