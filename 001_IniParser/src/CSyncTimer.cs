@@ -33,11 +33,12 @@ public class CSyncTimer
 		get
 		{
 			// Each read adds the time since the previous read, so the clock advances only when it
-			// is read, and the fractional milliseconds of each interval are truncated.
+			// is read, and the fractional milliseconds of each interval carry over to the next read.
 			this.m_BeginTime = this.m_EndTime;
-			this.m_EndTime = DateTime.Now;
+			uint elapsed = (uint)(DateTime.Now - this.m_BeginTime).TotalMilliseconds;
+			this.m_EndTime = this.m_BeginTime.AddMilliseconds(elapsed);
 			// The value is a uint and wraps after about 49.7 days of milliseconds.
-			this.m_SystemTime += (uint)(this.m_EndTime - this.m_BeginTime).TotalMilliseconds;
+			this.m_SystemTime += elapsed;
 			return this.m_SystemTime;
 		}
 	}
