@@ -25,6 +25,10 @@ public class CSystemMenuWindow : CWindow
 			{
 				m_ShortBattleUIBtn.isEnabled = false;
 			}
+			else
+			{
+				m_ShortBattleUIBtn.isEnabled = true;
+			}
 		}
 	}
 	
