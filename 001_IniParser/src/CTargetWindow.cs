@@ -126,7 +126,7 @@ public class CTargetWindow : CWindow
             m_Normal.SetActive(false);
             SetBossName(m_Target.ObjectIdentity.m_Name, m_Target.ObjectInfo.m_Lev);
             // Monster is only dereferenced after m_IsBoss is true, which requires a CMonster with
-            // a definition. The non-boss branch below uses Monster without that check.
+            // a definition. The non-boss branch below checks Monster and its definition first.
             if (Monster.m_MonsterDef.Value.AtlasId == 0)
                 m_MonterSprite.sprite2D = null;
             else
@@ -142,7 +142,7 @@ public class CTargetWindow : CWindow
             m_Boss.SetActive(false);
             m_Normal.SetActive(true);
             SetName(m_Target.ObjectIdentity.m_Name, m_Target.ObjectInfo.m_Lev);
-            if (Monster.m_MonsterDef.Value.Race != 0)
+            if (Monster != null && Monster.m_MonsterDef != null && Monster.m_MonsterDef.Value.Race != 0)
                 Global.DataMgr.SetAtlasSprite((uint)(80 + Monster.m_MonsterDef.Value.Race), m_RaceSprite);
             else
                 Global.DataMgr.SetAtlasSprite(81, m_RaceSprite);
@@ -267,8 +267,13 @@ public class CTargetWindow : CWindow
             rate = m_BossRate;
         // Layer index counts down from the last back sprite: with 4 layers (m_BossRate 0.25) a
         // value of 0.6 gives 4 - 2 - 1 = 1. A value of exactly 1.0 gives -1, which is out of range
-        // for the array.
+        // for the array, so it is moved to the first layer at full fill.
         int BackId = m_BossHpBarBack.Length - (int)(value / m_BossRate) - 1;
+        if (BackId < 0)
+        {
+            BackId = 0;
+            rate = m_BossRate;
+        }
 
         if (m_BackId != BackId)
         {
