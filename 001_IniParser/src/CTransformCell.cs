@@ -166,8 +166,14 @@ public class CTransformCell : UIReuseScrollViewCell
                 return;
 
             // Extra skills beyond the available buttons are dropped; buttons past the list length
-            // keep their old icon and data.
+            // are hidden and their data cleared.
             int nMax = Mathf.Min(SkillList.Count, m_SkillBtn.Length);
+
+            for (int i = 0; i < m_SkillBtn.Length; ++i)
+            {
+                m_SkillBtn[i].m_TempData = null;
+                m_SkillBtn[i].gameObject.SetActive(i < nMax);
+            }
 
             for (int i = 0; i < nMax; ++i)
             {
@@ -327,6 +333,9 @@ public class CTransformCell : UIReuseScrollViewCell
     //특성 설명
     public void OnSkillClick(CButtonControl Btn)
     {
+        if (null == Btn.m_TempData)
+            return;
+
         STransformSkillDEF SkillDef = (STransformSkillDEF)(Btn.m_TempData);
 
         SSkillDEF? sSkillDef = Global.DataMgr.GetSkillDef(SkillDef.SkillId);
