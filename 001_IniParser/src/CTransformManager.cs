@@ -102,32 +102,32 @@ public class CTransformManager
         CCharacter cha = (CCharacter)m_BaseObject;
         // A zero id means the transform kept the normal part and only hid it, so that part is
         // shown again here.
-        if (m_TransformExDef.Value.HairId == 0)
+        if (m_TransformExDef != null && m_TransformExDef.Value.HairId == 0)
         {
             cha.TransformEquipProcess(ECHAR_PARTS.hair, true);
         }
 
-        if (m_TransformExDef.Value.BodyId == 0)
+        if (m_TransformExDef != null && m_TransformExDef.Value.BodyId == 0)
         {
             cha.TransformEquipProcess(ECHAR_PARTS.body, true);
         }
 
-        if (m_TransformExDef.Value.HandId == 0)
+        if (m_TransformExDef != null && m_TransformExDef.Value.HandId == 0)
         {
             cha.TransformEquipProcess(ECHAR_PARTS.hand, true);
         }
 
-        if (m_TransformExDef.Value.FootId == 0)
+        if (m_TransformExDef != null && m_TransformExDef.Value.FootId == 0)
         {
             cha.TransformEquipProcess(ECHAR_PARTS.foot, true);
         }
 
-        if (m_TransformExDef.Value.WeaponId == 0)
+        if (m_TransformExDef != null && m_TransformExDef.Value.WeaponId == 0)
         {
             cha.TransformEquipProcess(ECHAR_PARTS.R_Weapon_Dummy, true);
         }
 
-        if (m_TransformExDef.Value.FootDummyId == 0)
+        if (m_TransformExDef != null && m_TransformExDef.Value.FootDummyId == 0)
         {
             cha.TransformEquipProcess(ECHAR_PARTS.foot_Dummy, true);
         }
@@ -142,8 +142,8 @@ public class CTransformManager
     //!<게임오브젝트를 로드하는 부분 부터 작업
     public void Transform(bool bEffect, UInt32 Time)
     {
-        // Whatever transform came before is torn down first. This also reads m_TransformExDef, so
-        // SetTransform must have produced a non-null value.
+        // Whatever transform came before is torn down first. The rest of this method reads
+        // m_TransformExDef, so SetTransform must have produced a non-null value.
         RemoveTransformGameObjet_All();
 
 
@@ -412,10 +412,10 @@ public class CTransformManager
         List<CBooty> BootyList;
         Global.BootyMgr.GetBootyList(EBOOTY_TYPE.BOOTY_TYPE_TRANSFORM, out BootyList);
 
-        if (BootyList == null)
+        if (BootyList == null || BootyList.Count == 0)
             return false;
 
-        // An empty list still reaches this line and throws on index 0.
+        // Only the first transform booty is checked.
         CBooty booty = BootyList[0];
 
         if (booty == null)
