@@ -12,6 +12,7 @@ public class CUvAni : MonoBehaviour
     public bool m_Loop;
     
     float m_StartTime;
+    float m_CurStartDelay;
 
     bool m_bStart;
     float m_EndAniFrame;
@@ -31,11 +32,12 @@ public class CUvAni : MonoBehaviour
         // Reading material gives this renderer its own copy of the shared material.
         m_Renderer.material.mainTextureOffset = offset;
         m_Renderer.enabled = false;
+        m_CurStartDelay = m_StartDelay;
         if (m_ParentEffect != null)
         {
-            m_StartDelay /= m_ParentEffect.AttackSpeed;
+            m_CurStartDelay /= m_ParentEffect.AttackSpeed;
         }
-        m_StartTime = Time.time + m_StartDelay;
+        m_StartTime = Time.time + m_CurStartDelay;
         if (m_AniFrame > 0)
         {
             m_bEndAniFrame = true;
@@ -81,7 +83,7 @@ public class CUvAni : MonoBehaviour
                     if (m_Loop)
                     {
                         m_bStart = false;
-                        m_StartTime = Time.time + m_StartDelay;
+                        m_StartTime = Time.time + m_CurStartDelay;
                     }
                     return;
                 }
