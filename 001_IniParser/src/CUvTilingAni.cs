@@ -68,7 +68,7 @@ public class CUvTilingAni : MonoBehaviour
                 }
 
                     m_XPos = m_XScale * (m_TimeCnt1 - 1);       //  XScale * numofPos 
-                    m_YPos = m_YScale * (m_XCount- m_TimeCnt2);  // YScale * numofPos
+                    m_YPos = m_YScale * (m_YCount- m_TimeCnt2);  // YScale * numofPos
 
                 if (m_LoopCount == 0 || m_LoopCount > m_FlagCount)      // loop mode가 아닌 지속타입이어야 한다.
                 {
