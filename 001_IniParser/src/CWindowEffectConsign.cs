@@ -36,7 +36,7 @@ public class CWindowEffectConsign : CWindow
 
     public void Create(byte GreateSuccess, ushort RewardType, ushort RewardID, uint GetAmount, Action EndCallBack)
     {
-        // Stays 0 for point and item rewards, so their name label uses name ID 0 unless
+        // Stays 0 for point rewards, so their name label uses name ID 0 unless
         // GreateSuccess is nonzero.
         uint NameID = 0;
 
@@ -53,6 +53,7 @@ public class CWindowEffectConsign : CWindow
                     if (itemDef != null)
                     {
                         Global.DataMgr.SetAtlasSprite2D(itemDef.Value.IconId, m_Icon2D);
+                        NameID = itemDef.Value.NameId;
                     }
                     break;
                 }
