@@ -107,11 +107,15 @@ public class CWing
 			if (m_CostumeID == 0) {
 				Equip (m_State, bAsync, bVisible);
 			} else {
-				EquipCostume (m_CostumeID, bAsync, bVisible);
+				ushort CosId = m_CostumeID;
+				m_CostumeID = 0;
+				EquipCostume (CosId, bAsync, bVisible);
 			}
 		} else {
 			if (m_CostumeID != 0) {
-				EquipCostume (m_CostumeID, bAsync, bVisible);
+				ushort CosId = m_CostumeID;
+				m_CostumeID = 0;
+				EquipCostume (CosId, bAsync, bVisible);
 			}
 		}
 
