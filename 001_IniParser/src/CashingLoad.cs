@@ -130,7 +130,7 @@ public class CashingLoad : MonoBehaviour
 		
 		yield return download;
 		
-		if(download.isDone  ){
+		if(download.isDone && string.IsNullOrEmpty(download.error) && download.assetBundle != null ){
 			// The cache key is the text before the first dot, e.g. "ui_main.unity3d" gives
 			// "ui_main".
 			string[] tmp = filename.Split('.') ;
