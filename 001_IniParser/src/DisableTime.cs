@@ -7,7 +7,7 @@ public class DisableTime : MonoBehaviour
 
 	void OnEnable()
 	{
-		if(gameObject.activeSelf == false)
+		if(gameObject.activeSelf)
 		{
 			gameObject.SetActive(true);
 			StartCoroutine("Co_Update");
