@@ -297,8 +297,6 @@ public class DynamicPoolManager : MonoBehaviour
             return;
         }
 
-        m_InitPoolCnt = 0;
-
         Transform curTrans = transform;
 
         var idx = PrefabPoolCollection.FindIndex((pool) => { return pool.FileID == FileID && pool.PoolType == PoolType; });
@@ -537,8 +535,6 @@ public class DynamicPoolManager : MonoBehaviour
             return;
         }
 
-        m_InitPoolCnt = 0;
-
         Transform curTrans = transform;
         int idx = PrefabPoolCollection.FindIndex((pool) => { return pool.FileID == FileID && pool.PoolType == PoolType; });
 
@@ -563,8 +559,6 @@ public class DynamicPoolManager : MonoBehaviour
 
             if (pp.Prefab == null)
             {
-                m_InitPoolCnt++;
-
                 switch ((EDYNAMIC_POOL_TYPE)pp.PoolType)
                 {
                 case EDYNAMIC_POOL_TYPE.ModelFile:
@@ -602,9 +596,18 @@ public class DynamicPoolManager : MonoBehaviour
                                 }
                             }
 
-                            if (--m_InitPoolCnt == 0 && CompleteInitialze != null)
+                            var key = new KeyValuePair<int, int>(pp.PoolType, pp.FileID);
+                            if (m_DicInitPrefabPool.ContainsKey(key))
                             {
-                                CompleteInitialze();
+                                var actionList = m_DicInitPrefabPool[key];
+                                m_DicInitPrefabPool.Remove(key);
+                                for (int i = 0; i < actionList.Count; i++)
+                                {
+                                    if (actionList[i] != null)
+                                    {
+                                        actionList[i].Invoke();
+                                    }
+                                }
                             }
                         };
 
@@ -640,7 +643,7 @@ public class DynamicPoolManager : MonoBehaviour
                                 Pools.Add(pp.Prefab.PrefabName, pp);
                             }
 
-                            if (--m_InitPoolCnt == 0 && CompleteInitialze != null)
+                            if (CompleteInitialze != null)
                             {
                                 CompleteInitialze();
                             }
@@ -677,7 +680,7 @@ public class DynamicPoolManager : MonoBehaviour
                             Pools.Add(pp.Prefab.PrefabName, pp);
                         }
 
-                        if (--m_InitPoolCnt == 0 && CompleteInitialze != null)
+                        if (CompleteInitialze != null)
                         {
                             CompleteInitialze();
                         }
@@ -818,7 +821,7 @@ public class DynamicPoolManager : MonoBehaviour
 
         Transform curTrans = transform;
 
-        m_InitPoolCnt = 0;
+        m_InitPoolCnt = 1; // 루프가 끝날 때까지 완료 콜백 보류
 
         for (int i = 0; i < PrefabPoolCollection.Count; i++)
         {
@@ -950,13 +953,11 @@ public class DynamicPoolManager : MonoBehaviour
                 pp.Awake(curTrans);
                 Pools.Add(pp.Prefab.PrefabName, pp); // Pool의 주인은 본인임
             }
-            else
-            {
-                if (CompleteInitialze != null)
-                {
-                    CompleteInitialze();
-                }
-            }
+        }
+
+        if (--m_InitPoolCnt == 0 && CompleteInitialze != null)
+        {
+            CompleteInitialze();
         }
     }
 
