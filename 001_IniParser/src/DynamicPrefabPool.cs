@@ -304,6 +304,11 @@ public class DynamicPrefabPool
 			return;
 		}
 		
+		if (Pool.Contains(go))
+		{
+			return;
+		}
+		
 		dpo.OnDespawn();
 		
 		Push(go);
