@@ -23,7 +23,7 @@ public class Eff_RotateThis : CEffectControl
         speed = 1f;
         trans = transform;
         defEulerAngles = trans.localEulerAngles;
-        // The speeds are read once here, so changing them in the inspector later has no effect.
+        // The speeds are read here and again on Play, so inspector changes take effect on the next Play.
         rotationVector.Set(rotationSpeedX, rotationSpeedY, rotationSpeedZ);
     }
 
@@ -49,9 +49,9 @@ public class Eff_RotateThis : CEffectControl
 	//----------------------------------
 	public override void Play()
     {
-        // Play zeroes the rotation vector, so after Play the object stops spinning and returns to
+        // Play restores the rotation vector, so after Play the object spins again from
         // its starting angles.
-        rotationVector = Vector3.zero;
+        rotationVector.Set(rotationSpeedX, rotationSpeedY, rotationSpeedZ);
         trans.localEulerAngles = defEulerAngles;
     }
 
