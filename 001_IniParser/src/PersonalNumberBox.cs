@@ -333,10 +333,10 @@ public class CNumberBox : CWindow
 	{
 		if(m_CountInput.value.Length != 0)
 		{
-			// Convert.ToInt16 throws on non-numeric text or values above 32767, and a negative
-			// entry wraps to a large ushort when cast, which the max clamp below then caps at
-			// m_MaxCount.
-			m_Count = (ushort)System.Convert.ToInt16(m_CountInput.value);
+			// Convert.ToInt64 throws on non-numeric text; values outside the ushort range are set
+			// to ushort.MaxValue, which the max clamp below then caps at m_MaxCount.
+			long nInput = System.Convert.ToInt64(m_CountInput.value);
+			m_Count = (nInput < 0 || nInput > ushort.MaxValue) ? ushort.MaxValue : (ushort)nInput;
 
 			// Clamp keeps the count within the caller's limit and writes it back so the field
 			// shows the capped value.
@@ -361,7 +361,8 @@ public class CNumberBox : CWindow
 	{
 		if(m_CountInput.value.Length != 0)
 		{
-			m_Count = (ushort)System.Convert.ToInt16(m_CountInput.value);
+			long nInput = System.Convert.ToInt64(m_CountInput.value);
+			m_Count = (nInput < 0 || nInput > ushort.MaxValue) ? ushort.MaxValue : (ushort)nInput;
 
 			if(m_Count > m_MaxCount)
 			{
@@ -405,7 +406,7 @@ public class CNumberBox : CWindow
 		if(ENUMBER_BOX_STYLE.BootySell == this.m_BoxStyle)
 		{
 			if( null != m_BoxEventBooty )
-				m_BoxEventBooty(this.m_Count,long.Parse(this.m_CountInput.value));
+				m_BoxEventBooty(this.m_Count,this.m_Price * this.m_Count);
 		}
 		else
 		{
@@ -420,7 +421,7 @@ public class CNumberBox : CWindow
 	//==============================================================================
 	public void OnBtnMax()
 	{
-		if(m_ItemDef != null)
+		if(m_ItemDef != null && ENUMBER_BOX_STYLE.SELL != m_BoxStyle)
 		{
 			// Widened to ulong so price times count cannot overflow, e.g. 70000 priced at 100000
 			// is 7,000,000,000.
