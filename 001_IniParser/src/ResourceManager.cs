@@ -210,7 +210,7 @@ public partial class ResourceManager : MonoBehaviour
 
         // Model rows 120 and 121 are the drop item and the drop gold models; their ids are cached
         // for GetItemModelId and GetDropItemModelId.
-        obj = Instantiate(LoadCache(TableData.gModelData.Get(120).szModel), Vector3.zero, Quaternion.identity) as GameObject;
+        obj = LoadCache(TableData.gModelData.Get(120).szModel);
         DropItemModelId = TableData.gModelData.Get(120).ModelId;
         DropItemGoldModelId = TableData.gModelData.Get(121).ModelId;
         DropItemModelIndex = TableData.gModelData.Get(120).Idx;
@@ -247,7 +247,7 @@ public partial class ResourceManager : MonoBehaviour
         // SAssetModelLoadInfo is a struct, so the changed copy must be written back to the map.
         mapModeInfosAndLoadStart[DropItemModelId] = info;
 
-        obj = Instantiate(LoadCache(TableData.gModelData.Get(121).szModel), Vector3.zero, Quaternion.identity) as GameObject;
+        obj = LoadCache(TableData.gModelData.Get(121).szModel);
         if (mapModeInfosAndLoadStart.ContainsKey(DropItemGoldModelId) == false)
         {
             mapModeInfosAndLoadStart.Add(DropItemGoldModelId, new SAssetModelLoadInfo { ModelId = TableData.gModelData.Get(121).ModelId });
@@ -470,13 +470,8 @@ public partial class ResourceManager : MonoBehaviour
                     if (false == DeleteTask.ContainsKey(kv.Key))
                         DeleteTask[kv.Key] = new List<string>();
 
-                    AssetBundleRequest request = task.Value.www.assetBundle.LoadAssetAsync(task.Value.task.Path, typeof(GameObject));
-
-                    // Spins on the main thread until the request finishes, blocking the frame.
-                    while(false == request.isDone)
-                    {
-                        //기다려요.. 스레드 처리가 되어 있지 않으니.. 업뎃문제가..
-                    }
+                    // Loads the asset synchronously on the main thread.
+                    task.Value.www.assetBundle.LoadAsset(task.Value.task.Path, typeof(GameObject));
 
                     DeleteTask[kv.Key].Add(task.Key);
                 }
@@ -489,6 +484,7 @@ public partial class ResourceManager : MonoBehaviour
             foreach(string _key in kv.Value)
             {
                 SAssetBundleTaskCallback taskCallBack = assetBundleTaskCallbacks[kv.Key][_key];
+                assetBundleTaskCallbacks[kv.Key].Remove(_key);
 
                 Debug.LogWarning("def key: " + _key);
 
@@ -569,7 +565,7 @@ public partial class ResourceManager : MonoBehaviour
 
                             while (null != comp)
                             {
-                                DestroyObject(comp);
+                                DestroyImmediate(comp, true);
                                 comp = (o as GameObject).GetComponent<CEffect>();
                             }
                         }
