@@ -283,9 +283,9 @@ public sealed class CItem{
             {
                 // The index is the format value plus the line index, so the format selects the
                 // starting offset into upgradeOptionIds.
-                szOptionExs[0] += (String.Format("[{0}]{1}[-]\n", 62, TableCommon.GetStringFromNotify((int)upgradeOptionIds[(int)a_Format + iOptionExCounter])));
-                szOptionExs[1] += (String.Format("[{0}]{1}[-]\n", 51, TableCommon.GetStringFromNotify((int)upgradeOptionIds[(int)a_Format + iOptionExCounter])));
-                szOptionExs[2] += (String.Format("[{0}]{1}[-]\n", 51, TableCommon.GetStringFromNotify((int)upgradeOptionIds[(int)a_Format + iOptionExCounter])));
+                szOptionExs[0] += (String.Format("[{0}]{1}[-]\n", TableCommon.GetColor(62), TableCommon.GetStringFromNotify((int)upgradeOptionIds[(int)a_Format + iOptionExCounter])));
+                szOptionExs[1] += (String.Format("[{0}]{1}[-]\n", TableCommon.GetColor(51), TableCommon.GetStringFromNotify((int)upgradeOptionIds[(int)a_Format + iOptionExCounter])));
+                szOptionExs[2] += (String.Format("[{0}]{1}[-]\n", TableCommon.GetColor(51), TableCommon.GetStringFromNotify((int)upgradeOptionIds[(int)a_Format + iOptionExCounter])));
             }
         }
 
