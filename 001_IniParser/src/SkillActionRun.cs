@@ -66,6 +66,7 @@ public class CSkillActionRunHero : CSkillActionRun
                 // 멈추지 않고 이동시 좌표 문제 방지
                 m_Caster.MoveStop();
                 m_Caster.ObjectState.IsAttackFollow = false;
+                return;
             }
 
             if (ft - m_FollowTime > 0.25f)
