@@ -82,22 +82,30 @@ public class CCutSceneCamera : MonoBehaviour
             HeightDelta += Time.deltaTime * m_HeightRate;
             RotDelta += Time.deltaTime * m_RotRate;
 
-            // Each part stops updating on reaching 1 without snapping to the target, so it may end
-            // a frame short of the exact value.
+            // Each part snaps to its target on reaching 1.
             if (DistDelta < 1.0f)
                 m_Dist = Mathf.Lerp(m_ZoomStartDist, m_ZoomDist, DistDelta);
             else
+            {
+                m_Dist = m_ZoomDist;
                 bDist = true;
+            }
 
             if (HeightDelta < 1.0f)
                 m_Height = Mathf.Lerp(m_ZoomStartHeight, m_ZoomHeight, HeightDelta);
             else
+            {
+                m_Height = m_ZoomHeight;
                 bHeight = true;
+            }
 
             if (RotDelta < 1.0f)
                 m_CamRot = Vector3.Lerp(m_ZoomStartRot, m_ZoomRot, RotDelta);
             else
+            {
+                m_CamRot = m_ZoomRot;
                 bRot = true;
+            }
 
             // The zoom ends only when all three parts have reached 1; with a NaN rate that part
             // never does, since NaN < 1 is false and bDist stays set only via the else branch.
