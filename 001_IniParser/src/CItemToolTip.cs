@@ -431,7 +431,7 @@ public class CItemToolTip : CWindow
             // Every ability index from 0 up to MAX is read straight from the dictionary, so the
             // table must hold a key for each type or the indexer throws. Index i picks format text
             // 3300+i and scale text 3500+i; the scale is parsed as a float with Convert.ToSingle
-            // and must parse in the current culture.
+            // in the invariant culture.
             for (int i = 0; i < (int)EITEMABILITY_TYPE.ITEMABILITY_TYPE_END; ++i)
             {
                 float Abl = Ability[((EITEMABILITY_TYPE)i)];
@@ -439,7 +439,7 @@ public class CItemToolTip : CWindow
                 {
                     // The scaled value shown is the raw ability times the scale text. With a scale
                     // of "100", a raw value of 0.05 displays as 5.
-                    float point = Convert.ToSingle(Global.DataMgr.GetInterFaceText((uint)(3500 + i)));
+                    float point = Convert.ToSingle(Global.DataMgr.GetInterFaceText((uint)(3500 + i)), System.Globalization.CultureInfo.InvariantCulture);
                     SB.AppendFormat(Global.DataMgr.GetInterFaceText((uint)(3300 + i)), (Abl * point));
                     // The newline is left off only when i is the last index, not the last non-zero
                     // entry, so the text can still end with a trailing newline.
@@ -476,7 +476,7 @@ public class CItemToolTip : CWindow
             float EnhanceAbl    = Item.GetItemEnhanceAbility((EITEMABILITY_TYPE)i);
             if (BaseAbl != 0)
             {
-                float point = Convert.ToSingle(Global.DataMgr.GetInterFaceText(3500 + (uint)i));
+                float point = Convert.ToSingle(Global.DataMgr.GetInterFaceText(3500 + (uint)i), System.Globalization.CultureInfo.InvariantCulture);
                 if (EnhanceAbl != 0)
                 {
                     SB.AppendFormat(Global.DataMgr.GetInterFaceText(3300 + (uint)i), ((BaseAbl + EnhanceAbl) * point));
@@ -519,7 +519,7 @@ public class CItemToolTip : CWindow
             float re_Abl    = m_Item.GetReforgeAbility((EITEMABILITY_TYPE)i);
             if (PolAbl != 0)
             {
-                float point = Convert.ToSingle(Global.DataMgr.GetInterFaceText(3500 + (uint)i));
+                float point = Convert.ToSingle(Global.DataMgr.GetInterFaceText(3500 + (uint)i), System.Globalization.CultureInfo.InvariantCulture);
                 if(re_Abl != 0)
                 {
                     SB.AppendFormat(Global.DataMgr.GetInterFaceText(3300 + (uint)i), ((PolAbl + re_Abl) * point));
@@ -571,7 +571,7 @@ public class CItemToolTip : CWindow
                 float CaftAbl = Item.GetCraftAbility((EITEMABILITY_TYPE)j, i);
                 if (CaftAbl != 0)
                 {
-                    float point = Convert.ToSingle(Global.DataMgr.GetInterFaceText(3500 + (uint)j));
+                    float point = Convert.ToSingle(Global.DataMgr.GetInterFaceText(3500 + (uint)j), System.Globalization.CultureInfo.InvariantCulture);
                     SB.AppendFormat(Global.DataMgr.GetInterFaceText(3300 + (uint)j), (CaftAbl * point));
                     SB.Append("\n");
                 }
@@ -600,7 +600,7 @@ public class CItemToolTip : CWindow
         for (int i = 0; i < (int)EITEMABILITY_TYPE.ITEMABILITY_TYPE_END; ++i)
         {
             float Abl = Item.GetItemAllAbility((EITEMABILITY_TYPE)i);
-            float point = Convert.ToSingle(Global.DataMgr.GetInterFaceText(3500 + (uint)i));
+            float point = Convert.ToSingle(Global.DataMgr.GetInterFaceText(3500 + (uint)i), System.Globalization.CultureInfo.InvariantCulture);
             if (Abl != 0)
             {
                 SB.AppendFormat(Global.DataMgr.GetInterFaceText(3300 + (uint)i), (Abl * point));

@@ -113,7 +113,7 @@ public class CPolishingWindow : CWindow
             if (ability == 0)
                 continue;
 
-            float showAbility = Convert.ToSingle(Global.DataMgr.GetInterFaceText((uint)(3500 + i)));
+            float showAbility = Convert.ToSingle(Global.DataMgr.GetInterFaceText((uint)(3500 + i)), System.Globalization.CultureInfo.InvariantCulture);
 
             if (LTAbility == null)
                 LTAbility = string.Format(Global.DataMgr.GetInterFaceText((uint)(3300 + i)), ability * showAbility);

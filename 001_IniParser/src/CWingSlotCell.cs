@@ -128,7 +128,7 @@ public class CWingSlotCell : UIReuseScrollViewCell
 
                     if (0.0f != CurAbilityValue || 0.0f != NextAbilityValue)
                     {
-                        float ByPersent = System.Convert.ToSingle(Global.DataMgr.GetInterFaceText((uint)(3500 + i)));
+                        float ByPersent = System.Convert.ToSingle(Global.DataMgr.GetInterFaceText((uint)(3500 + i)), System.Globalization.CultureInfo.InvariantCulture);
 
                         sb.AppendFormat(Global.DataMgr.GetInterFaceText((uint)(3600 + i)), CurAbilityValue * ByPersent, NextAbilityValue * ByPersent);
 

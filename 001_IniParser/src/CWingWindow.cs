@@ -737,7 +737,7 @@ public class CWingWindow : CWindow
                         // Interface text 3500 + i holds a numeric multiplier for ability i, and
                         // 3600 + i its format string with current and next values. A non-numeric
                         // 3500 text makes Convert.ToSingle throw.
-                        ICustom = Convert.ToSingle(Global.DataMgr.GetInterFaceText((uint)(3500 + i)));
+                        ICustom = Convert.ToSingle(Global.DataMgr.GetInterFaceText((uint)(3500 + i)), System.Globalization.CultureInfo.InvariantCulture);
 
                         CWingAbilityCellData cell = new CWingAbilityCellData();
 

@@ -165,9 +165,8 @@ public class CCols
 	/// <param name="key">획득할 값이 저장된 key</param>
 	public float ToF(string key)
 	{
-		// Parsing uses the current culture, so a decimal point in the file may be misread on a
-		// system whose culture uses a comma separator.
-		return System.Convert.ToSingle (this [key]);
+		// Parsing uses the invariant culture: the files write a decimal point.
+		return System.Convert.ToSingle (this [key], System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>
@@ -176,7 +175,7 @@ public class CCols
 	/// <param name="key">획득할 값이 저장된 key</param>
 	public double ToD(string key)
 	{
-		return System.Convert.ToDouble (this [key]);
+		return System.Convert.ToDouble (this [key], System.Globalization.CultureInfo.InvariantCulture);
 	}
 }
 
