@@ -59,6 +59,11 @@ public class PrefabPool
 
 	public void Despawn(GameObject go)
 	{
+		if (Pool.Contains(go))
+		{
+			return;
+		}
+
 		go.SetActive(false);
 		go.transform.parent = Global.PoolMgr.transform;
 
