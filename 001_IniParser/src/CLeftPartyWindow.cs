@@ -144,8 +144,7 @@ public class CLeftPartyWindow : CWindow
     }
 
     /// <summary>
-    /// Unlike the toggle, this overload does not activate the tween object, so it only opens
-    /// visibly when that object is already active.
+    /// Like the toggle, this overload activates the tween object before opening.
     /// </summary>
     public void MoveWindow(bool bState)
     {
@@ -159,6 +158,7 @@ public class CLeftPartyWindow : CWindow
             if (SkirmishWindow != null)
                 SkirmishWindow.MoveWindow(false);
 
+            m_WindowBack.gameObject.SetActive(true);
             m_bOnOff = true;
             m_WindowBack.PlayForward();
         }
