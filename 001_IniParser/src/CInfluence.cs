@@ -85,7 +85,8 @@ public class CInfluence
 								eff.EffectEnd( false );
 								return;
 							}
-							if ( m_BaseObjcet.Unit.DestroyModel == true )
+							// Also ends an effect whose entry was deleted or cleared while it loaded.
+							if ( m_BaseObjcet.Unit.DestroyModel == true || !m_InfluenceInfo.ContainsValue( InfluenceInfo ) )
 							{
 								eff.EffectEnd( false );
 								return;
