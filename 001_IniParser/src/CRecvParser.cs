@@ -683,11 +683,11 @@ public class CRecvParser
                                     {
                                         Global.AccountManager.Google.RequestLogOut(delegate(string text)
                                         {
-                                            // A reply that does not parse as a number leaves
-                                            // status_code at 0 from TryParse, which counts as
-                                            // success. -1 is only the value before parsing.
+                                            // A reply that does not parse as a number counts
+                                            // as failure (-1).
                                             int status_code = -1;
-                                            Int32.TryParse(text, out status_code);
+                                            if (!Int32.TryParse(text, out status_code))
+                                                status_code = -1;
                                             if (status_code == 0)
                                             {
                                                 // Success RequestLogout
