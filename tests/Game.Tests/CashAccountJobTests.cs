@@ -147,6 +147,21 @@ public class CashAccountJobTests : IDisposable
 		Assert.False(Global.GameMgr.m_Option.UseGCM);
 	}
 
+	// The input mode changed alone is saved too.
+	[Fact]
+	public void InputModeIsKeptForTheNextStart()
+	{
+		LoginJobs.ToTown();
+		ShowFromHeroMenu("OptionButton");
+		LoginJobs.Click("GameOptionWindow/BtnInput");
+		LoginJobs.Click("GameOptionWindow/TabInput/JoystickOff");
+		LoginJobs.Click(MENU + "Top/CloseButton");
+		Boot.Frames(30);
+
+		Restart();
+		Assert.Equal(EINPUT_SYSTEM.Touch, Global.GameMgr.m_Option.InputSystem);
+	}
+
 	// Job 4: the shop's tabs list their goods; goods for crystals are bought, the crystals and the bag follow; goods for ore
 	// list only the goods bought.
 	[Fact]
