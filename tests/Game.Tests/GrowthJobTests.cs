@@ -154,6 +154,13 @@ public class GrowthJobTests : IDisposable
 		LoginJobs.Until(() => Global.BootyMgr.GetBooty(510).GetAmount() == 1);
 		Assert.Equal(Money + 10, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_MONEY));
 		Assert.Equal("1", LoginJobs.Label("TerritoryWindow/Inventory/List/Grid/TerritorySlotCell/Icon/m_CountLabel"));
+
+		// A count past the number box's range is capped at what is held.
+		LoginJobs.Click("TerritoryWindow/Inventory/List/Grid/TerritorySlotCell/Sell");
+		LoginJobs.Type("NumberBox/Count", "70000");
+		Assert.Equal("1", Boot.Find("NumberBox/Count").GetComponent<UIInput>().value);
+		LoginJobs.Click("NumberBox/OK");
+		LoginJobs.Until(() => Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_MONEY) == Money + 20);
 	}
 
 	[Fact]
