@@ -4,7 +4,7 @@
 // HP (one hit for each skill use); at 0 HP the character dies. A revival by item or crystals (what the revival window
 // names: a Healing Potion, the pointuse row's crystals) brings it back where it fell, the plain one in the town's middle,
 // with full HP and MP. Each skill use on monsters fills a
-// quarter of the TP; with full TP the registered transform (issue 25's TransformWindow) runs for TRANSFORM_TIME
+// quarter of the TP; with full TP the transform registered in the TransformWindow runs for TRANSFORM_TIME
 // (its transformdef LifeTime), its skill held from the start, then ends.
 using System;
 using System.Collections.Generic;

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 24's arena from the start: the hero menu's arena button, the client's arena window and the game-server stand-in.
+/// The arena from the start: the hero menu's arena button, the client's arena window and the game-server stand-in.
 /// </summary>
 public class ArenaJobTests : IDisposable
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 26's jobs (cash shop and store billing, game options and the account) from the start, through the client's
+/// The cash and account jobs (cash shop and store billing, game options and the account) from the start, through the client's
 /// own windows, the game-server stand-in and the Android activity stand-in (LoginJobs has the steps before).
 /// </summary>
 public class CashAccountJobTests : IDisposable

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 24's jobs from the start, through the hero menu, the client's dungeon windows and the game-server stand-in.
+/// The dungeon jobs from the start, through the hero menu, the client's dungeon windows and the game-server stand-in.
 /// </summary>
 public class DungeonJobTests : IDisposable
 {

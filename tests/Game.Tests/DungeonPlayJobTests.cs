@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 24's dungeon play from the start: the dungeon list's entry, the ready check, the move to the dungeon server
+/// The dungeon play from the start: the dungeon list's entry, the ready check, the move to the dungeon server
 /// (the game-server stand-in itself), the run, the clear and its reward box, and the way back.
 /// </summary>
 public class DungeonPlayJobTests : IDisposable

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 17's jobs from the start, as the Host's typed commands run them (LoginJobs has the steps before): in the
+/// The field play jobs from the start, as the Host's typed commands run them (LoginJobs has the steps before): in the
 /// hunting field beside the town the hero moves, meets monsters and another player, targets, uses its skill, kills,
 /// levels and loots, and hunts by itself.
 /// </summary>

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 25's jobs (the hero's growth contents) from the start, through the client's own windows and the game-server
+/// The growth jobs (the hero's growth contents) from the start, through the client's own windows and the game-server
 /// stand-in, as the Host's typed commands run them (LoginJobs has the steps before).
 /// </summary>
 public class GrowthJobTests : IDisposable

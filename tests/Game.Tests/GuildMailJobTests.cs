@@ -35,7 +35,7 @@ public static class GuildPeer
 }
 
 /// <summary>
-/// Issue 23's jobs from the start, through the client's own windows and the game-server stand-in, as the Host's
+/// The guild and mail jobs from the start, through the client's own windows and the game-server stand-in, as the Host's
 /// typed commands run them (LoginJobs has the steps before): guild, mail, coupon, rankings. A second player is a
 /// Peer.
 /// </summary>

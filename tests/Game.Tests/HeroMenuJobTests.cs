@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 16's jobs from the start: the hero menu and its bag view, the base windows RightTopWindow and LeftQuestWindow,
+/// The jobs from the start: the hero menu and its bag view, the base windows RightTopWindow and LeftQuestWindow,
 /// a pop-up notice and the Escape key, as the Host's typed commands run them.
 /// </summary>
 public class HeroMenuJobTests : IDisposable

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 21's jobs from the start: the town's NPCs (the merchant's talk, friendship and shop, the elder's quests),
+/// The jobs from the start: the town's NPCs (the merchant's talk, friendship and shop, the elder's quests),
 /// achievements, attendance and the guide, as the Host's typed commands run them.
 /// </summary>
 public class NpcJobTests : IDisposable

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 18's jobs from the start, as the Host's typed commands run them (LoginJobs has the steps before): the full map
+/// The travel jobs from the start, as the Host's typed commands run them (LoginJobs has the steps before): the full map
 /// and the world map's move to another field, the portal NPC, death and revival, transformation.
 /// </summary>
 public class TravelJobTests : IDisposable

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 20's jobs from the start, through the hero menu (or an item's info), the client's workshop, making and
+/// The workshop jobs from the start, through the hero menu (or an item's info), the client's workshop, making and
 /// alchemy windows and the game-server stand-in. The new character starts with a sword, armour, 10 potions, 3 craft
 /// jewels and 20 ore; an enhancement takes 500 money and 2 ore, a decomposed item gives 3 ore.
 /// </summary>
