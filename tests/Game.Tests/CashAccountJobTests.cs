@@ -41,7 +41,7 @@ public class CashAccountJobTests : IDisposable
 		Assert.Equal(Text, LoginJobs.Label(Path));
 	}
 
-	// Job 2: change account on the login screen signs out of Google; the next login picks another account.
+	// Change account on the login screen signs out of Google; the next login picks another account.
 	[Fact]
 	public void ChangeAccountOnTheLoginScreenSignsInWithAnotherGoogleAccount()
 	{
@@ -60,7 +60,7 @@ public class CashAccountJobTests : IDisposable
 		Assert.NotEqual(First, GlobalValue.AccountID);
 	}
 
-	// Job 2: the options' log out signs out of Google, tells the server and goes back to the login scene.
+	// The options' log out signs out of Google, tells the server and goes back to the login scene.
 	[Fact]
 	public void LogoutGoesBackToTheLoginSceneAsANewPlayer()
 	{
@@ -80,7 +80,7 @@ public class CashAccountJobTests : IDisposable
 		Assert.Equal(EACCOUNT_TYPE.Google, Global.GameMgr.m_Option.AccountType);
 	}
 
-	// Job 2: the options' change account tells the server and goes back to the login scene's account move; Cancel
+	// The options' change account tells the server and goes back to the login scene's account move; Cancel
 	// shows the login buttons of the account kept.
 	[Fact]
 	public void OptionsChangeAccountGoesBackToTheLoginScene()
@@ -100,7 +100,7 @@ public class CashAccountJobTests : IDisposable
 		Assert.Equal(EACCOUNT_TYPE.Google, Global.GameMgr.m_Option.AccountType);
 	}
 
-	// Job 2: delete account asks for the check word, revokes Google, and the server drops the account; the game ends
+	// Delete account asks for the check word, revokes Google, and the server drops the account; the game ends
 	// and the next start is a new player.
 	[Fact]
 	public void DeleteAccountClearsTheSavedAccountAndEndsTheGame()
@@ -123,7 +123,7 @@ public class CashAccountJobTests : IDisposable
 		Assert.NotNull(Boot.Find("TOSWindow/LeftToggle"));
 	}
 
-	// Job 3: the options changed in the window are saved when it closes and read at the next start; push goes to the server.
+	// The options changed in the window are saved when it closes and read at the next start; push goes to the server.
 	[Fact]
 	public void OptionsAreKeptForTheNextStart()
 	{
@@ -162,7 +162,7 @@ public class CashAccountJobTests : IDisposable
 		Assert.Equal(EINPUT_SYSTEM.Touch, Global.GameMgr.m_Option.InputSystem);
 	}
 
-	// Job 4: the shop's tabs list their goods; goods for crystals are bought, the crystals and the bag follow; goods for ore
+	// The shop's tabs list their goods; goods for crystals are bought, the crystals and the bag follow; goods for ore
 	// list only the goods bought.
 	[Fact]
 	public void CashShopListsTheTabsGoodsAndBuysWithPoints()
@@ -200,7 +200,7 @@ public class CashAccountJobTests : IDisposable
 		Assert.Equal(Cristal - 40, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL));
 	}
 
-	// Job 5: a money item goes to the store (billing stand-in), which answers unpaid: the client cancels the payload
+	// A money item goes to the store (billing stand-in), which answers unpaid: the client cancels the payload
 	// and offers the restore page, where the store has nothing to restore.
 	[Fact]
 	public void BuyWithMoneyIsUnpaidCancelledAndRestoreFindsNothing()
@@ -223,7 +223,7 @@ public class CashAccountJobTests : IDisposable
 		WaitForText("MsgBox/Text", Global.DataMgr.GetInterFaceText(12067));
 	}
 
-	// Job 6: a purchase the store has been paid for (the test's own call) gives the goods, uses the charge event once and
+	// A purchase the store has been paid for (the test's own call) gives the goods, uses the charge event once and
 	// shows in the payment log, whose withdraw takes them back.
 	[Fact]
 	public void PaidPurchaseShowsInThePaymentLogAndIsWithdrawn()
@@ -255,7 +255,7 @@ public class CashAccountJobTests : IDisposable
 		Assert.Equal(Cristal, Global.HERO.Money.GetCurrency(EPOINT_TYPE.POINT_TYPE_CRISTAL));
 	}
 
-	// Job 7: the event window's monthly pay, package and growth plan pages list their goods.
+	// The event window's monthly pay, package and growth plan pages list their goods.
 	[Fact]
 	public void EventPagesListTheirGoods()
 	{
@@ -271,7 +271,7 @@ public class CashAccountJobTests : IDisposable
 		Assert.True(Boot.Find("EventWindow/GrowthPlan/Buy").GetComponent<UIButton>().isEnabled);
 	}
 
-	// Job 7: for a player past the guide, the server's event list (asked for on entering) opens its pop-up once the
+	// For a player past the guide, the server's event list (asked for on entering) opens its pop-up once the
 	// rest EXP of a re-entry is taken; Close shows no event twice.
 	[Fact]
 	public void EventPopUpOpensAfterTheRestExpOfAReEntry()

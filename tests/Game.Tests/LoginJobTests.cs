@@ -99,7 +99,7 @@ public static class LoginJobs
 	// Runs frames until the object at Path is shown.
 	public static void WaitFor(string Path) { Assert.True(Wait(() => Boot.Find(Path) != null), "no " + Path); }
 
-	// Job 1: a new player accepts the terms and signs in with the Login button (Google, through the activity
+	// A new player accepts the terms and signs in with the Login button (Google, through the activity
 	// stand-in), or with another locale's button; the server list shows.
 	public static void ToServerList(string LoginButton = "LoginWindow/Login")
 	{
@@ -115,7 +115,7 @@ public static class LoginJobs
 		WaitFor("ServerSelectWindow/List/Grid/ServerSelectCell");
 	}
 
-	// Job 2: the server picked, the client moves to the session server and the select scene.
+	// The server picked, the client moves to the session server and the select scene.
 	public static void ToSelectScene()
 	{
 		ToServerList();
@@ -124,7 +124,7 @@ public static class LoginJobs
 		WaitForField((ushort)EMAP.Select);
 	}
 
-	// Job 3's end, then Start: the character's info, the town and the map entry, and the requests the entry makes
+	// A character created, then Start: the character's info, the town and the map entry, and the requests the entry makes
 	// (the quests given by themselves) answered.
 	public static void ToTown()
 	{
