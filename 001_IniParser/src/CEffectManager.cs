@@ -141,10 +141,9 @@ public class CEffectManager
         }
     }
     /// <summary>
-    /// 创建一个指定特效
+    /// The file row of an effect or bullet. An unknown id is logged and Complete gets null.
     /// </summary>
-    /// <param name="FileID"></param>
-    public void CreateEffect(uint FileID, System.Action<CEffect> Complete)
+    SFileList? GetEffectFileList<T>(uint FileID, System.Action<T> Complete) where T : class
     {
         SFileList? FL = Global.DataMgr.GetFileList(FileID);
         if (null == FL)
@@ -154,8 +153,18 @@ public class CEffectManager
             {
                 Complete(null);
             }
-            return;
         }
+        return FL;
+    }
+    /// <summary>
+    /// 创建一个指定特效
+    /// </summary>
+    /// <param name="FileID"></param>
+    public void CreateEffect(uint FileID, System.Action<CEffect> Complete)
+    {
+        SFileList? FL = GetEffectFileList(FileID, Complete);
+        if (null == FL)
+            return;
 
         // Pooled entries are spawned by FileName. The pool itself is keyed by FilePath, so both
         // fields must match the same pool.
@@ -223,16 +232,9 @@ public class CEffectManager
     /// <param name="Target"></param>
     public void CreateEffect(uint FileID, Transform Target, System.Action<CEffect> Complete)
     {
-        SFileList? FL = Global.DataMgr.GetFileList(FileID);
+        SFileList? FL = GetEffectFileList(FileID, Complete);
         if (null == FL)
-        {
-            Debug.LogWarning("error FileID:" + FileID);
-            if (null != Complete)
-            {
-                Complete(null);
-            }
             return;
-        }
 
         if (FL.Value.PathType == 39)
         {
@@ -336,16 +338,9 @@ public class CEffectManager
     /// </summary>
     public void CreateEffect(uint FileID, Transform Target, float EffectScale, System.Action<CEffect> Complete)
     {
-        SFileList? FL = Global.DataMgr.GetFileList(FileID);
+        SFileList? FL = GetEffectFileList(FileID, Complete);
         if (null == FL)
-        {
-            Debug.LogWarning("error FileID:" + FileID);
-            if (null != Complete)
-            {
-                Complete(null);
-            }
             return;
-        }
 
         if (FL.Value.PathType == 39)
         {
@@ -471,16 +466,9 @@ public class CEffectManager
     /// </summary>
     public void CreateEffect(uint FileID, Transform Target, Vector3 StartPos, System.Action<CEffect> Complete)
     {
-        SFileList? FL = Global.DataMgr.GetFileList(FileID);
+        SFileList? FL = GetEffectFileList(FileID, Complete);
         if (null == FL)
-        {
-            Debug.LogWarning("error FileID:" + FileID);
-            if (null != Complete)
-            {
-                Complete(null);
-            }
             return;
-        }
 
         if (FL.Value.PathType == 39)
         {
@@ -581,16 +569,9 @@ public class CEffectManager
     /// </summary>
     public void CreateEffect(uint FileID, Transform Target, bool EffectOriginalTransform, System.Action<CEffect> Complete)
     {
-        SFileList? FL = Global.DataMgr.GetFileList(FileID);
+        SFileList? FL = GetEffectFileList(FileID, Complete);
         if (null == FL)
-        {
-            Debug.LogWarning("error FileID:" + FileID);
-            if (null != Complete)
-            {
-                Complete(null);
-            }
             return;
-        }
 
         if (FL.Value.PathType == 39)
         {
@@ -713,16 +694,9 @@ public class CEffectManager
     /// </summary>
     public void CreateEffect(uint FileID, Transform Target, Vector3 StartPos, float EffectScale, System.Action<CEffect> Complete)
     {
-        SFileList? FL = Global.DataMgr.GetFileList(FileID);
+        SFileList? FL = GetEffectFileList(FileID, Complete);
         if (null == FL)
-        {
-            Debug.LogWarning("error FileID:" + FileID);
-            if (null != Complete)
-            {
-                Complete(null);
-            }
             return;
-        }
 
         if (FL.Value.PathType == 39)
         {
@@ -851,16 +825,9 @@ public class CEffectManager
     /// <param name="WorldPosition"></param>
     public void CreateEffect(uint FileID, Vector3 WorldPosition, System.Action<CEffect> Complete)
     {
-        SFileList? FL = Global.DataMgr.GetFileList(FileID);
+        SFileList? FL = GetEffectFileList(FileID, Complete);
         if (null == FL)
-        {
-            Debug.LogWarning("error FileID:" + FileID);
-            if (null != Complete)
-            {
-                Complete(null);
-            }
             return;
-        }
 
         if (FL.Value.PathType == 39)
         {
@@ -942,16 +909,9 @@ public class CEffectManager
     /// </summary>
     public void CreateEffect(uint FileID, Vector3 localPosition, float EffectScale, System.Action<CEffect> Complete)
     {
-        SFileList? FL = Global.DataMgr.GetFileList(FileID);
+        SFileList? FL = GetEffectFileList(FileID, Complete);
         if (null == FL)
-        {
-            Debug.LogWarning("error FileID:" + FileID);
-            if (null != Complete)
-            {
-                Complete(null);
-            }
             return;
-        }
 
         if (FL.Value.PathType == 39)
         {
@@ -1057,16 +1017,9 @@ public class CEffectManager
     /// </summary>
     public void CreateBullet(uint FileID, System.Action<CBullet> Complete)
     {
-        SFileList? FL = Global.DataMgr.GetFileList(FileID);
+        SFileList? FL = GetEffectFileList(FileID, Complete);
         if (null == FL)
-        {
-            Debug.LogWarning("error FileID:" + FileID);
-            if (null != Complete)
-            {
-                Complete(null);
-            }
             return;
-        }
 
         if (FL.Value.PathType == 39)
         {
