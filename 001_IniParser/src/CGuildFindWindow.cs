@@ -185,27 +185,17 @@ public class CGuildFindWindow : CWindow {
 
 			// The applied guild is taken out of the main list so it appears only in the
 			// application grid.
-			CheckRandomList(m_JoinWaitIdx);
+			CheckRandomList(GuildData.Value);
 		}
 		m_SubScriptGrid.AddItem(Data, true);
 	}
-	void CheckRandomList(ulong Idx)
+	void CheckRandomList(PacketDataDef.GUILDLIST HideData)
 	{
 		for(int i = 0; i < m_Grid.MaxCellData; ++i)
 		{
 			CGuildInfoCelldata GuildInfo = m_Grid.GetCellData(i) as CGuildInfoCelldata;
-			if(GuildInfo.m_GuildIdx == Idx)
+			if(GuildInfo.m_GuildIdx == HideData.Idx)
 			{
-				PacketDataDef.GUILDLIST HideData = new PacketDataDef.GUILDLIST();
-				HideData.Idx = GuildInfo.m_GuildIdx;
-				HideData.Ranking = GuildInfo.m_GuildRank;
-				HideData.Exp = GuildInfo.m_GuildExp;
-				HideData.MemberCnt = GuildInfo.m_GuildMemberCnt;
-				HideData.NeedCharLev = GuildInfo.m_NeedCharLev;
-				HideData.JoinState = GuildInfo.m_GuildJoinState;
-				HideData.JoinWait = 1;
-				HideData.GuildName = GuildInfo.m_GuildName;
-				HideData.RecruitMsg = GuildInfo.m_RecruitMsg;
 				m_HideList.Add(HideData);
 				m_Grid.RemoveItem(GuildInfo, true);
 				return;
