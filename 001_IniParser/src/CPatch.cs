@@ -221,14 +221,14 @@ public class CPatch : MonoBehaviour
             {
                 case ELOCALE.Korea_Test:
                 {
-                    url = "http://dev.patch-host.example/patch/client";
+                    url = "https://dev.patch-host.example/patch/client";
                 }
                 break;
 
                 case ELOCALE.Korea:
                 case ELOCALE.Korea_ELVELIA:
                 {
-                    url = "http://res.patch-host.example/client";
+                    url = "https://res.patch-host.example/client";
                 }
                 break;
             }
