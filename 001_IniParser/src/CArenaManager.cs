@@ -349,6 +349,10 @@ public class CArenaManager
         // Hero Input Stop
         Global.HERO.InputMoveStop = false;
 
+        // Auto Hunting
+        Global.HERO.AutoManager.StopAutoHunting();
+        Global.HERO.AutoManager.AutoUseItem();
+
         // Result Window
         Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.ArenaResultWindow);
 
