@@ -170,7 +170,7 @@ public class CGuideWindow : CWindow
 	
 	public void CheckStartGuide( ushort QuestID )
 	{
-		if( m_NextGuideDef.Value.StartQuestId == QuestID )
+		if( m_NextGuideDef != null && m_NextGuideDef.Value.StartQuestId == QuestID )
 		{
 			StartGuideType(true);
 		}
@@ -227,7 +227,7 @@ public class CGuideWindow : CWindow
 	/// </summary>
 	public void CheckEndGuide( ushort QuestID )
 	{
-		if( m_NextGuideDef.Value.EndQuestId == QuestID )
+		if( m_NextGuideDef != null && m_NextGuideDef.Value.EndQuestId == QuestID )
 		{
 			StartGuideType(true);
 		}
