@@ -69,7 +69,8 @@ public class CInfluence
 			{
 				if ( InfluenceInfo.m_InfluenceEffect == null )
 				{
-					if ( InfluenceInfo.m_InfluenceDEF.Value.FileListId != 0 )
+					// Influences flagged NO_APPLY_EFFECT get no visual effect, as in ApplyInfluence.
+					if ( InfluenceInfo.m_InfluenceDEF.Value.FileListId != 0 && ( InfluenceInfo.m_InfluenceDEF.Value.Attrib & ( uint )EINFLUENCE_ATTRIB.NO_APPLY_EFFECT ) == 0 )
 					{
 						Global.InfluenceMgr.SetInfluenceEffect( InfluenceInfo.m_InfluenceDEF.Value.FileListId , m_BaseObjcet , ( eff ) =>
 						{
