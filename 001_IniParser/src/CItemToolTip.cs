@@ -99,6 +99,8 @@ public class CItemToolTip : CWindow
     // Interface
     private void Clear()
     {
+        // The lifetime countdown reads m_Item, so it stops with it.
+        StopCoroutine("Coroutine_LifeTime");
         m_Item = null;
         ClearInfo();
         ClearAbility(true);
