@@ -215,11 +215,11 @@ public class CItemWorkshopMenuWindow : CWindow
     }
 
     /// <summary>
-    /// SetActiveWindow(false) already pops the display stack, so this pops a second time.
+    /// Hides through the base class, so the display stack is popped once, here.
     /// </summary>
     public void OnClose()
     {
-        SetActiveWindow(false);
+        base.SetActiveWindow(false);
         Global.WindowMgr.PopDisplayStack(false);
     }
 
