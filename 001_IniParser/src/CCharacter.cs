@@ -921,9 +921,9 @@ public class CCharacter : CBaseObject
         }
     }
     /// <summary>
-    /// Syncs the effects with the restriction state. When a stun effect has just been requested,
-    /// the attack-stop and item-stop effects whose state has ended are cleared, and the others are
-    /// left alone. Otherwise all three are refreshed.
+    /// Syncs the effects with the restriction state. While stunned, the attack-stop and item-stop
+    /// effects whose state has ended are cleared, and the others are left alone. Otherwise all three
+    /// are refreshed.
     /// </summary>
     public override void SynRestricEff()
     {
@@ -954,16 +954,15 @@ public class CCharacter : CBaseObject
         }
     }
     /// <summary>
-    /// Returns true only when it starts a new stun effect. It returns false if the effect is
-    /// already shown or the character is not stunned, and in the second case the effect is also
-    /// removed.
+    /// Returns true while the character is stunned, whether it starts the stun effect or it is
+    /// already shown. Otherwise it returns false and the effect is removed.
     /// </summary>
     private bool StunEff()
     {
         if (ObjectState.IsStun)
         {
             if (null != m_StunEff)
-                return false;
+                return true;
             Global.EffectMgr.CreateEffect(83, m_UnitControl.AttachTransform,
                         (CEffect eff) =>
                         {

@@ -35,9 +35,7 @@ public class CMonster : CBaseObject
 
     override public void CreateModelComplete()
     {
-        // m_MonsterDef.Value is read here before the null check below, so a monster with no
-        // definition throws at this line.
-        SetName(m_ObjectIdentity.m_Name, (m_MonsterDef.Value.Attrib & (uint)EMONSTER_ATTRIB.EMONSTER_ATTRIB_SETNAME) != 0 ? true : false);
+        SetName(m_ObjectIdentity.m_Name, (m_MonsterDef != null && (m_MonsterDef.Value.Attrib & (uint)EMONSTER_ATTRIB.EMONSTER_ATTRIB_SETNAME) != 0) ? true : false);
 
         uint temp = 0;
         if (m_MonsterDef != null)
@@ -238,11 +236,11 @@ public class CMonster : CBaseObject
     {
         if(ObjectState.IsStun)
         {
-            // An existing stun effect reports false, so the caller then runs the other restriction
-            // effects.
+            // An existing stun effect also reports true, so the caller leaves the other restriction
+            // effects off.
             if (null != m_StunEff)
             {
-                return false;
+                return true;
             }
             if (null == m_UnitControl)
             {
