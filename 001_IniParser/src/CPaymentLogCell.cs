@@ -30,11 +30,18 @@ public class CPaymentLogCell : UIReuseScrollViewCell
         if (m_Data == null)
             return;
 
-        // If the product is not in the data tables, the cell keeps whatever it showed before, and
-        // every later use of m_CashProductData assumes this lookup succeeded.
+        // A product missing from the data tables shows only the row's price and date, with no name
+        // and no claim button.
         m_CashProductData = Global.DataMgr.GetCashProduct(m_Data.m_PaymentLog.ProductId);
         if (m_CashProductData == null)
+        {
+            m_CashProductName.text = string.Empty;
+            SetPrice();
+            SetBuyingDate();
+            m_WithdrawBtn.gameObject.SetActive(false);
+            m_CashProductwithdrawState.gameObject.SetActive(false);
             return;
+        }
 
         m_ProductItemData = Global.DataMgr.GetCashProductItemList(m_CashProductData.Value.Id);
 
@@ -241,6 +248,9 @@ public class CPaymentLogCell : UIReuseScrollViewCell
         if (m_Data.m_PaymentLog.State != (byte)EPAYMENT_STATE.EPAYMENT_STATE_NORMAL)
             return;
 
+        if (m_CashProductData == null)
+            return;
+
         if ((m_CashProductData.Value.Attrib & (int)ECASHPRODUCT_ATTRIB.ECASHPRODUCT_ATTRIB_DELETE) != 0)
             return;
 
@@ -268,6 +278,9 @@ public class CPaymentLogCell : UIReuseScrollViewCell
     public void OnBtnClickProductInfo()
     {       
         CMsgBox msgbox = null;
+
+        if (m_CashProductData == null)
+            return;
 
         string szTime = string.Format(Global.DataMgr.GetInterFaceText((int)EINTERFACE_TEXT_DEF.ITF_ETC_WITHDRAW_PCTIME_TEXT), m_Data.m_PaymentLog.RegDt.Year, m_Data.m_PaymentLog.RegDt.Month, m_Data.m_PaymentLog.RegDt.Day, m_Data.m_PaymentLog.RegDt.Hour, m_Data.m_PaymentLog.RegDt.Min, m_Data.m_PaymentLog.RegDt.Sec);
         string szInfo = string.Empty;
