@@ -1433,9 +1433,7 @@ public class CRecvParser_Character
 
 				if(Global.GameMgr.m_GuideData != null)
 				{
-					// GetActiveWindow may return null here, and CheckEndGuideLevel is called with
-					// no null check.
-					CGuideWindow guidewindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
+					CGuideWindow guidewindow = Global.WindowMgr.GetDynamicWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
 					guidewindow.CheckEndGuideLevel();
 				}
 				
