@@ -489,8 +489,7 @@ public class CSkillManager
                     Link_Index = m_HeroLinkSkillList[LinkId];
                     Link_Index++;
                     // The index wraps so the link chain repeats. Example: 3 linked skills give the
-                    // order 0, 1, 2, 0. The first call for a link id stores 0 rather than 1, so
-                    // the second skill is reached only on the second call.
+                    // order 0, 1, 2, 0.
                     if (Link_Index >= LinkSkills.Count)
                     {
                         Link_Index = 0;
@@ -499,7 +498,8 @@ public class CSkillManager
                 }
                 else
                 {
-                    m_HeroLinkSkillList.Add(LinkId, Link_Index);
+                    // The first use was index 0, so the chain goes on at 1 (a single skill stays at 0).
+                    m_HeroLinkSkillList.Add(LinkId, (ushort)(LinkSkills.Count > 1 ? 1 : 0));
                 }
             }
         }
@@ -554,10 +554,11 @@ public class CSkillManager
             return false;
 
         CBaseObject Target = Caster.GetTarget();
-        // A dead target is cleared on the caster but is still held in the local Target used below.
+        // A dead target is cleared on the caster and in the local Target used below.
         if (Target != null && Target.ObjectState.IsDie == true)
         {
             Caster.SetTarget(null);
+            Target = null;
         }
 
         //타겟을 지정햐야 하는 스킬과 일반스킬
