@@ -90,9 +90,9 @@ public class CGuildRankWindow : CWindow
         // m_FindGrid, under m_GuildFindRank.
         if (Global.GuildMgr.GuildId == 0)
         {
-            // Every call appends all of m_RankList, so the target grid must be empty beforehand,
-            // as OnRankGuild ensures by clearing m_FindGrid.
-            for (int i = 0; i < m_RankList.Count; ++i)
+            // Only the rows of m_RankList that the grid does not hold yet are appended, so a next
+            // page or a return from a search adds no row twice.
+            for (int i = m_Grid.MaxCellData; i < m_RankList.Count; ++i)
             {
                 m_Grid.AddItem(m_RankList[i], false);
             }
@@ -101,7 +101,7 @@ public class CGuildRankWindow : CWindow
         }
         else
         {
-            for (int i = 0; i < m_RankList.Count; ++i)
+            for (int i = m_FindGrid.MaxCellData; i < m_RankList.Count; ++i)
             {
                 m_FindGrid.AddItem(m_RankList[i], false);
             }
@@ -142,10 +142,7 @@ public class CGuildRankWindow : CWindow
         if (m_eWinType != ERANKWIN_TYPE.ERANKWIN_TYPE_GUILD_FIND)
             return;
 
-        // Each result clears the search grid first, so after a batch of results the grid holds
-        // only the most recent entry.
-        m_FindGrid.ClearItem(false);
-
+        // OnFindGuild clears the search grid before it asks, so every result of the reply is kept.
         CGuildInfoCelldata Data     = new CGuildInfoCelldata();
         Data.m_GuildIdx             = ListData.Idx;
         Data.m_GuildRank            = ListData.Ranking;
