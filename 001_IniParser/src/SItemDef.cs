@@ -289,7 +289,7 @@ public sealed class CItem{
             }
         }
 
-        // Picks the first non-empty variant; if another variant has the same length, all non-empty
+        // Picks the first non-empty variant; if another variant differs in length, all non-empty
         // variants are appended instead of just one.
         bool bFirst = true;
         uint bIndex = 0;
@@ -304,7 +304,7 @@ public sealed class CItem{
             }
             else
             {
-                if(bIndex != i && szOptionExs[bIndex].Length == szOptionExs[i].Length)
+                if(bIndex != i && szOptionExs[bIndex].Length != szOptionExs[i].Length)
                 {
                     bSetValues = false;
                     break;
