@@ -1278,6 +1278,13 @@ public partial class CAssetBundleManager : MonoBehaviour {
 				TC.task = null;
 			}
 
+			if( TC.www != null )
+			{
+				TC.www.assetBundle.Unload(false);
+				TC.www.Dispose();
+				TC.www = null;
+			}
+
 			if( TC.callBacks != null )
 			{
 				TC.callBacks.Clear();
@@ -1287,15 +1294,16 @@ public partial class CAssetBundleManager : MonoBehaviour {
 
 		m_DicCallbackAsync.Clear();
 
-		Dictionary<string, SAssetBundleRef>.Enumerator IE0 = m_DicAssetBundles.GetEnumerator();
+		// A copy is enumerated, because writing a value back to an existing key counts as a change
+		// of the Dictionary in some runtimes and would throw on the next MoveNext.
+		Dictionary<string, SAssetBundleRef>.Enumerator IE0 = new Dictionary<string, SAssetBundleRef>(m_DicAssetBundles).GetEnumerator();
 		while( IE0.MoveNext() )
 		{
-			if( IE0.Current.Value.Obj != null )
+			if( IE0.Current.Value.Obj != null || IE0.Current.Value.isLoadAsync )
 			{
 				SAssetBundleRef ABR = IE0.Current.Value;
 				ABR.Obj = null;
-				// Writing a value back to an existing key while enumerating a Dictionary is
-				// treated as a version change in some runtimes and may throw on the next MoveNext.
+				ABR.isLoadAsync = false;
 				m_DicAssetBundles[IE0.Current.Key] = ABR;
 			}
 		}
