@@ -1246,8 +1246,8 @@ public class CNpcWindow : CWindow
                 OnCellClick(NextQuest.Value);
 
                 // Reward slot sprites are hidden at once for the new quest. SetQuestReward turns
-                // them back on when its last page is reached.
-                for (int i = 0; i < m_QuestRewardPos.Length; ++i)
+                // them back on when its last page is reached, which a one-page text already is.
+                for (int i = 0; i < m_QuestRewardPos.Length && m_TextList.Count != 1; ++i)
                 {
                     m_QuestRewardPos[i].gameObject.SetActive(false);
                 }
