@@ -1650,9 +1650,8 @@ public class CRecvParser_Item
                     {
                         if (RewardData.Value.Id == ItemInfo.ItemId)
                         {
-                            // This is the old count minus the new count, the reverse of the other
-                            // cases. A gain wraps to a large uint.
-                            nRewardCnt = (uint)(pItem.GetItemCount() - (long)ItemInfo.Amount);
+                            // The gain is the new count minus the old count, as in the other cases.
+                            nRewardCnt = (uint)((long)ItemInfo.Amount - pItem.GetItemCount());
                         }
                     }
                     pItem.SetItemCount((uint)ItemInfo.Amount);
