@@ -548,7 +548,7 @@ public class CTerritoryWindow : CWindow
 			{
 				var Territory = Global.TerritoryMgr.Get(i);
 
-				if (Territory.Value.State == (ushort)ETERRITORY_STATE.ETERRITORY_STATE_START)
+				if (Territory != null && Territory.Value.State == (ushort)ETERRITORY_STATE.ETERRITORY_STATE_START)
 				{
 					if (m_Collections[i].UpdateUITimer())
 						End = false;
