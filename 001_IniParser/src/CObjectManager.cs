@@ -1514,9 +1514,8 @@ public class CObjectManager : MonoBehaviour
 
         () =>
         {
-            // The pet may have been deleted while its pool was loading. Pets use the synchronous
-            // path, which fills the null reservation through AddObject, so a reserved id would
-            // make that add fail.
+            // The pet may have been deleted while its pool was loading. CreateAsyncObject fills
+            // the null reservation that AddAsyncObject made.
             if (IsObject(EOBJECT_TYPE.OBJECT_PET, Info.Id))
             {
                 CreateModelData ModelData;

@@ -92,8 +92,8 @@ public class CPet : CBaseObject
     {
         m_OwnerId = OwnerId;
         m_bOwnerHero = false;
-        // The owner is looked up as a human, then must report the other-player type before the
-        // auto manager is attached.
+        // The owner is looked up as a character, then must be the hero before the auto manager is
+        // attached.
         m_Owner = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, OwnerId);
         if (Unit != null && m_Owner != null && m_Owner.GetObjectType() == EOBJECT_TYPE.OBJECT_HERO)
         {
