@@ -147,6 +147,12 @@ public class GuildMailJobTests : IDisposable
 			LoginJobs.Until(() => LoginJobs.Label("GuildWindow/MyInfo/m_GuildName") == "Openers");
 			Assert.Equal((ushort)EGUILDMEMBER_POSITION.EGUILDMEMBER_NORMAL, Global.GuildMgr.MyPosition);
 			Open.Receive<SYN_JOINGUILD>(EPAKCETCMD.SYN_JOINGUILD);
+
+			// A member's ranking tab finds by name: every guild of the reply is listed.
+			Tab(2);
+			LoginJobs.Type("GuildWindow/Rank/Guild/Name", "ers");
+			LoginJobs.Click("GuildWindow/Rank/Guild/Find");
+			LoginJobs.Until(() => Guild.RankWin.m_FindGrid.DataList.Count == 2);
 		}
 	}
 
