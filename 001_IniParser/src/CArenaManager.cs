@@ -349,9 +349,8 @@ public class CArenaManager
         // Hero Input Stop
         Global.HERO.InputMoveStop = false;
 
-        // Auto Hunting
+        // Auto Hunting (automatic item use starts again on entering the next map)
         Global.HERO.AutoManager.StopAutoHunting();
-        Global.HERO.AutoManager.AutoUseItem();
 
         // Result Window
         Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.ArenaResultWindow);

@@ -75,6 +75,33 @@ public class ArenaJobTests : IDisposable
 		}
 	}
 
+	// A duel left with the back key once it runs stops auto hunting at once, before the way back to the town.
+	[Fact]
+	public void ADuelLeftWhileItRunsStopsAutoHunting()
+	{
+		LoginJobs.StartServer();
+		using (Peer Other = new Peer("Other"))
+		{
+			LoginJobs.ToTown();
+			LoginJobs.PastTheGuide();
+			LoginJobs.Click("RightTopWindow/WindowBack/Home Button");
+			LoginJobs.Click("HeroMenuWindow/WindowBack/MainMenuBtns/Btns/ArenaButton");
+			LoginJobs.WaitFor(ARENA + "Main/Ranking/Grid/ArenaRankCell/Name");
+			LoginJobs.Click(ARENA + "Main/MatchingStart");
+			LoginJobs.WaitFor(ARENA + "Matching/Slot1/Name");
+			LoginJobs.Click(ARENA + "Matching/Slot1");
+			LoginJobs.Click("MsgBoxPoint/OK");
+			LoginJobs.WaitFor("DungeonReadyWindow/Ready");
+			LoginJobs.Click("DungeonReadyWindow/Ready");
+			LoginJobs.WaitForField(ARENA_ID);
+			LoginJobs.Until(() => Global.HERO.ObjectState.IsAutoHunting);
+			Input.Press(KeyCode.Escape);
+			LoginJobs.Click("MsgBox/Yes");
+			Assert.False(Global.HERO.ObjectState.IsAutoHunting);
+			LoginJobs.WaitForField(1000);
+		}
+	}
+
 	// The ranking comes in pages of 20: dragged to its end, the twentieth row asks for the next page, which the stand-in
 	// answers with the rest; a page past the end is refused.
 	[Fact]

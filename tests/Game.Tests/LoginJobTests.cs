@@ -140,11 +140,12 @@ public static class LoginJobs
 	}
 
 	// A player past the new character's guide (NpcJobTests plays it to its end): its data dropped, as
-	// CGameManager.CheckGuideComplete does once the guide is complete, and its window gone.
+	// CGameManager.CheckGuideComplete does once the guide is complete, its window gone and the back key free again.
 	public static void PastTheGuide()
 	{
 		Global.GameMgr.m_GuideData = null;
 		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GuideWindow);
+		Global.GameMgr.LockESC = false;
 	}
 
 	public static void WaitForField(ushort FieldId)
