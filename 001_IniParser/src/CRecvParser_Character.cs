@@ -1433,8 +1433,11 @@ public class CRecvParser_Character
 
 				if(Global.GameMgr.m_GuideData != null)
 				{
-					CGuideWindow guidewindow = Global.WindowMgr.GetDynamicWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
-					guidewindow.CheckEndGuideLevel();
+					// The guide window may not be loaded; the level cap is then checked at the next quest
+					// end (CheckEndGuide).
+					CGuideWindow guidewindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
+					if (guidewindow != null)
+						guidewindow.CheckEndGuideLevel();
 				}
 				
 				//! 레벨업시 자동퀘스트 진행중이면 ( 전투 ) 처음에 깔리는 놈들이라 강하게 풀 배틀하게끔 한다.
