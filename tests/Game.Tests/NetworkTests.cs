@@ -128,4 +128,26 @@ public class NetworkTests : IDisposable
 		try { read = m_Peer.Receive(new byte[1]); } catch (SocketException) { read = 0; }
 		Assert.Equal(0, read);
 	}
+
+	[Fact]
+	public void ClosingWhileFramesArriveLeavesTheClientRunning()
+	{
+		ushort port = (ushort)((IPEndPoint)m_Listener.LocalEndpoint).Port;
+		for (int i = 0; i < 500; i++)		// a close that lands inside a receive crashed the process
+		{
+			Socket peer = m_Peer;
+			m_SendSeq = 0;
+			byte[] frames = Enumerable.Range(1, 20).SelectMany(n => Frame(Beat((short)n))).ToArray();
+			Thread send = new Thread(() => { try { peer.Send(frames); } catch (SocketException) { } });
+			send.Start();
+			Thread.SpinWait(i * 997 % 100000);
+			Global.NetworkMgr.Delete();
+			send.Join();
+			peer.Close();
+			Global.NetworkMgr.Connect(port, "127.0.0.1");
+			m_Peer = m_Listener.AcceptSocket();
+			Until(() => { lock (Global.RecvParser.m_PacketQueue) return Global.RecvParser.m_PacketQueue.Any(p => CPacket.BytesToStruct<PACKET_HEADER>(p.Buff).Cmd == (ushort)EPAKCETCMD.ON_CONNECT); });
+			Global.RecvParser.ClearPacket();
+		}
+	}
 }

@@ -104,7 +104,10 @@ namespace NetWork.Tcp
 	            m_Send.Clear();
 	        } 
 	        
-	        m_Recv.Clear(); 
+	        lock (m_Recv)
+	        {
+	            m_Recv.Clear();
+	        } 
 
 	        OnClose(); 
 	    } 
@@ -182,6 +185,7 @@ namespace NetWork.Tcp
 	        { 
 	        	UnityEngine.Debug.Log(err.Message);
 	        } 
+	        catch (ObjectDisposedException) { } // closed while the last receive was handled: Close already ran
 	    } 
 
 	    private void RecvComplete(IAsyncResult ar) 
@@ -201,89 +205,93 @@ namespace NetWork.Tcp
 	        } 
 	        catch (ObjectDisposedException) { return; }
 
-	        // Zero bytes, or a failed EndReceive, means the peer closed the connection.
-	        if (RecvBytes > 0) 
-	        { 
-	            bool bRecvSucess = true; 
-
-	            //收到新数接收缓冲区偏移地址更新 
-	            m_Recv.Offset += RecvBytes; 
-
-	            int PacketHeaderSize = Marshal.SizeOf(typeof(TCP_HEADER));
-
-	            //分包处理 
-	            do 
+	        // Close clears m_Recv under the same lock, so it cannot run while a receive is handled.
+	        lock (m_Recv)
+	        {
+	            // Zero bytes, or a failed EndReceive, means the peer closed the connection.
+	            if (RecvBytes > 0) 
 	            { 
-	                int PacketRecved = m_Recv.Offset; 
-	                // Fewer bytes than a header: keep them and wait for the next receive.
-	                if (PacketRecved < PacketHeaderSize) break; 
+	                bool bRecvSucess = true; 
 
-	                // Consumed packets are always shifted to index 0, so the next header is read
-	                // from the start of the buffer.
-	                TCP_HEADER TmpPacket = CPacket.BytesToStruct<TCP_HEADER>(m_Recv.Buff); 
-	                if (TmpPacket.Ver == CPacket.TCP_PACKET_HEADER_VER) 
+	                //收到新数接收缓冲区偏移地址更新 
+	                m_Recv.Offset += RecvBytes; 
+
+	                int PacketHeaderSize = Marshal.SizeOf(typeof(TCP_HEADER));
+
+	                //分包处理 
+	                do 
 	                { 
-	                    //没有收够一个包的大小 
-	                    if (PacketRecved < TmpPacket.Size) break; 
+	                    int PacketRecved = m_Recv.Offset; 
+	                    // Fewer bytes than a header: keep them and wait for the next receive.
+	                    if (PacketRecved < PacketHeaderSize) break; 
 
-	                    //收到有效网络包 
-	                    if ((TmpPacket.Size > PacketHeaderSize) && (TmpPacket.Size <= m_Recv.BuffSize)) 
+	                    // Consumed packets are always shifted to index 0, so the next header is read
+	                    // from the start of the buffer.
+	                    TCP_HEADER TmpPacket = CPacket.BytesToStruct<TCP_HEADER>(m_Recv.Buff); 
+	                    if (TmpPacket.Ver == CPacket.TCP_PACKET_HEADER_VER) 
 	                    { 
-	                        // The header is dropped by moving the payload to index 0, so the CRC
-	                        // check and OnRecv read the payload from the buffer start.
-	                        m_Recv.Offset -= PacketHeaderSize;//减掉包头 
-	                        Buffer.BlockCopy(m_Recv.Buff, PacketHeaderSize, m_Recv.Buff, 0, m_Recv.Offset); 
+	                        //没有收够一个包的大小 
+	                        if (PacketRecved < TmpPacket.Size) break; 
 
-	                        // Size counts the header, e.g. Size 112 with the 12-byte header leaves
-	                        // 100 payload bytes.
-	                        int DataSize = (int)TmpPacket.Size - PacketHeaderSize; 
+	                        //收到有效网络包 
+	                        if ((TmpPacket.Size > PacketHeaderSize) && (TmpPacket.Size <= m_Recv.BuffSize)) 
+	                        { 
+	                            // The header is dropped by moving the payload to index 0, so the CRC
+	                            // check and OnRecv read the payload from the buffer start.
+	                            m_Recv.Offset -= PacketHeaderSize;//减掉包头 
+	                            Buffer.BlockCopy(m_Recv.Buff, PacketHeaderSize, m_Recv.Buff, 0, m_Recv.Offset); 
 
-	                        byte[] RecvData = m_Recv.Buff;
-	                        if (TmpPacket.Crc == Encryption.CCRC.CRC16(RecvData, (int)(DataSize))) 
-	                        {
-	                            // The sequence must equal the local counter, so any gap or repeat
-	                            // closes the link.
-	                            if (TmpPacket.Seq == m_Recv.AddSeq()) 
+	                            // Size counts the header, e.g. Size 112 with the 12-byte header leaves
+	                            // 100 payload bytes.
+	                            int DataSize = (int)TmpPacket.Size - PacketHeaderSize; 
+
+	                            byte[] RecvData = m_Recv.Buff;
+	                            if (TmpPacket.Crc == Encryption.CCRC.CRC16(RecvData, (int)(DataSize))) 
 	                            {
-	                                bRecvSucess = OnRecv(m_Recv.Buff, (int)(DataSize));
+	                                // The sequence must equal the local counter, so any gap or repeat
+	                                // closes the link.
+	                                if (TmpPacket.Seq == m_Recv.AddSeq()) 
+	                                {
+	                                    bRecvSucess = OnRecv(m_Recv.Buff, (int)(DataSize));
+	                                } 
+	                                else bRecvSucess = false; 
 	                            } 
 	                            else bRecvSucess = false; 
+
+	                            // Remove the handled payload and move any bytes of the next packet to
+	                            // the front; a negative offset marks a broken packet.
+	                            m_Recv.Offset -= DataSize;
+	                            if (m_Recv.Offset > 0) 
+	                            { 
+	                                Buffer.BlockCopy( 
+	                                    m_Recv.Buff, DataSize, m_Recv.Buff, 0, m_Recv.Offset); 
+	                            } 
+	                            else if (m_Recv.Offset < 0) 
+	                            {  
+	                                bRecvSucess = false; 
+	                            } 
 	                        } 
 	                        else bRecvSucess = false; 
-
-	                        // Remove the handled payload and move any bytes of the next packet to
-	                        // the front; a negative offset marks a broken packet.
-	                        m_Recv.Offset -= DataSize;
-	                        if (m_Recv.Offset > 0) 
-	                        { 
-	                            Buffer.BlockCopy( 
-	                                m_Recv.Buff, DataSize, m_Recv.Buff, 0, m_Recv.Offset); 
-	                        } 
-	                        else if (m_Recv.Offset < 0) 
-	                        {  
-	                            bRecvSucess = false; 
-	                        } 
 	                    } 
 	                    else bRecvSucess = false; 
+
+	                    //异常包 
+	                    if (bRecvSucess == false) break; 
+
+	                } while(bRecvSucess); 
+
+	                if (bRecvSucess) 
+	                {
+	                    RecvPost(); //继续接收 
 	                } 
-	                else bRecvSucess = false; 
+	                else 
+	                {
+	                    Close(); 
+	                } 
 
-	                //异常包 
-	                if (bRecvSucess == false) break; 
-
-	            } while(bRecvSucess); 
-
-	            if (bRecvSucess) 
-	            {
-	                RecvPost(); //继续接收 
 	            } 
-	            else 
-	            {
-	                Close(); 
-	            } 
-
-	        } 
-	        else Close(); //连接已经断开 
+	            else Close(); //连接已经断开 
+	        }
 	    } 
 
 	    protected void SendPost() 
@@ -297,6 +305,7 @@ namespace NetWork.Tcp
 	        { 
 	        	UnityEngine.Debug.Log(err.Message);
 	        }  
+	        catch (ObjectDisposedException) { } // closed while the last send completed: Close already ran
 	    } 
 
 	    virtual public bool Send(byte[] Data, int DataSize) 
