@@ -518,7 +518,7 @@ public class CCharacter : CBaseObject
         if(TransformMgr != null && ObjectState.IsTransform == true)
         {
             ECHAR_PARTS Parts = Global.ItemMgr.GetCharParts(Type);
-            if(TransformMgr[Parts] != null)
+            if(TransformMgr[Parts] != null && TransformMgr[Parts].PartsInfo != null)
             {
                 m_UnitControl.SetBasePartsActive(Parts, TransformMgr[Parts].PartsInfo.m_bBasePartsActive);
             }
@@ -534,7 +534,7 @@ public class CCharacter : CBaseObject
         if(TransformMgr != null && ObjectState.IsTransform == true)
         {
             ECHAR_PARTS Parts = Global.ItemMgr.GetCharParts(Type);
-            if(TransformMgr[Parts] != null)
+            if(TransformMgr[Parts] != null && TransformMgr[Parts].PartsInfo != null)
             {
                 m_UnitControl.SetBasePartsActive(Parts, TransformMgr[Parts].PartsInfo.m_bBasePartsActive);
             }
@@ -680,7 +680,7 @@ public class CCharacter : CBaseObject
         
         ECHARACTER_GENDER Gender = (ECHARACTER_GENDER)ObjectInfo.m_Gender;
         
-        for(int i=0; i < (int)EITEM_EQUIP.ITEM_EQUIP_END; ++i)
+        for(int i=0; i < (int)EITEM_EQUIP.ITEM_EQUIP_COSTUME_END; ++i)
         {
             EITEM_EQUIP Type = (EITEM_EQUIP)i;
             
@@ -692,6 +692,8 @@ public class CCharacter : CBaseObject
                 // Weapons use the male key, to match how their references were added.
                 case EITEM_EQUIP.ITEM_EQUIP_LWEAPON:
                 case EITEM_EQUIP.ITEM_EQUIP_RWEAPON:
+                case EITEM_EQUIP.ITEM_EQUIP_COSTUME_LWEAPON:
+                case EITEM_EQUIP.ITEM_EQUIP_COSTUME_RWEAPON:
                     EquipGender = ECHARACTER_GENDER.ECHARACTER_GENDER_MALE;
                     break;
                 }

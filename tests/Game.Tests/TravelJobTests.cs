@@ -129,7 +129,8 @@ public class TravelJobTests : IDisposable
 	}
 
 	// The transform registered (TransformWindow) and the TP filled by four skill uses on a monster: the transform button
-	// transforms the hero for its time with its skill on the bottom window's transform slot, then it changes back.
+	// transforms the hero for its time with its skill on the bottom window's transform slot (the sword put on before is
+	// taken off meanwhile), then it changes back.
 	[Fact]
 	public void FullTpTransformsTheHeroWithItsSkillUntilTheTimeIsUp()
 	{
@@ -139,6 +140,12 @@ public class TravelJobTests : IDisposable
 		LoginJobs.Click("TransformWindow/List/Grid/TransformCell/SelectBtn");
 		LoginJobs.Click("MsgBox/Yes");
 		Until(() => Global.HERO.ObjectInfo.m_TransformId == 540);
+		LoginJobs.Click("HeroMenuWindow/WindowBack/Top/CloseButton");
+		LoginJobs.Click("HeroStateWindow/m_HeroFaceBtn");
+		LoginJobs.Click("InventoryWindow/WindowBack/Tab/Tab2");
+		LoginJobs.Click("InventoryWindow/List/Grid/InvenSlotCell/m_Back/ItemIcon2D");
+		LoginJobs.Click("ItemToolTip/Buttons/Button3");
+		Until(() => Global.HERO.EquipItemInfo.IsEquipment(EITEM_EQUIP.ITEM_EQUIP_RWEAPON));
 		LoginJobs.Click("HeroMenuWindow/WindowBack/Top/CloseButton");
 		ToHuntingField();
 		LoginJobs.Click("BottomWindow/m_TransformBtn");
@@ -158,6 +165,21 @@ public class TravelJobTests : IDisposable
 		Assert.Equal(0, Global.HERO.ObjectStatus.m_TP);
 		Assert.Equal(541, Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow).m_TransformSkill[0].m_Skill.m_SkillId);
 		Assert.NotNull(Boot.Find("BottomWindow/TransformSkill1"));
+		// The sword taken off while transformed goes back to the bag, and nothing throws.
+		LoginJobs.Click("HeroStateWindow/m_HeroFaceBtn");
+		System.IO.StringWriter Log = new System.IO.StringWriter();
+		System.IO.TextWriter Errors = Console.Error;
+		Console.SetError(Log);
+		try
+		{
+			LoginJobs.Click("EquipmentWindow/IconPos/4/ItemIcon2D");
+			LoginJobs.Click("ItemToolTip/Buttons/Button3");
+			Until(() => Global.ItemMgr.FindItem(32) != null);
+			Boot.Frames(2);
+		}
+		finally { Console.SetError(Errors); }
+		Assert.DoesNotContain("Exception", Log.ToString());
+		LoginJobs.Click("HeroMenuWindow/WindowBack/Top/CloseButton");
 		LoginJobs.Wait(() => !Global.HERO.ObjectState.IsTransform);
 		Assert.False(Global.HERO.ObjectState.IsTransform);
 		Assert.Null(Boot.Find("BottomWindow/TransformSkill1"));
