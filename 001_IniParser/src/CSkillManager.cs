@@ -577,15 +577,13 @@ public class CSkillManager
         }
 		else if ((SkillDef.Value.Target & (int)ETARGET_BIT.ETARGET_ENEMY) != 0)//지정해야 하는 적 스킬
 		{
-            if (Target != null && Target.GetObjectType() == EOBJECT_TYPE.OBJECT_HERO)
+            if (Target != null && Target.GetObjectType() != EOBJECT_TYPE.OBJECT_HERO)
             {
                 return true;
             }
             else
             {
-                Caster.FixedTarget = Target;
-                Caster.SetTarget(Global.HERO);
-                return true;
+                return NextTargetSearch(Caster);
             }
 		}
         else if (SkillDef.Value.Target == (int)ETARGET_BIT.ETARGET_NONE)//자동으로 잡을 녀석이 타겟인 경우
@@ -596,9 +594,9 @@ public class CSkillManager
                 {
                     return true;
                 }
-                else if (Caster.FixedTarget != null && Caster.FixedTarget.GetObjectType() == EOBJECT_TYPE.OBJECT_MONSTER && Caster.RecoveryFixedTarget() == false)
+                else if (Caster.FixedTarget != null && Caster.FixedTarget.GetObjectType() == EOBJECT_TYPE.OBJECT_MONSTER && Caster.RecoveryFixedTarget() == true)
                 {
-                    return NextTargetSearch(Caster);
+                    return true;
                 }
                 else
                 {
@@ -723,8 +721,8 @@ public class CSkillManager
 
     /// <summary>
     /// Every mode except free-for-all searches for players through the PvP filter first and falls
-    /// back to monsters. Peace mode outside PvP maps searches monsters only. When the player search
-    /// succeeds, the method still returns false, because break leads to the final return.
+    /// back to monsters. Peace mode outside PvP maps searches monsters only. It returns true when a
+    /// search sets a target.
     /// </summary>
     public bool NextTargetSearch(CBaseObject Caster)
     {
@@ -744,7 +742,7 @@ public class CSkillManager
                         return Global.SkillMgr.NextTargetSearch(Caster, EOBJECT_TYPE.OBJECT_MONSTER);
                     }
                 }
-                break;
+                return true;
             case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_PARTY://파티모드
             case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_GUILD://길드모드
             case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_TEAM://팀모드
@@ -754,7 +752,7 @@ public class CSkillManager
                         return Global.SkillMgr.NextTargetSearch(Caster, EOBJECT_TYPE.OBJECT_MONSTER);
                     }
                 }
-                break;
+                return true;
             case EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_ALL: //전체모드
                 {
                     if (Global.SkillMgr.NextTargetSearch(Caster, EOBJECT_TYPE.OBJECT_CHARACTER) == false)
@@ -762,7 +760,7 @@ public class CSkillManager
                         return Global.SkillMgr.NextTargetSearch(Caster, EOBJECT_TYPE.OBJECT_MONSTER);
                     }
                 }
-                break;
+                return true;
         }
         return false;
     }

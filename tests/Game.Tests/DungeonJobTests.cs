@@ -122,6 +122,11 @@ public class DungeonJobTests : IDisposable
 			Assert.Equal(Global.HERO.ObjectIdentity.m_Id, Other.Receive<PacketDef.SYN_CHANGEPVPSTATE>(PacketDef.EPAKCETCMD.SYN_CHANGEPVPSTATE).Item1.Id);
 			LoginJobs.Until(() => Global.HERO.ObjectState.PVPState == EOBJECT_PVPSTATE.EOBJECT_PVPSTATE_ALL);
 			Assert.Equal("All PK", LoginJobs.Label("HeroStateWindow/PkMode/Label"));
+
+			// A skill with no target takes the player near and is cast on him.
+			LoginJobs.Click("BottomWindow/Skill1");
+			Other.Receive<PacketDef.ANS_CHARACTERUSESKILL>(PacketDef.EPAKCETCMD.SYN_CHARACTERUSESKILL);
+			Assert.Equal(Other.m_Idx, Global.HERO.GetTarget().ObjectIdentity.m_Idx);
 		}
 	}
 
