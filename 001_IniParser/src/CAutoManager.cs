@@ -67,6 +67,7 @@ public partial class CAutoManager : MonoBehaviour
 	private Action<bool> m_MoveToFieldCallBack;
 	private uint m_MovetoNpcId;
 	private Action<bool> m_MoveToNpcCallBack;
+	private Coroutine m_MoveToNpcRoutine;
 	private bool m_bMoveToVip;
 	private bool m_bMoveToVipLock;
 	private Action<bool> m_MoveToVipCallBack;
@@ -1233,7 +1234,8 @@ public partial class CAutoManager : MonoBehaviour
 	/// </summary>
 	private void MoveToNpc(uint DefID, Action<bool> CallBack = null)
 	{
-		StopCoroutine("Co_MoveToNpc");
+		if(m_MoveToNpcRoutine != null)
+			StopCoroutine(m_MoveToNpcRoutine);
 		SNpcDEF? Def = Global.DataMgr.GetNpcDef((ushort)DefID);
 		if(Def == null)
 			return ;
@@ -1272,7 +1274,7 @@ public partial class CAutoManager : MonoBehaviour
             // IsAutoMove is still set, so a cancel in between stops it.
             if(Global.HERO.CheckStateMove() == false)
 			{
-				StartCoroutine(Co_MoveToNpc(DefID, CallBack));
+				m_MoveToNpcRoutine = StartCoroutine(Co_MoveToNpc(DefID, CallBack));
 			}
 			else
 			{			

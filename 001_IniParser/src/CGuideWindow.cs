@@ -449,9 +449,8 @@ public class CGuideWindow : CWindow
 			case EGUIDE_STEP.Item_Craft_Start:
 			case EGUIDE_STEP.Trans_Button_Start:
 			case EGUIDE_STEP.Link_Button_Start:			
-				// m_CurMainQuest is null when only a will-receive quest exists, so this comparison
-				// depends on an active main quest being present.
-				if( 0 != m_NextGuideDef.Value.StartQuestId && m_NextGuideDef.Value.StartQuestId == m_CurMainQuest.m_QuestID ) { StartGuideType(IsFirst); }
+				// m_CurMainQuest is null when only a will-receive quest exists; then quests are polled.
+				if( 0 != m_NextGuideDef.Value.StartQuestId && m_CurMainQuest != null && m_NextGuideDef.Value.StartQuestId == m_CurMainQuest.m_QuestID ) { StartGuideType(IsFirst); }
 				else {
 					StartDectectQuestProcess();
 				}
@@ -3073,7 +3072,7 @@ public class CGuideWindow : CWindow
 	
 	private void StepWaiting(float WaitTime)
 	{
-		StartCoroutine(Co_StepWaiting(WaitTime));
+		StartCoroutine("Co_StepWaiting", WaitTime);
 	}
 	
 	private IEnumerator Co_StepWaiting(float WaitTime)
