@@ -219,6 +219,7 @@ public class CBullet : MonoBehaviour
 
 		m_Rigidbody.useGravity = true;
 		m_Rigidbody.velocity = v0 * toward.normalized;
+		StartCoroutine("Co_Update");
 		return;
 	}
 
@@ -342,6 +343,11 @@ public class CBullet : MonoBehaviour
 							m_OldSqrMagnitude = sqr;
 						}
 					}
+					break;
+				case ETARGET_TYPE.Parabola:
+					// A parabola that missed ends once it falls below its target.
+					if (m_Target != null && m_Rigidbody.velocity.y < 0f && m_Transform.position.y < m_Target.transform.position.y)
+						EndBullet(true);
 					break;
 				case ETARGET_TYPE.MeteoTrigger:
 					if (m_Target != null)

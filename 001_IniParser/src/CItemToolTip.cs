@@ -181,11 +181,11 @@ public class CItemToolTip : CWindow
             }
             else
             {
-                // Shop items that carry an ability table show those stats. In this branch the
-                // ability panel is not turned on here, so it stays however Clear left it.
+                // Shop items that carry an ability table show those stats.
                 if (Def.Value.Type == (byte)EITEM_TYPE.ITEM_TYPE_BOX && Def.Value.AbilityId > 0)
                 {
                     m_Tap.gameObject.SetActive(false);
+                    m_Ability.gameObject.SetActive(true);
                     SetBaseAbility(Def);
                 }
                 else

@@ -1208,8 +1208,7 @@ public class CRecvParser_Item
         Global.HERO.Wing.Equip((EWING_STATE)Packet.State, true, true);
 
         CHeroMenuWindow win = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
-        // The game menu window is not null-checked before IsActive.
-        if (win.IsActive())
+        if (win != null && win.IsActive())
         {
             win.UpdateEquipment();
         }
