@@ -36,9 +36,7 @@ public class FieldJobTests : IDisposable
 		// Right after entering, while the arena points still refill: at the select screen the client has no hero, and
 		// nothing of the game (a point update, the pet) reaches it; a few seconds pass there and nothing throws.
 		StringWriter Log = new StringWriter();
-		TextWriter Errors = Console.Error;
-		Console.SetError(Log);
-		try
+		LoginJobs.ErrorsWhile(() =>
 		{
 			LoginJobs.Click("SystemMenuWindow/Select");
 			Assert.Equal(Global.DataMgr.GetInterFaceText(104), LoginJobs.Label("MsgBox/Text"));
@@ -46,8 +44,7 @@ public class FieldJobTests : IDisposable
 			LoginJobs.WaitForField((ushort)EMAP.Select);
 			LoginJobs.WaitFor("SelectWindow/Name");
 			LoginJobs.Wait(() => Log.ToString().Contains("Exception"), 3);
-		}
-		finally { Console.SetError(Errors); }
+		}, Log);
 		Assert.DoesNotContain("Exception", Log.ToString());
 		Assert.Null(Global.HERO);
 		Assert.Null(Boot.Find("SystemMenuWindow/Select"));

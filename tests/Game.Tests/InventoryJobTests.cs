@@ -31,7 +31,7 @@ public class InventoryJobTests : IDisposable
 	}
 
 	// The first item of a tab, with its item info.
-	static void ClickFirst(string Tab)
+	public static void ClickFirst(string Tab)
 	{
 		LoginJobs.Click("InventoryWindow/WindowBack/Tab/" + Tab);
 		LoginJobs.Click(CELL);

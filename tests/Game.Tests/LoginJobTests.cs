@@ -70,6 +70,17 @@ public static class LoginJobs
 	public static void Type(string Path, string Text) { Boot.Find(Path).GetComponent<UIInput>().value = Text; Boot.Frames(1); }
 	public static string Label(string Path) { return Boot.Find(Path).GetComponent<UILabel>().text; }
 
+	// What the client writes to the error log while Run runs (into Log, which Run may read as it goes).
+	public static string ErrorsWhile(Action Run, StringWriter Log = null)
+	{
+		Log = Log ?? new StringWriter();
+		TextWriter Errors = Console.Error;
+		Console.SetError(Log);
+		try { Run(); }
+		finally { Console.SetError(Errors); }
+		return Log.ToString();
+	}
+
 	// Clicks the big chat's line of that player, then the Button-th of the buttons it opens (0 info, 1 whisper, 2 friend,
 	// 3 party, 4 guild, 5 block).
 	public static void ChatLineButton(string Name, int Button)

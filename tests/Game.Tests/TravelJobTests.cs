@@ -142,8 +142,7 @@ public class TravelJobTests : IDisposable
 		Until(() => Global.HERO.ObjectInfo.m_TransformId == 540);
 		LoginJobs.Click("HeroMenuWindow/WindowBack/Top/CloseButton");
 		LoginJobs.Click("HeroStateWindow/m_HeroFaceBtn");
-		LoginJobs.Click("InventoryWindow/WindowBack/Tab/Tab2");
-		LoginJobs.Click("InventoryWindow/List/Grid/InvenSlotCell/m_Back/ItemIcon2D");
+		InventoryJobTests.ClickFirst("Tab2");
 		LoginJobs.Click("ItemToolTip/Buttons/Button3");
 		Until(() => Global.HERO.EquipItemInfo.IsEquipment(EITEM_EQUIP.ITEM_EQUIP_RWEAPON));
 		LoginJobs.Click("HeroMenuWindow/WindowBack/Top/CloseButton");
@@ -167,18 +166,13 @@ public class TravelJobTests : IDisposable
 		Assert.NotNull(Boot.Find("BottomWindow/TransformSkill1"));
 		// The sword taken off while transformed goes back to the bag, and nothing throws.
 		LoginJobs.Click("HeroStateWindow/m_HeroFaceBtn");
-		System.IO.StringWriter Log = new System.IO.StringWriter();
-		System.IO.TextWriter Errors = Console.Error;
-		Console.SetError(Log);
-		try
+		Assert.DoesNotContain("Exception", LoginJobs.ErrorsWhile(() =>
 		{
 			LoginJobs.Click("EquipmentWindow/IconPos/4/ItemIcon2D");
 			LoginJobs.Click("ItemToolTip/Buttons/Button3");
 			Until(() => Global.ItemMgr.FindItem(32) != null);
 			Boot.Frames(2);
-		}
-		finally { Console.SetError(Errors); }
-		Assert.DoesNotContain("Exception", Log.ToString());
+		}));
 		LoginJobs.Click("HeroMenuWindow/WindowBack/Top/CloseButton");
 		LoginJobs.Wait(() => !Global.HERO.ObjectState.IsTransform);
 		Assert.False(Global.HERO.ObjectState.IsTransform);
